@@ -1,0 +1,48 @@
+using System;
+using UnityEngine;
+using UnityEngine.UI;
+using TMPro;
+
+namespace TellaDor.HUD
+{
+    public class HDES_PI_428_Cycles : AbstractHComponentDescriptor
+    {
+        public CyclesParam[] cyclesParam;
+    }
+
+    [Serializable]
+    public class CyclesParam
+    {
+        public TextMeshProUGUI actualSubcycleNum;
+
+        public TextMeshProUGUI actualSubcycleTime;
+
+        public TextMeshProUGUI actualSubcyclePercentage;
+
+        public TextMeshProUGUI actualSubcycleTons;
+
+        public Image actualSubcycleImage;
+
+        public TextMeshProUGUI actualDumperNum;
+
+        public TextMeshProUGUI actualCycleTime;
+
+        public TextMeshProUGUI actualCycleTons;
+
+        public TextMeshProUGUI actualCycleKM;
+
+        public TextMeshProUGUI actualCycleKMH;
+
+        public GameObject subcycleGO;
+
+        public GameObject cycleGO;
+
+        public GameObject subcycleGOPool;
+
+        public GameObject cycleGOPool;
+
+        public GameObject subcycleGOContent;
+
+        public GameObject cycleGOContent;
+    }
+}

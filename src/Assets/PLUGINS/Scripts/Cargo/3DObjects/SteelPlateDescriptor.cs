@@ -1,0 +1,11 @@
+using Tellador.DynamicObject.Descriptors;
+using UnityEngine;
+
+namespace TellaDor.Cargo
+{
+    [DisallowMultipleComponent]
+    public class SteelPlateDescriptor : BaseCraneDynamicObjectDescriptor
+    {
+        public override string PrefabName => Crane_SteelPlate;
+    }
+}

@@ -1,0 +1,7 @@
+public enum PieceType
+{
+	Hair,
+	Shirt,
+	Trousers,
+	Shoes
+}

@@ -1,0 +1,22 @@
+using HutongGames.PlayMaker;
+
+namespace TellaDor.PlayMaker.Actions
+{
+    [ActionCategory("JALTALOR HeadTracking")]
+    public class HeadTrackingAction : HeadTrackingFsmStateAction
+    {
+
+        public FsmBool EnableHT;
+
+        public override void ExecuteHeadTrackingOperation()
+        {
+            if (HeadTrackingService.IsServiceReady)
+            {
+                EnableHT = true;
+                return;
+            }
+            EnableHT = false;
+        }
+
+    }
+}

@@ -1,0 +1,8 @@
+public class BabelDummyDecorator : CustomControllerDecorator
+{
+    public override void GetInputsFromHardware()
+    {
+        base.GetInputsFromHardware();
+        rewiredController.SetButtonValue("DPadUp", true);
+    }
+}

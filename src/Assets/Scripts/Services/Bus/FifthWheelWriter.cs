@@ -1,0 +1,17 @@
+namespace TellaDor.Services.Bus
+{
+    using VehicleDynamics;
+
+    public class FifthWheelWriter : ComponentWriter<IFifthWheel, FifthWheelWriter>, IBusWriter
+    {
+        public void Write()
+        {
+            bus.Write(DataBusKey.FifthWheel, component.IsCoupled);
+        }
+
+        public void Dispose()
+        {
+            
+        }
+    }
+}

@@ -1,0 +1,18 @@
+namespace TellaDor.Services.Bus
+{
+    using VehicleDynamics;
+
+    public class GearPreselectorWriter : ComponentWriter<IGearPreselector, GearPreselectorWriter>, IBusWriter
+    {
+        public void Write()
+        {
+            bus.Write(DataBusKey.IsPreselectedGear, component.HasPreselectedGear);
+            bus.Write(DataBusKey.GearInSecuencial, component.PreselectedGear);
+        }
+
+        public void Dispose()
+        {
+            
+        }
+    }
+}

@@ -1,0 +1,17 @@
+namespace TellaDor.Services.Bus
+{
+    using VehicleDynamics;
+
+    public class InchingPedalWriter : ComponentWriter<IInchingPedal, InchingPedalWriter>, IBusWriter
+    {
+        public void Write()
+        {
+            bus.Write(DataBusKey.InchingPedal, component.InchingPedalValue);
+        }
+
+        public void Dispose()
+        {
+            
+        }
+    }
+}

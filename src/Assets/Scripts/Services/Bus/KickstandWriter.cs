@@ -1,0 +1,17 @@
+namespace TellaDor.Services.Bus
+{
+    using VehicleDynamics;
+
+    public class KickstandWriter : ComponentWriter<IKickstand, KickstandWriter>, IBusWriter
+    {
+        public void Write()
+        {
+            bus.Write(DataBusKey.KickStand, component.IsMounted);
+        }
+
+        public void Dispose()
+        {
+            
+        }
+    }
+}

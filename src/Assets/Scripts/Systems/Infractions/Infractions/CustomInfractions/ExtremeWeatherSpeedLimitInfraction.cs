@@ -1,0 +1,108 @@
+using UnityEngine;
+using VehicleDynamics;
+using Zenject;
+using TellaDor.Services.EnvironmentService;
+
+namespace TellaDor.Services.Infraction
+{
+    public class ExtremeWeatherSpeedLimitInfraction : InfractionMonobehaviour
+    {
+        [SerializeField]
+        [Range(0.0f, 1.0f)]
+        private float _highIntensityPercent = 0.5f;
+
+        private IEnvironmentService _environmentService;
+
+        private IVehicleService _vehicleService;
+
+        private ITrafficService _trafficService;
+
+        private IVehicleRigidbody _vehicleRigidbody;
+
+        private FilteredSignalEdge _flankedSettedSpeedLimit;
+
+        private bool _badweather;
+
+        private float _speedPercent = 1f;
+
+        [Inject]
+        private void Inject(IVehicleService vehicleService, ITrafficService trafficService, IEnvironmentService environmentService)
+        {
+            enabled = false;
+            _environmentService = environmentService;
+            _vehicleService = vehicleService;
+            _trafficService = trafficService;
+        }
+
+        public override bool IsInfringing()
+        {
+            return _flankedSettedSpeedLimit != null && _flankedSettedSpeedLimit.RawSignal;
+        }
+
+        public override void Init()
+        {
+            _vehicleService.SubscribeVehicleReady(OnVehicleReady);
+            _environmentService.OnEnvConfiguration += EnviroConfigHandler;
+        }
+
+        private void Update()
+        {
+            if (!_initialized || !_badweather)
+            {
+                return;
+            }
+
+            var isOverSpeedLimit = Mathf.Abs(_vehicleRigidbody.SpeedInKilometersPerHour()) > _speedPercent * _trafficService.GetUserLaneSpeed();
+            _flankedSettedSpeedLimit.Update(isOverSpeedLimit);
+        }
+
+        private void EnviroConfigHandler(IEnvironmentConfiguration environmentconfiguration)
+        {
+            switch (environmentconfiguration.CurrentWeather)
+            {
+                case EnvironmentParams.TWeather.RAINY:
+                case EnvironmentParams.TWeather.SNOWY:
+                case EnvironmentParams.TWeather.FOG:
+                    if(environmentconfiguration.CurrentIntensity == EnvironmentParams.TIntensity.HIGH)
+                    {
+                        _speedPercent = _highIntensityPercent;
+                        _badweather = true;
+                    }
+                    else
+                    {
+                        _speedPercent = 1.0f;
+                        _badweather = false;
+                    }
+                    break;
+                default:
+                    _speedPercent = 1.0f;
+                    _badweather = false;
+                    break;
+            }
+        }
+
+        private void OnVehicleReady()
+        {
+            _vehicleRigidbody = _vehicleService.MainVehicle.Dynamics.VehicleRigidbody;
+            _flankedSettedSpeedLimit = new FilteredSignalEdge(0.1f, 0.1f);
+            _flankedSettedSpeedLimit.OnHigh += OnSettedSpeedLimitDetected;
+            enabled = true;
+            _initialized = true;
+        }
+
+        private void OnSettedSpeedLimitDetected()
+        {
+            FireInfractionEvent();
+        }
+
+        public override void Dispose()
+        {
+            if (_initialized)
+            {
+                _flankedSettedSpeedLimit.OnHigh -= OnSettedSpeedLimitDetected;
+                _environmentService.OnEnvConfiguration -= EnviroConfigHandler;
+            }
+            base.Dispose();
+        }
+    }
+}

@@ -1,0 +1,77 @@
+using System;
+using UnityEngine;
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine.Networking;
+
+public class MultipleWheelsPivotSync : NetAuthorityBehaviour
+{
+    public List<WheelsPivotDescriptor> _descriptors = new List<WheelsPivotDescriptor>();
+    public Dictionary<int, WheelPivotCreator> _creators = new Dictionary<int, WheelPivotCreator>();
+    private bool initialized = false;
+
+    protected override void NetUpdate()
+    {
+        if (initialized)
+        {
+            return;
+        }
+
+        if (ObjectUtil.IsNotNull(_descriptors) && _descriptors.Count != 0)
+        {
+            for (int i = 0; i < _descriptors.Count; i++)
+            {
+                CmdBroadcast(i, _descriptors[i].TransformPivots[0].ObjectPositionY);
+            }
+        }
+    }
+
+    [Command(channel = 3)]
+    private void CmdBroadcast(int i, int currentColor)
+    {
+        Rpc(i, currentColor);
+    }
+
+    [ClientRpc(channel = 3)]
+    private void Rpc(int i, int value)
+    {
+        if (initialized || hasAuthority)
+        {
+            return;
+        }
+
+        _creators[i] = DescriptorCreators<WheelsPivotDescriptor, WheelPivotCreator>.CreateWithDescriptor(_descriptors[i]);
+        _creators[i].InitializeCreator(TellaDor.SimulatorModes.Mode.Instructor);
+        foreach (VehicleTextureDescriptor.MyList transform in _creators[i].Descriptor.TransformPivots)
+        {
+            transform.ObjectPositionY = value;
+        }
+        _creators[i].SetSettings();
+
+        if (_creators.Count == _descriptors.Count)
+        {
+            initialized = true;
+        }
+    }
+
+    #region Inherited methods
+    protected override bool ShouldAddBehaviour()
+    {
+        return GetComponentsInChildren<WheelsPivotDescriptor>().Length > 1;
+    }
+
+    protected override void AddBehaviourToGameObject()
+    {
+        _descriptors = GetComponentsInChildren<WheelsPivotDescriptor>().ToList();
+    }
+
+    protected override void DefaultConfiguration()
+    {
+        sendRate = 1;
+    }
+    #endregion
+
+    private void OnDestroy()
+    {
+    }
+}

@@ -1,0 +1,43 @@
+using TellaDor.Vehicles;
+using VehicleDynamics.Breakdown;
+using VehicleDynamics.Sensor;
+
+public class MotorVehicleRootValidator : BaseVehicleDescriptor
+{
+    public override bool ValidateDescriptor()
+    {
+        if (!HasComponent<UserVehicleMotor>())
+        {
+            return false;
+        }
+
+        if (!HasComponent<VehicleDynamics.MotorVehicle>())
+        {
+            return false;
+        }
+
+        if (!HasComponent<SensorController>())
+        {
+            return false;
+        }
+
+        if (!HasComponent<BaseBreakdownController>())
+        {
+            return false;
+        }
+
+        return true;
+    }
+
+
+    bool HasComponent<T>() where T : UnityEngine.Component
+    {
+        if (GetComponent<T>() == null)
+        {
+            ValidateMsg = typeof(T).Name + " not found";
+            return false;
+        }
+
+        return true;
+    }
+}

@@ -1,0 +1,7 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+public class MultipleTransformsDescriptor : MonoBehaviour
+{
+    public List<Transform> transforms;
+}

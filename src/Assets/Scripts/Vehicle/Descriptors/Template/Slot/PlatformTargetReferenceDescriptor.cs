@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class PlatformTargetReferenceDescriptor : MonoBehaviour
+{
+    public Transform PlatformTarget;
+    public bool UseLocalEulerAngles;
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+    public class RampDescriptor : BaseVehicleDescriptor
+    {
+        [NotNull] public Transform ramp;
+    }

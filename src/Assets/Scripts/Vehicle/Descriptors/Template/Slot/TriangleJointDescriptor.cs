@@ -1,0 +1,7 @@
+using UnityEngine;
+
+[DisallowMultipleComponent]
+public class TriangleJointDescriptor : BaseVehicleDescriptor
+{
+    [NotNull] public Transform triangle;
+}

@@ -1,0 +1,7 @@
+namespace VehicleDynamics.AGX
+{
+    public interface IAlgoryxPhysicsEnabler
+    {
+        void EnablePhysics(bool enabled);
+    }
+}

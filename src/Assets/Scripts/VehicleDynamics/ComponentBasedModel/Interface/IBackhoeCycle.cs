@@ -1,0 +1,9 @@
+using System.Collections.Generic;
+
+namespace VehicleDynamics.ComponentBasedModel
+{
+    public interface IBackhoeCycle : IShovelCycle
+    {
+        List<ShovelLoadCycle> ExcavatorCycles { get; }
+    }
+}

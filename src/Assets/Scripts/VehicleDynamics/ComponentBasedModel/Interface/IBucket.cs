@@ -1,0 +1,7 @@
+namespace VehicleDynamics.AGX
+{
+    public interface IBucket
+    {
+        bool IsUnloadingPosition { get; }
+    }
+}

@@ -1,0 +1,7 @@
+namespace VehicleDynamics
+{
+    public interface IIgnitionControllerWithBlocker : IIgnitionController
+    {
+        void SetBlocked(object blocker, bool isBlocked);
+    }
+}

@@ -1,0 +1,8 @@
+namespace VehicleDynamics
+{
+    public interface IMachineryBlade :IWheelLoaderWrapperBase  
+    {
+        float BoomPosition { get; }
+        float BucketPosition { get; }
+    }
+}

@@ -1,0 +1,8 @@
+namespace VehicleDynamics {
+    public interface ISteer
+    {
+        float NormalizedSteer { get; set; }
+        float Effectiveness { get; set; }
+        float CurrentSteer { get; }
+    }
+}

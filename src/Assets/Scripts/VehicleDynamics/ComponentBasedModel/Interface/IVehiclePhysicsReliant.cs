@@ -1,0 +1,7 @@
+using VehiclePhysics;
+
+namespace VehicleDynamics {
+	public interface IVehiclePhysicsReliant {
+		void SetVehiclePhysics (VehicleBase vehiclebase);
+	}
+}

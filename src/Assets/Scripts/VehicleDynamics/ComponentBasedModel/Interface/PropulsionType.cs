@@ -1,0 +1,8 @@
+namespace VehicleDynamics
+{
+    public enum PropulsionType
+    {
+        Wheels = 0,
+        Tracks = 1
+    }
+}

@@ -1,0 +1,8 @@
+namespace VehicleDynamics
+{
+    public enum SleepCriteria
+    {
+        Strict = 0,
+        Relaxed = 1
+    }
+}

@@ -1,0 +1,45 @@
+using System;
+
+namespace VehicleDynamics.Breakdown
+{
+	[Serializable]
+    public class HighHydraulicOilTemperatureAGX : Breakdown
+	{
+        private IEngineExtended engine;
+        private float memorizedTemp;
+
+        public override Id Id => Id.HighHydraulicOilTemperatureAGX;
+
+        public override void Setup(TellaDor.Vehicles.IUserVehicle userVehicle)
+		{
+            base.Setup(userVehicle);
+            engine = vehicle.GetInteriorComponent<IEngineExtended>();
+            
+            if(engine == null)
+				enabled = false;
+				
+		}
+
+        public override void Break()
+		{
+            if(!enabled || isBrokenDown)
+				return;
+            memorizedTemp = engine.hydraulicOilTemperature;
+            engine.hydraulicOilTemperature = engine.maxHydraulicOilTemperature;
+            isBrokenDown = true;
+            FireOnBreakDown();
+        }
+
+        public override void Repair()
+		{
+			if(!enabled || !isBrokenDown)
+				return;
+
+            engine.hydraulicOilTemperature = memorizedTemp;
+			isBrokenDown = false;
+            FireOnRepair();
+        }
+
+        public override string Locution => "Locution_2439";
+	}
+}

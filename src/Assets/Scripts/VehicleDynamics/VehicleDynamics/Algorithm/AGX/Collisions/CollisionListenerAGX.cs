@@ -1,0 +1,78 @@
+using agxCollide;
+using TellaDor.SimulatorModes;
+using VehicleDynamics.Components;
+using Zenject;
+
+namespace VehicleDynamics.AGX
+{
+    public class CollisionListenerAGX : BaseAlgoryxImpactListener
+    {
+        private IVehicleService _vehicleService;
+        private ISimulatorModes _simulatorModes;
+        private AlgoryxVehicleRigidbody _rigiBodyComponent;
+        private bool _isSpawning;
+
+        [Inject]
+        void Construct(IVehicleService vehicleService, ISimulatorModes simulatorModes)
+        {
+            _vehicleService = vehicleService;
+            _simulatorModes = simulatorModes;
+
+            if (_simulatorModes.IsSimulationMode())
+            {
+                _vehicleService.SubscribeVehicleReady(OnVehicleReady);
+                _vehicleService.OnStartSpawn += HandleOnStartSpawn;
+                _vehicleService.OnCompletedSpawn += HandleOnCompletedSpawn;
+            }
+        }
+
+        private void OnVehicleReady()
+        {
+            _rigiBodyComponent =
+                (AlgoryxVehicleRigidbody) _vehicleService.MainVehicle.Dynamics.GetInteriorComponent<IVehicleRigidbody>();
+        }
+
+        protected override agxSDK.ContactEventListener.KeepContactPolicy DoEnterPolicy(
+            double t,
+            UnityEngine.GameObject gameObject1,
+            UnityEngine.GameObject gameObject2,
+            GeometryContact geometryContact,
+            Tags[] tags
+        )
+        {
+            if (_isSpawning)
+            {
+                return base.DoEnterPolicy(t, gameObject1, gameObject2, geometryContact, tags);
+            }
+
+            if (_rigiBodyComponent == null)
+            {
+                return base.DoEnterPolicy(t, gameObject1, gameObject2, geometryContact, tags);
+            }
+
+            _rigiBodyComponent.NotifyCollision(geometryContact, tags);            
+            return base.DoEnterPolicy(t, gameObject1, gameObject2, geometryContact, tags);
+        }
+
+        protected override void OnDestroy()
+        {
+            base.OnDestroy();
+
+            if (_vehicleService != null)
+            {
+                _vehicleService.OnStartSpawn -= HandleOnStartSpawn;
+                _vehicleService.OnCompletedSpawn -= HandleOnCompletedSpawn;
+            }
+        }
+
+        private void HandleOnCompletedSpawn()
+        {
+            _isSpawning = false;
+        }
+
+        private void HandleOnStartSpawn()
+        {
+            _isSpawning = true;
+        }
+    }
+}

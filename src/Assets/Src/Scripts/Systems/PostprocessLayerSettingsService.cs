@@ -1,0 +1,10 @@
+using UnityEngine;
+using UnityEngine.Rendering.PostProcessing;
+
+public class PostProcessLayerSettings : ScriptableObject
+{
+
+    #region Post Process
+    public PostProcessLayer.Antialiasing Antialiasing;
+    #endregion
+}

@@ -1,0 +1,54 @@
+using System.Xml.Serialization;
+
+namespace TellaDor
+{
+	public class Exercises {
+
+		[XmlElement("EXERCISE_STATE")]
+		public string State { get; set; }
+
+		[XmlArray("COURSES"), XmlArrayItem("COURSE")]
+		public Course[] Course { get; set; }
+
+		public bool IsTeachingPlan(){
+			return this.State.Equals ("0");
+		}
+
+		override
+		public string ToString(){
+			return string.Format ("[Exercises: State={0}, Course={1}]",
+				State,
+				Course);
+		}
+
+		public class Exercise {
+			
+			[XmlElement("EXERCISE_ID")]
+			public string ID { get; set; }
+
+			[XmlElement("EXERCISE_NAME")]
+			public string Name { get; set; }
+
+			[XmlElement("EXERCISE_DESCRIPTION")]
+			public string Description { get; set; }
+
+			[XmlElement("EXERCISE_TYPE")]
+			public string Type { get; set; }
+
+			[XmlElement("EXERCISE_CALIFICATION")]
+			public string Calification { get;set; }
+
+			override
+			public string ToString(){
+				return string.Format ("[Exercise: ID={0}, Name={1}, " +
+					"Description={2}, Type={3}, Calification={4}",				
+					ID,
+					Name,
+					Description,
+					Type,
+					Calification);
+			}
+
+		}
+	}
+}

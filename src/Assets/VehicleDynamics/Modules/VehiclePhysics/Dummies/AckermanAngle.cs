@@ -1,0 +1,131 @@
+using UnityEngine;
+
+[ExecuteInEditMode]
+public class AckermanAngle : MonoBehaviour
+{
+	public Transform leftAxisWheel;
+	public Transform leftSteeringAxisWheel;
+	public Transform rightAxisWheel;
+	public Transform rightSteeringAxisWheel;
+	public Transform turnIntRadius;
+	public Transform turnExtRadius;
+	[Range(0f, 5f)] public float distanceTurnRadius; //Distance from center to radius
+	private float distanceTurnRadiosAux;
+	public float maxDegreesIntWheel;
+	public float maxDegreesExtWheel;
+	public float maxRadIntWheel;
+	public float maxRadExtWheel;
+
+	private Vector3 vectorOA, vectorOB;
+
+
+	private void Start()
+	{
+		CalculateMaxAngle();
+	}
+
+
+	private void Update()
+	{
+	}
+
+	public float GetMinRangeLeftWheel(float normalizedSteer)
+	{
+		if (normalizedSteer < 0)
+		{
+			return -maxRadExtWheel;
+		}
+		else
+		{
+			return -maxRadIntWheel;
+		}
+	}
+
+	public float GetMaxRangeLeftWheel(float normalizedSteer)
+	{
+		if (normalizedSteer < 0)
+		{
+			return maxRadExtWheel;
+		}
+		else
+		{
+			return maxRadIntWheel;
+		}
+	}
+
+
+	public float GetMinRangeRightWheel(float normalizedSteer)
+	{
+		if (normalizedSteer < 0)
+		{
+			return -maxRadIntWheel;
+		}
+		else
+		{
+			return -maxRadExtWheel;
+
+		}
+	}
+
+	public float GetMaxRangeRightWheel(float normalizedSteer)
+	{
+		if (normalizedSteer < 0)
+		{
+			return maxRadIntWheel;
+		}
+		else
+		{
+			return maxRadExtWheel;
+
+		}
+	}
+
+
+	private void CalculateMaxAngle()
+	{
+		vectorOA = leftSteeringAxisWheel.position - turnIntRadius.position;
+		vectorOB = leftAxisWheel.position - turnIntRadius.position;
+		maxDegreesIntWheel = Vector3.Angle(vectorOA, vectorOB);
+
+		vectorOA = rightSteeringAxisWheel.position - turnIntRadius.position;
+		vectorOB = rightAxisWheel.position - turnIntRadius.position;
+		maxDegreesExtWheel = Vector3.Angle(vectorOA, vectorOB);
+
+		maxRadIntWheel = maxDegreesIntWheel * Mathf.Deg2Rad;
+		maxRadExtWheel = maxDegreesExtWheel * Mathf.Deg2Rad;
+
+		distanceTurnRadiosAux = distanceTurnRadius;
+	}
+
+
+	void OnValidate()
+	{
+		turnIntRadius.localPosition = new Vector3(-distanceTurnRadius, turnIntRadius.localPosition.y,
+			turnIntRadius.localPosition.z);
+
+		turnExtRadius.localPosition = new Vector3(distanceTurnRadius, turnIntRadius.localPosition.y,
+			turnIntRadius.localPosition.z);
+	}
+
+	void OnDrawGizmosSelected()
+	{
+		DrawIntTurnRadius();
+		DrawExtTurnRadius();
+	}
+
+	private void DrawIntTurnRadius()
+	{
+		Gizmos.color = Color.red;
+		Gizmos.DrawLine(leftAxisWheel.position, leftSteeringAxisWheel.position);
+		Gizmos.DrawLine(turnIntRadius.position, leftAxisWheel.position);
+		Gizmos.DrawLine(turnIntRadius.position, leftSteeringAxisWheel.position);
+	}
+
+	private void DrawExtTurnRadius()
+	{
+		Gizmos.color = Color.blue;
+		Gizmos.DrawLine(rightAxisWheel.position, rightSteeringAxisWheel.position);
+		Gizmos.DrawLine(turnIntRadius.position, rightAxisWheel.position);
+		Gizmos.DrawLine(turnIntRadius.position, rightSteeringAxisWheel.position);
+	}
+}

@@ -1,0 +1,27 @@
+using System;
+using Rewired;
+using TellaDor.Services;
+
+namespace VehicleDynamics.Input
+{
+    [Serializable]
+    public class RipperInput : VehicleComponentInput<IRipper>
+    {
+        [ActionIdProperty(typeof(RewiredActions))]
+        public int liftInputId = 292;
+        [ActionIdProperty(typeof(RewiredActions))]
+        public int tiltInputId = 293;
+        [ActionIdProperty(typeof(RewiredActions))]
+        public int blockingInputsId = 539;
+
+        public override void Update()
+        {
+            var blockingInputsStatus = inputService.GetButton(blockingInputsId);
+            var liftInput = inputService.GetAxis(liftInputId);
+            var tiltInput = inputService.GetAxis(tiltInputId);
+            component.InputsBlocked = blockingInputsStatus;
+            component.SetLiftInput(blockingInputsStatus ? 0 : liftInput);
+            component.SetTiltInput(blockingInputsStatus ? 0 : tiltInput);        
+        }
+    }
+}

@@ -1,0 +1,10 @@
+using System;
+
+namespace VehicleFactory
+{
+		[Serializable]
+		public class TrailerPieceCollection : VehiclePieceCollection
+		{
+			public VehiclePiece frontJointPrefab;
+		}
+}

@@ -1,0 +1,14 @@
+namespace TellaDor.Services.Bus
+{
+    public class StabilizersWriter : ComponentWriter<VehicleDynamics.IStabilizers, StabilizersWriter>, IBusWriter
+    {
+      
+        public void Write()
+        {
+            bus.Write(DataBusKey.RightStabilizerRatio, component.RightPositionRatio);
+            bus.Write(DataBusKey.LeftStabilizerRatio, component.LeftPositionRatio);
+        }
+
+        public void Dispose(){}
+    }
+}

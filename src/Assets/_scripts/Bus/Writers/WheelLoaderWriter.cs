@@ -1,0 +1,13 @@
+namespace TellaDor.Services.Bus{
+    public class WheelLoaderWriter : ComponentWriter<VehicleDynamics.IWheelLoader, WheelLoaderWriter>, IBusWriter
+    {
+        public void Write() {
+            bus.Write(DataBusKey.LockedBucket, !component.BucketEnabled);
+            bus.Write(DataBusKey.WheelLoaderBoom, component.BoomPosition);
+            bus.Write(DataBusKey.WheelLoaderBucket, component.BucketPosition);
+        }
+
+        public void Dispose(){
+        }
+    }
+}

@@ -1,0 +1,60 @@
+using Zenject;
+
+namespace TellaDor.Services.Audio.Managers {
+
+    public class WrongGearAudioManager : BaseAudioManager {
+        [Inject]
+        private VehicleDynamics.IVehicleService vehicleService;
+        [Inject]
+        private Configuration.IConfiguration config;
+
+        private VehicleDynamics.IVehicle vehicle;
+        private VehicleDynamics.IEngine engine;
+        private VehicleDynamics.IGearbox gearbox;
+        private VehicleDynamics.IVehicleInput input;
+        private int gear;
+
+        private PlayingAudioId WrongGearAudio;
+        private PlayingAudioId GearAudio;
+        private bool ready;
+        private AudioID WrongGearAudioId = AudioConstants.Event.Gear_Grinds;
+        private AudioID GearAudioId = AudioConstants.Event.Gear;
+
+        protected override void InitManager() {
+            vehicleService.SubscribeVehicleReady(onServiceReady);
+            initialized = true;
+            base.InitManager();
+        }
+
+        private void onServiceReady() {
+            vehicle = vehicleService.MainVehicle.Dynamics;
+            engine = vehicle.GetInteriorComponent<VehicleDynamics.IEngine>();
+            gearbox = vehicle.GetInteriorComponent<VehicleDynamics.IGearbox>();
+            input = vehicle.GetInteriorComponent<VehicleDynamics.IVehicleInput>();
+        }
+
+        protected override void UpdateManager() {
+            if (engine.IsWorking() && gearbox.IsManual()) {
+                if (gearbox.Gear() != gear && gearbox.Gear() != 0) {
+                    if (input.ClutchPedal() < 0.2f) {
+                        WrongGearAudio = PlayEvent(WrongGearAudioId, vehicleService.MainVehicle.Model3D);
+                    }
+                    if (input.ClutchPedal() > 0.2f) {
+                        ready = true;
+                    }
+                }  if (ready && input.ClutchPedal() < 0.2f) {
+                    GearAudio = PlayEvent(GearAudioId, vehicleService.MainVehicle.Model3D);
+                    ready = false;
+                }
+            } else {
+                ready = false;
+            }
+            gear = gearbox.Gear();
+        }
+
+        protected override void FinalizeManager() {
+            StopEvent(ref WrongGearAudio);
+            StopEvent(ref GearAudio);
+        }
+    }
+}

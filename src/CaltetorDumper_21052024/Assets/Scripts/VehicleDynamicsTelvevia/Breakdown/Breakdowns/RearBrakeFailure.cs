@@ -1,0 +1,34 @@
+using UnityEngine;
+using VehiclePhysics;
+using TellaDor.Vehicles;
+using VPMotorcycle = VehiclePhysics.Specialized.VPMotorcycleController;
+
+namespace VehicleDynamics.Breakdown
+{
+#if UNITY_EDITOR
+    using UnityEditor;
+
+    [CustomEditor(typeof(RearBrakeFailure))]
+    public class RearBrakeFailureEditor : BreakdownEditor
+    {
+    }
+#endif
+
+    [System.Serializable]
+    public class RearBrakeFailure : MotorcycleBrakeFailure
+    {
+        public override Id Id => Id.RearBrakeFailure;
+
+        public override string Locution => "Locution_1984";
+
+        protected override float GetBrakeValue()
+        {
+            return motorcycle.brakes.handbrakeTorque;
+        }
+
+        protected override void SetBrakeTorque(float newValue)
+        {
+            motorcycle.brakes.handbrakeTorque = newValue;
+        }
+    }
+}

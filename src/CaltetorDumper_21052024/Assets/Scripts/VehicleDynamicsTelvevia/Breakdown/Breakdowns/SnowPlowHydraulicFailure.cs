@@ -1,0 +1,40 @@
+using TellaDor.Vehicles;
+
+namespace VehicleDynamics.Breakdown
+{
+#if UNITY_EDITOR
+    using UnityEditor;
+
+    [CustomEditor(typeof(SnowPlowHydraulicFailure))]
+    public class SnowPlowHydraulicFailureEditor : BreakdownEditor
+    {
+    }
+#endif
+
+    [System.Serializable]
+    public class SnowPlowHydraulicFailure : Breakdown
+    {
+        private ISnowPlow snowPlowController;
+
+        public override Id Id => Id.SnowPlowHydraulicFailure;
+        public override string Locution => "Locution_0887";
+
+        public override void Setup(IUserVehicle userVehicle)
+        {
+            base.Setup(userVehicle);
+            snowPlowController = vehicle.GetInteriorComponent<ISnowPlow>();
+        }
+
+        public override void Break()
+        {
+            snowPlowController.SetHydraulicFailure(true);
+            base.Break();
+        }
+
+        public override void Repair()
+        {
+            snowPlowController.SetHydraulicFailure(false);
+            base.Repair();
+        }
+    }
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+namespace VehicleDynamics.Input
+{
+    public class TruckInput : BrakesInput
+    {
+    }
+}

@@ -1,0 +1,9 @@
+using System;
+
+namespace TellaDor.Services.Bus
+{
+    public interface IBusWriter : IDisposable
+    {
+        void Write();
+    }
+}

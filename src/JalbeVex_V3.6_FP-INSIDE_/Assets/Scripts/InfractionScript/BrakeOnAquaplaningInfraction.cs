@@ -1,0 +1,81 @@
+using System;
+using TellaDor.Services.Infraction;
+using TellaDor.Services.EnvironmentService;
+using UnityEngine;
+using Zenject;
+using System.Linq;
+using VehicleDynamics;
+using Perception;
+
+public class BrakeOnAquaplaningInfraction : InfractionMonobehaviour {
+
+    [SerializeField] [Range(0f, 1f)] private float _aquaplaningBrakePercent = .30f;
+    [SerializeField] private float _minRequiredSpeed = 20f;
+    
+    private IEnvironmentService _environmentService;
+    private IVehicleService _vehicleService;
+    private FilteredSignalEdge _flankedSettedSpeedLimit;
+    private IVehicleInput _vehicleInput;
+    private bool _aquaplaningEnabled = false;
+    private IVehicleRigidbody _vehicleRigidbody;
+    private IVehiclePerceptionController _vehiclePerception;
+
+    [Inject]
+    private void Inject(IVehicleService vehicleService, IEnvironmentService environmentService) {
+        this.enabled = false;
+        _environmentService = environmentService;
+        _vehicleService = vehicleService;
+    }
+
+    public override bool IsInfringing() {
+        return _flankedSettedSpeedLimit != null && _flankedSettedSpeedLimit.RawSignal;
+    }
+
+    public override void Init() {
+        _vehiclePerception = _vehicleService.MainVehicle.PerceptionController;
+
+        _vehicleService.SubscribeVehicleReady(OnVehicleReady);
+
+        _environmentService.OnEnvConfiguration += this.EnviroConfigHandler;
+
+        EnviroConfigHandler(_environmentService.EnvironmentConfig);
+    }
+
+    private void EnviroConfigHandler(IEnvironmentConfiguration environmentconfiguration) {
+        _aquaplaningEnabled = environmentconfiguration.ModifiersApplied.Any(p => p is AquaplaningModifier);
+    }
+
+    private void Update() {
+        if (!_initialized || !_aquaplaningEnabled) {
+            return;
+        }
+
+        bool aquaplaningInfractionState = _vehicleInput.Brake() > _aquaplaningBrakePercent 
+            && _vehicleRigidbody.SpeedInKilometersPerHour() > _minRequiredSpeed 
+            && !_vehiclePerception.IsRoofed;
+
+        _flankedSettedSpeedLimit.Update(aquaplaningInfractionState);
+    }
+
+    private void OnVehicleReady() {
+        _vehicleInput = _vehicleService.MainVehicle.Dynamics.GetInteriorComponent<IVehicleInput>();
+        _vehicleRigidbody = _vehicleService.MainVehicle.Dynamics.VehicleRigidbody;
+        _flankedSettedSpeedLimit = new FilteredSignalEdge(.1f, .1f);
+        _flankedSettedSpeedLimit.OnHigh += OnSettedSpeedLimitDetected;
+        
+        this.enabled = true;
+        _initialized = true;
+    }
+
+    private void OnSettedSpeedLimitDetected() {
+        FireInfractionEvent();
+    }
+
+    public override void Dispose() {
+        if (_initialized) {
+            _flankedSettedSpeedLimit.OnHigh -= OnSettedSpeedLimitDetected;
+            _environmentService.OnEnvConfiguration -= this.EnviroConfigHandler;
+        }
+        base.Dispose();
+    }
+}

@@ -1,0 +1,61 @@
+using System.Collections.Generic;
+using TellaDor.Services.Replay.DataTypes;
+using Zenject;
+
+namespace TellaDor.Services.Replay
+{
+	public class ReplayOptionalCargoRecorder : ReplayBaseRecorder
+	{
+		private List<VehicleTextureDescriptor> _descriptors;
+		private ReplayMultipleIntData value;
+		
+		public override RecorderID ID => RecorderID.OPTIONAL_CARGO_PIECES;
+
+		protected override void WriteDefaultData()
+		{
+			Writer.Write((short)_descriptors.Count);
+		}
+
+		protected override void Init()
+		{
+			_descriptors = new List<VehicleTextureDescriptor>();
+			_descriptors.AddRange(GetComponentsInChildren<VehicleTextureDescriptor>(true));
+			for (int i = 0; i < _descriptors.Count; i++)
+			{
+				if (ObjectUtil.IsNotNull(_descriptors[i].GetComponent<CargoDescriptor>()))
+				{
+					_descriptors.Remove(_descriptors[i]);
+					i--;
+				}
+			}
+		}
+
+		protected override void DoRecord()
+		{
+			int[] statusArray = new int[_descriptors.Count];
+			for (int i = 0; i < _descriptors.Count; i++)
+			{
+				statusArray[i] = 100 * i + _descriptors[i].TransformPivots[0].ObjectPositionY;
+			}
+			value = new ReplayMultipleIntData(statusArray);
+			value.Write(Writer);
+		}
+
+		protected override bool HasToRecord()
+		{
+			return FirstFrame;
+		}
+
+		public override bool ShouldAddRecorder()
+		{
+			return ObjectUtil.IsNotNull(GetComponent<OptionalCargoSync>());
+		}
+		
+		public override void DefaultConfiguration()
+		{
+			base.DefaultConfiguration();
+			Rate = 1;
+			MemoryReservationInKiloBytes = 1;
+		}
+	}
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class BackhoeLoaderSeatDescriptor : BaseVehicleDescriptor
+{
+    public Transform RotatingSeat;
+}

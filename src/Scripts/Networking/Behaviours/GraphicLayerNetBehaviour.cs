@@ -1,0 +1,49 @@
+using UnityEngine;
+using UnityEngine.Networking;
+
+public class GraphicLayerNetBehaviour : NetAuthorityBehaviour {
+    
+    public LayerMask destinyLayer = 1;
+	private LayerMask oldLayer;
+	private bool initialized;
+	private int layerIndex = 0;
+
+	private void Update() {
+		if (initialized) {
+			return;
+		}
+		if (!authorized) {
+			return;
+		}
+		initialized = true;
+		if (hasAuthority) {
+			return;
+		}
+
+		int layerMask = destinyLayer.value;
+		while (layerMask > 1)
+		{
+			layerMask = layerMask >> 1;
+			layerIndex += 1;
+		}
+
+		SetLayer(transform);
+	}
+	
+	private void SetLayer(Transform t) {
+		t.gameObject.layer = layerIndex;
+		foreach (Transform child in t) {
+			SetLayer(child);
+		}
+	}
+	
+	protected override void AddBehaviourToGameObject() { }
+	protected override bool ShouldAddBehaviour() {
+		return ObjectUtil.IsNotNull(GetComponent<VehicleMeshDescriptor>());
+	}
+
+	protected override void DefaultConfiguration() {
+		sendRate = 0;
+	}
+
+}

@@ -1,0 +1,340 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using TellaDor.Services;
+using UnityEngine;
+using UnityEngine.UI;
+using VehicleDynamics;
+using Zenject;
+
+namespace TellaDor.HUD
+{
+    public class GenericPanelHandler : AbstractHComponent
+    {
+        [Inject] protected IDataBusService databus;
+        [Inject] protected IVehicleDatabaseService vehicledb;
+        [Inject] protected IVehicleService hpq;
+        [Inject] protected ICoroutineService coroutineService;
+
+        protected virtual int KeyState { get; set; } = -1;
+        protected virtual bool IsEngineRunning { get; set; }
+        protected virtual bool IsInitialAnimation { get; set; }
+        protected Dictionary<DataBusKey, List<Image>> sprites = new Dictionary<DataBusKey, List<Image>>();
+
+        private bool _initialized;
+        private NeedleHandler _needleHandler;
+        private bool _updateSpriteStates;
+
+        protected bool Initialized
+        {
+            get => _initialized;
+            set
+            {
+                _initialized = value;
+                if (value)
+                {
+                    SetInitialValues();
+                }
+            }
+        }
+
+        public override void ShowComponent(object screenData)
+        {
+        }
+
+        public override void InitializeComponent(IHScreen screen, IHComponentDescriptor descriptor)
+        {
+            _needleHandler = new NeedleHandler(5.0f, databus, coroutineService);
+            base.InitializeComponent(screen, descriptor);
+            InitDict();
+            SubscribeToBus();
+        }
+
+        protected virtual void InitDict()
+        {
+        }
+
+        protected void AddSprite(DataBusKey key, Image sprite)
+        {
+            if (sprites == null)
+            {
+                sprites = new Dictionary<DataBusKey, List<Image>>();
+            }
+
+            if (!sprites.ContainsKey(key))
+            {
+                sprites.Add(key, new List<Image>());
+            }
+
+            sprites[key].Add(sprite);
+            _updateSpriteStates = true;
+        }
+
+        protected virtual void SubscribeToBus()
+        {
+            databus.SubscribeOnChangeValue(DataBusKey.IgnitionKey, OnIgnitionKey);
+            databus.SubscribeOnChangeValue(DataBusKey.EngineRunning, OnEngineRunning);
+        }
+
+        protected virtual void UnsubscribeToBus()
+        {
+            databus.UnsubscribeOnChangeValue(DataBusKey.IgnitionKey, OnIgnitionKey);
+            databus.UnsubscribeOnChangeValue(DataBusKey.EngineRunning, OnEngineRunning);
+        }
+
+        protected virtual void SetInitialValues()
+        {
+            OnEngineRunning(new DataBusObject(DataBusKey.EngineRunning, false));
+        }
+
+        protected T GetValue<T>(DataBusKey id, T defaultValue)
+        {
+            if (databus.TryRead(id, out DataBusObject data))
+            {
+                return (T) data.Value;
+            }
+
+            return defaultValue;
+        }
+
+        protected virtual void ApplyOnPanel(DataBusObject dataBusObject)
+        {
+            if (IsEngineRunning || (KeyState == 0 && !IsEngineRunning))
+            {
+                foreach (Image image in sprites[dataBusObject.Id])
+                {
+                    SetActive(image, (bool) dataBusObject.Value);
+                }
+            }
+            else
+            {
+                foreach (Image image in sprites[dataBusObject.Id])
+                {
+                    SetActive(image, false);
+                }
+            }
+        }
+
+        protected virtual void ApplyReverseOnPanel(DataBusObject obj)
+        {
+            if (IsEngineRunning || (KeyState == 0 && !IsEngineRunning))
+            {
+                bool value = !(bool) obj.Value;
+                foreach (Image image in sprites[obj.Id])
+                {
+                    SetActive(image, value);
+                }
+            }
+            else
+            {
+                foreach (Image image in sprites[obj.Id])
+                {
+                    SetActive(image, false);
+                }
+            }
+        }
+
+        public void SetActive(Image sprite, bool set)
+        {
+            var color = sprite.color;
+            color.a = set ? 1.0f : 0.0f;
+            sprite.color = color;
+        }
+
+        public void SetActive(Graphic graphic, bool set)
+        {
+            var color = graphic.color;
+            color.a = set ? 1.0f : 0.0f;
+            graphic.color = color;
+        }
+
+        protected virtual void OnEngineRunning(DataBusObject dataBusObject)
+        {
+            IsEngineRunning = (bool) dataBusObject.Value;
+            if (KeyState == -1 && !IsEngineRunning)
+            {
+                ForceDisplayIndicators(false);
+            }
+            else
+            {
+                DisplayIndicators(false);
+            }
+        }
+
+        protected virtual void OnIgnitionKey(DataBusObject dataBusObject)
+        {
+            KeyState = (int) dataBusObject.Value;
+            if (KeyState == 0 && !IsEngineRunning)
+            {
+                coroutineService.StartCoroutine(this, InitialAnimation(2.0f));
+            }
+            else if (KeyState == -1)
+            {
+                coroutineService.StopAllCoroutines(this);
+                IsInitialAnimation = false;
+                ForceDisplayIndicators(false);
+            }
+        }
+
+        protected virtual void DisplayIndicators(bool state)
+        {
+            if (!_updateSpriteStates)
+            {
+                return;
+            }
+
+            foreach (KeyValuePair<DataBusKey, List<Image>> pair in sprites)
+            {
+                foreach (Image image in pair.Value)
+                {
+                    SetActive(image, GetValue(pair.Key, state));
+                }
+            }
+        }
+
+        protected virtual void ForceDisplayIndicators(bool state)
+        {
+            if (!_updateSpriteStates)
+            {
+                return;
+            }
+
+            foreach (KeyValuePair<DataBusKey, List<Image>> pair in sprites)
+            {
+                foreach (Image image in pair.Value)
+                {
+                    SetActive(image, state);
+                }
+            }
+        }
+
+        private IEnumerator<float> InitialAnimation(float seconds)
+        {
+            IsInitialAnimation = true;
+            ForceDisplayIndicators(true);
+            yield return CoroutineUtils.WaitForSeconds(seconds);
+            IsInitialAnimation = false;
+            DisplayIndicators(false);
+        }
+
+        protected bool IsAnyLightOn()
+        {
+            return TryRead(DataBusKey.PositionLights) || TryRead(DataBusKey.BeamLights) ||
+                   TryRead(DataBusKey.FullBeamLights) || TryRead(DataBusKey.FrontFogLights) ||
+                   TryRead(DataBusKey.RearFogLights);
+        }
+
+        protected bool TryRead(DataBusKey id)
+        {
+            bool isOn = false;
+            if (databus.TryRead(id, out DataBusObject data))
+            {
+                isOn = (bool) data.Value;
+            }
+
+            return isOn;
+        }
+
+        protected virtual void Close()
+        {
+            coroutineService.StopAllCoroutines(this);
+            UnsubscribeToBus();
+            _needleHandler.Close();
+            if (!_updateSpriteStates)
+            {
+                return;
+            }
+
+            foreach (DataBusKey key in sprites.Keys.ToList())
+            {
+                sprites[key].Clear();
+                sprites[key] = null;
+            }
+
+            sprites.Clear();
+            sprites = null;
+        }
+
+        private void OnDestroy()
+        {
+            Close();
+        }
+
+        protected virtual void DrawBar(DataBusObject dataBusObject, AbstractHComponentDescriptor.Bar bar)
+        {
+            float speed = (float) dataBusObject.Value;
+            float min = bar.MinValue;
+            float max = bar.MaxValue;
+            for (int index = 0; index < bar.BarComponents.Length; index++)
+            {
+                SetActive(bar.BarComponents[index],
+                    (speed >= ((max - min) / bar.BarComponents.Length) * index + min));
+            }
+        }
+
+        protected void SetImagesActive(Image[] images, bool state)
+        {
+            foreach (Image image in images)
+            {
+                SetActive(image, state);
+            }
+        }
+
+        protected void SetTextsActive(Text[] text, bool state)
+        {
+            foreach (Text t in text)
+            {
+                SetActive(t, state);
+            }
+        }
+
+        protected float NeedleVelocity
+        {
+            get => _needleHandler.NeedleVelocity;
+            set => _needleHandler.NeedleVelocity = value;
+        }
+
+        protected virtual void RegisterNeedle(AbstractHComponentDescriptor.Needle needle, Func<float> needleValue)
+        {
+            _needleHandler.RegisterNeedle(needle, needleValue);
+        }
+
+        protected virtual void RegisterNeedleInBounds(AbstractHComponentDescriptor.Needle needle,
+            Func<float> needleValue)
+        {
+            _needleHandler.RegisterNeedleInBounds(needle, needleValue);
+        }
+
+        protected float NeedleValueFor(DataBusKey id)
+        {
+            return _needleHandler.NeedleValueFor(id);
+        }
+
+        protected void SetRotation(Transform pivot, float rotation)
+        {
+            _needleHandler.SetRotation(pivot, rotation);
+        }
+
+        protected float CalculateRotation(AbstractHComponentDescriptor.Needle needle, float value)
+        {
+            return _needleHandler.CalculateRotation(needle, value);
+        }
+
+        protected float CalculateNeedleValue(AbstractHComponentDescriptor.Needle needle, Func<float> value)
+        {
+            return _needleHandler.CalculateNeedleValue(needle, value);
+        }
+
+        protected float KeepAngleInBounds(float currentValue)
+        {
+            return _needleHandler.KeepAngleInBounds(currentValue);
+        }
+
+
+        protected System.Collections.IEnumerator SmoothRotation(AbstractHComponentDescriptor.Needle needle,
+            Func<float> needleValue)
+        {
+            return _needleHandler.SmoothRotation(needle, needleValue);
+        }
+    }
+}

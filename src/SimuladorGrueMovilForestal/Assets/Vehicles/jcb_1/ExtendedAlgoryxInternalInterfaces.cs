@@ -1,0 +1,20 @@
+using UnityEngine;
+using VehicleDynamics.Components;
+using VehicleDynamics.ComponentBasedModel;
+using VehicleDynamics.Interfaces;
+
+namespace VehicleDynamics.AGX
+{
+    public class ExtendedAlgoryxInternalInterfaces : AlgoryxInternalInterfaces
+    {
+        public Transform VehicleVelocityRigidBody;
+
+        public override void Init()
+        {
+            _vehicleRigidbody = new AlgoryxVehicleRigidbody(VehicleVelocityRigidBody);
+            _vehicleTransform = AlgoryxPhysicsRigidbody.gameObject.AddComponent<VehicleTransformAGX>();
+            _vehicleTransform.SetBaseTransform(AlgoryxPhysicsRigidbody);
+            _vehicleSizeQuery = new BasicVehicleSizeQuery();
+        }
+    }
+}

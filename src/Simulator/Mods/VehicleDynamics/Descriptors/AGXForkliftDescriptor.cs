@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class AGXForkliftDescriptor : BaseVehicleDescriptor
+{
+    public Animator MastAnimatorController;
+    public Animator MastHydraulicsAnimatorController;
+}

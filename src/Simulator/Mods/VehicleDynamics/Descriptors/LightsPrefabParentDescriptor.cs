@@ -1,0 +1,6 @@
+using UnityEngine;
+
+internal class LightsPrefabParentDescriptor : BaseVehicleDescriptor
+{
+    public Transform LightsPrefabParent;
+}

@@ -1,0 +1,20 @@
+using PLUME;
+using PLUME.Sim.Components;
+using VehicleDynamics;
+
+namespace TellaDor.Services.Bus
+{
+	public class RipperWriter : ComponentWriter<IRipper, RipperWriter>, IBusWriter
+	{
+		public void Write()
+		{
+			bus.Write(DataBusKey.RipperLift, component.LiftPosition);
+			bus.Write(DataBusKey.RipperTilt, component.TiltPosition);
+			bus.Write(DataBusKey.InputsBlocked, component.InputsBlocked);
+		}
+
+		public void Dispose()
+		{
+		}
+	}
+}

@@ -1,0 +1,8 @@
+namespace VehicleDynamics.Input
+{
+	public class CommonInput : VehicleDynamicsProBasicInput
+	{
+		public BreakdownInput breakdownInput;
+
+	}
+}

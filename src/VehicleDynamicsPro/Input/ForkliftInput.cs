@@ -1,0 +1,7 @@
+namespace VehicleDynamics.Input
+{
+	public class ForkliftInput : VehicleDynamicsProBasicInput
+    {
+		public ForkInput forkInput;
+    }
+}

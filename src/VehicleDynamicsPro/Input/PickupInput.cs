@@ -1,0 +1,7 @@
+namespace VehicleDynamics.Input
+{
+	public class PickupInput : VehicleDynamicsProBasicInput
+	{
+		public Pickup4x4Input pickup4x4Input;
+	}
+}

@@ -1,0 +1,8 @@
+namespace VehicleDynamics.Input
+{
+	
+	public class ReachStackerInput : VehicleDynamicsProBasicInput
+	{
+        public SpreaderInput spreaderInput;
+    }
+}

@@ -1,0 +1,10 @@
+using UnityEngine;
+
+namespace VehicleDynamics{
+	public interface IBackhoeLoader {
+
+
+		BackhoeLoader.SeatPositionType SeatPosition { get; }
+		void SetSeatPosition (BackhoeLoader.SeatPositionType position);
+	}
+}

@@ -1,0 +1,5 @@
+namespace VehicleDynamics{
+	public interface IClutch {
+		float NormalizedClutch { get; set; }		
+	}
+}

@@ -1,0 +1,5 @@
+namespace VehicleDynamics{
+	public interface IDeadMan {
+		bool IsDead { get; set; }
+	}
+}

@@ -1,0 +1,6 @@
+namespace VehicleDynamics{
+	public interface IEmergencyStop
+	{
+		bool Stopped { get; set; }
+	}
+}

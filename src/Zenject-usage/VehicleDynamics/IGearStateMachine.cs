@@ -1,0 +1,6 @@
+namespace VehicleDynamics
+{
+	public interface IGearStateMachine {
+		void NextGear(GearboxStateMachine.Event e);
+	}
+}

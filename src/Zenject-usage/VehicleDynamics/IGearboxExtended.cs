@@ -1,0 +1,8 @@
+using UnityEngine;
+
+namespace VehicleDynamics{
+	public interface IGearboxExtended : IGearbox
+	{
+		void SetAutomaticMode (GearboxAutomaticGear _mode);
+	}
+}

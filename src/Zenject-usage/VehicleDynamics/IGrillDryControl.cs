@@ -1,0 +1,7 @@
+namespace VehicleDynamics
+{
+	public interface IGrillDryControl {
+		bool GrillsAreDrying();
+		void SetDryer(bool dryerEnabled);    
+	}
+}

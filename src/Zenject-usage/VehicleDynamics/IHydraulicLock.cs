@@ -1,0 +1,5 @@
+namespace VehicleDynamics{
+	public interface IHydraulicLock {
+		bool IsLocked { get; set; }
+	}
+}

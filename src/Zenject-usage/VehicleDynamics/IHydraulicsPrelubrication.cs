@@ -1,0 +1,6 @@
+namespace VehicleDynamics
+{
+	public interface IHydraulicsPrelubrication {
+		bool IsPrelubricating { get; }  
+	}
+}

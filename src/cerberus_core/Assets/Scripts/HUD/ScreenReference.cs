@@ -1,0 +1,14 @@
+using System;
+using System.Xml.Serialization;
+using UnityEngine;
+
+namespace TellaDor.HUD {
+	[Serializable]
+	public class ScreenReference {
+		[SerializeField]
+		public string id;
+
+		[SerializeField]
+		public string[] prefabPath;
+	}
+}

@@ -1,0 +1,19 @@
+using AwesomeTechnologies.Common;
+using UnityEngine;
+using VehicleDynamics.Constructionmachine.Base;
+using VehicleDynamics.Softmodule;
+using VehiclePhysics;
+
+namespace VehicleDynamics.ComponentBasedModel
+{
+    [System.Serializable]
+    public class CraneCycle
+    {
+        public int Id;
+        public float Load;
+        public float LoadTravelTime;
+        public float AvgRpm;
+        public float AvgLoadPercentage;
+        public float AvgLoadHeight;
+    }
+}

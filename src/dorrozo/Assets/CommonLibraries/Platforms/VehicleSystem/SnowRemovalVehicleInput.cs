@@ -1,0 +1,7 @@
+namespace VehicleDynamics.Input
+{
+  public class SnowRemovalVehicleInput : VehicleDynamicsProBasicInput
+  {
+    public SnowPlowInput snowPlowInput;
+  }
+}

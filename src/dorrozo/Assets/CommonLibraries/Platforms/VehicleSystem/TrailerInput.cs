@@ -1,0 +1,10 @@
+namespace VehicleDynamics.Input
+{
+  public class TrailerInput : VehicleDynamicsProBasicInput
+  {
+    public TrailerBrakesInput brakes;
+    public AidsInput aidsInput;
+    public CargoInput cargoInput;
+    public DoorsInput doorsInput;
+  }
+}

@@ -1,0 +1,6 @@
+namespace VehicleDynamics{
+	public enum FanSpeedState 
+	{
+		zero, one, two=10, three=11
+	}	
+}

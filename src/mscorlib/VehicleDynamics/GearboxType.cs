@@ -1,0 +1,5 @@
+namespace VehicleDynamics{
+	public enum GearboxType {
+		Manual,Automatic
+	}	
+}
