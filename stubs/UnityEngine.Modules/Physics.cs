@@ -1,0 +1,177 @@
+// Stand-in for Unity's physics module: rigidbodies, colliders and joints as plain value holders; no collision world, so queries find nothing.
+using System;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+    public enum ForceMode { Force = 0, Impulse = 1, VelocityChange = 2, Acceleration = 5 }
+
+    [Flags]
+    public enum RigidbodyConstraints
+    {
+        None = 0, FreezePositionX = 2, FreezePositionY = 4, FreezePositionZ = 8, FreezePosition = 14,
+        FreezeRotationX = 16, FreezeRotationY = 32, FreezeRotationZ = 64, FreezeRotation = 112, FreezeAll = 126
+    }
+
+    public class Rigidbody : Component
+    {
+        Vector3 ownPosition;
+        Quaternion ownRotation = Quaternion.identity;
+        bool sleeping;
+
+        public float mass = 1f;
+        public bool isKinematic;
+        public bool useGravity = true;
+        public Vector3 velocity;
+        public Vector3 angularVelocity;
+        public Vector3 centerOfMass;
+        public Vector3 inertiaTensor = Vector3.one;
+        public Quaternion inertiaTensorRotation = Quaternion.identity;
+        public RigidbodyConstraints constraints;
+        public bool freezeRotation
+        {
+            get => (constraints & RigidbodyConstraints.FreezeRotation) == RigidbodyConstraints.FreezeRotation;
+            set => constraints = value ? constraints | RigidbodyConstraints.FreezeRotation : constraints & ~RigidbodyConstraints.FreezeRotation;
+        }
+
+        // A body on an object moves its transform; one made with new keeps its own pose.
+        public Vector3 position
+        {
+            get => gameObject != null ? transform.position : ownPosition;
+            set { if (gameObject != null) transform.position = value; else ownPosition = value; }
+        }
+        public Quaternion rotation
+        {
+            get => gameObject != null ? transform.rotation : ownRotation;
+            set { if (gameObject != null) transform.rotation = value; else ownRotation = value; }
+        }
+
+        public void WakeUp() => sleeping = false;
+        public void Sleep() { sleeping = true; velocity = Vector3.zero; angularVelocity = Vector3.zero; }
+        public void ResetInertiaTensor() { inertiaTensor = Vector3.one * mass; inertiaTensorRotation = Quaternion.identity; }
+
+        // A force changes the velocity at once by what one fixed step of Unity's solver would add.
+        public void AddForce(Vector3 force, ForceMode mode = ForceMode.Force) { velocity += Change(force, mode, mass); sleeping = false; }
+        public void AddRelativeForce(Vector3 force, ForceMode mode = ForceMode.Force) => AddForce(rotation * force, mode);
+        public void AddTorque(Vector3 torque, ForceMode mode = ForceMode.Force)
+        {
+            var frame = rotation * inertiaTensorRotation;
+            var local = Quaternion.Inverse(frame) * torque;
+            if (mode == ForceMode.Force || mode == ForceMode.Impulse)
+                local = new Vector3(local.x / Positive(inertiaTensor.x), local.y / Positive(inertiaTensor.y), local.z / Positive(inertiaTensor.z));
+            angularVelocity += Change(frame * local, mode, 1f);
+            sleeping = false;
+        }
+        public void AddRelativeTorque(Vector3 torque, ForceMode mode = ForceMode.Force) => AddTorque(rotation * torque, mode);
+
+        static float Positive(float v) => v > 0f ? v : 1f;
+        static Vector3 Change(Vector3 f, ForceMode mode, float m)
+        {
+            switch (mode)
+            {
+                case ForceMode.Force: return f / Positive(m) * Time.fixedDeltaTime;
+                case ForceMode.Acceleration: return f * Time.fixedDeltaTime;
+                case ForceMode.Impulse: return f / Positive(m);
+                default: return f;
+            }
+        }
+
+        internal void Step(float dt)
+        {
+            if (isKinematic || sleeping) return;
+            var v = velocity;
+            if (useGravity) v += Physics.gravity * dt;
+            if ((constraints & RigidbodyConstraints.FreezePositionX) != 0) v.x = 0f;
+            if ((constraints & RigidbodyConstraints.FreezePositionY) != 0) v.y = 0f;
+            if ((constraints & RigidbodyConstraints.FreezePositionZ) != 0) v.z = 0f;
+            velocity = v;
+            position += v * dt;
+            if (freezeRotation) angularVelocity = Vector3.zero;
+            var w = angularVelocity;
+            if (w.sqrMagnitude > 0f) rotation = Quaternion.AngleAxis(w.magnitude * dt * Mathf.Rad2Deg, w.normalized) * rotation;
+        }
+    }
+
+    public class PhysicMaterial : Object { }
+
+    public class Collider : Component
+    {
+        public bool enabled = true;
+        public bool isTrigger;
+    }
+
+    public class BoxCollider : Collider
+    {
+        public Vector3 center;
+        public Vector3 size = Vector3.one;
+    }
+
+    // A wheel's ground contact; with no collision world nothing fills it in.
+    public struct WheelHit { }
+
+    public struct RaycastHit
+    {
+        public Vector3 point;
+        public Vector3 normal;
+        public float distance;
+        public Collider collider;
+        public Transform transform => collider != null ? collider.transform : null;
+    }
+
+    public struct ContactPoint
+    {
+        public Vector3 normal;
+        public float separation;
+    }
+
+    // What a collision message carries; with no collision world only code that builds one sends it.
+    public class Collision
+    {
+        public Collider collider;
+        public ContactPoint[] contacts = new ContactPoint[0];
+        public GameObject gameObject => collider != null ? collider.gameObject : null;
+        public Transform transform => collider != null ? collider.transform : null;
+    }
+
+    public class Joint : Component
+    {
+        public Rigidbody connectedBody;
+        public Vector3 anchor;
+        public Vector3 connectedAnchor;
+        public bool autoConfigureConnectedAnchor = true;
+    }
+
+    public class FixedJoint : Joint { }
+
+    public class ConfigurableJoint : Joint
+    {
+        public Vector3 targetPosition;
+        public Quaternion targetRotation = Quaternion.identity;
+    }
+
+    public static class Physics
+    {
+        static readonly HashSet<(Collider, Collider)> ignored = new HashSet<(Collider, Collider)>();
+
+        public static Vector3 gravity { get; set; } = new Vector3(0f, -9.81f, 0f);
+        public static bool autoSimulation { get; set; } = true;
+
+        // No collision world: rays hit nothing.
+        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance = Mathf.Infinity, int layerMask = -5) { hitInfo = default; return false; }
+        public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance = Mathf.Infinity, int layerMask = -5) { hitInfo = default; return false; }
+        public static int RaycastNonAlloc(Vector3 origin, Vector3 direction, RaycastHit[] results, float maxDistance = Mathf.Infinity, int layerMask = -5) => 0;
+
+        public static void IgnoreCollision(Collider a, Collider b, bool ignore = true)
+        {
+            if (ignore) { ignored.Add((a, b)); ignored.Add((b, a)); }
+            else { ignored.Remove((a, b)); ignored.Remove((b, a)); }
+        }
+        public static bool GetIgnoreCollision(Collider a, Collider b) => ignored.Contains((a, b));
+
+        // Moves every non-kinematic rigidbody on an active object by its velocity; the frame loop calls it after each FixedUpdate pass.
+        public static void Simulate(float step)
+        {
+            foreach (var rb in Object.FindObjectsOfType<Rigidbody>()) rb.Step(step);
+        }
+    }
+}

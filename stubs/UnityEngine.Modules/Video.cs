@@ -1,0 +1,22 @@
+// Stand-in for Unity's video module: a player that prepares an existing file or a web URL; nothing is decoded, so a clip has no length and playback ends as it starts.
+using System;
+using System.IO;
+
+namespace UnityEngine.Video
+{
+    public class VideoPlayer : Behaviour
+    {
+        public string url;
+        public RenderTexture targetTexture;
+        public bool isPrepared { get; private set; }
+        public bool isPlaying => false;
+
+        public void Prepare()
+        {
+            isPrepared = !string.IsNullOrEmpty(url) && (url.StartsWith("http://", StringComparison.OrdinalIgnoreCase) || url.StartsWith("https://", StringComparison.OrdinalIgnoreCase)
+                || File.Exists(url.StartsWith("file://", StringComparison.OrdinalIgnoreCase) ? new Uri(url).LocalPath : url));
+        }
+        public void Play() { if (!isPrepared) Prepare(); }
+        public void Stop() => isPrepared = false;
+    }
+}

@@ -1,0 +1,225 @@
+// Stand-in for Unity's runtime services: Debug to the console, Application paths over the repo's folders, Resources,
+// JsonUtility, the legacy Input device (fed by the host), LayerMask, AnimationCurve and ScriptableObject.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Text.Json;
+
+namespace UnityEngine
+{
+    public enum LogType { Error, Assert, Warning, Log, Exception }
+
+    public static class Debug
+    {
+        public static void Log(object message) => Write(LogType.Log, message, null);
+        public static void Log(object message, Object context) => Write(LogType.Log, message, context);
+        public static void LogFormat(string format, params object[] args) => Log(string.Format(format, args));
+        public static void LogWarning(object message) => Write(LogType.Warning, message, null);
+        public static void LogWarning(object message, Object context) => Write(LogType.Warning, message, context);
+        public static void LogWarningFormat(string format, params object[] args) => LogWarning(string.Format(format, args));
+        public static void LogError(object message) => Write(LogType.Error, message, null);
+        public static void LogError(object message, Object context) => Write(LogType.Error, message, context);
+        public static void LogErrorFormat(string format, params object[] args) => LogError(string.Format(format, args));
+        public static void LogException(Exception e) => LogException(e, null);
+        public static void LogException(Exception e, Object context) => Write(LogType.Exception, e, context);
+        public static void DrawLine(Vector3 start, Vector3 end, Color color = default, float duration = 0f) { }
+        public static void DrawRay(Vector3 start, Vector3 dir, Color color = default, float duration = 0f) { }
+
+        static void Write(LogType type, object message, Object context)
+        {
+            string text = message?.ToString() ?? "Null";
+            string stack = message is Exception e ? e.StackTrace ?? "" : "";
+            Console.WriteLine(type == LogType.Log ? text : $"{type}: {text}");
+            Application.RaiseLog(text, stack, type);
+        }
+    }
+
+    public static class Application
+    {
+        static string data;
+        public delegate void LogCallback(string condition, string stackTrace, LogType type);
+        public static event LogCallback logMessageReceived;
+        internal static void RaiseLog(string text, string stack, LogType type) => logMessageReceived?.Invoke(text, stack, type);
+
+        public static bool isPlaying => true;
+        public static bool isEditor => false;
+        public static int targetFrameRate { get; set; } = -1;
+        /// <summary>The game's data folder: UNITY_DATA_PATH, else the "data" folder of the repo that holds the working directory.</summary>
+        public static string dataPath
+        {
+            get
+            {
+                if (data != null) return data;
+                data = Environment.GetEnvironmentVariable("UNITY_DATA_PATH");
+                for (var dir = new DirectoryInfo(Directory.GetCurrentDirectory()); data == null && dir != null; dir = dir.Parent)
+                    if (Directory.Exists(Path.Combine(dir.FullName, "data")) && File.Exists(Path.Combine(dir.FullName, "not-built.txt"))) data = Path.Combine(dir.FullName, "data");
+                return data ??= Path.Combine(Directory.GetCurrentDirectory(), "data");
+            }
+            set => data = value;
+        }
+        public static string streamingAssetsPath => Path.Combine(dataPath, "StreamingAssets");
+        public static string persistentDataPath => Path.Combine(Path.GetTempPath(), "simulator-persistent");
+        public static void OpenURL(string url) => Debug.Log("OpenURL: " + url);
+        public static void Quit() => Debug.Log("Application.Quit");
+    }
+
+    public static class Resources
+    {
+        static readonly Dictionary<string, Object> registered = new Dictionary<string, Object>();
+        /// <summary>Host API: a prefab or asset built in code, found by Load under this path.</summary>
+        public static void Register(string path, Object asset) => registered[path] = asset;
+
+        public static T Load<T>(string path) where T : Object => Load(path, typeof(T)) as T;
+        public static Object Load(string path) => Load(path, typeof(Object));
+        public static Object Load(string path, Type type)
+        {
+            if (path != null && registered.TryGetValue(path, out var asset) && type.IsInstanceOfType(asset)) return asset;
+            if (path != null && type.IsAssignableFrom(typeof(TextAsset)))
+            {
+                var dir = Path.Combine(Application.dataPath, "Resources", Path.GetDirectoryName(path) ?? "");
+                var file = Directory.Exists(dir) ? Directory.GetFiles(dir, Path.GetFileName(path) + ".*").FirstOrDefault() : null;
+                if (file != null) return new TextAsset(File.ReadAllText(file)) { name = Path.GetFileName(path) };
+            }
+            return null;
+        }
+        public static AsyncOperation UnloadUnusedAssets() { var op = new AsyncOperation(); op.Complete(); return op; }
+    }
+
+    public class TextAsset : Object
+    {
+        public TextAsset(string text) { this.text = text; }
+        public string text { get; }
+        public byte[] bytes => System.Text.Encoding.UTF8.GetBytes(text);
+    }
+
+    public static class JsonUtility
+    {
+        static readonly JsonSerializerOptions options = new JsonSerializerOptions { IncludeFields = true };
+        public static T FromJson<T>(string json) => JsonSerializer.Deserialize<T>(json, options);
+        public static string ToJson(object obj) => JsonSerializer.Serialize(obj, obj.GetType(), options);
+    }
+
+    public class ScriptableObject : Object
+    {
+        public static T CreateInstance<T>() where T : ScriptableObject => (T)CreateInstance(typeof(T));
+        public static ScriptableObject CreateInstance(Type type)
+        {
+            var so = (ScriptableObject)Activator.CreateInstance(type, true);
+            type.GetMethod("Awake", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic, null, Type.EmptyTypes, null)?.Invoke(so, null);
+            type.GetMethod("OnEnable", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic, null, Type.EmptyTypes, null)?.Invoke(so, null);
+            return so;
+        }
+    }
+
+    [Serializable]
+    public struct LayerMask
+    {
+        static readonly List<string> layers = new List<string> { "Default", "TransparentFX", "Ignore Raycast", "", "Water", "UI" };
+        public int value;
+        public static implicit operator int(LayerMask m) => m.value;
+        public static implicit operator LayerMask(int v) => new LayerMask { value = v };
+        /// <summary>Layers past Unity's built-in ones are named as the project asks for them, as its tag manager would list them.</summary>
+        public static int NameToLayer(string name)
+        {
+            int i = layers.IndexOf(name);
+            if (i < 0 && !string.IsNullOrEmpty(name) && layers.Count < 32) { layers.Add(name); i = layers.Count - 1; }
+            return i;
+        }
+        public static string LayerToName(int layer) => layer >= 0 && layer < layers.Count ? layers[layer] : "";
+        public static int GetMask(params string[] names) => names.Select(NameToLayer).Where(i => i >= 0).Aggregate(0, (m, i) => m | 1 << i);
+    }
+
+    [Serializable]
+    public struct Keyframe
+    {
+        public float time, value, inTangent, outTangent;
+        public Keyframe(float time, float value) : this(time, value, 0f, 0f) { }
+        public Keyframe(float time, float value, float inTangent, float outTangent) { this.time = time; this.value = value; this.inTangent = inTangent; this.outTangent = outTangent; }
+    }
+
+    [Serializable]
+    public class AnimationCurve
+    {
+        public Keyframe[] keys;
+        public AnimationCurve(params Keyframe[] keys) { this.keys = keys ?? new Keyframe[0]; }
+        public int length => keys.Length;
+        public Keyframe this[int i] => keys[i];
+        public static AnimationCurve Linear(float t0, float v0, float t1, float v1)
+        {
+            float slope = t1 != t0 ? (v1 - v0) / (t1 - t0) : 0f;
+            return new AnimationCurve(new Keyframe(t0, v0, 0f, slope), new Keyframe(t1, v1, slope, 0f));
+        }
+        public int AddKey(float time, float value)
+        {
+            var list = keys.ToList();
+            list.Add(new Keyframe(time, value));
+            keys = list.OrderBy(k => k.time).ToArray();
+            return Array.FindIndex(keys, k => k.time == time);
+        }
+        /// <summary>Cubic Hermite between keys with their tangents; clamped outside the first and last key.</summary>
+        public float Evaluate(float t)
+        {
+            if (keys.Length == 0) return 0f;
+            if (t <= keys[0].time) return keys[0].value;
+            if (t >= keys[keys.Length - 1].time) return keys[keys.Length - 1].value;
+            int i = 0;
+            while (keys[i + 1].time < t) i++;
+            Keyframe a = keys[i], b = keys[i + 1];
+            float dt = b.time - a.time, s = (t - a.time) / dt, s2 = s * s, s3 = s2 * s;
+            return (2 * s3 - 3 * s2 + 1) * a.value + (s3 - 2 * s2 + s) * a.outTangent * dt + (-2 * s3 + 3 * s2) * b.value + (s3 - s2) * b.inTangent * dt;
+        }
+    }
+
+    public static class Screen
+    {
+        public static int width { get; set; } = 1920;
+        public static int height { get; set; } = 1080;
+    }
+
+    public static class Gizmos
+    {
+        public static Color color { get; set; }
+        public static Matrix4x4 matrix { get; set; } = Matrix4x4.identity;
+        public static void DrawLine(Vector3 from, Vector3 to) { }
+        public static void DrawSphere(Vector3 center, float radius) { }
+    }
+
+    public enum KeyCode
+    {
+        None = 0, Backspace = 8, Tab = 9, Return = 13, Escape = 27, Space = 32,
+        Alpha0 = 48, Alpha1, Alpha2, Alpha3, Alpha4, Alpha5, Alpha6, Alpha7, Alpha8, Alpha9,
+        A = 97, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z,
+        Delete = 127,
+        Keypad0 = 256, Keypad1, Keypad2, Keypad3, Keypad4, Keypad5, Keypad6, Keypad7, Keypad8, Keypad9,
+        KeypadPeriod, KeypadDivide, KeypadMultiply, KeypadMinus, KeypadPlus, KeypadEnter, KeypadEquals,
+        UpArrow, DownArrow, RightArrow, LeftArrow, Insert, Home, End, PageUp, PageDown,
+        F1, F2, F3, F4, F5, F6, F7, F8, F9, F10, F11, F12,
+        RightShift = 303, LeftShift, RightControl, LeftControl, RightAlt, LeftAlt,
+        Mouse0 = 323, Mouse1, Mouse2,
+        Joystick1Button0 = 350, Joystick1Button1, Joystick1Button2, Joystick1Button3, Joystick1Button4, Joystick1Button5,
+        Joystick1Button6, Joystick1Button7, Joystick1Button8, Joystick1Button9, Joystick1Button10, Joystick1Button11
+    }
+
+    /// <summary>The legacy input device: keys, buttons and axes are fed by the host (SetKey, SetAxis) and read by the project.</summary>
+    public static class Input
+    {
+        static readonly Dictionary<KeyCode, (bool held, int frame)> keys = new Dictionary<KeyCode, (bool, int)>();
+        static readonly Dictionary<string, (bool held, int frame)> buttons = new Dictionary<string, (bool, int)>();
+        static readonly Dictionary<string, float> axes = new Dictionary<string, float>();
+
+        public static void SetKey(KeyCode key, bool held) { if (GetKey(key) != held) keys[key] = (held, Time.frameCount + 1); }
+        public static void SetButton(string name, bool held) { if (GetButton(name) != held) buttons[name] = (held, Time.frameCount + 1); }
+        public static void SetAxis(string name, float value) => axes[name] = value;
+
+        public static bool GetKey(KeyCode key) => keys.TryGetValue(key, out var k) && k.held;
+        public static bool GetKeyDown(KeyCode key) => keys.TryGetValue(key, out var k) && k.held && k.frame == Time.frameCount;
+        public static bool GetKeyUp(KeyCode key) => keys.TryGetValue(key, out var k) && !k.held && k.frame == Time.frameCount;
+        public static bool GetButton(string name) => buttons.TryGetValue(name, out var b) && b.held;
+        public static bool GetButtonDown(string name) => buttons.TryGetValue(name, out var b) && b.held && b.frame == Time.frameCount;
+        public static float GetAxis(string name) => axes.TryGetValue(name, out var v) ? v : 0f;
+        public static bool GetMouseButtonDown(int button) => GetKeyDown(KeyCode.Mouse0 + button);
+        public static Vector3 mousePosition { get; set; }
+        public static string[] GetJoystickNames() => new string[0];
+    }
+}

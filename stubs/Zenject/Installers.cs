@@ -1,0 +1,29 @@
+// Stand-in for Zenject: installers, which add bindings to the container of the context that runs them.
+using UnityEngine;
+
+namespace Zenject
+{
+    public interface IInstaller
+    {
+        void InstallBindings();
+    }
+
+    /// <summary>An installer that is a component; a context injects it, then calls InstallBindings.</summary>
+    public class MonoInstaller : MonoBehaviour, IInstaller
+    {
+        [Inject] protected DiContainer Container;
+
+        public virtual void InstallBindings() { }
+        public virtual void Start() { }
+    }
+
+    /// <summary>An installer that is an asset (a ScriptableObject holding settings).</summary>
+    public class ScriptableObjectInstaller : ScriptableObject, IInstaller
+    {
+        [Inject] protected DiContainer Container;
+
+        public virtual void InstallBindings() { }
+    }
+
+    public class ScriptableObjectInstaller<TDerived> : ScriptableObjectInstaller where TDerived : ScriptableObjectInstaller<TDerived> { }
+}
