@@ -171,6 +171,14 @@ namespace UnityEngine
         }
     }
 
+    public interface ISerializationCallbackReceiver
+    {
+        void OnBeforeSerialize();
+        void OnAfterDeserialize();
+    }
+
+    public enum ScreenOrientation { Portrait = 1, PortraitUpsideDown, LandscapeLeft, LandscapeRight }
+
     public static class Screen
     {
         public static int width { get; set; } = 1920;
