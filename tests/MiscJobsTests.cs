@@ -1,4 +1,5 @@
 using UnityEngine;
+using UnityEngine.SceneManagement;
 using Xunit;
 
 // Group 53: files that stand alone.
@@ -12,5 +13,21 @@ public class MiscJobsTests
         spinner.rotationsPerMinute = 10f;
         EngineLoop.Run(0.5f, Host.Program.FrameStep);
         Assert.Equal(30f, spinner.transform.eulerAngles.y, 1);
+    }
+
+    [Fact]
+    public void LoadSceneLoadsTheNamedSceneAndReportsAnUnknownOne()
+    {
+        Host.Boot.Start();
+        SceneManager.RegisterScene("Menu", () => new GameObject("MenuCanvas"));
+        var loader = new GameObject("Loader").AddComponent<TellaDor.LoadScene>();
+        loader.sceneName = "Missing";
+        loader.Load();
+        Assert.Equal(Host.Boot.SceneName, SceneManager.GetActiveScene().name);
+        loader.sceneName = "Menu";
+        loader.Load();
+        Assert.Equal("Menu", SceneManager.GetActiveScene().name);
+        Assert.NotNull(GameObject.Find("MenuCanvas"));
+        Assert.True(loader == null);
     }
 }
