@@ -1,5 +1,4 @@
 using System.Xml.Serialization;
-using TellaDor.Cockpit;
 
 namespace TellaDor
 {

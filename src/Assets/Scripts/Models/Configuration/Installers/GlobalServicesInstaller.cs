@@ -1,0 +1,30 @@
+using TellaDor.Configuration;
+using TellaDor.Services;
+using TellaDor.Services.PerformanceService;
+using TellaDor.Services.VR;
+using TellaDor.Services.WorkFlow;
+using TellaDor.SimulatorModes;
+using Zenject;
+
+/// <summary>
+/// Binds the services that live for the whole run, in the project context: the configuration read from the data folder,
+/// the simulator mode it names, the session's context, the creation of game objects, and the global services that the
+/// global orchestrator initializes, in this order.
+/// </summary>
+public class GlobalServicesInstaller : MonoInstaller
+{
+    public override void InstallBindings()
+    {
+        Container.BindInterfacesTo<ConfigurationFromFile>().AsSingle();
+        Container.Bind<ISimulatorModes>().To<ConfiguredSimulatorModes>().AsSingle();
+        Container.Bind<IContextService>().To<ContextService>().AsSingle();
+        Container.Bind<IGameObjectCreationService>().To<GameObjectCreationService>().AsSingle();
+        Container.Bind<IWorkflowService>().To<WorkflowService>().AsSingle();
+        Container.Bind<ServiceHelper>().AsSingle();
+
+        // Global services (IGlobalService), initialized in this order
+        Container.BindInterfacesTo<CoroutineService>().AsSingle();
+        Container.BindInterfacesTo<GlobalVRService>().AsSingle();
+        Container.BindInterfacesTo<PerformanceService>().AsSingle();
+    }
+}

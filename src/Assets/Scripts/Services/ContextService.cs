@@ -1,0 +1,58 @@
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using UnityEngine;
+
+namespace TellaDor.Services
+{
+    /// <summary>The context of the session, kept in memory for the whole run.</summary>
+    public class ContextService : IContextService
+    {
+        private const string LogTag = "[ContextService]";
+
+        private readonly Dictionary<string, object> variables = new Dictionary<string, object>();
+
+        public Dictionary<string, string> OriginalExerciseParameteres { get; private set; } = new Dictionary<string, string>();
+        public Dictionary<string, string> ModifiedExerciseParameteres { get; private set; } = new Dictionary<string, string>();
+        public IExerciseConfiguration CurrentExerciseConfiguration { get; set; }
+
+        public void ValidateParameters(Dictionary<string, string> parameters)
+        {
+            OriginalExerciseParameteres = new Dictionary<string, string>(parameters);
+            ModifiedExerciseParameteres = new Dictionary<string, string>(parameters);
+        }
+
+        public T GetVariableValue<T>(string name)
+        {
+            if (!variables.TryGetValue(name, out object value))
+            {
+                Debug.LogWarning(LogTag + " The variable " + name + " is not set");
+                return default(T);
+            }
+
+            if (value is T typed)
+            {
+                return typed;
+            }
+
+            if (value is string text)
+            {
+                try
+                {
+                    return (T)Convert.ChangeType(text, typeof(T), CultureInfo.InvariantCulture);
+                }
+                catch (Exception e) when (e is FormatException || e is InvalidCastException || e is OverflowException)
+                {
+                }
+            }
+
+            Debug.LogWarning(LogTag + " The variable " + name + " is not a " + typeof(T).Name);
+            return default(T);
+        }
+
+        public void SetVariableValue(string name, object value)
+        {
+            variables[name] = value;
+        }
+    }
+}

@@ -1,0 +1,72 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Zenject;
+
+namespace TellaDor.Services
+{
+    /// <summary>
+    /// Creates game objects injected by the container of the active scene (the container of the service when that
+    /// scene has no context); entities are the prefabs of the game's resources.
+    /// </summary>
+    public class GameObjectCreationService : IGameObjectCreationService
+    {
+        private const string LogTag = "[GameObjectCreationService]";
+
+        [Inject] private DiContainer container;
+
+        public event Action<GameObject> OnReplayGameObjectSpawn;
+
+        public GameObject Create(GameObject prefab)
+        {
+            GameObject created = SceneContainer().InstantiatePrefab(prefab);
+            OnReplayGameObjectSpawn?.Invoke(created);
+            return created;
+        }
+
+        public GameObject Create(GameObject prefab, Transform parent)
+        {
+            GameObject created = SceneContainer().InstantiatePrefab(prefab);
+            created.transform.SetParent(parent, false);
+            OnReplayGameObjectSpawn?.Invoke(created);
+            return created;
+        }
+
+        public void NetCreate(GameObject prefab, Action<GameObject> onSpawned)
+        {
+            GameObject spawned = Create(prefab);
+            onSpawned?.Invoke(spawned);
+        }
+
+        public void GetEntity(string entityName, Action<GameObject> onLoaded)
+        {
+            GameObject prefab = Resources.Load<GameObject>(entityName);
+            if (prefab == null)
+            {
+                throw new KeyNotFoundException(LogTag + " There is no entity " + entityName);
+            }
+
+            onLoaded(prefab);
+        }
+
+        public void Destroy(GameObject gameObject)
+        {
+            UnityEngine.Object.Destroy(gameObject);
+        }
+
+        private DiContainer SceneContainer()
+        {
+            Scene activeScene = SceneManager.GetActiveScene();
+            foreach (SceneContext context in UnityEngine.Object.FindObjectsOfType<SceneContext>())
+            {
+                if (context.HasRun && context.gameObject.scene == activeScene)
+                {
+                    return context.Container;
+                }
+            }
+
+            return container;
+        }
+    }
+}

@@ -1,0 +1,22 @@
+using System.Collections.Generic;
+
+namespace TellaDor.Services
+{
+    /// <summary>
+    /// What the session shares between its steps: named variables, the exercise chosen to run and its parameters as it
+    /// started (original) and as they are changed while it runs (modified).
+    /// </summary>
+    public interface IContextService
+    {
+        Dictionary<string, string> OriginalExerciseParameteres { get; }
+        Dictionary<string, string> ModifiedExerciseParameteres { get; }
+        IExerciseConfiguration CurrentExerciseConfiguration { get; set; }
+
+        /// <summary>The parameters chosen for the exercise become its original and its modified parameters.</summary>
+        void ValidateParameters(Dictionary<string, string> parameters);
+
+        /// <summary>The variable's value as a T; default when it is not set or is not a T.</summary>
+        T GetVariableValue<T>(string name);
+        void SetVariableValue(string name, object value);
+    }
+}

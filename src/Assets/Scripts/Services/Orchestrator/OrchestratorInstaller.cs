@@ -1,0 +1,59 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using TellaDor.Services.Orchestrator.Plugins;
+using UnityEngine;
+
+namespace TellaDor.Services.Orchestrator
+{
+    /// <summary>
+    /// Binds the scene orchestrator and its plugins, for the scene context. The plugins are the classes of the program
+    /// that implement a plugin interface; each one is bound by its plugin interface, and as an IOrchestratorPlugin with
+    /// that interface as id, which is how the orchestrator resolves the plugins of its list.
+    /// </summary>
+    public class OrchestratorInstaller : SMKMonoInstaller
+    {
+        public override void InstallBindings()
+        {
+            Container.BindInterfacesAndSelfTo<SceneOrchestrator>().AsSingle();
+            BindPlugins();
+        }
+
+        private void BindPlugins()
+        {
+            MethodInfo bindPlugin = typeof(OrchestratorInstaller).GetMethod(nameof(BindPlugin), BindingFlags.Instance | BindingFlags.NonPublic);
+            HashSet<Type> boundInterfaces = new HashSet<Type>();
+
+            IEnumerable<Type> pluginClasses = typeof(IOrchestratorPlugin).Assembly.GetTypes()
+                .Where(type => type.IsClass && !type.IsAbstract && typeof(IOrchestratorPlugin).IsAssignableFrom(type))
+                .OrderBy(type => type.FullName);
+
+            foreach (Type pluginClass in pluginClasses)
+            {
+                foreach (Type pluginInterface in pluginClass.GetInterfaces().Where(IsPluginInterface))
+                {
+                    if (boundInterfaces.Add(pluginInterface))
+                    {
+                        bindPlugin.MakeGenericMethod(pluginInterface, pluginClass).Invoke(this, null);
+                    }
+                    else
+                    {
+                        Debug.LogWarning("OrchestratorInstaller " + pluginInterface.Name + " is already bound; " + pluginClass.Name + " is left out");
+                    }
+                }
+            }
+        }
+
+        private static bool IsPluginInterface(Type type)
+        {
+            return type != typeof(IOrchestratorPlugin) && typeof(IOrchestratorPlugin).IsAssignableFrom(type);
+        }
+
+        private void BindPlugin<TPluginInterface, TPlugin>() where TPlugin : IOrchestratorPlugin, TPluginInterface
+        {
+            Container.Bind<TPluginInterface>().To<TPlugin>().AsSingle();
+            Container.Bind<IOrchestratorPlugin>().WithId(typeof(TPluginInterface)).To<TPlugin>().AsSingle();
+        }
+    }
+}

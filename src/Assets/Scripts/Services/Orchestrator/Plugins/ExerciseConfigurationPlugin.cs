@@ -1,0 +1,44 @@
+using System.Collections.Generic;
+using Zenject;
+
+namespace TellaDor.Services.Orchestrator.Plugins
+{
+    /// <summary>
+    /// Loads the configuration of the exercise to run from the context: the exercise parameters, and the exercise
+    /// configuration chosen in the menus. An exercise needs at least one of them to say its scenery.
+    /// </summary>
+    public class ExerciseConfigurationPlugin : BaseOrchestratorPlugin, IExerciseConfigurationPlugin
+    {
+        private const string ScenarioParam = "SCENARIO";
+
+        [Inject] private IContextService contextService;
+
+        public Dictionary<string, string> ExerciseParams { get; private set; } = new Dictionary<string, string>();
+        public IExerciseConfiguration ExerciseConfiguration { get; private set; }
+
+        public override void Initialize(HUD.IHUDMessage progressMessage)
+        {
+            base.Initialize(progressMessage);
+
+            ExerciseParams = contextService.OriginalExerciseParameteres ?? new Dictionary<string, string>();
+            ExerciseConfiguration = contextService.CurrentExerciseConfiguration;
+
+            if (ExerciseConfiguration == null && !ExerciseParams.ContainsKey(ScenarioParam))
+            {
+                Failed((int)TellaDorOrchestratorErrorCodes.ErrorInExerciseConfiguration,
+                    "There is no exercise to load: no exercise configuration and no " + ScenarioParam + " parameter");
+                return;
+            }
+
+            PrintProgress(ExerciseConfiguration != null ? "Exercise: " + ExerciseConfiguration.Title : "Exercise parameters: " + ExerciseParams.Count);
+            Initialized();
+        }
+
+        public override void Dispose()
+        {
+            ExerciseConfiguration = null;
+            ExerciseParams = new Dictionary<string, string>();
+            Disposed();
+        }
+    }
+}

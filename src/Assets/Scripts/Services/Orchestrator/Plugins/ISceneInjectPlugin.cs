@@ -1,0 +1,7 @@
+namespace TellaDor.Services.Orchestrator.Plugins
+{
+    /// <summary>Injects the game objects of the loaded scenes.</summary>
+    public interface ISceneInjectPlugin : IOrchestratorPlugin
+    {
+    }
+}

@@ -1,0 +1,189 @@
+using System;
+using System.Collections.Generic;
+using TellaDor.Services.Orchestrator.Plugins;
+using TellaDor.SimulatorModes;
+using UnityEngine;
+using Zenject;
+
+namespace TellaDor.Services.Orchestrator
+{
+    /// <summary>
+    /// Loads the exercise in the scene: once the global services are initialized, it runs one after another the plugins
+    /// that OrchestratorPluginsConfigurations lists for the simulator mode, each resolved by its plugin interface. When
+    /// the last one is initialized the orchestrator is ready (OnLoadComplete); a plugin that fails stops the load
+    /// (OnLoadFailed).
+    /// </summary>
+    public class SceneOrchestrator : IOrchestrator, IInitializable, IDisposable
+    {
+        private const string LOG_CAT = "SceneOrchestrator";
+
+        [Inject] private DiContainer container;
+        [Inject] private ISimulatorModes simulatorModes;
+        [InjectOptional] private GlobalOrchestratorFromList globalOrchestrator;
+
+        private readonly HUD.IHUDMessage progressMessage = new HUD.HUDMessage();
+        private readonly List<IOrchestratorPlugin> loadedPlugins = new List<IOrchestratorPlugin>();
+        private readonly List<IInitializeInScene> initializeInSceneSubscribers = new List<IInitializeInScene>();
+
+        private List<Type> pluginsConfiguration;
+        private int currentPluginIndex = -1;
+        private IOrchestratorPlugin currentPlugin;
+
+        public bool OrchestratorReady { get; private set; }
+
+        public event Action OnLoadComplete;
+        public event OrchestratorPluginErrorEvent OnLoadFailed;
+
+        public void Initialize()
+        {
+            if (globalOrchestrator != null && !globalOrchestrator.AreServiceInitialized)
+            {
+                globalOrchestrator.OnInitializationComplete += HandleGlobalInitializationComplete;
+                return;
+            }
+
+            StartLoad();
+        }
+
+        private void HandleGlobalInitializationComplete()
+        {
+            globalOrchestrator.OnInitializationComplete -= HandleGlobalInitializationComplete;
+            StartLoad();
+        }
+
+        private void StartLoad()
+        {
+            pluginsConfiguration = GetPluginsConfiguration();
+            currentPluginIndex = -1;
+            LoadNextPlugin();
+        }
+
+        private List<Type> GetPluginsConfiguration()
+        {
+            if (simulatorModes.IsSimulationMode())
+            {
+                return OrchestratorPluginsConfigurations.SimulationConfiguration;
+            }
+            if (simulatorModes.IsReplayMode())
+            {
+                return OrchestratorPluginsConfigurations.ReplayConfiguration;
+            }
+            if (simulatorModes.IsTrainingManagerMode())
+            {
+                return OrchestratorPluginsConfigurations.TrainingManagerConfiguration;
+            }
+            return OrchestratorPluginsConfigurations.DebugConfiguration;
+        }
+
+        private void LoadNextPlugin()
+        {
+            if (++currentPluginIndex >= pluginsConfiguration.Count)
+            {
+                LoadComplete();
+                return;
+            }
+
+            Type pluginType = pluginsConfiguration[currentPluginIndex];
+            IOrchestratorPlugin plugin;
+            try
+            {
+                plugin = container.ResolveId<IOrchestratorPlugin>(pluginType);
+            }
+            catch (Exception e)
+            {
+                Fail(null, (int)TellaDorOrchestratorErrorCodes.PluginNotFound, "Plugin " + pluginType.Name + " could not be resolved: " + e.Message);
+                return;
+            }
+
+            Debug.Log(LOG_CAT + " Plugin " + pluginType.Name + " (" + (currentPluginIndex + 1) + "/" + pluginsConfiguration.Count + ")");
+            currentPlugin = plugin;
+            loadedPlugins.Add(plugin);
+            plugin.OnPluginInitialized += OnPluginInitialized;
+            plugin.OnPluginError += OnPluginError;
+            progressMessage.message = pluginType.Name;
+
+            try
+            {
+                plugin.Initialize(progressMessage);
+            }
+            catch (Exception e) when (plugin == currentPlugin)
+            {
+                OnPluginError(plugin, (int)TellaDorOrchestratorErrorCodes.ErrorInPluginInitialization, e.ToString());
+            }
+        }
+
+        private void OnPluginInitialized(IOrchestratorPlugin plugin)
+        {
+            plugin.OnPluginInitialized -= OnPluginInitialized;
+            plugin.OnPluginError -= OnPluginError;
+            if (plugin == currentPlugin)
+            {
+                currentPlugin = null;
+                LoadNextPlugin();
+            }
+        }
+
+        private void OnPluginError(IOrchestratorPlugin plugin, int errorCode, string message)
+        {
+            plugin.OnPluginInitialized -= OnPluginInitialized;
+            plugin.OnPluginError -= OnPluginError;
+            currentPlugin = null;
+            Fail(plugin, errorCode, message);
+        }
+
+        private void Fail(IOrchestratorPlugin plugin, int errorCode, string message)
+        {
+            Debug.LogError(LOG_CAT + " The load stopped at " + pluginsConfiguration[currentPluginIndex].Name + " (" + errorCode + "): " + message);
+            OnLoadFailed?.Invoke(plugin, errorCode, message);
+        }
+
+        private void LoadComplete()
+        {
+            OrchestratorReady = true;
+            Debug.Log(LOG_CAT + " Load complete");
+
+            foreach (IInitializeInScene subscriber in initializeInSceneSubscribers.ToArray())
+            {
+                subscriber.InitializeInScene();
+            }
+
+            OnLoadComplete?.Invoke();
+        }
+
+        public void SubscribeInitializeInScene(IInitializeInScene subscriber)
+        {
+            if (OrchestratorReady)
+            {
+                subscriber.InitializeInScene();
+            }
+            else if (!initializeInSceneSubscribers.Contains(subscriber))
+            {
+                initializeInSceneSubscribers.Add(subscriber);
+            }
+        }
+
+        public void Dispose()
+        {
+            if (globalOrchestrator != null)
+            {
+                globalOrchestrator.OnInitializationComplete -= HandleGlobalInitializationComplete;
+            }
+
+            for (int i = loadedPlugins.Count - 1; i >= 0; i--)
+            {
+                try
+                {
+                    loadedPlugins[i].Dispose();
+                }
+                catch (Exception e)
+                {
+                    Debug.LogError(LOG_CAT + " Dispose of " + loadedPlugins[i].GetType().Name + " failed: " + e);
+                }
+            }
+
+            loadedPlugins.Clear();
+            initializeInSceneSubscribers.Clear();
+            OrchestratorReady = false;
+        }
+    }
+}

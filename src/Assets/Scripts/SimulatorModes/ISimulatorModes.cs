@@ -1,0 +1,15 @@
+namespace TellaDor.SimulatorModes
+{
+    /// <summary>The mode the simulator runs in.</summary>
+    public interface ISimulatorModes
+    {
+        Mode Mode { get; }
+        Mode InstallationMode { get; }
+
+        bool IsSimulationMode();
+        bool IsInstructorMode();
+        bool IsReplayMode();
+        bool IsTrainingManagerMode();
+        bool IsTestSceneMode();
+    }
+}

@@ -1,0 +1,24 @@
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+
+/// <summary>Gives a game object several tags, where Unity gives it one.</summary>
+public class MultiTag : MonoBehaviour
+{
+    public List<Tags> Tags = new List<Tags>();
+
+    public bool ContainsTag(Tags tag)
+    {
+        return Tags.Contains(tag);
+    }
+
+    public bool ContainsAnyTagInList(List<Tags> tags)
+    {
+        return Tags.Any(tags.Contains);
+    }
+
+    public IEnumerable<Tags> GetAnyTagInLists(List<Tags> tags)
+    {
+        return Tags.Where(tags.Contains);
+    }
+}

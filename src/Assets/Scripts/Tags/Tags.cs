@@ -1,0 +1,33 @@
+/// <summary>The tags that a MultiTag gives a game object.</summary>
+public enum Tags
+{
+    AGXBucketProp,
+    AGXCollision,
+    Box,
+    Can,
+    Cone,
+    ConeAGXCollision,
+    CrusherAGXCollision,
+    DisabledInTM,
+    DumperAGXCollision,
+    DustParticle,
+    ExcavatorAGXCollision,
+    Furniture,
+    GateInside,
+    GateOutside,
+    Ground,
+    OverheatSmokeFlamesParticle,
+    OverheatSmokeParticle,
+    PipelineAGXCollision,
+    ReplayActiveStatus,
+    ReplayMultipleActiveStatus,
+    RestrictedArea,
+    ScaleSync,
+    SceneInjectable,
+    SetParentSync,
+    StaticAGXProp,
+    Train,
+    TruckAGXCollision,
+    VehicleStoppedOnRoad,
+    WheelLoaderAGXCollision
+}

@@ -1,0 +1,38 @@
+using System;
+using UnityEngine;
+
+namespace TellaDor.Services.WorkFlow
+{
+    /// <summary>The step of the session, changed by the session's flow (ChangeFlowStatus), which raises the step's event.</summary>
+    public class WorkflowService : IWorkflowService
+    {
+        public WorkflowStatus CurrentFlowStatus { get; private set; }
+
+        public event Action OnLogin;
+        public event Action OnLoadSimulation;
+        public event Action OnSimulation;
+        public event Action OnExitSimulation;
+
+        public void ChangeFlowStatus(WorkflowStatus status)
+        {
+            CurrentFlowStatus = status;
+            Debug.Log("[WorkflowService] " + status);
+
+            switch (status)
+            {
+                case WorkflowStatus.Login:
+                    OnLogin?.Invoke();
+                    break;
+                case WorkflowStatus.LoadSimulation:
+                    OnLoadSimulation?.Invoke();
+                    break;
+                case WorkflowStatus.Simulation:
+                    OnSimulation?.Invoke();
+                    break;
+                case WorkflowStatus.ExitSimulation:
+                    OnExitSimulation?.Invoke();
+                    break;
+            }
+        }
+    }
+}

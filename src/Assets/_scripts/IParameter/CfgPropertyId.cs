@@ -1,0 +1,9 @@
+namespace TellaDor.Configuration
+{
+    /// <summary>Keys of the configuration.</summary>
+    public static class CfgPropertyId
+    {
+        public const string Product_InfractionsNotification = "Product_InfractionsNotification";
+        public const string Product_Infraction_Filter = "Product_Infraction_Filter";
+    }
+}

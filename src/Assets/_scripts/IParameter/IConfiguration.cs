@@ -1,0 +1,18 @@
+namespace TellaDor.Configuration
+{
+    /// <summary>
+    /// The configuration of the simulator: the values of its keys (Configuration_* for the installation, Product_* for the
+    /// product), and the settings that the services write in it (IConfigurationWritable).
+    /// </summary>
+    public interface IConfiguration
+    {
+        /// <summary>The key's value converted to T; false, with value left default, when the key is missing or its value is not a T.</summary>
+        bool TryGetValue<T>(string key, out T value);
+
+        /// <summary>The key's value as it is written; null, with an error in the log, when the key is missing.</summary>
+        string GetValue(string key);
+
+        /// <summary>The setting of type T written by a service; default (null), with a warning in the log, when none was written.</summary>
+        T GetSetting<T>();
+    }
+}

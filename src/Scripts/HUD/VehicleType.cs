@@ -1,0 +1,6 @@
+namespace TellaDor.Services.VOT
+{
+    public enum VehicleType
+    {
+    }
+}

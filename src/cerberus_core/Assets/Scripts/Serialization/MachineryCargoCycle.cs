@@ -1,0 +1,6 @@
+namespace TellaDor.Serialization
+{
+    public class MachineryCargoCycle
+    {
+    }
+}

@@ -1,0 +1,48 @@
+// Stands in for AGXUnity.Collide: shapes that create their native geometry on initialize, on the rigid body above them.
+using UnityEngine;
+
+namespace AGXUnity.Collide
+{
+    public abstract class Shape : ScriptComponent
+    {
+        bool isSensor;
+
+        public agxCollide.Geometry NativeGeometry { get; private set; }
+
+        public bool IsSensor
+        {
+            get => isSensor;
+            set { isSensor = value; if (NativeGeometry != null) NativeGeometry.sensor = value; }
+        }
+
+        protected override bool Initialize()
+        {
+            NativeGeometry = new agxCollide.Geometry { name = name, sensor = isSensor };
+            var body = GetComponentInParent<RigidBody>()?.GetInitialized<RigidBody>();
+            if (body != null)
+            {
+                NativeGeometry.body = body.Native;
+                body.Native.geometries.Add(NativeGeometry);
+            }
+            return true;
+        }
+
+        protected override void OnDestroy()
+        {
+            NativeGeometry?.body?.geometries.Remove(NativeGeometry);
+            base.OnDestroy();
+        }
+    }
+
+    public class Box : Shape
+    {
+        public Vector3 HalfExtents { get; set; } = new Vector3(0.5f, 0.5f, 0.5f);
+    }
+
+    public class Cylinder : Shape
+    {
+        public float Radius { get; set; } = 0.5f;
+    }
+
+    public class HeightField : Shape { }
+}

@@ -1,0 +1,149 @@
+// Stands in for AGXUnity constraints: a Constraint with target speed, lock and range controllers beside it that move its angle/position each step.
+using UnityEngine;
+
+namespace AGXUnity
+{
+    public enum ConstraintType { Hinge, Prismatic, CylindricalJoint, LockJoint }
+
+    public class Constraint : ScriptComponent
+    {
+        /// <summary>Primary is the first controller of a kind (translation on a cylindrical joint), Angular the rotation.</summary>
+        public enum ControllerType { Primary, Angular, RANGE }
+
+        agxSDK.Simulation simulation;
+
+        public ConstraintType Type { get; private set; }
+        public agx.Constraint Native { get; private set; }
+
+        /// <summary>Builds a constraint of the given type on a new game object, with a target speed, lock and range
+        /// controller for each degree of freedom (translation first, then rotation), as the editor does.</summary>
+        public static Constraint Create(ConstraintType type)
+        {
+            var go = new GameObject(type.ToString());
+            var constraint = go.AddComponent<Constraint>();
+            constraint.Type = type;
+            int dofs = DofCount(type);
+            for (int i = 0; i < dofs; i++) go.AddComponent<TargetSpeedController>().Dof = i;
+            for (int i = 0; i < dofs; i++) go.AddComponent<LockController>().Dof = i;
+            for (int i = 0; i < dofs; i++) go.AddComponent<RangeController>().Dof = i;
+            return constraint;
+        }
+
+        static int DofCount(ConstraintType type) =>
+            type == ConstraintType.CylindricalJoint ? 2 : type == ConstraintType.LockJoint ? 0 : 1;
+
+        int DofOf(ControllerType type) => type == ControllerType.Angular && Type == ConstraintType.CylindricalJoint ? 1 : 0;
+
+        public T GetController<T>(ControllerType type = ControllerType.Primary) where T : ElementaryConstraint
+        {
+            int dof = DofOf(type);
+            foreach (var controller in GetComponents<T>())
+                if (type != ControllerType.Angular || controller.Dof == dof) return controller;
+            return null;
+        }
+
+        /// <summary>Angle (rad) or position (m) of the degree of freedom.</summary>
+        public float GetCurrentAngle(ControllerType type = ControllerType.Primary)
+        {
+            int dof = DofOf(type);
+            return Native != null && dof < Native.dofs.Length ? (float)Native.dofs[dof].value : 0f;
+        }
+
+        public float GetCurrentSpeed(ControllerType type = ControllerType.Primary)
+        {
+            int dof = DofOf(type);
+            return Native != null && dof < Native.dofs.Length ? (float)Native.dofs[dof].speed : 0f;
+        }
+
+        protected override bool Initialize()
+        {
+            switch (Type)
+            {
+                case ConstraintType.Hinge: Native = new agx.Hinge(); break;
+                case ConstraintType.Prismatic: Native = new agx.Prismatic(); break;
+                case ConstraintType.CylindricalJoint: Native = new agx.CylindricalJoint(); break;
+                default: Native = new agx.LockJoint(); break;
+            }
+            foreach (var controller in GetComponents<ElementaryConstraint>())
+                if (controller.Dof < Native.dofs.Length) controller.Bind(Native.dofs[controller.Dof]);
+            simulation = GetSimulation();
+            simulation.add(Native);
+            return true;
+        }
+
+        protected override void OnDestroy()
+        {
+            simulation?.remove(Native);
+            base.OnDestroy();
+        }
+    }
+
+    /// <summary>A controller of one degree of freedom of the constraint beside it.</summary>
+    public abstract class ElementaryConstraint : ScriptComponent
+    {
+        internal int Dof;
+        internal abstract agx.ElementaryConstraint NativeElementary { get; }
+        internal abstract void Bind(agx.Dof dof);
+
+        public bool Enable
+        {
+            get => NativeElementary.enabled;
+            set => NativeElementary.setEnable(value);
+        }
+    }
+
+    public class TargetSpeedController : ElementaryConstraint
+    {
+        public agx.Motor1D Native { get; } = new agx.Motor1D();
+        internal override agx.ElementaryConstraint NativeElementary => Native;
+        internal override void Bind(agx.Dof dof) => dof.motor = Native;
+
+        public float Speed
+        {
+            get => (float)Native.speed;
+            set => Native.setSpeed(value);
+        }
+
+        public bool LockAtZeroSpeed
+        {
+            get => Native.lockedAtZeroSpeed;
+            set => Native.lockedAtZeroSpeed = value;
+        }
+    }
+
+    public class LockController : ElementaryConstraint
+    {
+        readonly agx.Lock1D native = new agx.Lock1D();
+        internal override agx.ElementaryConstraint NativeElementary => native;
+        internal override void Bind(agx.Dof dof) => dof.lockController = native;
+
+        public float Position
+        {
+            get => (float)native.position;
+            set => native.position = value;
+        }
+
+        /// <summary>Time (s) the lock takes to pull the degree of freedom to its position.</summary>
+        public float Damping
+        {
+            get => (float)native.damping;
+            set => native.damping = value;
+        }
+
+        public float Compliance { get; set; } = 1e-10f;
+        public RangeReal ForceRange { get; set; } = new RangeReal(float.NegativeInfinity, float.PositiveInfinity);
+    }
+
+    public class RangeController : ElementaryConstraint
+    {
+        readonly agx.Range1D native = new agx.Range1D();
+        internal override agx.ElementaryConstraint NativeElementary => native;
+        internal override void Bind(agx.Dof dof) => dof.range = native;
+
+        public RangeReal Range
+        {
+            get => new RangeReal((float)native.lower, (float)native.upper);
+            set { native.lower = value.Min; native.upper = value.Max; }
+        }
+    }
+}

@@ -1,0 +1,301 @@
+// Stands in for AGX Dynamics (agx): vectors, bodies that move by their velocity, constraints moved by their motor/lock/range; no solver.
+using System;
+using System.Collections.Generic;
+
+namespace agx
+{
+    public struct Vec3
+    {
+        public double x, y, z;
+        public Vec3(double x, double y, double z) { this.x = x; this.y = y; this.z = z; }
+        public double length() => Math.Sqrt(x * x + y * y + z * z);
+        public static Vec3 Z_AXIS() => new Vec3(0, 0, 1);
+
+        internal static Vec3 Plus(Vec3 a, Vec3 b) => new Vec3(a.x + b.x, a.y + b.y, a.z + b.z);
+        internal static Vec3 Minus(Vec3 a, Vec3 b) => new Vec3(a.x - b.x, a.y - b.y, a.z - b.z);
+        internal static Vec3 Times(Vec3 a, double s) => new Vec3(a.x * s, a.y * s, a.z * s);
+        internal static double Dot(Vec3 a, Vec3 b) => a.x * b.x + a.y * b.y + a.z * b.z;
+        internal static Vec3 Cross(Vec3 a, Vec3 b) => new Vec3(a.y * b.z - a.z * b.y, a.z * b.x - a.x * b.z, a.x * b.y - a.y * b.x);
+    }
+
+    /// <summary>Named by the project's drivetrain aliases only.</summary>
+    public struct Vec3i { }
+
+    public struct Quat
+    {
+        public double x, y, z, w;
+        public Quat(double x, double y, double z, double w) { this.x = x; this.y = y; this.z = z; this.w = w; }
+
+        /// <summary>The shortest rotation that turns direction <paramref name="from"/> into <paramref name="to"/>.</summary>
+        public Quat(Vec3 from, Vec3 to)
+        {
+            double lf = from.length(), lt = to.length();
+            Vec3 f = Vec3.Times(from, lf > 0 ? 1 / lf : 0), t = Vec3.Times(to, lt > 0 ? 1 / lt : 0);
+            double d = Vec3.Dot(f, t);
+            Vec3 c = Vec3.Cross(f, t);
+            if (d < -0.999999)
+            {
+                c = Vec3.Cross(Math.Abs(f.x) < 0.9 ? new Vec3(1, 0, 0) : new Vec3(0, 1, 0), f);
+                d = -1;
+            }
+            x = c.x; y = c.y; z = c.z; w = 1 + d;
+            this = Normalized(this);
+        }
+
+        /// <summary>Rotation about the fixed x, y and z axes, in radians.</summary>
+        public Vec3 getAsEulerAngles() => new Vec3(
+            Math.Atan2(2 * (w * x + y * z), 1 - 2 * (x * x + y * y)),
+            Math.Asin(Math.Max(-1, Math.Min(1, 2 * (w * y - z * x)))),
+            Math.Atan2(2 * (w * z + x * y), 1 - 2 * (y * y + z * z)));
+
+        internal static readonly Quat Identity = new Quat(0, 0, 0, 1);
+        internal static Quat Mul(Quat a, Quat b) => new Quat(
+            a.w * b.x + a.x * b.w + a.y * b.z - a.z * b.y,
+            a.w * b.y - a.x * b.z + a.y * b.w + a.z * b.x,
+            a.w * b.z + a.x * b.y - a.y * b.x + a.z * b.w,
+            a.w * b.w - a.x * b.x - a.y * b.y - a.z * b.z);
+        internal static Quat Conjugate(Quat q) => new Quat(-q.x, -q.y, -q.z, q.w);
+        internal static Quat Normalized(Quat q)
+        {
+            double n = Math.Sqrt(q.x * q.x + q.y * q.y + q.z * q.z + q.w * q.w);
+            return n > 0 ? new Quat(q.x / n, q.y / n, q.z / n, q.w / n) : Identity;
+        }
+        /// <summary>The rotation reached after turning with world angular velocity <paramref name="omega"/> for <paramref name="dt"/>.</summary>
+        internal static Quat Integrate(Quat q, Vec3 omega, double dt)
+        {
+            double speed = omega.length(), angle = speed * dt;
+            if (angle <= 0) return q;
+            Vec3 axis = Vec3.Times(omega, Math.Sin(angle / 2) / speed);
+            return Normalized(Mul(new Quat(axis.x, axis.y, axis.z, Math.Cos(angle / 2)), q));
+        }
+        /// <summary>The world angular velocity that turns <paramref name="from"/> into <paramref name="to"/> in <paramref name="dt"/>.</summary>
+        internal static Vec3 AngularVelocity(Quat from, Quat to, double dt)
+        {
+            Quat d = Normalized(Mul(to, Conjugate(from)));
+            if (d.w < 0) d = new Quat(-d.x, -d.y, -d.z, -d.w);
+            double s = Math.Sqrt(d.x * d.x + d.y * d.y + d.z * d.z);
+            if (s < 1e-12 || dt <= 0) return new Vec3(0, 0, 0);
+            double angle = 2 * Math.Atan2(s, d.w);
+            return Vec3.Times(new Vec3(d.x, d.y, d.z), angle / s / dt);
+        }
+    }
+
+    public class Frame
+    {
+        internal Vec3 translate;
+        internal Quat rotate = Quat.Identity;
+        public void setLocalRotate(Quat q) => rotate = q;
+    }
+
+    public struct AffineMatrix4x4
+    {
+        internal Quat rotate;
+        internal Vec3 translate;
+        public AffineMatrix4x4(Quat rotate, Vec3 translate) { this.rotate = rotate; this.translate = translate; }
+    }
+
+    public class RangeReal
+    {
+        double lowerValue, upperValue;
+        public RangeReal(double value) { lowerValue = upperValue = value; }
+        public RangeReal(double lower, double upper) { lowerValue = lower; upperValue = upper; }
+        public void setLower(double value) => lowerValue = value;
+        public void setUpper(double value) => upperValue = value;
+        internal double Lower => lowerValue;
+        internal double Upper => upperValue;
+    }
+
+    public class RealVector : List<double> { }
+
+    public class Uuid
+    {
+        readonly Guid guid = Guid.NewGuid();
+        public uint hash() => unchecked((uint)guid.GetHashCode());
+    }
+
+    public class PropertyContainer
+    {
+        readonly Dictionary<string, int> ints = new Dictionary<string, int>();
+        public bool hasPropertyInt(string name) => ints.ContainsKey(name);
+        public void addPropertyInt(string name, int value) => ints[name] = value;
+        public int getPropertyInt(string name) => ints.TryGetValue(name, out var v) ? v : 0;
+        public void setPropertyInt(string name, int value) => ints[name] = value;
+    }
+
+    public class Material
+    {
+        static uint count;
+        readonly uint index = count++;
+        readonly string name;
+        internal Material(string name) { this.name = name; }
+        public uint getIndex() => index;
+        public string getName() => name;
+    }
+
+    public static class MassProperties
+    {
+        public enum AutoGenerateFlags : uint { AUTO_GENERATE_ALL = 7 }
+    }
+
+    public static class agxSWIG
+    {
+        public static double radiansToDegrees(double radians) => radians * 180.0 / Math.PI;
+        public static double degreesToRadians(double degrees) => degrees * Math.PI / 180.0;
+    }
+
+    /// <summary>A body with position, rotation and velocities; each step it moves by its velocity (forces change the velocity).</summary>
+    public class RigidBody
+    {
+        public enum MotionControl { STATIC = 1, KINEMATICS = 2, DYNAMICS = 3 }
+
+        static uint count;
+        readonly uint id = ++count;
+        readonly Uuid uuid = new Uuid();
+        Vec3 position, velocity, angularVelocity, acceleration, force, lastVelocity, cmPosition;
+        Quat rotation = Quat.Identity;
+        MotionControl motionControl = MotionControl.DYNAMICS;
+        bool enabled = true;
+        PropertyContainer properties;
+        internal double mass = 1;
+        internal string name = "";
+        internal readonly List<agxCollide.Geometry> geometries = new List<agxCollide.Geometry>();
+
+        public uint getId() => id;
+        public string getName() => name;
+        public Uuid getUuid() => uuid;
+        public Vec3 getPosition() => position;
+        public void setPosition(Vec3 p) => position = p;
+        public Quat getRotation() => rotation;
+        public Quat getLocalRotation() => rotation;
+        public void setRotation(Quat q) => rotation = Quat.Normalized(q);
+        public void setTransform(AffineMatrix4x4 m) { position = m.translate; rotation = Quat.Normalized(m.rotate); }
+        public Vec3 getVelocity() => velocity;
+        public void setVelocity(Vec3 v) => velocity = v;
+        public Vec3 getAngularVelocity() => angularVelocity;
+        public void setAngularVelocity(Vec3 w) => angularVelocity = w;
+        /// <summary>The change of velocity over the last step.</summary>
+        public Vec3 getAcceleration() => acceleration;
+        public void addForce(Vec3 f) => force = Vec3.Plus(force, f);
+        public void setEnable(bool enable) => enabled = enable;
+        public void setMotionControl(MotionControl mode) => motionControl = mode;
+        public void setCmPosition(Vec3 p) => cmPosition = p;
+        public Frame getCmFrame() => new Frame { translate = cmPosition, rotate = rotation };
+        /// <summary>Mass comes from shape volumes in AGX; shapes carry no volume here, so the mass set by AGXUnity stays.</summary>
+        public void updateMassProperties(uint mode) { }
+        public List<agxCollide.Geometry> getGeometries() => new List<agxCollide.Geometry>(geometries);
+        public PropertyContainer getPropertyContainer() => properties ??= new PropertyContainer();
+
+        /// <summary>Kinematic move: sets the velocities that bring the body to the target in <paramref name="dt"/>.</summary>
+        public void moveTo(Vec3 targetPosition, Quat targetRotation, double dt)
+        {
+            if (dt <= 0) return;
+            velocity = Vec3.Times(Vec3.Minus(targetPosition, position), 1 / dt);
+            angularVelocity = Quat.AngularVelocity(rotation, Quat.Normalized(targetRotation), dt);
+        }
+
+        internal void Step(double dt)
+        {
+            if (enabled && motionControl != MotionControl.STATIC)
+            {
+                if (motionControl == MotionControl.DYNAMICS && mass > 0) velocity = Vec3.Plus(velocity, Vec3.Times(force, dt / mass));
+                position = Vec3.Plus(position, Vec3.Times(velocity, dt));
+                rotation = Quat.Integrate(rotation, angularVelocity, dt);
+            }
+            force = new Vec3(0, 0, 0);
+            acceleration = dt > 0 ? Vec3.Times(Vec3.Minus(velocity, lastVelocity), 1 / dt) : acceleration;
+            lastVelocity = velocity;
+        }
+    }
+
+    public class ElementaryConstraint
+    {
+        internal bool enabled;
+        internal double damping = 2.0 / 60.0;
+        public void setEnable(bool enable) => enabled = enable;
+    }
+
+    /// <summary>Drives the degree of freedom at a target speed.</summary>
+    public class Motor1D : ElementaryConstraint
+    {
+        internal double speed;
+        internal bool lockedAtZeroSpeed;
+        internal RangeReal forceRange = new RangeReal(double.NegativeInfinity, double.PositiveInfinity);
+        public void setSpeed(double value) => speed = value;
+        public void setForceRange(RangeReal range) => forceRange = range;
+    }
+
+    /// <summary>Holds the degree of freedom at a position; it gets there within about its damping time.</summary>
+    public class Lock1D : ElementaryConstraint { internal double position; }
+
+    /// <summary>Keeps the degree of freedom inside its range.</summary>
+    public class Range1D : ElementaryConstraint
+    {
+        internal double lower = double.NegativeInfinity, upper = double.PositiveInfinity;
+    }
+
+    /// <summary>One degree of freedom: its angle (rad) or position (m), its speed, and the controllers that move it.</summary>
+    internal sealed class Dof
+    {
+        internal double value, speed;
+        internal Motor1D motor = new Motor1D();
+        internal Lock1D lockController = new Lock1D();
+        internal Range1D range = new Range1D();
+
+        internal void Step(double dt)
+        {
+            if (dt <= 0) return;
+            double next = value;
+            if (lockController.enabled)
+                next = value + (lockController.position - value) * (lockController.damping > dt ? dt / lockController.damping : 1);
+            else if (motor.enabled && !(motor.speed == 0 && motor.lockedAtZeroSpeed))
+                next = value + motor.speed * dt;
+            if (range.enabled) next = Math.Max(range.lower, Math.Min(range.upper, next));
+            speed = (next - value) / dt;
+            value = next;
+        }
+    }
+
+    public class Constraint
+    {
+        internal readonly Dof[] dofs;
+        internal Constraint(int dofCount)
+        {
+            dofs = new Dof[dofCount];
+            for (int i = 0; i < dofCount; i++) dofs[i] = new Dof();
+        }
+        public Hinge asHinge() => this as Hinge;
+        public Prismatic asPrismatic() => this as Prismatic;
+        internal void Step(double dt) { foreach (var d in dofs) d.Step(dt); }
+    }
+
+    public class Constraint1DOF : Constraint
+    {
+        internal Constraint1DOF() : base(1) { }
+        public Motor1D getMotor1D() => dofs[0].motor;
+        public double getCurrentSpeed() => dofs[0].speed;
+    }
+
+    public class Hinge : Constraint1DOF
+    {
+        internal readonly RigidBody body;
+        internal readonly Frame frame;
+        internal Hinge() { }
+        public Hinge(RigidBody body, Frame frame) { this.body = body; this.frame = frame; }
+    }
+
+    public class Prismatic : Constraint1DOF
+    {
+        internal Prismatic() { }
+    }
+
+    public class LockJoint : Constraint
+    {
+        internal LockJoint() : base(0) { }
+    }
+
+    /// <summary>Translation (dof 0) and rotation (dof 1) along one axis.</summary>
+    internal sealed class CylindricalJoint : Constraint
+    {
+        internal CylindricalJoint() : base(2) { }
+    }
+}

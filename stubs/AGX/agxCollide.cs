@@ -1,0 +1,53 @@
+// Stands in for AGX Dynamics (agxCollide): geometries as value holders; nothing detects collisions, so contacts exist only when code makes them.
+using agx;
+
+namespace agxCollide
+{
+    public class Geometry
+    {
+        static uint count;
+        readonly uint id = ++count;
+        readonly Uuid uuid = new Uuid();
+        Material material;
+        internal string name = "";
+        internal bool sensor;
+        internal RigidBody body;
+        internal AffineMatrix4x4 localTransform = new AffineMatrix4x4(Quat.Identity, new Vec3());
+
+        public uint getId() => id;
+        public uint getIndex() => id;
+        public Uuid getUuid() => uuid;
+        public string getName() => name;
+        public bool isSensor() => sensor;
+        public RigidBody getRigidBody() => body;
+        /// <summary>The body the geometry was created on (there is no merging that would move it to another).</summary>
+        public RigidBody getOriginalBody() => body;
+        public Material getMaterial() => material;
+        public void setMaterial(Material m) => material = m;
+        public void setLocalTransform(AffineMatrix4x4 m) => localTransform = m;
+    }
+
+    public class GeometryPair
+    {
+        public Geometry first, second;
+        public GeometryPair(Geometry first, Geometry second) { this.first = first; this.second = second; }
+        public bool contains(Geometry g) => g != null && (first == g || second == g);
+        /// <summary>Pairs are not pooled here.</summary>
+        public void ReturnToPool() { }
+    }
+
+    public class GeometryContact
+    {
+        readonly Geometry[] geometries;
+        public GeometryContact(Geometry first, Geometry second) { geometries = new[] { first, second }; }
+        public Geometry geometry(uint index) => geometries[index];
+        public RigidBody rigidBody(uint index) => geometries[index]?.getRigidBody();
+        public GeometryPair getGeometryPair() => new GeometryPair(geometries[0], geometries[1]);
+        /// <summary>Velocity of the first body relative to the second.</summary>
+        public Vec3 calculateRelativeVelocity()
+        {
+            Vec3 a = rigidBody(0)?.getVelocity() ?? new Vec3(), b = rigidBody(1)?.getVelocity() ?? new Vec3();
+            return Vec3.Minus(a, b);
+        }
+    }
+}
