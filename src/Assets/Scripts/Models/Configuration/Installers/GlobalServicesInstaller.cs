@@ -8,8 +8,8 @@ using Zenject;
 
 /// <summary>
 /// Binds the services that live for the whole run, in the project context: the configuration read from the data folder,
-/// the simulator mode it names, the session's context, the creation of game objects, and the global services that the
-/// global orchestrator initializes, in this order.
+/// the simulator mode it names, the session's context, the creation of game objects, the session's flow, and the global
+/// services that the global orchestrator initializes, in this order.
 /// </summary>
 public class GlobalServicesInstaller : MonoInstaller
 {
@@ -19,8 +19,9 @@ public class GlobalServicesInstaller : MonoInstaller
         Container.Bind<ISimulatorModes>().To<ConfiguredSimulatorModes>().AsSingle();
         Container.Bind<IContextService>().To<ContextService>().AsSingle();
         Container.Bind<IGameObjectCreationService>().To<GameObjectCreationService>().AsSingle();
-        Container.Bind<IWorkflowService>().To<WorkflowService>().AsSingle();
+        Container.BindInterfacesAndSelfTo<WorkflowService>().AsSingle();
         Container.Bind<ServiceHelper>().AsSingle();
+        Container.Bind<ISimFleetService>().To<SimFleetService>().AsSingle();
 
         // Global services (IGlobalService), initialized in this order
         Container.BindInterfacesTo<CoroutineService>().AsSingle();
