@@ -1,10 +1,11 @@
-// The start: stands in for the Unity player. It builds the boot scene (the DI context with the project's installers),
-// runs the frame loop at a fixed step for the seconds given on the command line, and exits.
+// The start: stands in for the Unity player. It builds the boot scene (the project and scene contexts with the
+// program's installers, and FsmConfigurator), registers the assets that the repo does not hold (the simulator FSM and
+// the exercise's scenery, built in code), runs the frame loop at a fixed step for the seconds given on the command
+// line, and exits.
 using System;
 using System.Globalization;
 using UnityEngine;
 using UnityEngine.SceneManagement;
-using Zenject;
 
 namespace Host
 {
@@ -19,24 +20,6 @@ namespace Host
             EngineLoop.Run(seconds, FrameStep);
             Debug.Log($"Host: ran {Time.frameCount} frames, {Time.time:F2} s of simulated time");
             return 0;
-        }
-    }
-
-    /// <summary>What the boot scene holds in the Unity project: its scene context with the installers.</summary>
-    public static class Boot
-    {
-        public const string SceneName = "Boot";
-        public static SceneContext Context { get; private set; }
-
-        public static void Start()
-        {
-            SceneManager.RegisterScene(SceneName, Build);
-            SceneManager.LoadScene(SceneName);
-        }
-
-        static void Build()
-        {
-            Context = new GameObject("SceneContext").AddComponent<SceneContext>();
         }
     }
 }

@@ -174,6 +174,7 @@ namespace HutongGames.PlayMaker
             {
                 Stop();
                 ActiveState = target;
+                Debug.Log($"FSM '{Name}': state '{target.Name}'");
                 int entry = ++entries;
                 foreach (var action in target.actions) action.Finished = false;
                 foreach (var action in target.actions.ToArray())

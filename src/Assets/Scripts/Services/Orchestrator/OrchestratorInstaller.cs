@@ -17,6 +17,8 @@ namespace TellaDor.Services.Orchestrator
         public override void InstallBindings()
         {
             Container.BindInterfacesAndSelfTo<SceneOrchestrator>().AsSingle();
+            // The simulator FSM is created in this context, so that its actions reach the orchestrator
+            Container.Bind<FsmFactory>().AsSingle();
             BindPlugins();
         }
 

@@ -1,3 +1,4 @@
+using TellaDor;
 using TellaDor.Configuration;
 using TellaDor.Services;
 using TellaDor.Services.PerformanceService;
@@ -22,6 +23,12 @@ public class GlobalServicesInstaller : MonoInstaller
         Container.BindInterfacesAndSelfTo<WorkflowService>().AsSingle();
         Container.Bind<ServiceHelper>().AsSingle();
         Container.Bind<ISimFleetService>().To<SimFleetService>().AsSingle();
+        Container.Bind<SignalBus>().AsSingle();
+
+        // The session's clocks and trainee identification, used by the simulator FSM's actions
+        Container.BindInterfacesAndSelfTo<SessionTimeManager>().AsSingle();
+        Container.BindInterfacesAndSelfTo<ExerciseTimeManager>().AsSingle();
+        Container.Bind<IFingerprintService>().To<FingerprintService>().AsSingle();
 
         // Global services (IGlobalService), initialized in this order
         Container.BindInterfacesTo<CoroutineService>().AsSingle();

@@ -1,0 +1,58 @@
+using System.Collections.Generic;
+using HutongGames.PlayMaker;
+using TellaDor;
+using TellaDor.PlayMaker.Actions;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+
+namespace Host
+{
+    /// <summary>
+    /// The engine assets that the start needs and the repo does not hold, built in code: the simulator FSM prefab and
+    /// the exercise's scenery.
+    /// </summary>
+    public static class Assets
+    {
+        public const string ExerciseStarted = "EXERCISE STARTED";
+        static GameObject prefabs;
+
+        public static void Register(Dictionary<string, string> exercise)
+        {
+            if (prefabs == null)
+            {
+                // Prefabs live under an inactive root that survives scene loads, as assets outside any scene.
+                prefabs = new GameObject("Prefabs");
+                prefabs.SetActive(false);
+                Object.DontDestroyOnLoad(prefabs);
+                Resources.Register("SimulatorFsm", SimulatorFsm());
+            }
+            if (exercise.TryGetValue("SCENARIO", out var scenario))
+                SceneManager.RegisterScene(scenario, () => new GameObject(scenario + " Terrain"));
+        }
+
+        static GameObject Prefab(string name)
+        {
+            var go = new GameObject(name);
+            go.transform.SetParent(prefabs.transform, false);
+            return go;
+        }
+
+        // The session: the trainee's session starts, the exercise loads, then runs on its clock.
+        static GameObject SimulatorFsm()
+        {
+            var go = Prefab("SimulatorFsm");
+            var playMaker = go.AddComponent<PlayMakerFSM>();
+            playMaker.FsmName = "Simulator";
+            var fsm = playMaker.Fsm;
+            fsm.AddState("Idle");
+            fsm.AddState("Session", new SessionTimeAction());
+            fsm.AddState("Load Exercise", new StartExerciseAction { startExerciseEvent = FsmEvent.GetFsmEvent(ExerciseStarted) });
+            fsm.AddState("Exercise", new ExerciseTimeAction());
+            fsm.AddGlobalTransition("StartSimulator", "Session");
+            fsm.AddTransition("Session", FsmEvent.Finished.Name, "Load Exercise");
+            fsm.AddTransition("Load Exercise", ExerciseStarted, "Exercise");
+            go.AddComponent<FsmInjector>();
+            return go;
+        }
+    }
+}

@@ -1,0 +1,64 @@
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Xml.Serialization;
+using TellaDor;
+using TellaDor.Services;
+using TellaDor.Services.Orchestrator;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Zenject;
+
+namespace Host
+{
+    /// <summary>What the boot scene holds in the Unity project: the DI contexts with their installers and FsmConfigurator.</summary>
+    public static class Boot
+    {
+        public const string SceneName = "Boot";
+        public static SceneContext Context { get; private set; }
+
+        public static void Start()
+        {
+            var exercise = LoadExercise();
+            Assets.Register(exercise);
+            SceneManager.RegisterScene(SceneName, Build);
+            if (!ProjectContext.HasInstance) StartProject(exercise);
+            SceneManager.LoadScene(SceneName);
+        }
+
+        // The project context lives for the whole run, as Unity's does.
+        static void StartProject(Dictionary<string, string> exercise)
+        {
+            var go = new GameObject("ProjectContext");
+            go.SetActive(false);
+            var project = go.AddComponent<ProjectContext>();
+            project.Installers.Add(go.AddComponent<GlobalServicesInstaller>());
+            project.Installers.Add(go.AddComponent<GlobalOrchestratorInstaller>());
+            Object.DontDestroyOnLoad(go);
+            go.SetActive(true);
+            project.Run();
+            // The exercise that the login and menus would choose
+            project.Container.Resolve<IContextService>().ValidateParameters(exercise);
+        }
+
+        static void Build()
+        {
+            var go = new GameObject("SceneContext");
+            Context = go.AddComponent<SceneContext>();
+            Context.Installers.Add(go.AddComponent<OrchestratorInstaller>());
+            new GameObject("FsmConfigurator").AddComponent<FsmConfigurator>();
+        }
+
+        /// <summary>The exercise parameters of data/Exercise.xml, by their XML names.</summary>
+        static Dictionary<string, string> LoadExercise()
+        {
+            ExerciseConfig config;
+            using (var stream = File.OpenRead(Path.Combine(Application.dataPath, "Exercise.xml")))
+                config = (ExerciseConfig)new XmlSerializer(typeof(ExerciseConfig)).Deserialize(stream);
+            return typeof(ExerciseConfig).GetProperties()
+                .Where(p => p.GetValue(config) != null)
+                .ToDictionary(p => p.GetCustomAttribute<XmlElementAttribute>()?.ElementName ?? p.Name, p => p.GetValue(config).ToString());
+        }
+    }
+}
