@@ -18,17 +18,20 @@ namespace Host
         public const string SceneName = "Boot";
         public static SceneContext Context { get; private set; }
 
-        public static void Start()
+        public static void Start() => Start(LoadExercise());
+
+        /// <summary>Starts the boot scene with these exercise parameters, as the login and menus would choose them.</summary>
+        public static void Start(Dictionary<string, string> exercise)
         {
-            var exercise = LoadExercise();
             Assets.Register(exercise);
             SceneManager.RegisterScene(SceneName, Build);
-            if (!ProjectContext.HasInstance) StartProject(exercise);
+            if (!ProjectContext.HasInstance) StartProject();
+            ProjectContext.Instance.Container.Resolve<IContextService>().ValidateParameters(exercise);
             SceneManager.LoadScene(SceneName);
         }
 
         // The project context lives for the whole run, as Unity's does.
-        static void StartProject(Dictionary<string, string> exercise)
+        static void StartProject()
         {
             var go = new GameObject("ProjectContext");
             go.SetActive(false);
@@ -38,8 +41,6 @@ namespace Host
             Object.DontDestroyOnLoad(go);
             go.SetActive(true);
             project.Run();
-            // The exercise that the login and menus would choose
-            project.Container.Resolve<IContextService>().ValidateParameters(exercise);
         }
 
         static void Build()
@@ -51,7 +52,7 @@ namespace Host
         }
 
         /// <summary>The exercise parameters of data/Exercise.xml, by their XML names.</summary>
-        static Dictionary<string, string> LoadExercise()
+        public static Dictionary<string, string> LoadExercise()
         {
             ExerciseConfig config;
             using (var stream = File.OpenRead(Path.Combine(Application.dataPath, "Exercise.xml")))

@@ -1,0 +1,45 @@
+using System.Collections.Generic;
+using TellaDor;
+using TellaDor.Services;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+using Zenject;
+
+// Groups 50, 31 and 33: the start chain from the boot scene to the exercise.
+public class StartTests
+{
+    static PlayMakerFSM SimulatorFsm() => GameObject.Find("SimulatorFsm(Clone)").GetComponent<PlayMakerFSM>();
+
+    [Fact]
+    public void AnExerciseWithNoScenarioStopsTheLoadThroughTheFailurePath()
+    {
+        using (var log = new LogCapture())
+        {
+            Host.Boot.Start(new Dictionary<string, string> { ["EXERCISE_ID"] = "1" });
+            EngineLoop.Run(1f, Host.Program.FrameStep);
+            Assert.True(log.Has("The load stopped at IExerciseConfigurationPlugin"));
+            Assert.False(Host.Boot.Context.Container.Resolve<IOrchestrator>().OrchestratorReady);
+            Assert.Equal("Load Exercise", SimulatorFsm().ActiveStateName);
+        }
+    }
+
+    [Fact]
+    public void TheExerciseChosenInTheMenusNamesTheSceneryToLoad()
+    {
+        var context = ProjectContext.Instance.Container.Resolve<IContextService>();
+        context.CurrentExerciseConfiguration = new ExerciseConfiguration(new ExerciseTemplate("7", "Loading trucks", "") { Scenery = "Quarry" });
+        try
+        {
+            using (var log = new LogCapture())
+            {
+                Host.Boot.Start(new Dictionary<string, string>());
+                SceneManager.RegisterScene("Quarry", () => new GameObject("Quarry Terrain"));
+                EngineLoop.Run(1f, Host.Program.FrameStep);
+                Assert.True(log.Has("Exercise: Loading trucks"));
+                Assert.True(SceneManager.GetSceneByName("Quarry").isLoaded);
+            }
+        }
+        finally { context.CurrentExerciseConfiguration = null; }
+    }
+}
