@@ -25,6 +25,7 @@ namespace Host
                 prefabs.SetActive(false);
                 Object.DontDestroyOnLoad(prefabs);
                 Resources.Register("SimulatorFsm", SimulatorFsm());
+                Resources.Register("LoginFsm", LoginFsm());
             }
             if (exercise.TryGetValue("SCENARIO", out var scenario))
                 SceneManager.RegisterScene(scenario, () => new GameObject(scenario + " Terrain"));
@@ -51,6 +52,26 @@ namespace Host
             fsm.AddGlobalTransition("StartSimulator", "Session");
             fsm.AddTransition("Session", FsmEvent.Finished.Name, "Load Exercise");
             fsm.AddTransition("Load Exercise", ExerciseStarted, "Exercise");
+            go.AddComponent<FsmInjector>();
+            return go;
+        }
+
+        // The login: the trainee is identified by the fingerprint reader.
+        static GameObject LoginFsm()
+        {
+            var go = Prefab("LoginFsm");
+            var playMaker = go.AddComponent<PlayMakerFSM>();
+            playMaker.FsmName = "Login";
+            var fsm = playMaker.Fsm;
+            fsm.AddState("Identify", new ReadFingerprintAction
+            {
+                EventSuccess = FsmEvent.GetFsmEvent("IDENTIFIED"),
+                EventError = FsmEvent.GetFsmEvent("IDENTIFICATION FAILED")
+            });
+            fsm.AddState("Identified");
+            fsm.AddState("Identification Failed");
+            fsm.AddTransition("Identify", "IDENTIFIED", "Identified");
+            fsm.AddTransition("Identify", "IDENTIFICATION FAILED", "Identification Failed");
             go.AddComponent<FsmInjector>();
             return go;
         }
