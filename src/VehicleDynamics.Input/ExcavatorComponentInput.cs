@@ -1,5 +1,4 @@
 using System;
-using VehicleDynamics.Utilities;
 
 namespace VehicleDynamics.Input
 {

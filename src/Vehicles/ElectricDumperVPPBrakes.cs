@@ -1,7 +1,7 @@
 using System;
 using UnityEngine;
+using VehiclePhysics;
 using VehicleDynamics.ComponentBasedModel;
-using VehicleDynamics.Interfaces;
 using VehicleDynamics.Sensor;
 
 namespace VehicleDynamics

@@ -1,5 +1,6 @@
 using UnityEngine;
 using VehiclePhysics;
+using VehicleDynamics;
 
 public class RabbitTurtleControl : MonoBehaviour, IRabbitTurtleControl, IVehiclePhysicsReliant {
     public enum Mode { Turtle = 0, Rabbit = 1 }

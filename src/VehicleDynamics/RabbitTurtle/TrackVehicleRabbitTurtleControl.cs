@@ -1,5 +1,6 @@
 using UnityEngine;
 using VehiclePhysics;
+using VehicleDynamics;
 using VehiclePhysics.Specialized;
 
 public class TrackVehicleRabbitTurtleControl : MonoBehaviour, IRabbitTurtleControl, IVehiclePhysicsReliant {

@@ -332,14 +332,14 @@ public class DozerDriveTrain : DriveTrainController, ITracksAGX, IThrotle
         {
             hinge.getMotor1D().setEnable(brake);
             hinge.getMotor1D().setSpeed(0);
-            hinge.getMotor1D().setForceRange(new RangeReal(-brakeForce, brakeForce));
+            hinge.getMotor1D().setForceRange(new agx.RangeReal(-brakeForce, brakeForce));
         }
 
         foreach (var hinge in _rightBrakeHinges)
         {
             hinge.getMotor1D().setEnable(brake);
             hinge.getMotor1D().setSpeed(0);
-            hinge.getMotor1D().setForceRange(new RangeReal(-brakeForce, brakeForce) );
+            hinge.getMotor1D().setForceRange(new agx.RangeReal(-brakeForce, brakeForce) );
 
         }
     }
@@ -353,14 +353,14 @@ public class DozerDriveTrain : DriveTrainController, ITracksAGX, IThrotle
         {
             hinge.getMotor1D().setEnable(left > 0);
             hinge.getMotor1D().setSpeed(0);
-            hinge.getMotor1D().setForceRange(new RangeReal(-brakeValueL, brakeValueL));
+            hinge.getMotor1D().setForceRange(new agx.RangeReal(-brakeValueL, brakeValueL));
         }
 
         foreach (var hinge in _rightBrakeHinges)
         {
             hinge.getMotor1D().setEnable(right > 0);
             hinge.getMotor1D().setSpeed(0);
-            hinge.getMotor1D().setForceRange(new RangeReal(-brakeValueR, brakeValueR));
+            hinge.getMotor1D().setForceRange(new agx.RangeReal(-brakeValueR, brakeValueR));
         }
     }
 

@@ -227,13 +227,13 @@ public class SkidSteerLoaderDriveTrain : DriveTrainController, ITracksAGX, IThro
 	    {
 		    hinge.getMotor1D().setEnable(value > 0f);
 		    hinge.getMotor1D().setSpeed(0d);
-		    hinge.getMotor1D().setForceRange(new RangeReal(-force, force));
+		    hinge.getMotor1D().setForceRange(new agx.RangeReal(-force, force));
 	    }
 	    foreach (var hinge in _rightBrakeHinges)
 	    {
 		    hinge.getMotor1D().setEnable(value > 0f);
 		    hinge.getMotor1D().setSpeed(0d);
-		    hinge.getMotor1D().setForceRange(new RangeReal(-force, force));
+		    hinge.getMotor1D().setForceRange(new agx.RangeReal(-force, force));
 	    }
     }
     
@@ -246,13 +246,13 @@ public class SkidSteerLoaderDriveTrain : DriveTrainController, ITracksAGX, IThro
 	    {
 		    hinge.getMotor1D().setEnable(left > 0f);
 		    hinge.getMotor1D().setSpeed(0d);
-		    hinge.getMotor1D().setForceRange(new RangeReal(-forceLeft, forceLeft));
+		    hinge.getMotor1D().setForceRange(new agx.RangeReal(-forceLeft, forceLeft));
 	    }
 	    foreach (var hinge in _rightBrakeHinges)
 	    {
 		    hinge.getMotor1D().setEnable(right > 0f);
 		    hinge.getMotor1D().setSpeed(0d);
-		    hinge.getMotor1D().setForceRange(new RangeReal(-forceRight, forceRight));
+		    hinge.getMotor1D().setForceRange(new agx.RangeReal(-forceRight, forceRight));
 	    }
     }
 

@@ -12,6 +12,9 @@ namespace TellaDor.Services
         Dictionary<string, string> ModifiedExerciseParameteres { get; }
         IExerciseConfiguration CurrentExerciseConfiguration { get; set; }
 
+        /// <summary>The values the session writes on the Babel board's signals when the simulation loads (a string, bool or number each).</summary>
+        Dictionary<BabelSignal, object> VariablesToBabel { get; }
+
         /// <summary>The parameters chosen for the exercise become its original and its modified parameters.</summary>
         void ValidateParameters(Dictionary<string, string> parameters);
 

@@ -2,6 +2,7 @@ using Shared;
 using TellaDor.Services.Network.Messages;
 using TellaDor.SimulatorModes;
 using UnityEngine;
+using VehicleDynamics;
 using Zenject;
 
 namespace TellaDor.Services

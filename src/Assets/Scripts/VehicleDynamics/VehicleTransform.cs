@@ -3,7 +3,7 @@ using VehiclePhysics;
 
 namespace VehicleDynamics {
 	
-	public class VehicleTransform : IVehicleTransform {
+	public class VehicleTransform : IVehicleTransform, IVehiclePhysicsReliant {
 
 		private Transform vehicle;
 

@@ -3,7 +3,7 @@ using VehiclePhysics;
 
 namespace VehicleDynamics
 {
-    public class Wheels : IWheels
+    public class Wheels : IWheels, IVehiclePhysicsReliant, IInternalObjectReliant
     {
         #region IVehiclePhysicsReliant implementation
         private VehicleBase vehicle;

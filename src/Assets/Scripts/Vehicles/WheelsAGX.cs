@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using UnityEngine;
 
 using TellaDor.Services;
-using TellaDor.Simulation.Vehicle.TireWear;
 
 namespace VehicleDynamics.ComponentBasedModel
 {

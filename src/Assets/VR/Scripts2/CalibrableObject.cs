@@ -3,7 +3,6 @@ using Zenject;
 using TellaDor.Configuration;
 using TellaDor.Services.VR;
 using TellaDor.Services;
-using VRSDEVICE.Services.Input;
 
 public class CalibrableObject : MonoBehaviour {
 	public CalibrableObject.CalibrablePiece piece;

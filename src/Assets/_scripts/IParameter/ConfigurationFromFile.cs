@@ -13,7 +13,7 @@ namespace TellaDor.Configuration
     /// &lt;parameter key="..." value="..."/&gt; elements. Values are converted to what the caller asks for (string, bool,
     /// numbers, enums, and arrays written as comma-separated values). A key that the file does not hold is missing.
     /// </summary>
-    public class ConfigurationFromFile : IConfiguration, IConfigurationWritable
+    public class ConfigurationFromFile : Configuration, IConfiguration, IConfigurationWritable
     {
         private const string LogTag = "[Configuration]";
         public const string FileName = "Configuration.xml";

@@ -7,5 +7,8 @@ namespace TellaDor.Configuration
     public interface IConfigurationSettings
     {
         IReadOnlyDictionary<Type, object> Settings { get; }
+
+        /// <summary>Sets the setting under its type T; a setting set before under T is replaced.</summary>
+        void SetSetting<T>(T setting);
     }
 }

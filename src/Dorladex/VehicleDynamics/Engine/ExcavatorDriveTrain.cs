@@ -188,11 +188,11 @@ public class ExcavatorDriveTrain : DriveTrainController, ITracksAGX
 
         _leftBrakeHinge.getMotor1D().setEnable(value > 0);
         _leftBrakeHinge.getMotor1D().setSpeed(0);
-        _leftBrakeHinge.getMotor1D().setForceRange(new RangeReal(-brakeForceForTrack, brakeForceForTrack));
+        _leftBrakeHinge.getMotor1D().setForceRange(new agx.RangeReal(-brakeForceForTrack, brakeForceForTrack));
         
         _rightBrakeHinge.getMotor1D().setEnable(value > 0);
         _rightBrakeHinge.getMotor1D().setSpeed(0);
-        _rightBrakeHinge.getMotor1D().setForceRange(new RangeReal(-brakeForceForTrack, brakeForceForTrack));
+        _rightBrakeHinge.getMotor1D().setForceRange(new agx.RangeReal(-brakeForceForTrack, brakeForceForTrack));
     }
     
     public void SetBrake(float left, float right)
@@ -201,11 +201,11 @@ public class ExcavatorDriveTrain : DriveTrainController, ITracksAGX
         var brakeForceForRight = right * 1050000f;
         _leftBrakeHinge.getMotor1D().setEnable(left > 0);
         _leftBrakeHinge.getMotor1D().setSpeed(0);
-        _leftBrakeHinge.getMotor1D().setForceRange(new RangeReal(-brakeForceForLeft, brakeForceForLeft));
+        _leftBrakeHinge.getMotor1D().setForceRange(new agx.RangeReal(-brakeForceForLeft, brakeForceForLeft));
         _rightBrakeHinge.getMotor1D().setEnable(right > 0);
         _rightBrakeHinge.getMotor1D().setSpeed(0);
         _rightBrakeHinge.getMotor1D().setForceRange(
-            new RangeReal(-brakeForceForRight, brakeForceForRight));
+            new agx.RangeReal(-brakeForceForRight, brakeForceForRight));
     }
     
     /// <summary>

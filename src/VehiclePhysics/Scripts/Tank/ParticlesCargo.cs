@@ -15,7 +15,7 @@ namespace VehicleDynamics
 
         public override Vector3 LocalPosition { get { return localPosition; } }
 
-        public override void Init(VehicleBase vehicleBase)
+        public override void Init(VehiclePhysics.VehicleBase vehicleBase)
         {
             if (hasInit)
                 return;

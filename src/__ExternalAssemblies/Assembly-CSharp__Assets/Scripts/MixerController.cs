@@ -1,5 +1,6 @@
 using UnityEngine;
 using VehiclePhysics;
+using VehicleDynamics;
 
 public class MixerController : MonoBehaviour, IVehiclePhysicsReliant, IMixer, IComponent
 {

@@ -3,6 +3,7 @@ using System;
 using UnityEngine;
 using UnityEngine.UI;
 using VehiclePhysics;
+using VehicleDynamics;
 
 public class TransferController : ITransfer, IComponent
 {

@@ -1,5 +1,6 @@
 using UnityEngine;
 using VehiclePhysics;
+using VehicleDynamics;
 
 public class ManeuverController : MonoBehaviour, IVehicleReliant, IManeuver {
 
@@ -40,7 +41,7 @@ public class ManeuverController : MonoBehaviour, IVehicleReliant, IManeuver {
     }
 
 
-    public void SetVehicle(global::Vehicle v) {
+    public void SetVehicle(Vehicle v) {
         vehicle = v.VehicleBase;
         this.kickstand = v.GetInteriorComponent<IKickstand>();
     }

@@ -3,6 +3,7 @@ using System;
 using agx;
 
 using AGXUnity;
+using Constraint = AGXUnity.Constraint;
 using AGXUnity.Model;
 
 using VehicleDynamics.ComponentBasedModel;

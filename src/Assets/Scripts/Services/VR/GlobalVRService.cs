@@ -1,15 +1,19 @@
 using System;
+using System.IO;
 using UnityEngine;
 
 namespace TellaDor.Services.VR
 {
     /// <summary>
     /// Virtual reality is on when the player is started in a VR mode, as a Unity player is, with the -vrmode
-    /// command-line argument naming the device (not "None").
+    /// command-line argument naming the device (not "None"). The cockpit's pieces are where the last VR calibration
+    /// saved them (Temp/calibration.vrc beside the data folder).
     /// </summary>
     public class GlobalVRService : IGlobalVRService
     {
         private const string VRModeArgument = "-vrmode";
+        private const string CalibrationFile = "/../Temp/calibration.vrc";
+        private const char CalibrationSeparator = ';';
 
         private readonly bool isVR;
 
@@ -36,6 +40,41 @@ namespace TellaDor.Services.VR
         public bool IsVR()
         {
             return isVR;
+        }
+
+        public Vector3 GetCalibratedPosition(CalibrableObject.CalibrablePiece piece)
+        {
+            return ReadCalibration(piece, 1);
+        }
+
+        public Vector3 GetCalibratedRotation(CalibrableObject.CalibrablePiece piece)
+        {
+            return ReadCalibration(piece, 4);
+        }
+
+        // The calibration file holds a line a piece: its number, its local position and its local rotation (Euler
+        // angles), separated by ';'. The three values from firstValue on, or INVALID_POSITION when the piece has none.
+        private static Vector3 ReadCalibration(CalibrableObject.CalibrablePiece piece, int firstValue)
+        {
+            string path = Application.dataPath + CalibrationFile;
+            if (!File.Exists(path))
+            {
+                return CalibrableObject.INVALID_POSITION;
+            }
+
+            foreach (string line in File.ReadAllLines(path))
+            {
+                string[] values = line.Split(CalibrationSeparator);
+                if (values.Length == 7 && int.TryParse(values[0], out int number) && number == (int)piece
+                    && float.TryParse(values[firstValue], out float x)
+                    && float.TryParse(values[firstValue + 1], out float y)
+                    && float.TryParse(values[firstValue + 2], out float z))
+                {
+                    return new Vector3(x, y, z);
+                }
+            }
+
+            return CalibrableObject.INVALID_POSITION;
         }
     }
 }

@@ -1,7 +1,5 @@
 using UnityEngine;
 using VehicleDynamics.ComponentBasedModel;
-using VehicleDynamics.ComponentBasedModel.MachineryComponent;
-using VehicleDynamics.VehicleComponent;
 
 namespace VehicleDynamics.AGX
 {

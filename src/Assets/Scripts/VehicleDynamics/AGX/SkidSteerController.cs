@@ -1,5 +1,4 @@
 using VehicleDynamics.ComponentBasedModel;
-using VehicleDynamics.VehicleComponent;
 
 namespace VehicleDynamics.AGX
 {

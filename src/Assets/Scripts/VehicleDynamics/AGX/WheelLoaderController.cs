@@ -1,6 +1,5 @@
 using UnityEngine;
 using VehicleDynamics.ComponentBasedModel;
-using VehicleDynamics.ComponentBasedModel.MachineryComponent;
 
 namespace VehicleDynamics.AGX
 {

@@ -4,6 +4,7 @@ using System.Globalization;
 using System.Linq;
 using agx;
 using AGXUnity;
+using RigidBody = AGXUnity.RigidBody;
 using AGXUnity.Collide;
 using DTerrain;
 using IGG.Terrain;

@@ -17,8 +17,8 @@ namespace TellaDor.Services
         #region IService Implementation
         public string ServiceName { get { return GetType().Name; } }
         public bool IsServiceReady { get; private set; }
-        public event IService.ServiceReady OnServiceReady;
-        public event IService.ServiceInitializationFailed OnServiceFailed;
+        public event ServiceReady OnServiceReady;
+        public event ServiceInitializationFailed OnServiceFailed;
         #endregion
 
         public List<UserVehicleHelper> UserVehicles { get; private set; }

@@ -1,6 +1,5 @@
 using TellaDor;
 using TellaDor.Configuration;
-using TellaDor.Data;
 using UnityEngine;
 using System;
 using TellaDor.Services.ProductService;

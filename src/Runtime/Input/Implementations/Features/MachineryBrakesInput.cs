@@ -1,7 +1,7 @@
 using System;
 using UnityEngine;
 using Rewired;
-using VehiclePhysics.Gearbox;
+using static VehiclePhysics.Gearbox;
 using TellaDor.Services;
 
 

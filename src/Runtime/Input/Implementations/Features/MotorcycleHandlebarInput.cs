@@ -1,8 +1,6 @@
 using System;
 using UnityEngine;
 using Rewired;
-using VehicleDynamics.Finders;
-using VELNENIX_Adv.Dynamics;
 using TellaDor.Services;
 
 namespace VehicleDynamics.Input

@@ -1,6 +1,5 @@
 using System;
 using Zenject;
-using TellaDor.Enums;
 using TellaDor.Services;
 using TellaDor.SimulatorModes;
 using UnityEngine;

@@ -1,7 +1,6 @@
 using AGXUnity;
 using AGXUnity.Model;
 using TellaDor.Configuration;
-using TellaDor.Persistence;
 using TellaDor.Services.Algoryx;
 using TellaDor.SimulatorModes;
 using Sirenix.OdinInspector;
@@ -9,7 +8,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using Vehicles.MachineryGeneric;
 using VehicleDynamics.ComponentBasedModel;
 using Zenject;
 

@@ -1,7 +1,6 @@
 using UnityEngine;
 using VehicleDynamics.Components;
 using VehicleDynamics.ComponentBasedModel;
-using VehicleDynamics.Interfaces;
 
 namespace VehicleDynamics.AGX
 {

@@ -1,4 +1,3 @@
-using TellaDor.Debugging;
 using System.Collections.Generic;
 using UnityEngine;
 using VehicleDynamics.ComponentBasedModel;

@@ -1,5 +1,4 @@
 using AGXUnity;
-using VehicleDynamics.Interfaces;
 using UnityEngine;
 using VehicleDynamics.ComponentBasedModel;
 

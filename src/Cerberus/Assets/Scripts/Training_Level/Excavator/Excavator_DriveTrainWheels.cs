@@ -279,14 +279,14 @@ using Physics;
          {
             hinge.getMotor1D().setEnable(value > 0);
             hinge.getMotor1D().setSpeed(0);
-            hinge.getMotor1D().setForceRange(new RangeReal(-brakeForce, brakeForce));
+            hinge.getMotor1D().setForceRange(new agx.RangeReal(-brakeForce, brakeForce));
          }
 
          foreach (Hinge hinge in _rightBrakeHinges)
          {
             hinge.getMotor1D().setEnable(value > 0);
             hinge.getMotor1D().setSpeed(0);
-            hinge.getMotor1D().setForceRange(new RangeReal(-brakeForce, brakeForce));
+            hinge.getMotor1D().setForceRange(new agx.RangeReal(-brakeForce, brakeForce));
          }
       }
 
@@ -299,14 +299,14 @@ using Physics;
          {
             hinge.getMotor1D().setEnable(left > 0);
             hinge.getMotor1D().setSpeed(0);
-            hinge.getMotor1D().setForceRange(new RangeReal(-leftBrakeForce, leftBrakeForce));
+            hinge.getMotor1D().setForceRange(new agx.RangeReal(-leftBrakeForce, leftBrakeForce));
          }
 
          foreach (Hinge hinge in _rightBrakeHinges)
          {
             hinge.getMotor1D().setEnable(right > 0);
             hinge.getMotor1D().setSpeed(0);
-            hinge.getMotor1D().setForceRange(new RangeReal(-rightBrakeForce, rightBrakeForce));
+            hinge.getMotor1D().setForceRange(new agx.RangeReal(-rightBrakeForce, rightBrakeForce));
          }
       }
       

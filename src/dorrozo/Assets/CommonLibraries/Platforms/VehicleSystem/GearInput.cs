@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using Rewired;
 using UnityEngine;
 using UnityEngine.Serialization;
-using VehicleSimulator.Services;
 using Zenject;
 
 namespace VehicleDynamics.Input

@@ -1,7 +1,7 @@
 using Zenject;
 using VehicleDynamics;
 using UnityEngine;
-using VehiclePhysics.VehicleBase;
+using static VehiclePhysics.VehicleBase;
 
 [DisallowMultipleComponent]
 public class SuspensionDescriptor : BaseVehicleDescriptor

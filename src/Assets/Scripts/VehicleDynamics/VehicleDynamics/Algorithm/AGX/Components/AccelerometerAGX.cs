@@ -4,7 +4,7 @@ using agxCollide;
 using AGXUnity.Utils;
 using UnityEngine;
 using VehicleDynamics.Components;
-using VehicleDynamics.Utils;
+using static VehicleDynamics.Utils;
 
 namespace VehicleDynamics.AGX
 {

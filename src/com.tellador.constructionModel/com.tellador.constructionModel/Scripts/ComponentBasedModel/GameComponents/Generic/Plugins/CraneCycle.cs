@@ -1,7 +1,5 @@
 using AwesomeTechnologies.Common;
 using UnityEngine;
-using VehicleDynamics.Constructionmachine.Base;
-using VehicleDynamics.Softmodule;
 using VehiclePhysics;
 
 namespace VehicleDynamics.ComponentBasedModel

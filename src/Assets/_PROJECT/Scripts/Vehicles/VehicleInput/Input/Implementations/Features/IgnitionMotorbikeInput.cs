@@ -3,9 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using Rewired;
-using VehicleDynamics.Exceptions;
-using VehicleDynamics.Finders;
-using VehicleDynamics.Validator;
 using TellaDor.Services;
 
 

@@ -1,7 +1,5 @@
 using UnityEngine;
 using Rewired;
-using VehicleDynamics.Exceptions;
-using VehicleDynamics.Validator;
 using TellaDor.Services;
 
 namespace VehicleDynamics.Input

@@ -1,8 +1,5 @@
 using UnityEngine;
 using Rewired;
-using VehicleDynamics.Exceptions;
-using VehicleDynamics.Finders;
-using VehicleDynamics.Validator;
 using TellaDor.Services;
 
 namespace VehicleDynamics.Input

@@ -1,9 +1,6 @@
 using System;
 using UnityEngine;
 using Rewired;
-using VehicleDynamics.Exceptions;
-using VehicleDynamics.Finders;
-using VehicleDynamics.Validator;
 using TellaDor.Services;
 
 

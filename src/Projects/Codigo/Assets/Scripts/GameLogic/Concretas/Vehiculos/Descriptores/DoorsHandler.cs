@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using TellaDor.Vignette;
 using VehicleDynamics;
 using Zenject;
 using UnityEngine;

@@ -1,0 +1,10 @@
+/// <summary>An input action of the simulator; TYPE names the actions by their Rewired action id (RewiredActions).</summary>
+public class InputAction
+{
+    public enum TYPE
+    {
+        GearParking = RewiredActions.Gearbox_Parking,
+        GearReverse = RewiredActions.Gearbox_Reverse,
+        GearNeutral = RewiredActions.Gearbox_Neutral,
+    }
+}

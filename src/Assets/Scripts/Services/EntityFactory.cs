@@ -1,0 +1,82 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+using Zenject;
+
+namespace TellaDor.Services
+{
+    /// <summary>
+    /// Loads the prefabs of the entities by their name, from the game's resources, keeps them, and makes instances of
+    /// them injected by the container, named as their entity.
+    /// </summary>
+    public class EntityFactory
+    {
+        private readonly DiContainer container;
+        private readonly Dictionary<string, GameObject> assets = new Dictionary<string, GameObject>();
+
+        private EntityFactory(DiContainer container)
+        {
+            this.container = container;
+        }
+
+        /// <summary>The entities' scenes come from the bundle service; their prefabs are in the resources.</summary>
+        public static EntityFactory Create(IBundleService bundleService, DiContainer container)
+        {
+            return new EntityFactory(container);
+        }
+
+        public bool IsLoaded(string entityName)
+        {
+            return assets.ContainsKey(entityName);
+        }
+
+        /// <summary>Hands the entity's prefab to onLoad, loading it first if needed.</summary>
+        public void GetAsset(string entityName, Action<GameObject> onLoad)
+        {
+            onLoad(LoadAsset(entityName));
+        }
+
+        /// <summary>Loads the entity's prefab and hands a new instance of it to onLoad.</summary>
+        public void LoadAsset(string entityName, Action<GameObject> onLoad)
+        {
+            LoadAsset(entityName);
+            onLoad(CreateInstance(entityName));
+        }
+
+        /// <summary>A new instance of a loaded entity.</summary>
+        public GameObject CreateInstance(string entityName)
+        {
+            if (!assets.TryGetValue(entityName, out GameObject prefab))
+            {
+                throw new InvalidOperationException("The entity " + entityName + " is not loaded");
+            }
+
+            GameObject instance = CreateInstance(prefab);
+            instance.name = entityName;
+            return instance;
+        }
+
+        public GameObject CreateInstance(GameObject prefab)
+        {
+            GameObject instance = container.InstantiatePrefab(prefab);
+            instance.name = prefab.name;
+            return instance;
+        }
+
+        private GameObject LoadAsset(string entityName)
+        {
+            if (!assets.TryGetValue(entityName, out GameObject prefab))
+            {
+                prefab = Resources.Load<GameObject>(entityName);
+                if (prefab == null)
+                {
+                    throw new KeyNotFoundException("There is no entity " + entityName);
+                }
+
+                assets.Add(entityName, prefab);
+            }
+
+            return prefab;
+        }
+    }
+}

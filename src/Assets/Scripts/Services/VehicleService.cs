@@ -1,0 +1,293 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using TellaDor.Signals;
+using TellaDor.Vehicles;
+using UnityEngine;
+using VehicleDatabase;
+using VehicleDynamics;
+using Zenject;
+
+namespace TellaDor.Services
+{
+    /// <summary>
+    /// The trainee's machine. At InitializeInScene it looks the exercise's VEHICLE_TYPE up in the vehicle database (the
+    /// machine's static info), has the user vehicle factory build the machine of that user vehicle id and starts it: the
+    /// machine is then the MainVehicle, whoever called SubscribeVehicleReady is called and the service is ready. It fails
+    /// when the exercise names no vehicle type, when the database has no vehicle of that menu key or when the machine
+    /// cannot be built. The spawn signals (spawn points, the instructor's requests) place the machine, between
+    /// OnStartSpawn and OnCompletedSpawn, with its physics stopped; its physics runs from its first placement on.
+    /// </summary>
+    public class VehicleService : IVehicleService
+    {
+        private const string VehicleTypeParam = "VEHICLE_TYPE";
+        private const int NoVehicleTypeError = 1;
+        private const int UnknownVehicleTypeError = 2;
+        private const int VehicleNotBuiltError = 3;
+
+        private readonly IVehicleDatabaseService _databaseService;
+        private readonly IFactory<int, Action<IUserVehicle>, IUserVehicle> _userVehicleFactory;
+        private readonly IContextService _contextService;
+        private readonly SignalBus _signalBus;
+
+        private readonly List<Action> _vehicleReadyCallbacks = new List<Action>();
+        private readonly List<TransformSync> _transformSyncs = new List<TransformSync>();
+        private bool _isVehicleReady;
+        private bool _subscribedToSpawns;
+
+        public string ServiceName => GetType().ToString();
+        public bool IsServiceReady { get; private set; }
+
+        public event ServiceReady OnServiceReady;
+        public event ServiceInitializationFailed OnServiceFailed;
+
+        public event Action OnStartSpawn;
+        public event Action OnCompletedSpawn;
+        public event Action OnRemoteVehicle;
+
+        public VehicleService(IVehicleDatabaseService databaseService, IFactory<int, Action<IUserVehicle>, IUserVehicle> userVehicleFactory, IContextService contextService, SignalBus signalBus)
+        {
+            _databaseService = databaseService;
+            _userVehicleFactory = userVehicleFactory;
+            _contextService = contextService;
+            _signalBus = signalBus;
+        }
+
+        #region IVehicleService
+
+        public UserVehicleHelper StaticInfo { get; private set; }
+
+        /// <summary>The static info of the exercise's machine, which both stations of the exercise run.</summary>
+        public UserVehicleHelper RemoteStaticInfo { get; private set; }
+
+        public bool IsSpawning { get; private set; }
+
+        public IUserVehicle MainVehicle { get; private set; }
+
+        /// <summary>The user vehicle factory builds the machine alone: it has no trailers.</summary>
+        public IUserVehicle[] Trailers { get; private set; } = new IUserVehicle[0];
+
+        public bool HasTrailers => Trailers.Length > 0;
+
+        public IUserVehicle LastVehicle => HasTrailers ? Trailers[Trailers.Length - 1] : MainVehicle;
+
+        /// <summary>The machine of the other station; this station gets none from the network.</summary>
+        public IRemoteVehicleHelper RemoteMotorVehicle { get; private set; }
+
+        /// <summary>Calls back when the machine is ready: at once when it is ready already.</summary>
+        public void SubscribeVehicleReady(Action callback)
+        {
+            if (_isVehicleReady)
+            {
+                callback();
+                return;
+            }
+
+            _vehicleReadyCallbacks.Add(callback);
+        }
+
+        public IUserVehicle GetUserVehicleWithChild(Transform t)
+        {
+            foreach (IUserVehicle userVehicle in this)
+            {
+                if (userVehicle.IsChild(t))
+                {
+                    return userVehicle;
+                }
+            }
+
+            return null;
+        }
+
+        public void AddTransformSync(TransformSync sync)
+        {
+            if (!_transformSyncs.Contains(sync))
+            {
+                _transformSyncs.Add(sync);
+            }
+        }
+
+        public void RemoveTransformSync(TransformSync sync)
+        {
+            _transformSyncs.Remove(sync);
+        }
+
+        public bool IsRemoteVehicle(Transform t)
+        {
+            return RemoteMotorVehicle != null && t != null && t.IsChildOf(RemoteMotorVehicle.Transform);
+        }
+
+        /// <summary>Places the machine at once; the network moves it there with no interpolation.</summary>
+        public void RespawnNoInterpolation(Vector3 position, Quaternion rotation)
+        {
+            Spawn(position, rotation);
+        }
+
+        public IEnumerator<IUserVehicle> GetEnumerator()
+        {
+            if (MainVehicle != null)
+            {
+                yield return MainVehicle;
+            }
+
+            foreach (IUserVehicle trailer in Trailers)
+            {
+                yield return trailer;
+            }
+        }
+
+        IEnumerator IEnumerable.GetEnumerator()
+        {
+            return GetEnumerator();
+        }
+
+        #endregion
+
+        #region ISceneService
+
+        public void InitializeInScene(IExerciseConfiguration exerciseConfiguration)
+        {
+            string vehicleType = null;
+            if (_contextService.OriginalExerciseParameteres == null || !_contextService.OriginalExerciseParameteres.TryGetValue(VehicleTypeParam, out vehicleType) || string.IsNullOrEmpty(vehicleType))
+            {
+                Fail(NoVehicleTypeError, "The exercise names no " + VehicleTypeParam);
+                return;
+            }
+
+            StaticInfo = _databaseService.GetByMenuKey(vehicleType);
+            if (StaticInfo == null)
+            {
+                Fail(UnknownVehicleTypeError, "Unknown " + VehicleTypeParam + " " + vehicleType + ": the vehicle database has no vehicle of that key");
+                return;
+            }
+            RemoteStaticInfo = StaticInfo;
+
+            SubscribeToSpawns();
+
+            try
+            {
+                _userVehicleFactory.Create(StaticInfo.UserVehicle.id, OnVehicleCreated);
+            }
+            catch (Exception e) when (!IsServiceReady)
+            {
+                Fail(VehicleNotBuiltError, "The vehicle " + vehicleType + " could not be built: " + e.Message);
+            }
+        }
+
+        public void FinalizeInScene()
+        {
+            UnsubscribeFromSpawns();
+
+            MainVehicle?.Dispose();
+            MainVehicle = null;
+            Trailers = new IUserVehicle[0];
+            _isVehicleReady = false;
+            _vehicleReadyCallbacks.Clear();
+            _transformSyncs.Clear();
+            IsServiceReady = false;
+        }
+
+        public void OnExerciseEndInScene()
+        {
+        }
+
+        #endregion
+
+        private void OnVehicleCreated(IUserVehicle userVehicle)
+        {
+            MainVehicle = userVehicle;
+            MainVehicle.Initialize(OnVehicleReady);
+        }
+
+        private void OnVehicleReady()
+        {
+            _isVehicleReady = true;
+
+            Action[] callbacks = _vehicleReadyCallbacks.ToArray();
+            _vehicleReadyCallbacks.Clear();
+            foreach (Action callback in callbacks)
+            {
+                callback();
+            }
+
+            IsServiceReady = true;
+            OnServiceReady?.Invoke(this);
+        }
+
+        private void Fail(int errorCode, string reason)
+        {
+            Debug.LogError(ServiceName + " " + reason);
+            OnServiceFailed?.Invoke(this, ServiceError.ERROR_SERVICE_INITIALIZATION, errorCode, reason);
+        }
+
+        #region Spawn
+
+        private void SubscribeToSpawns()
+        {
+            if (_subscribedToSpawns)
+            {
+                return;
+            }
+
+            _signalBus.Subscribe<SpawnRequestedSignalByTransform>(OnSpawnRequestedByTransform);
+            _signalBus.Subscribe<SpawnRequestedSignalByVectorQuaternion>(OnSpawnRequestedByVectorQuaternion);
+            _subscribedToSpawns = true;
+        }
+
+        private void UnsubscribeFromSpawns()
+        {
+            if (!_subscribedToSpawns)
+            {
+                return;
+            }
+
+            _signalBus.Unsubscribe<SpawnRequestedSignalByTransform>(OnSpawnRequestedByTransform);
+            _signalBus.Unsubscribe<SpawnRequestedSignalByVectorQuaternion>(OnSpawnRequestedByVectorQuaternion);
+            _subscribedToSpawns = false;
+        }
+
+        private void OnSpawnRequestedByTransform(SpawnRequestedSignalByTransform signal)
+        {
+            Spawn(signal.Value.position, signal.Value.rotation);
+        }
+
+        private void OnSpawnRequestedByVectorQuaternion(SpawnRequestedSignalByVectorQuaternion signal)
+        {
+            Spawn(signal.Position, signal.Rotation);
+        }
+
+        private void Spawn(Vector3 position, Quaternion rotation)
+        {
+            if (!_isVehicleReady)
+            {
+                Debug.LogWarning(ServiceName + " The vehicle is not ready: it cannot be placed at " + position);
+                return;
+            }
+
+            IsSpawning = true;
+            OnStartSpawn?.Invoke();
+
+            foreach (IUserVehicle userVehicle in this)
+            {
+                if (userVehicle.PhysicsEnabled)
+                {
+                    userVehicle.DisablePhysics();
+                }
+                userVehicle.Dynamics.OnStartSpawn();
+            }
+
+            MainVehicle.SetPosition(position, rotation);
+
+            foreach (IUserVehicle userVehicle in this)
+            {
+                userVehicle.Dynamics.OnFinishSpawn();
+                userVehicle.EnablePhysics();
+            }
+
+            IsSpawning = false;
+            OnCompletedSpawn?.Invoke();
+        }
+
+        #endregion
+    }
+}

@@ -1,0 +1,18 @@
+using System;
+using UnityEngine;
+
+namespace VehicleFactory
+{
+    /// <summary>The pieces of a traffic vehicle: its root, its physics and its 3D model.</summary>
+    [Serializable]
+    public class TrafficVehiclePieceCollection : BaseVehiclePieceCollection
+    {
+        [SerializeField] private VehiclePiece rootPrefab;
+        [SerializeField] private VehiclePiece physicsPrefab;
+        [SerializeField] private VehiclePiece model3DPrefab;
+
+        public VehiclePiece RootPrefab => rootPrefab;
+        public VehiclePiece PhysicsPrefab => physicsPrefab;
+        public VehiclePiece Model3DPrefab => model3DPrefab;
+    }
+}

@@ -1,0 +1,35 @@
+using TellaDor.HUD;
+using UnityEngine;
+using VehicleDatabase.DataModel;
+
+namespace VehicleDatabase
+{
+    /// <summary>
+    /// The static info of a user vehicle of the database: its database entry and the data that its HUD panels read.
+    /// </summary>
+    public class UserVehicleHelper
+    {
+        /// <summary>
+        /// Resources folder of the HUD data of the vehicles, one asset a vehicle named after its menu key.
+        /// </summary>
+        public const string HudDataFolder = "HUDVehicleData/";
+
+        public UserVehicle UserVehicle { get; private set; }
+
+        public HUDVehicleData HudData { get; private set; }
+
+        /// <summary>
+        /// Takes the user vehicle of that id from the user's data and the HUD data of its menu key (default HUD data
+        /// when the vehicle has none of its own).
+        /// </summary>
+        public void Init(UserData userData, int id)
+        {
+            UserVehicle = userData.userVehicles.GetById(id);
+            HudData = UserVehicle != null ? Resources.Load<HUDVehicleData>(HudDataFolder + UserVehicle.key) : null;
+            if (HudData == null)
+            {
+                HudData = ScriptableObject.CreateInstance<HUDVehicleData>();
+            }
+        }
+    }
+}

@@ -1,0 +1,19 @@
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+
+namespace VehicleDatabase
+{
+    public static class VehicleDatabaseHelper
+    {
+        /// <summary>
+        /// The menu keys of the product's user vehicles: the names of the UserVehicleId constants, but Error.
+        /// </summary>
+        public static IEnumerable<string> GetAllMenuKeys()
+        {
+            return typeof(UserVehicleId).GetFields(BindingFlags.Public | BindingFlags.Static)
+                .Where(field => field.IsLiteral && field.Name != nameof(UserVehicleId.Error))
+                .Select(field => field.Name);
+        }
+    }
+}

@@ -1,0 +1,26 @@
+namespace VehicleDynamics.Input
+{
+	using System;
+	using Rewired;
+	using VehiclePhysics;
+
+	/// <summary>An axis action that sets an entry of the input channel of the vehicle's physics (-1..1 as -10000..10000).</summary>
+	[Serializable]
+	public class AxisInput : BaseInputModule
+	{
+		[ActionIdProperty( typeof( RewiredActions ) )]
+		public int inputActionId;
+		[ConstPopup( typeof( InputData ) )]
+		public int axisId;
+
+		public override void Update()
+		{
+			SetValue( axisId, Utilities.Utils.Float2ODBII( GetInput(), 10000f ) );
+		}
+
+		protected virtual float GetInput()
+		{
+			return inputService.GetAxis( inputActionId );
+		}
+	}
+}

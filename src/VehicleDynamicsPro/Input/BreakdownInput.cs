@@ -1,0 +1,31 @@
+namespace VehicleDynamics.Input
+{
+	using System;
+	using System.Collections.Generic;
+	using Rewired;
+	using VehicleDynamics.Breakdown;
+
+	/// <summary>The instructor's breakdown buttons: each press toggles the breakdown that its action stands for (a Breakdown.Id value); the fix-all button repairs them all.</summary>
+	[Serializable]
+	public class BreakdownInput : VehicleComponentInput<IBreakdownController>
+	{
+		public List<InputToValue> breakdowns = new List<InputToValue>();
+		[ActionIdProperty( typeof( RewiredActions ) )]
+		public int fixAllId = 198;
+
+		public override void Update()
+		{
+			if( !IsReady() )
+				return;
+
+			foreach( InputToValue breakdown in breakdowns )
+			{
+				if( inputService.GetButtonDown( breakdown.actionId ) )
+					component.Toogle( (Id)breakdown.value );
+			}
+
+			if( inputService.GetButtonDown( fixAllId ) )
+				component.RepairAll();
+		}
+	}
+}

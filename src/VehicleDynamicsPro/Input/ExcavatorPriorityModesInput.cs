@@ -1,0 +1,40 @@
+namespace VehicleDynamics.Input
+{
+	using System;
+	using System.Collections.Generic;
+	using Rewired;
+
+	/// <summary>
+	/// The excavator's hydraulic priority: the mode of the button held (an ExcavatorPriorityModes.Mode value), or the
+	/// current one, shares the flow among the swing, boom and arm that the sticks ask for.
+	/// </summary>
+	[Serializable]
+	public class ExcavatorPriorityModesInput : VehicleComponentInput<IExcavatorPriorityModes>
+	{
+		public List<InputToValue> modes = new List<InputToValue>();
+		[ActionIdProperty( typeof( RewiredActions ) )]
+		public int swingId = 258;
+		[ActionIdProperty( typeof( RewiredActions ) )]
+		public int boomId = 252;
+		[ActionIdProperty( typeof( RewiredActions ) )]
+		public int armId = 257;
+
+		public override void Update()
+		{
+			if( !IsReady() )
+				return;
+
+			ExcavatorPriorityModes.Mode mode = component.PriorityMode;
+			foreach( InputToValue input in modes )
+			{
+				if( inputService.GetButton( input.actionId ) )
+				{
+					mode = (ExcavatorPriorityModes.Mode)input.value;
+					break;
+				}
+			}
+
+			component.SetPriorityMode( mode, inputService.GetAxis( swingId ), inputService.GetAxis( boomId ), inputService.GetAxis( armId ) );
+		}
+	}
+}

@@ -1,0 +1,21 @@
+namespace VehicleDynamics.Input
+{
+	using System;
+	using Rewired;
+
+	/// <summary>The grills dryer switch: the machine's grills dry while it is on.</summary>
+	[Serializable]
+	public class GrillsDryerInput : VehicleComponentInput<IGrillDryControl>
+	{
+		[ActionIdProperty( typeof( RewiredActions ) )]
+		public int grillsDryId = 513;
+
+		public override void Update()
+		{
+			if( !IsReady() )
+				return;
+
+			component.SetDryer( inputService.GetButton( grillsDryId ) );
+		}
+	}
+}

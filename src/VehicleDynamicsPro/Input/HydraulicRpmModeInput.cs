@@ -1,0 +1,30 @@
+namespace VehicleDynamics.Input
+{
+	using System;
+	using System.Collections.Generic;
+	using Rewired;
+
+	/// <summary>
+	/// The hydraulics' engine speed controls: the rpm handler sets the accelerator, the idle switch the idling mode, and
+	/// each mode button (a HydraulicRPMControl.Mode value) selects its power mode when pressed.
+	/// </summary>
+	[Serializable]
+	public class HydraulicRpmModeInput : VehicleComponentInput<IHydraulicRPMControl>
+	{
+		[ActionIdProperty( typeof( RewiredActions ) )]
+		public int rpmHandlerId = 492;
+		[ActionIdProperty( typeof( RewiredActions ) )]
+		public int idleModeId = 500;
+		public List<InputToValue> modes = new List<InputToValue>();
+
+		public override void Update()
+		{
+			if( !IsReady() )
+				return;
+
+			component.SetAccelerator( inputService.GetAxis( rpmHandlerId ) );
+			component.UpdateIdlingMode( inputService.GetButton( idleModeId ) );
+			SetListValue( modes, mode => component.SetMode( (HydraulicRPMControl.Mode)mode ) );
+		}
+	}
+}

@@ -1,0 +1,19 @@
+namespace VehicleDynamics.Input
+{
+	using System;
+	using UnityEngine;
+
+	/// <summary>An axis input that reads as zero until the axis goes past the threshold (a dead zone for loose pedals and grips).</summary>
+	[Serializable]
+	public class ThresholdAxisInput : AxisInput
+	{
+		[Range( 0, 1 )]
+		public float threshold = 0.05f;
+
+		protected override float GetInput()
+		{
+			float input = base.GetInput();
+			return Mathf.Abs( input ) < threshold ? 0 : input;
+		}
+	}
+}

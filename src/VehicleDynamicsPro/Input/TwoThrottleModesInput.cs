@@ -1,0 +1,24 @@
+namespace VehicleDynamics.Input
+{
+	using System;
+	using Rewired;
+	using UnityEngine;
+
+	/// <summary>A throttle worked by the foot pedal or by the hand accelerator: the vehicle's throttle takes the larger of the two.</summary>
+	[Serializable]
+	public class TwoThrottleModesInput : VehicleComponentInput<IVehicleThrotle>
+	{
+		[ActionIdProperty( typeof( RewiredActions ) )]
+		public int throttleAxis = 26;
+		[ActionIdProperty( typeof( RewiredActions ) )]
+		public int handAcceleratorId = 278;
+
+		public override void Update()
+		{
+			if( !IsReady() )
+				return;
+
+			component.SetThrotleInput( Mathf.Max( inputService.GetAxis( throttleAxis ), inputService.GetAxis( handAcceleratorId ) ) );
+		}
+	}
+}

@@ -1,0 +1,41 @@
+namespace VehicleDynamics.Input
+{
+	using System;
+	using Rewired;
+	using TellaDor.Services;
+
+	/// <summary>
+	/// The ignition key of a vehicle: the first key position turns it on (Drive), both positions ignite it. It sets the
+	/// key status of the vehicle's ignition controller every physics step.
+	/// </summary>
+	[Serializable]
+	public class VehicleKeyInput : BaseInputModule
+	{
+		[ActionIdProperty( typeof( RewiredActions ) )]
+		public int key1Button = 30;
+		[ActionIdProperty( typeof( RewiredActions ) )]
+		public int key2Button = 31;
+
+		protected IIgnitionController ignitionController;
+
+		protected bool Key1IsPressed => inputService.GetButton( key1Button );
+
+		public override void Init( IVehicle v, IInputService inputService )
+		{
+			base.Init( v, inputService );
+			ignitionController = v.GetInteriorComponent<IIgnitionController>();
+		}
+
+		public override void FixedUpdate()
+		{
+			ignitionController.SetKeyStatus( GetKeyStatus() );
+		}
+
+		protected IgnitionState GetKeyStatus()
+		{
+			if( !Key1IsPressed ) return IgnitionState.Off;
+			if( !inputService.GetButton( key2Button ) ) return IgnitionState.Drive;
+			return IgnitionState.Ignite;
+		}
+	}
+}

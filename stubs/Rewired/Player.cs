@@ -1,0 +1,209 @@
+// Stand-in for Rewired (input devices): a player's actions, sampled once a frame from its custom controllers and host-set values.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+
+namespace Rewired
+{
+    public enum UpdateLoopType { Update, FixedUpdate, OnGUI }
+
+    public enum InputActionEventType
+    {
+        Update, ButtonPressed, ButtonJustPressed, ButtonJustReleased, ButtonUnpressed, AxisActive, AxisInactive, AxisActiveOrJustInactive
+    }
+
+    /// <summary>
+    /// A player's actions. Each frame an action's value is the one of largest magnitude among the value the host set
+    /// (SetActionValue) and the elements mapped to it on the player's enabled custom controllers, clamped to [-1, 1].
+    /// A button is pressed while the value is above 0.5 (a negative button below -0.5); Down/Up compare with the previous frame.
+    /// </summary>
+    public sealed class Player
+    {
+        sealed class ActionState { public float value, prev; public double pressedAt; }
+        sealed class EventDelegate { public Action<InputActionEventData> callback; public UpdateLoopType loop; public InputActionEventType type; public int actionId; }
+
+        const float ButtonDeadZone = 0.5f;
+        static readonly ActionState Idle = new ActionState();
+        readonly Dictionary<int, ActionState> states = new Dictionary<int, ActionState>();
+        readonly Dictionary<int, float> hostValues = new Dictionary<int, float>();
+        readonly List<EventDelegate> delegates = new List<EventDelegate>();
+
+        internal Player(int id, string name)
+        {
+            this.id = id;
+            this.name = name;
+            controllers = new ControllerHelper(this);
+        }
+
+        public int id { get; }
+        public string name { get; }
+        public string descriptiveName => name;
+        public ControllerHelper controllers { get; }
+
+        // --- Stand-in only: what the host or a test feeds in place of devices; it is read at the next frame's input update.
+        public void SetActionValue(int actionId, float value) => hostValues[actionId] = value;
+        public void SetActionValue(int actionId, bool pressed) => SetActionValue(actionId, pressed ? 1f : 0f);
+        public void SetActionValue(string actionName, float value) => SetActionValue(IdOrThrow(actionName), value);
+        public void SetActionValue(string actionName, bool pressed) => SetActionValue(IdOrThrow(actionName), pressed);
+        public void ClearActionValues() => hostValues.Clear();
+
+        public float GetAxis(int actionId) => State(actionId).value;
+        public float GetAxis(string actionName) => GetAxis(Id(actionName));
+        public float GetAxisRaw(int actionId) => State(actionId).value;
+        public float GetAxisRaw(string actionName) => GetAxisRaw(Id(actionName));
+        public float GetAxisPrev(int actionId) => State(actionId).prev;
+        public float GetAxisPrev(string actionName) => GetAxisPrev(Id(actionName));
+        public bool GetButton(int actionId) => On(State(actionId).value);
+        public bool GetButton(string actionName) => GetButton(Id(actionName));
+        public bool GetButtonDown(int actionId) { var s = State(actionId); return On(s.value) && !On(s.prev); }
+        public bool GetButtonDown(string actionName) => GetButtonDown(Id(actionName));
+        public bool GetButtonUp(int actionId) { var s = State(actionId); return !On(s.value) && On(s.prev); }
+        public bool GetButtonUp(string actionName) => GetButtonUp(Id(actionName));
+        public bool GetNegativeButton(int actionId) => Neg(State(actionId).value);
+        public bool GetNegativeButton(string actionName) => GetNegativeButton(Id(actionName));
+        public bool GetNegativeButtonDown(int actionId) { var s = State(actionId); return Neg(s.value) && !Neg(s.prev); }
+        public bool GetNegativeButtonDown(string actionName) => GetNegativeButtonDown(Id(actionName));
+        public bool GetNegativeButtonUp(int actionId) { var s = State(actionId); return !Neg(s.value) && Neg(s.prev); }
+        public bool GetNegativeButtonUp(string actionName) => GetNegativeButtonUp(Id(actionName));
+
+        /// <summary>Seconds (unscaled) the button has been held, 0 while it is up.</summary>
+        public double GetButtonTimePressed(int actionId) { var s = State(actionId); return On(s.value) ? Time.unscaledTime - s.pressedAt : 0d; }
+        public double GetButtonTimePressed(string actionName) => GetButtonTimePressed(Id(actionName));
+
+        /// <summary>Calls back during the frame's input update for the action when the event type's condition holds (any update loop runs there).</summary>
+        public void AddInputEventDelegate(Action<InputActionEventData> callback, UpdateLoopType updateLoop, InputActionEventType eventType, int actionId) =>
+            delegates.Add(new EventDelegate { callback = callback, loop = updateLoop, type = eventType, actionId = actionId });
+        public void AddInputEventDelegate(Action<InputActionEventData> callback, UpdateLoopType updateLoop, InputActionEventType eventType, string actionName) =>
+            AddInputEventDelegate(callback, updateLoop, eventType, IdOrThrow(actionName));
+        /// <summary>Calls back for every action whose state meets the event type's condition.</summary>
+        public void AddInputEventDelegate(Action<InputActionEventData> callback, UpdateLoopType updateLoop, InputActionEventType eventType) =>
+            AddInputEventDelegate(callback, updateLoop, eventType, -1);
+        public void RemoveInputEventDelegate(Action<InputActionEventData> callback) => delegates.RemoveAll(d => d.callback == callback);
+        public void RemoveInputEventDelegate(Action<InputActionEventData> callback, UpdateLoopType updateLoop, InputActionEventType eventType, int actionId) =>
+            delegates.RemoveAll(d => d.callback == callback && d.loop == updateLoop && d.type == eventType && d.actionId == actionId);
+        public void RemoveAllInputEventDelegates() => delegates.Clear();
+
+        static bool On(float v) => v > ButtonDeadZone;
+        static bool Neg(float v) => v < -ButtonDeadZone;
+        static int Id(string actionName) => ReInput.mapping.GetActionId(actionName);
+
+        static int IdOrThrow(string actionName)
+        {
+            int id = Id(actionName);
+            return id >= 0 ? id : throw new ArgumentException("No Rewired action named '" + actionName + "'.", nameof(actionName));
+        }
+
+        ActionState State(int actionId)
+        {
+            ReInput.Tick();
+            return states.TryGetValue(actionId, out var s) ? s : Idle;
+        }
+
+        // Samples this frame's action values.
+        internal void Update()
+        {
+            var values = new Dictionary<int, float>(hostValues);
+            foreach (var map in controllers.maps.list)
+            {
+                if (!map.enabled || !map.controller.enabled) continue;
+                foreach (var aem in map.AllMaps)
+                    if (!values.TryGetValue(aem.actionId, out var v) || Math.Abs(aem.value) > Math.Abs(v)) values[aem.actionId] = aem.value;
+            }
+            foreach (var actionId in states.Keys.Union(values.Keys).ToList())
+            {
+                if (!states.TryGetValue(actionId, out var s)) states[actionId] = s = new ActionState();
+                s.prev = s.value;
+                s.value = values.TryGetValue(actionId, out var v) ? Mathf.Clamp(v, -1f, 1f) : 0f;
+                if (On(s.value) && !On(s.prev)) s.pressedAt = Time.unscaledTime;
+            }
+        }
+
+        internal void Dispatch()
+        {
+            foreach (var d in delegates.ToArray())
+                foreach (var actionId in d.actionId >= 0 ? new[] { d.actionId } : states.Keys.ToArray())
+                    if (Fires(d.type, states.TryGetValue(actionId, out var s) ? s : Idle))
+                        d.callback(new InputActionEventData(this, actionId, d.type, d.loop));
+        }
+
+        static bool Fires(InputActionEventType type, ActionState s)
+        {
+            switch (type)
+            {
+                case InputActionEventType.ButtonPressed: return On(s.value);
+                case InputActionEventType.ButtonJustPressed: return On(s.value) && !On(s.prev);
+                case InputActionEventType.ButtonJustReleased: return !On(s.value) && On(s.prev);
+                case InputActionEventType.ButtonUnpressed: return !On(s.value);
+                case InputActionEventType.AxisActive: return s.value != 0f;
+                case InputActionEventType.AxisInactive: return s.value == 0f;
+                case InputActionEventType.AxisActiveOrJustInactive: return s.value != 0f || s.prev != 0f;
+                default: return true;
+            }
+        }
+
+        /// <summary>The custom controllers assigned to this player and their maps.</summary>
+        public sealed class ControllerHelper
+        {
+            readonly Player player;
+            readonly List<CustomController> custom = new List<CustomController>();
+            internal ControllerHelper(Player player) { this.player = player; }
+
+            public MapHelper maps { get; } = new MapHelper();
+            public IList<CustomController> CustomControllers => custom.AsReadOnly();
+            public int customControllerCount => custom.Count;
+
+            /// <summary>Assigns the controller with a map whose elements feed the actions of the same name (see ControllerMap).</summary>
+            public void AddController(Controller controller, bool removeFromOtherPlayers)
+            {
+                if (!(controller is CustomController c) || custom.Contains(c)) return;
+                if (removeFromOtherPlayers)
+                    foreach (var p in ReInput.players.list) if (p != player) p.controllers.RemoveController(c);
+                custom.Add(c);
+                maps.list.Add(new ControllerMap(c));
+            }
+
+            public void RemoveController(Controller controller)
+            {
+                if (custom.Remove(controller as CustomController)) maps.list.RemoveAll(m => m.controller == controller);
+            }
+
+            public CustomController GetFirstCustomControllerWithTag(string tag) => custom.FirstOrDefault(c => c.tag == tag);
+
+            public sealed class MapHelper
+            {
+                internal readonly List<ControllerMap> list = new List<ControllerMap>();
+                public IEnumerable<ControllerMap> GetAllMaps() => list;
+                public IEnumerable<ControllerMap> GetAllMaps(ControllerType controllerType) => list.Where(m => m.controllerType == controllerType);
+            }
+        }
+    }
+
+    /// <summary>What an input event delegate receives: the player and action, read as of the frame's input update.</summary>
+    public readonly struct InputActionEventData
+    {
+        internal InputActionEventData(Player player, int actionId, InputActionEventType eventType, UpdateLoopType updateLoop)
+        {
+            this.player = player;
+            this.actionId = actionId;
+            this.eventType = eventType;
+            this.updateLoop = updateLoop;
+        }
+
+        public readonly int actionId;
+        public readonly InputActionEventType eventType;
+        public readonly UpdateLoopType updateLoop;
+        public Player player { get; }
+        public int playerId => player.id;
+        public string actionName => ReInput.mapping.names.TryGetValue(actionId, out var n) ? n : null;
+
+        public float GetAxis() => player.GetAxis(actionId);
+        public float GetAxisRaw() => player.GetAxisRaw(actionId);
+        public float GetAxisPrev() => player.GetAxisPrev(actionId);
+        public bool GetButton() => player.GetButton(actionId);
+        public bool GetButtonDown() => player.GetButtonDown(actionId);
+        public bool GetButtonUp() => player.GetButtonUp(actionId);
+        public bool GetNegativeButton() => player.GetNegativeButton(actionId);
+        public double GetButtonTimePressed() => player.GetButtonTimePressed(actionId);
+    }
+}
