@@ -1,2 +1,9 @@
-// Stand-in for the Leap Motion SDK: the project imports these namespaces and uses nothing from them; each holds a placeholder so that the import resolves.
-namespace Leap.Unity { internal static class Placeholder { } }
+// Stand-in for the Leap Motion SDK's Unity helpers: the Transform extension that the project calls.
+namespace Leap.Unity
+{
+    public static class TransformExtensions
+    {
+        /// <summary>A rotation given in the transform's local space, in world space.</summary>
+        public static UnityEngine.Quaternion TransformRotation(this UnityEngine.Transform transform, UnityEngine.Quaternion rotation) => transform.rotation * rotation;
+    }
+}

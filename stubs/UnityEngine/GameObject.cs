@@ -3,6 +3,8 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
+using System.Runtime.CompilerServices;
 using UnityEngine.SceneManagement;
 
 namespace UnityEngine
@@ -48,12 +50,16 @@ namespace UnityEngine
             foreach (RequireComponent r in type.GetCustomAttributes(typeof(RequireComponent), true))
                 foreach (var required in new[] { r.m_Type0, r.m_Type1, r.m_Type2 })
                     if (required != null && !required.IsAbstract && GetComponent(required) == null) AddComponent(required);
-            var c = (Component)Activator.CreateInstance(type, true);
+            var c = Create(type);
             if (c is Transform t) { ReplaceTransform(t); return t; }
             Attach(c);
             EngineLoop.ComponentAdded(c);
             return c;
         }
+
+        // As Unity does, a component without a parameterless constructor is created without running one.
+        static Component Create(Type type) => (Component)(type.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null
+            ? Activator.CreateInstance(type, true) : RuntimeHelpers.GetUninitializedObject(type));
 
         internal void Attach(Component c)
         {
@@ -174,7 +180,7 @@ namespace UnityEngine
             map[source.transform] = go.transform;
             foreach (var c in source.components.Where(c => !(c is Transform) && c))
             {
-                var copy = (Component)Activator.CreateInstance(c.GetType(), true);
+                var copy = Create(c.GetType());
                 go.Attach(copy);
                 map[c] = copy;
             }

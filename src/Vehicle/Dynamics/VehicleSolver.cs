@@ -2,7 +2,6 @@ using UnityEngine;
 using VehicleDynamics;
 using VehiclePhysics;
 
-using Logger = TellaDor.Log.Logger;
 
 [RequireComponent(typeof(VehicleBase))]
 public class VehicleSolver : VehicleBehaviour

@@ -32,6 +32,7 @@ public class GlobalServicesInstaller : MonoInstaller
 
         // Global services (IGlobalService), initialized in this order
         Container.BindInterfacesTo<CoroutineService>().AsSingle();
+        Container.BindInterfacesTo<InputService>().AsSingle();
         Container.BindInterfacesTo<GlobalVRService>().AsSingle();
         Container.BindInterfacesTo<PerformanceService>().AsSingle();
     }

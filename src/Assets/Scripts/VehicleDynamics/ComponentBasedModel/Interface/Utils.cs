@@ -24,6 +24,20 @@ namespace VehicleDynamics {
             return value / scale;
         }
 
+        /// <summary>
+        /// The distance in which the vehicle stops from its speed when it brakes at the grip of its tires: v^2 / (2 mu g),
+        /// mu the mean adherent friction of its tires.
+        /// </summary>
+        public static float TheoricalBrakingDistanceInMeters(VehicleBase vehicle)
+        {
+            float friction = 0f;
+            foreach (var wheel in vehicle.wheels)
+                friction += wheel.tireFriction != null ? wheel.tireFriction.settings.adherentFriction : 1f;
+            float mu = vehicle.wheels.Length > 0 ? friction / vehicle.wheels.Length : 1f;
+            float deceleration = mu * -Physics.gravity.y;
+            return deceleration > 0f ? vehicle.speed * vehicle.speed / (2f * deceleration) : 0f;
+        }
+
         public static bool IsEngineWorking(VehicleBase vehicle)
         {
             return vehicle.data.Get(Channel.Vehicle, 3) != 0;

@@ -32,7 +32,6 @@ namespace VehicleDynamics {
         private readonly HashSet<object> physicsInjected = new HashSet<object>();
 
         private bool isReady;
-        private Vehicle vehicleBehind;
 
         public VehicleBase VehicleBase { get { return vehicleBase; } }
 
@@ -74,7 +73,7 @@ namespace VehicleDynamics {
         /// <summary>
         /// Registers the interior components, injects them and starts the machine components.
         /// </summary>
-        public virtual void Init()
+        public void Init()
         {
             if (isReady)
                 return;
@@ -277,11 +276,11 @@ namespace VehicleDynamics {
         #endregion
 
         /// <summary>
-        /// Couples the vehicle that goes behind this one (a trailer).
+        /// The vehicle that goes behind this one (a trailer) has been coupled: a vehicle whose suspension carries the
+        /// trailer's load adapts to it; the base vehicle has nothing to adapt.
         /// </summary>
         public virtual void SetVehicleBehind(Vehicle v)
         {
-            vehicleBehind = v;
         }
 
         /// <summary>
@@ -298,8 +297,6 @@ namespace VehicleDynamics {
                 rb.angularVelocity = Vector3.zero;
             }
             GetInteriorComponent<ICargo>()?.Reposition(position, rot);
-            if (vehicleBehind != null)
-                vehicleBehind.Reposition(position, rot);
         }
 
         public void OnStartSpawn()

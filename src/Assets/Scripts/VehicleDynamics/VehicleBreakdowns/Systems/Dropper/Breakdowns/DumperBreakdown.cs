@@ -9,6 +9,7 @@ namespace VehicleDynamics
     {
         public enum ErrorLevel
         {
+            Level_1,
             Level_2S,
             Level_2,
             Level_3,

@@ -14,7 +14,7 @@ namespace VehicleDynamics.Breakdown
         public void Init(OverHeatSmokeDescriptor descriptor, 
             Transform parent, IGameObjectCreationService gameObjectCreationService)
         {
-            _smokeEvent = gameObjectCreationService.Create(descriptor.SmokeGO,parent).GetComponentInChildren<ParticleSystem>();
+            _smokeEvent = gameObjectCreationService.Create(descriptor.smokePrefab,parent).GetComponentInChildren<ParticleSystem>();
             _smokeEvent.gameObject.SetActive(false);
         }
     }
