@@ -16,6 +16,9 @@ public class FilteredSignalEdge
 
     public event Action OnHigh;
 
+    /// <summary>Whether the filtered signal rose in the last Update.</summary>
+    public bool HighPulse { get; private set; }
+
     /// <summary>The last raw value given.</summary>
     public bool RawSignal { get; private set; }
 
@@ -38,6 +41,7 @@ public class FilteredSignalEdge
 
     public void Update(bool rawSignal)
     {
+        HighPulse = false;
         if (rawSignal != RawSignal)
         {
             RawSignal = rawSignal;
@@ -50,6 +54,7 @@ public class FilteredSignalEdge
         if (Time.time - _rawChangeTime >= (RawSignal ? _highFilterTime : _lowFilterTime))
         {
             _filteredSignal = RawSignal;
+            HighPulse = _filteredSignal;
             if (_filteredSignal && OnHigh != null)
                 OnHigh();
         }

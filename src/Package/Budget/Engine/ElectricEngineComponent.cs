@@ -30,6 +30,10 @@ namespace VehicleDynamics
 
         public bool CanStall { get; set; }
 
+        public float GetEngineFuelRate() => Utils.ODBII2Float(GetData(1, 9));
+        public void BlockFuelFlow(bool isBlocked) { }
+        public void SetFuelRatio(float ratio) { }
+
         public float Power()
         {
             return Utils.ODBII2Float(GetData(1, 8));

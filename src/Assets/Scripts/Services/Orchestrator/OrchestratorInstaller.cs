@@ -4,6 +4,7 @@ using System.Linq;
 using System.Reflection;
 using TellaDor.Services.Orchestrator.Plugins;
 using UnityEngine;
+using VehicleDynamics;
 
 namespace TellaDor.Services.Orchestrator
 {
@@ -19,6 +20,8 @@ namespace TellaDor.Services.Orchestrator
             Container.BindInterfacesAndSelfTo<SceneOrchestrator>().AsSingle();
             // The simulator FSM is created in this context, so that its actions reach the orchestrator
             Container.Bind<FsmFactory>().AsSingle();
+            // The scene services that ServicesLoaderPlugin initializes, in this order
+            Container.BindInstance(new List<Type> { typeof(IVehicleService) }).WithId("initializationOrder");
             BindPlugins();
         }
 

@@ -5,7 +5,6 @@ using AGXUnity;
 using VehicleDynamics;
 using VehicleDynamics.ComponentBasedModel;
 
-using MathUtils = VehicleDynamics.MathUtils;
 
 using Shaft = agxDriveTrain.Shaft;
 using Vec3 = agx.Vec3;

@@ -35,5 +35,6 @@ public class GlobalServicesInstaller : MonoInstaller
         Container.BindInterfacesTo<InputService>().AsSingle();
         Container.BindInterfacesTo<GlobalVRService>().AsSingle();
         Container.BindInterfacesTo<PerformanceService>().AsSingle();
+        Container.BindInterfacesTo<VehicleDatabaseService>().FromComponentInNewPrefabResource("VehicleDatabase").AsSingle();
     }
 }

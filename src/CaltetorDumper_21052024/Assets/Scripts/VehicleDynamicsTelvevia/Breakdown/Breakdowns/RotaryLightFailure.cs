@@ -1,4 +1,3 @@
-using DynamicsVehicle;
 using TellaDor.Vehicles;
 using Zenject;
 using Object = UnityEngine.Object;

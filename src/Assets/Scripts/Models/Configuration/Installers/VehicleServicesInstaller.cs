@@ -1,0 +1,18 @@
+using System;
+using TellaDor.Services;
+using TellaDor.Vehicles;
+using VehicleFactory;
+using Zenject;
+
+/// <summary>
+/// Binds, for the exercise scene's context, the trainee's machine: the user vehicle factory that builds it from the
+/// vehicle database's piece collections, and the vehicle service that has it built, starts it and places it.
+/// </summary>
+public class VehicleServicesInstaller : SMKMonoInstaller
+{
+    public override void InstallBindings()
+    {
+        Container.BindIFactory<int, Action<IUserVehicle>, IUserVehicle>().FromFactory<AlgoryxUserVehicleFactory>();
+        Container.BindInterfacesTo<VehicleService>().AsSingle();
+    }
+}

@@ -1,0 +1,14 @@
+using System;
+using agxCollide;
+using UnityEngine;
+
+namespace TellaDor.Services.Algoryx.Plugins
+{
+    /// <summary>Tells when a cargo breaks in a collision.</summary>
+    public interface ICargoCollisionPlugin : IAlgoryxCollisionPlugin
+    {
+        event Action<GameObject> OnCargoBroken;
+
+        void NotifyCargoBroken(GameObject gameObject1, GeometryContact geometryContact);
+    }
+}
