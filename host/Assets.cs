@@ -26,6 +26,7 @@ namespace Host
                 Object.DontDestroyOnLoad(prefabs);
                 Resources.Register("SimulatorFsm", SimulatorFsm());
                 Resources.Register("LoginFsm", LoginFsm());
+                Vehicles.Register(Prefab);
             }
             if (exercise.TryGetValue("SCENARIO", out var scenario))
                 SceneManager.RegisterScene(scenario, () => new GameObject(scenario + " Terrain"));

@@ -48,6 +48,7 @@ namespace Host
             var go = new GameObject("SceneContext");
             Context = go.AddComponent<SceneContext>();
             Context.Installers.Add(go.AddComponent<OrchestratorInstaller>());
+            Context.Installers.Add(go.AddComponent<VehicleServicesInstaller>());
             new GameObject("FsmConfigurator").AddComponent<FsmConfigurator>();
         }
 

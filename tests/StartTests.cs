@@ -12,6 +12,16 @@ public class StartTests
     static PlayMakerFSM SimulatorFsm() => GameObject.Find("SimulatorFsm(Clone)").GetComponent<PlayMakerFSM>();
 
     [Fact]
+    public void TheSimulatorFsmRunsTheExerciseOnceEveryServiceIsReady()
+    {
+        Host.Boot.Start();
+        EngineLoop.Run(1.5f, Host.Program.FrameStep);
+        Assert.True(Host.Boot.Context.Container.Resolve<IOrchestrator>().OrchestratorReady);
+        Assert.Equal("Exercise", SimulatorFsm().ActiveStateName);
+        Assert.InRange(ProjectContext.Instance.Container.Resolve<ExerciseTimeManager>().GetCurrentTime(), 0.5f, 1.5f);
+    }
+
+    [Fact]
     public void AnExerciseWithNoScenarioStopsTheLoadThroughTheFailurePath()
     {
         using (var log = new LogCapture())

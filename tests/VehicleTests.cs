@@ -1,0 +1,39 @@
+using System.Collections.Generic;
+using TellaDor.Services;
+using UnityEngine;
+using VehicleDynamics;
+using VehicleDynamics.AGX;
+using VehicleDatabase;
+using Xunit;
+
+// Groups 1, 9, 19, 20 and 21: the trainee's machine is built by the program's factory and found through the vehicle service.
+public class VehicleTests
+{
+    static IVehicleService VehicleService() => Host.Boot.Context.Container.Resolve<IVehicleService>();
+
+    [Fact]
+    public void TheTraineesMachineIsSpawnedAndItsComponentsFound()
+    {
+        Host.Boot.Start();
+        EngineLoop.Run(1f, Host.Program.FrameStep);
+        var vehicle = VehicleService().MainVehicle;
+        Assert.True(VehicleService().IsServiceReady);
+        Assert.Equal(UserVehicleId.Toyota8FG_AGX, vehicle.Id);
+        Assert.IsType<InclinometerAGX>(vehicle.Dynamics.GetInteriorComponent<IInclinometer>());
+        Assert.NotNull(vehicle.Dynamics.GetInteriorComponent<IVehicleRigidbody>());
+    }
+
+    [Fact]
+    public void AnUnknownMachineStopsTheLoadThroughTheFailurePath()
+    {
+        var exercise = Host.Boot.LoadExercise();
+        exercise["VEHICLE_TYPE"] = "Unknown";
+        using (var log = new LogCapture())
+        {
+            Host.Boot.Start(exercise);
+            EngineLoop.Run(1f, Host.Program.FrameStep);
+            Assert.True(log.Has("The load stopped at IServicesLoaderPlugin"));
+            Assert.False(VehicleService().IsServiceReady);
+        }
+    }
+}
