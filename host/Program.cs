@@ -1,11 +1,10 @@
 // The start: stands in for the Unity player. It builds the boot scene (the project and scene contexts with the
 // program's installers, and FsmConfigurator), registers the assets that the repo does not hold (the simulator FSM and
 // the exercise's scenery, built in code), runs the frame loop at a fixed step for the seconds given on the command
-// line, and exits.
+// line, feeding the trainee's input from an optional input file, and exits.
 using System;
 using System.Globalization;
 using UnityEngine;
-using UnityEngine.SceneManagement;
 
 namespace Host
 {
@@ -16,8 +15,14 @@ namespace Host
         public static int Main(string[] args)
         {
             float seconds = args.Length > 0 ? float.Parse(args[0], CultureInfo.InvariantCulture) : 3f;
+            InputFile input = args.Length > 1 ? InputFile.Read(args[1]) : null;
             Boot.Start();
-            EngineLoop.Run(seconds, FrameStep);
+            int frames = Mathf.CeilToInt(seconds / FrameStep);
+            for (int i = 0; i < frames; i++)
+            {
+                input?.Apply();
+                EngineLoop.Frame(FrameStep);
+            }
             Debug.Log($"Host: ran {Time.frameCount} frames, {Time.time:F2} s of simulated time");
             return 0;
         }

@@ -1,0 +1,46 @@
+using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using Rewired;
+using UnityEngine;
+
+namespace Host
+{
+    /// <summary>
+    /// Timed action values that drive a run from its start, as a trainee at the cockpit would: one line a value,
+    /// "time action value" (seconds, a RewiredActions name, the value); blank lines and lines starting with # are skipped.
+    /// </summary>
+    public class InputFile
+    {
+        readonly Queue<(float time, string action, float value)> lines;
+
+        public InputFile(IEnumerable<string> text)
+        {
+            lines = new Queue<(float, string, float)>(text
+                .Select(l => l.Trim())
+                .Where(l => l.Length > 0 && !l.StartsWith("#"))
+                .Select(l => l.Split((char[])null, System.StringSplitOptions.RemoveEmptyEntries))
+                .Select(p => (float.Parse(p[0], CultureInfo.InvariantCulture), p[1], float.Parse(p[2], CultureInfo.InvariantCulture)))
+                .OrderBy(l => l.Item1));
+        }
+
+        public static InputFile Read(string path) => new InputFile(File.ReadAllLines(path));
+
+        /// <summary>Hands the values that are due to the trainee's player; they take effect at its next input update.</summary>
+        public void Apply()
+        {
+            while (lines.Count > 0 && lines.Peek().time <= Time.time)
+            {
+                var (time, action, value) = lines.Dequeue();
+                if (ReInput.mapping.GetActionId(action) < 0)
+                {
+                    Debug.LogError($"Input: no action '{action}'; the line at {time.ToString(CultureInfo.InvariantCulture)} s is skipped");
+                    continue;
+                }
+                Debug.Log($"Input: {action} = {value.ToString(CultureInfo.InvariantCulture)}");
+                ReInput.players.GetPlayer(0).SetActionValue(action, value);
+            }
+        }
+    }
+}
