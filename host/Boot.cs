@@ -17,6 +17,10 @@ namespace Host
     {
         public const string SceneName = "Boot";
         public static SceneContext Context { get; private set; }
+        static ProjectContext project;
+
+        /// <summary>The project context's container: the project context lives for the whole run, as Unity's does.</summary>
+        public static DiContainer Project => (project ?? (project = StartProject())).Container;
 
         public static void Start() => Start(LoadExercise());
 
@@ -25,22 +29,21 @@ namespace Host
         {
             Assets.Register(exercise);
             SceneManager.RegisterScene(SceneName, Build);
-            if (!ProjectContext.HasInstance) StartProject();
-            ProjectContext.Instance.Container.Resolve<IContextService>().ValidateParameters(exercise);
+            Project.Resolve<IContextService>().ValidateParameters(exercise);
             SceneManager.LoadScene(SceneName);
         }
 
-        // The project context lives for the whole run, as Unity's does.
-        static void StartProject()
+        static ProjectContext StartProject()
         {
             var go = new GameObject("ProjectContext");
             go.SetActive(false);
-            var project = go.AddComponent<ProjectContext>();
-            project.Installers.Add(go.AddComponent<GlobalServicesInstaller>());
-            project.Installers.Add(go.AddComponent<GlobalOrchestratorInstaller>());
+            var context = go.AddComponent<ProjectContext>();
+            context.Installers.Add(go.AddComponent<GlobalServicesInstaller>());
+            context.Installers.Add(go.AddComponent<GlobalOrchestratorInstaller>());
             Object.DontDestroyOnLoad(go);
             go.SetActive(true);
-            project.Run();
+            context.Run();
+            return context;
         }
 
         static void Build()

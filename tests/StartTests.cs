@@ -4,7 +4,6 @@ using TellaDor.Services;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
-using Zenject;
 
 // Groups 50, 31 and 33: the start chain from the boot scene to the exercise.
 public class StartTests
@@ -18,7 +17,7 @@ public class StartTests
         EngineLoop.Run(1.5f, Host.Program.FrameStep);
         Assert.True(Host.Boot.Context.Container.Resolve<IOrchestrator>().OrchestratorReady);
         Assert.Equal("Exercise", SimulatorFsm().ActiveStateName);
-        Assert.InRange(ProjectContext.Instance.Container.Resolve<ExerciseTimeManager>().GetCurrentTime(), 0.5f, 1.5f);
+        Assert.InRange(Host.Boot.Project.Resolve<ExerciseTimeManager>().GetCurrentTime(), 0.5f, 1.5f);
     }
 
     [Fact]
@@ -37,7 +36,7 @@ public class StartTests
     [Fact]
     public void TheExerciseChosenInTheMenusNamesTheSceneryToLoad()
     {
-        var context = ProjectContext.Instance.Container.Resolve<IContextService>();
+        var context = Host.Boot.Project.Resolve<IContextService>();
         context.CurrentExerciseConfiguration = new ExerciseConfiguration(new ExerciseTemplate("7", "Loading trucks", "") { Scenery = "Quarry" });
         try
         {
