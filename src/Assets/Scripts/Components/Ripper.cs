@@ -1,5 +1,4 @@
 using UnityEngine;
-using VehicleDynamics.States;
 using VehiclePhysics.Specialized;
 
 namespace VehicleDynamics

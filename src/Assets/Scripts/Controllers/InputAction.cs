@@ -6,5 +6,6 @@ public class InputAction
         GearParking = RewiredActions.Gearbox_Parking,
         GearReverse = RewiredActions.Gearbox_Reverse,
         GearNeutral = RewiredActions.Gearbox_Neutral,
+        Turtle_Mode = RewiredActions.Machinery_TurtleMode,
     }
 }

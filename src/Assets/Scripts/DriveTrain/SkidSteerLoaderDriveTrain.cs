@@ -6,7 +6,6 @@ using AGXUnity;
 using agxPowerLine;
 using VehicleDynamics;
 using Input = UnityEngine.Input;
-using MathUtils = VehicleDynamics.MathUtils;
 
 public class SkidSteerLoaderDriveTrain : DriveTrainController, ITracksAGX, IThrotle
 {

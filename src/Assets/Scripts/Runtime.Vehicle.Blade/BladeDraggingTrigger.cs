@@ -1,5 +1,4 @@
 using System;
-using TellaDorTools;
 using TellaDor.Vehicles;
 using UnityEngine;
 

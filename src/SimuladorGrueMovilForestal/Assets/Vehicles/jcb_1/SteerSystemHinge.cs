@@ -1,7 +1,6 @@
 using AGXUnity;
 using UnityEngine;
 using VehicleDynamics.ComponentBasedModel;
-using Vehicles.MachineryGeneric;
 using TellaDor.Configuration;
 using Zenject;
 

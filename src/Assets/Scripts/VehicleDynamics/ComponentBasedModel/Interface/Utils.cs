@@ -38,6 +38,31 @@ namespace VehicleDynamics {
             return deceleration > 0f ? vehicle.speed * vehicle.speed / (2f * deceleration) : 0f;
         }
 
+        /// <summary>
+        /// Rolling resistance coefficient of truck tires on a road.
+        /// </summary>
+        private const float RollingResistance = 0.015f;
+
+        /// <summary>
+        /// The top speed of the vehicle: its speed limit when the speed limiter is on; otherwise the speed at which the
+        /// engine's (or electric motor's) greatest power equals the rolling resistance of the vehicle's weight.
+        /// </summary>
+        public static float MaxSpeedInKmPerHour(VehicleBase vehicle)
+        {
+            if (vehicle is VPVehicleController controller && controller.speedControl.speedLimiter && controller.speedControl.speedLimit > 0f)
+                return controller.speedControl.speedLimit * 3.6f;
+
+            float maxPowerInWatts = 0f;
+            if (vehicle.GetInternalObject(typeof(VehiclePhysics.Engine)) is VehiclePhysics.Engine engine)
+                maxPowerInWatts = Mathf.Max(engine.settings.idleRpmTorque * engine.settings.idleRpm, engine.settings.peakRpmTorque * engine.settings.peakRpm) * Mathf.PI / 30f;
+            else if (vehicle.GetInternalObject(typeof(ElectricMotor)) is ElectricMotor motor)
+                maxPowerInWatts = motor.settings.maxPower * 1000f;
+
+            Rigidbody rb = vehicle.cachedRigidbody != null ? vehicle.cachedRigidbody : vehicle.GetComponent<Rigidbody>();
+            float resistance = (rb != null ? rb.mass : 0f) * -Physics.gravity.y * RollingResistance;
+            return resistance > 0f ? maxPowerInWatts / resistance * 3.6f : 0f;
+        }
+
         public static bool IsEngineWorking(VehicleBase vehicle)
         {
             return vehicle.data.Get(Channel.Vehicle, 3) != 0;

@@ -1,3 +1,6 @@
+using System;
+using UnityEngine;
+
 namespace TellaDor.Services.Algoryx
 {
     /// <summary>
@@ -11,5 +14,15 @@ namespace TellaDor.Services.Algoryx
         void DesregisterDynamicRigidBody(AGXUnity.RigidBody rigidBody);
 
         T GetPlugin<T>() where T : class;
+
+        /// <summary>The callback gets the impacts of the collisionable's rigid body with the scene bodies it collides with.</summary>
+        void AddEnterListener(VehicleDynamics.AGX.ICollisionable collisionable, Func<double, GameObject, GameObject, agxCollide.GeometryContact, Tags[], agxSDK.ContactEventListener.KeepContactPolicy> callback);
+
+        void RemoveEnterListener(VehicleDynamics.AGX.ICollisionable collisionable);
+
+        /// <summary>The callback gets the separations of the collisionable's rigid body from the scene bodies it collides with.</summary>
+        void AddExitListener(VehicleDynamics.AGX.ICollisionable collisionable, Func<double, GameObject, GameObject, agxCollide.GeometryPair, bool> callback);
+
+        void RemoveExitListener(VehicleDynamics.AGX.ICollisionable collisionable);
     }
 }

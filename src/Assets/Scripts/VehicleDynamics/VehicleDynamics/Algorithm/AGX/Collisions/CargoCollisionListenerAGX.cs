@@ -1,12 +1,9 @@
 using System.Collections;
 using System.Collections.Generic;
 using Obi;
-using TellaDor.Code.Data.Plugins.Collision;
-using TellaDor.Services.Algoryx.Collision;
 using TellaDor.Services.Algoryx.Plugins;
 using TellaDor.Services.Audio;
 using TellaDor.Services.Audio.Managers;
-using TellaDor.Services.Services.Collision;
 using Tellador.DynamicObject.AGX;
 using TellaDor.SimulatorModes;
 using Zenject;

@@ -1,4 +1,3 @@
-using TellaDor.Code.Components.VehicleDynamics.AGX.Collisions;
 using UnityEngine;
 using System.Collections.Generic;
 using AGXUnity;
@@ -6,10 +5,7 @@ using agxCollide;
 using agx;
 
 using System.Collections;
-using TellaDor.Code.Data.Plugins.Collision;
-using TellaDor.Services.Algoryx.Collision;
 using TellaDor.Services.Algoryx.Plugins;
-using TellaDor.Services.Services.Collision;
 using TellaDor.Cargo;
 using Zenject;
 using Geometry = agxCollide.Geometry;

@@ -2,16 +2,12 @@ using AGXUnity;
 using AGXUnity.Collide;
 using agxSDK;
 using agxCollide;
-using TellaDor.Code.Components.VehicleDynamics.AGX.Collisions;
 using UnityEngine;
 using System.Collections.Generic;
 
 using System.Collections;
 using Geometry = agxCollide.Geometry;
-using TellaDor.Code.Data.Plugins.Collision;
-using TellaDor.Services.Algoryx.Collision;
 using TellaDor.Services.Algoryx.Plugins;
-using TellaDor.Services.Services.Collision;
 using Tellador.DynamicObject.AGX;
 using Zenject;
 

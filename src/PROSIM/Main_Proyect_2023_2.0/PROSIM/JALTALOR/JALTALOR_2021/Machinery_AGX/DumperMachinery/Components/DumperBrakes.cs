@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using PhysicsUtils.Propulsion;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using VehicleDynamics.AGX;
