@@ -18,7 +18,7 @@ public class VehicleTests
         EngineLoop.Run(1f, Host.Program.FrameStep);
         var vehicle = VehicleService().MainVehicle;
         Assert.True(VehicleService().IsServiceReady);
-        Assert.Equal(UserVehicleId.Toyota8FG_AGX, vehicle.Id);
+        Assert.Equal(UserVehicleId.CAT_775G, vehicle.Id);
         Assert.IsType<InclinometerAGX>(vehicle.Dynamics.GetInteriorComponent<IInclinometer>());
         Assert.NotNull(vehicle.Dynamics.GetInteriorComponent<IVehicleRigidbody>());
     }

@@ -12,7 +12,7 @@ namespace AGXUnity
 
         agxSDK.Simulation simulation;
 
-        public ConstraintType Type { get; private set; }
+        [field: SerializeField] public ConstraintType Type { get; private set; }
         public agx.Constraint Native { get; private set; }
 
         /// <summary>Builds a constraint of the given type on a new game object, with a target speed, lock and range
@@ -81,15 +81,19 @@ namespace AGXUnity
     /// <summary>A controller of one degree of freedom of the constraint beside it.</summary>
     public abstract class ElementaryConstraint : ScriptComponent
     {
-        internal int Dof;
+        [SerializeField] internal int Dof;
+        [SerializeField] bool enable;
         internal abstract agx.ElementaryConstraint NativeElementary { get; }
         internal abstract void Bind(agx.Dof dof);
 
         public bool Enable
         {
             get => NativeElementary.enabled;
-            set => NativeElementary.setEnable(value);
+            set { enable = value; NativeElementary.setEnable(value); }
         }
+
+        /// <summary>A copy made by Instantiate takes the settings of its original.</summary>
+        protected override void OnAwake() => NativeElementary.setEnable(enable);
     }
 
     public class TargetSpeedController : ElementaryConstraint
@@ -98,16 +102,26 @@ namespace AGXUnity
         internal override agx.ElementaryConstraint NativeElementary => Native;
         internal override void Bind(agx.Dof dof) => dof.motor = Native;
 
+        [SerializeField] float speed;
+        [SerializeField] bool lockAtZeroSpeed;
+
         public float Speed
         {
             get => (float)Native.speed;
-            set => Native.setSpeed(value);
+            set { speed = value; Native.setSpeed(value); }
         }
 
         public bool LockAtZeroSpeed
         {
             get => Native.lockedAtZeroSpeed;
-            set => Native.lockedAtZeroSpeed = value;
+            set { lockAtZeroSpeed = value; Native.lockedAtZeroSpeed = value; }
+        }
+
+        protected override void OnAwake()
+        {
+            base.OnAwake();
+            Native.setSpeed(speed);
+            Native.lockedAtZeroSpeed = lockAtZeroSpeed;
         }
     }
 
@@ -117,21 +131,31 @@ namespace AGXUnity
         internal override agx.ElementaryConstraint NativeElementary => native;
         internal override void Bind(agx.Dof dof) => dof.lockController = native;
 
+        [SerializeField] float position;
+        [SerializeField] float damping = 2f / 60f;
+
         public float Position
         {
             get => (float)native.position;
-            set => native.position = value;
+            set { position = value; native.position = value; }
         }
 
         /// <summary>Time (s) the lock takes to pull the degree of freedom to its position.</summary>
         public float Damping
         {
             get => (float)native.damping;
-            set => native.damping = value;
+            set { damping = value; native.damping = value; }
         }
 
-        public float Compliance { get; set; } = 1e-10f;
-        public RangeReal ForceRange { get; set; } = new RangeReal(float.NegativeInfinity, float.PositiveInfinity);
+        [field: SerializeField] public float Compliance { get; set; } = 1e-10f;
+        [field: SerializeField] public RangeReal ForceRange { get; set; } = new RangeReal(float.NegativeInfinity, float.PositiveInfinity);
+
+        protected override void OnAwake()
+        {
+            base.OnAwake();
+            native.position = position;
+            native.damping = damping;
+        }
     }
 
     public class RangeController : ElementaryConstraint
@@ -140,10 +164,19 @@ namespace AGXUnity
         internal override agx.ElementaryConstraint NativeElementary => native;
         internal override void Bind(agx.Dof dof) => dof.range = native;
 
+        [SerializeField] RangeReal range = new RangeReal(float.NegativeInfinity, float.PositiveInfinity);
+
         public RangeReal Range
         {
             get => new RangeReal((float)native.lower, (float)native.upper);
-            set { native.lower = value.Min; native.upper = value.Max; }
+            set { range = value; native.lower = value.Min; native.upper = value.Max; }
+        }
+
+        protected override void OnAwake()
+        {
+            base.OnAwake();
+            native.lower = range.Min;
+            native.upper = range.Max;
         }
     }
 }

@@ -12,6 +12,9 @@ namespace TellaDor.Services
         Dictionary<string, string> ModifiedExerciseParameteres { get; }
         IExerciseConfiguration CurrentExerciseConfiguration { get; set; }
 
+        /// <summary>The statistics of the exercise that runs (fuel, speeds, times...), for its results.</summary>
+        ExerciseResults CurrentExerciseStatistics { get; }
+
         /// <summary>The values the session writes on the Babel board's signals when the simulation loads (a string, bool or number each).</summary>
         Dictionary<BabelSignal, object> VariablesToBabel { get; }
 

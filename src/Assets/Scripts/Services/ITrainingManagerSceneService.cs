@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using TellaDor.TrainingManager;
 
 namespace TellaDor.Services
 {
@@ -20,6 +21,9 @@ namespace TellaDor.Services
         void StopAudioClip();
 
         Dictionary<string, string> GetReportVariables();
+
+        /// <summary>How far the trainee got with that goal of the exercise.</summary>
+        Objective GetObjective(TMGoal goal);
 
         void Reboot();
     }

@@ -6,7 +6,7 @@ namespace TellaDor.Services.Audio.Managers
     {
         //Services
         [Inject]
-        private IVehicleService vehicleService;
+        private VehicleDynamics.IVehicleService vehicleService;
 
         protected override void InitManager()
         {

@@ -1,5 +1,6 @@
 using Zenject;
 using UnityEngine;
+using VehicleDynamics;
 
 namespace TellaDor.Services.Audio.Managers
 {

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Globalization;
 using Demonixis;
 using HutongGames.PlayMaker;
-using MojoSharp.Context;
 using TellaDor.EventLog;
 using TellaDor.Serialization;
 using TellaDor.Services;
@@ -12,8 +11,6 @@ using TellaDor.TrainingManager;
 using UnityEngine;
 using VehicleDynamics;
 using VehicleDynamics.ComponentBasedModel;
-using VehicleDynamics.ComponentBasedModel.VehicleEngines.PowerWithPolynomialRange;
-using VehicleDynamics.MotorVehicle;
 using Zenject;
 
 namespace TellaDor.PlayMaker.Actions

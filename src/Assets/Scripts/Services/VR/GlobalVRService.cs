@@ -16,6 +16,7 @@ namespace TellaDor.Services.VR
         private const char CalibrationSeparator = ';';
 
         private readonly bool isVR;
+        private bool baseStationsShown;
 
         public event ServiceReady OnServiceReady;
         public event ServiceInitializationFailed OnServiceFailed;
@@ -40,6 +41,21 @@ namespace TellaDor.Services.VR
         public bool IsVR()
         {
             return isVR;
+        }
+
+        /// <summary>
+        /// The tracking base stations are shown while asked for with the headset on; the log tells each change.
+        /// </summary>
+        public void DebugBaseStations(bool show)
+        {
+            show &= isVR;
+            if (show == baseStationsShown)
+            {
+                return;
+            }
+
+            baseStationsShown = show;
+            Debug.Log("[GlobalVRService] base stations " + (show ? "shown" : "hidden"));
         }
 
         public Vector3 GetCalibratedPosition(CalibrableObject.CalibrablePiece piece)

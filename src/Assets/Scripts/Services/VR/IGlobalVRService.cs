@@ -15,5 +15,8 @@ namespace TellaDor.Services.VR
 
         /// <summary>The calibrated local rotation of the piece, as Euler angles.</summary>
         Vector3 GetCalibratedRotation(CalibrableObject.CalibrablePiece piece);
+
+        /// <summary>Shows or hides the tracking base stations, as the calibration does while it looks for the controllers.</summary>
+        void DebugBaseStations(bool show);
     }
 }

@@ -1,5 +1,4 @@
 using UnityEngine;
-using TellaDor.ObjectManagement;
 using Zenject;
 using VehicleDynamics;
 using TellaDor.SimulatorModes;

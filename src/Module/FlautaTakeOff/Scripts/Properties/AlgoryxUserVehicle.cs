@@ -125,6 +125,9 @@ namespace VehicleDynamics
             get;
             set;
         }
+        public VehicleBase VehicleBase => Dynamics.VehicleBase;
+        public T GetInteriorComponent<T>() where T : class => Dynamics.GetInteriorComponent<T>();
+        public void SetBrakeMultiplier(float multiplier) { var brakes = GetInteriorComponent<IVehicleBrakes>(); if (brakes != null) brakes.Effectiveness = multiplier; }
 
         public bool PhysicsEnabled
         {

@@ -1,6 +1,7 @@
 using TellaDor;
 using TellaDor.Configuration;
 using TellaDor.Services;
+using TellaDor.Services.Audio;
 using TellaDor.Services.PerformanceService;
 using TellaDor.Services.VR;
 using TellaDor.Services.WorkFlow;
@@ -35,6 +36,7 @@ public class GlobalServicesInstaller : MonoInstaller
         Container.BindInterfacesTo<InputService>().AsSingle();
         Container.BindInterfacesTo<GlobalVRService>().AsSingle();
         Container.BindInterfacesTo<PerformanceService>().AsSingle();
+        Container.BindInterfacesTo<GlobalAudioService>().AsSingle();
         Container.BindInterfacesTo<VehicleDatabaseService>().FromComponentInNewPrefabResource("VehicleDatabase").AsSingle();
     }
 }

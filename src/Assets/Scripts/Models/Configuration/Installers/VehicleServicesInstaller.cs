@@ -1,5 +1,7 @@
 using System;
 using TellaDor.Services;
+using TellaDor.Services.Algoryx;
+using TellaDor.Services.Algoryx.Plugins;
 using TellaDor.Vehicles;
 using VehicleFactory;
 using Zenject;
@@ -14,5 +16,7 @@ public class VehicleServicesInstaller : SMKMonoInstaller
     {
         Container.BindIFactory<int, Action<IUserVehicle>, IUserVehicle>().FromFactory<AlgoryxUserVehicleFactory>();
         Container.BindInterfacesTo<VehicleService>().AsSingle();
+        Container.BindInterfacesAndSelfTo<AlgoryxCollisionsService>().AsSingle();
+        Container.BindInterfacesTo<CargoCollisionPlugin>().AsSingle();
     }
 }

@@ -5,7 +5,6 @@ namespace TellaDor.Services.ProductService
 	using UnityEngine.UI;
 	
 	using TellaDor;
-	using TellaDor.Localization;
 	using TellaDor.SimulatorModes;
 	using TellaDor.Configuration;
 	using TellaDor.Services;

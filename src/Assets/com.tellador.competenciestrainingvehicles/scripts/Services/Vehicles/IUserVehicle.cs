@@ -19,6 +19,11 @@ namespace TellaDor.Vehicles
 
         IVehicle Dynamics { get; set; }
 
+        /// <summary>
+        /// The Vehicle Physics Pro vehicle of its dynamics.
+        /// </summary>
+        VehiclePhysics.VehicleBase VehicleBase { get; }
+
         GameObject Model3D { get; set; }
 
         IVehiclePerceptionController PerceptionController { get; }
@@ -32,6 +37,11 @@ namespace TellaDor.Vehicles
         /// </summary>
         void Initialize(Action readyCallback);
 
+        /// <summary>
+        /// An interior component of its dynamics (engine, brakes, tracks...), null when it has none of that type.
+        /// </summary>
+        T GetInteriorComponent<T>() where T : class;
+
         T GetComponentInVehicle<T>() where T : class;
 
         T[] GetComponentsInVehicle<T>() where T : class;
@@ -44,6 +54,11 @@ namespace TellaDor.Vehicles
         bool IsChild(Transform t);
 
         void SetPosition(Vector3 position, Quaternion rotation);
+
+        /// <summary>
+        /// Multiplies how much its brakes brake: 1 as built, 0 not at all.
+        /// </summary>
+        void SetBrakeMultiplier(float multiplier);
 
         void EnablePhysics();
 

@@ -1,0 +1,50 @@
+using VehicleDynamics;
+
+/// <summary>
+/// The controls of a crane: the operator's inputs move the boom (lift and telescopic beams), the rotation and the hook;
+/// it tells what the crane does and the state of its load (weight, radius, heights, overload and limits).
+/// </summary>
+public interface ICraneControlComponent
+{
+    EngineCraneComponent Engine { get; }
+
+    float CraneBoomLiftInput { get; }
+    float CraneBoomTelescopicInput { get; }
+    float CraneRotationInput { get; }
+    float CraneHookLiftInput { get; }
+
+    bool IsCraneLiftActive { get; }
+    bool IsCraneBeamsActive { get; }
+    bool IsCraneRotationActive { get; }
+    bool IsHookActive { get; }
+
+    float CurrentLoad { get; }
+    float CurrentLoadWithHookWeight { get; }
+    float CurrentLoadPercent { get; }
+    bool CurrentLoadOverload { get; }
+    bool CurrentLoadCriticalOverload { get; }
+    float MaxLoad { get; }
+    float LoadRadio { get; }
+
+    float BoomLength { get; }
+    float BoomHeight { get; }
+    float HookHeight { get; }
+    float WindedCable { get; }
+    bool CraneLimitExtended { get; }
+    bool CraneLimitSwitch { get; }
+
+    int CargoID { get; }
+    float CargoHeight { get; }
+
+    float BoomAngleNormalized { get; }
+    float HookHeightNormalized { get; }
+    float FirstArmNormalized { get; }
+
+    void Initialize(CraneDescriptor craneDescriptor, IEngine engine, IHookCargoController hookCargoController);
+
+    void UpdateCraneLift(float input);
+    void UpdateBeams(float input);
+    void UpdateCraneRotation(float input);
+    void UpdateHook(float input);
+    void UpdateBrake(float input);
+}
