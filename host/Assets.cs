@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using HutongGames.PlayMaker;
 using TellaDor;
 using TellaDor.PlayMaker.Actions;
+using TellaDor.Services.ProductService;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 
@@ -27,6 +28,7 @@ namespace Host
                 Resources.Register("SimulatorFsm", SimulatorFsm());
                 Resources.Register("LoginFsm", LoginFsm());
                 Vehicles.Register(Prefab);
+                Resources.Register("ProductService", ProductService());
             }
             if (exercise.TryGetValue("SCENARIO", out var scenario))
                 SceneManager.RegisterScene(scenario, () => new GameObject(scenario + " Terrain"));
@@ -36,6 +38,26 @@ namespace Host
         {
             var go = new GameObject(name);
             go.transform.SetParent(prefabs.transform, false);
+            return go;
+        }
+
+        // The product's settings for its screens, as the product asset gives them: one screen, by default.
+        static GameObject ProductService()
+        {
+            var one = (ProductParams.TScreenNumber)1;
+            var modifier = new ProductsDataModifier { Product = ProductParams.TProduct.DEFAULT, DefaultScreenNumber = one };
+            var screenNumber = ScriptableObject.CreateInstance<ScreenNumberSetting>();
+            screenNumber.ScreenNumber = one;
+            modifier.ScreenData.settingsByScreenNumber[one] = new List<ScriptableObject>
+            {
+                screenNumber,
+                ScriptableObject.CreateInstance<LogicCamerasConfigurableSetting>(),
+                ScriptableObject.CreateInstance<SpecialScreenConfigurableSetting>()
+            };
+            var setting = ScriptableObject.CreateInstance<ProductDataSetting>();
+            setting.DataModifiers.Add(modifier);
+            var go = Prefab("ProductService");
+            go.AddComponent<ProductService>()._productDataSetting = setting;
             return go;
         }
 

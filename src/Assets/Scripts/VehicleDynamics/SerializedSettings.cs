@@ -2,11 +2,14 @@ using System;
 
 namespace VehicleDynamics
 {
-    /// <summary>The settings of a vehicle as the vehicle database holds them: its cargo and the speed limit set for it.</summary>
+    /// <summary>The settings of a vehicle as the vehicle database holds them: its cargo, the speed limit set for it and how its distances are counted.</summary>
     [Serializable]
     public class SerializedSettings
     {
         public Cargo.Settings CargoSettings = new Cargo.Settings();
         public int SpeedLimit;
+        // Whether the results count distances in turns of a wheel of this radius (metres)
+        public bool hasDistanceInWheelTurns;
+        public float wheelTurningRadius;
     }
 }

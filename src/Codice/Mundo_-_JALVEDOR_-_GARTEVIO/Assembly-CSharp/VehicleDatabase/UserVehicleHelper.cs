@@ -18,6 +18,8 @@ namespace VehicleDatabase
 
         public HUDVehicleData HudData { get; private set; }
 
+        public MotorVehicle MotorVehicle => UserVehicle?.motorVehicle;
+
         /// <summary>
         /// Takes the user vehicle of that id from the user's data and the HUD data of its menu key (default HUD data
         /// when the vehicle has none of its own).

@@ -3,6 +3,7 @@ using TellaDor.Configuration;
 using TellaDor.Services;
 using TellaDor.Services.Audio;
 using TellaDor.Services.PerformanceService;
+using TellaDor.Services.ProductService;
 using TellaDor.Services.VR;
 using TellaDor.Services.WorkFlow;
 using TellaDor.SimulatorModes;
@@ -32,6 +33,7 @@ public class GlobalServicesInstaller : MonoInstaller
         Container.Bind<IFingerprintService>().To<FingerprintService>().AsSingle();
 
         // Global services (IGlobalService), initialized in this order
+        Container.BindInterfacesTo<ProductService>().FromComponentInNewPrefabResource("ProductService").AsSingle();
         Container.BindInterfacesTo<CoroutineService>().AsSingle();
         Container.BindInterfacesTo<InputService>().AsSingle();
         Container.BindInterfacesTo<GlobalVRService>().AsSingle();

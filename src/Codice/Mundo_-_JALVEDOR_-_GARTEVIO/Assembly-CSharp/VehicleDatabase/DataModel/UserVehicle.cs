@@ -8,5 +8,6 @@ namespace VehicleDatabase.DataModel
     {
         public int id;
         public string key;
+        public MotorVehicle motorVehicle = new MotorVehicle();
     }
 }
