@@ -2,6 +2,7 @@ using TellaDor;
 using TellaDor.Configuration;
 using TellaDor.Services;
 using TellaDor.Services.Audio;
+using TellaDor.Services.HardwareService;
 using TellaDor.Services.PerformanceService;
 using TellaDor.Services.ProductService;
 using TellaDor.Services.VR;
@@ -36,6 +37,9 @@ public class GlobalServicesInstaller : MonoInstaller
         Container.BindInterfacesTo<ProductService>().FromComponentInNewPrefabResource("ProductService").AsSingle();
         Container.BindInterfacesTo<CoroutineService>().AsSingle();
         Container.BindInterfacesTo<InputService>().AsSingle();
+        // The simulator's hardware: its configuration, and the outputs, which no board or platform answers here
+        Container.BindInterfacesTo<HardwareService>().AsSingle();
+        Container.BindInterfacesTo<FakeOutputService>().AsSingle();
         Container.BindInterfacesTo<GlobalVRService>().AsSingle();
         Container.BindInterfacesTo<PerformanceService>().AsSingle();
         Container.BindInterfacesTo<GlobalAudioService>().AsSingle();
