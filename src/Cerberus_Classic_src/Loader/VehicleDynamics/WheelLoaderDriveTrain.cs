@@ -124,7 +124,7 @@ public class WheelLoaderDriveTrain : DriveTrainController
 
         //XETorttle Initialize
         if (_XETrottle)
-            _XETrottle.Initialize();
+            _XETrottle.Initialize(0f, 0f, false);
         else
             print("WheelLoaderDriveTrain: XEThrottle not found.");
 
