@@ -36,4 +36,15 @@ public class VehicleTests
             Assert.False(VehicleService().IsServiceReady);
         }
     }
+
+    [Fact]
+    public void ADescriptorWithAMissingRequiredPartIsNotValid()
+    {
+        var joint = new GameObject("Joint").AddComponent<JointDescriptor>();
+        var info = joint.Validate();
+        Assert.False(info.IsValid);
+        Assert.Contains("jointPosition", info.Message);
+        joint.jointPosition = joint.transform;
+        Assert.True(joint.Validate().IsValid);
+    }
 }
