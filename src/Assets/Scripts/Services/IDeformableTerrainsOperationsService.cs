@@ -4,5 +4,8 @@ namespace TellaDor.Services
     public interface IDeformableTerrainsOperationsService : ISceneService
     {
         ISceneryCargoManager GetSceneryCargoManager();
+
+        /// <summary>Takes away all the soil particles of the deformable terrains.</summary>
+        void ClearAllParticlesFromDeformableTerrain();
     }
 }
