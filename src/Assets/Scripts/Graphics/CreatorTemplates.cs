@@ -1,17 +1,15 @@
+using TellaDor.Graphics;
 using TellaDor.SimulatorModes;
 using UnityEngine;
 
-namespace TellaDor.Graphics
+/// <summary>Runs, for the graphics descriptors on a game object, the creator of each in the simulator's mode.</summary>
+public static class CreatorTemplates
 {
-    /// <summary>Runs, for the graphics descriptors on a game object, the creator of each in the simulator's mode.</summary>
-    public static class CreatorTemplates
+    public static void Instantiate(GameObject go, Mode mode)
     {
-        public static void Instantiate(GameObject go, Mode mode)
+        foreach (MaterialDescriptor descriptor in go.GetComponents<MaterialDescriptor>())
         {
-            foreach (MaterialDescriptor descriptor in go.GetComponents<MaterialDescriptor>())
-            {
-                DescriptorCreators<MaterialDescriptor, MaterialCreator>.CreateWithDescriptor(descriptor).InitializeCreator(mode);
-            }
+            DescriptorCreators<MaterialDescriptor, MaterialCreator>.CreateWithDescriptor(descriptor).InitializeCreator(mode);
         }
     }
 }

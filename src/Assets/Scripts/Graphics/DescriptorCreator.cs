@@ -1,29 +1,27 @@
 using TellaDor.SimulatorModes;
+using UnityEngine;
 
-namespace TellaDor.Graphics
+/// <summary>
+/// Makes real what a descriptor of a prefab describes, as the simulator's mode asks: the simulation chooses, the
+/// modes that follow it apply what the descriptor was given.
+/// </summary>
+public abstract class DescriptorCreator<TDescriptor> where TDescriptor : Component
 {
-    /// <summary>
-    /// Makes real what a descriptor of a prefab describes, as the simulator's mode asks: the simulation chooses, the
-    /// modes that follow it apply what the descriptor was given.
-    /// </summary>
-    public abstract class DescriptorCreator<TDescriptor> where TDescriptor : BaseDescriptor
+    public TDescriptor Descriptor { get; set; }
+
+    public void InitializeCreator(Mode mode)
     {
-        public TDescriptor Descriptor { get; set; }
-
-        public void InitializeCreator(Mode mode)
+        if (mode == Mode.Simulation)
         {
-            if (mode == Mode.Simulation)
-            {
-                Choose();
-            }
-
-            SetSettings();
+            Choose();
         }
 
-        /// <summary>Chooses, in the simulation, what the descriptor leaves open.</summary>
-        protected abstract void Choose();
-
-        /// <summary>Applies the descriptor's settings to the prefab.</summary>
-        public abstract void SetSettings();
+        SetSettings();
     }
+
+    /// <summary>Chooses, in the simulation, what the descriptor leaves open.</summary>
+    protected abstract void Choose();
+
+    /// <summary>Applies the descriptor's settings to the prefab.</summary>
+    public abstract void SetSettings();
 }

@@ -1,26 +1,23 @@
 using System.Linq;
 using UnityEngine;
 
-namespace TellaDor.Graphics
+/// <summary>Creates the creators of the descriptors of a type on a game object, or under it.</summary>
+public static class DescriptorCreators<TDescriptor, TCreator>
+    where TDescriptor : Component
+    where TCreator : DescriptorCreator<TDescriptor>, new()
 {
-    /// <summary>Creates the creators of the descriptors of a type on a game object, or under it.</summary>
-    public static class DescriptorCreators<TDescriptor, TCreator>
-        where TDescriptor : BaseDescriptor
-        where TCreator : DescriptorCreator<TDescriptor>, new()
+    public static TCreator Create(GameObject go)
     {
-        public static TCreator Create(GameObject go)
-        {
-            return CreateWithDescriptor(go.GetComponent<TDescriptor>());
-        }
+        return CreateWithDescriptor(go.GetComponent<TDescriptor>());
+    }
 
-        public static TCreator CreateWithDescriptor(TDescriptor descriptor)
-        {
-            return new TCreator { Descriptor = descriptor };
-        }
+    public static TCreator CreateWithDescriptor(TDescriptor descriptor)
+    {
+        return new TCreator { Descriptor = descriptor };
+    }
 
-        public static TCreator[] CreateWithChildrens(GameObject go)
-        {
-            return go.GetComponentsInChildren<TDescriptor>(true).Select(CreateWithDescriptor).ToArray();
-        }
+    public static TCreator[] CreateWithChildrens(GameObject go)
+    {
+        return go.GetComponentsInChildren<TDescriptor>(true).Select(CreateWithDescriptor).ToArray();
     }
 }

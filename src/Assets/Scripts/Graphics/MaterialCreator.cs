@@ -1,34 +1,32 @@
+using TellaDor.Graphics;
 using UnityEngine;
 
-namespace TellaDor.Graphics
+/// <summary>Puts the chosen element of a MaterialDescriptor's block of colours on its renderers.</summary>
+public class MaterialCreator : DescriptorCreator<MaterialDescriptor>
 {
-    /// <summary>Puts the chosen element of a MaterialDescriptor's block of colours on its renderers.</summary>
-    public class MaterialCreator : DescriptorCreator<MaterialDescriptor>
+    protected override void Choose()
     {
-        protected override void Choose()
+        Descriptor.BlockColorElement = Random.Range(0, Descriptor.blockColors.Length);
+    }
+
+    public override void SetSettings()
+    {
+        int element = Descriptor.BlockColorElement;
+        if (element < 0 || element >= Descriptor.blockColors.Length)
         {
-            Descriptor.BlockColorElement = Random.Range(0, Descriptor.blockColors.Length);
+            return;
         }
 
-        public override void SetSettings()
+        foreach (Renderer renderer in Descriptor.renderers)
         {
-            int element = Descriptor.BlockColorElement;
-            if (element < 0 || element >= Descriptor.blockColors.Length)
+            if (renderer != null)
             {
-                return;
-            }
-
-            foreach (Renderer renderer in Descriptor.renderers)
-            {
-                if (renderer != null)
+                Material[] materials = renderer.sharedMaterials;
+                for (int i = 0; i < materials.Length; i++)
                 {
-                    Material[] materials = renderer.sharedMaterials;
-                    for (int i = 0; i < materials.Length; i++)
-                    {
-                        materials[i] = Descriptor.blockColors[element];
-                    }
-                    renderer.sharedMaterials = materials;
+                    materials[i] = Descriptor.blockColors[element];
                 }
+                renderer.sharedMaterials = materials;
             }
         }
     }
