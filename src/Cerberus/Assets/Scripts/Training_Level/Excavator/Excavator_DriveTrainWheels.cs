@@ -2,23 +2,17 @@ using System;
 using AGXUnity;
 using agx;
 using VehicleDynamics;
-using VehicleDynamics.UI;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using VehicleDynamics.AGX;
 using Zenject;
 using agxDriveTrain;
-using Cerberus.Loaders;
-using Cerberus.Managers;
-using vdLogging;
 using Debug = UnityEngine.Debug;
-using Component = Gameplay.View.Component;
 using Constraint = AGXUnity.Constraint;
 
 
 
 using agxPowerLine;
-using Physics;
    public class ExcavatorDriveTrainWheels : DriveTrainController, ITracksAGX
    {
       private ExcavatorGearBox excavatorGearBox;
