@@ -1,4 +1,5 @@
 using Shared;
+using TellaDor.Signals;
 using TellaDor.Services.Network.Messages;
 using TellaDor.SimulatorModes;
 using UnityEngine;

@@ -27,6 +27,7 @@ public class GlobalServicesInstaller : MonoInstaller
         Container.Bind<ServiceHelper>().AsSingle();
         Container.Bind<ISimFleetService>().To<SimFleetService>().AsSingle();
         Container.Bind<SignalBus>().AsSingle();
+        Container.Bind<INetworkMessageService>().To<NetworkMessageService>().AsSingle();
 
         // The session's clocks and trainee identification, used by the simulator FSM's actions
         Container.BindInterfacesAndSelfTo<SessionTimeManager>().AsSingle();

@@ -1,18 +1,36 @@
 using System;
+using System.Collections.Generic;
 using Perception;
+using TellaDor.SimulatorModes;
 using UnityEngine;
 using VehicleDynamics;
 using VehicleDynamics.Breakdown;
+using VehicleFactory;
+using VehiclePhysics;
 
 namespace TellaDor.Vehicles
 {
     /// <summary>
     /// The user vehicle built on Vehicle Physics Pro: the root of the trainee's vehicle (a motor vehicle or one of its
     /// trailers), with its dynamics (the Vehicle on the root) under which hang its physics and its 3D model.
+    /// Its factory makes the pieces: Initialize hangs the root under its parent, makes the physics and the model, starts
+    /// the behaviours of the vehicle and applies the settings of the exercise.
     /// </summary>
     public abstract class BaseUserVehicle : MonoBehaviour, IUserVehicle
     {
         private UserVehicleBehaviourManager _userVehicleBehaviourManager;
+        private readonly List<IUserVehicleBehaviour> _addedBehaviours = new List<IUserVehicleBehaviour>();
+        private VehicleFactory.VehicleFactory _vehicleFactory;
+        private bool _absEnabled;
+        private bool _espEnabled;
+        private bool _asrEnabled;
+
+        protected Transform parent;
+        protected ParsedSettings parsedSettings;
+        protected SerializedSettings serializedSettings;
+        protected Vehicle dynamics;
+        protected VPVehicleController vehiclePhysics;
+        protected GameObject model3D;
 
         public int Id { get; set; }
 
@@ -33,6 +51,27 @@ namespace TellaDor.Vehicles
         /// <summary>The root of the vehicle.</summary>
         public Transform Transform => transform;
 
+        /// <summary>
+        /// Builds the vehicle from its factory under the parent. The vehicle in front, its factory and the motor vehicle
+        /// are those of the vehicle that tows this one (none for a motor vehicle).
+        /// </summary>
+        public virtual void Initialize(Transform t, VehicleFactory.VehicleFactory myFactory, BaseUserVehicle frontUserVehicle, VehicleFactory.VehicleFactory frontFactory, BaseUserVehicle motorVehicle)
+        {
+            Id = myFactory.Id;
+            parent = t;
+            parsedSettings = myFactory.ParsedSettings;
+            serializedSettings = myFactory.SerializedSettings;
+            SetVehicleFactory(myFactory);
+            Initialize();
+        }
+
+        public void Initialize()
+        {
+            Instantiate();
+            InitUserVehicleBehaviours();
+            ApplyParsedSettings();
+        }
+
         public virtual void Initialize(Action readyCallback)
         {
             if (Dynamics == null)
@@ -46,6 +85,14 @@ namespace TellaDor.Vehicles
             {
                 _userVehicleBehaviourManager.InitMyself();
                 _userVehicleBehaviourManager.InitWithDependencies();
+            }
+            foreach (IUserVehicleBehaviour behaviour in _addedBehaviours)
+            {
+                behaviour.InitMyself();
+            }
+            foreach (IUserVehicleBehaviour behaviour in _addedBehaviours)
+            {
+                behaviour.InitWithDependencies();
             }
 
             BreakdownController = Dynamics.GetInteriorComponent<BaseBreakdownController>();
@@ -108,8 +155,121 @@ namespace TellaDor.Vehicles
             DisablePhysics();
 
             _userVehicleBehaviourManager?.Dispose();
+            foreach (IUserVehicleBehaviour behaviour in _addedBehaviours)
+            {
+                behaviour.Dispose();
+            }
+            _addedBehaviours.Clear();
 
             Destroy(Model3D);
+        }
+
+        protected void SetVehicleFactory(VehicleFactory.VehicleFactory vehicleFactory)
+        {
+            _vehicleFactory = vehicleFactory;
+        }
+
+        /// <summary>Makes the pieces of the vehicle; it stays inactive until the vehicle service starts it.</summary>
+        protected virtual void Instantiate()
+        {
+            SetRootAndCacheComponents(parent);
+            InstantiatePhysics(transform);
+            InstantiateModel(vehiclePhysics.transform);
+            SetActive(false);
+        }
+
+        /// <summary>Hangs the root of the vehicle under the parent and keeps its dynamics.</summary>
+        protected virtual void SetRootAndCacheComponents(Transform p)
+        {
+            if (p != null)
+            {
+                p.AddChildAndResetItsLocalPositionAndRotation(transform);
+            }
+            dynamics = GetComponent<Vehicle>();
+            Dynamics = dynamics;
+        }
+
+        protected void InstantiatePhysics(Transform p)
+        {
+            vehiclePhysics = _vehicleFactory.InstantiatePhysics();
+            p.AddChildAndResetItsLocalPositionAndRotation(vehiclePhysics.transform);
+        }
+
+        protected void InstantiateModel(Transform p)
+        {
+            model3D = _vehicleFactory.InstantiateModel();
+            p.AddChildAndResetItsLocalPositionAndRotation(model3D.transform);
+            Model3D = model3D;
+        }
+
+        protected void SetActive(bool isActive)
+        {
+            gameObject.SetActive(isActive);
+        }
+
+        protected virtual void InitUserVehicleBehaviours()
+        {
+            ResolvePropulsion();
+            ResolveOtherDescriptors();
+        }
+
+        protected virtual void ApplyParsedSettings()
+        {
+            SetSkin();
+            if (serializedSettings.CargoSettings.hasCargo)
+            {
+                SetLoad();
+            }
+        }
+
+        /// <summary>The dynamics of the vehicle are driven by its Vehicle Physics Pro controller.</summary>
+        protected void ResolvePropulsion()
+        {
+            dynamics.SetVehiclePhysics(vehiclePhysics);
+        }
+
+        /// <summary>The parts of the 3D model that follow the physics get the Vehicle Physics Pro controller.</summary>
+        protected void ResolveOtherDescriptors()
+        {
+            foreach (IVehiclePhysicsReliant reliant in model3D.GetComponentsInChildren<IVehiclePhysicsReliant>(true))
+            {
+                reliant.SetVehiclePhysics(vehiclePhysics);
+            }
+        }
+
+        /// <summary>The 3D model wears the colours that its graphics descriptors choose.</summary>
+        protected void SetSkin()
+        {
+            CreatorTemplates.Instantiate(model3D, Mode.Simulation);
+        }
+
+        /// <summary>The cargo starts as full as the exercise says.</summary>
+        protected void SetLoad()
+        {
+            ICargo cargo = dynamics.GetInteriorComponent<ICargo>();
+            cargo?.SetLoad(parsedSettings.loadPercentage,
+                VehicleDynamics.Cargo.LoadPosition.Middle, VehicleDynamics.Cargo.LoadPosition.Middle, VehicleDynamics.Cargo.LoadPosition.Middle);
+        }
+
+        /// <summary>Enables or disables the driving aids (ABS, ESP, ASR) of the vehicle.</summary>
+        protected void SetAids(bool abs, bool esp, bool asr)
+        {
+            _absEnabled = abs;
+            _espEnabled = esp;
+            _asrEnabled = asr;
+
+            IAids aids = dynamics.GetInteriorComponent<IAids>();
+            if (aids != null)
+            {
+                aids.SetAbsEnabled(_absEnabled);
+                aids.SetEspEnabled(_espEnabled);
+                aids.SetAsrEnabled(_asrEnabled);
+            }
+        }
+
+        protected void AddUserVehicleBehaviour(IUserVehicleBehaviour behaviour)
+        {
+            _addedBehaviours.Add(behaviour);
         }
 
         private void SetKinematic(bool isKinematic)
@@ -124,11 +284,19 @@ namespace TellaDor.Vehicles
         private void FixedUpdate()
         {
             _userVehicleBehaviourManager?.OnFixedUpdate();
+            foreach (IUserVehicleBehaviour behaviour in _addedBehaviours)
+            {
+                behaviour.OnFixedUpdate();
+            }
         }
 
         private void Update()
         {
             _userVehicleBehaviourManager?.OnUpdate();
+            foreach (IUserVehicleBehaviour behaviour in _addedBehaviours)
+            {
+                behaviour.OnUpdate();
+            }
         }
 
         private void InjectDependencies()

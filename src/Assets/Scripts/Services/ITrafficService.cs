@@ -1,0 +1,15 @@
+using UnityEngine;
+
+namespace TellaDor.Services
+{
+    /// <summary>The scenery's traffic: its intensity, the speed of the trainee's lane and places along the trainee's way.</summary>
+    public interface ITrafficService : ISceneService
+    {
+        float TrafficIntensity { get; }
+
+        float GetUserLaneSpeed();
+
+        /// <summary>The place and heading on the road a distance from the trainee's machine, or none where there is no road.</summary>
+        void GetPositionRelativeToUserVehicle(float distance, out Vector3? position, out Quaternion? rotation);
+    }
+}

@@ -1,0 +1,36 @@
+using System.Linq;
+using UnityEngine;
+
+namespace TellaDor.Services
+{
+    /// <summary>The spawn points of the exercise's scene, the <see cref="SpawnPointDescriptor"/>s that it holds, the first of them current at start.</summary>
+    public class SpawnPointService : ISpawnPointService
+    {
+        private SpawnPointDescriptor[] spawnPoints;
+        private int currentIndex;
+
+        private SpawnPointDescriptor[] SpawnPoints => spawnPoints ??= Object.FindObjectsOfType<SpawnPointDescriptor>();
+
+        public SpawnPointDescriptor CurrentSpawnPoint => GetSpawnPointByIndex(currentIndex);
+
+        public SpawnPointDescriptor GetSpawnPointByIndex(int index)
+        {
+            return index >= 0 && index < SpawnPoints.Length ? SpawnPoints[index] : null;
+        }
+
+        public SpawnPointDescriptor NextSpawnPoint()
+        {
+            if (SpawnPoints.Length > 0)
+            {
+                currentIndex = (currentIndex + 1) % SpawnPoints.Length;
+            }
+
+            return CurrentSpawnPoint;
+        }
+
+        public SpawnPointDescriptor NearestSpawnPoint(Transform target)
+        {
+            return SpawnPoints.OrderBy(point => Vector3.Distance(point.transform.position, target.position)).FirstOrDefault();
+        }
+    }
+}

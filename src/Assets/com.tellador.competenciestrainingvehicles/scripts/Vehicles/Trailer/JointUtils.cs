@@ -1,0 +1,102 @@
+using UnityEngine;
+using VehiclePhysics;
+
+namespace TellaDor.Vehicles
+{
+    /// <summary>
+    /// The joint between a vehicle and the one towed behind it: the front joint of the vehicle behind hitches to the
+    /// behind joint of the vehicle in front. Connected, a joint holds the two bodies at the hitch.
+    /// </summary>
+    public class JointUtils
+    {
+        private readonly VPVehicleController _front;
+        private readonly VPVehicleController _behind;
+        private readonly JointDescriptor _frontVehicleJoint;
+        private readonly JointDescriptor _behindVehicleJoint;
+        private ConfigurableJoint _joint;
+
+        private JointUtils(VPVehicleController front, VPVehicleController behind)
+        {
+            _front = front;
+            _behind = behind;
+            _frontVehicleJoint = GetBehindJointDescritor(front);
+            _behindVehicleJoint = GetJointDescriptor(behind, JointDescriptor.Position.Front);
+        }
+
+        public static JointUtils Create(VPVehicleController front, VPVehicleController behind)
+        {
+            return new JointUtils(front, behind);
+        }
+
+        /// <summary>The joint at the back of the vehicle, where the vehicle behind it hitches.</summary>
+        public static JointDescriptor GetBehindJointDescritor(VPVehicleController vehicle)
+        {
+            return GetJointDescriptor(vehicle, JointDescriptor.Position.Behind);
+        }
+
+        /// <summary>Places the vehicle behind at the hitch of the vehicle in front, facing as it does.</summary>
+        public void Reposition()
+        {
+            if (!HasJoints())
+            {
+                return;
+            }
+
+            Transform behind = _behind.transform;
+            behind.rotation = _front.transform.rotation;
+            behind.position += _frontVehicleJoint.jointPosition.position - _behindVehicleJoint.jointPosition.position;
+        }
+
+        public void Connect()
+        {
+            if (_joint != null || !HasJoints())
+            {
+                return;
+            }
+
+            _joint = _behind.gameObject.AddComponent<ConfigurableJoint>();
+            _joint.connectedBody = _front.GetComponent<Rigidbody>();
+            _joint.autoConfigureConnectedAnchor = false;
+            _joint.anchor = _behind.transform.InverseTransformPoint(_behindVehicleJoint.jointPosition.position);
+            _joint.connectedAnchor = _front.transform.InverseTransformPoint(_frontVehicleJoint.jointPosition.position);
+        }
+
+        public void Disconnect()
+        {
+            if (_joint == null)
+            {
+                return;
+            }
+
+            Object.Destroy(_joint);
+            _joint = null;
+        }
+
+        /// <summary>Disconnects the vehicles and takes the hitch off the vehicle in front.</summary>
+        public void Dispose()
+        {
+            Disconnect();
+            if (_frontVehicleJoint != null)
+            {
+                Object.Destroy(_frontVehicleJoint.gameObject);
+            }
+        }
+
+        private bool HasJoints()
+        {
+            return _frontVehicleJoint != null && _behindVehicleJoint != null;
+        }
+
+        private static JointDescriptor GetJointDescriptor(VPVehicleController vehicle, JointDescriptor.Position position)
+        {
+            foreach (JointDescriptor joint in vehicle.GetComponentsInChildren<JointDescriptor>(true))
+            {
+                if (joint.pos == position)
+                {
+                    return joint;
+                }
+            }
+            return null;
+        }
+    }
+}

@@ -1,0 +1,27 @@
+using UnityEngine;
+using VehiclePhysics;
+
+namespace TellaDor.Vehicles
+{
+    /// <summary>The drawbar triangle of a trailer's 3D model hangs from the front joint of its physics and moves with it.</summary>
+    public static class TriangleJointHandler
+    {
+        public static void Setup(VPVehicleController vehicle, GameObject model3D)
+        {
+            var triangleJoint = model3D.GetComponentInChildren<TriangleJointDescriptor>(true);
+            if (triangleJoint == null || triangleJoint.triangle == null)
+            {
+                return;
+            }
+
+            foreach (JointDescriptor joint in vehicle.GetComponentsInChildren<JointDescriptor>(true))
+            {
+                if (joint.pos == JointDescriptor.Position.Front)
+                {
+                    triangleJoint.triangle.SetParent(joint.jointPosition, true);
+                    return;
+                }
+            }
+        }
+    }
+}

@@ -1,0 +1,39 @@
+using UnityEngine;
+using VehicleDynamics;
+using VehicleFactory;
+using VehiclePhysics;
+using Zenject;
+
+namespace TellaDor.Vehicles.VehicleFactory
+{
+    /// <summary>
+    /// The factory of a user vehicle built on Vehicle Physics Pro: it makes the pieces of its piece collection, the
+    /// physics (the VPP controller), the 3D model and the joint that a vehicle towed behind it hangs from.
+    /// </summary>
+    public class VehicleFactory : BaseVehicleFactory
+    {
+        private readonly VehiclePieceCollection _pieces;
+
+        public VehicleFactory(VehiclePieceCollection pieces, ParsedSettings parsedSettings, SerializedSettings serializedSettings, DiContainer container)
+            : base(pieces, parsedSettings, serializedSettings, container)
+        {
+            _pieces = pieces;
+        }
+
+        public VPVehicleController InstantiatePhysics()
+        {
+            return _pieces.physicsPrefab.Get<VPVehicleController>();
+        }
+
+        public GameObject InstantiateModel()
+        {
+            return _pieces.model3DPrefab.Get<GameObject>();
+        }
+
+        /// <summary>The joint at the back of this vehicle, where the vehicle behind it hitches.</summary>
+        public JointDescriptor InstantiateBehindJoint()
+        {
+            return _pieces.behindJointPrefab.Get<JointDescriptor>();
+        }
+    }
+}
