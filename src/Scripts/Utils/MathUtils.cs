@@ -5,7 +5,7 @@ public static class MathUtils
     /// Maps value linearly from the range [min, max] onto [newMin, newMax] (min maps to newMin, max to newMax); a value
     /// out of the range maps out of the new one. An empty range maps everything to newMin.
     /// </summary>
-    public static float Scale(float value, float min, float max, float newMin, float newMax)
+    public static float Scale(this float value, float min, float max, float newMin, float newMax)
     {
         if (max == min)
             return newMin;

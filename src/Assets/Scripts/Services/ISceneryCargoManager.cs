@@ -10,5 +10,8 @@ namespace TellaDor.Services
 
         /// <summary>Every ditch of the scenery; null when there is none.</summary>
         List<IDitch> GetDitches();
+
+        /// <summary>The cargo unloaded in the load zones since the last operation.</summary>
+        float CargoUnloaded { get; }
     }
 }

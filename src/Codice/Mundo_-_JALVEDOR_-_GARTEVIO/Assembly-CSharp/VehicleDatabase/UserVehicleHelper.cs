@@ -1,4 +1,5 @@
 using TellaDor.HUD;
+using TellaDor.Services.Telemetry;
 using UnityEngine;
 using VehicleDatabase.DataModel;
 
@@ -14,11 +15,21 @@ namespace VehicleDatabase
         /// </summary>
         public const string HudDataFolder = "HUDVehicleData/";
 
+        /// <summary>
+        /// Resources folder of the telemetry settings: the ids sent to the Babel board (TelemetryToBabel) and the
+        /// filter of the ids that a vehicle's telemetry holds, named after its menu key (none: all of them).
+        /// </summary>
+        public const string TelemetryFolder = "Telemetry/";
+
         public UserVehicle UserVehicle { get; private set; }
 
         public HUDVehicleData HudData { get; private set; }
 
         public MotorVehicle MotorVehicle => UserVehicle?.motorVehicle;
+
+        public TelemetryFilter TelemetryFilter { get; private set; }
+
+        public TelemetryToBabel TelemetryToBabel { get; private set; }
 
         /// <summary>
         /// Takes the user vehicle of that id from the user's data and the HUD data of its menu key (default HUD data
@@ -32,6 +43,9 @@ namespace VehicleDatabase
             {
                 HudData = ScriptableObject.CreateInstance<HUDVehicleData>();
             }
+
+            TelemetryFilter = UserVehicle != null ? Resources.Load<TelemetryFilter>(TelemetryFolder + UserVehicle.key) : null;
+            TelemetryToBabel = Resources.Load<TelemetryToBabel>(TelemetryFolder + nameof(TelemetryToBabel));
         }
     }
 }

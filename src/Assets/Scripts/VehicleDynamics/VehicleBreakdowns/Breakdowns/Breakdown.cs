@@ -10,6 +10,7 @@ namespace VehicleDynamics.Breakdown
         public abstract Id Id { get; }
 		    public abstract string Locution { get;}
         public bool isBrokenDown { get; protected set; }
+        public bool IsBrokenDown => isBrokenDown;
         [field:NonSerialized]
         public event System.Action onBreakDown;
 	      [field:NonSerialized] 

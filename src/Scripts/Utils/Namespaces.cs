@@ -1,0 +1,6 @@
+// Namespaces of the project that some of its files import and that hold nothing those files use: declared so that
+// the imports resolve.
+namespace TellaDor.Util { }
+namespace TellaDor.ObjectManagement { }
+namespace Assets.tellador.Scripts { }
+namespace VehicleDynamics.Engines { }
