@@ -2,7 +2,9 @@ using System.Collections.Generic;
 using HutongGames.PlayMaker;
 using TellaDor;
 using TellaDor.PlayMaker.Actions;
+using TellaDor.Services;
 using TellaDor.Services.ProductService;
+using TellaDor.Services.Telemetry;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 
@@ -29,9 +31,27 @@ namespace Host
                 Resources.Register("LoginFsm", LoginFsm());
                 Vehicles.Register(Prefab);
                 Resources.Register("ProductService", ProductService());
+                RegisterTelemetry();
             }
             if (exercise.TryGetValue("SCENARIO", out var scenario))
                 SceneManager.RegisterScene(scenario, () => new GameObject(scenario + " Terrain"));
+        }
+
+        public const string DataBusService = "DataBusService";
+        public const string TelemetryService = "TelemetryService";
+        public const string PITelemetryService = "PITelemetryService";
+
+        // The scene's data bus and telemetry services, and the telemetry values sent to the Babel board: speed and rpm.
+        static void RegisterTelemetry()
+        {
+            Prefab(DataBusService).AddComponent<LiveDataBusService>();
+            Prefab(TelemetryService).AddComponent<TellaDor.Services.Telemetry.TelemetryService>();
+            Prefab(PITelemetryService).AddComponent<PITelemetryService>();
+            foreach (var name in new[] { DataBusService, TelemetryService, PITelemetryService })
+                Resources.Register(name, prefabs.transform.Find(name).gameObject);
+            var babel = ScriptableObject.CreateInstance<TelemetryToBabel>();
+            babel.idsToSend = new List<int> { TelemetryId.Velocity.Id, TelemetryId.MotorRotation.Id };
+            Resources.Register(VehicleDatabase.UserVehicleHelper.TelemetryFolder + nameof(TelemetryToBabel), babel);
         }
 
         static GameObject Prefab(string name)

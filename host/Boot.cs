@@ -52,6 +52,14 @@ namespace Host
             Context = go.AddComponent<SceneContext>();
             Context.Installers.Add(go.AddComponent<OrchestratorInstaller>());
             Context.Installers.Add(go.AddComponent<VehicleServicesInstaller>());
+            var dataBus = go.AddComponent<DataBusInstaller>();
+            dataBus.dataBusService = Resources.Load<GameObject>(Assets.DataBusService);
+            Context.Installers.Add(dataBus);
+            var telemetry = go.AddComponent<TelemetryInstaller>();
+            telemetry.telemetryService = telemetry.AGXTelemetryService = Resources.Load<GameObject>(Assets.TelemetryService);
+            telemetry.piTelemetryService = Resources.Load<GameObject>(Assets.PITelemetryService);
+            Context.Installers.Add(telemetry);
+            new GameObject("TelemetryLog").AddComponent<TelemetryLog>();
             new GameObject("FsmConfigurator").AddComponent<FsmConfigurator>();
         }
 

@@ -21,8 +21,20 @@ namespace TellaDor.Services.Orchestrator
             // The simulator FSM is created in this context, so that its actions reach the orchestrator
             Container.Bind<FsmFactory>().AsSingle();
             // The scene services that ServicesLoaderPlugin initializes, in this order
-            Container.BindInstance(new List<Type> { typeof(TellaDor.Services.Algoryx.IAlgoryxCollisionsService), typeof(IVehicleService) }).WithId("initializationOrder");
+            Container.BindInstance(InitializationOrder()).WithId("initializationOrder");
             BindPlugins();
+        }
+
+        /// <summary>The data bus is a scene service where the machine writes it (DataBusInstaller), so is the telemetry.</summary>
+        private static List<Type> InitializationOrder()
+        {
+            var order = new List<Type> { typeof(TellaDor.Services.Algoryx.IAlgoryxCollisionsService), typeof(IVehicleService) };
+            if (!SimMode.IsReplayMode() && !SimMode.IsTrainingManagerMode())
+            {
+                order.Add(typeof(IDataBusService));
+            }
+            order.Add(typeof(Telemetry.ITelemetryService));
+            return order;
         }
 
         private void BindPlugins()

@@ -5,6 +5,7 @@ using TellaDor.Services.Audio;
 using TellaDor.Services.HardwareService;
 using TellaDor.Services.PerformanceService;
 using TellaDor.Services.ProductService;
+using TellaDor.Services.Telemetry;
 using TellaDor.Services.VR;
 using TellaDor.Services.WorkFlow;
 using TellaDor.SimulatorModes;
@@ -28,6 +29,7 @@ public class GlobalServicesInstaller : MonoInstaller
         Container.Bind<ISimFleetService>().To<SimFleetService>().AsSingle();
         Container.Bind<SignalBus>().AsSingle();
         Container.Bind<INetworkMessageService>().To<NetworkMessageService>().AsSingle();
+        Container.BindInterfacesAndSelfTo<GlobalTelemetryService>().AsSingle();
 
         // The session's clocks and trainee identification, used by the simulator FSM's actions
         Container.BindInterfacesAndSelfTo<SessionTimeManager>().AsSingle();

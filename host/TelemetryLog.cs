@@ -1,0 +1,36 @@
+using System.Collections.Generic;
+using System.Globalization;
+using TellaDor.Services.Telemetry;
+using UnityEngine;
+
+namespace Host
+{
+    /// <summary>
+    /// Logs once a simulated second the trainee's machine's values that the data bus carries, read back through the
+    /// exercise's telemetry service; a value that no writer has published shows as "none".
+    /// </summary>
+    public class TelemetryLog : MonoBehaviour
+    {
+        static readonly TelemetryId[] Ids =
+        {
+            TelemetryId.IgnitionKey, TelemetryId.EngineRunning, TelemetryId.MotorRotation, TelemetryId.GasPedal, TelemetryId.BrakePedal,
+            TelemetryId.HandBrake, TelemetryId.SteerPosition, TelemetryId.GearShift, TelemetryId.DumpPosition, TelemetryId.Velocity
+        };
+
+        int second;
+
+        void Update()
+        {
+            if (Mathf.FloorToInt(Time.time) <= second)
+                return;
+            var telemetry = Boot.Context.Container.TryResolve<ITelemetryService>();
+            if (telemetry == null || !telemetry.IsServiceReady)
+                return;
+            second = Mathf.FloorToInt(Time.time);
+            var values = new List<string>();
+            foreach (var id in Ids)
+                values.Add(id.Header + " " + (telemetry.TryGetValue(id, out float value) ? value.ToString("0.##", CultureInfo.InvariantCulture) : "none"));
+            Debug.Log(string.Format(CultureInfo.InvariantCulture, "Telemetry at {0} s: ", second) + string.Join(", ", values));
+        }
+    }
+}
