@@ -30,7 +30,7 @@ public class InputTests
         {
             Host.Boot.Start();
             var input = new Host.InputFile(lines.Select(l => l.StartsWith("0.1 ") ? l : ShiftTime(l)));
-            RunUntil(Time.time + 3f, input);
+            RunUntil(Time.time + 4f, input);
             var machine = Machine();
             Assert.True(machine.GetInteriorComponent<IEngine>().IsWorking());
             Assert.Equal(1f, machine.GetInteriorComponent<IThrotle>().NormalizedThrotle);

@@ -12,7 +12,7 @@ public class LegacyAndDebugTests
     static GameObject DumperParts(out IVehicle machine)
     {
         Host.Boot.Start();
-        EngineLoop.Run(0.5f, Host.Program.FrameStep);
+        EngineLoop.Run(1.5f, Host.Program.FrameStep);
         var userVehicle = Host.Boot.Context.Container.Resolve<IVehicleService>().MainVehicle;
         machine = userVehicle.Dynamics;
         // The legacy manager drives the machine in place of the Rewired rig

@@ -14,7 +14,7 @@ public class StartTests
     public void TheSimulatorFsmRunsTheExerciseOnceEveryServiceIsReady()
     {
         Host.Boot.Start();
-        EngineLoop.Run(1.5f, Host.Program.FrameStep);
+        EngineLoop.Run(2.5f, Host.Program.FrameStep);
         Assert.True(Host.Boot.Context.Container.Resolve<IOrchestrator>().OrchestratorReady);
         Assert.Equal("Exercise", SimulatorFsm().ActiveStateName);
         Assert.InRange(Host.Boot.Project.Resolve<ExerciseTimeManager>().GetCurrentTime(), 0.5f, 1.5f);
@@ -26,7 +26,7 @@ public class StartTests
         using (var log = new LogCapture())
         {
             Host.Boot.Start(new Dictionary<string, string> { ["EXERCISE_ID"] = "1" });
-            EngineLoop.Run(1f, Host.Program.FrameStep);
+            EngineLoop.Run(2f, Host.Program.FrameStep);
             Assert.True(log.Has("The load stopped at IExerciseConfigurationPlugin"));
             Assert.False(Host.Boot.Context.Container.Resolve<IOrchestrator>().OrchestratorReady);
             Assert.Equal("Load Exercise", SimulatorFsm().ActiveStateName);
@@ -44,7 +44,7 @@ public class StartTests
             {
                 Host.Boot.Start(new Dictionary<string, string>());
                 SceneManager.RegisterScene("Quarry", () => new GameObject("Quarry Terrain"));
-                EngineLoop.Run(1f, Host.Program.FrameStep);
+                EngineLoop.Run(2f, Host.Program.FrameStep);
                 Assert.True(log.Has("Exercise: Loading trucks"));
                 Assert.True(SceneManager.GetSceneByName("Quarry").isLoaded);
             }

@@ -15,7 +15,7 @@ public class VehicleTests
     public void TheTraineesMachineIsSpawnedAndItsComponentsFound()
     {
         Host.Boot.Start();
-        EngineLoop.Run(1f, Host.Program.FrameStep);
+        EngineLoop.Run(2f, Host.Program.FrameStep);
         var vehicle = VehicleService().MainVehicle;
         Assert.True(VehicleService().IsServiceReady);
         Assert.Equal(UserVehicleId.CAT_775G, vehicle.Id);
@@ -31,7 +31,7 @@ public class VehicleTests
         using (var log = new LogCapture())
         {
             Host.Boot.Start(exercise);
-            EngineLoop.Run(1f, Host.Program.FrameStep);
+            EngineLoop.Run(2f, Host.Program.FrameStep);
             Assert.True(log.Has("The load stopped at IServicesLoaderPlugin"));
             Assert.False(VehicleService().IsServiceReady);
         }

@@ -4,5 +4,7 @@ namespace UnityEngine.Networking
 {
     public abstract class MessageBase
     {
+        public virtual void Serialize(NetworkWriter writer) { }
+        public virtual void Deserialize(NetworkReader reader) { }
     }
 }

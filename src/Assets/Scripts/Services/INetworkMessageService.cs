@@ -1,5 +1,6 @@
 using System;
 using TellaDor.Services.Network.Messages;
+using UnityEngine.Networking;
 
 namespace TellaDor.Services
 {
@@ -13,12 +14,14 @@ namespace TellaDor.Services
 
         /// <summary>Makes the server send each message of the id that it receives on to the clients.</summary>
         void RegisterServerBroadcastOthers<T>(NetMessageType messageType) where T : BaseNetMessage;
+        void RegisterServerMessageHandler(NetMessageType messageType, NetworkMessageDelegate handler);
         void UnRegisterServerMessageHandler(NetMessageType messageType);
 
         NetworkMessageID RegisterClientMessageHandler<T>(NetMessageType messageType, Action<BaseNetMessage> handler) where T : BaseNetMessage;
         void UnRegisterClientMessageHandler(NetworkMessageID networkMessageId);
 
         void ClientSendMessageToServer(NetMessageType messageType, BaseNetMessage message);
+        void ClientSendMessageToServer(NetMessageType messageType);
         void ClientSendErrorMessage(NetError error);
         void ServerSendMessageToOthers(NetMessageType messageType, BaseNetMessage message);
     }

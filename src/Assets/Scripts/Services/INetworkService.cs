@@ -1,4 +1,5 @@
 using System;
+using UnityEngine.Networking;
 
 namespace TellaDor.Services
 {
@@ -7,7 +8,15 @@ namespace TellaDor.Services
     {
         event Action OnHostStarted;
         event Action OnHostStopped;
+        /// <summary>The server sees a client ready with its exercise fully loaded: the sync behaviours send it their state.</summary>
+        event Action<NetworkConnection> OnServerDetectsFullLoadedClient;
 
         bool IsConnected();
+
+        /// <summary>Spawns on the network the networked objects of the loaded scenes.</summary>
+        void SpawnSceneObjects();
+
+        /// <summary>Tells the server that this client has loaded the exercise.</summary>
+        void SetClientReady();
     }
 }

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using TellaDor.Services.Network.Messages;
 using UnityEngine;
+using UnityEngine.Networking;
 
 namespace TellaDor.Services
 {
@@ -22,6 +23,11 @@ namespace TellaDor.Services
         public void RegisterServerBroadcastOthers<T>(NetMessageType messageType) where T : BaseNetMessage
         {
             serverHandlers[messageType] = message => ServerSendMessageToOthers(messageType, message as T);
+        }
+
+        public void RegisterServerMessageHandler(NetMessageType messageType, NetworkMessageDelegate handler)
+        {
+            serverHandlers[messageType] = message => handler(new NetworkMessage((short)messageType, NetworkServer.localConnection, message));
         }
 
         public void UnRegisterServerMessageHandler(NetMessageType messageType)
@@ -58,6 +64,11 @@ namespace TellaDor.Services
             }
 
             handler(message);
+        }
+
+        public void ClientSendMessageToServer(NetMessageType messageType)
+        {
+            ClientSendMessageToServer(messageType, new EmptyNetMessage());
         }
 
         public void ClientSendErrorMessage(NetError error)

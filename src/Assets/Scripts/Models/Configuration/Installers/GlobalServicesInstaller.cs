@@ -28,6 +28,8 @@ public class GlobalServicesInstaller : MonoInstaller
         Container.Bind<ISimFleetService>().To<SimFleetService>().AsSingle();
         Container.Bind<SignalBus>().AsSingle();
         Container.Bind<INetworkMessageService>().To<NetworkMessageService>().AsSingle();
+        // The network session: the simulator starts as host, server and client at once
+        Container.BindInterfacesAndSelfTo<SimNetworkManager>().AsSingle();
 
         // The session's clocks and trainee identification, used by the simulator FSM's actions
         Container.BindInterfacesAndSelfTo<SessionTimeManager>().AsSingle();
