@@ -7,7 +7,7 @@ namespace Host
 {
     /// <summary>
     /// Logs once a simulated second the trainee's machine's values that the data bus carries, read back through the
-    /// exercise's telemetry service; a value that no writer has published shows as "none".
+    /// exercise's telemetry service once the exercise is loaded; a value that no writer has published shows as "none".
     /// </summary>
     public class TelemetryLog : MonoBehaviour
     {
@@ -21,11 +21,9 @@ namespace Host
 
         void Update()
         {
-            if (Mathf.FloorToInt(Time.time) <= second)
+            if (Mathf.FloorToInt(Time.time) <= second || Boot.Context == null || Boot.Context.Container.TryResolve<IOrchestrator>()?.OrchestratorReady != true)
                 return;
-            var telemetry = Boot.Context.Container.TryResolve<ITelemetryService>();
-            if (telemetry == null || !telemetry.IsServiceReady)
-                return;
+            var telemetry = Boot.Context.Container.Resolve<ITelemetryService>();
             second = Mathf.FloorToInt(Time.time);
             var values = new List<string>();
             foreach (var id in Ids)
