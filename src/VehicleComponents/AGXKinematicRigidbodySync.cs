@@ -77,7 +77,7 @@ public class AGXKinematicRigidbodySync : NetAuthorityBehaviour
             rotations[i] = agxRigidbodiesData[i].agxRb.Native.getRotation().ToHandedQuaternion();
         }
 
-        CallCmdSendAGXRigidbodyData(positions, rotations);
+        CmdSendAGXRigidbodyData(positions, rotations);
     }
 
     [Command]
@@ -91,7 +91,7 @@ public class AGXKinematicRigidbodySync : NetAuthorityBehaviour
             agxRigidbodiesData[i].syncPosition = positions[i];
             agxRigidbodiesData[i].syncRotation = rotations[i];
         }
-        CallRpcUpdateAGXRigidbodyData(positions, rotations);
+        RpcUpdateAGXRigidbodyData(positions, rotations);
     }
 
     [ClientRpc]
@@ -156,7 +156,7 @@ public class AGXKinematicRigidbodySync : NetAuthorityBehaviour
             rotations[i] = agxRigidbodiesData[i].agxRb.Native.getRotation().ToHandedQuaternion();
         }
 
-        CallCmdSendAGXRigidbodyData(positions, rotations);
+        CmdSendAGXRigidbodyData(positions, rotations);
     }
 
     protected override bool ShouldAddBehaviour()

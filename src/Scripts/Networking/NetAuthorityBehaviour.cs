@@ -14,6 +14,8 @@ public abstract class NetAuthorityBehaviour : NetworkBehaviour
 {
     [Inject] protected INetworkService netService;
 
+    protected INetworkService NetService => netService;
+
     // Times a second that NetUpdate sends the state; 0 sends it only when the behaviour starts
     public float sendRate = 10f;
 
@@ -23,9 +25,9 @@ public abstract class NetAuthorityBehaviour : NetworkBehaviour
     private float nextSendTime;
 
     /// <summary>Sets the behaviour up on the object when its part is there; an object without the part is left as it is.</summary>
-    public static T AddTo<T>(GameObject go) where T : NetAuthorityBehaviour
+    public static NetAuthorityBehaviour AddTo(GameObject go, System.Type type)
     {
-        T behaviour = go.AddComponent<T>();
+        NetAuthorityBehaviour behaviour = (NetAuthorityBehaviour)go.AddComponent(type);
         if (!behaviour.ShouldAddBehaviour())
         {
             DestroyImmediate(behaviour);
@@ -60,6 +62,8 @@ public abstract class NetAuthorityBehaviour : NetworkBehaviour
         }
 
         authorized = true;
+        Debug.Log("[" + GetType().Name + "] " + name + " netId " + netId + " starts on the network (server " + isServer + ", client " + isClient
+            + ", authority " + hasAuthority + ")" + (sendRate > 0f ? ", sends " + sendRate + " times a second" : ""));
         NetStart();
     }
 

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
+using UnityEngine.Networking;
 using UnityEngine.SceneManagement;
 using Zenject;
 
@@ -36,6 +37,10 @@ namespace TellaDor.Services
         public void NetCreate(GameObject prefab, Action<GameObject> onSpawned)
         {
             GameObject spawned = Create(prefab);
+            if (NetworkServer.active)
+            {
+                NetworkServer.Spawn(spawned);
+            }
             onSpawned?.Invoke(spawned);
         }
 

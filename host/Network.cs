@@ -1,0 +1,54 @@
+using System.Globalization;
+using System.Linq;
+using AGXUnity;
+using UnityEngine;
+using UnityEngine.Networking;
+
+namespace Host
+{
+    /// <summary>
+    /// The networked parts of the trainee's machine, as its prefab carries them in the Unity project: the physics piece
+    /// is a network object, with the sync behaviours that the editor's setup adds where their parts are there
+    /// (NetAuthorityBehaviour.AddTo; the dumper's bucket sync is internal to the program), and a log of what the network carries of it once a second.
+    /// </summary>
+    public static class Network
+    {
+        public static void AddDumperSyncs(GameObject physics, Transform dumpBody, Constraint hinge, Constraint lowerCylinder, Constraint upperCylinder)
+        {
+            physics.AddComponent<NetworkIdentity>().localPlayerAuthority = true;
+            var descriptor = physics.AddComponent<DumperDescriptor>();
+            descriptor.dumpAxis = dumpBody;
+            descriptor.telescopicCylinder = new MachineryDescriptor.TelescopicCylinder
+            {
+                axis = lowerCylinder.transform,
+                link = hinge.transform,
+                pistons = new[] { new MachineryDescriptor.Piston { t = upperCylinder.transform } },
+            };
+            NetAuthorityBehaviour.AddTo(physics, typeof(GameObjectTransformSync));
+            NetAuthorityBehaviour.AddTo(physics, typeof(HierachySync));
+            NetAuthorityBehaviour.AddTo(physics, typeof(HierarchyStatusSync));
+            NetAuthorityBehaviour.AddTo(physics, System.Type.GetType("DumperBucketSync, Assembly-CSharp"));
+            physics.AddComponent<NetLog>();
+        }
+
+        /// <summary>Logs once a simulated second what the machine's network object sends: its pose and its parts' poses.</summary>
+        public class NetLog : MonoBehaviour
+        {
+            int second;
+
+            void Update()
+            {
+                var identity = GetComponent<NetworkIdentity>();
+                if (!identity.isServer || Mathf.FloorToInt(Time.time) <= second)
+                    return;
+                second = Mathf.FloorToInt(Time.time);
+                var parts = GetComponents<NetworkTransformChild>().Where(c => c.target).Select(c => c.target.name).ToList();
+                var syncs = GetComponents<NetAuthorityBehaviour>().Select(s => s.GetType().Name);
+                Debug.Log(string.Format(CultureInfo.InvariantCulture, "Net at {0:F0} s: machine netId {1} sent at {2} with {3} parts' poses ({4}); syncs {5}",
+                    Time.time, identity.netId, Format(GetComponent<NetworkTransform>()?.lastSentPosition ?? default), parts.Count, string.Join(", ", parts), string.Join(", ", syncs)));
+            }
+
+            static string Format(Vector3 v) => string.Format(CultureInfo.InvariantCulture, "({0:F2}, {1:F2}, {2:F2})", v.x, v.y, v.z);
+        }
+    }
+}

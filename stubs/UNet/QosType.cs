@@ -1,0 +1,19 @@
+// Stand-in for the old UNet networking (UnityEngine.Networking): the quality of service of a channel. Messages stay in
+// process, so every channel delivers in order; the value only names the channel.
+namespace UnityEngine.Networking
+{
+    public enum QosType
+    {
+        Unreliable = 0,
+        UnreliableFragmented = 1,
+        UnreliableSequenced = 2,
+        Reliable = 3,
+        ReliableFragmented = 4,
+        ReliableSequenced = 5,
+        StateUpdate = 6,
+        ReliableStateUpdate = 7,
+        AllCostDelivery = 8,
+        UnreliableFragmentedSequenced = 9,
+        ReliableFragmentedSequenced = 10,
+    }
+}
