@@ -1,26 +1,44 @@
-// Stand-in for the old UNet networking (UnityEngine.Networking): the behaviour that sends its object's transform from
-// the side with authority every sendInterval. One host process is server and client at once, so the transform that it
-// would send is the one that the other side already has: it keeps the last pose sent.
+// Stand-in for the old UNet networking (UnityEngine.Networking): the behaviours that send a pose from the side with
+// authority every sendInterval: NetworkTransform its object's, NetworkTransformChild the local pose of one child of its
+// networked root (target). One host process is server and client at once, so the pose that they would send is the one
+// that the other side already has: they keep the last pose sent.
 namespace UnityEngine.Networking
 {
-    public class NetworkTransform : NetworkBehaviour
+    public abstract class NetworkPoseSender : NetworkBehaviour
     {
-        public enum TransformSyncMode { SyncNone = 0, SyncTransform = 1, SyncRigidbody2D = 2, SyncRigidbody3D = 3, SyncCharacterController = 4 }
-
-        public TransformSyncMode transformSyncMode = TransformSyncMode.SyncTransform;
         public float sendInterval = 0.1f;
         public Vector3 lastSentPosition { get; private set; }
         public Quaternion lastSentRotation { get; private set; }
         float nextSendTime;
 
+        protected abstract Transform Sent { get; }
+        protected virtual bool Sending => true;
+
         public override float GetNetworkSendInterval() => sendInterval;
 
         void FixedUpdate()
         {
-            if (!hasAuthority || transformSyncMode == TransformSyncMode.SyncNone || Time.time < nextSendTime) return;
+            if (!hasAuthority || !Sending || !Sent || Time.time < nextSendTime) return;
             nextSendTime = Time.time + sendInterval;
-            lastSentPosition = transform.position;
-            lastSentRotation = transform.rotation;
+            lastSentPosition = Sent == transform ? Sent.position : Sent.localPosition;
+            lastSentRotation = Sent == transform ? Sent.rotation : Sent.localRotation;
         }
+    }
+
+    public class NetworkTransform : NetworkPoseSender
+    {
+        public enum TransformSyncMode { SyncNone = 0, SyncTransform = 1, SyncRigidbody2D = 2, SyncRigidbody3D = 3, SyncCharacterController = 4 }
+
+        public TransformSyncMode transformSyncMode = TransformSyncMode.SyncTransform;
+
+        protected override Transform Sent => transform;
+        protected override bool Sending => transformSyncMode != TransformSyncMode.SyncNone;
+    }
+
+    public class NetworkTransformChild : NetworkPoseSender
+    {
+        public Transform target;
+
+        protected override Transform Sent => target;
     }
 }
