@@ -10,5 +10,15 @@ namespace TellaDor.Services
 
         /// <summary>Every ditch of the scenery; null when there is none.</summary>
         List<IDitch> GetDitches();
+
+        /// <summary>Empties the loads of the dumpers that the trainee does not drive.</summary>
+        void SetLoadDumpersAsEmpty();
+
+        /// <summary>Sets the load of the trainee's dumper to that percentage.</summary>
+        void SetUserDumperLoadLevel0();
+        void SetUserDumperLoadLevel25();
+        void SetUserDumperLoadLevel50();
+        void SetUserDumperLoadLevel75();
+        void SetUserDumperLoadLevel100();
     }
 }

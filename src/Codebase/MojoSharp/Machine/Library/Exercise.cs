@@ -1,6 +1,4 @@
 using MojoSharp.Context;
-using TellaDor.Modules;
-using TellaDor.Modules.Exercises;
 using TellaDor.Services;
 using Zenject;
 

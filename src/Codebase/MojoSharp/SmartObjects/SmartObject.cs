@@ -1,0 +1,47 @@
+using System.Collections.Generic;
+using System.Threading;
+using MojoSharp.Compilator;
+using MojoSharp.Machine;
+using UnityEngine;
+
+namespace MojoSharp.SmartObjects {
+	/// <summary>
+	/// An object of the exercise that carries scripts: its methods by name, each a compiled script that runs on the
+	/// object's thread in the object's virtual machine.
+	/// </summary>
+	public class SmartObject : MonoBehaviour {
+
+		/// <summary>The scene object that the scripts act on and name.</summary>
+		public GameObject ParentObject;
+
+		private readonly Dictionary<string, ByteCode> methods = new Dictionary<string, ByteCode>();
+		private VirtualMachine machine;
+		private Thread thread;
+
+		public bool IsRunning => thread != null && thread.IsAlive;
+
+		public void AddMethod(string name, ByteCode code) => methods[name] = code;
+
+		public bool HasMethod(string name) => methods.ContainsKey(name);
+
+		public void SetMachine(VirtualMachine vm) => machine = vm;
+
+		/// <summary>Runs the method on the object's thread, after the one that runs, if any.</summary>
+		public void ExecuteMethod(string name) {
+			if (machine == null || !methods.TryGetValue(name, out ByteCode code)) {
+				return;
+			}
+			Thread previous = thread;
+			thread = new Thread(() => {
+				previous?.Join();
+				machine.Run(code);
+			}) { IsBackground = true, Name = "MojoSharp " + name };
+			thread.Start();
+		}
+
+		/// <summary>Stops the object's scripts.</summary>
+		public void FinishThread() => machine?.Finish();
+
+		protected virtual void OnDestroy() => machine?.Destroy();
+	}
+}

@@ -1,0 +1,15 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+
+namespace MojoSharp.Utils {
+	public static class ReflectionUtils {
+		/// <summary>The concrete classes of the type's assembly that derive from it.</summary>
+		public static IEnumerable<Type> GetSubTypesOfType(Type type) =>
+			type.Assembly.GetTypes().Where(t => t.IsClass && !t.IsAbstract && t.IsSubclassOf(type));
+
+		public static IEnumerable<MethodInfo> GetMethodsWithAttribute<T>(Type type) where T : Attribute =>
+			type.GetMethods(BindingFlags.Instance | BindingFlags.Public).Where(method => method.GetCustomAttribute<T>() != null);
+	}
+}

@@ -1,0 +1,14 @@
+using System.Threading;
+
+namespace MojoSharp.Utils {
+	public static class ThreadUtils {
+		public static void Sleep(int milliseconds) => Thread.Sleep(milliseconds);
+
+		/// <summary>Waits, a step of the given milliseconds at a time, until the main thread sets the flag.</summary>
+		public static void WaitUntilTrue(ref bool flag, int stepMilliseconds) {
+			while (!Volatile.Read(ref flag)) {
+				Thread.Sleep(stepMilliseconds);
+			}
+		}
+	}
+}
