@@ -52,6 +52,8 @@ namespace Host
             Context = go.AddComponent<SceneContext>();
             Context.Installers.Add(go.AddComponent<OrchestratorInstaller>());
             Context.Installers.Add(go.AddComponent<VehicleServicesInstaller>());
+            Context.Installers.Add(go.AddComponent<TrainingManagerInstaller>());
+            if (TrainingManagerRun.Mode != null) Context.Installers.Add(go.AddComponent<TrainingManagerRun.SceneInstaller>());
             new GameObject("FsmConfigurator").AddComponent<FsmConfigurator>();
         }
 

@@ -16,7 +16,8 @@ namespace Host
         {
             float seconds = args.Length > 0 ? float.Parse(args[0], CultureInfo.InvariantCulture) : 3f;
             InputFile input = args.Length > 1 ? InputFile.Read(args[1]) : null;
-            Boot.Start();
+            if (args.Length > 2) TrainingManagerRun.Start(args[2]);
+            else Boot.Start();
             int frames = Mathf.CeilToInt(seconds / FrameStep);
             for (int i = 0; i < frames; i++)
             {

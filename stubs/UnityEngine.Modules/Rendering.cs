@@ -139,7 +139,7 @@ namespace UnityEngine
         }
     }
 
-    public class SkinnedMeshRenderer : Renderer { }
+    public class SkinnedMeshRenderer : Renderer { public Bounds localBounds { get; set; } }
 
     public class LineRenderer : Renderer
     {

@@ -4,5 +4,7 @@ namespace TrainingManager
     [System.Serializable]
     public class TmExercise
     {
+        [System.Xml.Serialization.XmlArrayItem("asset")]
+        public System.Collections.Generic.List<TMAsset> Assets { get; set; } = new System.Collections.Generic.List<TMAsset>();
     }
 }

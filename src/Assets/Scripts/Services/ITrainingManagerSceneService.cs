@@ -11,6 +11,12 @@ namespace TellaDor.Services
 
         string ParsingErrors { get; set; }
 
+        /// <summary>The ditches and pipelines that the exercise's assets hold.</summary>
+        List<IDitch> Ditches { get; }
+
+        /// <summary>Registers an object whose scripts run in the exercise.</summary>
+        void AddSmartObject(MojoSharp.SmartObjects.SmartObject smartObject);
+
         string GetExerciseFolder();
         string AudioPathRoot();
         string VideoPathRoot();

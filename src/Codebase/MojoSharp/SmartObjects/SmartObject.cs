@@ -11,12 +11,18 @@ namespace MojoSharp.SmartObjects {
 	/// </summary>
 	public class SmartObject : MonoBehaviour {
 
-		/// <summary>The scene object that the scripts act on and name.</summary>
+		/// <summary>The scene object that the scripts act on and name: the object itself unless it is set.</summary>
 		public GameObject ParentObject;
 
 		private readonly Dictionary<string, ByteCode> methods = new Dictionary<string, ByteCode>();
 		private VirtualMachine machine;
 		private Thread thread;
+
+		protected virtual void Awake() {
+			if (ParentObject == null) {
+				ParentObject = gameObject;
+			}
+		}
 
 		public bool IsRunning => thread != null && thread.IsAlive;
 

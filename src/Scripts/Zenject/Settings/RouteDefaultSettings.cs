@@ -3,7 +3,6 @@ using TellaDor.Services;
 using NetMsgId = Sockets.NetMessageTypes.NetMessageType;
 using RouteCreator;
 using System;
-using System.Windows.Forms;
 using Sockets.FreeRoutes;
 using UnityEngine;
 using Zenject;

@@ -104,7 +104,7 @@ public class IsInsideTriggerAutomotive : IsInsideTriggerHelper, IIsInsideTrigger
         Debug.LogError($"IsInsideTriggerAutomotive: Could not get VehicleMeshDescriptor from '{vehicle}'. IsInsideTrigger method will not work.");
     }
 
-    public void IsInsideTriggerInit(Context context)
+    public void IsInsideTriggerInit(MojoSharp.Context.Context context)
     {
         SetTriggerInitInfo(context);
         SetUserVehicleInitInfo();

@@ -20,7 +20,7 @@ public class IsInsideTriggerHelper
     protected Dictionary<string, SmartTrigger> _sceneTriggers = new Dictionary<string, SmartTrigger>();
     protected Dictionary<string, Plane[]> _sceneTriggerPlanes = new Dictionary<string, Plane[]>();
 
-    protected void SetTriggerInitInfo(Context context)
+    protected void SetTriggerInitInfo(MojoSharp.Context.Context context)
     {
         _sceneTriggers = context.getSceneObjects
                                 .Where(element => element.Value is SmartTrigger)

@@ -1,0 +1,80 @@
+// The training manager's run: the host is given a configuration file whose Configuration_SimulatorMode the boot
+// scene runs (TrainingManager), and the exercise that the training manager opens: the one of data/Exercise.xml,
+// from data/TrainingManager/<EXERCISE_ID>/Exercise.xml. It builds the engine assets that the exercise's items use
+// (prefabs named as the exercise names them) and the scene's training-manager audio.
+using System.IO;
+using System.Reflection;
+using System.Xml.Serialization;
+using MojoSharp.SmartObjects;
+using TellaDor;
+using TellaDor.Configuration;
+using TellaDor.Services;
+using TellaDor.SimulatorModes;
+using UnityEngine;
+using Zenject;
+
+namespace Host
+{
+    public static class TrainingManagerRun
+    {
+        static GameObject prefabs;
+
+        /// <summary>The scene's mode when the host runs another mode than the configuration's; null otherwise.</summary>
+        public static ISimulatorModes Mode { get; private set; }
+
+        public static void Start(string configurationFile)
+        {
+            Mode = new ConfiguredSimulatorModes(new ConfigurationFromFile(configurationFile));
+            var exercise = Boot.LoadExercise();
+            string file = Path.Combine(Application.dataPath, "TrainingManager", exercise["EXERCISE_ID"], "Exercise.xml");
+            using (var stream = File.OpenRead(file))
+                Boot.Project.Resolve<IContextService>().CurrentExerciseConfiguration =
+                    new ExerciseConfiguration((ExerciseTemplate)new XmlSerializer(typeof(ExerciseTemplate)).Deserialize(stream));
+            RegisterPrefabs();
+            Boot.Start(exercise);
+        }
+
+        /// <summary>Back to the configuration's mode and the exercise of the menus.</summary>
+        public static void Stop()
+        {
+            Mode = null;
+            Boot.Project.Resolve<IContextService>().CurrentExerciseConfiguration = null;
+        }
+
+        /// <summary>The boot scene's part of the run: the mode and the training manager's audio source.</summary>
+        public class SceneInstaller : MonoInstaller
+        {
+            public override void InstallBindings()
+            {
+                Container.BindInstance(Mode);
+                var audio = new GameObject("TrainingManagerAudio");
+                var manager = audio.AddComponent<TrainingManagerAudioManager>();
+                typeof(TrainingManagerAudioManager).GetField("audioSource", BindingFlags.Instance | BindingFlags.NonPublic)
+                    .SetValue(manager, audio.AddComponent<AudioSource>());
+            }
+        }
+
+        static void RegisterPrefabs()
+        {
+            if (prefabs != null) return;
+            prefabs = new GameObject("TrainingManagerPrefabs");
+            prefabs.SetActive(false);
+            Object.DontDestroyOnLoad(prefabs);
+            var cone = Prefab("Cone_PF_TM", typeof(SmartAsset).FullName);
+            cone.AddComponent<MultiTag>().Tags.Add(Tags.Cone);
+            cone.AddComponent<ConeInteraction>();
+            cone.AddComponent<BoxCollider>().size = new Vector3(0.4f, 0.7f, 0.4f);
+            Prefab("Trigger_PF_TM", typeof(SmartTrigger).FullName).AddComponent<BoxCollider>().isTrigger = true;
+            Prefab("InformationPanel_PF_TM", typeof(SmartAsset).FullName);
+        }
+
+        static GameObject Prefab(string name, string smartObject)
+        {
+            var go = new GameObject(name);
+            go.transform.SetParent(prefabs.transform, false);
+            go.AddComponent<TMSpecialComponents>().components = new[] { smartObject };
+            Resources.Register(name, go);
+            return go;
+        }
+    }
+}
