@@ -3,6 +3,8 @@ using MojoSharp.Context;
 using MojoSharp.Machine;
 using MojoSharp.SmartObjects;
 using Sprache;
+using TellaDor.Services;
+using TellaDor.Services.TrainingManager;
 using UnityEngine;
 using Xunit;
 
@@ -37,5 +39,66 @@ public class TrainingManagerTests
         Assert.False(cone.gameObject.activeSelf);
         Assert.False(gate.gameObject.activeSelf);
         Assert.Throws<ParseException>(() => new Compiler().Compile("Asset.Enable(\"Cone\" false);"));
+    }
+
+    // Runs frames, giving the scripts' threads time, until the condition holds (or 5 s of real time pass).
+    static void RunUntil(System.Func<bool> done)
+    {
+        var watch = System.Diagnostics.Stopwatch.StartNew();
+        while (!done() && watch.ElapsedMilliseconds < 5000)
+        {
+            EngineLoop.Frame(Host.Program.FrameStep);
+            System.Threading.Thread.Sleep(2);
+        }
+    }
+
+    [Fact]
+    public void TheTrainingManagerModeRunsItsPluginsAndTheExerciseScriptsWhenTheMachineIsInTheirZone()
+    {
+        using (var log = new LogCapture())
+        {
+            try
+            {
+                Host.TrainingManagerRun.Start(System.IO.Path.Combine(Application.dataPath, "TrainingManager.xml"));
+                RunUntil(() => log.Has("Playing audio warning"));
+                Assert.True(log.Has("Plugin ITMLoaderPlugin (5/6)"));
+                Assert.True(Host.Boot.Context.Container.Resolve<IOrchestrator>().OrchestratorReady);
+                var tm = Host.Boot.Context.Container.Resolve<TrainingManagerSceneService>();
+                Assert.Equal(3, tm.MojoManager.Context.getSceneObjects.Count);
+                Assert.True(((SmartTrigger)tm.MojoManager.Context.GetSmartObject("WarningZone")).Inside);
+                Assert.True(log.Has("Playing audio warning"));
+                RunUntil(() => !GameObject.Find("Cone"));
+                Assert.Null(GameObject.Find("Cone"));
+            }
+            finally { Host.TrainingManagerRun.Stop(); }
+        }
+    }
+
+    [Fact]
+    public void TheAssetStepPlacesTheExerciseAssetsAndReportsAScriptWithASyntaxError()
+    {
+        try
+        {
+            Host.TrainingManagerRun.Start(System.IO.Path.Combine(Application.dataPath, "TrainingManager.xml"));
+            EngineLoop.Run(0.5f, Host.Program.FrameStep);
+            var tm = Host.Boot.Context.Container.Resolve<ITrainingManagerSceneService>();
+            tm.ParsingErrors = "";
+            var template = new TellaDor.ExerciseTemplate("1", "Step", "");
+            template.TrainingManagerExercise.Assets.Add(new TrainingManager.TMAsset
+            {
+                Name = "Gate", Prefab = "InformationPanel_PF_TM", Position = new Vector3(5, 0, 7), Enabled = false,
+                Scripts = { new TrainingManager.TMScript { MethodName = "Start", FileName = "Broken.txt" },
+                            new TrainingManager.TMScript { MethodName = "OnEnter", FileName = "WarningZone.txt" } }
+            });
+            Host.Boot.Context.Container.Resolve<BaseTrainingManagerStep>().InitializeInScene(new TellaDor.ExerciseConfiguration(template));
+
+            var gate = ((TrainingManagerSceneService)tm).MojoManager.Context.GetSmartObject("Gate");
+            Assert.Equal(new Vector3(5, 0, 7), gate.transform.position);
+            Assert.False(gate.gameObject.activeSelf);
+            Assert.True(gate.HasMethod("OnEnter"));
+            Assert.False(gate.HasMethod("Start"));
+            Assert.Contains("parsing error in script Start of asset Gate", tm.ParsingErrors);
+        }
+        finally { Host.TrainingManagerRun.Stop(); }
     }
 }
