@@ -41,7 +41,14 @@ namespace AGXUnity.Collide
 
     public class Cylinder : Shape
     {
-        public float Radius { get; set; } = 0.5f;
+        [field: SerializeField] public float Radius { get; set; } = 0.5f;
+
+        protected override bool Initialize()
+        {
+            base.Initialize();
+            NativeGeometry.radius = Radius;
+            return true;
+        }
     }
 
     public class HeightField : Shape { }

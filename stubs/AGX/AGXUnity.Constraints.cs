@@ -14,6 +14,9 @@ namespace AGXUnity
 
         [field: SerializeField] public ConstraintType Type { get; private set; }
         public agx.Constraint Native { get; private set; }
+        /// <summary>The objects the constraint joins: the reference (a wheel on its hinge) and the connected one (the chassis).</summary>
+        public AttachmentPair AttachmentPair => new AttachmentPair(this);
+        [SerializeField] internal GameObject referenceObject, connectedObject;
 
         /// <summary>Builds a constraint of the given type on a new game object, with a target speed, lock and range
         /// controller for each degree of freedom (translation first, then rotation), as the editor does.</summary>
@@ -66,16 +69,29 @@ namespace AGXUnity
             }
             foreach (var controller in GetComponents<ElementaryConstraint>())
                 if (controller.Dof < Native.dofs.Length) controller.Bind(Native.dofs[controller.Dof]);
+            Native.body1 = NativeBody(AttachmentPair.ReferenceObject);
+            Native.body2 = NativeBody(AttachmentPair.ConnectedObject);
             simulation = GetSimulation();
             simulation.add(Native);
             return true;
         }
+
+        static agx.RigidBody NativeBody(GameObject go) =>
+            go != null ? go.GetComponentInParent<RigidBody>()?.GetInitialized<RigidBody>()?.Native : null;
 
         protected override void OnDestroy()
         {
             simulation?.remove(Native);
             base.OnDestroy();
         }
+    }
+
+    public class AttachmentPair
+    {
+        readonly Constraint constraint;
+        internal AttachmentPair(Constraint constraint) { this.constraint = constraint; }
+        public GameObject ReferenceObject { get => constraint.referenceObject; set => constraint.referenceObject = value; }
+        public GameObject ConnectedObject { get => constraint.connectedObject; set => constraint.connectedObject = value; }
     }
 
     /// <summary>A controller of one degree of freedom of the constraint beside it.</summary>

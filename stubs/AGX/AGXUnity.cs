@@ -150,7 +150,7 @@ namespace AGXUnity
         Simulation simulation;
 
         public agx.RigidBody Native { get; private set; }
-        public MassProperties MassProperties { get; } = new MassProperties();
+        [field: SerializeField] public MassProperties MassProperties { get; private set; } = new MassProperties();
 
         public agx.RigidBody.MotionControl MotionControl
         {

@@ -55,6 +55,11 @@ namespace agx
             a.w * b.z + a.x * b.y - a.y * b.x + a.z * b.w,
             a.w * b.w - a.x * b.x - a.y * b.y - a.z * b.z);
         internal static Quat Conjugate(Quat q) => new Quat(-q.x, -q.y, -q.z, q.w);
+        internal static Vec3 Rotate(Quat q, Vec3 v)
+        {
+            Quat r = Mul(Mul(q, new Quat(v.x, v.y, v.z, 0)), Conjugate(q));
+            return new Vec3(r.x, r.y, r.z);
+        }
         internal static Quat Normalized(Quat q)
         {
             double n = Math.Sqrt(q.x * q.x + q.y * q.y + q.z * q.z + q.w * q.w);
@@ -184,6 +189,15 @@ namespace agx
         public void updateMassProperties(uint mode) { }
         public List<agxCollide.Geometry> getGeometries() => new List<agxCollide.Geometry>(geometries);
         public PropertyContainer getPropertyContainer() => properties ??= new PropertyContainer();
+        /// <summary>The body's forward (z) axis in the world.</summary>
+        internal Vec3 Forward() => Quat.Rotate(rotation, Vec3.Z_AXIS());
+        /// <summary>The radius it rolls on: its widest round geometry (0 if none).</summary>
+        internal double Radius()
+        {
+            double radius = 0;
+            foreach (var g in geometries) radius = Math.Max(radius, g.radius);
+            return radius;
+        }
 
         /// <summary>Kinematic move: sets the velocities that bring the body to the target in <paramref name="dt"/>.</summary>
         public void moveTo(Vec3 targetPosition, Quat targetRotation, double dt)
@@ -240,6 +254,9 @@ namespace agx
         internal Motor1D motor = new Motor1D();
         internal Lock1D lockController = new Lock1D();
         internal Range1D range = new Range1D();
+        /// <summary>Set for a step by the body on wheels that rolls this wheel's joint at the given speed.</summary>
+        internal bool rolls;
+        internal double rolling;
 
         internal void Step(double dt)
         {
@@ -247,17 +264,22 @@ namespace agx
             double next = value;
             if (lockController.enabled)
                 next = value + (lockController.position - value) * (lockController.damping > dt ? dt / lockController.damping : 1);
+            else if (rolls)
+                next = value + rolling * dt;
             else if (motor.enabled && !(motor.speed == 0 && motor.lockedAtZeroSpeed))
                 next = value + motor.speed * dt;
             if (range.enabled) next = Math.Max(range.lower, Math.Min(range.upper, next));
             speed = (next - value) / dt;
             value = next;
+            rolls = false;
         }
     }
 
     public class Constraint
     {
         internal readonly Dof[] dofs;
+        /// <summary>The reference and the connected body (null is the world).</summary>
+        internal RigidBody body1, body2;
         internal Constraint(int dofCount)
         {
             dofs = new Dof[dofCount];
@@ -277,10 +299,20 @@ namespace agx
 
     public class Hinge : Constraint1DOF
     {
-        internal readonly RigidBody body;
         internal readonly Frame frame;
+        /// <summary>Set for a step by a power line: the speed its engine turns this hinge at, and the brakes on its shafts.</summary>
+        internal bool driven;
+        internal double driveSpeed, lineBrake;
         internal Hinge() { }
-        public Hinge(RigidBody body, Frame frame) { this.body = body; this.frame = frame; }
+        public Hinge(RigidBody body, Frame frame) { body1 = body; this.frame = frame; }
+
+        /// <summary>The torque its motor holds the hinge still with (a brake), 0 if it does not.</summary>
+        internal double MotorBrake()
+        {
+            var motor = getMotor1D();
+            if (!motor.enabled || motor.speed != 0) return 0;
+            return Math.Min(Math.Abs(motor.forceRange.Lower), Math.Abs(motor.forceRange.Upper));
+        }
     }
 
     public class Prismatic : Constraint1DOF

@@ -12,6 +12,8 @@ namespace agxCollide
         internal string name = "";
         internal bool sensor;
         internal RigidBody body;
+        /// <summary>The radius of a round shape (a wheel's cylinder), 0 for others.</summary>
+        internal double radius;
         internal AffineMatrix4x4 localTransform = new AffineMatrix4x4(Quat.Identity, new Vec3());
 
         public uint getId() => id;

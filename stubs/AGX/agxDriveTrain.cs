@@ -52,6 +52,7 @@ namespace agxDriveTrain
         public void setFraction(double value) => fraction = Math.Max(0, Math.Min(1, value));
         public void setEngage(bool value) => engaged = value;
         public bool isEngaged() => engaged;
+        internal bool Transmits => engaged && fraction > 0;
     }
 
     public class TorqueConverter : Connector

@@ -1,5 +1,6 @@
 // Stands in for AGX Dynamics (agxSDK): the simulation stepping bodies, constraints and power lines; contact listeners are held, never called.
 using System.Collections.Generic;
+using System.Linq;
 using agxCollide;
 
 namespace agxSDK
@@ -16,7 +17,12 @@ namespace agxSDK
         internal void setTimeStep(double dt) => timeStep = dt;
 
         public bool add(agx.Constraint constraint) => Add(constraints, constraint);
-        public bool add(agxPowerLine.PowerLine powerLine) => Add(powerLines, powerLine);
+        public bool add(agxPowerLine.PowerLine powerLine)
+        {
+            if (powerLine != null) powerLine.simulation = this;
+            return Add(powerLines, powerLine);
+        }
+        internal IEnumerable<agx.Hinge> Hinges() => constraints.OfType<agx.Hinge>();
         public bool remove(agxPowerLine.PowerLine powerLine) => powerLines.Remove(powerLine);
         public bool addEventListener(ContactEventListener listener) => Add(listeners, listener);
         public bool removeEventListener(ContactEventListener listener) => listeners.Remove(listener);
@@ -31,12 +37,14 @@ namespace agxSDK
             return true;
         }
 
-        /// <summary>One step: constraints move by their controllers, bodies by their velocities, engines toward their throttle.</summary>
+        /// <summary>One step: engines toward their throttle, driving their hinges; bodies on wheels roll by their wheels;
+        /// constraints move by their controllers, bodies by their velocities.</summary>
         internal void stepForward()
         {
+            foreach (var p in powerLines.ToArray()) p.Step(timeStep);
+            Wheels.Roll(constraints, timeStep);
             foreach (var c in constraints.ToArray()) c.Step(timeStep);
             foreach (var b in bodies.ToArray()) b.Step(timeStep);
-            foreach (var p in powerLines.ToArray()) p.Step(timeStep);
         }
     }
 
