@@ -28,6 +28,9 @@ namespace Host
             NetAuthorityBehaviour.AddTo(physics, typeof(HierachySync));
             NetAuthorityBehaviour.AddTo(physics, typeof(HierarchyStatusSync));
             NetAuthorityBehaviour.AddTo(physics, System.Type.GetType("DumperBucketSync, Assembly-CSharp"));
+            // The load's syncs find the machine's load on its live piece when they start; a prefab's pieces here are asleep
+            foreach (var loadSync in new NetAuthorityBehaviour[] { physics.AddComponent<LoadManagerSync>(), physics.AddComponent<BucketManagerSync>() })
+                loadSync.sendRate = 6;
             physics.AddComponent<NetLog>();
         }
 
