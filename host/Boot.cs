@@ -27,6 +27,8 @@ namespace Host
         /// <summary>Starts the boot scene with these exercise parameters, as the login and menus would choose them.</summary>
         public static void Start(Dictionary<string, string> exercise)
         {
+            // No action is held when the exercise starts: the trainee's input device starts at rest
+            Rewired.ReInput.players.GetPlayer(0).ClearActionValues();
             Assets.Register(exercise);
             SceneManager.RegisterScene(SceneName, Build);
             Project.Resolve<IContextService>().ValidateParameters(exercise);

@@ -50,6 +50,7 @@ public class MachineTests
     {
         Host.Boot.Start();
         EngineLoop.Run(1f, Host.Program.FrameStep); // the first network step
+        EngineLoop.Run(1f, Host.Program.FrameStep); // the first network step
         using (var cockpit = new Cockpit())
         {
             cockpit.Drive(4f, StartInDrive.Append("1.5 Vehicle_Throttle 1").ToArray());

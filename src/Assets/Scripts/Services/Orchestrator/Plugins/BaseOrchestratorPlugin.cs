@@ -40,8 +40,10 @@ namespace TellaDor.Services.Orchestrator.Plugins
             OnPluginError?.Invoke(this, code, msg);
         }
 
+        /// <summary>The plugin is disposed: its coroutines stop with it.</summary>
         protected void Disposed()
         {
+            coroutineService.StopAllCoroutines(this);
             OnPluginDisposed?.Invoke(this);
         }
 
