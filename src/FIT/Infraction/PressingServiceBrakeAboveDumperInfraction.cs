@@ -17,7 +17,7 @@ namespace TellaDor.Services.Infraction
 
         private bool _isInfringing = false;
         private IDumperBrakes _dumperBrakes;
-        private Sensor.ISensorController _sensorController;
+        private VehicleDynamics.Sensor.ISensorController _sensorController;
         private IVehicleService _vehicleService;
 
         #endregion Private Fields
@@ -38,7 +38,7 @@ namespace TellaDor.Services.Infraction
         public override void Init()
         {
             _dumperBrakes = _vehicleService.MainVehicle.GetComponentInVehicle<IDumperBrakes>();
-            _sensorController = _vehicleService.MainVehicle.GetComponentInVehicle<Sensor.ISensorController>();
+            _sensorController = _vehicleService.MainVehicle.GetComponentInVehicle<VehicleDynamics.Sensor.ISensorController>();
             enabled = true;
             _initialized = true;
         }

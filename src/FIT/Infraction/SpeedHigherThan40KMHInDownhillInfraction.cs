@@ -21,7 +21,7 @@ namespace TellaDor.Services.Infraction
         private bool _isInfringing = false;
         private float _currentInfractionTime = 0.0f;
         private IInclinometer _inclinometer;
-        private Sensor.ISensorController _sensorController;
+        private VehicleDynamics.Sensor.ISensorController _sensorController;
         private IVehicleService _vehicleService;
         private float SpeedLimit = 40;
 
@@ -43,7 +43,7 @@ namespace TellaDor.Services.Infraction
         public override void Init()
         {
             _inclinometer = _vehicleService.MainVehicle.GetComponentInVehicle<IInclinometer>();
-            _sensorController = _vehicleService.MainVehicle.GetComponentInVehicle<Sensor.ISensorController>();
+            _sensorController = _vehicleService.MainVehicle.GetComponentInVehicle<VehicleDynamics.Sensor.ISensorController>();
             enabled = true;
             _initialized = true;
         }

@@ -4,3 +4,9 @@ namespace TellaDor.Util { }
 namespace TellaDor.ObjectManagement { }
 namespace Assets.tellador.Scripts { }
 namespace VehicleDynamics.Engines { }
+namespace Telecabina { }
+namespace AggregateLesson.Map { }
+namespace TellaDor.Core.Interfaces { }
+namespace TellaDor.Maths { }
+namespace TellaDor.Exercise.Config { }
+namespace TellaDor.FSM { }

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Globalization;
+using TellaDor.Services.Infraction;
 using UnityEngine;
 
 namespace TellaDor.Services
@@ -16,6 +17,8 @@ namespace TellaDor.Services
         public Dictionary<string, string> ModifiedExerciseParameteres { get; private set; } = new Dictionary<string, string>();
         public IExerciseConfiguration CurrentExerciseConfiguration { get; set; }
         public ExerciseResults CurrentExerciseStatistics { get; set; }
+        public InfractionData[] ExerciseInfractions { get; set; }
+        public ExercisePoints ExercisePoints { get; set; }
         public Dictionary<BabelSignal, object> VariablesToBabel { get; } = new Dictionary<BabelSignal, object>();
 
         public void ValidateParameters(Dictionary<string, string> parameters)

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using TellaDor.Services.Infraction;
 
 namespace TellaDor.Services
 {
@@ -14,6 +15,12 @@ namespace TellaDor.Services
 
         /// <summary>The statistics of the exercise that runs (fuel, speeds, times...), for its results.</summary>
         ExerciseResults CurrentExerciseStatistics { get; }
+
+        /// <summary>The infractions that the exercise scores, by code, with their points; null in free practice.</summary>
+        InfractionData[] ExerciseInfractions { get; set; }
+
+        /// <summary>The security and efficiency points that the exercise starts with; null when it scores none.</summary>
+        ExercisePoints ExercisePoints { get; set; }
 
         /// <summary>The values the session writes on the Babel board's signals when the simulation loads (a string, bool or number each).</summary>
         Dictionary<BabelSignal, object> VariablesToBabel { get; }

@@ -20,6 +20,7 @@ namespace TellaDor.Configuration
 
         private readonly Dictionary<string, string> values;
         private readonly Dictionary<Type, object> settings = new Dictionary<Type, object>();
+        private ResultDB resultsParametersDB;
 
         public ConfigurationFromFile() : this(Path.Combine(Application.dataPath, FileName))
         {
@@ -91,6 +92,11 @@ namespace TellaDor.Configuration
 
             Debug.LogWarning(LogTag + " No setting written for " + typeof(T));
             return default(T);
+        }
+
+        public ResultDB ResultsParametersDB
+        {
+            get { return resultsParametersDB ?? (resultsParametersDB = ResultDB.Read(Path.Combine(Application.dataPath, ResultDB.FileName))); }
         }
 
         public void Write(IConfigurationSettingsWritter writter, IConfigurationSettings configurationSettings)

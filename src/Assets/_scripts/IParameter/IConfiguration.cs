@@ -14,5 +14,8 @@ namespace TellaDor.Configuration
 
         /// <summary>The setting of type T written by a service; default (null), with a warning in the log, when none was written.</summary>
         T GetSetting<T>();
+
+        /// <summary>The parameters of the exercise's results, which describe the infractions by their code.</summary>
+        ResultDB ResultsParametersDB { get; }
     }
 }

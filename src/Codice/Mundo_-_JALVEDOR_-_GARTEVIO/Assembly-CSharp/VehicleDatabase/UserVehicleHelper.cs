@@ -1,4 +1,5 @@
 using TellaDor.HUD;
+using TellaDor.Services.Infraction;
 using TellaDor.Services.Telemetry;
 using UnityEngine;
 using VehicleDatabase.DataModel;
@@ -21,6 +22,12 @@ namespace VehicleDatabase
         /// </summary>
         public const string TelemetryFolder = "Telemetry/";
 
+        /// <summary>
+        /// Resources folder of the infraction filters: the infractions that apply to a vehicle, named after its menu
+        /// key (none: the scenery's or the product's filter).
+        /// </summary>
+        public const string InfractionsFolder = "Infractions/";
+
         public UserVehicle UserVehicle { get; private set; }
 
         public HUDVehicleData HudData { get; private set; }
@@ -30,6 +37,11 @@ namespace VehicleDatabase
         public TelemetryFilter TelemetryFilter { get; private set; }
 
         public TelemetryToBabel TelemetryToBabel { get; private set; }
+
+        public InfractionFilter InfractionFilter { get; private set; }
+
+        /// <summary>What the HUD shows of the vehicle, and its weight class (Resources, in the HUD data folder).</summary>
+        public HUDConfigurationParametersData HudConfigurationParameters { get; private set; }
 
         /// <summary>
         /// Takes the user vehicle of that id from the user's data and the HUD data of its menu key (default HUD data
@@ -46,6 +58,13 @@ namespace VehicleDatabase
 
             TelemetryFilter = UserVehicle != null ? Resources.Load<TelemetryFilter>(TelemetryFolder + UserVehicle.key) : null;
             TelemetryToBabel = Resources.Load<TelemetryToBabel>(TelemetryFolder + nameof(TelemetryToBabel));
+            HudConfigurationParameters = UserVehicle != null ? Resources.Load<HUDConfigurationParametersData>(HudDataFolder + UserVehicle.key + "Parameters") : null;
+            if (HudConfigurationParameters == null)
+            {
+                HudConfigurationParameters = ScriptableObject.CreateInstance<HUDConfigurationParametersData>();
+            }
+
+            InfractionFilter = UserVehicle != null ? Resources.Load<InfractionFilter>(InfractionsFolder + UserVehicle.key) : null;
         }
     }
 }

@@ -15,6 +15,11 @@ namespace VehicleDynamics.Breakdown
         public event System.Action onBreakDown;
 	      [field:NonSerialized] 
 		    public event System.Action onRepair;
+        /// <summary>The same events with the breakdown that broke down or was repaired.</summary>
+        [field:NonSerialized]
+        public event System.Action<Breakdown> OnBreakDown;
+        [field:NonSerialized]
+        public event System.Action<Breakdown> OnRepair;
         public IUserVehicle vehicle { get; private set; }
         [NonSerialized] 
         [Inject]
@@ -49,7 +54,7 @@ namespace VehicleDynamics.Breakdown
         }
         
 
-        protected void FireOnBreakDown()=>onBreakDown?.Invoke();
-        protected void FireOnRepair()=>onRepair?.Invoke();
+        protected void FireOnBreakDown() { onBreakDown?.Invoke(); OnBreakDown?.Invoke(this); }
+        protected void FireOnRepair() { onRepair?.Invoke(); OnRepair?.Invoke(this); }
     }
 }

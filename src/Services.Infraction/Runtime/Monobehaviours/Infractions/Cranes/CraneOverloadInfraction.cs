@@ -1,6 +1,7 @@
 using System.Collections;
 using UnityEngine;
 using Zenject;
+using VehicleDynamics;
 
 namespace TellaDor.Services.Infraction
 {

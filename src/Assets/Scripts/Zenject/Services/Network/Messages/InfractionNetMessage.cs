@@ -1,0 +1,22 @@
+namespace TellaDor.Services.Network.Messages
+{
+    /// <summary>An infraction that the trainee's simulator scored, as the server sends it on to the instructor.</summary>
+    public class InfractionNetMessage : BaseNetMessage
+    {
+        public class InfractionNetData
+        {
+            public int infractionId;
+            public int categoryId;
+            public string locution;
+            public float time;
+            public int points;
+        }
+
+        public InfractionNetData Data { get; private set; } = new InfractionNetData();
+
+        public void AddData(int infractionId, int categoryId, string locution, float time, int points)
+        {
+            Data = new InfractionNetData { infractionId = infractionId, categoryId = categoryId, locution = locution, time = time, points = points };
+        }
+    }
+}

@@ -1,0 +1,9 @@
+namespace TellaDor.Configuration
+{
+    /// <summary>The keys of the results' parameters (ResultDB).</summary>
+    public static class ParameterKey
+    {
+        public const string RESULTS_SECURITY_ERROR = "RESULTS_SECURITY_ERROR";
+        public const string RESULTS_EFFICIENCY_ERROR = "RESULTS_EFFICIENCY_ERROR";
+    }
+}
