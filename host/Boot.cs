@@ -30,6 +30,7 @@ namespace Host
             Assets.Register(exercise);
             SceneManager.RegisterScene(SceneName, Build);
             Project.Resolve<IContextService>().ValidateParameters(exercise);
+            Infractions.Start(Project.Resolve<IContextService>());
             SceneManager.LoadScene(SceneName);
         }
 
@@ -54,6 +55,7 @@ namespace Host
             Context.Installers.Add(go.AddComponent<VehicleServicesInstaller>());
             Context.Installers.Add(go.AddComponent<TrainingManagerInstaller>());
             if (TrainingManagerRun.Mode != null) Context.Installers.Add(go.AddComponent<TrainingManagerRun.SceneInstaller>());
+            Infractions.Install(go, Context);
             new GameObject("FsmConfigurator").AddComponent<FsmConfigurator>();
         }
 

@@ -55,13 +55,16 @@ namespace Zenject
         public FromBinder BindFactory<P1, TContract, TFactory>() where TFactory : PlaceholderFactory<P1, TContract> => FactoryBinding(typeof(TFactory), typeof(TContract));
         public FromBinder BindFactory<P1, P2, P3, TContract, TFactory>() where TFactory : PlaceholderFactory<P1, P2, P3, TContract> => FactoryBinding(typeof(TFactory), typeof(TContract));
 
-        FromBinder FactoryBinding(Type factory, Type product)
+        FromBinder FactoryBinding(Type factory, Type product, Type contract = null)
         {
-            var b = AddBinding(new[] { factory }, factory);
+            var b = AddBinding(new[] { contract ?? factory }, factory);
             b.Product = product;
             b.Scope = BindScope.Cached;
             return new FromBinder(b);
         }
+
+        /// <summary>Binds the factory interface to a placeholder factory; From* says how it makes its product.</summary>
+        public FromBinder BindIFactory<TContract>() => FactoryBinding(typeof(PlaceholderFactory<TContract>), typeof(TContract), typeof(IFactory<TContract>));
 
         /// <summary>Binds the factory interface; FromFactory names the class that implements it.</summary>
         public FactoryToChoiceBinder<IFactory<P1, P2, TContract>> BindIFactory<P1, P2, TContract>()

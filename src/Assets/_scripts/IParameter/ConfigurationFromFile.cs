@@ -83,6 +83,11 @@ namespace TellaDor.Configuration
             return null;
         }
 
+        public ResultDB ResultsParametersDB
+        {
+            get { return resultsParametersDB ?? (resultsParametersDB = ResultDB.Read(Path.Combine(Application.dataPath, ResultDB.FileName))); }
+        }
+
         public T GetSetting<T>()
         {
             if (settings.TryGetValue(typeof(T), out object setting))
@@ -92,11 +97,6 @@ namespace TellaDor.Configuration
 
             Debug.LogWarning(LogTag + " No setting written for " + typeof(T));
             return default(T);
-        }
-
-        public ResultDB ResultsParametersDB
-        {
-            get { return resultsParametersDB ?? (resultsParametersDB = ResultDB.Read(Path.Combine(Application.dataPath, ResultDB.FileName))); }
         }
 
         public void Write(IConfigurationSettingsWritter writter, IConfigurationSettings configurationSettings)

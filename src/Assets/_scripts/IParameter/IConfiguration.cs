@@ -12,10 +12,10 @@ namespace TellaDor.Configuration
         /// <summary>The key's value as it is written; null, with an error in the log, when the key is missing.</summary>
         string GetValue(string key);
 
-        /// <summary>The setting of type T written by a service; default (null), with a warning in the log, when none was written.</summary>
-        T GetSetting<T>();
-
         /// <summary>The parameters of the exercise's results, which describe the infractions by their code.</summary>
         ResultDB ResultsParametersDB { get; }
+
+        /// <summary>The setting of type T written by a service; default (null), with a warning in the log, when none was written.</summary>
+        T GetSetting<T>();
     }
 }

@@ -1,0 +1,124 @@
+using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
+using System.Xml.Serialization;
+using TellaDor;
+using TellaDor.Services;
+using TellaDor.Services.Infraction;
+using UnityEngine;
+using VehicleDynamics;
+using VehicleDynamics.Sensor;
+using Zenject;
+
+namespace Host
+{
+    /// <summary>
+    /// The infractions' assets that the repo does not hold, built in code: the infractions prefab with the detectors
+    /// of the host's machines (its children, each with its id and category), the machines' sensors and driver's controls
+    /// that the detectors read, the infraction filter of each machine (free practice), and the exercise's scored
+    /// infractions with their points (data/ExerciseInfractions.xml), as the menus would give them.
+    /// </summary>
+    public static class Infractions
+    {
+        public const string Prefab = "Infractions";
+        public const string ExerciseFile = "ExerciseInfractions.xml";
+
+        public static void Register(System.Func<string, GameObject> prefab)
+        {
+            var root = prefab(Prefab);
+            root.AddComponent<TellaDor.Services.Infraction.Infractions>();
+            Detector<DrivingWithHandbrakeInfraction>(root, InfractionId.DrivingWithHandbrake, Category.Security);
+            Detector<DrivingWithRaisedBoxInfraction>(root, InfractionId.DrivingWithRaisedBox, Category.Security);
+            Detector<AccelerateInNeutralGearInfraction>(root, InfractionId.AccelerateInNeutralGear, Category.Efficiency);
+            Detector<DirectionChangeWithElevatedForks>(root, InfractionId.DirectionChangeWithElevatedForks, Category.Security);
+            Resources.Register(Prefab, root);
+
+            // The sensors and the driver's controls that the detectors read on the machines
+            foreach (var machine in new[] { Vehicles.Machine, Vehicles.Forklift })
+            {
+                var physics = Resources.Load<GameObject>("Vehicles/" + machine + "/Physics");
+                physics.AddComponent<SensorController>();
+                physics.AddComponent<VehicleInput>();
+            }
+
+            Resources.Register(VehicleDatabase.UserVehicleHelper.InfractionsFolder + Vehicles.Machine, Filter(InfractionId.DrivingWithHandbrake, InfractionId.DrivingWithRaisedBox, InfractionId.AccelerateInNeutralGear));
+            Resources.Register(VehicleDatabase.UserVehicleHelper.InfractionsFolder + Vehicles.Forklift, Filter(InfractionId.DirectionChangeWithElevatedForks));
+        }
+
+        static void Detector<T>(GameObject root, InfractionId id, Category category) where T : InfractionMonobehaviour
+        {
+            var go = new GameObject(typeof(T).Name);
+            go.transform.SetParent(root.transform, false);
+            var detector = go.AddComponent<T>();
+            Vehicles.SetField(detector, "id", id);
+            Vehicles.SetField(detector, "category", category);
+        }
+
+        static InfractionFilter Filter(params InfractionId[] ids)
+        {
+            var filter = ScriptableObject.CreateInstance<InfractionFilter>();
+            filter.ApplicableInfractions = new List<InfractionId>(ids);
+            return filter;
+        }
+
+        static readonly List<IInfractionService> scenes = new List<IInfractionService>();
+
+        /// <summary>
+        /// The scene's part: the infraction installer with the prefab, and the log of what the service scores. The
+        /// infraction services of the scenes before end its exercise first, as the end of an exercise would end it.
+        /// </summary>
+        public static void Install(GameObject go, SceneContext context)
+        {
+            foreach (var before in scenes)
+                if (before.IsServiceReady)
+                    before.OnExerciseEndInScene();
+            scenes.Clear();
+            var installer = go.AddComponent<InfractionInstaller>();
+            installer.infractions = Resources.Load<GameObject>(Prefab);
+            context.Installers.Add(installer);
+            new GameObject("InfractionLog").AddComponent<Log>();
+        }
+
+        /// <summary>The infractions that the exercise scores and its points, from the data file (none without it).</summary>
+        public static void Start(IContextService context)
+        {
+            string path = Path.Combine(Application.dataPath, ExerciseFile);
+            if (!File.Exists(path))
+                return;
+            ExerciseInfractions exercise;
+            using (var stream = File.OpenRead(path))
+                exercise = (ExerciseInfractions)new XmlSerializer(typeof(ExerciseInfractions)).Deserialize(stream);
+            context.ExerciseInfractions = exercise.Infractions;
+            context.ExercisePoints = new ExercisePoints { SecurityPoints = exercise.SecurityPoints, EfficiencyPoints = exercise.EfficiencyPoints };
+        }
+
+        /// <summary>The form of data/ExerciseInfractions.xml.</summary>
+        public class ExerciseInfractions
+        {
+            [XmlElement("SECURITY_POINTS")] public string SecurityPoints { get; set; }
+            [XmlElement("EFFICIENCY_POINTS")] public string EfficiencyPoints { get; set; }
+            [XmlElement("INFRACTION")] public InfractionData[] Infractions { get; set; }
+        }
+
+        /// <summary>Logs each infraction that the service scores, and the points that remain.</summary>
+        public class Log : MonoBehaviour
+        {
+            IInfractionService service;
+
+            [Inject]
+            void Construct(IInfractionService service)
+            {
+                this.service = service;
+                scenes.Add(service);
+            }
+
+            void Start()
+            {
+                service.SubscribeAnyInfraction(data => Debug.Log(string.Format(CultureInfo.InvariantCulture,
+                    "Infraction {0} ({1}, {2}): \"{3}\" at {4:F1} s, {5} points", data.Id, (int)data.Id, data.Category, data.LocutionKey, data.Time, data.Points)));
+                service.SubscribeInfractionPoints(points => Debug.Log(string.Format(
+                    "Infraction points: security {0}/{1}, efficiency {2}/{3}", points.CurrentSecurityPoints, service.SecurityMaxPoints, points.CurrentEfficiencyPoints, service.EfficiencyMaxPoints)));
+            }
+        }
+    }
+}

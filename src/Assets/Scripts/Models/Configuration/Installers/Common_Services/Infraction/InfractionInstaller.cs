@@ -1,0 +1,34 @@
+using TellaDor.Services.Infraction;
+using UnityEngine;
+using Zenject;
+
+/// <summary>
+/// Binds the infraction service of the mode: the trainee's simulator detects and scores the infractions with the
+/// detectors of the infractions prefab (once InfractionService builds); the instructor receives them from it over the network; the other modes score
+/// none (the replay's infraction service plays them back once the replay's infraction players build).
+/// </summary>
+public class InfractionInstaller : JALTALORMonoInstaller
+{
+    public GameObject infractions;
+
+    public bool installInfractions = true;
+
+    public override void InstallBindings()
+    {
+        if (!installInfractions || SimMode.IsReplayMode() || SimMode.IsTrainingManagerMode())
+        {
+            Container.BindInterfacesTo<DummyInfractionService>().AsSingle();
+        }
+        else if (SimMode.IsInstructorMode())
+        {
+            Container.BindInterfacesTo<PIInfractionService>().AsSingle();
+        }
+        else
+        {
+            // The trainee's simulator: InfractionService scores the detectors of the prefab once the scenery service
+            // (ISceneryService, environment issue) that it takes builds; until then no infraction is scored.
+            Container.BindIFactory<Infractions>().FromComponentInNewPrefab(infractions);
+            Container.BindInterfacesTo<DummyInfractionService>().AsSingle();
+        }
+    }
+}
