@@ -15,6 +15,7 @@ namespace TellaDor.Services
         public Dictionary<string, string> OriginalExerciseParameteres { get; private set; } = new Dictionary<string, string>();
         public Dictionary<string, string> ModifiedExerciseParameteres { get; private set; } = new Dictionary<string, string>();
         public IExerciseConfiguration CurrentExerciseConfiguration { get; set; }
+        public IStudent CurrentStudent { get; set; } = new BaseStudent();
         public ExerciseResults CurrentExerciseStatistics { get; set; }
         public Dictionary<BabelSignal, object> VariablesToBabel { get; } = new Dictionary<BabelSignal, object>();
 

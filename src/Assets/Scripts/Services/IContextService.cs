@@ -12,6 +12,9 @@ namespace TellaDor.Services
         Dictionary<string, string> ModifiedExerciseParameteres { get; }
         IExerciseConfiguration CurrentExerciseConfiguration { get; set; }
 
+        /// <summary>The trainee of the session (a guest with no name until the login identifies one).</summary>
+        IStudent CurrentStudent { get; set; }
+
         /// <summary>The statistics of the exercise that runs (fuel, speeds, times...), for its results.</summary>
         ExerciseResults CurrentExerciseStatistics { get; }
 

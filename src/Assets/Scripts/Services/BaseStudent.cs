@@ -1,0 +1,7 @@
+namespace TellaDor.Services
+{
+    public class BaseStudent : IStudent
+    {
+        public string Name { get; set; } = string.Empty;
+    }
+}

@@ -1,0 +1,48 @@
+using System.IO;
+using UnityEngine;
+
+namespace TellaDor.Services.Replay.DataTypes
+{
+    /// <summary>A transform's world position and rotation (Euler angles).</summary>
+    public class ReplayTransformData : ReplayBaseData
+    {
+        public Vector3 Position;
+        public Vector3 Rotation;
+
+        public ReplayTransformData()
+        {
+        }
+
+        public ReplayTransformData(Transform transform)
+        {
+            Position = transform.position;
+            Rotation = transform.eulerAngles;
+        }
+
+        public override void Read(BinaryReader reader)
+        {
+            Position = new Vector3(reader.ReadSingle(), reader.ReadSingle(), reader.ReadSingle());
+            Rotation = new Vector3(reader.ReadSingle(), reader.ReadSingle(), reader.ReadSingle());
+        }
+
+        public override void Write(BinaryWriter writer)
+        {
+            writer.Write(Position.x);
+            writer.Write(Position.y);
+            writer.Write(Position.z);
+            writer.Write(Rotation.x);
+            writer.Write(Rotation.y);
+            writer.Write(Rotation.z);
+        }
+
+        public override bool Equals(object obj)
+        {
+            return obj is ReplayTransformData data && data.Position == Position && data.Rotation == Rotation;
+        }
+
+        public override int GetHashCode()
+        {
+            return Position.GetHashCode() ^ Rotation.GetHashCode();
+        }
+    }
+}

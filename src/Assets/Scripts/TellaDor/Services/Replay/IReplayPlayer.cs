@@ -1,0 +1,16 @@
+using System.IO;
+
+namespace TellaDor.Services.Replay
+{
+    /// <summary>A component that plays back what a recorder of its game object recorded.</summary>
+    public interface IReplayPlayer
+    {
+        bool HasData { get; }
+        void InitPlayer();
+        void LoadData(BinaryReader reader, int lastIndex);
+        void FinishInitialization();
+        void Play(int index);
+        void Pause();
+        void Unpause();
+    }
+}

@@ -1,0 +1,47 @@
+namespace TellaDor.Services.Replay
+{
+    /// <summary>What a recorder records: written before its data in the recording, it names the player that plays it back.</summary>
+    public enum RecorderID : short
+    {
+        TRANSFORM,
+        ACTIVE_STATUS,
+        ACTIVE_MULTIPLE_STATUS,
+        AGXFORKLIFT,
+        AGXTRANSFORMS,
+        AGX_BUCKET_LOAD,
+        AGX_RIGIDBODIES,
+        ATTACH_GRAPHIC_VEHICLE,
+        BACKHOE_TRANSFORMS,
+        CROSSING_ENTITY_ANIMATOR,
+        DOLLY_TRANSFORMS,
+        DUMPER_BUCKET_LOAD,
+        DUMPER_BUCKET_TRANSFORM,
+        DUMPER_TRANSFORMS,
+        ENVIRONMENT,
+        EXCAVATOR_LOADER_TRANSFORMS,
+        EXCAVATOR_TRANSFORMS,
+        GRAPHICS_MATERIAL,
+        IMAGE_COLOR,
+        MATERIAL_COLOR,
+        MIXER,
+        MOTOGRADER_TRANSFORMS,
+        MULTIPLE_PLATE,
+        MULTIPLE_TRANSFORMS,
+        MULTIPLE_WHEELS,
+        MULTI_AGX_LOAD,
+        OFFSET_TEXTURE,
+        OPTIONAL_CARGO_PIECES,
+        PARTICLE_SHAPE_SYSTEM,
+        PARTICLE_SYSTEM,
+        PASSENGER_ACTIVE,
+        PASSENGER_ANIMATION,
+        PASSENGER_PIECES,
+        PASSENGER_TYPE,
+        USERVEHICLE_LIGHTS,
+        USERVEHICLE_OPTIONALGO,
+        USERVEHICLE_WHEELS,
+        USERVEHICLE_WIPERS,
+        VEHICLE_SKIN,
+        WHEELLOADER_TRANSFORMS
+    }
+}

@@ -1,0 +1,57 @@
+using System.IO;
+using TellaDor.Services.Replay.DataTypes;
+using UnityEngine;
+
+namespace TellaDor.Services.Replay
+{
+    /// <summary>
+    /// Plays back what a recorder of its game object recorded: its default data, then the recorded frames, which
+    /// RecordData holds for every frame of the recording.
+    /// </summary>
+    public abstract class ReplayBasePlayer<T> : MonoBehaviour, IReplayPlayer where T : ReplayBaseData
+    {
+        protected ReplayTimeline<T> RecordData = new ReplayTimeline<T>();
+
+        public bool HasData => RecordData.Count > 0;
+
+        public abstract void InitPlayer();
+        public abstract void LoadDefaultData(BinaryReader reader);
+        public abstract void Play(int index);
+
+        public virtual void LoadData(BinaryReader reader, int lastIndex)
+        {
+            LoadDefaultData(reader);
+            for (int index = reader.ReadInt32(); index != -1; index = reader.ReadInt32())
+            {
+                T data = System.Activator.CreateInstance<T>();
+                data.Read(reader);
+                RecordData.Add(index, data);
+            }
+
+            RecordData.FinishTimeline(lastIndex);
+        }
+
+        /// <summary>Once every object of the recording is loaded.</summary>
+        public virtual void FinishInitialization()
+        {
+        }
+
+        public virtual void Pause()
+        {
+        }
+
+        public virtual void Unpause()
+        {
+        }
+
+        protected virtual void DoDestroy()
+        {
+        }
+
+        protected virtual void OnDestroy()
+        {
+            DoDestroy();
+            RecordData.Clear();
+        }
+    }
+}
