@@ -1,2 +1,11 @@
-// Stand-in for the TextureArrayInspector package: the project imports these namespaces and uses nothing from them; each holds a placeholder so that the import resolves.
-namespace TextureArrayInspector { internal static class Placeholder { } }
+// Stand-in for the TextureArrayInspector package: of its helpers the project calls only the Euler-angles conversion.
+using UnityEngine;
+
+namespace TextureArrayInspector
+{
+    public static class Extensions
+    {
+        /// <summary>The rotation of these Euler angles (degrees).</summary>
+        public static Quaternion EulerToQuat(this Vector3 euler) => Quaternion.Euler(euler);
+    }
+}

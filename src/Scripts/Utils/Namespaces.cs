@@ -4,3 +4,8 @@ namespace TellaDor.Util { }
 namespace TellaDor.ObjectManagement { }
 namespace Assets.tellador.Scripts { }
 namespace VehicleDynamics.Engines { }
+namespace TellaDor.UserInput { }
+namespace TellaDor.ExamModes { }
+namespace TellaDor.Util.Extensions { }
+namespace TellaDor.SimulatorModes.Replay { }
+namespace TellaDor.Services.SceneryService { }

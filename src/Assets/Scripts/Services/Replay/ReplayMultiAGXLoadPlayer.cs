@@ -34,7 +34,7 @@ namespace TellaDor.Services.Replay
             {
                 multiLoadHandler.SetSandMount(shovelDescriptor.shovels[1], value.LoadValue);
             }
-            else if (value.ModeType == BackhoeLoaderModeComponent.BackhoeModeType.none)
+            else if (value.ModeType == BackhoeLoaderModeComponent.BackhoeModeType.init)
             {
                 multiLoadHandler.HideAllSandMounts(shovelDescriptor);
             }

@@ -12,5 +12,8 @@ namespace TellaDor.Services.Replay
         void Play(int index);
         void Pause();
         void Unpause();
+
+        /// <summary>What the player restores at the frame, for the log.</summary>
+        string Describe(int index);
     }
 }

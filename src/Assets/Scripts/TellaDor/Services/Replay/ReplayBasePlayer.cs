@@ -44,6 +44,12 @@ namespace TellaDor.Services.Replay
         {
         }
 
+        public string Describe(int index)
+        {
+            T data = RecordData.Get(index);
+            return data == null ? "-" : data.ToString();
+        }
+
         protected virtual void DoDestroy()
         {
         }

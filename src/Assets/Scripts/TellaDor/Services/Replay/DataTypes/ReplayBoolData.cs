@@ -25,6 +25,11 @@ namespace TellaDor.Services.Replay.DataTypes
             writer.Write(Status);
         }
 
+        public override string ToString()
+        {
+            return Status.ToString();
+        }
+
         public override bool Equals(object obj)
         {
             return obj is ReplayBoolData data && data.Status == Status;

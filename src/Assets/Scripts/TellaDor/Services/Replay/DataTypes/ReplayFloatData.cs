@@ -25,6 +25,11 @@ namespace TellaDor.Services.Replay.DataTypes
             writer.Write(Value);
         }
 
+        public override string ToString()
+        {
+            return Value.ToString("F2", System.Globalization.CultureInfo.InvariantCulture);
+        }
+
         public override bool Equals(object obj)
         {
             return obj is ReplayFloatData data && data.Value == Value;

@@ -25,6 +25,11 @@ namespace TellaDor.Services.Replay.DataTypes
             writer.Write(Value);
         }
 
+        public override string ToString()
+        {
+            return Value.ToString();
+        }
+
         public override bool Equals(object obj)
         {
             return obj is ReplayIntData data && data.Value == Value;

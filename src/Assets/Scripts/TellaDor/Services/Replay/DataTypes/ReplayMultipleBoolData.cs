@@ -19,10 +19,6 @@ namespace TellaDor.Services.Replay.DataTypes
             Status = new List<bool>(status);
         }
 
-        public ReplayMultipleBoolData(bool[] status) : this(status.ToList())
-        {
-        }
-
         public override void Read(BinaryReader reader)
         {
             for (int i = 0; i < Status.Count; i++)

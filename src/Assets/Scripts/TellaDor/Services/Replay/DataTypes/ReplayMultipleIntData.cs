@@ -1,47 +1,18 @@
 using System.IO;
-using System.Linq;
 
 namespace TellaDor.Services.Replay.DataTypes
 {
-    /// <summary>Several integers in one frame; their count is the recorder's default data.</summary>
-    public class ReplayMultipleIntData : ReplayBaseData
+    public class ReplayMultipleIntData : ReplayMultipleValueData<int>
     {
-        public int[] Status;
-
-        public ReplayMultipleIntData(int length)
+        public ReplayMultipleIntData(int length) : base(length)
         {
-            Status = new int[length];
         }
 
-        public ReplayMultipleIntData(int[] status)
+        public ReplayMultipleIntData(int[] status) : base(status)
         {
-            Status = status;
         }
 
-        public override void Read(BinaryReader reader)
-        {
-            for (int i = 0; i < Status.Length; i++)
-            {
-                Status[i] = reader.ReadInt32();
-            }
-        }
-
-        public override void Write(BinaryWriter writer)
-        {
-            foreach (int status in Status)
-            {
-                writer.Write(status);
-            }
-        }
-
-        public override bool Equals(object obj)
-        {
-            return obj is ReplayMultipleIntData data && data.Status.SequenceEqual(Status);
-        }
-
-        public override int GetHashCode()
-        {
-            return Status.Length;
-        }
+        protected override int ReadValue(BinaryReader reader) => reader.ReadInt32();
+        protected override void WriteValue(BinaryWriter writer, int value) => writer.Write(value);
     }
 }

@@ -41,6 +41,11 @@ namespace TellaDor.Services.Replay.DataTypes
             }
         }
 
+        public override string ToString()
+        {
+            return "[" + string.Join("; ", Transforms) + "]";
+        }
+
         public override void Clear()
         {
             Transforms.Clear();

@@ -35,6 +35,12 @@ namespace TellaDor.Services.Replay.DataTypes
             writer.Write(Rotation.z);
         }
 
+        public override string ToString()
+        {
+            return string.Format(System.Globalization.CultureInfo.InvariantCulture, "({0:F2}, {1:F2}, {2:F2}) rot ({3:F1}, {4:F1}, {5:F1})",
+                Position.x, Position.y, Position.z, Rotation.x, Rotation.y, Rotation.z);
+        }
+
         public override bool Equals(object obj)
         {
             return obj is ReplayTransformData data && data.Position == Position && data.Rotation == Rotation;

@@ -1,4 +1,5 @@
 using TellaDor.Services.Replay.DataTypes;
+using VehicleDynamics;
 using UnityEngine;
 
 namespace TellaDor.Services.Replay

@@ -1,0 +1,33 @@
+using System.IO;
+
+namespace TellaDor.Services.Replay.DataTypes
+{
+    /// <summary>The load of a machine with two shovels (a backhoe loader): its normalized value and the shovel in use.</summary>
+    public class ReplayAGXMultiLoadData : ReplayBaseData
+    {
+        public float LoadValue;
+        public VehicleDynamics.BackhoeLoaderModeComponent.BackhoeModeType ModeType;
+
+        public ReplayAGXMultiLoadData()
+        {
+        }
+
+        public ReplayAGXMultiLoadData(ReplayAGXMultiLoadData other)
+        {
+            LoadValue = other.LoadValue;
+            ModeType = other.ModeType;
+        }
+
+        public override void Read(BinaryReader reader)
+        {
+            LoadValue = reader.ReadSingle();
+            ModeType = (VehicleDynamics.BackhoeLoaderModeComponent.BackhoeModeType)reader.ReadInt32();
+        }
+
+        public override void Write(BinaryWriter writer)
+        {
+            writer.Write(LoadValue);
+            writer.Write((int)ModeType);
+        }
+    }
+}

@@ -1,0 +1,22 @@
+using System.Collections.Generic;
+
+namespace TellaDor.Services.Replay.DataTypes
+{
+    /// <summary>The states of an object's particle systems in one frame.</summary>
+    public class ReplayMultipleParticleSystemsData : ReplayMultipleData<ReplayParticleSystemData>
+    {
+        public ReplayMultipleParticleSystemsData()
+        {
+        }
+
+        public ReplayMultipleParticleSystemsData(int length) : base(length)
+        {
+        }
+
+        public ReplayMultipleParticleSystemsData(List<ReplayParticleSystemData> data, bool copy) : base(data, copy)
+        {
+        }
+
+        public List<ReplayParticleSystemData> ReplayParticleSystemsData => Items;
+    }
+}

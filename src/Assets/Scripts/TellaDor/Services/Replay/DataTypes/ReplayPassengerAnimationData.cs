@@ -1,0 +1,33 @@
+using System.IO;
+
+namespace TellaDor.Services.Replay.DataTypes
+{
+    /// <summary>The animation state that a passenger plays (its full path hash) and the time in it.</summary>
+    public class ReplayPassengerAnimationData : ReplayBaseData
+    {
+        public int fullPathHash;
+        public float fixedTime;
+
+        public ReplayPassengerAnimationData()
+        {
+        }
+
+        public ReplayPassengerAnimationData(int fullPathHash, float fixedTime)
+        {
+            this.fullPathHash = fullPathHash;
+            this.fixedTime = fixedTime;
+        }
+
+        public override void Read(BinaryReader reader)
+        {
+            fullPathHash = reader.ReadInt32();
+            fixedTime = reader.ReadSingle();
+        }
+
+        public override void Write(BinaryWriter writer)
+        {
+            writer.Write(fullPathHash);
+            writer.Write(fixedTime);
+        }
+    }
+}

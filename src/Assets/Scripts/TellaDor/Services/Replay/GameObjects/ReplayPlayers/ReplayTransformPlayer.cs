@@ -1,0 +1,24 @@
+using System.IO;
+using TellaDor.Services.Replay.DataTypes;
+
+namespace TellaDor.Services.Replay
+{
+    /// <summary>Puts its game object where the recording says it was.</summary>
+    public class ReplayTransformPlayer : ReplayBasePlayer<ReplayTransformData>
+    {
+        public override void InitPlayer()
+        {
+        }
+
+        public override void LoadDefaultData(BinaryReader reader)
+        {
+        }
+
+        public override void Play(int index)
+        {
+            ReplayTransformData frame = RecordData.Get(index);
+            transform.position = frame.Position;
+            transform.eulerAngles = frame.Rotation;
+        }
+    }
+}

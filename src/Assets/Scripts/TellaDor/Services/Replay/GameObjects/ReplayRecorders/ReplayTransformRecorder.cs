@@ -1,0 +1,38 @@
+using TellaDor.Services.Replay.DataTypes;
+using UnityEngine;
+
+namespace TellaDor.Services.Replay
+{
+    /// <summary>Records where its game object is: its position and rotation, on the frames that it moved.</summary>
+    public class ReplayTransformRecorder : ReplayBaseRecorder
+    {
+        private ReplayTransformData data;
+
+        public override RecorderID ID => RecorderID.TRANSFORM;
+
+        public override bool ShouldAddRecorder()
+        {
+            return true;
+        }
+
+        protected override void Init()
+        {
+            data = new ReplayTransformData(transform);
+        }
+
+        protected override void WriteDefaultData()
+        {
+        }
+
+        protected override bool HasToRecord()
+        {
+            return ReplayUtils.HasMoved(transform) || FirstFrame;
+        }
+
+        protected override void DoRecord()
+        {
+            data = new ReplayTransformData(transform);
+            data.Write(Writer);
+        }
+    }
+}

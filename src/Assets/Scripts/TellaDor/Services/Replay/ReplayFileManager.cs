@@ -1,0 +1,99 @@
+using System.Collections.Generic;
+using System.IO;
+using System.Text;
+
+namespace TellaDor.Services.Replay
+{
+    /// <summary>
+    /// A recording as RecordService writes it, opened for the replay: its version, header (date, time, trainee,
+    /// scenario, machine), exercise (template, id, title, description, parameters), fixed step and last frame; then
+    /// its objects, read one by one, up to the end tag. A compressed recording (.smkrz) is decompressed first.
+    /// </summary>
+    public class ReplayFileManager
+    {
+        public const string ZippedExtension = ".smkrz";
+        public const string EndTag = "@EF";
+        private const int HeaderTag = -3;
+
+        private readonly BinaryReader reader;
+
+        public string Path { get; private set; }
+        public int Version { get; private set; }
+        public string Date { get; private set; }
+        public string Time { get; private set; }
+        public string StudentName { get; private set; }
+        public string Scenario { get; private set; }
+        public string VehicleType { get; private set; }
+        public string TemplateId { get; private set; }
+        public string ExerciseId { get; private set; }
+        public string Title { get; private set; }
+        public string Description { get; private set; }
+        public Dictionary<string, string> Parameters { get; } = new Dictionary<string, string>();
+        public float DeltaTime { get; private set; }
+        public int LastIndex { get; private set; }
+
+        /// <summary>True when the file is there (a recording, or the telemetry that goes with it).</summary>
+        public static bool Exists(string path)
+        {
+            return !string.IsNullOrEmpty(path) && File.Exists(path);
+        }
+
+        /// <summary>Opens the recording and reads all but its objects; throws when it is not one or is cut short.</summary>
+        public ReplayFileManager(string path)
+        {
+            Path = path;
+            if (path.EndsWith(ZippedExtension))
+            {
+                string plain = path.Substring(0, path.Length - 1);
+                if (lzma.LzmaUtilDecode(path, plain) != 1)
+                {
+                    throw new InvalidDataException("The recording [" + path + "] could not be decompressed");
+                }
+                path = plain;
+            }
+
+            reader = new BinaryReader(new MemoryStream(File.ReadAllBytes(path)), Encoding.ASCII);
+            Version = reader.ReadInt32();
+            if (reader.ReadInt32() != HeaderTag)
+            {
+                throw new InvalidDataException("[" + Path + "] is not a recording");
+            }
+            Date = reader.ReadString();
+            Time = reader.ReadString();
+            StudentName = reader.ReadString();
+            Scenario = reader.ReadString();
+            VehicleType = reader.ReadString();
+            TemplateId = reader.ReadString();
+            ExerciseId = reader.ReadString();
+            Title = reader.ReadString();
+            Description = reader.ReadString();
+            for (short count = reader.ReadInt16(); count > 0; count--)
+            {
+                Parameters[reader.ReadString()] = reader.ReadString();
+            }
+            DeltaTime = reader.ReadSingle();
+            LastIndex = reader.ReadInt32();
+        }
+
+        /// <summary>The reader at the next object of the recording; false at the end tag.</summary>
+        public bool NextObject(out BinaryReader objectReader)
+        {
+            string tag = reader.ReadString();
+            objectReader = reader;
+            if (tag == EndTag)
+            {
+                return false;
+            }
+            if (tag != ReplayRecordController.ObjectTag)
+            {
+                throw new InvalidDataException("[" + Path + "] has [" + tag + "] where an object or its end should be");
+            }
+            return true;
+        }
+
+        public void Close()
+        {
+            reader.Close();
+        }
+    }
+}
