@@ -30,7 +30,18 @@ namespace Host
             Assets.Register(exercise);
             SceneManager.RegisterScene(SceneName, Build);
             Project.Resolve<IContextService>().ValidateParameters(exercise);
+            Replay.ChooseExercise(exercise);
             SceneManager.LoadScene(SceneName);
+        }
+
+        /// <summary>
+        /// As the player quits: Zenject disposes the scene's context before the scene's objects go (the scene orchestrator
+        /// ends the scene services), then the boot scene unloads.
+        /// </summary>
+        public static void Quit()
+        {
+            Object.DestroyImmediate(Context.gameObject);
+            SceneManager.UnloadScene(SceneName);
         }
 
         static ProjectContext StartProject()
@@ -53,6 +64,8 @@ namespace Host
             Context.Installers.Add(go.AddComponent<OrchestratorInstaller>());
             Context.Installers.Add(go.AddComponent<VehicleServicesInstaller>());
             Context.Installers.Add(go.AddComponent<ReplayInstaller>());
+            Context.Installers.Add(go.AddComponent<TrainingManagerInstaller>());
+            if (TrainingManagerRun.Mode != null) Context.Installers.Add(go.AddComponent<TrainingManagerRun.SceneInstaller>());
             new GameObject("FsmConfigurator").AddComponent<FsmConfigurator>();
         }
 

@@ -1,4 +1,7 @@
 using System.Collections.Generic;
+using System.IO;
+using TellaDor;
+using TellaDor.Services;
 using TellaDor.Services.Registry;
 using TellaDor.Services.Replay;
 using UnityEngine;
@@ -13,8 +16,30 @@ namespace Host
     /// </summary>
     public static class Replay
     {
+        static IExerciseConfiguration chosen;
+
+        /// <summary>
+        /// The session and the exercise as the login and menus choose them from the exercise parameters: the session's
+        /// id (SESSION_ID), which names its recording, and the exercise (EXERCISE_ID on SCENARIO), unless one was chosen
+        /// otherwise.
+        /// </summary>
+        public static void ChooseExercise(Dictionary<string, string> exercise)
+        {
+            var context = Boot.Project.Resolve<IContextService>();
+            if (exercise.TryGetValue("SESSION_ID", out var session))
+                context.SetVariableValue("SessionID", session);
+            if (context.CurrentExerciseConfiguration != null && context.CurrentExerciseConfiguration != chosen)
+                return;
+            chosen = exercise.TryGetValue("EXERCISE_ID", out var id) && exercise.TryGetValue("SCENARIO", out var scenario)
+                ? new ExerciseConfiguration(new ExerciseTemplate(id, exercise.TryGetValue("EXERCISE_TYPE", out var type) ? type : id, "") { Scenery = scenario }) { Id = id }
+                : null;
+            context.CurrentExerciseConfiguration = chosen;
+        }
+
         public static void Register(System.Func<string, GameObject> prefab)
         {
+            // The project's Temp folder, where the session's recording goes
+            Directory.CreateDirectory("Temp");
             var serviceRecorder = prefab("ServiceRecorder");
             serviceRecorder.AddComponent<ReplayIdentity>().prefabName = serviceRecorder.name;
             Resources.Register(serviceRecorder.name, serviceRecorder);

@@ -55,7 +55,7 @@ namespace UnityEngine
             var found = new List<Object>();
             foreach (var go in GameObject.all.ToArray())
             {
-                if (!go || (!includeInactive && !go.activeInHierarchy)) continue;
+                if (!go || (!includeInactive && !go.activeInHierarchy) || (includeInactive && Resources.IsAsset(go))) continue;
                 if (type.IsInstanceOfType(go)) found.Add(go);
                 found.AddRange(go.components.Where(c => c && type.IsInstanceOfType(c)));
             }
