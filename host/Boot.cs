@@ -35,14 +35,10 @@ namespace Host
         }
 
         /// <summary>
-        /// As the player quits: Zenject disposes the scene's context before the scene's objects go (the scene orchestrator
-        /// ends the scene services), then the boot scene unloads.
+        /// As the player quits: Zenject disposes the scene's context before the scene's objects go, and with it the scene
+        /// orchestrator ends the scene services.
         /// </summary>
-        public static void Quit()
-        {
-            Object.DestroyImmediate(Context.gameObject);
-            SceneManager.UnloadScene(SceneName);
-        }
+        public static void Quit() => Object.DestroyImmediate(Context.gameObject);
 
         static ProjectContext StartProject()
         {
@@ -63,6 +59,7 @@ namespace Host
             Context = go.AddComponent<SceneContext>();
             Context.Installers.Add(go.AddComponent<OrchestratorInstaller>());
             Context.Installers.Add(go.AddComponent<VehicleServicesInstaller>());
+            if (Replay.Mode != null) Context.Installers.Add(go.AddComponent<Replay.SceneInstaller>());
             Context.Installers.Add(go.AddComponent<ReplayInstaller>());
             Context.Installers.Add(go.AddComponent<TrainingManagerInstaller>());
             if (TrainingManagerRun.Mode != null) Context.Installers.Add(go.AddComponent<TrainingManagerRun.SceneInstaller>());

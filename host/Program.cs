@@ -15,8 +15,9 @@ namespace Host
         public static int Main(string[] args)
         {
             float seconds = args.Length > 0 ? float.Parse(args[0], CultureInfo.InvariantCulture) : 3f;
-            InputFile input = args.Length > 1 ? InputFile.Read(args[1]) : null;
-            if (args.Length > 2) TrainingManagerRun.Start(args[2]);
+            InputFile input = args.Length > 1 && args[1].Length > 0 ? InputFile.Read(args[1]) : null;
+            if (args.Length > 2 && Replay.IsReplay(args[2])) Replay.Play(args[2]);
+            else if (args.Length > 2) TrainingManagerRun.Start(args[2]);
             else Boot.Start();
             int frames = Mathf.CeilToInt(seconds / FrameStep);
             for (int i = 0; i < frames; i++)

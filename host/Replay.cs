@@ -1,10 +1,13 @@
 using System.Collections.Generic;
 using System.IO;
 using TellaDor;
+using TellaDor.Configuration;
 using TellaDor.Services;
+using TellaDor.SimulatorModes;
 using TellaDor.Services.Registry;
 using TellaDor.Services.Replay;
 using UnityEngine;
+using Zenject;
 
 namespace Host
 {
@@ -17,6 +20,30 @@ namespace Host
     public static class Replay
     {
         static IExerciseConfiguration chosen;
+
+        /// <summary>The scene's mode when the host runs the replay (the configuration file's); null otherwise.</summary>
+        public static ISimulatorModes Mode { get; private set; }
+
+        /// <summary>True when the configuration file runs the Replay mode.</summary>
+        public static bool IsReplay(string configurationFile) => Modes(configurationFile).IsReplayMode();
+
+        static ISimulatorModes Modes(string configurationFile) => new ConfiguredSimulatorModes(new ConfigurationFromFile(configurationFile));
+
+        /// <summary>Starts the boot scene in the configuration file's mode: the Replay mode plays the session's recording.</summary>
+        public static void Play(string configurationFile)
+        {
+            Mode = Modes(configurationFile);
+            Boot.Start();
+        }
+
+        /// <summary>Back to the configuration's mode.</summary>
+        public static void Stop() => Mode = null;
+
+        /// <summary>The boot scene's part of the replay's run: its mode.</summary>
+        public class SceneInstaller : MonoInstaller
+        {
+            public override void InstallBindings() => Container.BindInstance(Mode);
+        }
 
         /// <summary>
         /// The session and the exercise as the login and menus choose them from the exercise parameters: the session's
@@ -46,6 +73,9 @@ namespace Host
             var recordService = prefab(ReplayInstaller.RecordServicePrefab);
             recordService.AddComponent<RecordService>().serviceRecorder = serviceRecorder;
             Resources.Register(ReplayInstaller.RecordServicePrefab, recordService);
+            var replayService = prefab(ReplayInstaller.SceneReplayServicePrefab);
+            replayService.AddComponent<SceneReplayService>();
+            Resources.Register(ReplayInstaller.SceneReplayServicePrefab, replayService);
 
             foreach (string machine in new[] { Vehicles.Machine, Vehicles.Forklift })
             {

@@ -5,7 +5,8 @@ namespace TellaDor.Services.Replay
     /// <summary>A component that plays back what a recorder of its game object recorded.</summary>
     public interface IReplayPlayer
     {
-        bool HasData { get; }
+        /// <summary>The frames that its recorder wrote.</summary>
+        int RecordedFrames { get; }
         void InitPlayer();
         void LoadData(BinaryReader reader, int lastIndex);
         void FinishInitialization();

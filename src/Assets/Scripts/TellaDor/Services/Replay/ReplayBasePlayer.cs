@@ -12,7 +12,7 @@ namespace TellaDor.Services.Replay
     {
         protected ReplayTimeline<T> RecordData = new ReplayTimeline<T>();
 
-        public bool HasData => RecordData.Count > 0;
+        public int RecordedFrames => RecordData.Count;
 
         public abstract void InitPlayer();
         public abstract void LoadDefaultData(BinaryReader reader);

@@ -79,7 +79,7 @@ namespace TellaDor.Services.Replay
         {
             foreach (IReplayPlayer player in Players)
             {
-                if (player.HasData)
+                if (player.RecordedFrames > 0)
                 {
                     player.Play(index);
                 }

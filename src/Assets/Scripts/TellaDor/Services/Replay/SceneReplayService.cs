@@ -225,11 +225,16 @@ namespace TellaDor.Services.Replay
 
         private void LogFrame()
         {
-            foreach (ReplayPlayController controller in controllers.Where(c => c.Players.Count > 0))
+            // The objects that the recording moves or changes: what their players restore
+            foreach (ReplayPlayController controller in controllers)
             {
-                Debug.Log(string.Format(CultureInfo.InvariantCulture, "{0} Frame {1}/{2} ({3:F2} s) {4}: {5}", logTag, CurrentReplayIndex, LastReplayIndex,
-                    CurrentReplayTime, controller.GameObject.name,
-                    string.Join(", ", controller.Players.Select((player, i) => controller.Recorders[i] + " " + player.Describe(CurrentReplayIndex)))));
+                IEnumerable<string> restored = controller.Players.Select((player, i) => new { player, id = controller.Recorders[i] })
+                    .Where(p => p.player.RecordedFrames > 1).Select(p => p.id + " " + p.player.Describe(CurrentReplayIndex));
+                if (restored.Any())
+                {
+                    Debug.Log(string.Format(CultureInfo.InvariantCulture, "{0} Frame {1}/{2} ({3:F2} s) {4}: {5}", logTag, CurrentReplayIndex,
+                        LastReplayIndex, CurrentReplayTime, controller.GameObject.name, string.Join(", ", restored)));
+                }
             }
         }
 

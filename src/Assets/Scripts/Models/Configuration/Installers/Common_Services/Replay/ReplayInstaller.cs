@@ -3,27 +3,36 @@ using System.Collections.Generic;
 using TellaDor.Exceptions;
 using TellaDor.Services;
 using TellaDor.Services.Replay;
+using TellaDor.SimulatorModes;
 using VehicleDynamics;
 using Zenject;
 
 /// <summary>
-/// Binds the replay for the exercise scene's context: in the simulation mode the record service (from the
-/// "RecordService" prefab), which the services loader initializes after the vehicle service; in every mode the
-/// handler of the replay's errors.
+/// Binds the replay for the exercise scene's context, by the scene's simulator mode: in the simulation mode the record
+/// service, in the replay mode the scene replay service (each from its prefab), each initialized by the
+/// services loader right after the vehicle service; in every mode the handler of the replay's errors.
 /// </summary>
 public class ReplayInstaller : SMKMonoInstaller
 {
     public const string RecordServicePrefab = "RecordService";
+    public const string SceneReplayServicePrefab = "SceneReplayService";
 
     public override void InstallBindings()
     {
         Container.Bind<IErrorHandler>().To<ErrorHandler>().AsSingle();
 
-        if (SimMode.IsSimulationMode())
+        ISimulatorModes simMode = Container.Resolve<ISimulatorModes>();
+        if (simMode.IsSimulationMode())
         {
             // Created with the scene, so that it sees the network's second step and the spawns of the exercise
             Container.BindInterfacesTo<RecordService>().FromComponentInNewPrefabResource(RecordServicePrefab).AsSingle().NonLazy();
             InitializeAfterVehicleService(typeof(IRecordService));
+        }
+        else if (simMode.IsReplayMode())
+        {
+            // Created with the scene, so that it sees the exercise's spawns
+            Container.BindInterfacesTo<SceneReplayService>().FromComponentInNewPrefabResource(SceneReplayServicePrefab).AsSingle().NonLazy();
+            InitializeAfterVehicleService(typeof(ISceneReplayService));
         }
     }
 
