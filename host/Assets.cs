@@ -29,6 +29,7 @@ namespace Host
                 Resources.Register("LoginFsm", LoginFsm());
                 Vehicles.Register(Prefab);
                 Infractions.Register(Prefab);
+                Replay.Register(Prefab);
                 Resources.Register("ProductService", ProductService());
             }
             if (exercise.TryGetValue("SCENARIO", out var scenario))

@@ -33,8 +33,15 @@ namespace Host
             SceneManager.RegisterScene(SceneName, Build);
             Project.Resolve<IContextService>().ValidateParameters(exercise);
             Infractions.Start(Project.Resolve<IContextService>());
+            Replay.ChooseExercise(exercise);
             SceneManager.LoadScene(SceneName);
         }
+
+        /// <summary>
+        /// As the player quits: Zenject disposes the scene's context before the scene's objects go, and with it the scene
+        /// orchestrator ends the scene services.
+        /// </summary>
+        public static void Quit() => Object.DestroyImmediate(Context.gameObject);
 
         static ProjectContext StartProject()
         {
@@ -55,6 +62,8 @@ namespace Host
             Context = go.AddComponent<SceneContext>();
             Context.Installers.Add(go.AddComponent<OrchestratorInstaller>());
             Context.Installers.Add(go.AddComponent<VehicleServicesInstaller>());
+            if (Replay.Mode != null) Context.Installers.Add(go.AddComponent<Replay.SceneInstaller>());
+            Context.Installers.Add(go.AddComponent<ReplayInstaller>());
             Context.Installers.Add(go.AddComponent<TrainingManagerInstaller>());
             if (TrainingManagerRun.Mode != null) Context.Installers.Add(go.AddComponent<TrainingManagerRun.SceneInstaller>());
             Infractions.Install(go, Context);

@@ -10,3 +10,8 @@ namespace TellaDor.Core.Interfaces { }
 namespace TellaDor.Maths { }
 namespace TellaDor.Exercise.Config { }
 namespace TellaDor.FSM { }
+namespace TellaDor.UserInput { }
+namespace TellaDor.ExamModes { }
+namespace TellaDor.Util.Extensions { }
+namespace TellaDor.SimulatorModes.Replay { }
+namespace TellaDor.Services.SceneryService { }
