@@ -30,6 +30,8 @@ namespace Host
                 Resources.Register("SimulatorFsm", SimulatorFsm());
                 Resources.Register("LoginFsm", LoginFsm());
                 Vehicles.Register(Prefab);
+                Infractions.Register(Prefab);
+                Replay.Register(Prefab);
                 Resources.Register("ProductService", ProductService());
                 RegisterTelemetry();
             }

@@ -25,15 +25,21 @@ namespace TellaDor.Services.Orchestrator
             BindPlugins();
         }
 
-        /// <summary>The data bus is a scene service where the machine writes it (DataBusInstaller), so is the telemetry.</summary>
-        private static List<Type> InitializationOrder()
+        /// <summary>The data bus is a scene service where the machine writes it (DataBusInstaller); the telemetry is one
+        /// outside the training manager (TelemetryInstaller).</summary>
+        private List<Type> InitializationOrder()
         {
             var order = new List<Type> { typeof(TellaDor.Services.Algoryx.IAlgoryxCollisionsService), typeof(IVehicleService) };
             if (!SimMode.IsReplayMode() && !SimMode.IsTrainingManagerMode())
             {
                 order.Add(typeof(IDataBusService));
             }
-            order.Add(typeof(Telemetry.ITelemetryService));
+            if (!SimMode.IsTrainingManagerMode())
+            {
+                order.Add(typeof(Telemetry.ITelemetryService));
+            }
+            order.Add(typeof(Infraction.IInfractionService));
+            order.Add(typeof(ITrainingManagerSceneService));
             return order;
         }
 
