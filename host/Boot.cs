@@ -52,6 +52,7 @@ namespace Host
             Context = go.AddComponent<SceneContext>();
             Context.Installers.Add(go.AddComponent<OrchestratorInstaller>());
             Context.Installers.Add(go.AddComponent<VehicleServicesInstaller>());
+            Scenery.Install(go, Context);
             new GameObject("FsmConfigurator").AddComponent<FsmConfigurator>();
         }
 

@@ -93,6 +93,14 @@ namespace TellaDor.Configuration
             return default(T);
         }
 
+        private ParamDB simParametersDB;
+
+        /// <summary>The exercise parameters of SimParameters.xml in the data folder, read when first asked for.</summary>
+        public ParamDB OriginalSimParametersDB
+        {
+            get { return simParametersDB ?? (simParametersDB = ParamDB.Read(Path.Combine(Application.dataPath, "SimParameters.xml"))); }
+        }
+
         public void Write(IConfigurationSettingsWritter writter, IConfigurationSettings configurationSettings)
         {
             foreach (KeyValuePair<Type, object> setting in configurationSettings.Settings)

@@ -14,5 +14,8 @@ namespace TellaDor.Configuration
 
         /// <summary>The setting of type T written by a service; default (null), with a warning in the log, when none was written.</summary>
         T GetSetting<T>();
+
+        /// <summary>The exercise parameters and the values that each can take (SimParameters.xml).</summary>
+        ParamDB OriginalSimParametersDB { get; }
     }
 }

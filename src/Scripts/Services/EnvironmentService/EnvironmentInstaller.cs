@@ -1,7 +1,5 @@
 using TellaDor.Configuration;
-using TellaDor.Exercise;
 using TellaDor.Services;
-using TellaDor.Services.SceneryService.WheelsDeformation;
 using TellaDor.Services.VR;
 using System.Collections.Generic;
 using System.Linq;

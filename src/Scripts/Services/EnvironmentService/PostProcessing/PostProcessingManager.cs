@@ -2,8 +2,6 @@ using System;
 using System.Collections.Generic;
 using TellaDor.Configuration;
 using TellaDor.Services.SceneryService;
-using TellaDor.Services.VehicleService.Base;
-using TellaDor.Services.VehicleService.SurfaceTypes;
 using UnityEngine;
 
 namespace TellaDor.Services.EnvironmentService.PostProcessing

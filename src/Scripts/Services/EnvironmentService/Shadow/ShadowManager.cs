@@ -1,7 +1,5 @@
 using TellaDor.Configuration;
 using TellaDor.Services.SceneryService;
-using TellaDor.Services.VehicleService.Base;
-using TellaDor.Services.VehicleService.SurfaceTypes;
 using UnityEngine;
 
 namespace TellaDor.Services.EnvironmentService.Shadow

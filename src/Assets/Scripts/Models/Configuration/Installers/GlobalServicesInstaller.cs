@@ -22,6 +22,7 @@ public class GlobalServicesInstaller : MonoInstaller
         Container.BindInterfacesTo<ConfigurationFromFile>().AsSingle();
         Container.Bind<ISimulatorModes>().To<ConfiguredSimulatorModes>().AsSingle();
         Container.Bind<IContextService>().To<ContextService>().AsSingle();
+        Container.Bind<ILocalizationService>().To<LocalizationService>().AsSingle();
         Container.Bind<IGameObjectCreationService>().To<GameObjectCreationService>().AsSingle();
         Container.BindInterfacesAndSelfTo<WorkflowService>().AsSingle();
         Container.Bind<ServiceHelper>().AsSingle();

@@ -2,7 +2,6 @@ using Assets.tellador.CommonTools.Utils;
 using TellaDor.Services.EnvironmentService;
 using System;
 using UnityEngine;
-using yp.Extensions.CSharp;
 using static TellaDor.Services.EnvironmentService.EnvironmentParams;
 
 namespace TellaDor.Vehicles

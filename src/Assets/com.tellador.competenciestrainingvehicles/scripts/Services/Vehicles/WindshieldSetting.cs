@@ -1,6 +1,5 @@
 using TellaDor.Services.EnvironmentService;
 using UnityEngine;
-using yp.Extensions.CSharp;
 using static TellaDor.Services.EnvironmentService.EnvironmentParams;
 
 namespace TellaDor.Vehicles

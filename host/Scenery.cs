@@ -1,0 +1,101 @@
+using System;
+using GameRecord.Resources;
+using TellaDor.Services;
+using TellaDor.Services.EnvironmentService;
+using TellaDor.Services.EnvironmentService.Shadow;
+using TellaDor.Services.SceneryService;
+using UnityEngine;
+using VehicleDynamics;
+using Zenject;
+
+namespace Host
+{
+    /// <summary>
+    /// The exercise's world as the assets that the repo does not hold, built in code: the scenes' data with the settings
+    /// that every scenery shares (DEFAULT: basic, environment with the glass's rain, hail and snow, sky, shadows,
+    /// vegetation, traffic, cameras, minimap, spawn points), and the environment's prefabs (the environment service, the
+    /// Enviro sky, the grounds' physics). Install adds the scenery's and the environment's installers to the scene context.
+    /// </summary>
+    public static class Scenery
+    {
+        static ScenesDataSetting scenesData;
+        static EnvironmentInstaller.Settings environment;
+
+        public static void Register(Func<string, GameObject> prefab)
+        {
+            scenesData = ScriptableObject.CreateInstance<ScenesDataSetting>();
+            ScenesDataModifier shared = scenesData.Setting[new ScenesDataKey(SceneryParams.TScenery.DEFAULT)];
+            var basic = ScriptableObject.CreateInstance<BasicScenerySetting>();
+            basic.asphaltGround = AsphaltGroundType.DIRT;
+            basic.allowedGrounds = new[] { new PhysicMaterial() };
+            shared.BasicScenerySetting = basic;
+            shared.EnvSetting = EnvironmentSetting();
+            shared.EnviroSkySettings = ScriptableObject.CreateInstance<EnviroSkySetting>();
+            shared.ShadowSetting = ShadowSetting();
+            shared.VegetationSetting = ScriptableObject.CreateInstance<VegetationSetting>();
+            shared.TrafficSetting = ScriptableObject.CreateInstance<TrafficSetting>();
+            shared.CameraScenerySetting = ScriptableObject.CreateInstance<CameraScenerySetting>();
+            shared.MinimapSetting = ScriptableObject.CreateInstance<MinimapSetting>();
+            shared.SpawnPointSetting = ScriptableObject.CreateInstance<SpawnPointSetting>();
+
+            environment = new EnvironmentInstaller.Settings
+            {
+                environmentService = prefab("EnvironmentService"),
+                _enviroSky = prefab("EnviroSky"),
+                physicEnvironmentServicePrefab = prefab("PhysicEnvironmentService").AddComponent<PhysicEnvironmentService>(),
+                extendedGroundManagerPrefab = prefab("GroundMaterials").AddComponent<ExtendedGroundMaterialManager>()
+            };
+            environment.environmentService.AddComponent<EnvironmentService>();
+            environment.debugEnvironmentService = prefab("DebugEnvironmentService");
+            environment.debugEnvironmentService.AddComponent<DebugEnvironmentService>();
+            environment.fakeEnvironmentService = environment.debugEnvironmentService;
+            environment._enviroSky.AddComponent<EnviroSky>();
+            environment._enviroSky.AddComponent<EnviroSkyMgr>();
+        }
+
+        /// <summary>Adds the scenery's and the environment's installers to the scene context.</summary>
+        public static void Install(GameObject go, SceneContext context)
+        {
+            var scenery = go.AddComponent<SceneryInstaller>();
+            scenery.scenesDataSetting = scenesData;
+            context.Installers.Add(scenery);
+            var installer = go.AddComponent<EnvironmentInstaller>();
+            installer.environmentSettings = environment;
+            context.Installers.Add(installer);
+        }
+
+        // The glass's rain, hail and snow: more drops, faster, the stronger the weather.
+        static EnvironmentSetting EnvironmentSetting()
+        {
+            var setting = ScriptableObject.CreateInstance<EnvironmentSetting>();
+            var rain = ScriptableObject.CreateInstance<RainyModifier>();
+            var hail = ScriptableObject.CreateInstance<HailModifier>();
+            var snow = ScriptableObject.CreateInstance<SnowModifier>();
+            rain.RainGlassIor = 1.33f;
+            rain.StaticRainGlassIor = 1.2f;
+            for (int i = 0; i < rain.SetsModifier.Length; i++)
+            {
+                rain.SetsModifier[i] = new RainyModifier.Sets { BurstParticles = new Vector2(20 * i, 40 * i), StartSpeedParticles = 2 + i, StaticRainIntensity = i / 3f, RainIntensity = i / 3f, RainRefractionIntensity = i / 3f };
+                hail.SetsModifier[i] = new HailModifier.Sets { BurstParticles = new Vector2(10 * i, 20 * i), StartSpeedParticles = 4 + i, StaticRainIntensity = i / 6f, HailIntensity = i / 3f, RainRefractionIntensity = i / 6f };
+                snow.SetsModifier[i] = new SnowModifier.Sets { BurstParticles = new Vector2(15 * i, 30 * i), StartSpeedParticles = 1 + i / 2f, StaticRainIntensity = i / 6f, SnowIntensity = i / 3f, RainRefractionIntensity = i / 6f };
+            }
+            setting.Modifiers.AddRange(new ModifierEnvironment[] { rain, hail, snow });
+            return setting;
+        }
+
+        // Shadows drawn farther by day than at night.
+        static ShadowSetting ShadowSetting()
+        {
+            var setting = ScriptableObject.CreateInstance<ShadowSetting>();
+            foreach (EnvironmentParams.TDaytime daytime in Enum.GetValues(typeof(EnvironmentParams.TDaytime)))
+            {
+                ShadowValue value = setting.Setting[new ShadowKey(daytime)];
+                value.ShadowDistance = daytime == EnvironmentParams.TDaytime.NIGHT ? 60f : 150f;
+                value.ShadowCascades = ShadowCascades.FourCascades;
+                value.ShadowCascade2Split = 0.33f;
+                value.ShadowCascade4Split = new Vector3(0.07f, 0.2f, 0.47f);
+            }
+            return setting;
+        }
+    }
+}

@@ -1,0 +1,20 @@
+namespace TellaDor
+{
+    /// <summary>One value that an exercise parameter can take, with what the simulator attaches to it.</summary>
+    public class ExerciseParamValue
+    {
+        public string ID { get; set; }
+        public string Value { get; set; }
+
+        /// <summary>For a SCENARIO: the environment it runs (EnvironmentInstaller.Settings.EnvironmentType, as a number); null for the usual one.</summary>
+        public string DebugEnvironment { get; set; }
+
+        /// <summary>For a SCENARIO: "1" when it has traffic.</summary>
+        public string HasTraffic { get; set; } = "0";
+
+        public ExerciseParamValue CopyExerciseParamValue(ExerciseParamValue other)
+        {
+            return new ExerciseParamValue { ID = other.ID, Value = other.Value, DebugEnvironment = other.DebugEnvironment, HasTraffic = other.HasTraffic };
+        }
+    }
+}

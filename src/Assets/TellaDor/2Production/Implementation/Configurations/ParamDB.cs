@@ -1,0 +1,57 @@
+using System.Collections.Generic;
+using System.IO;
+using System.Xml.Linq;
+using UnityEngine;
+
+namespace TellaDor
+{
+    /// <summary>
+    /// The simulator's exercise parameters and the values that each can take, read from a file of
+    /// &lt;param key="..."&gt;&lt;value id="..." value="..." .../&gt;&lt;/param&gt; elements (a value's other attributes are
+    /// DebugEnvironment and HasTraffic).
+    /// </summary>
+    public class ParamDB
+    {
+        public List<ExerciseParam> Parameters { get; } = new List<ExerciseParam>();
+
+        /// <summary>The parameter of that key; null, with an error in the log, when the database has none.</summary>
+        public ExerciseParam GetParamByID(string id)
+        {
+            ExerciseParam param = Parameters.Find(p => p.key == id);
+            if (param == null)
+            {
+                Debug.LogError("ParamDB No parameter " + id);
+            }
+
+            return param;
+        }
+
+        public static ParamDB Read(string path)
+        {
+            var db = new ParamDB();
+            if (!File.Exists(path))
+            {
+                Debug.LogError("ParamDB The parameters file " + path + " does not exist");
+                return db;
+            }
+
+            foreach (XElement element in XDocument.Load(path).Root.Elements("param"))
+            {
+                var param = new ExerciseParam { key = (string)element.Attribute("key") };
+                foreach (XElement value in element.Elements("value"))
+                {
+                    param.Values.Add(new ExerciseParamValue
+                    {
+                        ID = (string)value.Attribute("id"),
+                        Value = (string)value.Attribute("value"),
+                        DebugEnvironment = (string)value.Attribute("DebugEnvironment"),
+                        HasTraffic = (string)value.Attribute("HasTraffic") ?? "0"
+                    });
+                }
+                db.Parameters.Add(param);
+            }
+
+            return db;
+        }
+    }
+}

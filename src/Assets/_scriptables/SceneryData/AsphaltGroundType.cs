@@ -1,0 +1,10 @@
+namespace GameRecord.Resources
+{
+    /// <summary>The scenery's ground: asphalt all over, or ground that raises dust.</summary>
+    public enum AsphaltGroundType
+    {
+        NONE,
+        ASPHALT,
+        DIRT
+    }
+}

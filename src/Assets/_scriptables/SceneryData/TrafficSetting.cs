@@ -1,0 +1,33 @@
+using System;
+using System.Collections.Generic;
+using TellaDor.Services.SceneryService;
+using UnityEngine;
+
+namespace TellaDor.Services
+{
+    /// <summary>
+    /// The scenery's traffic: the share of each traffic vehicle type in the traffic (percent), the loadable vehicles
+    /// that the exercise can choose (LOADABLE_VEHICLE), the most cars that the scenery takes and how far from the
+    /// trainee they appear and go.
+    /// </summary>
+    [CreateAssetMenu(fileName = "TrafficSetting.asset", menuName = "ScenerySetting/Traffic Setting", order = 2000)]
+    public class TrafficSetting : ScenerySetting
+    {
+        [Serializable]
+        public class TrafficVehicleProportion
+        {
+            public VehicleFactory.TrafficVehicleInfo.Id Id;
+            [Range(0, 100)] public float Proportion;
+        }
+
+        [Serializable]
+        public class LoadableVehicleSetting
+        {
+            public string LoadableVehicleName;
+            public GameObject LoadableVehicleGO;
+        }
+
+        public List<TrafficVehicleProportion> VehiclesIds = new List<TrafficVehicleProportion>();
+        public List<LoadableVehicleSetting> LoadableVehicle = new List<LoadableVehicleSetting>();
+    }
+}

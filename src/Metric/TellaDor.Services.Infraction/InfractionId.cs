@@ -1,0 +1,30 @@
+namespace TellaDor.Services.Infraction
+{
+    /// <summary>
+    /// The infractions by their code: the exercise lists its infractions by this code written with three digits
+    /// ("032"), and the results describe each by it. Collision (032) and ForbiddenContact (428) are the generic
+    /// infractions that the exercise's variants of a collision or of a forbidden contact take with them.
+    /// </summary>
+    public enum InfractionId
+    {
+        DrivingWithHandbrake = 1,
+        DrivingWithRaisedBox = 2,
+        AccelerateInNeutralGear = 3,
+        DirectionChangeWithElevatedForks = 4,
+        SettedSpeedLimit = 5,
+        Collision = 32,
+        ConeCollision = 33,
+        InstructorCollision = 36,
+        CollisionWithPipeline = 37,
+        ForbiddenEntry = 40,
+        DamagedLoad = 41,
+        HighBrakeTemperatureDriving = 50,
+        CollisionWithTruckAGX = 415,
+        CollisionWithDumperAGX = 416,
+        CollisionWithExcavatorAGX = 417,
+        CollisionWithWheelLoaderAGX = 418,
+        CollisionWithCrusherAGX = 419,
+        CollisionWithConeAGX = 420,
+        ForbiddenContact = 428
+    }
+}

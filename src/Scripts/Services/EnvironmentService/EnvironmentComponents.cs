@@ -1,0 +1,28 @@
+using UnityEngine;
+using Zenject;
+
+namespace TellaDor.Services.EnvironmentService
+{
+    /// <summary>
+    /// Places the environment's objects that the installer's settings give: the environment's events and, when the
+    /// product has one (Product_Has_DeformableSurface), the deformable surface.
+    /// </summary>
+    public class EnvironmentComponents : IEnvironmentComponents
+    {
+        public GameObject EnvironmentEvents { get; }
+        public GameObject DeformableSurface { get; }
+
+        public EnvironmentComponents(EnvironmentInstaller.Settings settings, DiContainer container)
+        {
+            if (settings._envEvents != null)
+            {
+                EnvironmentEvents = container.InstantiatePrefab(settings._envEvents);
+            }
+
+            if (settings.hasDeformableSurface && settings._deformableSurface != null)
+            {
+                DeformableSurface = container.InstantiatePrefab(settings._deformableSurface);
+            }
+        }
+    }
+}

@@ -1,0 +1,15 @@
+namespace TellaDor.Services.EnvironmentService
+{
+    /// <summary>Degraded asphalt, an event.</summary>
+    public class DegradedAsphaltManager : ModifiersManager
+    {
+        public DegradedAsphaltManager() : base(EnvironmentParams.TModifiers.DEGRADED_ASPHALT)
+        {
+        }
+
+        public override bool IsActive(EnvironmentConfigurationParams configuration)
+        {
+            return configuration.CurrentModifierEvents.Contains(EnvironmentParams.TModifier.DEGRADEDASPHALT);
+        }
+    }
+}

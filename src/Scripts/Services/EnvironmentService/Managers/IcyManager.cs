@@ -1,0 +1,15 @@
+namespace TellaDor.Services.EnvironmentService
+{
+    /// <summary>Ice under icy weather.</summary>
+    public class IcyManager : ModifiersManager
+    {
+        public IcyManager() : base(EnvironmentParams.TModifiers.ICY)
+        {
+        }
+
+        public override bool IsActive(EnvironmentConfigurationParams configuration)
+        {
+            return configuration.CurrentWeather == EnvironmentParams.TWeather.ICY;
+        }
+    }
+}

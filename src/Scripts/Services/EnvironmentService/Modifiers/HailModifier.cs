@@ -1,0 +1,24 @@
+using System;
+using UnityEngine;
+
+namespace TellaDor.Services.EnvironmentService
+{
+    /// <summary>The hail on the cab's glass: one set of values for each intensity (EnvironmentParams.TIntensity).</summary>
+    [CreateAssetMenu(fileName = "HailModifier.asset", menuName = "Environment/Hail Modifier", order = 2000)]
+    public class HailModifier : ModifierEnvironment
+    {
+        [Serializable]
+        public class Sets
+        {
+            public Vector2 BurstParticles;
+            public float StartSpeedParticles;
+            public float StaticRainIntensity;
+            public float HailIntensity;
+            public float RainRefractionIntensity;
+        }
+
+        public Sets[] SetsModifier = { new Sets(), new Sets(), new Sets(), new Sets() };
+
+        public override EnvironmentParams.TModifiers ModifierType => EnvironmentParams.TModifiers.HAIL;
+    }
+}

@@ -1,0 +1,50 @@
+// Stand-in for Enviro - Sky and Weather (EnviroSky, EnviroSkyMgr): the sky holds its time of day and its weather preset,
+// as the project's code sets them; it draws no sky and moves no sun.
+using UnityEngine;
+
+public class EnviroSky : MonoBehaviour
+{
+    public static EnviroSky instance;
+
+    /// <summary>The sky's hour of the day (0-24).</summary>
+    public float GameTimeHours { get; private set; }
+
+    /// <summary>The name of the weather preset that the sky shows.</summary>
+    public string CurrentWeatherPreset { get; private set; }
+
+    void Awake()
+    {
+        if (instance == null) instance = this;
+    }
+
+    public void SetTime(float hours)
+    {
+        GameTimeHours = Mathf.Repeat(hours, 24f);
+    }
+
+    public void ChangeWeather(string weatherPreset)
+    {
+        CurrentWeatherPreset = weatherPreset;
+    }
+}
+
+/// <summary>The manager of the active Enviro sky (the first one awake): what it is asked, the sky does.</summary>
+public class EnviroSkyMgr : MonoBehaviour
+{
+    public static EnviroSkyMgr instance;
+
+    EnviroSky Sky => GetComponent<EnviroSky>() ?? EnviroSky.instance;
+
+    void Awake()
+    {
+        if (instance == null) instance = this;
+    }
+
+    public void SetTimeOfDay(float hours) => Sky.SetTime(hours);
+
+    public float GetTimeOfDay() => Sky.GameTimeHours;
+
+    public void ChangeWeather(string weatherPreset) => Sky.ChangeWeather(weatherPreset);
+
+    public string GetCurrentWeatherPreset() => Sky.CurrentWeatherPreset;
+}

@@ -1,0 +1,58 @@
+using System.Linq;
+using TellaDor.Configuration;
+using TellaDor.Services.EnvironmentService;
+using TellaDor.Services.EnvironmentService.Shadow;
+using UnityEngine;
+using Xunit;
+
+// Groups 11, 24, 25 and 26: the exercise's world (scenery, environment, terrain, vegetation, traffic, windshield, dust).
+public class EnvironmentTests
+{
+    static T Scene<T>() => Host.Boot.Context.Container.Resolve<T>();
+
+    [Fact]
+    public void TheEnvironmentTakesTheWeatherAndTimeOfDayThatTheExerciseSets()
+    {
+        Host.Boot.Start();
+        EngineLoop.Run(1f, Host.Program.FrameStep);
+        IEnvironmentConfiguration environment = Scene<IEnvironmentService>().EnvironmentConfig;
+        Assert.Equal(EnvironmentParams.TWeather.RAINY, environment.CurrentWeather);
+        Assert.Equal(EnvironmentParams.TIntensity.MODERATE, environment.CurrentIntensity);
+        Assert.Equal(EnvironmentParams.TDirection.EAST, environment.CurrentDirectionWind);
+        Assert.Equal(12f, environment.CurrentDaytimeHour);
+        Assert.IsType<RainyModifier>(Assert.Single(environment.ModifiersApplied));
+        Assert.Equal("Rain", EnviroSkyMgr.instance.GetCurrentWeatherPreset());
+        Assert.Equal(0.8f, Scene<IPhysicEnvironmentService>().GripFactor);
+        Assert.Equal(150f, QualitySettings.shadowDistance);
+    }
+
+    [Fact]
+    public void AnEnvironmentValueThatTheExerciseDoesNotGiveOrNamesWronglyTakesItsDefault()
+    {
+        var exercise = Host.Boot.LoadExercise();
+        exercise.Remove("DAYTIME");
+        exercise["WEATHER_TYPE"] = "Stormy";
+        using (var log = new LogCapture())
+        {
+            Host.Boot.Start(exercise);
+            EngineLoop.Run(1f, Host.Program.FrameStep);
+            IEnvironmentConfiguration environment = Scene<IEnvironmentService>().EnvironmentConfig;
+            Assert.Equal(EnvironmentParams.TWeather.SUNNY, environment.CurrentWeather);
+            Assert.Equal(EnvironmentParams.TDaytime.DAY, environment.CurrentDaytime);
+            Assert.True(log.Has("The exercise sets no DAYTIME"));
+            Assert.True(log.Has("The exercise's WEATHER_TYPE [Stormy] is not a TWeather"));
+            Assert.Equal(1f, Scene<IPhysicEnvironmentService>().GripFactor);
+        }
+    }
+
+    [Fact]
+    public void TheSceneryWritesItsSettingsAndTheNightShortensTheShadows()
+    {
+        Host.Boot.Start();
+        EngineLoop.Run(1f, Host.Program.FrameStep);
+        Assert.NotNull(Scene<IConfiguration>().GetSetting<EnvironmentSetting>());
+        Scene<IEnvironmentService>().SetModifier(EnvironmentParams.TDaytime.NIGHT);
+        Assert.Equal(0f, Scene<IEnvironmentService>().EnvironmentConfig.CurrentDaytimeHour);
+        Assert.Equal(60f, QualitySettings.shadowDistance);
+    }
+}
