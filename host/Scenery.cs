@@ -14,7 +14,7 @@ namespace Host
     /// The exercise's world as the assets that the repo does not hold, built in code: the scenes' data with the settings
     /// that every scenery shares (DEFAULT: basic, environment with the glass's rain, hail and snow, sky, shadows,
     /// vegetation, traffic, cameras, minimap, spawn points), and the environment's prefabs (the environment service, the
-    /// Enviro sky, the grounds' physics). Install adds the scenery's and the environment's installers to the scene context.
+    /// Enviro sky, the grounds' physics; the training manager's environment). Install adds the scenery's and the environment's installers to the scene context.
     /// </summary>
     public static class Scenery
     {
@@ -49,6 +49,8 @@ namespace Host
             environment.debugEnvironmentService = prefab("DebugEnvironmentService");
             environment.debugEnvironmentService.AddComponent<DebugEnvironmentService>();
             environment.fakeEnvironmentService = environment.debugEnvironmentService;
+            environment.tmEnvironmentService = prefab("TMEnvironmentService");
+            environment.tmEnvironmentService.AddComponent<TMEnvironmentService>();
             environment._enviroSky.AddComponent<EnviroSky>();
             environment._enviroSky.AddComponent<EnviroSkyMgr>();
         }

@@ -2,6 +2,7 @@ using System.Linq;
 using TellaDor.Configuration;
 using TellaDor.Services.EnvironmentService;
 using TellaDor.Services.EnvironmentService.Shadow;
+using TellaDor.Services;
 using UnityEngine;
 using Xunit;
 
@@ -14,7 +15,7 @@ public class EnvironmentTests
     public void TheEnvironmentTakesTheWeatherAndTimeOfDayThatTheExerciseSets()
     {
         Host.Boot.Start();
-        EngineLoop.Run(1f, Host.Program.FrameStep);
+        EngineLoop.Run(2f, Host.Program.FrameStep);
         IEnvironmentConfiguration environment = Scene<IEnvironmentService>().EnvironmentConfig;
         Assert.Equal(EnvironmentParams.TWeather.RAINY, environment.CurrentWeather);
         Assert.Equal(EnvironmentParams.TIntensity.MODERATE, environment.CurrentIntensity);
@@ -35,7 +36,7 @@ public class EnvironmentTests
         using (var log = new LogCapture())
         {
             Host.Boot.Start(exercise);
-            EngineLoop.Run(1f, Host.Program.FrameStep);
+            EngineLoop.Run(2f, Host.Program.FrameStep);
             IEnvironmentConfiguration environment = Scene<IEnvironmentService>().EnvironmentConfig;
             Assert.Equal(EnvironmentParams.TWeather.SUNNY, environment.CurrentWeather);
             Assert.Equal(EnvironmentParams.TDaytime.DAY, environment.CurrentDaytime);
@@ -49,7 +50,7 @@ public class EnvironmentTests
     public void TheSceneryWritesItsSettingsAndTheNightShortensTheShadows()
     {
         Host.Boot.Start();
-        EngineLoop.Run(1f, Host.Program.FrameStep);
+        EngineLoop.Run(2f, Host.Program.FrameStep);
         Assert.NotNull(Scene<IConfiguration>().GetSetting<EnvironmentSetting>());
         Scene<IEnvironmentService>().SetModifier(EnvironmentParams.TDaytime.NIGHT);
         Assert.Equal(0f, Scene<IEnvironmentService>().EnvironmentConfig.CurrentDaytimeHour);

@@ -13,5 +13,15 @@ namespace TellaDor.Services
 
         /// <summary>The cargo unloaded in the load zones since the last operation.</summary>
         float CargoUnloaded { get; }
+
+        /// <summary>Empties the loads of the dumpers that the trainee does not drive.</summary>
+        void SetLoadDumpersAsEmpty();
+
+        /// <summary>Sets the load of the trainee's dumper to that percentage.</summary>
+        void SetUserDumperLoadLevel0();
+        void SetUserDumperLoadLevel25();
+        void SetUserDumperLoadLevel50();
+        void SetUserDumperLoadLevel75();
+        void SetUserDumperLoadLevel100();
     }
 }

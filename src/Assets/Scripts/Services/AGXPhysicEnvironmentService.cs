@@ -1,4 +1,4 @@
-namespace TellaDor.Services.EnvironmentService
+namespace TellaDor.Services
 {
     /// <summary>The grounds' physics when AGX simulates the machines: the ground materials' manager is the prefab's own.</summary>
     public class AGXPhysicEnvironmentService : PhysicEnvironmentService

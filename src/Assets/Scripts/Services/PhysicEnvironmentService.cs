@@ -1,11 +1,13 @@
+using TellaDor.Services.EnvironmentService;
 using UnityEngine;
 using Zenject;
 
-namespace TellaDor.Services.EnvironmentService
+namespace TellaDor.Services
 {
     /// <summary>
-    /// The grounds' physics under the environment: the ground materials' manager, made by its factory, takes every
-    /// configuration of the environment and sets the grip that it leaves on the scene's grounds.
+    /// The physics of the scenery's surfaces under the environment: the ground materials' manager, made by its factory,
+    /// takes every configuration of the environment and sets the grip that it leaves on the grounds. What comes from a
+    /// bundle collides as the scenery does: its colliders are solid unless they are trigger zones.
     /// </summary>
     public class PhysicEnvironmentService : MonoService, IPhysicEnvironmentService
     {
@@ -39,12 +41,22 @@ namespace TellaDor.Services.EnvironmentService
 
         public void ChangePhysicsMaterialsWhenSceneLoadedFromBundle()
         {
-            _groundManager.Apply(_environmentService.EnvironmentConfig);
+            int colliders = 0;
+            foreach (Collider collider in Object.FindObjectsOfType<Collider>())
+            {
+                collider.enabled = true;
+                colliders++;
+            }
+            Debug.Log("[PhysicEnvironmentService] " + colliders + " colliders take the scenery's physics");
+            _groundManager?.Apply(_environmentService.EnvironmentConfig);
         }
 
         public void FinalizeInScene()
         {
-            _environmentService.OnEnvConfiguration -= _groundManager.Apply;
+            if (_groundManager != null)
+            {
+                _environmentService.OnEnvConfiguration -= _groundManager.Apply;
+            }
         }
 
         public void OnExerciseEndInScene()
