@@ -14,7 +14,7 @@ namespace Host
     /// The exercise's world as the assets that the repo does not hold, built in code: the scenes' data with the settings
     /// that every scenery shares (DEFAULT: basic, environment with the glass's rain, hail and snow, sky, shadows,
     /// vegetation, traffic, cameras, minimap, spawn points), and the environment's prefabs (the environment service, the
-    /// Enviro sky, the grounds' physics; the training manager's environment). Install adds the scenery's and the environment's installers to the scene context.
+    /// Enviro sky, the grounds' physics; the training manager's environment) and the dumper's cab with its windshield. Install adds the scenery's and the environment's installers to the scene context.
     /// </summary>
     public static class Scenery
     {
@@ -53,6 +53,24 @@ namespace Host
             environment.tmEnvironmentService.AddComponent<TMEnvironmentService>();
             environment._enviroSky.AddComponent<EnviroSky>();
             environment._enviroSky.AddComponent<EnviroSkyMgr>();
+            Cab(Resources.Load<GameObject>("Vehicles/" + Vehicles.Machine + "/Physics"));
+        }
+
+        // The dumper's cab: its body's mesh, whose glass is of the SMK glass shader, and the windshield with the
+        // particles of the rain that falls on it.
+        static void Cab(GameObject physics)
+        {
+            var body = new GameObject("Body");
+            body.transform.SetParent(physics.transform, false);
+            var mesh = body.AddComponent<SkinnedMeshRenderer>();
+            mesh.sharedMaterials = new[] { new Material(new Shader { name = "CustomShaders/Vehicles/SMKGlass" }) { name = "Glass" } };
+            physics.AddComponent<VehicleMeshDescriptor>().mainSkinnedMesh = mesh;
+            var windshield = new GameObject("Windshield");
+            windshield.transform.SetParent(physics.transform, false);
+            windshield.AddComponent<TellaDor.Vehicles.WindshieldManager>();
+            var rain = new GameObject("RainOnGlass");
+            rain.transform.SetParent(windshield.transform, false);
+            rain.AddComponent<ParticleSystem>();
         }
 
         /// <summary>Adds the scenery's and the environment's installers to the scene context.</summary>

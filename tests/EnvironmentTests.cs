@@ -56,4 +56,23 @@ public class EnvironmentTests
         Assert.Equal(0f, Scene<IEnvironmentService>().EnvironmentConfig.CurrentDaytimeHour);
         Assert.Equal(60f, QualitySettings.shadowDistance);
     }
+
+    [Fact]
+    public void TheWindshieldsGlassTakesTheWeather()
+    {
+        Host.Boot.Start();
+        EngineLoop.Run(2f, Host.Program.FrameStep);
+        var cab = Scene<VehicleDynamics.IVehicleService>().MainVehicle.Model3D;
+        var glass = cab.GetComponent<VehicleMeshDescriptor>().mainSkinnedMesh;
+        var block = new MaterialPropertyBlock();
+        glass.GetPropertyBlock(block);
+        Assert.Equal(2f / 3f, block.GetFloat(SMKGlassHelper.RAIN_INTENSITY), 3);
+        Assert.True(cab.GetComponentInChildren<TellaDor.Vehicles.WindshieldManager>().gameObject.activeSelf);
+        Assert.Equal(1f, Shader.GetGlobalFloat("WindshieldIntensity"));
+
+        Scene<IEnvironmentService>().SetModifier(EnvironmentParams.TWeather.SUNNY);
+        glass.GetPropertyBlock(block);
+        Assert.Equal(0f, block.GetFloat(SMKGlassHelper.RAIN_INTENSITY));
+        Assert.False(cab.GetComponentInChildren<TellaDor.Vehicles.WindshieldManager>(true).gameObject.activeSelf);
+    }
 }

@@ -72,6 +72,7 @@ namespace TellaDor.Vehicles
 
         private void OnVehicleServiceReady(IService service)
         {
+            Init(_vehicleService.MainVehicle.Model3D);
             if (this._vehicleService.MainVehicle.PerceptionController == null)
                 return;
 
