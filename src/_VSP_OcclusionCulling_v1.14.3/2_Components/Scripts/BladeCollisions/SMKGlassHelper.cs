@@ -3,24 +3,26 @@ using UnityEngine;
 
 /// <summary>
 /// The cab's glass of the SMK glass shader (CustomShaders/Vehicles/SMKGlass): the drops of rain, hail or snow on it, and
-/// the particles that fall on it, as the weather's modifier gives them for its intensity.
+/// the particles that fall on it, as the weather's modifier gives them for its intensity; the shader draws the drops
+/// itself, with no render texture.
 /// </summary>
-public class SMKGlassHelper : GlassHelper
+public class SMKGlassHelper : CustomGlassHelper
 {
     public const string RAIN_INTENSITY = "_RainIntensity";
-    public const string STATIC_RAIN_INTENSITY = "_StaticRainIntensity";
-    public const string RAIN_IOR = "_RainIOR";
 
     public SMKGlassHelper(IEnvironmentService environmentService, GameObject windshieldGo, Renderer vehicleSkinnedMesh,
         EnvironmentSetting setting) : base(environmentService, windshieldGo, vehicleSkinnedMesh, setting)
     {
-        particleSystem = windshieldGo.GetComponentInChildren<ParticleSystem>(true);
+    }
+
+    protected override void SetRenderTexture(Renderer vehicleSkinnedMesh, Camera camera)
+    {
     }
 
     protected override void DisableWeatherProperties()
     {
         _block.SetFloat(RAIN_INTENSITY, 0);
-        _block.SetFloat(STATIC_RAIN_INTENSITY, 0);
+        _block.SetFloat(StaticRainIntensityShaderProperty, 0);
     }
 
     protected override void SetProperties(RainyModifier rainyModifier, RainyModifier.Sets set)
@@ -50,28 +52,13 @@ public class SMKGlassHelper : GlassHelper
 
         _vehicleSkinnedMesh.GetPropertyBlock(_block);
         _block.SetFloat(RAIN_INTENSITY, intensity);
-        _block.SetFloat(STATIC_RAIN_INTENSITY, staticIntensity);
+        _block.SetFloat(StaticRainIntensityShaderProperty, staticIntensity);
         _vehicleSkinnedMesh.SetPropertyBlock(_block);
     }
 
     protected override void Apply(EnvironmentParams.TWeather weather, EnvironmentParams.TIntensity environmentConfigCurrentIntensity)
     {
-        switch (weather)
-        {
-            case EnvironmentParams.TWeather.RAINY:
-                ApplyRainPreset();
-                break;
-            case EnvironmentParams.TWeather.HAIL:
-                ApplyHailPreset();
-                break;
-            case EnvironmentParams.TWeather.SNOW:
-                ApplySnowPreset();
-                break;
-            default:
-                DisabledOnWeather();
-                break;
-        }
-
+        base.Apply(weather, environmentConfigCurrentIntensity);
         Debug.Log($"Windshield: the glass takes {weather} {environmentConfigCurrentIntensity}");
     }
 }
