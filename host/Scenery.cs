@@ -1,4 +1,5 @@
 using System;
+using System.Reflection;
 using GameRecord.Resources;
 using TellaDor.Services;
 using TellaDor.Services.EnvironmentService;
@@ -6,6 +7,7 @@ using TellaDor.Services.EnvironmentService.Shadow;
 using TellaDor.Services.SceneryService;
 using UnityEngine;
 using VehicleDynamics;
+using VehicleFactory;
 using Zenject;
 
 namespace Host
@@ -14,12 +16,15 @@ namespace Host
     /// The exercise's world as the assets that the repo does not hold, built in code: the scenes' data with the settings
     /// that every scenery shares (DEFAULT: basic, environment with the glass's rain, hail and snow, sky, shadows,
     /// vegetation, traffic, cameras, minimap, spawn points), and the environment's prefabs (the environment service, the
-    /// Enviro sky, the grounds' physics; the training manager's environment) and the dumper's cab with its windshield. Install adds the scenery's and the environment's installers to the scene context.
+    /// Enviro sky, the grounds' physics; the training manager's environment), the dumper's cab with its windshield and
+    /// the traffic's cars. Install adds the scenery's and the environment's installers to the scene context, and the
+    /// scene's road network.
     /// </summary>
     public static class Scenery
     {
         static ScenesDataSetting scenesData;
         static EnvironmentInstaller.Settings environment;
+        static GameObject trafficService, encapsulateCollider;
 
         public static void Register(Func<string, GameObject> prefab)
         {
@@ -33,7 +38,7 @@ namespace Host
             shared.EnviroSkySettings = ScriptableObject.CreateInstance<EnviroSkySetting>();
             shared.ShadowSetting = ShadowSetting();
             shared.VegetationSetting = ScriptableObject.CreateInstance<VegetationSetting>();
-            shared.TrafficSetting = ScriptableObject.CreateInstance<TrafficSetting>();
+            shared.TrafficSetting = TrafficSetting(prefab);
             shared.CameraScenerySetting = ScriptableObject.CreateInstance<CameraScenerySetting>();
             shared.MinimapSetting = ScriptableObject.CreateInstance<MinimapSetting>();
             shared.SpawnPointSetting = ScriptableObject.CreateInstance<SpawnPointSetting>();
@@ -54,6 +59,51 @@ namespace Host
             environment._enviroSky.AddComponent<EnviroSky>();
             environment._enviroSky.AddComponent<EnviroSkyMgr>();
             Cab(Resources.Load<GameObject>("Vehicles/" + Vehicles.Machine + "/Physics"));
+            trafficService = prefab("TrafficService");
+            trafficService.AddComponent<AlgoryxTrafficService>();
+            encapsulateCollider = prefab("TrafficEncapsulateCollider");
+        }
+
+        // The scenery's traffic: at most 10 cars, six in ten Golfs and four in ten rigid trucks, each a root with its
+        // AI, a physics piece with its AGX body and tags, and its graphics.
+        static TrafficSetting TrafficSetting(Func<string, GameObject> prefab)
+        {
+            var setting = ScriptableObject.CreateInstance<TrafficSetting>();
+            setting.TotalAmountOfCars = 10;
+            foreach (var (id, share) in new[] { (TrafficVehicleInfo.Id.Golf, 60f), (TrafficVehicleInfo.Id.RigidTruck, 40f) })
+            {
+                setting.VehiclesIds.Add(new TrafficSetting.TrafficVehicleProportion { Id = id, Proportion = share });
+                var pieces = new TrafficVehiclePieceCollection { id = (int)id, name = id.ToString() };
+                string path = "Traffic/" + id + "/";
+                var root = prefab(path + "Root");
+                root.AddComponent<TSTrafficAI>();
+                var physics = prefab(path + "Physics");
+                physics.AddComponent<AGXUnity.RigidBody>();
+                physics.AddComponent<MultiTag>();
+                foreach (var (field, piece) in new[] { ("rootPrefab", root), ("physicsPrefab", physics), ("model3DPrefab", prefab(path + "Model3D")) })
+                {
+                    Resources.Register(piece.name, piece);
+                    typeof(TrafficVehiclePieceCollection).GetField(field, BindingFlags.Instance | BindingFlags.NonPublic)
+                        .SetValue(pieces, new VehiclePiece { instantiateFrom = VehiclePiece.InstantiateFrom.Bundle, assetNameInBundle = piece.name });
+                }
+                setting.Vehicles.Add(pieces);
+            }
+            return setting;
+        }
+
+        // The scene's road network: two lanes along the quarry's track, at 50 and 30 km/h.
+        static void Roads()
+        {
+            var network = new GameObject("RoadNetwork").AddComponent<TSMainManager>();
+            network.lanes = new[] { Lane(0f, 50f), Lane(4f, 30f) };
+        }
+
+        static TSLaneInfo Lane(float z, float maxSpeed)
+        {
+            var points = new TSPoints[5];
+            for (int i = 0; i < points.Length; i++)
+                points[i] = new TSPoints { point = new Vector3(20f * i, 0f, z) };
+            return new TSLaneInfo { points = points, maxSpeed = maxSpeed };
         }
 
         // The dumper's cab: its body's mesh, whose glass is of the SMK glass shader, and the windshield with the
@@ -79,6 +129,9 @@ namespace Host
             var scenery = go.AddComponent<SceneryInstaller>();
             scenery.scenesDataSetting = scenesData;
             context.Installers.Add(scenery);
+            scenery.trafficServicePrefab = trafficService;
+            scenery.encapsulateColliderPrefab = encapsulateCollider;
+            Roads();
             var installer = go.AddComponent<EnvironmentInstaller>();
             installer.environmentSettings = environment;
             context.Installers.Add(installer);

@@ -75,4 +75,28 @@ public class EnvironmentTests
         Assert.Equal(0f, block.GetFloat(SMKGlassHelper.RAIN_INTENSITY));
         Assert.False(cab.GetComponentInChildren<TellaDor.Vehicles.WindshieldManager>(true).gameObject.activeSelf);
     }
+
+    [Fact]
+    public void TheTrafficServiceSpawnsTheSceneriesTrafficOntoTheLanesAndClearsIt()
+    {
+        using (var log = new LogCapture())
+        {
+            Host.Boot.Start();
+            EngineLoop.Run(2f, Host.Program.FrameStep);
+            var traffic = (AlgoryxTrafficService)Scene<ITrafficService>();
+            var cars = traffic.TrafficSpawner.Cars;
+            Assert.Equal(10, cars.Count);
+            Assert.Equal(6, cars.Count(c => c.name == "Golf"));
+            Assert.All(cars, car => Assert.True(car.activeSelf));
+            var lanes = Object.FindObjectOfType<TSMainManager>().lanes;
+            Assert.All(cars, car => Assert.Contains(lanes, lane => lane.points.Any(p => p.point == car.transform.position)));
+            Assert.Equal(5, traffic.TrafficSpawner.Amount);
+            Assert.Equal(50, lanes[0].localizedMaxSpeed);
+
+            traffic.TrafficIntensity = 0f;
+            Assert.True(log.Has("The traffic is cleared"));
+            Assert.All(cars, car => Assert.False(car.activeSelf));
+            Assert.Equal("0.00", Host.Boot.Project.Resolve<IContextService>().ModifiedExerciseParameteres["TRAFFIC_INTENSITY"]);
+        }
+    }
 }

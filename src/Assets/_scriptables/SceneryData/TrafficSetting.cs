@@ -7,8 +7,8 @@ namespace TellaDor.Services
 {
     /// <summary>
     /// The scenery's traffic: the share of each traffic vehicle type in the traffic (percent), the loadable vehicles
-    /// that the exercise can choose (LOADABLE_VEHICLE), the most cars that the scenery takes and how far from the
-    /// trainee they appear and go.
+    /// that the exercise can choose (LOADABLE_VEHICLE), the most cars that the scenery takes and the pieces of its
+    /// traffic vehicles.
     /// </summary>
     [CreateAssetMenu(fileName = "TrafficSetting.asset", menuName = "ScenerySetting/Traffic Setting", order = 2000)]
     public class TrafficSetting : ScenerySetting
@@ -27,7 +27,13 @@ namespace TellaDor.Services
             public GameObject LoadableVehicleGO;
         }
 
+        [Tooltip("The most traffic cars that the scenery takes")]
+        public int TotalAmountOfCars = 10;
+
         public List<TrafficVehicleProportion> VehiclesIds = new List<TrafficVehicleProportion>();
+
+        [Tooltip("The pieces of each traffic vehicle of the scenery")]
+        public List<VehicleFactory.TrafficVehiclePieceCollection> Vehicles = new List<VehicleFactory.TrafficVehiclePieceCollection>();
         public List<LoadableVehicleSetting> LoadableVehicle = new List<LoadableVehicleSetting>();
     }
 }

@@ -21,7 +21,7 @@ namespace TellaDor.Services.Orchestrator
             // The simulator FSM is created in this context, so that its actions reach the orchestrator
             Container.Bind<FsmFactory>().AsSingle();
             // The scene services that ServicesLoaderPlugin initializes, in this order
-            Container.BindInstance(new List<Type> { typeof(SceneryService.ISceneryService), typeof(TellaDor.Services.Algoryx.IAlgoryxCollisionsService), typeof(IVehicleService), typeof(EnvironmentService.IEnvironmentService), typeof(IPhysicEnvironmentService), typeof(ITrainingManagerSceneService) }).WithId("initializationOrder");
+            Container.BindInstance(new List<Type> { typeof(SceneryService.ISceneryService), typeof(TellaDor.Services.Algoryx.IAlgoryxCollisionsService), typeof(IVehicleService), typeof(EnvironmentService.IEnvironmentService), typeof(IPhysicEnvironmentService), typeof(ITrafficService), typeof(ITrainingManagerSceneService) }).WithId("initializationOrder");
             BindPlugins();
         }
 

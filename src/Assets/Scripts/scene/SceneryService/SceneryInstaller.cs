@@ -1,19 +1,28 @@
+using UnityEngine;
+using VehicleFactory;
 using Zenject;
 
 namespace TellaDor.Services.SceneryService
 {
     /// <summary>
     /// Binds, for the exercise scene's context, the scenery: the scenery service with the scenes' data (the settings of
-    /// each scenery) that it writes in the configuration.
+    /// each scenery) that it writes in the configuration, and the scenery's traffic: the traffic service (from its
+    /// prefab), the traffic vehicles' factory and the factory of the collider that the traffic sees the trainee by.
     /// </summary>
     public class SceneryInstaller : SMKMonoInstaller
     {
         public ScenesDataSetting scenesDataSetting;
+        public GameObject trafficServicePrefab;
+        public GameObject encapsulateColliderPrefab;
 
         public override void InstallBindings()
         {
             Container.BindInstance(scenesDataSetting);
             Container.BindInterfacesTo<SceneryService>().AsSingle();
+
+            Container.BindInterfacesTo<AlgoryxTrafficService>().FromComponentInNewPrefab(trafficServicePrefab).AsSingle();
+            Container.Bind<ITrafficVehicleFactoryService>().To<TrafficVehicleFactoryService>().AsSingle();
+            Container.BindFactory<Transform, TrafficService.ColliderFactory>().FromComponentInNewPrefab(encapsulateColliderPrefab);
         }
     }
 }

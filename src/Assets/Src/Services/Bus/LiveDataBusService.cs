@@ -23,6 +23,9 @@ namespace TellaDor.Services
         [Inject] private ExerciseTimeManager timeManager;
         [InjectOptional] private IDeformableTerrainsOperationsService deformableTerrains;
         [InjectOptional] private EnvironmentService.IEnvironmentService environmentService;
+        [InjectOptional] private ITrafficService trafficService;
+        [Inject] private TellaDor.Configuration.IConfiguration configuration;
+        [Inject] private IContextService contextService;
 
         public override event ServiceReady OnServiceReady;
         public override event ServiceInitializationFailed OnServiceFailed;
@@ -57,6 +60,7 @@ namespace TellaDor.Services
             Add(TimeWriter.Create(this, timeManager));
             Add(SceneryCargoManagerWriter.Create(this, deformableTerrains));
             if (environmentService != null) Add(EnvironmentWriter.Create(this, environmentService));
+            if (trafficService != null) Add(TrafficWriter.Create(this, trafficService, configuration, contextService));
 
             UnityEngine.Debug.Log("LiveDataBusService " + writers.Count + " writers: " + string.Join(", ", writers.Select(writer => writer.GetType().Name)));
             IsServiceReady = true;

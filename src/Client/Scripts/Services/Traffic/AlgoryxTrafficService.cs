@@ -50,8 +50,8 @@ namespace TellaDor.Services
 
         public string ServiceName { get; }
         public bool IsServiceReady { get; private set; }
-        public event IService.ServiceReady OnServiceReady;
-        public event IService.ServiceInitializationFailed OnServiceFailed;
+        public event ServiceReady OnServiceReady;
+        public event ServiceInitializationFailed OnServiceFailed;
 
         public void InitializeInScene(IExerciseConfiguration exerciseConfiguration)
         {

@@ -1,0 +1,12 @@
+using UnityEngine;
+
+/// <summary>Detects the deformable terrain's soil particles inside the bucket or dump body that it sits on.</summary>
+public class AGXParticlesDetector : MonoBehaviour
+{
+    public bool IsDetecting { get; private set; }
+
+    public void InitParticlesDetector()
+    {
+        IsDetecting = true;
+    }
+}

@@ -1,0 +1,47 @@
+using System;
+using TellaDor.Configuration;
+using TellaDor.Services;
+using UnityEngine;
+using Zenject;
+
+namespace VehicleFactory
+{
+    /// <summary>
+    /// Makes the traffic vehicles from the pieces that the scenery's traffic setting gives for each id: the root, with
+    /// the physics and the graphics under it.
+    /// </summary>
+    public class TrafficVehicleFactoryService : ITrafficVehicleFactoryService
+    {
+        private readonly IConfiguration _configuration;
+        private readonly IGameObjectCreationService _gameObjectCreationService;
+        private readonly DiContainer _container;
+
+        public TrafficVehicleFactoryService(IConfiguration configuration, IGameObjectCreationService gameObjectCreationService, DiContainer container)
+        {
+            _configuration = configuration;
+            _gameObjectCreationService = gameObjectCreationService;
+            _container = container;
+        }
+
+        public void Create(TrafficVehicleInfo.Id id, Action<GameObject> onCreated)
+        {
+            TrafficSetting setting = _configuration.GetSetting<TrafficSetting>();
+            TrafficVehiclePieceCollection pieces = ObjectUtil.IsNull(setting) ? null : setting.Vehicles.Find(v => v.id == (int)id);
+            if (pieces == null)
+            {
+                Debug.LogError("TrafficVehicleFactoryService No pieces for the traffic vehicle " + id);
+                return;
+            }
+
+            var factory = new TrafficVehicleFactory(_container, pieces);
+            pieces.Setup(_gameObjectCreationService, () => factory.Setup(_gameObjectCreationService, loaded =>
+            {
+                GameObject root = loaded.InstantiateRoot();
+                loaded.InstantiatePhysics().transform.SetParent(root.transform, false);
+                loaded.InstantiateGraphics().transform.SetParent(root.transform, false);
+                root.name = pieces.name;
+                onCreated(root);
+            }));
+        }
+    }
+}

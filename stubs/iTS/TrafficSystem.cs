@@ -1,0 +1,95 @@
+// Stand-in for the iTS (Intelligent Traffic System) package: the road network's lanes with their points, speed limits
+// and connectors, traffic lights, and the traffic cars' AI as values that the project's traffic code reads and sets;
+// it drives no car itself.
+using System;
+using UnityEngine;
+
+/// <summary>The road network of the scene: its lanes.</summary>
+public class TSMainManager : MonoBehaviour
+{
+    public TSLaneInfo[] lanes = new TSLaneInfo[0];
+}
+
+[Serializable]
+public class TSLaneInfo
+{
+    [Flags]
+    public enum VehicleType
+    {
+        Light = 1,
+        Medium = 2,
+        Heavy = 4
+    }
+
+    public TSPoints[] points = new TSPoints[0];
+    public TSLaneConnector[] connectors = new TSLaneConnector[0];
+    public VehicleType vehicleType = VehicleType.Light;
+
+    /// <summary>The lane's speed limit, in km/h.</summary>
+    public float maxSpeed;
+
+    /// <summary>The speed limit that the country's signs show, in km/h.</summary>
+    public int localizedMaxSpeed;
+}
+
+/// <summary>A point of a lane.</summary>
+[Serializable]
+public class TSPoints
+{
+    public Vector3 point;
+}
+
+/// <summary>A way from the end of one lane to the start of another.</summary>
+[Serializable]
+public class TSLaneConnector
+{
+    public int nextLane;
+    public TSPoints[] points = new TSPoints[0];
+}
+
+/// <summary>A traffic light over some lanes.</summary>
+public class TSTrafficLight : MonoBehaviour
+{
+    public int[] lanes = new int[0];
+}
+
+/// <summary>A traffic car's AI: the lane and point where it is.</summary>
+public class TSTrafficAI : MonoBehaviour
+{
+    public int currentLane = -1;
+    public int currentWaypoint;
+
+    /// <summary>Places the car on a point of a lane of the network.</summary>
+    public void SetOnLane(TSMainManager manager, int lane, int waypoint)
+    {
+        currentLane = lane;
+        currentWaypoint = waypoint;
+        transform.position = manager.lanes[lane].points[waypoint].point;
+    }
+}
+
+namespace TrafficSystem
+{
+    public enum TVehicleType { car }
+    public enum TCrossingEntityType { pedestrian }
+    public enum TDifficulty { Easy }
+    public enum TArmyExplosionEvents { suspiciousVehicle }
+}
+
+namespace TrafficSystem.Terrain { internal static class Placeholder { } }
+
+namespace TrafficSystemExtended
+{
+    /// <summary>The lane and node that a vehicle is on.</summary>
+    public class LaneInfo
+    {
+        public int lane;
+        public int node;
+    }
+
+    /// <summary>A vehicle around the trainee's.</summary>
+    public class VehicleAroundEventsArg : EventArgs
+    {
+        public TSTrafficAI vehicle;
+    }
+}
