@@ -1,6 +1,5 @@
 using System;
 using System.Reflection;
-using GameRecord.Resources;
 using TellaDor.Services;
 using TellaDor.Services.EnvironmentService;
 using TellaDor.Services.EnvironmentService.Shadow;

@@ -1,4 +1,4 @@
-namespace GameRecord.Resources
+namespace TellaDor.Services.SceneryService
 {
     /// <summary>The scenery's ground: asphalt all over, or ground that raises dust.</summary>
     public enum AsphaltGroundType

@@ -1,4 +1,3 @@
-using GameRecord.Resources;
 using UnityEngine;
 using TellaDor.Services.Infraction;
 

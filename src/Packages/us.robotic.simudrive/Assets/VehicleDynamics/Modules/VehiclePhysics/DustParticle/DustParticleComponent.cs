@@ -1,4 +1,3 @@
-using Configuration;
 using TellaDor.Services;
 using TellaDor.Services.EnvironmentService;
 using TellaDor.Services.SceneryService;

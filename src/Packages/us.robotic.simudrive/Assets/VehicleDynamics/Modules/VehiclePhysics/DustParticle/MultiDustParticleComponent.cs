@@ -1,4 +1,3 @@
-using Configuration;
 using System.Collections.Generic;
 using TellaDor.Services;
 using TellaDor.Services.EnvironmentService;
