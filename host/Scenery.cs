@@ -105,8 +105,8 @@ namespace Host
             return new TSLaneInfo { points = points, maxSpeed = maxSpeed };
         }
 
-        // The dumper's cab: its body's mesh, whose glass is of the SMK glass shader, and the windshield with the
-        // particles of the rain that falls on it.
+        // The dumper's cab: its body's mesh, whose glass is of the SMK glass shader, the windshield with the particles
+        // of the rain that falls on it, and the wind's drag on the machine.
         static void Cab(GameObject physics)
         {
             var body = new GameObject("Body");
@@ -114,6 +114,7 @@ namespace Host
             var mesh = body.AddComponent<SkinnedMeshRenderer>();
             mesh.sharedMaterials = new[] { new Material(new Shader { name = "CustomShaders/Vehicles/SMKGlass" }) { name = "Glass" } };
             physics.AddComponent<VehicleMeshDescriptor>().mainSkinnedMesh = mesh;
+            physics.AddComponent<DynamicWind.RegionWind.DragForce>();
             var windshield = new GameObject("Windshield");
             windshield.transform.SetParent(physics.transform, false);
             windshield.AddComponent<TellaDor.Vehicles.WindshieldManager>();

@@ -25,6 +25,9 @@ public class EnvironmentTests
         Assert.Equal("Rain", EnviroSkyMgr.instance.GetCurrentWeatherPreset());
         Assert.Equal(0.8f, Scene<IPhysicEnvironmentService>().GripFactor);
         Assert.Equal(150f, QualitySettings.shadowDistance);
+        // The low east wind (5 m/s) on the still machine's 30 m2
+        var drag = Scene<VehicleDynamics.IVehicleService>().MainVehicle.Dynamics.GetInteriorComponent<DynamicWind.RegionWind.IDragForce>();
+        Assert.Equal(0.5f * 1.225f * 0.9f * 30f * 25f, drag.ForceMagnitude, 1);
     }
 
     [Fact]
