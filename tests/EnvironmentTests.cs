@@ -102,4 +102,21 @@ public class EnvironmentTests
             Assert.Equal("0.00", Host.Boot.Project.Resolve<IContextService>().ModifiedExerciseParameteres["TRAFFIC_INTENSITY"]);
         }
     }
+
+    [Fact]
+    public void AScenarioWithADebugEnvironmentAndNoTrafficRunsTheDebugEnvironmentAndSpawnsNoCars()
+    {
+        var exercise = Host.Boot.LoadExercise();
+        exercise["SCENARIO"] = "Mine";
+        Host.Boot.Start(exercise);
+        EngineLoop.Run(2f, Host.Program.FrameStep);
+        var environment = Scene<IEnvironmentService>();
+        Assert.IsType<DebugEnvironmentService>(environment);
+        Assert.True(environment.IsServiceReady);
+        Assert.Equal(EnvironmentParams.TWeather.RAINY, environment.EnvironmentConfig.CurrentWeather);
+        Assert.Empty(environment.EnvironmentConfig.ModifiersApplied);
+        var traffic = (AlgoryxTrafficService)Scene<ITrafficService>();
+        Assert.True(traffic.IsServiceReady);
+        Assert.Null(traffic.TrafficSpawner);
+    }
 }
