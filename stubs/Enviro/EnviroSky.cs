@@ -1,5 +1,5 @@
 // Stand-in for Enviro - Sky and Weather (EnviroSky, EnviroSkyMgr): the sky holds its time of day and its weather preset,
-// as the project's code sets them; it draws no sky and moves no sun.
+// as the project's code sets them, and its sun's light and wind zone; it draws no sky and moves no sun.
 using UnityEngine;
 
 public class EnviroSky : MonoBehaviour
@@ -28,10 +28,20 @@ public class EnviroSky : MonoBehaviour
     }
 }
 
+/// <summary>The sky's scene components: its sun's light and its wind zone.</summary>
+[System.Serializable]
+public class EnviroComponents
+{
+    public GameObject DirectLight;
+    public WindZone windZone;
+}
+
 /// <summary>The manager of the active Enviro sky (the first one awake): what it is asked, the sky does.</summary>
 public class EnviroSkyMgr : MonoBehaviour
 {
     public static EnviroSkyMgr instance;
+
+    public EnviroComponents Components = new EnviroComponents();
 
     EnviroSky Sky => GetComponent<EnviroSky>() ?? EnviroSky.instance;
 

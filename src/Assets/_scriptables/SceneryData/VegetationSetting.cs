@@ -1,13 +1,14 @@
 using System;
 using System.Collections.Generic;
 using Assets.tellador.CommonTools.Utils;
+using AwesomeTechnologies.Vegetation.PersistentStorage;
 using UnityEngine;
 
 namespace TellaDor.Services.SceneryService
 {
     /// <summary>
     /// The scenery's vegetation: its density and distances in the simulation and in VR (and when the sight is short),
-    /// and the snow on the plants for each snow intensity.
+    /// the snow on the plants for each snow intensity, and the baked vegetation of each country's vegetation.
     /// </summary>
     [CreateAssetMenu(fileName = "VegetationSetting.asset", menuName = "ScenerySetting/Vegetation Setting", order = 2000)]
     public class VegetationSetting : ScenerySetting
@@ -54,6 +55,13 @@ namespace TellaDor.Services.SceneryService
         }
 
         [Serializable]
+        public class VegetationPackage
+        {
+            public TVegetation Vegetation;
+            public PersistentVegetationStoragePackage Package;
+        }
+
+        [Serializable]
         public class SerializeDictionarySnow : SerializeDictionary<VegetationKey, float>
         {
             public SerializeDictionarySnow() : base(new VegetationKey.EqualityComparer())
@@ -70,7 +78,16 @@ namespace TellaDor.Services.SceneryService
 
         [SerializeField] private SerializeDictionarySnow _setting = new SerializeDictionarySnow();
 
+        [Tooltip("The baked vegetation of each country's vegetation")]
+        public List<VegetationPackage> Packages = new List<VegetationPackage>();
+
         /// <summary>The snow on the plants for each snow intensity (0-1).</summary>
         public SerializeDictionary<VegetationKey, float> Setting => _setting;
+
+        /// <summary>The baked vegetation of that vegetation; null when the scenery has none.</summary>
+        public PersistentVegetationStoragePackage GetPersistentVegetationStoragePackage(TVegetation vegetation)
+        {
+            return Packages.Find(p => p.Vegetation == vegetation)?.Package;
+        }
     }
 }

@@ -6,7 +6,7 @@ using TellaDor;
 using TellaDor.Configuration;
 using TellaDor.Services;
 using TellaDor.Services.EnvironmentService;
-using TellaDor.Services.EnvironmentService.EnvironmentParams;
+using static TellaDor.Services.EnvironmentService.EnvironmentParams;
 using TellaDor.Services.SceneryService;
 using TellaDor.Services.VR;
 using TellaDor.SimulatorModes;

@@ -1,0 +1,9 @@
+// Stand-in for Unity's wind zone: its wind's values as a holder; nothing is blown.
+namespace UnityEngine
+{
+    public class WindZone : Component
+    {
+        public float windMain;
+        public float windTurbulence;
+    }
+}
