@@ -20,8 +20,18 @@ namespace TellaDor.Services
 
         public DiContainer Container { get; set; }
 
+        private int _amount;
+
         /// <summary>The cars to have on the lanes.</summary>
-        public int Amount { get; set; }
+        public int Amount
+        {
+            get => _amount;
+            set
+            {
+                _amount = value;
+                Debug.Log($"{LogTag} {value} of {totalAmountOfCars} cars to have on the lanes");
+            }
+        }
 
         private readonly List<GameObject> _cars = new List<GameObject>();
 
