@@ -64,7 +64,7 @@ namespace Host
         }
 
         // The scenery's traffic: at most 10 cars, six in ten Golfs and four in ten rigid trucks, each a root with its
-        // AI, a physics piece with its AGX body and tags, and its graphics.
+        // AI and type, a physics piece with its AGX body and tags, and its graphics.
         static TrafficSetting TrafficSetting(Func<string, GameObject> prefab)
         {
             var setting = ScriptableObject.CreateInstance<TrafficSetting>();
@@ -76,6 +76,7 @@ namespace Host
                 string path = "Traffic/" + id + "/";
                 var root = prefab(path + "Root");
                 root.AddComponent<TSTrafficAI>();
+                root.AddComponent<TrafficVehicleType>().VehicleInfo = id;
                 var physics = prefab(path + "Physics");
                 physics.AddComponent<AGXUnity.RigidBody>();
                 physics.AddComponent<MultiTag>();

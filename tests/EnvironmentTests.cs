@@ -89,7 +89,7 @@ public class EnvironmentTests
             var traffic = (AlgoryxTrafficService)Scene<ITrafficService>();
             var cars = traffic.TrafficSpawner.Cars;
             Assert.Equal(10, cars.Count);
-            Assert.Equal(6, cars.Count(c => c.name == "Golf"));
+            Assert.Equal(6, cars.Count(c => c.GetComponent<VehicleFactory.TrafficVehicleType>().VehicleInfo == VehicleFactory.TrafficVehicleInfo.Id.Golf));
             Assert.All(cars, car => Assert.True(car.activeSelf));
             var lanes = Object.FindObjectOfType<TSMainManager>().lanes;
             Assert.All(cars, car => Assert.Contains(lanes, lane => lane.points.Any(p => p.point == car.transform.position)));
