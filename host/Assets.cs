@@ -29,6 +29,8 @@ namespace Host
                 Resources.Register("LoginFsm", LoginFsm());
                 Vehicles.Register(Prefab);
                 Scenery.Register(Prefab);
+                Infractions.Register(Prefab);
+                Replay.Register(Prefab);
                 Resources.Register("ProductService", ProductService());
             }
             if (exercise.TryGetValue("SCENARIO", out var scenario))

@@ -70,6 +70,14 @@ namespace UnityEngine
         /// <summary>Host API: a prefab or asset built in code, found by Load under this path.</summary>
         public static void Register(string path, Object asset) => registered[path] = asset;
 
+        /// <summary>True for a registered prefab and what it holds: an asset, which Find* does not see, as in Unity.</summary>
+        internal static bool IsAsset(GameObject go)
+        {
+            for (var t = go.transform; t != null; t = t.parent)
+                if (registered.ContainsValue(t.gameObject)) return true;
+            return false;
+        }
+
         public static T Load<T>(string path) where T : Object => Load(path, typeof(T)) as T;
         public static Object Load(string path) => Load(path, typeof(Object));
         public static Object Load(string path, Type type)
