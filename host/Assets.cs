@@ -30,6 +30,7 @@ namespace Host
                 Resources.Register("SimulatorFsm", SimulatorFsm());
                 Resources.Register("LoginFsm", LoginFsm());
                 Vehicles.Register(Prefab);
+                Scenery.Register(Prefab);
                 Infractions.Register(Prefab);
                 Replay.Register(Prefab);
                 Resources.Register("ProductService", ProductService());

@@ -76,6 +76,7 @@ namespace Host
             Context.Installers.Add(go.AddComponent<ReplayInstaller>());
             Context.Installers.Add(go.AddComponent<TrainingManagerInstaller>());
             Infractions.Install(go, Context);
+            Scenery.Install(go, Context);
             new GameObject("FsmConfigurator").AddComponent<FsmConfigurator>();
         }
 

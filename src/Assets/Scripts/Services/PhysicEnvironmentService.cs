@@ -1,13 +1,44 @@
+using TellaDor.Services.EnvironmentService;
 using UnityEngine;
+using Zenject;
 
 namespace TellaDor.Services
 {
     /// <summary>
-    /// The physics of the scenery's surfaces. What comes from a bundle collides as the scenery does: its colliders are
-    /// solid unless they are trigger zones.
+    /// The physics of the scenery's surfaces under the environment: the ground materials' manager, made by its factory,
+    /// takes every configuration of the environment and sets the grip that it leaves on the grounds. What comes from a
+    /// bundle collides as the scenery does: its colliders are solid unless they are trigger zones.
     /// </summary>
-    public class PhysicEnvironmentService : IPhysicEnvironmentService
+    public class PhysicEnvironmentService : MonoService, IPhysicEnvironmentService
     {
+        public class GroundFactory : PlaceholderFactory<VehicleDynamics.ExtendedGroundMaterialManager>
+        {
+        }
+
+        [Inject] private IEnvironmentService _environmentService;
+        [InjectOptional] private GroundFactory _groundFactory;
+
+        private VehicleDynamics.ExtendedGroundMaterialManager _groundManager;
+
+        public override event ServiceReady OnServiceReady;
+        public override event ServiceInitializationFailed OnServiceFailed;
+
+        public float GripFactor => _groundManager == null ? 1f : _groundManager.GripFactor;
+
+        public void InitializeInScene(IExerciseConfiguration exerciseConfiguration)
+        {
+            _groundManager = CreateGroundManager();
+            _environmentService.OnEnvConfiguration += _groundManager.Apply;
+            _groundManager.Apply(_environmentService.EnvironmentConfig);
+            IsServiceReady = true;
+            OnServiceReady?.Invoke(this);
+        }
+
+        protected virtual VehicleDynamics.ExtendedGroundMaterialManager CreateGroundManager()
+        {
+            return _groundFactory.Create();
+        }
+
         public void ChangePhysicsMaterialsWhenSceneLoadedFromBundle()
         {
             int colliders = 0;
@@ -17,6 +48,19 @@ namespace TellaDor.Services
                 colliders++;
             }
             Debug.Log("[PhysicEnvironmentService] " + colliders + " colliders take the scenery's physics");
+            _groundManager?.Apply(_environmentService.EnvironmentConfig);
+        }
+
+        public void FinalizeInScene()
+        {
+            if (_groundManager != null)
+            {
+                _environmentService.OnEnvConfiguration -= _groundManager.Apply;
+            }
+        }
+
+        public void OnExerciseEndInScene()
+        {
         }
     }
 }

@@ -1,0 +1,175 @@
+using System;
+using System.Reflection;
+using TellaDor.Services;
+using TellaDor.Services.EnvironmentService;
+using TellaDor.Services.EnvironmentService.Shadow;
+using TellaDor.Services.SceneryService;
+using UnityEngine;
+using VehicleDynamics;
+using VehicleFactory;
+using Zenject;
+
+namespace Host
+{
+    /// <summary>
+    /// The exercise's world as the assets that the repo does not hold, built in code: the scenes' data with the settings
+    /// that every scenery shares (DEFAULT: basic, environment with the glass's rain, hail and snow, sky, shadows,
+    /// vegetation, traffic, cameras, minimap, spawn points), and the environment's prefabs (the environment service, the
+    /// Enviro sky, the grounds' physics; the training manager's environment), the dumper's cab with its windshield and
+    /// the traffic's cars. Install adds the scenery's and the environment's installers to the scene context, and the
+    /// scene's road network.
+    /// </summary>
+    public static class Scenery
+    {
+        static ScenesDataSetting scenesData;
+        static EnvironmentInstaller.Settings environment;
+        static GameObject trafficService, encapsulateCollider;
+
+        public static void Register(Func<string, GameObject> prefab)
+        {
+            scenesData = ScriptableObject.CreateInstance<ScenesDataSetting>();
+            ScenesDataModifier shared = scenesData.Setting[new ScenesDataKey(SceneryParams.TScenery.DEFAULT)];
+            var basic = ScriptableObject.CreateInstance<BasicScenerySetting>();
+            basic.asphaltGround = AsphaltGroundType.DIRT;
+            basic.allowedGrounds = new[] { new PhysicMaterial() };
+            shared.BasicScenerySetting = basic;
+            shared.EnvSetting = EnvironmentSetting();
+            shared.EnviroSkySettings = ScriptableObject.CreateInstance<EnviroSkySetting>();
+            shared.ShadowSetting = ShadowSetting();
+            shared.VegetationSetting = ScriptableObject.CreateInstance<VegetationSetting>();
+            shared.TrafficSetting = TrafficSetting(prefab);
+            shared.CameraScenerySetting = ScriptableObject.CreateInstance<CameraScenerySetting>();
+            shared.MinimapSetting = ScriptableObject.CreateInstance<MinimapSetting>();
+            shared.SpawnPointSetting = ScriptableObject.CreateInstance<SpawnPointSetting>();
+
+            environment = new EnvironmentInstaller.Settings
+            {
+                environmentService = prefab("EnvironmentService"),
+                _enviroSky = prefab("EnviroSky"),
+                physicEnvironmentServicePrefab = prefab("PhysicEnvironmentService").AddComponent<PhysicEnvironmentService>(),
+                extendedGroundManagerPrefab = prefab("GroundMaterials").AddComponent<ExtendedGroundMaterialManager>()
+            };
+            environment.environmentService.AddComponent<EnvironmentService>();
+            environment.debugEnvironmentService = prefab("DebugEnvironmentService");
+            environment.debugEnvironmentService.AddComponent<DebugEnvironmentService>();
+            environment.fakeEnvironmentService = environment.debugEnvironmentService;
+            environment.tmEnvironmentService = prefab("TMEnvironmentService");
+            environment.tmEnvironmentService.AddComponent<TMEnvironmentService>();
+            environment._enviroSky.AddComponent<EnviroSky>();
+            environment._enviroSky.AddComponent<EnviroSkyMgr>();
+            Cab(Resources.Load<GameObject>("Vehicles/" + Vehicles.Machine + "/Physics"));
+            trafficService = prefab("TrafficService");
+            trafficService.AddComponent<AlgoryxTrafficService>();
+            encapsulateCollider = prefab("TrafficEncapsulateCollider");
+        }
+
+        // The scenery's traffic: at most 10 cars, six in ten Golfs and four in ten rigid trucks, each a root with its
+        // AI and type, a physics piece with its AGX body and tags, and its graphics.
+        static TrafficSetting TrafficSetting(Func<string, GameObject> prefab)
+        {
+            var setting = ScriptableObject.CreateInstance<TrafficSetting>();
+            setting.TotalAmountOfCars = 10;
+            foreach (var (id, share) in new[] { (TrafficVehicleInfo.Id.Golf, 60f), (TrafficVehicleInfo.Id.RigidTruck, 40f) })
+            {
+                setting.VehiclesIds.Add(new TrafficSetting.TrafficVehicleProportion { Id = id, Proportion = share });
+                var pieces = new TrafficVehiclePieceCollection { id = (int)id, name = id.ToString() };
+                string path = "Traffic/" + id + "/";
+                var root = prefab(path + "Root");
+                root.AddComponent<TSTrafficAI>();
+                root.AddComponent<TrafficVehicleType>().VehicleInfo = id;
+                var physics = prefab(path + "Physics");
+                physics.AddComponent<AGXUnity.RigidBody>();
+                physics.AddComponent<MultiTag>();
+                foreach (var (field, piece) in new[] { ("rootPrefab", root), ("physicsPrefab", physics), ("model3DPrefab", prefab(path + "Model3D")) })
+                {
+                    Resources.Register(piece.name, piece);
+                    typeof(TrafficVehiclePieceCollection).GetField(field, BindingFlags.Instance | BindingFlags.NonPublic)
+                        .SetValue(pieces, new VehiclePiece { instantiateFrom = VehiclePiece.InstantiateFrom.Bundle, assetNameInBundle = piece.name });
+                }
+                setting.Vehicles.Add(pieces);
+            }
+            return setting;
+        }
+
+        // The scene's road network: two lanes along the quarry's track, at 50 and 30 km/h.
+        static void Roads()
+        {
+            var network = new GameObject("RoadNetwork").AddComponent<TSMainManager>();
+            network.lanes = new[] { Lane(0f, 50f), Lane(4f, 30f) };
+        }
+
+        static TSLaneInfo Lane(float z, float maxSpeed)
+        {
+            var points = new TSPoints[5];
+            for (int i = 0; i < points.Length; i++)
+                points[i] = new TSPoints { point = new Vector3(20f * i, 0f, z) };
+            return new TSLaneInfo { points = points, maxSpeed = maxSpeed };
+        }
+
+        // The dumper's cab: its body's mesh, whose glass is of the SMK glass shader, the windshield with the particles
+        // of the rain that falls on it, and the wind's drag on the machine.
+        static void Cab(GameObject physics)
+        {
+            var body = new GameObject("Body");
+            body.transform.SetParent(physics.transform, false);
+            var mesh = body.AddComponent<SkinnedMeshRenderer>();
+            mesh.sharedMaterials = new[] { new Material(new Shader { name = "CustomShaders/Vehicles/SMKGlass" }) { name = "Glass" } };
+            physics.AddComponent<VehicleMeshDescriptor>().mainSkinnedMesh = mesh;
+            physics.AddComponent<DynamicWind.RegionWind.DragForce>();
+            var windshield = new GameObject("Windshield");
+            windshield.transform.SetParent(physics.transform, false);
+            windshield.AddComponent<TellaDor.Vehicles.WindshieldManager>();
+            var rain = new GameObject("RainOnGlass");
+            rain.transform.SetParent(windshield.transform, false);
+            rain.AddComponent<ParticleSystem>();
+        }
+
+        /// <summary>Adds the scenery's and the environment's installers to the scene context.</summary>
+        public static void Install(GameObject go, SceneContext context)
+        {
+            var scenery = go.AddComponent<SceneryInstaller>();
+            scenery.scenesDataSetting = scenesData;
+            context.Installers.Add(scenery);
+            scenery.trafficServicePrefab = trafficService;
+            scenery.encapsulateColliderPrefab = encapsulateCollider;
+            Roads();
+            var installer = go.AddComponent<EnvironmentInstaller>();
+            installer.environmentSettings = environment;
+            context.Installers.Add(installer);
+        }
+
+        // The glass's rain, hail and snow: more drops, faster, the stronger the weather.
+        static EnvironmentSetting EnvironmentSetting()
+        {
+            var setting = ScriptableObject.CreateInstance<EnvironmentSetting>();
+            var rain = ScriptableObject.CreateInstance<RainyModifier>();
+            var hail = ScriptableObject.CreateInstance<HailModifier>();
+            var snow = ScriptableObject.CreateInstance<SnowModifier>();
+            rain.RainGlassIor = 1.33f;
+            rain.StaticRainGlassIor = 1.2f;
+            for (int i = 0; i < rain.SetsModifier.Length; i++)
+            {
+                rain.SetsModifier[i] = new RainyModifier.Sets { BurstParticles = new Vector2(20 * i, 40 * i), StartSpeedParticles = 2 + i, StaticRainIntensity = i / 3f, RainIntensity = i / 3f, RainRefractionIntensity = i / 3f };
+                hail.SetsModifier[i] = new HailModifier.Sets { BurstParticles = new Vector2(10 * i, 20 * i), StartSpeedParticles = 4 + i, StaticRainIntensity = i / 6f, HailIntensity = i / 3f, RainRefractionIntensity = i / 6f };
+                snow.SetsModifier[i] = new SnowModifier.Sets { BurstParticles = new Vector2(15 * i, 30 * i), StartSpeedParticles = 1 + i / 2f, StaticRainIntensity = i / 6f, SnowIntensity = i / 3f, RainRefractionIntensity = i / 6f };
+            }
+            setting.Modifiers.AddRange(new ModifierEnvironment[] { rain, hail, snow });
+            return setting;
+        }
+
+        // Shadows drawn farther by day than at night.
+        static ShadowSetting ShadowSetting()
+        {
+            var setting = ScriptableObject.CreateInstance<ShadowSetting>();
+            foreach (EnvironmentParams.TDaytime daytime in Enum.GetValues(typeof(EnvironmentParams.TDaytime)))
+            {
+                ShadowValue value = setting.Setting[new ShadowKey(daytime)];
+                value.ShadowDistance = daytime == EnvironmentParams.TDaytime.NIGHT ? 60f : 150f;
+                value.ShadowCascades = ShadowCascades.FourCascades;
+                value.ShadowCascade2Split = 0.33f;
+                value.ShadowCascade4Split = new Vector3(0.07f, 0.2f, 0.47f);
+            }
+            return setting;
+        }
+    }
+}
