@@ -64,7 +64,7 @@ namespace Host
         }
 
         // The scenery's traffic: at most 10 cars, six in ten Golfs and four in ten rigid trucks, each a root with its
-        // AI and type, a physics piece with its AGX body and tags, and its graphics.
+        // AI and type, a physics piece with its AGX body and tags, and its graphics; the session records each piece.
         static TrafficSetting TrafficSetting(Func<string, GameObject> prefab)
         {
             var setting = ScriptableObject.CreateInstance<TrafficSetting>();
@@ -83,6 +83,7 @@ namespace Host
                 foreach (var (field, piece) in new[] { ("rootPrefab", root), ("physicsPrefab", physics), ("model3DPrefab", prefab(path + "Model3D")) })
                 {
                     Resources.Register(piece.name, piece);
+                    piece.AddComponent<TellaDor.Services.Replay.ReplayIdentity>().prefabName = piece.name;
                     typeof(TrafficVehiclePieceCollection).GetField(field, BindingFlags.Instance | BindingFlags.NonPublic)
                         .SetValue(pieces, new VehiclePiece { instantiateFrom = VehiclePiece.InstantiateFrom.Bundle, assetNameInBundle = piece.name });
                 }
