@@ -18,6 +18,17 @@ public class MachineTests
     {
         readonly HashSet<string> used = new HashSet<string>();
 
+        /// <summary>Starts the exercise from a cockpit at rest and waits for the trainee's machine.</summary>
+        public Cockpit(Dictionary<string, string> exercise = null)
+        {
+            foreach (var action in typeof(RewiredActions).GetFields().Where(f => f.IsLiteral && f.FieldType == typeof(int)))
+                Rewired.ReInput.players.GetPlayer(0).SetActionValue((int)action.GetRawConstantValue(), 0f);
+            Host.Boot.Start(exercise ?? Host.Boot.LoadExercise());
+            var vehicles = Host.Boot.Context.Container.Resolve<IVehicleService>();
+            for (int i = 0; i < 600 && !vehicles.IsServiceReady; i++)
+                EngineLoop.Frame(Host.Program.FrameStep);
+        }
+
         public void Drive(float seconds, params string[] lines)
         {
             float start = Time.time;
@@ -48,7 +59,6 @@ public class MachineTests
     [Fact]
     public void TheDumpersSpeedRisesWithThrottleInGearAndFallsWithTheBrake()
     {
-        Host.Boot.Start();
         using (var cockpit = new Cockpit())
         {
             cockpit.Drive(4f, StartInDrive.Append("1.5 Vehicle_Throttle 1").ToArray());
