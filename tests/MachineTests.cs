@@ -69,4 +69,19 @@ public class MachineTests
             Assert.True(body.SpeedInKilometersPerHour() < speed - 3f);
         }
     }
+
+    [Fact]
+    public void TheDumpersLightsFollowTheirSwitchesOnceTheKeyIsIn()
+    {
+        using (var cockpit = new Cockpit())
+        {
+            var lights = Host.Boot.Context.Container.Resolve<IVehicleLightsController>();
+            cockpit.Drive(0.5f, "0 Lights_Dipped_Beam_Headlights 1");
+            Assert.True(lights.IsReady);
+            Assert.False(lights.GetLightStatus(VehicleLightsController.LightID.DippedBeam));
+            cockpit.Drive(0.5f, "0.1 Vehicle_Key1 1");
+            Assert.True(lights.GetLightStatus(VehicleLightsController.LightID.DippedBeam));
+            Assert.False(lights.GetLightStatus(VehicleLightsController.LightID.FullBeam));
+        }
+    }
 }

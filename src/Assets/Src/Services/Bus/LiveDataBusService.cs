@@ -22,6 +22,7 @@ namespace TellaDor.Services
         [Inject] private IInputService inputService;
         [Inject] private ExerciseTimeManager timeManager;
         [InjectOptional] private IDeformableTerrainsOperationsService deformableTerrains;
+        [InjectOptional] private IVehicleLightsController lightsController;
 
         public override event ServiceReady OnServiceReady;
         public override event ServiceInitializationFailed OnServiceFailed;
@@ -55,6 +56,11 @@ namespace TellaDor.Services
             Add(DoorsWriter.Create(this, vehicleService));
             Add(TimeWriter.Create(this, timeManager));
             Add(SceneryCargoManagerWriter.Create(this, deformableTerrains));
+            if (lightsController != null)
+            {
+                Add(LightsWriter.Create(this, lightsController));
+                Add(ExtendedLightsWriter.Create(this, vehicleService, lightsController));
+            }
 
             UnityEngine.Debug.Log("LiveDataBusService " + writers.Count + " writers: " + string.Join(", ", writers.Select(writer => writer.GetType().Name)));
             IsServiceReady = true;

@@ -30,6 +30,12 @@ namespace TellaDor.Vehicles.VehicleFactory
             return _pieces.model3DPrefab.Get<GameObject>();
         }
 
+        /// <summary>The vehicle's lights; null when it has none.</summary>
+        public VehicleLightsDescriptor InstantiateLights()
+        {
+            return _pieces.lightsPrefab?.Get<VehicleLightsDescriptor>();
+        }
+
         /// <summary>The joint at the back of this vehicle, where the vehicle behind it hitches.</summary>
         public JointDescriptor InstantiateBehindJoint()
         {

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Feature.CoreSimulator.Input;
 using MEC;
 using Rewired;
 using TellaDor.Services;

@@ -1,0 +1,42 @@
+using TellaDor.Services;
+using TellaDor.Vehicles.VehicleFactory;
+using VehicleDynamics;
+using Zenject;
+
+namespace VehicleFactory
+{
+    /// <summary>
+    /// The factories of the exercise's vehicle: the factory over the vehicle database's piece collection of the
+    /// machine that the vehicle service built (its pieces are loaded by then); the machine is built alone, so it has no
+    /// trailer factories.
+    /// </summary>
+    public class VehicleFactoryService : IVehicleFactoryService
+    {
+        private readonly IVehicleService vehicleService;
+        private readonly IVehicleDatabaseService databaseService;
+        private readonly DiContainer container;
+        private TellaDor.Vehicles.VehicleFactory.VehicleFactory motorVehicleFactory;
+
+        public VehicleFactoryService(IVehicleService vehicleService, IVehicleDatabaseService databaseService, DiContainer container)
+        {
+            this.vehicleService = vehicleService;
+            this.databaseService = databaseService;
+            this.container = container;
+        }
+
+        public TellaDor.Vehicles.VehicleFactory.VehicleFactory MotorVehicleFactory
+        {
+            get
+            {
+                if (motorVehicleFactory == null && vehicleService.StaticInfo != null)
+                {
+                    var pieces = databaseService.PiecesCollection.GetMotorVehiclePieceCollection(vehicleService.StaticInfo.UserVehicle.id);
+                    motorVehicleFactory = new TellaDor.Vehicles.VehicleFactory.VehicleFactory(pieces, new ParsedSettings(), new SerializedSettings(), container);
+                }
+                return motorVehicleFactory;
+            }
+        }
+
+        public TrailerFactory[] TrailerFactories { get; } = new TrailerFactory[0];
+    }
+}
