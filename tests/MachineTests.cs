@@ -84,4 +84,18 @@ public class MachineTests
             Assert.False(lights.GetLightStatus(VehicleLightsController.LightID.FullBeam));
         }
     }
+
+    [Fact]
+    public void AnInjectedLightsFailureTurnsTheHeadlightsOffUntilRepaired()
+    {
+        using (var cockpit = new Cockpit())
+        {
+            var lights = Host.Boot.Context.Container.Resolve<IVehicleLightsController>();
+            cockpit.Drive(0.5f, "0 Vehicle_Key1 1", "0 Lights_Dipped_Beam_Headlights 1", "0.2 Breakdown_Break_Lights 1", "0.3 Breakdown_Break_Lights 0");
+            Assert.True(Machine().GetInteriorComponent<VehicleDynamics.Breakdown.IBreakdownController>() != null);
+            Assert.False(lights.GetLightStatus(VehicleLightsController.LightID.DippedBeam));
+            cockpit.Drive(0.3f, "0 Breakdown_FixAll 1", "0.1 Breakdown_FixAll 0");
+            Assert.True(lights.GetLightStatus(VehicleLightsController.LightID.DippedBeam));
+        }
+    }
 }

@@ -188,6 +188,9 @@ namespace UnityEngine
             return go;
         }
 
+        static int depth;
+        static readonly MethodInfo MemberwiseCloneMethod = typeof(object).GetMethod("MemberwiseClone", BindingFlags.Instance | BindingFlags.NonPublic);
+
         static object Remap(object value, Dictionary<Object, Object> map)
         {
             if (value is Object o) return map.TryGetValue(o, out var m) ? m : o;
@@ -201,6 +204,21 @@ namespace UnityEngine
             {
                 var copy = (IList)Activator.CreateInstance(value.GetType());
                 foreach (var item in list) copy.Add(Remap(item, map));
+                return copy;
+            }
+            // A plain [Serializable] object is serialized by value: the copy gets its own, with its serialized fields
+            // (to Unity's depth of ten, which also ends a loop of references)
+            if (value != null && value.GetType().IsClass && !(value is string) && value.GetType().IsSerializable
+                && !(value is Delegate) && value.GetType().Namespace?.StartsWith("System") != true && depth < 10)
+            {
+                var copy = MemberwiseCloneMethod.Invoke(value, null);
+                depth++;
+                try
+                {
+                    foreach (var f in SerializedFields(value.GetType()))
+                        f.SetValue(copy, Remap(f.GetValue(value), map));
+                }
+                finally { depth--; }
                 return copy;
             }
             return value;

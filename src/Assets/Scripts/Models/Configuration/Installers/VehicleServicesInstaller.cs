@@ -9,7 +9,7 @@ using Zenject;
 /// <summary>
 /// Binds, for the exercise scene's context, the trainee's machine: the user vehicle factory that builds it from the
 /// vehicle database's piece collections, and the vehicle service that has it built, starts it and places it; the
-/// factories of its pieces made after the spawn and the controller of its lights.
+/// factories of its pieces made after the spawn, the controller of its lights and the hub its breakdowns are given.
 /// </summary>
 public class VehicleServicesInstaller : SMKMonoInstaller
 {
@@ -20,6 +20,7 @@ public class VehicleServicesInstaller : SMKMonoInstaller
         Container.Bind<ISpawnPointService>().To<SpawnPointService>().AsSingle();
         Container.BindInterfacesAndSelfTo<AlgoryxCollisionsService>().AsSingle();
         Container.BindInterfacesTo<CargoCollisionPlugin>().AsSingle();
+        Container.Bind<VehiclesHub>().AsSingle();
         Container.Bind<IVehicleFactoryService>().To<VehicleFactoryService>().AsSingle();
         Container.BindInterfacesAndSelfTo<VehicleLightsController>().FromComponentInNewPrefabResource("VehicleLightsController").AsSingle().NonLazy();
     }
