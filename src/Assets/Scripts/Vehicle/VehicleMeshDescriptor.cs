@@ -1,6 +1,6 @@
 using UnityEngine;
 
-/// <summary>The meshes of a vehicle's body: its main renderers and its skinned mesh.</summary>
+/// <summary>The meshes of a machine's model: the main one gives the machine's size; the main renderers show its lights.</summary>
 public class VehicleMeshDescriptor : MonoBehaviour
 {
     public Renderer[] MainMeshes;
