@@ -30,6 +30,7 @@ namespace Host
                 Vehicles.Register(Prefab);
                 Resources.Register("ProductService", ProductService());
             }
+            Vehicles.NewSimulation();
             if (exercise.TryGetValue("SCENARIO", out var scenario))
                 SceneManager.RegisterScene(scenario, () => new GameObject(scenario + " Terrain"));
         }

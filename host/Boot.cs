@@ -57,15 +57,22 @@ namespace Host
             new GameObject("FsmConfigurator").AddComponent<FsmConfigurator>();
         }
 
-        /// <summary>The exercise parameters of data/Exercise.xml, by their XML names.</summary>
-        public static Dictionary<string, string> LoadExercise()
+        /// <summary>The exercise parameters of data/Exercise.xml (or of the given exercise file), by their XML names.</summary>
+        public static Dictionary<string, string> LoadExercise(string file = null)
         {
             ExerciseConfig config;
-            using (var stream = File.OpenRead(Path.Combine(Application.dataPath, "Exercise.xml")))
+            using (var stream = File.OpenRead(file ?? Path.Combine(Application.dataPath, "Exercise.xml")))
                 config = (ExerciseConfig)new XmlSerializer(typeof(ExerciseConfig)).Deserialize(stream);
             return typeof(ExerciseConfig).GetProperties()
                 .Where(p => p.GetValue(config) != null)
                 .ToDictionary(p => p.GetCustomAttribute<XmlElementAttribute>()?.ElementName ?? p.Name, p => p.GetValue(config).ToString());
+        }
+
+        /// <summary>Whether the file is an exercise (an ExerciseConfig) rather than a configuration.</summary>
+        public static bool IsExercise(string file)
+        {
+            using (var reader = System.Xml.XmlReader.Create(file))
+                return reader.MoveToContent() == System.Xml.XmlNodeType.Element && reader.Name == nameof(ExerciseConfig);
         }
     }
 }

@@ -98,4 +98,29 @@ public class MachineTests
             Assert.True(lights.GetLightStatus(VehicleLightsController.LightID.DippedBeam));
         }
     }
+
+    static Dictionary<string, string> ExerciseWith(string machine)
+    {
+        var exercise = Host.Boot.LoadExercise();
+        exercise["VEHICLE_TYPE"] = machine;
+        return exercise;
+    }
+
+    static float Joint(string name) => ((Component)Machine()).GetComponentsInChildren<AGXUnity.Constraint>(true)
+        .First(c => c.name == name).GetCurrentAngle(AGXUnity.Constraint.ControllerType.Primary);
+
+    [Fact]
+    public void TheExcavatorDrivesOnItsTracksAndRaisesItsBoom()
+    {
+        using (var cockpit = new Cockpit(ExerciseWith(Host.Vehicles.Excavator)))
+        {
+            cockpit.Drive(2.5f, "0.1 Vehicle_Key1 1", "0.2 Vehicle_Key2 1", "0.4 Vehicle_Key2 0",
+                "0.5 Machinery_LeftTrack 1", "0.5 Machinery_RightTrack 1");
+            Assert.IsType<VehicleDynamics.AGX.ExcavatorController>(Machine().GetInteriorComponent<VehicleDynamics.IExcavatorAGX>());
+            Assert.True(Machine().GetInteriorComponent<IVehicleRigidbody>().SpeedInKilometersPerHour() > 0.5f);
+            cockpit.Drive(1f, "0 Machinery_LeftTrack 0", "0 Machinery_RightTrack 0", "0 Machinery_Boom 1");
+            Assert.True(Joint("BoomCylinder") > 0.5f);
+            Assert.Equal(0f, Joint("StickCylinder"));
+        }
+    }
 }
