@@ -123,4 +123,18 @@ public class MachineTests
             Assert.Equal(0f, Joint("StickCylinder"));
         }
     }
+
+    [Fact]
+    public void TheInstructorsWeightButtonsLoadAndEmptyTheDumper()
+    {
+        using (var cockpit = new Cockpit())
+        {
+            var load = Machine().GetInteriorComponent<ILoad>();
+            cockpit.Drive(0.3f, "0 Cargo_Weight50 1", "0.1 Cargo_Weight50 0");
+            Assert.Equal(0.5f, load.LoadValueNormalized, 2);
+            Assert.Equal(22.5f, load.GetCurrentLoad() / 1000f, 1);
+            cockpit.Drive(0.3f, "0 Cargo_Weight0 1", "0.1 Cargo_Weight0 0");
+            Assert.Equal(0f, load.GetCurrentLoad());
+        }
+    }
 }
