@@ -1,9 +1,17 @@
-// Stand-in for the Leap Motion SDK's Unity helpers: the Transform extension that the project calls.
+// Stand-in for the Leap Motion SDK's Unity helpers: the Transform extensions that the project calls.
 namespace Leap.Unity
 {
     public static class TransformExtensions
     {
         /// <summary>A rotation given in the transform's local space, in world space.</summary>
         public static UnityEngine.Quaternion TransformRotation(this UnityEngine.Transform transform, UnityEngine.Quaternion rotation) => transform.rotation * rotation;
+
+        /// <summary>Sets the z of the transform's local position.</summary>
+        public static void SetLocalZ(this UnityEngine.Transform transform, float z)
+        {
+            var position = transform.localPosition;
+            position.z = z;
+            transform.localPosition = position;
+        }
     }
 }

@@ -136,3 +136,10 @@ namespace MEC
     // The newer MEC namespace: src imports it without using a type from it.
     internal static class Placeholder { }
 }
+
+/// <summary>MEC's extension methods, outside any namespace as MEC has them.</summary>
+public static class MECExtensionMethods
+{
+    /// <summary>A wait of this many seconds, to yield from a coroutine.</summary>
+    public static float WaitForSeconds(this int seconds) => MovementEffects.Timing.WaitForSeconds(seconds);
+}

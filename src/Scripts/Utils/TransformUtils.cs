@@ -18,7 +18,7 @@ public static class TransformUtils
         child.SetParent(parent, true);
     }
 
-    public static void ResetLocalTransform(Transform transform)
+    public static void ResetLocalTransform(this Transform transform)
     {
         transform.localPosition = Vector3.zero;
         transform.localRotation = Quaternion.identity;

@@ -64,6 +64,14 @@ namespace VehicleDynamics.Breakdown
         HighHydraulicOilTemperatureAGX,
         HighTransmissionOilTemperatureAGX,
         HighEngineTemperatureAGX,
+        LeftBrakeFailure,
+        RightBrakeFailure,
+        HandBrakeFailure,
+        WorkLightsFailure,
+        LeftWorkLightFailure,
+        RightWorkLightFailure,
+        BackWorkLightsFailure,
+        BlowoutRightTire,
         None = 99
     }
 }

@@ -128,7 +128,7 @@ public class GraderDriveTrain : DriveTrainController, VehicleDynamics.IClutch
         if (gearBox) gearBox.Initialize();
         else print("GraderDriveTrain: Gearbox not found.");
         _XETrottle = GetComponent<XEThrottle>();
-        if (_XETrottle) _XETrottle.Initialize();
+        if (_XETrottle) _XETrottle.Initialize(0f, 0f, false);
         else print("GraderDriveTrain: XEThrottle not found.");
         _XEBrakes = GetComponent<XEBrakes>();
         if (!_XEBrakes) print("GraderDriveTrain: XEBrakes not found.");
