@@ -213,6 +213,45 @@ namespace VehiclePhysics.Specialized
     }
 }
 
+namespace VehiclePhysics.Specialized
+{
+    // Stabilizer legs: each leg's position (0 retracted, 1 deployed) moves at its rate times its input, and its joint
+    // turns down with it.
+    public class StabilizersControl : VehicleBehaviour
+    {
+        [System.Serializable]
+        public class Stabilizer
+        {
+            public VPVehicleJoint joint;
+        }
+
+        public Stabilizer leftStabilizer = new Stabilizer();
+        public Stabilizer rightStabilizer = new Stabilizer();
+        public float leftInput;     // -1 ... 1
+        public float rightInput;    // -1 ... 1
+
+        public float leftPosition { get; private set; }
+        public float rightPosition { get; private set; }
+
+        const float Rate = 0.4f;        // share of the travel per second
+        const float Travel = 80f;       // degrees
+
+        public override void FixedUpdateVehicle()
+        {
+            float dt = Time.deltaTime;
+            leftPosition = Mathf.Clamp01(leftPosition + Mathf.Clamp(leftInput, -1f, 1f) * Rate * dt);
+            rightPosition = Mathf.Clamp01(rightPosition + Mathf.Clamp(rightInput, -1f, 1f) * Rate * dt);
+            Turn(leftStabilizer.joint, leftPosition);
+            Turn(rightStabilizer.joint, rightPosition);
+        }
+
+        static void Turn(VPVehicleJoint joint, float position)
+        {
+            if (joint != null) joint.targetRotation = Quaternion.AngleAxis(position * Travel, Vector3.forward) * joint.referenceRotation * joint.originalRotation;
+        }
+    }
+}
+
 namespace VehiclePhysics.Utility
 {
     // Holds the cargo's load and the masses it goes between.

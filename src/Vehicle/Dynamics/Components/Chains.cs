@@ -4,7 +4,6 @@ using UnityEngine;
 using Zenject;
 using TellaDor.Services.Network.Messages;
 using TellaDor.Services.Network;
-using Logger = TellaDor.Log.Logger;
 
 
 public class Chains : MonoBehaviour, IChains

@@ -1,0 +1,55 @@
+using UnityEngine;
+
+namespace VehicleDynamics
+{
+    /// <summary>
+    /// The force feedback that the steering wheel and the seat give the operator: the wheel's feel (its stiffness,
+    /// damping and friction, 0 to 1) and the road's (its vibration's strength and frequency, 0 to 1). A breakdown
+    /// changes them and sets the default feeling back when repaired.
+    /// </summary>
+    public class ForcefeedbackHardwareConnection : BaseForcefeedbackHardwareConnection
+    {
+        [SerializeField] private float defaultWheelStiffness = 0.5f;
+        [SerializeField] private float defaultWheelDamping = 0.3f;
+        [SerializeField] private float defaultWheelFriction = 0.2f;
+        [SerializeField] private float defaultRoadStrength = 0.1f;
+        [SerializeField] private float defaultRoadFrequency = 0.2f;
+
+        public float WheelStiffness { get; private set; }
+        public float WheelDamping { get; private set; }
+        public float WheelFriction { get; private set; }
+        public float RoadStrength { get; private set; }
+        public float RoadFrequency { get; private set; }
+
+        private void Awake()
+        {
+            SetDefaultFeeling();
+        }
+
+        /// <summary>No force on the wheel and no vibration, as before the feeling is set again.</summary>
+        public void ResetForceFeedback()
+        {
+            UpdateFBBWheel(0f, 0f, 0f);
+            UpdateRoad(0f, 0f);
+        }
+
+        public void SetDefaultFeeling()
+        {
+            UpdateFBBWheel(defaultWheelStiffness, defaultWheelDamping, defaultWheelFriction);
+            UpdateRoad(defaultRoadStrength, defaultRoadFrequency);
+        }
+
+        public void UpdateFBBWheel(float stiffness, float damping, float friction)
+        {
+            WheelStiffness = Mathf.Clamp01(stiffness);
+            WheelDamping = Mathf.Clamp01(damping);
+            WheelFriction = Mathf.Clamp01(friction);
+        }
+
+        public void UpdateRoad(float strength, float frequency)
+        {
+            RoadStrength = Mathf.Clamp01(strength);
+            RoadFrequency = Mathf.Clamp01(frequency);
+        }
+    }
+}

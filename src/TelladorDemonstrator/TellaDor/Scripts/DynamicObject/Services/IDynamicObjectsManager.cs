@@ -1,0 +1,14 @@
+using System;
+using Tellador.DynamicObject.Descriptors;
+using UnityEngine;
+
+namespace Tellador.DynamicObject.Services
+{
+    /// <summary>Creates the movable objects (cargo) of the exercise, by their prefab's name or descriptor, where they go.</summary>
+    public interface IDynamicObjectsManager
+    {
+        void CreateObject(string prefabName, Vector3 position, Quaternion rotation);
+        void CreateObject(string prefabName, Vector3 position, Quaternion rotation, Action<GameObject> createdCallback);
+        void CreateObject(BaseDynamicObjectDescriptor descriptor, Vector3 position, Quaternion rotation);
+    }
+}
