@@ -18,6 +18,7 @@ namespace Host
     public static partial class Vehicles
     {
         public const string Excavator = "CAT_374";
+        public const string WheelLoader = "CAT_982XE";
 
         /// <summary>The machines that the exercise's VEHICLE_TYPE may name, besides the dumper and the forklift.</summary>
         static IEnumerable<MotorVehiclePieceCollection> Machines(System.Func<string, GameObject> prefab)
@@ -31,6 +32,21 @@ namespace Host
                     new TracksComponentInput(),
                 });
                 root.AddComponent<StateLog>();
+                root.AddComponent<EncapsulateColliderUtility>();
+            });
+            yield return Pieces(prefab, WheelLoader, UserVehicleId.CAT_982XE, WheelLoaderPhysics, root =>
+            {
+                SetField(root.AddComponent<ConfigurableInput>(), "inputModules", new BaseInputModule[]
+                {
+                    new VehicleKeyInput { key1Button = RewiredActions.Vehicle_Key1, key2Button = RewiredActions.Vehicle_Key2 },
+                    new XEThrottleComponentInput { ThrottleAxis = RewiredActions.Vehicle_Throttle },
+                    new XEBrakesComponentInput { BrakeAxis = RewiredActions.Vehicle_Brake, ParkingBrakeId = RewiredActions.Vehicle_HandbrakeParking },
+                    new XEGearComponentInput(),
+                    new SteerComponentInput { WheelAxis = RewiredActions.Vehicle_Wheel },
+                    new WheelLoaderComponentInput(),
+                });
+                root.AddComponent<StateLog>();
+                root.AddComponent<EncapsulateColliderUtility>();
             });
         }
 
@@ -79,6 +95,60 @@ namespace Host
             SetField(arm, "BoomPrismatic", boom);
             SetField(arm, "StickPrismatic", stick);
             SetField(arm, "BucketPrismatic", bucket);
+            return go;
+        }
+
+        // The CAT 982 XE wheel loader: four wheels on the power line through the XE gearbox's clutch and progressive
+        // gear; the front frame steers on its articulation hinge; the boom and bucket cylinders move the loader arm.
+        static GameObject WheelLoaderPhysics(GameObject go)
+        {
+            go.AddComponent<ConfigurableVehicle>();
+            var fake = new GameObject("FakeVehicle");
+            fake.transform.SetParent(go.transform, false);
+            var chassis = Body(fake, "Chassis");
+            chassis.MassProperties.Mass.UserValue = 45000f;
+            chassis.MassProperties.Mass.UseDefault = false;
+            go.AddComponent<AlgoryxInternalInterfaces>().AlgoryxPhysicsRigidbody = chassis.transform;
+            go.AddComponent<InclinometerAGX>();
+            Mesh(go);
+            var articulation = Joint(fake, ConstraintType.Hinge, "Steer");
+            articulation.GetController<RangeController>().Range = new AGXUnity.RangeReal(-0.7f, 0.7f);
+            articulation.GetController<RangeController>().Enable = true;
+            var boom = Cylinder(fake, "BoomCylinder", 0f, 1.6f);
+            var bucket = Cylinder(fake, "BucketCylinder", 0f, 1.2f);
+
+            var machine = new GameObject("WheelLoader");
+            machine.transform.SetParent(go.transform, false);
+            machine.AddComponent<HydraulicLock>();
+            machine.AddComponent<InclinometerAGX>();
+            var gearbox = machine.AddComponent<XEGearBox>();
+            // Gear and final drive together, forward and reverse: about 40 km/h at the top at 1800 rpm on 0.95 m tyres.
+            SetField(gearbox, "fGearRatios", new[] { 60f, 35f, 22f, 16f });
+            SetField(gearbox, "rGearRatios", new[] { 60f, 35f });
+            machine.AddComponent<XEThrottle>();
+            machine.AddComponent<XEBrakes>();
+            var drivetrain = machine.AddComponent<WheelLoaderDriveTrain>();
+            SetField(drivetrain, "allowExternalInput", true);
+            SetField(drivetrain, "_parameters", Engine(700, 1800, 0.013));
+            SetField(drivetrain, "_minRPM", 700f);
+            SetField(drivetrain, "_maxRPM", 1800f);
+            SetField(drivetrain, "rpmAnimModifier", 0.5f);
+            SetField(drivetrain, "maxSpeed", 40f);
+            SetField(drivetrain, "_bodyRigidbody", chassis);
+            foreach (var wheel in new[] { "FrontLeft", "FrontRight", "BackLeft", "BackRight" })
+                SetField(drivetrain, "_" + char.ToLower(wheel[0]) + wheel.Substring(1) + "HingeGO", Axle(fake, wheel + "Axle", Wheel(fake, wheel + "Wheel", 0.95f), chassis));
+
+            var steer = machine.AddComponent<SteerSingleHingeAGX>();
+            steer.SteerHinge = articulation;
+            var arm = machine.AddComponent<WheelLoaderXEController>();
+            SetField(arm, "BoomPrismatic", boom);
+            SetField(arm, "BucketPrismatic", bucket);
+            SetField(arm, "_boomHinge", Joint(fake, ConstraintType.Hinge, "BoomHinge"));
+            SetField(arm, "_bucketHinge", Joint(fake, ConstraintType.Hinge, "BucketHinge"));
+            // The bucket's reach does not change with the boom here: its limit is the cylinder's travel.
+            SetField(arm, "bucketMaxRangeCurve", AnimationCurve.Linear(-90f, 1.2f, 90f, 1.2f));
+            SetField(arm, "bucketMinValueCurve", AnimationCurve.Linear(-90f, 0f, 90f, 0f));
+            SetField(arm, "bucketMaxValueCurve", AnimationCurve.Linear(-90f, 1.2f, 90f, 1.2f));
             return go;
         }
 

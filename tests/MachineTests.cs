@@ -137,4 +137,19 @@ public class MachineTests
             Assert.Equal(0f, load.GetCurrentLoad());
         }
     }
+
+    [Fact]
+    public void TheWheelLoaderDrivesInForwardSteersOnItsArticulationAndRaisesItsBoom()
+    {
+        using (var cockpit = new Cockpit(ExerciseWith(Host.Vehicles.WheelLoader)))
+        {
+            cockpit.Drive(2f, "0.1 Vehicle_Key1 1", "0.2 Vehicle_Key2 1", "0.4 Vehicle_Key2 0", "0.5 Gearbox_Drive 1",
+                "0.6 Gearbox_Drive 0", "0.7 Vehicle_Throttle 1", "1 Vehicle_Wheel 0.5");
+            Assert.IsType<VehicleDynamics.AGX.WheelLoaderXEController>(Machine().GetInteriorComponent<VehicleDynamics.IWheelLoaderAGX>());
+            Assert.True(Machine().GetInteriorComponent<IVehicleRigidbody>().SpeedInKilometersPerHour() > 1f);
+            Assert.True(Joint("Steer") > 0.2f);
+            cockpit.Drive(1f, "0 Vehicle_Throttle 0", "0 Machinery_Boom 1");
+            Assert.True(Joint("BoomCylinder") > 0.5f);
+        }
+    }
 }
