@@ -55,15 +55,7 @@ namespace Host
         // boom, stick and bucket cylinders move the arm.
         static GameObject ExcavatorPhysics(GameObject go)
         {
-            go.AddComponent<ConfigurableVehicle>();
-            var fake = new GameObject("FakeVehicle");
-            fake.transform.SetParent(go.transform, false);
-            var chassis = Body(fake, "Chassis");
-            chassis.MassProperties.Mass.UserValue = 75000f;
-            chassis.MassProperties.Mass.UseDefault = false;
-            go.AddComponent<AlgoryxInternalInterfaces>().AlgoryxPhysicsRigidbody = chassis.transform;
-            go.AddComponent<InclinometerAGX>();
-            Mesh(go);
+            var fake = Frame(go, out var chassis, 75000f);
             var leftSprocket = Axle(fake, "LeftSprocket", Wheel(fake, "LeftTrackSprocket", 0.45f), chassis);
             var rightSprocket = Axle(fake, "RightSprocket", Wheel(fake, "RightTrackSprocket", 0.45f), chassis);
             var swing = Joint(fake, ConstraintType.Hinge, "Swing");
@@ -102,15 +94,7 @@ namespace Host
         // gear; the front frame steers on its articulation hinge; the boom and bucket cylinders move the loader arm.
         static GameObject WheelLoaderPhysics(GameObject go)
         {
-            go.AddComponent<ConfigurableVehicle>();
-            var fake = new GameObject("FakeVehicle");
-            fake.transform.SetParent(go.transform, false);
-            var chassis = Body(fake, "Chassis");
-            chassis.MassProperties.Mass.UserValue = 45000f;
-            chassis.MassProperties.Mass.UseDefault = false;
-            go.AddComponent<AlgoryxInternalInterfaces>().AlgoryxPhysicsRigidbody = chassis.transform;
-            go.AddComponent<InclinometerAGX>();
-            Mesh(go);
+            var fake = Frame(go, out var chassis, 45000f);
             var articulation = Joint(fake, ConstraintType.Hinge, "Steer");
             articulation.GetController<RangeController>().Range = new AGXUnity.RangeReal(-0.7f, 0.7f);
             articulation.GetController<RangeController>().Enable = true;
@@ -150,6 +134,22 @@ namespace Host
             SetField(arm, "bucketMinValueCurve", AnimationCurve.Linear(-90f, 0f, 90f, 0f));
             SetField(arm, "bucketMaxValueCurve", AnimationCurve.Linear(-90f, 1.2f, 90f, 1.2f));
             return go;
+        }
+
+        // A machine of components: under its FakeVehicle the chassis (of this mass) that gives its rigidbody, its
+        // inclinometer and its body mesh.
+        static GameObject Frame(GameObject go, out RigidBody chassis, float mass)
+        {
+            go.AddComponent<ConfigurableVehicle>();
+            var fake = new GameObject("FakeVehicle");
+            fake.transform.SetParent(go.transform, false);
+            chassis = Body(fake, "Chassis");
+            chassis.MassProperties.Mass.UserValue = mass;
+            chassis.MassProperties.Mass.UseDefault = false;
+            go.AddComponent<AlgoryxInternalInterfaces>().AlgoryxPhysicsRigidbody = chassis.transform;
+            go.AddComponent<InclinometerAGX>();
+            Mesh(go);
+            return fake;
         }
 
         static CombustionParametersScriptableObject Engine(double idle, double maxPower, double displacement)
