@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using AGXUnity;
 using UnityEngine;
 using VehicleDatabase;
@@ -19,6 +20,7 @@ namespace Host
     {
         public const string Excavator = "CAT_374";
         public const string WheelLoader = "CAT_982XE";
+        public const string Dozer = "CAT_D6XE";
 
         /// <summary>The machines that the exercise's VEHICLE_TYPE may name, besides the dumper and the forklift.</summary>
         static IEnumerable<MotorVehiclePieceCollection> Machines(System.Func<string, GameObject> prefab)
@@ -44,6 +46,21 @@ namespace Host
                     new XEGearComponentInput(),
                     new SteerComponentInput { WheelAxis = RewiredActions.Vehicle_Wheel },
                     new WheelLoaderComponentInput(),
+                });
+                root.AddComponent<StateLog>();
+                root.AddComponent<EncapsulateColliderUtility>();
+            });
+            yield return Pieces(prefab, Dozer, UserVehicleId.CAT_D6XE, DozerPhysics, root =>
+            {
+                SetField(root.AddComponent<ConfigurableInput>(), "inputModules", new BaseInputModule[]
+                {
+                    new VehicleKeyInput { key1Button = RewiredActions.Vehicle_Key1, key2Button = RewiredActions.Vehicle_Key2 },
+                    new ThrotleComponentInput { ThrotleAxis = RewiredActions.Vehicle_Throttle },
+                    new XEBrakesComponentInput { BrakeAxis = RewiredActions.Vehicle_Brake, ParkingBrakeId = RewiredActions.Vehicle_HandbrakeParking },
+                    new XEGearComponentInput(),
+                    new DozerSidewaysComponentInput(),
+                    new DozerBladeComponentInput(),
+                    new RipperComponentInput(),
                 });
                 root.AddComponent<StateLog>();
                 root.AddComponent<EncapsulateColliderUtility>();
@@ -88,6 +105,68 @@ namespace Host
             SetField(arm, "StickPrismatic", stick);
             SetField(arm, "BucketPrismatic", bucket);
             return go;
+        }
+
+        // The CAT D6 XE dozer: six road wheels a side on the power line through the torque converter, the XE gearbox's
+        // gear and a clutch a side; the blade lifts, tilts and turns on its joints, the ripper lifts and tilts.
+        static GameObject DozerPhysics(GameObject go)
+        {
+            var fake = Frame(go, out var chassis, 23000f);
+            var machine = new GameObject("Dozer");
+            machine.transform.SetParent(go.transform, false);
+            machine.AddComponent<HydraulicLock>();
+            machine.AddComponent<RabbitTurtleComponent>();
+            machine.AddComponent<XEBrakes>();
+            machine.AddComponent<XEThrottle>();
+            var gearbox = machine.AddComponent<DozerGearBox>();
+            // Three forward and three reverse speeds, gear and final drive together, on 0.4 m road wheels
+            SetField(gearbox, "fGearRatios", new[] { 60f, 35f, 22f });
+            SetField(gearbox, "rGearRatios", new[] { 50f, 30f, 20f });
+            SetField(gearbox, "gears", new[] { 60f, 35f, 22f });
+            var steering = machine.AddComponent<ExcavatorWheelsSteering>();
+            steering.leftFrontCylindricalJoint = steering.leftbackCylindricalJoint = new Constraint[0];
+            steering.rightFrontCylindricalJoint = steering.rightbackCylindricalJoint = new Constraint[0];
+            var drivetrain = machine.AddComponent<DozerDriveTrain>();
+            SetField(drivetrain, "_parameters", Engine(800, 1750, 0.0093));
+            SetField(drivetrain, "_minRPM", 800f);
+            SetField(drivetrain, "_maxRPM", 1750f);
+            SetField(drivetrain, "rpmAnimModifier", 0.5f);
+            SetField(drivetrain, "maxSpeed", 11f);
+            SetField(drivetrain, "_bodyRigidbody", chassis);
+            Constraint[] Side(string side) => Enumerable.Range(0, 6)
+                .Select(i => Axle(fake, side + "RoadWheelAxle" + i, Wheel(fake, side + "RoadWheel" + i, 0.4f), chassis)).ToArray();
+            SetField(drivetrain, "leftWheels", Side("Left"));
+            SetField(drivetrain, "rightWheels", Side("Right"));
+            drivetrain.leftTrackAnim = new GameObject("LeftTrack").AddComponent<Animator>();
+            drivetrain.leftTrackAnim.transform.SetParent(fake.transform, false);
+            drivetrain.rightTrackAnim = new GameObject("RightTrack").AddComponent<Animator>();
+            drivetrain.rightTrackAnim.transform.SetParent(fake.transform, false);
+
+            var blade = machine.AddComponent<DozerBladeController>();
+            SetField(blade, "BladeLiftPrismatic", Cylinder(fake, "BladeLiftCylinder", 0f, 1.2f));
+            SetField(blade, "BladeTiltHinge", Limited(fake, "BladeTilt", -0.2f, 0.2f));
+            SetField(blade, "BladeRotationHinge", Limited(fake, "BladeRotation", -0.4f, 0.4f));
+            SetField(blade, "BladeInclinationHinge", Limited(fake, "BladeInclination", -0.2f, 0.2f));
+            var shovel = new GameObject("BladeShovel");
+            shovel.transform.SetParent(fake.transform, false);
+            SetField(blade, "_bladeShovel", shovel.AddComponent<AGXUnity.Model.DeformableTerrainShovel>());
+            var ripperHinge = Joint(fake, ConstraintType.Hinge, "RipperHinge");
+            SetField(blade, "_ripperLiftHinge", ripperHinge);
+            var ripper = machine.AddComponent<RipperController>();
+            SetField(ripper, "RipperLiftPrismatic", Cylinder(fake, "RipperLiftCylinder", 0f, 0.8f));
+            SetField(ripper, "RipperTiltPrismatic", Cylinder(fake, "RipperTiltCylinder", 0f, 0.5f));
+            SetField(ripper, "_ripperLiftHinge", ripperHinge);
+            SetField(ripper, "_ripperTiltHinge", Joint(fake, ConstraintType.Hinge, "RipperTiltHinge"));
+            return go;
+        }
+
+        // A hinge that turns between its limits (rad)
+        static Constraint Limited(GameObject parent, string name, float min, float max)
+        {
+            var hinge = Joint(parent, ConstraintType.Hinge, name);
+            hinge.GetController<RangeController>().Range = new AGXUnity.RangeReal(min, max);
+            hinge.GetController<RangeController>().Enable = true;
+            return hinge;
         }
 
         // The CAT 982 XE wheel loader: four wheels on the power line through the XE gearbox's clutch and progressive

@@ -4,7 +4,6 @@ using AGXUnity.IO;
 using AGXUnity.Model;
 using UnityEngine;
 using VehicleFactory;
-using VehicleFactory.Entities;
 
 namespace VehicleDynamics.AGX
 {
