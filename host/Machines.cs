@@ -161,22 +161,14 @@ namespace Host
         }
 
         // A hinge that turns between its limits (rad)
-        static Constraint Limited(GameObject parent, string name, float min, float max)
-        {
-            var hinge = Joint(parent, ConstraintType.Hinge, name);
-            hinge.GetController<RangeController>().Range = new AGXUnity.RangeReal(min, max);
-            hinge.GetController<RangeController>().Enable = true;
-            return hinge;
-        }
+        static Constraint Limited(GameObject parent, string name, float min, float max) => Ranged(parent, ConstraintType.Hinge, name, min, max);
 
         // The CAT 982 XE wheel loader: four wheels on the power line through the XE gearbox's clutch and progressive
         // gear; the front frame steers on its articulation hinge; the boom and bucket cylinders move the loader arm.
         static GameObject WheelLoaderPhysics(GameObject go)
         {
             var fake = Frame(go, out var chassis, 45000f);
-            var articulation = Joint(fake, ConstraintType.Hinge, "Steer");
-            articulation.GetController<RangeController>().Range = new AGXUnity.RangeReal(-0.7f, 0.7f);
-            articulation.GetController<RangeController>().Enable = true;
+            var articulation = Limited(fake, "Steer", -0.7f, 0.7f);
             var boom = Cylinder(fake, "BoomCylinder", 0f, 1.6f);
             var bucket = Cylinder(fake, "BucketCylinder", 0f, 1.2f);
 
@@ -240,13 +232,15 @@ namespace Host
             return engine;
         }
 
-        // A hydraulic cylinder: moved by its target speed between its limits
-        static Constraint Cylinder(GameObject parent, string name, float min, float max)
+        // A hydraulic cylinder: moved by its target speed between its limits (m)
+        static Constraint Cylinder(GameObject parent, string name, float min, float max) => Ranged(parent, ConstraintType.Prismatic, name, min, max);
+
+        static Constraint Ranged(GameObject parent, ConstraintType type, string name, float min, float max)
         {
-            var cylinder = Joint(parent, ConstraintType.Prismatic, name);
-            cylinder.GetController<RangeController>().Range = new AGXUnity.RangeReal(min, max);
-            cylinder.GetController<RangeController>().Enable = true;
-            return cylinder;
+            var joint = Joint(parent, type, name);
+            joint.GetController<RangeController>().Range = new AGXUnity.RangeReal(min, max);
+            joint.GetController<RangeController>().Enable = true;
+            return joint;
         }
     }
 }
