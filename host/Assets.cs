@@ -28,6 +28,8 @@ namespace Host
                 Resources.Register("SimulatorFsm", SimulatorFsm());
                 Resources.Register("LoginFsm", LoginFsm());
                 Vehicles.Register(Prefab);
+                Infractions.Register(Prefab);
+                Replay.Register(Prefab);
                 Resources.Register("ProductService", ProductService());
             }
             Vehicles.NewSimulation();

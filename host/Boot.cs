@@ -27,11 +27,21 @@ namespace Host
         /// <summary>Starts the boot scene with these exercise parameters, as the login and menus would choose them.</summary>
         public static void Start(Dictionary<string, string> exercise)
         {
+            // No action is held when the exercise starts: the trainee's input device starts at rest
+            Rewired.ReInput.players.GetPlayer(0).ClearActionValues();
             Assets.Register(exercise);
             SceneManager.RegisterScene(SceneName, Build);
             Project.Resolve<IContextService>().ValidateParameters(exercise);
+            Infractions.Start(Project.Resolve<IContextService>());
+            Replay.ChooseExercise(exercise);
             SceneManager.LoadScene(SceneName);
         }
+
+        /// <summary>
+        /// As the player quits: Zenject disposes the scene's context before the scene's objects go, and with it the scene
+        /// orchestrator ends the scene services.
+        /// </summary>
+        public static void Quit() => Object.DestroyImmediate(Context.gameObject);
 
         static ProjectContext StartProject()
         {
@@ -52,8 +62,11 @@ namespace Host
             Context = go.AddComponent<SceneContext>();
             Context.Installers.Add(go.AddComponent<OrchestratorInstaller>());
             Context.Installers.Add(go.AddComponent<VehicleServicesInstaller>());
+            if (Replay.Mode != null) Context.Installers.Add(go.AddComponent<Replay.SceneInstaller>());
+            Context.Installers.Add(go.AddComponent<ReplayInstaller>());
             Context.Installers.Add(go.AddComponent<TrainingManagerInstaller>());
             if (TrainingManagerRun.Mode != null) Context.Installers.Add(go.AddComponent<TrainingManagerRun.SceneInstaller>());
+            Infractions.Install(go, Context);
             new GameObject("FsmConfigurator").AddComponent<FsmConfigurator>();
         }
 

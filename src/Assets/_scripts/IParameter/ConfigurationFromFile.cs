@@ -20,6 +20,7 @@ namespace TellaDor.Configuration
 
         private readonly Dictionary<string, string> values;
         private readonly Dictionary<Type, object> settings = new Dictionary<Type, object>();
+        private ResultDB resultsParametersDB;
 
         public ConfigurationFromFile() : this(Path.Combine(Application.dataPath, FileName))
         {
@@ -80,6 +81,11 @@ namespace TellaDor.Configuration
 
             Debug.LogError(LogTag + " The configuration has no key " + key);
             return null;
+        }
+
+        public ResultDB ResultsParametersDB
+        {
+            get { return resultsParametersDB ?? (resultsParametersDB = ResultDB.Read(Path.Combine(Application.dataPath, ResultDB.FileName))); }
         }
 
         public T GetSetting<T>()

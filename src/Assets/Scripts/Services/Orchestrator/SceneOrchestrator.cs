@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using System.Collections.Generic;
 using TellaDor.Services.Orchestrator.Plugins;
 using TellaDor.SimulatorModes;
@@ -167,6 +168,19 @@ namespace TellaDor.Services.Orchestrator
             if (globalOrchestrator != null)
             {
                 globalOrchestrator.OnInitializationComplete -= HandleGlobalInitializationComplete;
+            }
+
+            // The scene's services end with the scene, before the plugins that loaded them
+            foreach (IServicesLoaderPlugin servicesLoader in loadedPlugins.OfType<IServicesLoaderPlugin>())
+            {
+                try
+                {
+                    servicesLoader.FinalizeInScene();
+                }
+                catch (Exception e)
+                {
+                    Debug.LogError(LOG_CAT + " FinalizeInScene of the scene services failed: " + e);
+                }
             }
 
             for (int i = loadedPlugins.Count - 1; i >= 0; i--)
