@@ -21,5 +21,14 @@ namespace VehicleDynamics
             sum += value;
             count++;
         }
+
+        /// <summary>
+        /// Starts the mean again, with no values.
+        /// </summary>
+        public void Reset()
+        {
+            sum = 0;
+            count = 0;
+        }
     }
 }

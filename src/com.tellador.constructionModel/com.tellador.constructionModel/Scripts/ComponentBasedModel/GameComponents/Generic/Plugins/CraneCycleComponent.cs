@@ -4,11 +4,6 @@ using TellaDor.Services;
 using TellaDor.Services.Infraction;
 using UnityEngine;
 using VehicleDynamics;
-using VehicleDynamics.Constructionmachine.Base;
-using VehicleDynamics.Constructionmachine.Crane;
-using VehicleDynamics.Softmodule;
-using VehicleDynamics.Speedometers;
-using VehiclePhysicsComponents;
 
 namespace VehicleDynamics.ComponentBasedModel
 {
