@@ -21,6 +21,7 @@ namespace Host
         public const string Excavator = "CAT_374";
         public const string WheelLoader = "CAT_982XE";
         public const string Dozer = "CAT_D6XE";
+        public const string SkidSteer = "CAT_246";
 
         /// <summary>The machines that the exercise's VEHICLE_TYPE may name, besides the dumper and the forklift.</summary>
         static IEnumerable<MotorVehiclePieceCollection> Machines(System.Func<string, GameObject> prefab)
@@ -61,6 +62,19 @@ namespace Host
                     new DozerSidewaysComponentInput(),
                     new DozerBladeComponentInput(),
                     new RipperComponentInput(),
+                });
+                root.AddComponent<StateLog>();
+                root.AddComponent<EncapsulateColliderUtility>();
+            });
+            yield return Pieces(prefab, SkidSteer, UserVehicleId.CAT_246, SkidSteerPhysics, root =>
+            {
+                SetField(root.AddComponent<ConfigurableInput>(), "inputModules", new BaseInputModule[]
+                {
+                    new VehicleKeyInput { key1Button = RewiredActions.Vehicle_Key1, key2Button = RewiredActions.Vehicle_Key2 },
+                    new ThrotleComponentInput { ThrotleAxis = RewiredActions.Vehicle_Throttle },
+                    new XEBrakesComponentInput { BrakeAxis = RewiredActions.Vehicle_Brake, ParkingBrakeId = RewiredActions.Vehicle_HandbrakeParking },
+                    new TracksComponentInput(),
+                    new WheelLoaderComponentInput(),
                 });
                 root.AddComponent<StateLog>();
                 root.AddComponent<EncapsulateColliderUtility>();
@@ -133,10 +147,8 @@ namespace Host
             SetField(drivetrain, "rpmAnimModifier", 0.5f);
             SetField(drivetrain, "maxSpeed", 11f);
             SetField(drivetrain, "_bodyRigidbody", chassis);
-            Constraint[] Side(string side) => Enumerable.Range(0, 6)
-                .Select(i => Axle(fake, side + "RoadWheelAxle" + i, Wheel(fake, side + "RoadWheel" + i, 0.4f), chassis)).ToArray();
-            SetField(drivetrain, "leftWheels", Side("Left"));
-            SetField(drivetrain, "rightWheels", Side("Right"));
+            SetField(drivetrain, "leftWheels", Side(fake, chassis, "LeftRoadWheel", 0.4f));
+            SetField(drivetrain, "rightWheels", Side(fake, chassis, "RightRoadWheel", 0.4f));
             drivetrain.leftTrackAnim = new GameObject("LeftTrack").AddComponent<Animator>();
             drivetrain.leftTrackAnim.transform.SetParent(fake.transform, false);
             drivetrain.rightTrackAnim = new GameObject("RightTrack").AddComponent<Animator>();
@@ -157,6 +169,50 @@ namespace Host
             SetField(ripper, "RipperTiltPrismatic", Cylinder(fake, "RipperTiltCylinder", 0f, 0.5f));
             SetField(ripper, "_ripperLiftHinge", ripperHinge);
             SetField(ripper, "_ripperTiltHinge", Joint(fake, ConstraintType.Hinge, "RipperTiltHinge"));
+            return go;
+        }
+
+        // Six wheels on one side, each on its axle joined to the chassis (a drivetrain's side, gear by gear)
+        static Constraint[] Side(GameObject fake, RigidBody chassis, string side, float radius) => Enumerable.Range(0, 6)
+            .Select(i => Axle(fake, side + "Axle" + i, Wheel(fake, side + i, radius), chassis)).ToArray();
+
+        // The CAT 246 skid-steer loader: its wheels, six a side as its drivetrain drives them, each side through its own
+        // clutch and gear; the loader arm by the wheel loader's controller.
+        static GameObject SkidSteerPhysics(GameObject go)
+        {
+            var fake = Frame(go, out var chassis, 4000f);
+            var machine = new GameObject("SkidSteer");
+            machine.transform.SetParent(go.transform, false);
+            machine.AddComponent<HydraulicLock>();
+            machine.AddComponent<RabbitTurtleComponent>();
+            machine.AddComponent<XEBrakes>();
+            var gearbox = machine.AddComponent<SkidSteerGearBox>();
+            // Gear and final drive together on 0.4 m wheels: about 12 km/h in hare and 8 km/h in turtle at 2500 rpm
+            SetField(gearbox, "hareGearRatio", 32f);
+            SetField(gearbox, "hareTurnGearRatio", 45f);
+            SetField(gearbox, "turtleGearRatio", 48f);
+            SetField(gearbox, "turtleTurnGearRatio", 60f);
+            SetField(gearbox, "gearChangeSpeed", 1f);
+            var drivetrain = machine.AddComponent<SkidSteerLoaderDriveTrain>();
+            SetField(drivetrain, "_parameters", Engine(1000, 2500, 0.0033));
+            SetField(drivetrain, "_minRPM", 1000f);
+            SetField(drivetrain, "_maxRPM", 2500f);
+            SetField(drivetrain, "rpmAnimModifier", 0.5f);
+            SetField(drivetrain, "maxSpeed", 12f);
+            SetField(drivetrain, "_bodyRigidbody", chassis);
+            SetField(drivetrain, "leftWheels", Side(fake, chassis, "LeftWheel", 0.4f));
+            SetField(drivetrain, "rightWheels", Side(fake, chassis, "RightWheel", 0.4f));
+
+            var arm = machine.AddComponent<SkidSteerLoaderController>();
+            // The boom on its cylinder; the bucket tilts on its hinge
+            SetField(arm, "BoomPrismatic", Cylinder(fake, "BoomCylinder", 0f, 0.9f));
+            SetField(arm, "_boomHinge", Joint(fake, ConstraintType.Hinge, "BoomHinge"));
+            SetField(arm, "_bucketHinge", Limited(fake, "BucketTilt", -0.8f, 0.8f));
+            // The bucket's reach does not change with the boom here: its limits are the hinge's range.
+            foreach (var curve in new[] { "bucketMinRangeCurve", "bucketMinValueCurve" })
+                SetField(arm, curve, AnimationCurve.Linear(-90f, -0.8f, 90f, -0.8f));
+            foreach (var curve in new[] { "bucketMaxRangeCurve", "bucketMaxValueCurve" })
+                SetField(arm, curve, AnimationCurve.Linear(-90f, 0.8f, 90f, 0.8f));
             return go;
         }
 

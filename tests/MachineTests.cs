@@ -167,4 +167,20 @@ public class MachineTests
             Assert.True(Joint("RipperLiftCylinder") > 0.1f);
         }
     }
+
+    [Fact]
+    public void TheSkidSteerLoaderDrivesASideAtATimeAndTiltsItsBucket()
+    {
+        using (var cockpit = new Cockpit(ExerciseWith(Host.Vehicles.SkidSteer)))
+        {
+            cockpit.Drive(2.5f, "0.1 Vehicle_Key1 1", "0.2 Vehicle_Key2 1", "0.4 Vehicle_Key2 0", "0.5 Vehicle_Throttle 1",
+                "0.6 Machinery_LeftTrack 1", "0.6 Machinery_RightTrack 1");
+            Assert.IsType<VehicleDynamics.AGX.SkidSteerLoaderController>(Machine().GetInteriorComponent<VehicleDynamics.IWheelLoaderAGX>());
+            float speed = Machine().GetInteriorComponent<IVehicleRigidbody>().SpeedInKilometersPerHour();
+            Assert.True(speed > 1f);
+            cockpit.Drive(1.5f, "0 Machinery_LeftTrack 0", "0 Machinery_RightTrack 0", "0 Machinery_Bucket 1");
+            Assert.True(Machine().GetInteriorComponent<IVehicleRigidbody>().SpeedInKilometersPerHour() < speed);
+            Assert.True(Joint("BucketTilt") > 0.1f);
+        }
+    }
 }

@@ -11,9 +11,12 @@ namespace agxSDK
     {
         /// <summary>Time (s) the driven wheels take to bring the body to their rim speed.</summary>
         const double DriveTime = 1.5;
+        /// <summary>Deceleration (m/s2) of a body whose wheels roll free on the ground: its rolling resistance.</summary>
+        const double RollingResistance = 0.3;
 
         /// <summary>Driven wheels pull the body's speed toward their rim speed, braked wheels slow it by their torque over
-        /// the body's mass; every wheel then rolls at that speed, and the bodies joined to the chassis go with it.</summary>
+        /// the body's mass and free wheels by their rolling resistance; every wheel then rolls at that speed, and the
+        /// bodies joined to the chassis go with it.</summary>
         internal static void Roll(List<agx.Constraint> constraints, double dt)
         {
             foreach (var vehicle in constraints.OfType<Hinge>().Where(h => h.body2 != null && h.body1 != null && h.body1.Radius() > 0).GroupBy(h => h.body2))
@@ -24,7 +27,8 @@ namespace agxSDK
                 var driven = vehicle.Where(h => h.driven).ToList();
                 if (driven.Count > 0)
                     speed += (driven.Average(h => h.driveSpeed * h.body1.Radius()) - speed) * Math.Min(1, dt / DriveTime);
-                double braking = vehicle.Sum(h => (h.lineBrake + h.MotorBrake()) / h.body1.Radius()) / Math.Max(chassis.mass, 1e-6) * dt;
+                double braking = vehicle.Sum(h => (h.lineBrake + h.MotorBrake()) / h.body1.Radius()) / Math.Max(chassis.mass, 1e-6) * dt
+                    + (driven.Count == 0 ? RollingResistance * dt : 0);
                 speed = Math.Abs(speed) <= braking ? 0 : speed - Math.Sign(speed) * braking;
                 var velocity = Vec3.Times(forward, speed);
                 chassis.setVelocity(velocity);
