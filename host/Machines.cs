@@ -26,60 +26,32 @@ namespace Host
         /// <summary>The machines that the exercise's VEHICLE_TYPE may name, besides the dumper and the forklift.</summary>
         static IEnumerable<MotorVehiclePieceCollection> Machines(System.Func<string, GameObject> prefab)
         {
-            yield return Pieces(prefab, Excavator, UserVehicleId.CAT_374, ExcavatorPhysics, root =>
-            {
-                SetField(root.AddComponent<ConfigurableInput>(), "inputModules", new BaseInputModule[]
-                {
-                    new VehicleKeyInput { key1Button = RewiredActions.Vehicle_Key1, key2Button = RewiredActions.Vehicle_Key2 },
-                    new ExcavatorComponentInput(),
-                    new TracksComponentInput(),
-                });
-                root.AddComponent<StateLog>();
-                root.AddComponent<EncapsulateColliderUtility>();
-            });
-            yield return Pieces(prefab, WheelLoader, UserVehicleId.CAT_982XE, WheelLoaderPhysics, root =>
-            {
-                SetField(root.AddComponent<ConfigurableInput>(), "inputModules", new BaseInputModule[]
-                {
-                    new VehicleKeyInput { key1Button = RewiredActions.Vehicle_Key1, key2Button = RewiredActions.Vehicle_Key2 },
-                    new XEThrottleComponentInput { ThrottleAxis = RewiredActions.Vehicle_Throttle },
-                    new XEBrakesComponentInput { BrakeAxis = RewiredActions.Vehicle_Brake, ParkingBrakeId = RewiredActions.Vehicle_HandbrakeParking },
-                    new XEGearComponentInput(),
-                    new SteerComponentInput { WheelAxis = RewiredActions.Vehicle_Wheel },
-                    new WheelLoaderComponentInput(),
-                });
-                root.AddComponent<StateLog>();
-                root.AddComponent<EncapsulateColliderUtility>();
-            });
-            yield return Pieces(prefab, Dozer, UserVehicleId.CAT_D6XE, DozerPhysics, root =>
-            {
-                SetField(root.AddComponent<ConfigurableInput>(), "inputModules", new BaseInputModule[]
-                {
-                    new VehicleKeyInput { key1Button = RewiredActions.Vehicle_Key1, key2Button = RewiredActions.Vehicle_Key2 },
-                    new ThrotleComponentInput { ThrotleAxis = RewiredActions.Vehicle_Throttle },
-                    new XEBrakesComponentInput { BrakeAxis = RewiredActions.Vehicle_Brake, ParkingBrakeId = RewiredActions.Vehicle_HandbrakeParking },
-                    new XEGearComponentInput(),
-                    new DozerSidewaysComponentInput(),
-                    new DozerBladeComponentInput(),
-                    new RipperComponentInput(),
-                });
-                root.AddComponent<StateLog>();
-                root.AddComponent<EncapsulateColliderUtility>();
-            });
-            yield return Pieces(prefab, SkidSteer, UserVehicleId.CAT_246, SkidSteerPhysics, root =>
-            {
-                SetField(root.AddComponent<ConfigurableInput>(), "inputModules", new BaseInputModule[]
-                {
-                    new VehicleKeyInput { key1Button = RewiredActions.Vehicle_Key1, key2Button = RewiredActions.Vehicle_Key2 },
-                    new ThrotleComponentInput { ThrotleAxis = RewiredActions.Vehicle_Throttle },
-                    new XEBrakesComponentInput { BrakeAxis = RewiredActions.Vehicle_Brake, ParkingBrakeId = RewiredActions.Vehicle_HandbrakeParking },
-                    new TracksComponentInput(),
-                    new WheelLoaderComponentInput(),
-                });
-                root.AddComponent<StateLog>();
-                root.AddComponent<EncapsulateColliderUtility>();
-            });
+            yield return Pieces(prefab, Excavator, UserVehicleId.CAT_374, ExcavatorPhysics,
+                Rig(new ExcavatorComponentInput(), new TracksComponentInput()));
+            yield return Pieces(prefab, WheelLoader, UserVehicleId.CAT_982XE, WheelLoaderPhysics,
+                Rig(new XEThrottleComponentInput { ThrottleAxis = RewiredActions.Vehicle_Throttle }, XEBrakesInput(),
+                    new XEGearComponentInput(), new SteerComponentInput { WheelAxis = RewiredActions.Vehicle_Wheel },
+                    new WheelLoaderComponentInput()));
+            yield return Pieces(prefab, Dozer, UserVehicleId.CAT_D6XE, DozerPhysics,
+                Rig(new ThrotleComponentInput { ThrotleAxis = RewiredActions.Vehicle_Throttle }, XEBrakesInput(),
+                    new XEGearComponentInput(), new DozerSidewaysComponentInput(), new DozerBladeComponentInput(),
+                    new RipperComponentInput()));
+            yield return Pieces(prefab, SkidSteer, UserVehicleId.CAT_246, SkidSteerPhysics,
+                Rig(new ThrotleComponentInput { ThrotleAxis = RewiredActions.Vehicle_Throttle }, XEBrakesInput(),
+                    new TracksComponentInput(), new WheelLoaderComponentInput()));
         }
+
+        // The machine's root: its input rig (the key, then the machine's own modules), the log of its state and its size
+        static System.Action<GameObject> Rig(params BaseInputModule[] modules) => root =>
+        {
+            SetField(root.AddComponent<ConfigurableInput>(), "inputModules", modules.Prepend(
+                new VehicleKeyInput { key1Button = RewiredActions.Vehicle_Key1, key2Button = RewiredActions.Vehicle_Key2 }).ToArray());
+            root.AddComponent<StateLog>();
+            root.AddComponent<EncapsulateColliderUtility>();
+        };
+
+        static XEBrakesComponentInput XEBrakesInput() =>
+            new XEBrakesComponentInput { BrakeAxis = RewiredActions.Vehicle_Brake, ParkingBrakeId = RewiredActions.Vehicle_HandbrakeParking };
 
         // The CAT 374 tracked excavator: the chassis rolls on its two sprockets, driven through the torque converter,
         // the gear of the throttle wheel and a clutch and gear a side; the upper structure swings on a hinge, and the
