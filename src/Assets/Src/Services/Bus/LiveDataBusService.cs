@@ -88,11 +88,20 @@ namespace TellaDor.Services
             }
         }
 
+        /// <summary>Each writer writes its values; one whose component cannot give them is logged and stops writing.</summary>
         private void Update()
         {
-            foreach (IBusWriter writer in writers)
+            foreach (IBusWriter writer in writers.ToArray())
             {
-                writer.Write();
+                try
+                {
+                    writer.Write();
+                }
+                catch (Exception e)
+                {
+                    UnityEngine.Debug.LogError("LiveDataBusService " + writer.GetType().Name + " stops writing: " + e.Message);
+                    writers.Remove(writer);
+                }
             }
         }
 
