@@ -36,6 +36,7 @@ namespace Host
                 Resources.Register("ProductService", ProductService());
                 RegisterTelemetry();
             }
+            Vehicles.NewSimulation();
             if (exercise.TryGetValue("SCENARIO", out var scenario))
                 SceneManager.RegisterScene(scenario, () => new GameObject(scenario + " Terrain"));
         }

@@ -79,9 +79,10 @@ namespace Host
 
             foreach (string machine in new[] { Vehicles.Machine, Vehicles.Forklift })
             {
-                foreach (string piece in new[] { "Root", "Physics", "CameraPivot" })
+                foreach (string piece in new[] { "Root", "Physics", "CameraPivot", "Lights" })
                 {
                     var go = Resources.Load<GameObject>("Vehicles/" + machine + "/" + piece);
+                    if (go == null) continue;
                     go.AddComponent<ReplayIdentity>().prefabName = go.name;
                     go.AddComponent<RegistrableIdentity>().registryTypes.Add(RegistryType.Replay);
                 }

@@ -26,6 +26,7 @@ namespace TellaDor.Services
         [InjectOptional] private ITrafficService trafficService;
         [Inject] private TellaDor.Configuration.IConfiguration configuration;
         [Inject] private IContextService contextService;
+        [InjectOptional] private IVehicleLightsController lightsController;
 
         public override event ServiceReady OnServiceReady;
         public override event ServiceInitializationFailed OnServiceFailed;
@@ -61,6 +62,11 @@ namespace TellaDor.Services
             Add(SceneryCargoManagerWriter.Create(this, deformableTerrains));
             if (environmentService != null) Add(EnvironmentWriter.Create(this, environmentService));
             if (trafficService != null) Add(TrafficWriter.Create(this, trafficService, configuration, contextService));
+            if (lightsController != null)
+            {
+                Add(LightsWriter.Create(this, lightsController));
+                Add(ExtendedLightsWriter.Create(this, vehicleService, lightsController));
+            }
 
             UnityEngine.Debug.Log("LiveDataBusService " + writers.Count + " writers: " + string.Join(", ", writers.Select(writer => writer.GetType().Name)));
             IsServiceReady = true;
