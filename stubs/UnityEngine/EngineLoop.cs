@@ -167,6 +167,16 @@ namespace UnityEngine
             return methods[(type, name)] = m;
         }
 
+        /// <summary>Calls a named method of one argument on a behaviour, as StartCoroutine(name, value) does.</summary>
+        internal static object Call(MonoBehaviour mb, string name, object value)
+        {
+            MethodInfo m = null;
+            for (var t = mb.GetType(); t != null && m == null; t = t.BaseType)
+                m = t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)
+                    .FirstOrDefault(method => method.Name == name && method.GetParameters().Length == 1);
+            return m?.Invoke(mb, new[] { value });
+        }
+
         /// <summary>Calls a message or named method on a behaviour; an exception is logged, as Unity does, and the loop goes on.</summary>
         internal static object Call(MonoBehaviour mb, string name)
         {

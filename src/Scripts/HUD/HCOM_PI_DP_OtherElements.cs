@@ -1,5 +1,4 @@
 using DG.Tweening;
-using TellaDor.Logging;
 using TellaDor.Services.Telemetry;
 using UnityEngine;
 using UnityEngine.UI;

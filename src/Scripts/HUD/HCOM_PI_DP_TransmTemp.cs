@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using TellaDor.Logging;
 using TellaDor.Services;
 using TellaDor.Services.Telemetry;
 using VehicleDatabase;

@@ -31,52 +31,52 @@ namespace TellaDor.HUD
             
             if (_descriptor.BatteryEnabledImage != null)
             {
-                AddSprite(Services.Telemetry.TelemetryId.BatteryEnabled, _descriptor.BatteryEnabledImage);
+                AddSprite(TellaDor.Services.Telemetry.TelemetryId.BatteryEnabled, _descriptor.BatteryEnabledImage);
             }
 
             if (_descriptor.BatteryActiveImage != null)
             {
-                AddSprite(Services.Telemetry.TelemetryId.BatteryEnabled, _descriptor.BatteryActiveImage);
+                AddSprite(TellaDor.Services.Telemetry.TelemetryId.BatteryEnabled, _descriptor.BatteryActiveImage);
             }
 
             if (_descriptor.KeyEnabledImage != null)
             {
-                AddSprite(Services.Telemetry.TelemetryId.BatteryEnabled, _descriptor.KeyEnabledImage);
+                AddSprite(TellaDor.Services.Telemetry.TelemetryId.BatteryEnabled, _descriptor.KeyEnabledImage);
             }
 
             if (_descriptor.KeyActiveImage != null)
             {
-                AddSprite(Services.Telemetry.TelemetryId.DashboardSwitch, _descriptor.KeyActiveImage);
+                AddSprite(TellaDor.Services.Telemetry.TelemetryId.DashboardSwitch, _descriptor.KeyActiveImage);
             }
 
             if (_descriptor.BlinkCodeImage != null)
             {
-                AddSprite(Services.Telemetry.TelemetryId.LedBlink, _descriptor.BlinkCodeImage);
+                AddSprite(TellaDor.Services.Telemetry.TelemetryId.LedBlink, _descriptor.BlinkCodeImage);
             }
 
             if (_descriptor.TermoIgnitionImage != null)
             {
-                AddSprite(Services.Telemetry.TelemetryId.LedSolen, _descriptor.TermoIgnitionImage);
+                AddSprite(TellaDor.Services.Telemetry.TelemetryId.LedSolen, _descriptor.TermoIgnitionImage);
             }
 
             if (_descriptor.HandBrakeImage != null)
             {
-                AddSprite(Services.Telemetry.TelemetryId.HandBrake, _descriptor.HandBrakeImage);
+                AddSprite(TellaDor.Services.Telemetry.TelemetryId.HandBrake, _descriptor.HandBrakeImage);
             }
 
             if (_descriptor.ABSFailure != null)
             {
-                AddSprite(Services.Telemetry.TelemetryId.LedAbs, _descriptor.ABSFailure);
+                AddSprite(TellaDor.Services.Telemetry.TelemetryId.LedAbs, _descriptor.ABSFailure);
             }
             
             if (_descriptor.ABSEnabledImage != null)
             {
-                AddSprite(Services.Telemetry.TelemetryId.DashboardSwitch, _descriptor.ABSEnabledImage);
+                AddSprite(TellaDor.Services.Telemetry.TelemetryId.DashboardSwitch, _descriptor.ABSEnabledImage);
             }
             
             if (_descriptor.ABSActiveImage != null)
             {
-                AddSprite(Services.Telemetry.TelemetryId.AbsInput, _descriptor.ABSActiveImage);
+                AddSprite(TellaDor.Services.Telemetry.TelemetryId.AbsInput, _descriptor.ABSActiveImage);
             }
         }
 
@@ -84,19 +84,19 @@ namespace TellaDor.HUD
         {
             if (_descriptor.BatteryEnabledImage != null && _descriptor.KeyEnabledImage != null)
             {
-                if (_telemetryService.TryGetValue(Services.Telemetry.TelemetryId.BatteryEnabled, out var batteryEnabled))
+                if (_telemetryService.TryGetValue(TellaDor.Services.Telemetry.TelemetryId.BatteryEnabled, out var batteryEnabled))
                 {
                     if (_batteryEnabledValue != batteryEnabled)
                     {
                         _batteryEnabledValue = batteryEnabled;
-                        ApplyOnPanel(Services.Telemetry.TelemetryId.BatteryEnabled, _batteryEnabledValue);
+                        ApplyOnPanel(TellaDor.Services.Telemetry.TelemetryId.BatteryEnabled, _batteryEnabledValue);
                     }
                 }
             }
 
             if (_descriptor.KeyActiveImage != null)
             {
-                if (_telemetryService.TryGetValue(Services.Telemetry.TelemetryId.DashboardSwitch, out var keyActive))
+                if (_telemetryService.TryGetValue(TellaDor.Services.Telemetry.TelemetryId.DashboardSwitch, out var keyActive))
                 {
                     var tempKeyState = keyActive == 1;
 
@@ -112,7 +112,7 @@ namespace TellaDor.HUD
                     if (_keyActiveValue != tempKeyState)
                     {
                         _keyActiveValue = tempKeyState;
-                        ApplyOnPanel(Services.Telemetry.TelemetryId.DashboardSwitch, keyActive);
+                        ApplyOnPanel(TellaDor.Services.Telemetry.TelemetryId.DashboardSwitch, keyActive);
 
                         if (!_keyActiveValue)
                         {
@@ -122,9 +122,9 @@ namespace TellaDor.HUD
                             _ledBlinkValue = 0f;
                             _ledSolenValue = 0f;
 
-                            ApplyOnPanel(Services.Telemetry.TelemetryId.LedBlink, _ledBlinkValue);
-                            ApplyOnPanel(Services.Telemetry.TelemetryId.LedSolen, _ledSolenValue);
-                            ApplyOnPanel(Services.Telemetry.TelemetryId.LedAbs, _ledAbsValue);
+                            ApplyOnPanel(TellaDor.Services.Telemetry.TelemetryId.LedBlink, _ledBlinkValue);
+                            ApplyOnPanel(TellaDor.Services.Telemetry.TelemetryId.LedSolen, _ledSolenValue);
+                            ApplyOnPanel(TellaDor.Services.Telemetry.TelemetryId.LedAbs, _ledAbsValue);
                         }
                     }
                 }
@@ -132,7 +132,7 @@ namespace TellaDor.HUD
 
             if (_descriptor.KeyToggle != null)
             {
-                if (_telemetryService.TryGetValue(Services.Telemetry.TelemetryId.KeyInputState, out var keyInputState))
+                if (_telemetryService.TryGetValue(TellaDor.Services.Telemetry.TelemetryId.KeyInputState, out var keyInputState))
                 {
                     var tempState = keyInputState == 1;
                     if (_keyInputState != tempState)
@@ -146,7 +146,7 @@ namespace TellaDor.HUD
 
             if (_descriptor.ABSToggle != null)
             {
-                if (_telemetryService.TryGetValue(Services.Telemetry.TelemetryId.AbsInput, out var absInput))
+                if (_telemetryService.TryGetValue(TellaDor.Services.Telemetry.TelemetryId.AbsInput, out var absInput))
                 {
                     var tempAbsInput = absInput == 1;
                     if (_absInput != tempAbsInput || _absKeyValue != absInput)
@@ -154,14 +154,14 @@ namespace TellaDor.HUD
                         _absInput = tempAbsInput;
                         SetTelemetryParam(_descriptor.ABSToggle, _absInput);
                         _absKeyValue = _absInput && _keyActiveValue ? 1f : 0f;
-                        ApplyOnPanel(Services.Telemetry.TelemetryId.AbsInput, _absKeyValue);
+                        ApplyOnPanel(TellaDor.Services.Telemetry.TelemetryId.AbsInput, _absKeyValue);
                     }
 
                 }
             }
         }
         
-        protected override void ApplyOnPanel(Services.Telemetry.TelemetryId id, float value)
+        protected override void ApplyOnPanel(TellaDor.Services.Telemetry.TelemetryId id, float value)
         {
             var on = ((bool) ParseDataToT(value, typeof(bool)));
             foreach (var img in sprites[id])
@@ -174,48 +174,48 @@ namespace TellaDor.HUD
         {
             if (_descriptor.BlinkCodeImage != null)
             {
-                if (_telemetryService.TryGetValue(Services.Telemetry.TelemetryId.LedBlink, out var ledBlink))
+                if (_telemetryService.TryGetValue(TellaDor.Services.Telemetry.TelemetryId.LedBlink, out var ledBlink))
                 {
                     if (_ledBlinkValue != ledBlink)
                     {
                         _ledBlinkValue = ledBlink;
-                        ApplyOnPanel(Services.Telemetry.TelemetryId.LedBlink, _ledBlinkValue);
+                        ApplyOnPanel(TellaDor.Services.Telemetry.TelemetryId.LedBlink, _ledBlinkValue);
                     }
                 }
             }
 
             if (_descriptor.TermoIgnitionImage != null)
             {
-                if (_telemetryService.TryGetValue(Services.Telemetry.TelemetryId.LedSolen, out var ledSolen))
+                if (_telemetryService.TryGetValue(TellaDor.Services.Telemetry.TelemetryId.LedSolen, out var ledSolen))
                 {
                     if (_ledSolenValue != ledSolen)
                     {
                         _ledSolenValue = ledSolen;
-                        ApplyOnPanel(Services.Telemetry.TelemetryId.LedSolen, _ledSolenValue);
+                        ApplyOnPanel(TellaDor.Services.Telemetry.TelemetryId.LedSolen, _ledSolenValue);
                     }
                 }
             }
             
             if (_descriptor.HandBrakeImage != null)
             {
-                if (_telemetryService.TryGetValue(Services.Telemetry.TelemetryId.HandBrake, out var handBrake))
+                if (_telemetryService.TryGetValue(TellaDor.Services.Telemetry.TelemetryId.HandBrake, out var handBrake))
                 {
                     if (_handBrakeValue != handBrake)
                     {
                         _handBrakeValue = handBrake;
-                        ApplyOnPanel(Services.Telemetry.TelemetryId.HandBrake, _handBrakeValue);
+                        ApplyOnPanel(TellaDor.Services.Telemetry.TelemetryId.HandBrake, _handBrakeValue);
                     }
                 }
             }
 
             if (_descriptor.ABSFailure != null)
             {
-                if (_telemetryService.TryGetValue(Services.Telemetry.TelemetryId.LedAbs, out var ledAbs))
+                if (_telemetryService.TryGetValue(TellaDor.Services.Telemetry.TelemetryId.LedAbs, out var ledAbs))
                 {
                     if (_ledAbsValue != ledAbs)
                     {
                         _ledAbsValue = ledAbs == 1 && _keyActiveValue ? 1f : 0f;
-                        ApplyOnPanel(Services.Telemetry.TelemetryId.LedAbs, _ledAbsValue);
+                        ApplyOnPanel(TellaDor.Services.Telemetry.TelemetryId.LedAbs, _ledAbsValue);
                     }
                 }
             }

@@ -1,3 +1,4 @@
+using TellaDor.Services;
 using UnityEngine;
 
 namespace TellaDor.HUD

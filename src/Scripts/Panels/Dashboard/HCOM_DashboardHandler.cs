@@ -1,3 +1,4 @@
+using TellaDor.Services;
 using Zenject;
 
 namespace TellaDor.HUD

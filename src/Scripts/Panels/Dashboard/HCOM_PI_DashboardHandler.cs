@@ -24,7 +24,7 @@ namespace TellaDor.HUD
         protected override void Update()
         {
             base.Update();
-            if (_telemetryService.TryGetValue(Services.Telemetry.TelemetryId.PositionLights, out float position))
+            if (_telemetryService.TryGetValue(TellaDor.Services.Telemetry.TelemetryId.PositionLights, out float position))
             {
                 bool isPositionLights = position == 1;
                 if (_isPositionLights != isPositionLights)
@@ -35,7 +35,7 @@ namespace TellaDor.HUD
                 }
             }
 
-            if (_telemetryService.TryGetValue(Services.Telemetry.TelemetryId.DipLights, out float dip))
+            if (_telemetryService.TryGetValue(TellaDor.Services.Telemetry.TelemetryId.DipLights, out float dip))
             {
                 bool isDipLights = dip == 1;
                 if (_isDipLights != isDipLights)
@@ -46,7 +46,7 @@ namespace TellaDor.HUD
                 }
             }
 
-            if (_telemetryService.TryGetValue(Services.Telemetry.TelemetryId.HighBeam, out float high))
+            if (_telemetryService.TryGetValue(TellaDor.Services.Telemetry.TelemetryId.HighBeam, out float high))
             {
                 bool isBeamLights = high == 1;
                 if (_isBeamLights != isBeamLights)

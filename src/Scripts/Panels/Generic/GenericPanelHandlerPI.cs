@@ -112,7 +112,7 @@ namespace TellaDor.HUD
         /// </summary>
         /// <returns>The value.</returns>
         /// <param name="id">Identifier.</param>
-        protected T GetValue<T>(TelemetryId id, T defaultValue)
+        protected T GetValue<T>(TelemetryId id, T defaultValue = default)
         {
             if (_telemetryService.TryGetValue(id, out float data))
             {

@@ -107,7 +107,7 @@ namespace TellaDor.HUD
             while (true)
             {
                 destinationValue = KeepAngleInBounds(CalculateRotation(needle, CalculateNeedleValue(needle, needleValue)));
-                yield return Services.CoroutineUtils.WaitForTheNextFrame();
+                yield return TellaDor.Services.CoroutineUtils.WaitForTheNextFrame();
 
                 if (Math.Abs(destinationValue - currentValue) < 0.1f)
                 {
@@ -128,7 +128,7 @@ namespace TellaDor.HUD
             while (true)
             {
                 destinationValue = CalculateRotation(needle, CalculateNeedleValue(needle, needleValue));
-                yield return Services.CoroutineUtils.WaitForTheNextFrame();
+                yield return TellaDor.Services.CoroutineUtils.WaitForTheNextFrame();
 
                 if (Math.Abs(destinationValue - currentValue) < 0.1f)
                 {
@@ -154,7 +154,7 @@ namespace TellaDor.HUD
             while (Math.Abs(destinationValue - currentValue) > 0.1f)
             {
                 destinationValue = CalculateRotation(needle, CalculateNeedleValue(needle, value));
-                yield return Services.CoroutineUtils.WaitForTheNextFrame();
+                yield return TellaDor.Services.CoroutineUtils.WaitForTheNextFrame();
 
                 if (Math.Abs(destinationValue - currentValue) < 0.1f)
                 {
@@ -180,7 +180,7 @@ namespace TellaDor.HUD
             while (Math.Abs(destinationValue - currentValue) > 0.1f)
             {
                 destinationValue = CalculateRotation(needle, CalculateNeedleValue(needle, value));
-                yield return Services.CoroutineUtils.WaitForTheNextFrame();
+                yield return TellaDor.Services.CoroutineUtils.WaitForTheNextFrame();
                 currentValue = Mathf.Lerp(currentValue, destinationValue, ((needle.Velocity != 0f) ? needle.Velocity : NeedleVelocity) * Time.deltaTime);
                 SetRotation(needle.Pivot, currentValue);
             }

@@ -6,6 +6,9 @@ namespace TellaDor.Services
         public DataBusKey Key { get; private set; }
         public object Value { get; private set; }
 
+        /// <summary>The key, by the name that the bus's readers use.</summary>
+        public DataBusKey Id => Key;
+
         public DataBusObject(DataBusKey key, object value)
         {
             Key = key;

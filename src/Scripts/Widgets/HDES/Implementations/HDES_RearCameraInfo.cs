@@ -1,5 +1,4 @@
 using TellaDor.HUD.Services;
-using TellaDor.Utils;
 using System.Collections.Generic;
 using UnityEngine;
 using Zenject;

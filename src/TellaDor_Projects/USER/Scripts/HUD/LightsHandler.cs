@@ -20,7 +20,7 @@ namespace TellaDor.HUD
 
         private Descriptor _descriptor;
 
-        private Services.ICoroutineService _coroutineService;
+        private TellaDor.Services.ICoroutineService _coroutineService;
 
         private const float BlinkRate = 0.3f;
         private bool _isLeftBlinking;
@@ -34,7 +34,7 @@ namespace TellaDor.HUD
         public bool IsInitialAnimation { get; set; }
         public bool EngineRunningExists { get; set; }
 
-        public LightsHandler(HDES_TP_Lights descriptor, Services.ICoroutineService coroutineService)
+        public LightsHandler(HDES_TP_Lights descriptor, TellaDor.Services.ICoroutineService coroutineService)
         {
             _descriptor = new Descriptor()
             {
@@ -50,7 +50,7 @@ namespace TellaDor.HUD
             _coroutineService = coroutineService;
         }
 
-        public LightsHandler(HDES_LMVLights descriptor, Services.ICoroutineService coroutineService)
+        public LightsHandler(HDES_LMVLights descriptor, TellaDor.Services.ICoroutineService coroutineService)
         {
             _descriptor = new Descriptor()
             {
@@ -64,7 +64,7 @@ namespace TellaDor.HUD
             _coroutineService = coroutineService;
         }
 
-        public LightsHandler(HDES_BP_Lights descriptor, Services.ICoroutineService coroutineService)
+        public LightsHandler(HDES_BP_Lights descriptor, TellaDor.Services.ICoroutineService coroutineService)
         {
             _descriptor = new Descriptor()
             {
@@ -196,7 +196,7 @@ namespace TellaDor.HUD
             {
                 lastStatus = !lastStatus;
                 SetActive(_descriptor.Warning, lastStatus);
-                yield return Services.CoroutineUtils.WaitForSeconds(blinkRate);
+                yield return TellaDor.Services.CoroutineUtils.WaitForSeconds(blinkRate);
             }
         }
 
@@ -209,7 +209,7 @@ namespace TellaDor.HUD
             {
                 lastStatus = !lastStatus;
                 SetActive(_descriptor.LeftBlinker, lastStatus);
-                yield return Services.CoroutineUtils.WaitForSeconds(blinkRate);
+                yield return TellaDor.Services.CoroutineUtils.WaitForSeconds(blinkRate);
             }
             SetActive(_descriptor.LeftBlinker, false);
         }
@@ -223,7 +223,7 @@ namespace TellaDor.HUD
             {
                 lastStatus = !lastStatus;
                 SetActive(_descriptor.RightBlinker, lastStatus);
-                yield return Services.CoroutineUtils.WaitForSeconds(blinkRate);
+                yield return TellaDor.Services.CoroutineUtils.WaitForSeconds(blinkRate);
             }
             SetActive(_descriptor.RightBlinker, false);
         }

@@ -3,7 +3,6 @@ using UnityEngine;
 using UnityEngine.EventSystems;
 
 using TellaDor.Configuration;
-using TellaDor.Logging;
 using TellaDor.Services;
 using TellaDor.Services.Telemetry;
 

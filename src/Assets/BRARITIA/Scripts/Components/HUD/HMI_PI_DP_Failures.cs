@@ -1,3 +1,4 @@
+using TellaDor.Services;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;

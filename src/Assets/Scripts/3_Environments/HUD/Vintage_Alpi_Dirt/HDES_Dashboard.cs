@@ -1,4 +1,3 @@
-using MyConfigurationSystem;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;

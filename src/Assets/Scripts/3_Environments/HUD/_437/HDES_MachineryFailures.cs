@@ -1,4 +1,3 @@
-using MyConfigurationSystem;
 using Obi;
 using TMPro;
 using UnityEngine.UI;

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using TellaDor.Services.Telemetry;
-using TellaDor.Variables;
 using TMPro;
 using UnityEngine;
 

@@ -1,5 +1,4 @@
 using TellaDor.Services.Telemetry;
-using TellaDor.Variables;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;

@@ -1,7 +1,6 @@
-using TellaDor.cerberusSRA;
 using TellaDor.Services;
 using TellaDor.Services.Telemetry;
-using TellaDor.VehicleDynamics;
+using VehicleDynamics;
 using TMPro;
 using UnityEngine;
 using Zenject;

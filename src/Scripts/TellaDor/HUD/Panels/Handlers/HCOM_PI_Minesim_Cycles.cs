@@ -9,7 +9,6 @@ using VehicleDatabase;
 using VehicleDynamics;
 using Zenject;
 using Debug = UnityEngine.Debug;
-using TellaDor.Logger;
 
 namespace TellaDor.HUD
 {

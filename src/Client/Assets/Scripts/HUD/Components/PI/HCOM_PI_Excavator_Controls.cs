@@ -58,7 +58,7 @@ namespace TellaDor.HUD
             _telemetryReady = true;
         }
 
-        public virtual void OnTelemetryServiceReady(Services.IService service)
+        public virtual void OnTelemetryServiceReady(TellaDor.Services.IService service)
         {
             _telemetryService.OnServiceReady -= OnTelemetryServiceReady;
             IsIsoSaeMode();

@@ -7,7 +7,6 @@ using UnityEngine.UI.Extensions;
 using VehicleDynamics;
 using Zenject;
 using TMPro;
-using Cinemachine;
 
 namespace TellaDor.HUD
 {

@@ -8,7 +8,6 @@ using UnityEngine.UI.Extensions;
 using VehicleDynamics;
 using Zenject;
 using TMPro;
-using Cinemachine;
 
 namespace TellaDor.HUD
 {

@@ -1,0 +1,99 @@
+using System.Collections.Generic;
+using TellaDor.HUD;
+using UnityEngine;
+using Zenject;
+
+namespace TellaDor.Services
+{
+    /// <summary>
+    /// The HUD's screens on the simulator's monitors, one shown over the other: a screen is a list of screen prefabs
+    /// (<see cref="ScreenReference"/>), created through the container, so that their components are injected, and
+    /// placed on the monitor that each names. Showing a screen puts the one shown before behind it.
+    /// </summary>
+    public abstract class AbstractStateMachineGUIService : MonoService
+    {
+        [SerializeField]
+        protected List<HUDMonitor> monitors = new List<HUDMonitor>();
+
+        [SerializeField]
+        protected List<ScreenReference> screens = new List<ScreenReference>();
+
+        [Inject]
+        protected DiContainer container;
+
+        private readonly Dictionary<string, ProxyScreen> loadedScreens = new Dictionary<string, ProxyScreen>();
+
+        private readonly Stack<ProxyScreen> shownScreens = new Stack<ProxyScreen>();
+
+        public List<HUDMonitor> GetMonitors => monitors;
+
+        public IHScreen CurrentScreen => shownScreens.Count > 0 ? shownScreens.Peek() : null;
+
+        public GameObject CreateScreen(string prefabName)
+        {
+            GameObject prefab = Resources.Load<GameObject>(prefabName);
+            if (prefab == null)
+            {
+                Debug.LogError("GUIService Screen prefab not found: " + prefabName);
+                return null;
+            }
+
+            GameObject screen = container.InstantiatePrefab(prefab);
+            screen.name = prefab.name;
+            screen.transform.SetParent(transform, false);
+            return screen;
+        }
+
+        /// <summary>Shows the screen of that id over the one shown, creating it the first time; false when no screen has that id.</summary>
+        public bool ShowScreen(string id, object screenData)
+        {
+            ScreenReference reference = screens.Find(screen => screen.id == id);
+            if (reference == null)
+            {
+                Debug.LogWarning("GUIService No screen " + id);
+                return false;
+            }
+
+            if (!loadedScreens.TryGetValue(id, out ProxyScreen screen))
+            {
+                screen = new ProxyScreen((IGUIService) this, reference.prefabPath);
+                screen.InitializeScreen();
+                screen.Positionate(monitors);
+                loadedScreens.Add(id, screen);
+                Debug.Log("GUIService Screen " + id + " loaded: " + string.Join(", ", reference.prefabPath));
+            }
+
+            if (shownScreens.Count > 0 && shownScreens.Peek() != screen)
+            {
+                shownScreens.Peek().GoBack();
+            }
+
+            shownScreens.Push(screen);
+            screen.ShowScreen(screenData);
+            return true;
+        }
+
+        /// <summary>Hides the screen shown last and brings the one behind it to the front.</summary>
+        public void HideScreen()
+        {
+            if (shownScreens.Count == 0)
+            {
+                return;
+            }
+
+            shownScreens.Pop().HideScreen();
+            if (shownScreens.Count > 0)
+            {
+                shownScreens.Peek().GoFront();
+            }
+        }
+
+        public static void PositionateInMonitor(Transform screen, int monitorIndex, List<HUDMonitor> monitors)
+        {
+            if (monitors != null && monitorIndex >= 0 && monitorIndex < monitors.Count)
+            {
+                screen.localPosition = monitors[monitorIndex].m_localPosition;
+            }
+        }
+    }
+}

@@ -1,0 +1,11 @@
+using TMPro;
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace TellaDor.HUD
+{
+    public class HDES_PI_140_ArticulationPositionNorm : AbstractHComponentDescriptor
+    {
+        public Needle ArticulationPositionNormNeedle;
+    }
+}

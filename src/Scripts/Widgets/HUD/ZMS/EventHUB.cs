@@ -1,0 +1,43 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace TellaDor.ZMS
+{
+    /// <summary>The event hub: keeps the subscriptions by message type and hands each published message to them.</summary>
+    public class EventHUB : IEventHUB
+    {
+        private readonly Dictionary<Type, List<object>> subscriptions = new Dictionary<Type, List<object>>();
+
+        public Subscription<T> Subscribe<T>(Action<T> action)
+        {
+            if (!subscriptions.TryGetValue(typeof(T), out List<object> list))
+            {
+                subscriptions[typeof(T)] = list = new List<object>();
+            }
+
+            var subscription = new Subscription<T>(action);
+            list.Add(subscription);
+            return subscription;
+        }
+
+        public void UnSubscribe<T>(Subscription<T> subscription)
+        {
+            if (subscriptions.TryGetValue(typeof(T), out List<object> list))
+            {
+                list.Remove(subscription);
+            }
+        }
+
+        public void Publish<T>(T message)
+        {
+            if (subscriptions.TryGetValue(typeof(T), out List<object> list))
+            {
+                foreach (Subscription<T> subscription in list.Cast<Subscription<T>>().ToList())
+                {
+                    subscription.Action(message);
+                }
+            }
+        }
+    }
+}
