@@ -28,6 +28,7 @@ namespace Host
                 Resources.Register("SimulatorFsm", SimulatorFsm());
                 Resources.Register("LoginFsm", LoginFsm());
                 Vehicles.Register(Prefab);
+                Hud.Register(Prefab);
                 Resources.Register("ProductService", ProductService());
             }
             if (exercise.TryGetValue("SCENARIO", out var scenario))

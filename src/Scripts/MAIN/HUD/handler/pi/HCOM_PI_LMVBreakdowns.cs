@@ -1,5 +1,6 @@
 using TellaDor.Services.Telemetry;
 using VehicleDynamics;
+using Breakdown = VehicleDynamics.Breakdown;
 
 namespace TellaDor.HUD
 {
