@@ -11,5 +11,7 @@ namespace VehicleDynamics
         // Whether the results count distances in turns of a wheel of this radius (metres)
         public bool hasDistanceInWheelTurns;
         public float wheelTurningRadius;
+        // The range of the engine temperature gauge
+        public EngineTempSerializedSettings.Settings engineTempSettings = new EngineTempSerializedSettings.Settings();
     }
 }
