@@ -21,9 +21,12 @@ namespace Host
     {
         public const string DumperScreen = "HUD/CAT_775G/Panels";
 
+        static Func<string, GameObject> newPrefab;
+
         public static void Register(Func<string, GameObject> prefab)
         {
-            Resources.Register(DumperScreen, DumperPanels(prefab(DumperScreen)));
+            newPrefab = prefab;
+            RegisterScreen(DumperScreen, DumperPanels);
             foreach (var popup in Enum.GetNames(typeof(EDefaultPopupPrefabs)))
                 Resources.Register(popup, Popup(prefab(popup)));
 
@@ -34,12 +37,20 @@ namespace Host
             Resources.Register(HUDInstaller.GUIServicePrefab, service);
         }
 
-        // The dumper's panels, read from the telemetry (PI) and the data bus. The display screen's clock is left out of
-        // its descriptor: the panel goes without it, as its code allows.
-        static GameObject DumperPanels(GameObject go)
+        /// <summary>Registers a screen prefab under that path: a HUD screen whose panels the action adds, with the log of its widgets.</summary>
+        public static void RegisterScreen(string path, Action<GameObject> panels)
         {
+            var go = newPrefab(path);
             go.AddComponent<HScreen>();
             go.AddComponent<Log>();
+            panels(go);
+            Resources.Register(path, go);
+        }
+
+        // The dumper's panels, read from the telemetry (PI) and the data bus. The display screen's clock is left out of
+        // its descriptor: the panel goes without it, as its code allows.
+        static void DumperPanels(GameObject go)
+        {
             Panel<HDES_PI_RPMSlider, HCOM_PI_RPMSlider>(go, "RPM");
             Panel<HDES_PI_DP_DisplayScreen, HCOM_PI_DP_DisplayScreen>(go, "DisplayScreen", "hourText");
             Panel<HDES_PI_DP_DriveTrainGear, HCOM_PI_DP_DriveTrainGear>(go, "DriveTrainGear");
@@ -50,7 +61,6 @@ namespace Host
             Panel<HDES_PI_DP_PerformanceInfo, HCOM_PI_DP_PerformanceInfo>(go, "DumpBody");
             Panel<HDES_PI_DP_Breakdowns, HCOM_PI_DP_Breakdowns>(go, "Breakdowns");
             Panel<HDES_DP_Failures, DPFailuresHandler>(go, "Indicators");
-            return go;
         }
 
         // A popup: its title and message, over the screens.
@@ -61,7 +71,7 @@ namespace Host
         }
 
         /// <summary>A panel of the screen: the descriptor with a uGUI widget for each of its references but the lacking ones, and its component.</summary>
-        static void Panel<TDescriptor, TComponent>(GameObject screen, string name, params string[] lacking)
+        public static void Panel<TDescriptor, TComponent>(GameObject screen, string name, params string[] lacking)
             where TDescriptor : AbstractHComponentDescriptor where TComponent : AbstractHComponent
         {
             var go = new GameObject(name);
@@ -109,7 +119,7 @@ namespace Host
             return widget;
         }
 
-        /// <summary>Logs the screen's widgets once a simulated second, as the trainee would read them: texts, sliders, needles' angles and the indicators that are lit.</summary>
+        /// <summary>Logs the screen's widgets once a simulated second, as the trainee would read them: the texts shown, sliders, needles' angles and the indicators that are lit.</summary>
         public class Log : MonoBehaviour
         {
             int second;
@@ -128,8 +138,8 @@ namespace Host
             {
                 switch (widget)
                 {
-                    case TMP_Text text: return text.text == null ? null : name + " '" + text.text.Replace("<mspace=0.47em>", "").Replace("</mspace>", "") + "'";
-                    case Text text: return text.text == null ? null : name + " '" + text.text + "'";
+                    case TMP_Text text: return string.IsNullOrEmpty(text.text) ? null : name + " '" + text.text.Replace("<mspace=0.47em>", "").Replace("</mspace>", "") + "'";
+                    case Text text: return string.IsNullOrEmpty(text.text) ? null : name + " '" + text.text + "'";
                     case Slider slider: return string.Format(CultureInfo.InvariantCulture, "{0} {1:0.##}", name, slider.value);
                     case Image image: return image.color.a > 0f ? name : null;
                     case AbstractHComponentDescriptor.Needle needle when needle.Pivot != null:
