@@ -63,10 +63,18 @@ namespace Host
             Panel<HDES_DP_Failures, DPFailuresHandler>(go, "Indicators");
         }
 
-        // A popup: its title and message, over the screens.
+        // A popup: its title and message, over the screens, and its buttons, which answer with their signals.
         static GameObject Popup(GameObject go)
         {
             Fill(go, go.AddComponent<HDES_Popup>());
+            foreach (DIALOG_SIGNAL signal in Enum.GetValues(typeof(DIALOG_SIGNAL)))
+            {
+                var button = (Button)Widget(go, signal.ToString(), typeof(Button));
+                var dialogButton = button.gameObject.AddComponent<HDialogButton>();
+                dialogButton.DialogSignal = signal;
+                dialogButton.ButtonTitle = (Text)Widget(button.gameObject, "Title", typeof(Text));
+                dialogButton.ButtonTitle.text = signal.ToString();
+            }
             return go;
         }
 

@@ -11,7 +11,8 @@ namespace VehicleDynamics
         // Whether the results count distances in turns of a wheel of this radius (metres)
         public bool hasDistanceInWheelTurns;
         public float wheelTurningRadius;
-        // The range of the engine temperature gauge
+        // The ranges of the speedometer and of the engine temperature gauge
+        public SpeedSerializedSettings.Settings SpeedSettings = new SpeedSerializedSettings.Settings();
         public EngineTempSerializedSettings.Settings engineTempSettings = new EngineTempSerializedSettings.Settings();
     }
 }

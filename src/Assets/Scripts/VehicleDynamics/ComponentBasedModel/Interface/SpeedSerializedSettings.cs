@@ -5,7 +5,7 @@ namespace VehicleDynamics.SpeedSerializedSettings {
     /// The speed settings of a vehicle in the vehicle database (read by its speedometer).
     /// </summary>
     [Serializable]
-    public class Settings
+    public class Settings : DashboardSettings
     {
     }
 }
