@@ -27,9 +27,12 @@ namespace Host
         /// <summary>Starts the boot scene with these exercise parameters, as the login and menus would choose them.</summary>
         public static void Start(Dictionary<string, string> exercise)
         {
+            // No action is held when the exercise starts: the trainee's input device starts at rest
+            Rewired.ReInput.players.GetPlayer(0).ClearActionValues();
             Assets.Register(exercise);
             SceneManager.RegisterScene(SceneName, Build);
             Project.Resolve<IContextService>().ValidateParameters(exercise);
+            Infractions.Start(Project.Resolve<IContextService>());
             SceneManager.LoadScene(SceneName);
         }
 
@@ -54,6 +57,7 @@ namespace Host
             Context.Installers.Add(go.AddComponent<VehicleServicesInstaller>());
             Context.Installers.Add(go.AddComponent<TrainingManagerInstaller>());
             if (TrainingManagerRun.Mode != null) Context.Installers.Add(go.AddComponent<TrainingManagerRun.SceneInstaller>());
+            Infractions.Install(go, Context);
             new GameObject("FsmConfigurator").AddComponent<FsmConfigurator>();
         }
 
