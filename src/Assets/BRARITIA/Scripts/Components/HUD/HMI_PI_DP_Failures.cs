@@ -44,7 +44,7 @@ namespace TellaDor.HUD
             databus.SubscribeOnChangeValue(DataBusKey.EngineRunning, IsEngineRunning);
             databus.SubscribeOnChangeValue(DataBusKey.IgnitionKey, IndicatorsAnimation);
             databus.SubscribeOnChangeValue(DataBusKey.BatteryFailure, ApplyOnPanel);
-            databus.SubscribeOnChangeValue(DataBusKey.MotorOilPressure, ApplyOnPanel);
+            databus.SubscribeOnChangeValue(DataBusKey.LowMotorOilPressure, ApplyOnPanel);
             databus.SubscribeOnChangeValue(DataBusKey.DumpPosition, ApplyOnPanel);
         }
 
@@ -55,7 +55,7 @@ namespace TellaDor.HUD
             databus.UnsubscribeOnChangeValue(DataBusKey.EngineRunning, IsEngineRunning);
             databus.UnsubscribeOnChangeValue(DataBusKey.IgnitionKey, IndicatorsAnimation);
             databus.UnsubscribeOnChangeValue(DataBusKey.BatteryFailure, ApplyOnPanel);
-            databus.UnsubscribeOnChangeValue(DataBusKey.MotorOilPressure, ApplyOnPanel);
+            databus.UnsubscribeOnChangeValue(DataBusKey.LowMotorOilPressure, ApplyOnPanel);
             databus.UnsubscribeOnChangeValue(DataBusKey.DumpPosition, ApplyOnPanel);
         }
 
@@ -70,7 +70,7 @@ namespace TellaDor.HUD
         {
             base.InitDict();
 
-            AddSprite(DataBusKey.MotorOilPressure, _descFailures.EngineOilPressureWarning);
+            AddSprite(DataBusKey.LowMotorOilPressure, _descFailures.EngineOilPressureWarning);
             AddSprite(DataBusKey.BatteryFailure, _descFailures.Battery);
         }
 
@@ -134,7 +134,7 @@ namespace TellaDor.HUD
             SetActive(_descFailures.Battery, this.GetValue(DataBusKey.BatteryFailure, state));
             SetActive(_descFailures.EngineFailure, _isEngineFailure);
             SetActive(_descFailures.TransmissionOilFilterFailure, _isTransmissionOilFilterFailure);
-            SetActive(_descFailures.EngineOilPressureWarning, this.GetValue(DataBusKey.MotorOilPressure, state));
+            SetActive(_descFailures.EngineOilPressureWarning, this.GetValue(DataBusKey.LowMotorOilPressure, state));
             SetActive(_descFailures.TipperPositionFailure, DumpPosition(new DataBusObject(DataBusKey.DumpPosition, this.GetValue(DataBusKey.DumpPosition, 0f))));
             SetActive(_descFailures.AirPressureWarning, _isAirPressureWarning);
             SetActive(_descFailures.WaterOverheating, _isWaterOverheating);
@@ -198,7 +198,7 @@ namespace TellaDor.HUD
 
         bool IsAnyFailure()
         {
-            return _isTransmissionFailure || TryRead(DataBusKey.BatteryFailure) || _isEngineFailure || _isTransmissionOilFilterFailure || TryRead(DataBusKey.MotorOilPressure) || _isAirPressureWarning || _isWaterOverheating;
+            return _isTransmissionFailure || TryRead(DataBusKey.BatteryFailure) || _isEngineFailure || _isTransmissionOilFilterFailure || TryRead(DataBusKey.LowMotorOilPressure) || _isAirPressureWarning || _isWaterOverheating;
         }
 
         IEnumerator Caution()
