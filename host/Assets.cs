@@ -30,6 +30,7 @@ namespace Host
                 Vehicles.Register(Prefab);
                 Hud.Register(Prefab);
                 Infractions.Register(Prefab);
+                Replay.Register(Prefab);
                 Resources.Register("ProductService", ProductService());
             }
             if (exercise.TryGetValue("SCENARIO", out var scenario))

@@ -1,0 +1,98 @@
+using System.Collections.Generic;
+using System.IO;
+using TellaDor;
+using TellaDor.Configuration;
+using TellaDor.Services;
+using TellaDor.SimulatorModes;
+using TellaDor.Services.Registry;
+using TellaDor.Services.Replay;
+using UnityEngine;
+using Zenject;
+
+namespace Host
+{
+    /// <summary>
+    /// The replay's assets that the repo does not hold, built in code: the record service's prefab with the object it
+    /// creates for the scene's recorders, and the replay's marks on the machine's pieces (each piece is a replay object
+    /// that the Replay mode creates again by its resource name; the physics piece lists the AGX bodies whose
+    /// transforms the replay records, the dump body among them).
+    /// </summary>
+    public static class Replay
+    {
+        static IExerciseConfiguration chosen;
+
+        /// <summary>The scene's mode when the host runs the replay (the configuration file's); null otherwise.</summary>
+        public static ISimulatorModes Mode { get; private set; }
+
+        /// <summary>True when the configuration file runs the Replay mode.</summary>
+        public static bool IsReplay(string configurationFile) => Modes(configurationFile).IsReplayMode();
+
+        static ISimulatorModes Modes(string configurationFile) => new ConfiguredSimulatorModes(new ConfigurationFromFile(configurationFile));
+
+        /// <summary>Starts the boot scene in the configuration file's mode: the Replay mode plays the session's recording.</summary>
+        public static void Play(string configurationFile)
+        {
+            Mode = Modes(configurationFile);
+            Boot.Start();
+        }
+
+        /// <summary>Back to the configuration's mode.</summary>
+        public static void Stop() => Mode = null;
+
+        /// <summary>The boot scene's part of the replay's run: its mode.</summary>
+        public class SceneInstaller : MonoInstaller
+        {
+            public override void InstallBindings() => Container.BindInstance(Mode);
+        }
+
+        /// <summary>
+        /// The session and the exercise as the login and menus choose them from the exercise parameters: the session's
+        /// id (SESSION_ID), which names its recording, and the exercise (EXERCISE_ID on SCENARIO), unless one was chosen
+        /// otherwise.
+        /// </summary>
+        public static void ChooseExercise(Dictionary<string, string> exercise)
+        {
+            var context = Boot.Project.Resolve<IContextService>();
+            if (exercise.TryGetValue("SESSION_ID", out var session))
+                context.SetVariableValue("SessionID", session);
+            if (context.CurrentExerciseConfiguration != null && context.CurrentExerciseConfiguration != chosen)
+                return;
+            chosen = exercise.TryGetValue("EXERCISE_ID", out var id) && exercise.TryGetValue("SCENARIO", out var scenario)
+                ? new ExerciseConfiguration(new ExerciseTemplate(id, exercise.TryGetValue("EXERCISE_TYPE", out var type) ? type : id, "") { Scenery = scenario }) { Id = id }
+                : null;
+            context.CurrentExerciseConfiguration = chosen;
+        }
+
+        public static void Register(System.Func<string, GameObject> prefab)
+        {
+            // The project's Temp folder, where the session's recording goes
+            Directory.CreateDirectory("Temp");
+            var serviceRecorder = prefab("ServiceRecorder");
+            serviceRecorder.AddComponent<ReplayIdentity>().prefabName = serviceRecorder.name;
+            Resources.Register(serviceRecorder.name, serviceRecorder);
+            var recordService = prefab(ReplayInstaller.RecordServicePrefab);
+            recordService.AddComponent<RecordService>().serviceRecorder = serviceRecorder;
+            Resources.Register(ReplayInstaller.RecordServicePrefab, recordService);
+            var replayService = prefab(ReplayInstaller.SceneReplayServicePrefab);
+            replayService.AddComponent<SceneReplayService>();
+            Resources.Register(ReplayInstaller.SceneReplayServicePrefab, replayService);
+
+            foreach (string machine in new[] { Vehicles.Machine, Vehicles.Forklift })
+            {
+                foreach (string piece in new[] { "Root", "Physics", "CameraPivot" })
+                {
+                    var go = Resources.Load<GameObject>("Vehicles/" + machine + "/" + piece);
+                    go.AddComponent<ReplayIdentity>().prefabName = go.name;
+                    go.AddComponent<RegistrableIdentity>().registryTypes.Add(RegistryType.Replay);
+                }
+            }
+
+            var physics = Resources.Load<GameObject>("Vehicles/" + Vehicles.Machine + "/Physics");
+            var bodies = new List<Transform>();
+            foreach (var body in physics.GetComponentsInChildren<AGXUnity.RigidBody>(true))
+                bodies.Add(body.transform);
+            physics.AddComponent<AGXMultipleRigidbodiesDescriptor>().Transforms = bodies;
+            physics.AddComponent<DumperVPPDescriptor>().BucketTransform = bodies.Find(body => body.name == "DumpBody");
+        }
+    }
+}
