@@ -21,8 +21,27 @@ namespace TellaDor.Services.Orchestrator
             // The simulator FSM is created in this context, so that its actions reach the orchestrator
             Container.Bind<FsmFactory>().AsSingle();
             // The scene services that ServicesLoaderPlugin initializes, in this order
-            Container.BindInstance(new List<Type> { typeof(TellaDor.Services.Algoryx.IAlgoryxCollisionsService), typeof(IVehicleService), typeof(Infraction.IInfractionService), typeof(ITrainingManagerSceneService) }).WithId("initializationOrder");
+            Container.BindInstance(InitializationOrder()).WithId("initializationOrder");
             BindPlugins();
+        }
+
+        /// <summary>The data bus is a scene service where the machine writes it (DataBusInstaller); the telemetry is one
+        /// outside the training manager (TelemetryInstaller).</summary>
+        private List<Type> InitializationOrder()
+        {
+            var order = new List<Type> { typeof(SceneryService.ISceneryService), typeof(TellaDor.Services.Algoryx.IAlgoryxCollisionsService), typeof(IVehicleService),
+                typeof(EnvironmentService.IEnvironmentService), typeof(IPhysicEnvironmentService), typeof(ITrafficService) };
+            if (!SimMode.IsReplayMode() && !SimMode.IsTrainingManagerMode())
+            {
+                order.Add(typeof(IDataBusService));
+            }
+            if (!SimMode.IsTrainingManagerMode())
+            {
+                order.Add(typeof(Telemetry.ITelemetryService));
+            }
+            order.Add(typeof(Infraction.IInfractionService));
+            order.Add(typeof(ITrainingManagerSceneService));
+            return order;
         }
 
         private void BindPlugins()

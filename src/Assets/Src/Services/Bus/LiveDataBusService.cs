@@ -22,6 +22,10 @@ namespace TellaDor.Services
         [Inject] private IInputService inputService;
         [Inject] private ExerciseTimeManager timeManager;
         [InjectOptional] private IDeformableTerrainsOperationsService deformableTerrains;
+        [InjectOptional] private EnvironmentService.IEnvironmentService environmentService;
+        [InjectOptional] private ITrafficService trafficService;
+        [Inject] private TellaDor.Configuration.IConfiguration configuration;
+        [Inject] private IContextService contextService;
 
         public override event ServiceReady OnServiceReady;
         public override event ServiceInitializationFailed OnServiceFailed;
@@ -55,6 +59,8 @@ namespace TellaDor.Services
             Add(DoorsWriter.Create(this, vehicleService));
             Add(TimeWriter.Create(this, timeManager));
             Add(SceneryCargoManagerWriter.Create(this, deformableTerrains));
+            if (environmentService != null) Add(EnvironmentWriter.Create(this, environmentService));
+            if (trafficService != null) Add(TrafficWriter.Create(this, trafficService, configuration, contextService));
 
             UnityEngine.Debug.Log("LiveDataBusService " + writers.Count + " writers: " + string.Join(", ", writers.Select(writer => writer.GetType().Name)));
             IsServiceReady = true;
@@ -82,11 +88,20 @@ namespace TellaDor.Services
             }
         }
 
+        /// <summary>Each writer writes its values; one whose component cannot give them is logged and stops writing.</summary>
         private void Update()
         {
-            foreach (IBusWriter writer in writers)
+            foreach (IBusWriter writer in writers.ToArray())
             {
-                writer.Write();
+                try
+                {
+                    writer.Write();
+                }
+                catch (Exception e)
+                {
+                    UnityEngine.Debug.LogError("LiveDataBusService " + writer.GetType().Name + " stops writing: " + e.Message);
+                    writers.Remove(writer);
+                }
             }
         }
 
