@@ -8,6 +8,7 @@ using TellaDor.HUD.Services;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
+using Zenject;
 
 namespace Host
 {
@@ -35,6 +36,12 @@ namespace Host
             Vehicles.SetField(gui, "screens", new List<ScreenReference> { new ScreenReference { id = Vehicles.Machine, prefabPath = new[] { DumperScreen } } });
             Vehicles.SetField(gui, "monitors", new List<HUDMonitor> { new HUDMonitor() });
             Resources.Register(HUDInstaller.GUIServicePrefab, service);
+        }
+
+        /// <summary>Adds the HUD's installer to the scene context.</summary>
+        public static void Install(GameObject go, SceneContext context)
+        {
+            context.Installers.Add(go.AddComponent<HUDInstaller>());
         }
 
         /// <summary>Registers a screen prefab under that path: a HUD screen whose panels the action adds, with the log of its widgets.</summary>

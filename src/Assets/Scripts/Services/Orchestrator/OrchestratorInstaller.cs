@@ -41,6 +41,11 @@ namespace TellaDor.Services.Orchestrator
             }
             order.Add(typeof(Infraction.IInfractionService));
             order.Add(typeof(ITrainingManagerSceneService));
+            // The HUD shows the machine's panels from the telemetry
+            if (!SimMode.IsTrainingManagerMode())
+            {
+                order.Add(typeof(IGUIService));
+            }
             return order;
         }
 
