@@ -1,10 +1,8 @@
-using System.Globalization;
 using System.IO;
-using System.Linq;
-using AGXUnity;
 using TellaDor.Services;
-using VehicleDynamics;
+using TellaDor.Services.Registry;
 using UnityEngine;
+using VehicleDynamics;
 using Xunit;
 
 // Group 47: the session recorded in the simulation mode and played back in the Replay mode.
@@ -13,37 +11,29 @@ public class ReplayTests
     static string ReplayMode => Path.Combine(Application.dataPath, "Replay.xml");
     const string Recording = "Temp/replay_1.smkrz";
 
-    // Once the exercise runs, drives the dumper forward for a few seconds and quits, which writes the recording; gives where the chassis ended.
-    static Vector3 RecordADrive()
+    // Once the exercise runs, the trainee's machine is moved 6 m forward in two seconds; then the trainee quits, which
+    // writes the recording. Gives the machine's id and where it ended.
+    static (int id, Vector3 position) RecordADrive()
     {
         Host.Boot.Start();
         var orchestrator = Host.Boot.Context.Container.Resolve<IOrchestrator>();
         for (float end = Time.time + 5f; !orchestrator.OrchestratorReady && Time.time < end; )
             EngineLoop.Frame(Host.Program.FrameStep);
-        var lines = new[] { "0.2 Vehicle_Key1 1", "0.5 Vehicle_Key2 1", "0.8 Vehicle_Key2 0", "1 Gearbox_Neutral 1",
-            "1.1 Gearbox_Neutral 0", "1.2 Gearbox_Drive 1", "1.3 Gearbox_Drive 0", "1.5 Vehicle_Throttle 1", "3.5 Vehicle_Throttle 0" }.Select(l => l.Split(' '));
-        var input = new Host.InputFile(lines.Select(p =>
-            (float.Parse(p[0], CultureInfo.InvariantCulture) + Time.time).ToString(CultureInfo.InvariantCulture) + " " + p[1] + " " + p[2]));
-        for (float end = Time.time + 4f; Time.time < end; EngineLoop.Frame(Host.Program.FrameStep))
-            input.Apply();
-        // The trainee lets go, so that the next run starts from rest
-        foreach (var p in lines)
-            Rewired.ReInput.players.GetPlayer(0).SetActionValue(p[1], 0f);
-        EngineLoop.Frame(Host.Program.FrameStep);
-        Vector3 chassis = Chassis().position;
+        var machine = ((Component)Host.Boot.Context.Container.Resolve<IVehicleService>().MainVehicle).transform;
+        for (int frame = 1; frame <= 120; frame++)
+        {
+            machine.position = new Vector3(0, 0, frame * 0.05f);
+            EngineLoop.Frame(Host.Program.FrameStep);
+        }
+        var recorded = (machine.GetComponent<RegistrableIdentity>().InstanceID, machine.position);
         Host.Boot.Quit();
-        return chassis;
+        return recorded;
     }
 
-    // The chassis of the trainee's machine: the body under its model (the vehicle service's, the replay's graphic vehicle)
-    static Transform Chassis(GameObject machine) => System.Array.Find(machine.GetComponentsInChildren<RigidBody>(), b => b.name == "Chassis").transform;
-    static Transform Chassis() => Chassis(((Component)Host.Boot.Context.Container.Resolve<IVehicleService>().MainVehicle.Dynamics).gameObject);
-
     [Fact]
-    public void TheDumpersDriveIsRecordedAndPlayedBackFrameByFrameToTheRecordingsEnd()
+    public void TheMachinesDriveIsRecordedAndPlayedBackFrameByFrameToTheRecordingsEnd()
     {
-        Vector3 recorded = RecordADrive();
-        Assert.True(recorded.magnitude > 0.5f);
+        var (id, recorded) = RecordADrive();
         Assert.True(File.Exists(Recording));
         using (var log = new LogCapture())
         {
@@ -53,12 +43,12 @@ public class ReplayTests
                 EngineLoop.Run(1f, Host.Program.FrameStep);
                 var replay = Host.Boot.Context.Container.Resolve<ISceneReplayService>();
                 Assert.True(replay.IsPlaying);
-                Transform chassis = Chassis(replay.GraphicVehicles[0]);
-                Assert.True(chassis.position.magnitude < recorded.magnitude);
+                Transform machine = replay.GetReplayObjectById(id).transform;
+                Assert.InRange(machine.position.z, 0.01f, recorded.z - 1f);
                 EngineLoop.Run(replay.LastReplayTime, Host.Program.FrameStep);
                 Assert.False(replay.IsPlaying);
                 Assert.Equal(replay.LastReplayIndex, replay.CurrentReplayIndex);
-                Assert.True(Vector3.Distance(recorded, chassis.position) < 0.2f);
+                Assert.True(Vector3.Distance(recorded, machine.position) < 0.1f, recorded + " " + machine.position);
                 Assert.True(log.Has("The recording ends at frame " + replay.LastReplayIndex));
             }
             finally { Host.Replay.Stop(); }

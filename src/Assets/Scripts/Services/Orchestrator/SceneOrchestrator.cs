@@ -165,6 +165,9 @@ namespace TellaDor.Services.Orchestrator
 
         public void Dispose()
         {
+            // A load in progress goes no further: its plugin is not followed by the next one
+            currentPlugin = null;
+
             if (globalOrchestrator != null)
             {
                 globalOrchestrator.OnInitializationComplete -= HandleGlobalInitializationComplete;
