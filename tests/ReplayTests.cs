@@ -1,9 +1,11 @@
 using System.IO;
 using TellaDor.Services;
 using TellaDor.Services.Registry;
+using TellaDor.Services.Replay;
 using UnityEngine;
 using VehicleDynamics;
 using Xunit;
+using Zenject;
 
 // Group 47: the session recorded in the simulation mode and played back in the Replay mode.
 public class ReplayTests
@@ -80,5 +82,45 @@ public class ReplayTests
             }
             finally { Host.Replay.Stop(); }
         }
+    }
+
+    // A recorder looks at every Rate-th frame and writes only the frames in which its data changed; its player holds
+    // each recorded frame up to the next one. Here the active status of a hierarchy (looked at every third frame).
+    [Fact]
+    public void AHierarchysActiveStatusIsRecordedOnTheFramesItChangesAndPlayedBackUpToTheNext()
+    {
+        GameObject Barrier()
+        {
+            var go = new GameObject("Barrier");
+            go.AddComponent<MultiTag>().Tags.Add(Tags.ReplayMultipleActiveStatus);
+            new GameObject("Arm").transform.SetParent(go.transform);
+            return go;
+        }
+        var recorded = Barrier();
+        var container = new DiContainer();
+        var recording = new ReplayRecordController(recorded, container, false);
+        for (int frame = 0; frame < 10; frame++)
+        {
+            recorded.transform.GetChild(0).gameObject.SetActive(frame < 4);
+            recording.Record(frame);
+        }
+        var file = new MemoryStream();
+        recording.ToFile(new BinaryWriter(file), true);
+
+        file.Position = 0;
+        var reader = new BinaryReader(file);
+        Assert.Equal(ReplayRecordController.ObjectTag, reader.ReadString());
+        reader.ReadString(); reader.ReadInt32(); reader.ReadString(); reader.ReadBoolean();
+        var played = Barrier();
+        var playback = new ReplayPlayController(played, reader, container, 9);
+        var arm = played.transform.GetChild(0).gameObject;
+        Assert.Contains(RecorderID.ACTIVE_MULTIPLE_STATUS, playback.Recorders);
+        Assert.Equal(2, played.GetComponent<ReplayMultipleActiveStatusPlayer>().RecordedFrames);
+        playback.Play(5);
+        Assert.True(arm.activeSelf);
+        playback.Play(6);
+        Assert.False(arm.activeSelf);
+        playback.Play(2);
+        Assert.True(arm.activeSelf);
     }
 }
