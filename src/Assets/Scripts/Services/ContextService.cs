@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Globalization;
+using TellaDor.Services.Infraction;
 using UnityEngine;
 
 namespace TellaDor.Services
@@ -17,6 +18,8 @@ namespace TellaDor.Services
         public IExerciseConfiguration CurrentExerciseConfiguration { get; set; }
         public IStudent CurrentStudent { get; set; } = new BaseStudent();
         public ExerciseResults CurrentExerciseStatistics { get; set; }
+        public InfractionData[] ExerciseInfractions { get; set; }
+        public ExercisePoints ExercisePoints { get; set; }
         public Dictionary<BabelSignal, object> VariablesToBabel { get; } = new Dictionary<BabelSignal, object>();
 
         public void ValidateParameters(Dictionary<string, string> parameters)
