@@ -1,4 +1,5 @@
 using System.IO;
+using System.Linq;
 using TellaDor.Services;
 using TellaDor.Services.Registry;
 using TellaDor.Services.Replay;
@@ -84,6 +85,27 @@ public class ReplayTests
         }
     }
 
+    // Records the object for its frames, changed at each frame by change, writes it as the recording does, and loads
+    // the players of a copy of it from what was written.
+    static ReplayPlayController RecordAndLoad(System.Func<GameObject> make, System.Action<GameObject, int> change, int frames = 10)
+    {
+        var recorded = make();
+        var container = new DiContainer();
+        var recording = new ReplayRecordController(recorded, container, false);
+        for (int frame = 0; frame < frames; frame++)
+        {
+            change(recorded, frame);
+            recording.Record(frame);
+        }
+        var file = new MemoryStream();
+        recording.ToFile(new BinaryWriter(file), true);
+        file.Position = 0;
+        var reader = new BinaryReader(file);
+        Assert.Equal(ReplayRecordController.ObjectTag, reader.ReadString());
+        reader.ReadString(); reader.ReadInt32(); reader.ReadString(); reader.ReadBoolean();
+        return new ReplayPlayController(make(), reader, container, frames - 1);
+    }
+
     // A recorder looks at every Rate-th frame and writes only the frames in which its data changed; its player holds
     // each recorded frame up to the next one. Here the active status of a hierarchy (looked at every third frame).
     [Fact]
@@ -96,31 +118,49 @@ public class ReplayTests
             new GameObject("Arm").transform.SetParent(go.transform);
             return go;
         }
-        var recorded = Barrier();
-        var container = new DiContainer();
-        var recording = new ReplayRecordController(recorded, container, false);
-        for (int frame = 0; frame < 10; frame++)
-        {
-            recorded.transform.GetChild(0).gameObject.SetActive(frame < 4);
-            recording.Record(frame);
-        }
-        var file = new MemoryStream();
-        recording.ToFile(new BinaryWriter(file), true);
-
-        file.Position = 0;
-        var reader = new BinaryReader(file);
-        Assert.Equal(ReplayRecordController.ObjectTag, reader.ReadString());
-        reader.ReadString(); reader.ReadInt32(); reader.ReadString(); reader.ReadBoolean();
-        var played = Barrier();
-        var playback = new ReplayPlayController(played, reader, container, 9);
-        var arm = played.transform.GetChild(0).gameObject;
+        var playback = RecordAndLoad(Barrier, (go, frame) => go.transform.GetChild(0).gameObject.SetActive(frame < 4));
+        var arm = playback.GameObject.transform.GetChild(0).gameObject;
         Assert.Contains(RecorderID.ACTIVE_MULTIPLE_STATUS, playback.Recorders);
-        Assert.Equal(2, played.GetComponent<ReplayMultipleActiveStatusPlayer>().RecordedFrames);
+        Assert.Equal(2, playback.GameObject.GetComponent<ReplayMultipleActiveStatusPlayer>().RecordedFrames);
         playback.Play(5);
         Assert.True(arm.activeSelf);
         playback.Play(6);
         Assert.False(arm.activeSelf);
         playback.Play(2);
         Assert.True(arm.activeSelf);
+    }
+
+    // The dumper's load shows as one of its sand mounds: the recorder (every 15th frame) writes the mound shown when it
+    // changes, and that all are hidden (an emptied dump body) as its own value; the player shows that mound only.
+    [Fact]
+    public void TheDumpBodysLoadIsRecordedAsTheSandMoundShownAndAnEmptiedBodyHidesThemAll()
+    {
+        GameObject DumpBody()
+        {
+            var go = new GameObject("DumpBody");
+            var load = go.AddComponent<LoadHandler>();
+            load.sandMounds = new GameObject[3];
+            for (int i = 0; i < 3; i++)
+            {
+                load.sandMounds[i] = new GameObject("Mound" + i);
+                load.sandMounds[i].transform.SetParent(go.transform);
+            }
+            load.HideSandMound();
+            return go;
+        }
+        // Loaded at frame 10 to the second mound, then emptied at frame 25
+        var playback = RecordAndLoad(DumpBody, (go, frame) =>
+        {
+            if (frame == 10) go.GetComponent<LoadHandler>().SetSandMound(1);
+            if (frame == 25) go.GetComponent<LoadHandler>().HideSandMound();
+        }, 40);
+        var mounds = playback.GameObject.GetComponent<LoadHandler>().sandMounds;
+        Assert.Contains(RecorderID.DUMPER_BUCKET_LOAD, playback.Recorders);
+        playback.Play(20);
+        Assert.Equal(new[] { false, true, false }, mounds.Select(m => m.activeSelf));
+        playback.Play(35);
+        Assert.Equal(new[] { false, false, false }, mounds.Select(m => m.activeSelf));
+        playback.Play(5);
+        Assert.Equal(new[] { false, false, false }, mounds.Select(m => m.activeSelf));
     }
 }
