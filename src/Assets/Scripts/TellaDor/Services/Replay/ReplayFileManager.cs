@@ -47,12 +47,17 @@ namespace TellaDor.Services.Replay
                 string plain = path.Substring(0, path.Length - 1);
                 if (lzma.LzmaUtilDecode(path, plain) != 1)
                 {
+                    File.Delete(plain);
                     throw new InvalidDataException("The recording [" + path + "] could not be decompressed");
                 }
                 path = plain;
             }
 
             reader = new BinaryReader(new MemoryStream(File.ReadAllBytes(path)), Encoding.ASCII);
+            if (path != Path)
+            {
+                File.Delete(path);
+            }
             Version = reader.ReadInt32();
             if (reader.ReadInt32() != HeaderTag)
             {
