@@ -22,6 +22,7 @@ public static class lzma
                 }
                 output.Write(BitConverter.GetBytes(input.Length), 0, 8);
                 coded.WriteTo(output);
+                UnityEngine.Debug.Log("lzma: " + inPath + " (" + input.Length + " bytes) coded into " + outPath + " (" + output.Length + " bytes)");
             }
             return 1;
         }
