@@ -13,7 +13,7 @@ namespace Host
 {
     /// <summary>
     /// The replay's assets that the repo does not hold, built in code: the record service's prefab with the object it
-    /// creates for the scene's recorders, and the replay's marks on the machine's pieces (each piece is a replay object
+    /// creates for the scene's recorders, and the replay's marks on the machine's and the traffic's pieces (each piece is a replay object
     /// that the Replay mode creates again by its resource name; the physics piece lists the AGX bodies whose
     /// transforms the replay records, the dump body among them).
     /// </summary>
@@ -78,14 +78,11 @@ namespace Host
             Resources.Register(ReplayInstaller.SceneReplayServicePrefab, replayService);
 
             foreach (string machine in new[] { Vehicles.Machine, Vehicles.Forklift })
-            {
                 foreach (string piece in new[] { "Root", "Physics", "CameraPivot" })
-                {
-                    var go = Resources.Load<GameObject>("Vehicles/" + machine + "/" + piece);
-                    go.AddComponent<ReplayIdentity>().prefabName = go.name;
-                    go.AddComponent<RegistrableIdentity>().registryTypes.Add(RegistryType.Replay);
-                }
-            }
+                    MarkForReplay("Vehicles/" + machine + "/" + piece);
+            foreach (string traffic in System.Enum.GetNames(typeof(VehicleFactory.TrafficVehicleInfo.Id)))
+                foreach (string piece in new[] { "Root", "Physics", "Model3D" })
+                    MarkForReplay("Traffic/" + traffic + "/" + piece);
 
             var physics = Resources.Load<GameObject>("Vehicles/" + Vehicles.Machine + "/Physics");
             var bodies = new List<Transform>();
@@ -93,6 +90,16 @@ namespace Host
                 bodies.Add(body.transform);
             physics.AddComponent<AGXMultipleRigidbodiesDescriptor>().Transforms = bodies;
             physics.AddComponent<DumperVPPDescriptor>().BucketTransform = bodies.Find(body => body.name == "DumpBody");
+        }
+
+        // A prefab whose instances the replay records, and creates again by its resource name
+        static void MarkForReplay(string resource)
+        {
+            var go = Resources.Load<GameObject>(resource);
+            if (go == null)
+                return;
+            go.AddComponent<ReplayIdentity>().prefabName = resource;
+            go.AddComponent<RegistrableIdentity>().registryTypes.Add(RegistryType.Replay);
         }
     }
 }
