@@ -13,7 +13,7 @@ namespace Host
 {
     /// <summary>
     /// The replay's assets that the repo does not hold, built in code: the record service's prefab with the object it
-    /// creates for the scene's recorders, and the replay's marks on the machine's and the traffic's pieces (each piece is a replay object
+    /// creates for the scene's recorders (the environment's), and the replay's marks on the machine's and the traffic's pieces (each piece is a replay object
     /// that the Replay mode creates again by its resource name; the physics piece lists the AGX bodies whose
     /// transforms the replay records, the dump body among them).
     /// </summary>
@@ -69,6 +69,7 @@ namespace Host
             Directory.CreateDirectory("Temp");
             var serviceRecorder = prefab("ServiceRecorder");
             serviceRecorder.AddComponent<ReplayIdentity>().prefabName = serviceRecorder.name;
+            serviceRecorder.AddComponent<ReplayServicesDescriptor>();
             Resources.Register(serviceRecorder.name, serviceRecorder);
             var recordService = prefab(ReplayInstaller.RecordServicePrefab);
             recordService.AddComponent<RecordService>().serviceRecorder = serviceRecorder;
