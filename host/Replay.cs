@@ -13,7 +13,7 @@ namespace Host
 {
     /// <summary>
     /// The replay's assets that the repo does not hold, built in code: the record service's prefab with the object it
-    /// creates for the scene's recorders (the environment's), and the replay's marks on the machine's and the traffic's pieces (each piece is a replay object
+    /// creates for the scene's recorders (the environment's), and the replay's marks on the machine's pieces (each piece is a replay object
     /// that the Replay mode creates again by its resource name; the physics piece lists the AGX bodies whose
     /// transforms the replay records, the dump body among them).
     /// </summary>
@@ -81,9 +81,6 @@ namespace Host
             foreach (string machine in new[] { Vehicles.Machine, Vehicles.Forklift })
                 foreach (string piece in new[] { "Root", "Physics", "CameraPivot" })
                     MarkForReplay("Vehicles/" + machine + "/" + piece);
-            foreach (string traffic in System.Enum.GetNames(typeof(VehicleFactory.TrafficVehicleInfo.Id)))
-                foreach (string piece in new[] { "Root", "Physics", "Model3D" })
-                    MarkForReplay("Traffic/" + traffic + "/" + piece);
 
             var physics = Resources.Load<GameObject>("Vehicles/" + Vehicles.Machine + "/Physics");
             var bodies = new List<Transform>();
