@@ -29,7 +29,8 @@ namespace TellaDor.Services.Orchestrator
         /// outside the training manager (TelemetryInstaller).</summary>
         private List<Type> InitializationOrder()
         {
-            var order = new List<Type> { typeof(TellaDor.Services.Algoryx.IAlgoryxCollisionsService), typeof(IVehicleService) };
+            var order = new List<Type> { typeof(SceneryService.ISceneryService), typeof(TellaDor.Services.Algoryx.IAlgoryxCollisionsService), typeof(IVehicleService),
+                typeof(EnvironmentService.IEnvironmentService), typeof(IPhysicEnvironmentService), typeof(ITrafficService) };
             if (!SimMode.IsReplayMode() && !SimMode.IsTrainingManagerMode())
             {
                 order.Add(typeof(IDataBusService));
