@@ -23,8 +23,17 @@ namespace Host
         public const string Dozer = "CAT_D6XE";
         public const string SkidSteer = "CAT_246";
 
-        /// <summary>The machines that the exercise's VEHICLE_TYPE may name, besides the dumper and the forklift.</summary>
+        /// <summary>The machines that the exercise's VEHICLE_TYPE may name, besides the dumper and the forklift, each with its lights.</summary>
         static IEnumerable<MotorVehiclePieceCollection> Machines(System.Func<string, GameObject> prefab)
+        {
+            foreach (var machine in MachinePieces(prefab))
+            {
+                machine.lightsPrefab = Lights(prefab, machine.name);
+                yield return machine;
+            }
+        }
+
+        static IEnumerable<MotorVehiclePieceCollection> MachinePieces(System.Func<string, GameObject> prefab)
         {
             yield return Pieces(prefab, Excavator, UserVehicleId.CAT_374, ExcavatorPhysics,
                 Rig(new ExcavatorComponentInput(), new TracksComponentInput()));
