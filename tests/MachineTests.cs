@@ -86,6 +86,19 @@ public class MachineTests
     }
 
     [Fact]
+    public void AMachineWithNoLightsPieceHasNoLightsToTurnOn()
+    {
+        using (var cockpit = new Cockpit(ExerciseWith(Host.Vehicles.Forklift)))
+        {
+            var lights = Host.Boot.Context.Container.Resolve<IVehicleLightsController>();
+            cockpit.Drive(0.3f, "0 Lights_Dipped_Beam_Headlights 1");
+            Assert.True(lights.IsReady);
+            Assert.Null(UnityEngine.Object.FindObjectOfType<VehicleLightsDescriptor>());
+            Assert.False(lights.GetLightStatus(VehicleLightsController.LightID.DippedBeam));
+        }
+    }
+
+    [Fact]
     public void AnInjectedLightsFailureTurnsTheHeadlightsOffUntilRepaired()
     {
         using (var cockpit = new Cockpit())
