@@ -22,11 +22,11 @@ namespace TellaDor.Services
         [Inject] private IInputService inputService;
         [Inject] private ExerciseTimeManager timeManager;
         [InjectOptional] private IDeformableTerrainsOperationsService deformableTerrains;
-        [InjectOptional] private IVehicleLightsController lightsController;
         [InjectOptional] private EnvironmentService.IEnvironmentService environmentService;
         [InjectOptional] private ITrafficService trafficService;
         [Inject] private TellaDor.Configuration.IConfiguration configuration;
         [Inject] private IContextService contextService;
+        [InjectOptional] private IVehicleLightsController lightsController;
 
         public override event ServiceReady OnServiceReady;
         public override event ServiceInitializationFailed OnServiceFailed;
@@ -60,13 +60,13 @@ namespace TellaDor.Services
             Add(DoorsWriter.Create(this, vehicleService));
             Add(TimeWriter.Create(this, timeManager));
             Add(SceneryCargoManagerWriter.Create(this, deformableTerrains));
+            if (environmentService != null) Add(EnvironmentWriter.Create(this, environmentService));
+            if (trafficService != null) Add(TrafficWriter.Create(this, trafficService, configuration, contextService));
             if (lightsController != null)
             {
                 Add(LightsWriter.Create(this, lightsController));
                 Add(ExtendedLightsWriter.Create(this, vehicleService, lightsController));
             }
-            if (environmentService != null) Add(EnvironmentWriter.Create(this, environmentService));
-            if (trafficService != null) Add(TrafficWriter.Create(this, trafficService, configuration, contextService));
 
             UnityEngine.Debug.Log("LiveDataBusService " + writers.Count + " writers: " + string.Join(", ", writers.Select(writer => writer.GetType().Name)));
             IsServiceReady = true;
