@@ -31,6 +31,7 @@ namespace Host
                 Resources.Register("LoginFsm", LoginFsm());
                 Vehicles.Register(Prefab);
                 Hud.Register(Prefab);
+                Screens.Register(Prefab);
                 Scenery.Register(Prefab);
                 Infractions.Register(Prefab);
                 Replay.Register(Prefab);
@@ -100,6 +101,7 @@ namespace Host
             fsm.AddGlobalTransition("StartSimulator", "Session");
             fsm.AddTransition("Session", FsmEvent.Finished.Name, "Load Exercise");
             fsm.AddTransition("Load Exercise", ExerciseStarted, "Exercise");
+            Screens.AddSimulatorStates(fsm);
             go.AddComponent<FsmInjector>();
             return go;
         }
@@ -120,6 +122,7 @@ namespace Host
             fsm.AddState("Identification Failed");
             fsm.AddTransition("Identify", "IDENTIFIED", "Identified");
             fsm.AddTransition("Identify", "IDENTIFICATION FAILED", "Identification Failed");
+            Screens.AddLoginStates(fsm);
             go.AddComponent<FsmInjector>();
             return go;
         }

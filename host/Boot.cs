@@ -78,7 +78,7 @@ namespace Host
             Infractions.Install(go, Context);
             Scenery.Install(go, Context);
             Hud.Install(go, Context);
-            new GameObject("FsmConfigurator").AddComponent<FsmConfigurator>();
+            Screens.Configure(new GameObject("FsmConfigurator").AddComponent<FsmConfigurator>());
         }
 
         /// <summary>The exercise parameters of data/Exercise.xml (or of the given exercise file), by their XML names.</summary>

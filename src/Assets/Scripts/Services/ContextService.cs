@@ -17,6 +17,7 @@ namespace TellaDor.Services
         public Dictionary<string, string> ModifiedExerciseParameteres { get; private set; } = new Dictionary<string, string>();
         public IExerciseConfiguration CurrentExerciseConfiguration { get; set; }
         public IStudent CurrentStudent { get; set; } = new BaseStudent();
+        public IStudent CurrentInstructor { get; set; } = new BaseStudent();
         public ExerciseResults CurrentExerciseStatistics { get; set; }
         public InfractionData[] ExerciseInfractions { get; set; }
         public ExercisePoints ExercisePoints { get; set; }

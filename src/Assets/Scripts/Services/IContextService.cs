@@ -16,6 +16,9 @@ namespace TellaDor.Services
         /// <summary>The trainee of the session (a guest with no name until the login identifies one).</summary>
         IStudent CurrentStudent { get; set; }
 
+        /// <summary>The instructor of the session, as the login identifies one.</summary>
+        IStudent CurrentInstructor { get; set; }
+
         /// <summary>The statistics of the exercise that runs (fuel, speeds, times...), for its results.</summary>
         ExerciseResults CurrentExerciseStatistics { get; }
 

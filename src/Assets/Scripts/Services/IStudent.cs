@@ -4,5 +4,8 @@ namespace TellaDor.Services
     public interface IStudent
     {
         string Name { get; set; }
+
+        /// <summary>The identity number typed at the login (CIP or CPF).</summary>
+        string CIP { get; set; }
     }
 }

@@ -12,6 +12,8 @@ namespace TellaDor.HUD
 
         public IHComponentDescriptor Descriptor { get; private set; }
 
+        public virtual string ComponentID => GetType().Name;
+
         public virtual void InitializeComponent(IHScreen screen, IHComponentDescriptor descriptor)
         {
             ParentScreen = screen;

@@ -1,0 +1,177 @@
+// The screens' flow, an option of the host (a login file as its third argument): the simulator FSM waits in its Login
+// state while the login FSM shows the CIP login screen through the GUI service; the login file types the trainee's
+// CIP into its field and presses its accept button; the CIP login sends its FSM event, the menu is chosen
+// (SelectConfirmMenuAction: free practice) and the simulator FSM goes on to the session and the exercise as without it.
+using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using HutongGames.PlayMaker;
+using TellaDor;
+using TellaDor.HUD;
+using TellaDor.HUD.DataObject;
+using TellaDor.HUD.Services;
+using TellaDor.PlayMaker.Actions;
+using TellaDor.Services;
+using UnityEngine;
+using UnityEngine.UI;
+using Zenject;
+
+namespace Host
+{
+    public static class Screens
+    {
+        public const string StartLogin = "StartLogin";
+        public const string ShowCIPLogin = "SHOW CIP LOGIN";
+        public const string CIPAccepted = "CIP ACCEPTED";
+        public const string ExerciseConfirmed = "EXERCISE CONFIRMED";
+        public const string CIPLoginScreen = "HUD/Login/CIPLogin";
+
+        static Queue<(float time, string step, string value)> steps;
+
+        /// <summary>Whether the file is a login file (the screens' steps) rather than an exercise or a configuration.</summary>
+        public static bool IsLogin(string file) => Path.GetExtension(file) == ".txt";
+
+        /// <summary>Starts the boot scene with the screens' flow, driven by the login file's steps: "time step [value]".</summary>
+        public static void Start(string loginFile) => Start(File.ReadAllLines(loginFile));
+
+        public static void Start(IEnumerable<string> lines)
+        {
+            steps = new Queue<(float, string, string)>(lines
+                .Select(l => l.Trim())
+                .Where(l => l.Length > 0 && !l.StartsWith("#"))
+                .Select(l => l.Split((char[])null, 3, System.StringSplitOptions.RemoveEmptyEntries))
+                .Select(p => (float.Parse(p[0], CultureInfo.InvariantCulture), p[1], p.Length > 2 ? p[2] : string.Empty))
+                .OrderBy(l => l.Item1));
+            Boot.Start();
+        }
+
+        /// <summary>Back to the run without the screens.</summary>
+        public static void Stop() => steps = null;
+
+        /// <summary>The boot scene's part: the simulator FSM starts at its Login state, and the login's steps run.</summary>
+        public static void Configure(FsmConfigurator configurator)
+        {
+            if (steps == null) return;
+            configurator.InitialFsmEventName = StartLogin;
+            new GameObject("LoginSteps").AddComponent<Steps>();
+        }
+
+        /// <summary>The GUI service's login screens: the CIP login, its descriptor's widgets and its component.</summary>
+        public static void Register(System.Func<string, GameObject> prefab)
+        {
+            var gui = Resources.Load<GameObject>(HUDInstaller.GUIServicePrefab).GetComponent<GUIService>();
+            var screens = (List<ScreenReference>)typeof(AbstractStateMachineGUIService)
+                .GetField("screens", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(gui);
+            screens.Add(new ScreenReference { id = CIPLoginScreen, prefabPath = new[] { CIPLoginScreen } });
+            Hud.RegisterScreen(CIPLoginScreen, screen =>
+            {
+                var go = new GameObject("CIPLogin");
+                go.transform.SetParent(screen.transform, false);
+                var descriptor = go.AddComponent<HDES_CIPLogin>();
+                descriptor.CIPInputField = Child<InputField>(go, "CIPInputField");
+                descriptor.UserText = Child<Text>(go, "UserText");
+                descriptor.AcceptButton = Child<Button>(go, "AcceptButton");
+                descriptor.InfoHelpGroup = Child<RectTransform>(go, "InfoHelpGroup").gameObject;
+                descriptor.IncorrectCIPFormat = Child<Text>(go, "IncorrectCIPFormat");
+                descriptor.IncorrectCIPFormat.text = "Locution_CIPFormat";
+                descriptor.IncorrectCIPFormat.gameObject.SetActive(false);
+                descriptor.FsmAcceptEvent = CIPAccepted;
+                go.AddComponent<HCOM_CIPLogin>();
+            });
+        }
+
+        static T Child<T>(GameObject parent, string name) where T : Component
+        {
+            var go = new GameObject(name);
+            go.transform.SetParent(parent.transform, false);
+            return go.GetComponent<T>() ?? go.AddComponent<T>();
+        }
+
+        /// <summary>The simulator FSM's Login state: it hands the login to the login FSM and waits for the exercise's confirmation.</summary>
+        public static void AddSimulatorStates(Fsm fsm)
+        {
+            fsm.AddState("Login", new SendToFsm { Login = true, EventName = ShowCIPLogin });
+            fsm.AddGlobalTransition(StartLogin, "Login");
+            fsm.AddTransition("Login", ExerciseConfirmed, "Session");
+        }
+
+        /// <summary>The login FSM's screens: the CIP login, the menu chosen, the exercise confirmed to the simulator FSM.</summary>
+        public static void AddLoginStates(Fsm fsm)
+        {
+            fsm.AddState("CIP Login", new ShowScreen { ScreenId = CIPLoginScreen, Data = new InfoScreenData { IsStudent = true } });
+            fsm.AddState("Menu", new SelectConfirmMenuAction
+            {
+                ShowFreePracticeScreen = FsmEvent.GetFsmEvent("FREE PRACTICE"),
+                ShowTeachingPlanScreen = FsmEvent.GetFsmEvent("TEACHING PLAN"),
+                IsTeachingPlan = false
+            });
+            fsm.AddState("Free Practice", new SendToFsm { EventName = ExerciseConfirmed });
+            fsm.AddGlobalTransition(ShowCIPLogin, "CIP Login");
+            fsm.AddTransition("CIP Login", CIPAccepted, "Menu");
+            fsm.AddTransition("Menu", "FREE PRACTICE", "Free Practice");
+        }
+
+        /// <summary>Shows a screen of the GUI service with its data, as a state of the login FSM.</summary>
+        public class ShowScreen : FsmStateAction
+        {
+            public string ScreenId;
+            public object Data;
+
+            [Inject]
+            DiContainer container;
+
+            public override void OnEnter()
+            {
+                Debug.Log("Login FSM: " + State.Name + " shows the screen " + ScreenId);
+                container.Resolve<GUIService>().ShowScreen(ScreenId, Data);
+            }
+        }
+
+        /// <summary>Sends an event to the login FSM or to the simulator FSM.</summary>
+        public class SendToFsm : FsmStateAction
+        {
+            public bool Login;
+            public string EventName;
+
+            [Inject]
+            FsmFactory factory;
+
+            public override void OnEnter()
+            {
+                var target = Login ? factory.GetLoginFsm() : factory.GetSimulatorFsm();
+                Debug.Log((Login ? "Login" : "Simulator") + " FSM: " + EventName);
+                target.GetComponent<PlayMakerFSM>().SendEvent(EventName);
+                Finish();
+            }
+        }
+
+        /// <summary>The login file's steps, due in seconds from the start: "CIP text" types into the CIP field, "Accept" presses its button.</summary>
+        class Steps : MonoBehaviour
+        {
+            float start;
+
+            void Start() => start = Time.time;
+
+            void Update()
+            {
+                while (steps != null && steps.Count > 0 && steps.Peek().time <= Time.time - start)
+                {
+                    var (_, step, value) = steps.Dequeue();
+                    var login = FindObjectOfType<HDES_CIPLogin>(true);
+                    if (login == null)
+                    {
+                        Debug.LogError("Login: no CIP login screen for the step " + step);
+                        continue;
+                    }
+                    if (step == "CIP") login.CIPInputField.text = value;
+                    else if (step == "Accept") ((Button)login.AcceptButton).onClick.Invoke();
+                    else Debug.LogError("Login: no step " + step);
+                    Debug.Log($"Login: {step} '{value}': field '{login.CIPInputField.text}', help {(login.InfoHelpGroup.activeSelf ? "shown" : "hidden")}, " +
+                              $"incorrect format {(login.IncorrectCIPFormat.gameObject.activeSelf ? "shown" : "hidden")}, " +
+                              $"student's CIP '{Boot.Project.Resolve<IContextService>().CurrentStudent.CIP}'");
+                }
+            }
+        }
+    }
+}

@@ -1,0 +1,33 @@
+using TellaDor;
+using TellaDor.Services;
+using UnityEngine;
+using Xunit;
+
+// Groups 39-42: the screens around the drive, the instructor's panels, the special screens and the minimap.
+public class ScreensTests
+{
+    static PlayMakerFSM Fsm(string name) => GameObject.Find(name + "(Clone)").GetComponent<PlayMakerFSM>();
+
+    [Fact]
+    public void TheCIPLoginRefusesAnEmptyCIPThenTakesTheTraineesAndTheExerciseStarts()
+    {
+        var context = Host.Boot.Project.Resolve<IContextService>();
+        context.CurrentStudent = new BaseStudent();
+        using (var log = new LogCapture())
+        {
+            Host.Screens.Start(new[] { "0.2 Accept", "0.4 CIP 12345678901", "0.6 Accept" });
+            try
+            {
+                EngineLoop.Run(0.3f, Host.Program.FrameStep);
+                Assert.Equal("CIP Login", Fsm("LoginFsm").ActiveStateName);
+                Assert.Equal("Login", Fsm("SimulatorFsm").ActiveStateName);
+                Assert.True(log.Has("Login: Accept '': field '', help hidden, incorrect format shown"));
+                EngineLoop.Run(2.2f, Host.Program.FrameStep);
+            }
+            finally { Host.Screens.Stop(); }
+            Assert.Equal("12345678901", context.CurrentStudent.CIP);
+            Assert.Equal("Free Practice", Fsm("LoginFsm").ActiveStateName);
+            Assert.Equal("Exercise", Fsm("SimulatorFsm").ActiveStateName);
+        }
+    }
+}
