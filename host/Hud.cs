@@ -14,13 +14,14 @@ namespace Host
 {
     /// <summary>
     /// The HUD's prefabs that the repo does not hold, built in code: the GUI service with its screens, popups and
-    /// monitor; the screen of the trainee's machine, the CAT 775G dumper's instrument panels (each panel a descriptor
-    /// with the uGUI widgets that it references, and the panel's component beside it); the popups. A log on the screen
+    /// monitor; the screens of the machines, the CAT 775G dumper's instrument panels and the forklift's indicators (each
+    /// panel a descriptor with the uGUI widgets that it references, and the panel's component beside it); the popups. A log on the screen
     /// reads its widgets back once a simulated second.
     /// </summary>
     public static class Hud
     {
         public const string DumperScreen = "HUD/CAT_775G/Panels";
+        public const string ForkliftScreen = "HUD/Toyota8FG_AGX/Panels";
 
         static Func<string, GameObject> newPrefab;
 
@@ -28,12 +29,19 @@ namespace Host
         {
             newPrefab = prefab;
             RegisterScreen(DumperScreen, DumperPanels);
+            // The forklift's screen: the Jungheinrich forklifts' indicators (parking brake, turtle mode, dead man, ...)
+            // (an internal class of the program's assembly, that a prefab names as any other script)
+            RegisterScreen(ForkliftScreen, go => Panel<HDES_JungLSP_Indicators>(go, "Indicators", typeof(AbstractHComponent).Assembly.GetType("TellaDor.HUD.HCOM_JungLSP_Indicators")));
             foreach (var popup in Enum.GetNames(typeof(EDefaultPopupPrefabs)))
                 Resources.Register(popup, Popup(prefab(popup)));
 
             var service = prefab(HUDInstaller.GUIServicePrefab);
             var gui = service.AddComponent<GUIService>();
-            Vehicles.SetField(gui, "screens", new List<ScreenReference> { new ScreenReference { id = Vehicles.Machine, prefabPath = new[] { DumperScreen } } });
+            Vehicles.SetField(gui, "screens", new List<ScreenReference>
+            {
+                new ScreenReference { id = Vehicles.Machine, prefabPath = new[] { DumperScreen } },
+                new ScreenReference { id = Vehicles.Forklift, prefabPath = new[] { ForkliftScreen } },
+            });
             Vehicles.SetField(gui, "monitors", new List<HUDMonitor> { new HUDMonitor() });
             Resources.Register(HUDInstaller.GUIServicePrefab, service);
         }
@@ -87,12 +95,16 @@ namespace Host
 
         /// <summary>A panel of the screen: the descriptor with a uGUI widget for each of its references but the lacking ones, and its component.</summary>
         public static void Panel<TDescriptor, TComponent>(GameObject screen, string name, params string[] lacking)
-            where TDescriptor : AbstractHComponentDescriptor where TComponent : AbstractHComponent
+            where TDescriptor : AbstractHComponentDescriptor where TComponent : AbstractHComponent =>
+            Panel<TDescriptor>(screen, name, typeof(TComponent), lacking);
+
+        static void Panel<TDescriptor>(GameObject screen, string name, Type component, params string[] lacking)
+            where TDescriptor : AbstractHComponentDescriptor
         {
             var go = new GameObject(name);
             go.transform.SetParent(screen.transform, false);
             Fill(go, go.AddComponent<TDescriptor>(), lacking);
-            go.AddComponent<TComponent>();
+            go.AddComponent(component);
         }
 
         static void Fill(GameObject go, AbstractHComponentDescriptor descriptor, params string[] lacking)

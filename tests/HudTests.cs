@@ -58,18 +58,23 @@ public class HudTests
     }
 
     [Fact]
-    public void AMachineWithNoScreenRunsItsExerciseWithoutOne()
+    public void TheForkliftsScreenShowsItsIndicatorsFromTheBus()
     {
         var exercise = Host.Boot.LoadExercise();
         exercise["VEHICLE_TYPE"] = Host.Vehicles.Forklift;
-        using (var log = new LogCapture())
-        {
-            Host.Boot.Start(exercise);
-            Drive(3f);
-            Assert.True(log.Has("GUIService No HUD screen for the machine " + Host.Vehicles.Forklift));
-            Assert.True(Gui().IsServiceReady);
-            Assert.Null(Gui().CurrentScreen);
-        }
+        Host.Boot.Start(exercise);
+        Drive(3f);
+        Assert.NotNull(Gui().CurrentScreen);
+        var parkingBrake = Panel<HDES_JungLSP_Indicators>("Indicators").ParkingBreak;
+        // The values that the forklift's ignition and brakes write
+        var bus = Host.Boot.Context.Container.Resolve<IDataBusService>();
+        bus.Write(DataBusKey.IgnitionKey, (int)IgnitionState.Drive);
+        bus.Write(DataBusKey.HandBrake, true);
+        Drive(0.1f);
+        Assert.Equal(1f, parkingBrake.color.a);
+        bus.Write(DataBusKey.HandBrake, false);
+        Drive(0.1f);
+        Assert.Equal(0f, parkingBrake.color.a);
     }
 
     // The haul trucks' panels and the generic rpm slider are the dumper's screen, above.
