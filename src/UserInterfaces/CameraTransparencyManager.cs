@@ -1,7 +1,6 @@
 using TellaDor.RetroSpectivaHUD;
 using System.Collections.Generic;
 using TellaDor.Services.AWSCamera;
-using AWSCamera.WorldSpacePointer;
 using TellaDor.CerberusAWS;
 using DG.Tweening;
 using Rewired;

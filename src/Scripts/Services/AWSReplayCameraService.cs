@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using TellaDor.Services.AWSCamera;
-using AWSCamera.WorldSpacePointer;
 using TellaDor.CerberusAWS;
 using TellaDor.RetroSpectivaHUD;
 using Rewired;

@@ -60,14 +60,14 @@ namespace VehicleDynamics
         /// </summary>
         protected void SubscribeToBus()
         {
-            databus.SubscribeOnChangeValue(TellaDor.Services.DataBusKey.AutomaticGear, HandleAutomaticRearGear);
-            databus.SubscribeOnChangeValue(TellaDor.Services.DataBusKey.Gear, HandleManualRearGear);
+            databus.SubscribeOnChangeValue(DataBusKey.AutomaticGear, HandleAutomaticRearGear);
+            databus.SubscribeOnChangeValue(DataBusKey.Gear, HandleManualRearGear);
         }
 
         protected void UnsubscribeToBus()
         {
-            databus.UnsubscribeOnChangeValue(TellaDor.Services.DataBusKey.AutomaticGear, HandleAutomaticRearGear);
-            databus.UnsubscribeOnChangeValue(TellaDor.Services.DataBusKey.Gear, HandleManualRearGear);
+            databus.UnsubscribeOnChangeValue(DataBusKey.AutomaticGear, HandleAutomaticRearGear);
+            databus.UnsubscribeOnChangeValue(DataBusKey.Gear, HandleManualRearGear);
         }
         
         /// <summary>

@@ -1,3 +1,4 @@
+using AWSCamera = TellaDor.Services.AWSCamera;
 using TellaDor.Services;
 using UnityEngine;
 using UnityEngine.UI;

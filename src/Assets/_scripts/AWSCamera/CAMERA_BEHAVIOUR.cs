@@ -1,0 +1,21 @@
+namespace TellaDor.Services.AWSCamera
+{
+    /// <summary>How a logic camera moves; each value is the event, and the state, of the logic camera's FSM that runs it.</summary>
+    public enum CAMERA_BEHAVIOUR
+    {
+        PARENT,
+        PARENT_FOLLOW,
+        BLOCK_TRANSFORM,
+        CLONE_TRANSFORM,
+        SMOOTH_FOLLOW,
+        ORBITAL,
+        FREE,
+        HEAD_OUT,
+        VR,
+        SIM_DRIVER,
+        SIM_DRIVER_DETACHED,
+        FORK_FOLLOW,
+        BUCKET_FOLLOW,
+        ROTATING_SEAT
+    }
+}

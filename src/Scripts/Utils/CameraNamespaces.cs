@@ -1,0 +1,12 @@
+// Namespaces of the project that the camera files import and that hold nothing those files use: declared so that the
+// imports resolve.
+namespace TellaDor.RetroSpectivaHUD { }
+namespace TellaDor.CerberusAWS { }
+namespace TellaDor.PerformanceAnalysis.Log { }
+namespace Common.Captions { }
+namespace TellaDor.Exercise { }
+namespace TellaDor.Context { }
+namespace SpritesManagement { }
+namespace TellaDor.T2D { }
+namespace VehiclePart.Part { }
+namespace TellaDor.Inputs { }

@@ -1,0 +1,13 @@
+namespace TellaDor.Services
+{
+    /// <summary>Which of the instructor's views a camera change applies to: the instructor's (PI), the observer's (PO), or both.</summary>
+    public enum APPLY_ON_CAMERA
+    {
+        PI_CAMERA,
+        PO_CAMERA,
+        BOTH,
+        PERSPECTIVE_POINT = PI_CAMERA,
+        PROJECTION_OPTIONS = PO_CAMERA,
+        BOTH_PI_AND_PO = BOTH
+    }
+}

@@ -1,0 +1,12 @@
+namespace TellaDor.Services
+{
+    /// <summary>The views that the instructor chooses among.</summary>
+    public enum CAMERA_TYPES
+    {
+        DRIVING_CAMERA,
+        EXTERNAL_CAMERA,
+        FREE_CAMERA,
+        SCENERY_CAMERA,
+        TRAFFIC_CAMERA
+    }
+}

@@ -1,0 +1,5 @@
+namespace TellaDor.Services
+{
+    /// <summary>The observer's view now does, or no longer does, clone the instructor's.</summary>
+    public delegate void CloneViewChanged(bool cloneView);
+}

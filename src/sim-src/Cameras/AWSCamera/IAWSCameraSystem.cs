@@ -1,0 +1,18 @@
+using TellaDor.Services.AWSCamera;
+using UnityEngine;
+
+namespace TellaDor.Services
+{
+    /// <summary>Creates the logic cameras and applies the registered camera behaviours, pivots and settings to them.</summary>
+    public interface IAWSCameraSystem
+    {
+        ILogicCamera CreateCamera(LogicCameraSetting setting, CamParams camParams);
+        void ApplyUsing(ILogicCamera camera, Pivot pivot, CAMERA_BEHAVIOUR cameraBehaviour, GameObject cameraBehaviourTarget, LogicCameraSetting setting);
+        void ApplyUsing(ILogicCamera camera, Pivot pivot, ICameraBehaviourData behaviour, LogicCameraSetting setting);
+        void ApplyUsing(GameObject camera, Pivot pivot, ICameraBehaviourData behaviour, LogicCameraSetting setting);
+        void ChangePivot(ILogicCamera camera, Pivot pivot, PIVOT_TYPE type);
+        void ChangeRenderMode(ILogicCamera camera, LogicCameraSetting setting);
+        void ChangeBehaviour(ILogicCamera camera, ICameraBehaviourData behaviour);
+        void ChangeBehaviour(ILogicCamera camera, string id);
+    }
+}

@@ -1,0 +1,21 @@
+using System;
+using TellaDor.Services.AWSCamera;
+using UnityEngine;
+
+namespace TellaDor.Services
+{
+    /// <summary>
+    /// A view of the simulator: a rig of cameras (one a screen and layer) placed at a pivot and moved by a camera
+    /// behaviour.
+    /// </summary>
+    public interface ILogicCamera
+    {
+        LogicCameraSetting Setting { get; }
+        ICameraBehaviourData CurrentBehaviour { get; }
+        Camera[] EnvironmentCameras { get; }
+        void ChangeBehaviour(ICameraBehaviourData behaviour);
+        void ChangePivot(Pivot pivot, PIVOT_TYPE type);
+        void ChangeRenderMode(LogicCameraSetting setting, Action<ILogicCamera> changeRenderModeCompleteAction);
+        void EnableInstancedCameras(bool enable);
+    }
+}

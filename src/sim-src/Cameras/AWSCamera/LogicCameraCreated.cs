@@ -1,0 +1,5 @@
+namespace TellaDor.Services
+{
+    /// <summary>The camera service has created its logic cameras.</summary>
+    public delegate void LogicCameraCreated();
+}

@@ -1,0 +1,66 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+namespace TellaDor.Services
+{
+    /// <summary>
+    /// The screens of the simulator, each of the player's screen size: a screen position gets the next display the
+    /// first time a camera is set on it. The screens of a logic camera stand side by side: their full width is the sum
+    /// of theirs, and a global viewport gives each camera its slice of one display, in the order of the positions.
+    /// </summary>
+    public class GlobalCameraService : IGlobalCameraService
+    {
+        private readonly Dictionary<ScreenConfiguration.ScreenPosition, int> displays = new Dictionary<ScreenConfiguration.ScreenPosition, int>();
+        private readonly List<ScreenConfiguration.ScreenPosition> viewportOrder = new List<ScreenConfiguration.ScreenPosition>();
+
+        public event ServiceReady OnServiceReady;
+        public event ServiceInitializationFailed OnServiceFailed;
+
+        public string ServiceName => GetType().ToString();
+        public bool IsServiceReady { get; private set; }
+
+        public void GlobalInitialization()
+        {
+            IsServiceReady = true;
+            OnServiceReady?.Invoke(this);
+        }
+
+        public float FullWidth(List<ScreenConfiguration.ScreenPosition> screenPositions)
+        {
+            return Screen.width * Mathf.Max(1, new HashSet<ScreenConfiguration.ScreenPosition>(screenPositions).Count);
+        }
+
+        public float FullHeight(List<ScreenConfiguration.ScreenPosition> screenPositions)
+        {
+            return Screen.height;
+        }
+
+        public void SetDisplay(Camera camera, ScreenConfiguration.ScreenPosition position)
+        {
+            if (!displays.TryGetValue(position, out int display))
+            {
+                displays[position] = display = displays.Count;
+            }
+
+            camera.targetDisplay = display;
+        }
+
+        public void SetViewportRect(Camera camera, ScreenConfiguration.ScreenPosition position, bool isGlobalViewport)
+        {
+            if (!isGlobalViewport)
+            {
+                camera.rect = new Rect(0f, 0f, 1f, 1f);
+                return;
+            }
+
+            if (!viewportOrder.Contains(position))
+            {
+                viewportOrder.Add(position);
+            }
+
+            float width = 1f / viewportOrder.Count;
+            camera.rect = new Rect(viewportOrder.IndexOf(position) * width, 0f, width, 1f);
+            camera.targetDisplay = 0;
+        }
+    }
+}
