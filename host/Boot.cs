@@ -54,6 +54,7 @@ namespace Host
             Context.Installers.Add(go.AddComponent<VehicleServicesInstaller>());
             Context.Installers.Add(go.AddComponent<TrainingManagerInstaller>());
             if (TrainingManagerRun.Mode != null) Context.Installers.Add(go.AddComponent<TrainingManagerRun.SceneInstaller>());
+            Audio.Managers();
             new GameObject("FsmConfigurator").AddComponent<FsmConfigurator>();
         }
 

@@ -19,6 +19,7 @@ namespace UnityEngine
 
         public AudioClip clip;
         public float volume = 1f;
+        public float pitch = 1f;
         public bool loop;
 
         // Playing from Play until Stop, or until a non-looping clip of known length has run out.

@@ -1,3 +1,4 @@
+using DynamicWind.RegionWind;
 using TellaDor.Services.EnvironmentService;
 using UnityEngine;
 using Zenject;

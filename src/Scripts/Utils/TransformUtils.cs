@@ -18,7 +18,7 @@ public static class TransformUtils
         child.SetParent(parent, true);
     }
 
-    public static void ResetLocalTransform(Transform transform)
+    public static void ResetLocalTransform(this Transform transform)
     {
         transform.localPosition = Vector3.zero;
         transform.localRotation = Quaternion.identity;
@@ -32,7 +32,7 @@ public static class TransformUtils
     }
 
     /// <summary>The first child of that name under the transform, at any depth; null when there is none.</summary>
-    public static Transform FindChildByName(Transform transform, string name)
+    public static Transform FindChildByName(this Transform transform, string name)
     {
         foreach (Transform child in transform)
         {

@@ -1,5 +1,4 @@
 using UnityEngine;
-using TellaDor.Services.DataBus;
 using Zenject;
 using VehicleDynamics;
 using VehicleDynamics.Breakdown;

@@ -1,7 +1,6 @@
 using VehicleDynamics;
 using Zenject;
 using UnityEngine;
-using TellaDor.Services.DataBus;
 
 namespace TellaDor.Services.Audio.Managers
 {

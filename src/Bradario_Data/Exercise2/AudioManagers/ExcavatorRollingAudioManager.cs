@@ -1,4 +1,3 @@
-using TellaDor.Services.DataBus;
 using Zenject;
 using UnityEngine;
 using VehicleDynamics;

@@ -1,5 +1,4 @@
 using Zenject;
-using TellaDor.Services.DataBus;
 using TellaDor.Utils.Debugging;
 using TellaDor.Configuration;
 using VehicleDynamics;

@@ -11,12 +11,15 @@ namespace TellaDor.Services.Audio
     /// event's sound while a switch of the game object, or a state, has that value. An event plays on an audio source
     /// of the game object it is posted on (this service's object when there is none), which plays for the clip's length.
     /// An event without a loaded clip plays nothing, with a warning the first time. Game parameter values are kept per
-    /// game object (or for all of them) as they are set.
+    /// game object (or for all of them) as they are set. The audio project's shapes (Audio/Shapes.txt) say which events loop
+    /// until they are stopped, and how a game parameter (0 to 1) sets the volume or pitch of the events that play on
+    /// its game object, between a value at 0 and one at 1.
     /// </summary>
     public class GlobalAudioService : MonoBehaviour, IGlobalAudioService
     {
         private const string LogTag = "GlobalAudioService ";
         private const string AudioFolder = "Audio";
+        private const string ShapesFile = "Shapes.txt";
         private const float FadeOutTime = 0.5f;
 
         private readonly Dictionary<string, AudioClip> clips = new Dictionary<string, AudioClip>();
@@ -26,6 +29,8 @@ namespace TellaDor.Services.Audio
         private readonly Dictionary<string, string> states = new Dictionary<string, string>();
         private readonly Dictionary<GameObject, Dictionary<string, float>> values = new Dictionary<GameObject, Dictionary<string, float>>();
         private readonly HashSet<string> missingEvents = new HashSet<string>();
+        private readonly HashSet<string> loopingEvents = new HashSet<string>();
+        private readonly List<(string parameter, string property, float min, float max)> parameterShapes = new List<(string, string, float, float)>();
 
         public event ServiceReady OnServiceReady;
         public event ServiceInitializationFailed OnServiceFailed;
@@ -42,6 +47,9 @@ namespace TellaDor.Services.Audio
         {
             string folder = Path.Combine(Application.streamingAssetsPath, AudioFolder);
             string[] files = Directory.Exists(folder) ? Directory.GetFiles(folder) : new string[0];
+            LoadShapes(Path.Combine(folder, ShapesFile));
+            // The requests run side by side; the clips are taken once they have all ended
+            var requests = new List<(string file, UnityEngine.Networking.UnityWebRequest request, AsyncOperation operation)>();
             foreach (string file in files)
             {
                 AudioType type = GetAudioType(file);
@@ -50,23 +58,58 @@ namespace TellaDor.Services.Audio
                     continue;
                 }
 
-                using (var request = UnityEngine.Networking.UnityWebRequestMultimedia.GetAudioClip("file://" + file, type))
+                var request = UnityEngine.Networking.UnityWebRequestMultimedia.GetAudioClip("file://" + file, type);
+                requests.Add((file, request, request.SendWebRequest()));
+            }
+
+            foreach (var (file, request, operation) in requests)
+            {
+                while (!operation.isDone)
                 {
-                    yield return request.SendWebRequest();
-                    if (request.isNetworkError)
-                    {
-                        Debug.LogWarning(LogTag + "Sound " + file + " could not be loaded: " + request.error);
-                    }
-                    else
-                    {
-                        clips[Path.GetFileNameWithoutExtension(file)] = UnityEngine.Networking.DownloadHandlerAudioClip.GetContent(request);
-                    }
+                    yield return null;
                 }
+
+                if (request.isNetworkError)
+                {
+                    Debug.LogWarning(LogTag + "Sound " + file + " could not be loaded: " + request.error);
+                }
+                else
+                {
+                    clips[Path.GetFileNameWithoutExtension(file)] = UnityEngine.Networking.DownloadHandlerAudioClip.GetContent(request);
+                }
+
+                request.Dispose();
             }
 
             Debug.Log(LogTag + clips.Count + " sounds loaded");
             IsServiceReady = true;
             OnServiceReady?.Invoke(this);
+        }
+
+        // Lines "loop <event>" and "<parameter> volume|pitch <at 0> <at 1>"; # starts a comment.
+        private void LoadShapes(string file)
+        {
+            if (!File.Exists(file))
+            {
+                return;
+            }
+
+            foreach (string line in File.ReadAllLines(file))
+            {
+                string[] words = line.Split('#')[0].Split((char[])null, System.StringSplitOptions.RemoveEmptyEntries);
+                if (words.Length == 2 && words[0] == "loop")
+                {
+                    loopingEvents.Add(words[1]);
+                }
+                else if (words.Length == 4 && (words[1] == "volume" || words[1] == "pitch"))
+                {
+                    parameterShapes.Add((words[0], words[1], float.Parse(words[2], System.Globalization.CultureInfo.InvariantCulture), float.Parse(words[3], System.Globalization.CultureInfo.InvariantCulture)));
+                }
+                else if (words.Length > 0)
+                {
+                    Debug.LogWarning(LogTag + "Shape not understood: " + line);
+                }
+            }
         }
 
         private static AudioType GetAudioType(string file)
@@ -105,7 +148,8 @@ namespace TellaDor.Services.Audio
             fadingSources.Remove(source);
             source.clip = clip;
             source.volume = 1f;
-            source.loop = false;
+            source.pitch = 1f;
+            source.loop = loopingEvents.Contains(eventName);
             source.Play();
             return playingId;
         }
@@ -158,9 +202,18 @@ namespace TellaDor.Services.Audio
             emitterValues[parameter.Name] = value;
         }
 
-        // A fading source goes down from the volume it had to silence in FadeOutTime, then stops.
+        // A playing event takes the volume and pitch that its game object's parameters give; a fading source goes down
+        // from the volume it had to silence in FadeOutTime, then stops.
         private void Update()
         {
+            foreach (var playing in playingEvents)
+            {
+                if (playing.Key && playing.Key.isPlaying && !fadingSources.ContainsKey(playing.Key))
+                {
+                    ApplyShapes(playing.Key);
+                }
+            }
+
             foreach (AudioSource source in new List<AudioSource>(fadingSources.Keys))
             {
                 if (!source || !source.isPlaying)
@@ -176,6 +229,33 @@ namespace TellaDor.Services.Audio
                     source.Stop();
                 }
             }
+        }
+
+        private void ApplyShapes(AudioSource source)
+        {
+            foreach (var (parameter, property, min, max) in parameterShapes)
+            {
+                if (!TryGetValue(source.gameObject, parameter, out float value) && !TryGetValue(gameObject, parameter, out value))
+                {
+                    continue;
+                }
+
+                float shaped = Mathf.Lerp(min, max, value);
+                if (property == "volume")
+                {
+                    source.volume = shaped;
+                }
+                else
+                {
+                    source.pitch = shaped;
+                }
+            }
+        }
+
+        private bool TryGetValue(GameObject emitter, string parameter, out float value)
+        {
+            value = 0f;
+            return values.TryGetValue(emitter, out var emitterValues) && emitterValues.TryGetValue(parameter, out value);
         }
 
         private GameObject GetEmitter(GameObject gameObject)

@@ -31,6 +31,11 @@ namespace VehicleDatabase
 
         public TelemetryToBabel TelemetryToBabel { get; private set; }
 
+        /// <summary>Resources folder of the vehicles' driving camera data, one asset a vehicle named after its menu key (none: the camera setting's own).</summary>
+        public const string CameraDataFolder = "CameraVehicleData/";
+
+        public TellaDor.CameraVehicleData CameraData { get; private set; }
+
         /// <summary>
         /// Takes the user vehicle of that id from the user's data and the HUD data of its menu key (default HUD data
         /// when the vehicle has none of its own).
@@ -46,6 +51,7 @@ namespace VehicleDatabase
 
             TelemetryFilter = UserVehicle != null ? Resources.Load<TelemetryFilter>(TelemetryFolder + UserVehicle.key) : null;
             TelemetryToBabel = Resources.Load<TelemetryToBabel>(TelemetryFolder + nameof(TelemetryToBabel));
+            CameraData = UserVehicle != null ? Resources.Load<TellaDor.CameraVehicleData>(CameraDataFolder + UserVehicle.key) : null;
         }
     }
 }

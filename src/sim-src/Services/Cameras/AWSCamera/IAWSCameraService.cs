@@ -15,8 +15,8 @@ namespace TellaDor.Services
         ILogicCamera MainLogicCamera { get; }
         GameObject MainCamera { get; }
 
-        /// <summary>Moves the main camera to the next pivot of the type, with the behaviour of that pivot type.</summary>
-        void NextPivot(PIVOT_TYPE type);
+        /// <summary>Moves the main camera to the next pivot of the type, and gives that pivot (null when there is none).</summary>
+        Pivot NextPivot(PIVOT_TYPE type);
         void ChangeBehaviour(CAMERA_BEHAVIOUR behaviour, GameObject target);
         void EnableCameras(bool enable);
         void EnableCamerasWithLayer(bool enable, string layer);

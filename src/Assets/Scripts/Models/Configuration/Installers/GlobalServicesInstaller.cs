@@ -46,6 +46,7 @@ public class GlobalServicesInstaller : MonoInstaller
         Container.BindInterfacesTo<GlobalVRService>().AsSingle();
         Container.BindInterfacesTo<PerformanceService>().AsSingle();
         Container.BindInterfacesTo<GlobalAudioService>().AsSingle();
+        Container.BindInterfacesTo<GlobalCameraService>().AsSingle();
         Container.BindInterfacesTo<VehicleDatabaseService>().FromComponentInNewPrefabResource("VehicleDatabase").AsSingle();
     }
 }

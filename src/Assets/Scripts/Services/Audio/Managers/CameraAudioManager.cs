@@ -1,5 +1,4 @@
 using TellaDor.Services.AWSCamera;
-using TellaDor.Services.Vehicle.Models;
 using Zenject;
 
 namespace TellaDor.Services.Audio.Managers

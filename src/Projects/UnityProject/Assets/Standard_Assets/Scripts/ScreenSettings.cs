@@ -24,7 +24,8 @@ public class ScreenConfiguration
         Dashboard,
         Special,
         Eyes,
-        MainRight
+        MainRight,
+        LeftFront
     }
 
     [SerializeField] public int displayIndex = 0;

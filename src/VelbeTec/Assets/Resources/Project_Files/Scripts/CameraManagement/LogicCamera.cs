@@ -5,7 +5,6 @@ using System.Linq;
 using Core.CullingSystem;
 using Perception;
 using HutongGames.PlayMaker;
-using TellaDor.ConfigurationSettings;
 using TellaDor.Services.AWSCamera;
 using TellaDor.Services.EnvironmentService;
 using TellaDor.Services.ProductService;

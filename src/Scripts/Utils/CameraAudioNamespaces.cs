@@ -1,5 +1,5 @@
-// Namespaces of the project that the camera files import and that hold nothing those files use: declared so that the
-// imports resolve.
+// Namespaces of the project that the camera and audio files import and that hold nothing those files use: declared so
+// that the imports resolve.
 namespace TellaDor.RetroSpectivaHUD { }
 namespace TellaDor.CerberusAWS { }
 namespace TellaDor.PerformanceAnalysis.Log { }
@@ -10,3 +10,7 @@ namespace SpritesManagement { }
 namespace TellaDor.T2D { }
 namespace VehiclePart.Part { }
 namespace TellaDor.Inputs { }
+namespace SimulatorServices { }
+namespace TellaDor.Utils.Debugging { }
+namespace TellaDor.EventHandling { }
+namespace AudioManagerNamespace { }
