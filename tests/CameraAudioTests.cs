@@ -33,6 +33,43 @@ public class CameraAudioTests
         }
     }
 
+    // Presses a gear lever position and lets it go, then gives the managers a few frames.
+    static void Shift(string action)
+    {
+        Rewired.ReInput.players.GetPlayer(0).SetActionValue(action, 1f);
+        EngineLoop.Run(0.1f, Host.Program.FrameStep);
+        Rewired.ReInput.players.GetPlayer(0).SetActionValue(action, 0f);
+        EngineLoop.Run(0.1f, Host.Program.FrameStep);
+    }
+
+    [Fact]
+    public void AShiftWithoutTheClutchPlaysTheWrongGearWarningOnAManualGearbox()
+    {
+        try
+        {
+            StartAndDrive(1f, "0.1 Vehicle_Key1 1", "0.2 Vehicle_Key2 1", "0.5 Vehicle_Key2 0");
+            var model = VehicleService().MainVehicle.Model3D;
+            var gearbox = (DumperGearBox)VehicleService().MainVehicle.Dynamics.GetInteriorComponent<IGearbox>();
+            bool Warning() => model.GetComponents<AudioSource>().Any(s => s.isPlaying && s.clip != null && s.clip.name == "Gear");
+
+            // The automatic gearbox: going into drive is no wrong shift
+            Shift("Gearbox_Neutral");
+            Shift("Gearbox_Drive");
+            Assert.Equal(1, gearbox.Gear());
+            Assert.False(Warning());
+
+            // The same gearbox worked by hand: into reverse without the clutch
+            gearbox.isAutomatic = false;
+            Shift("Gearbox_Reverse");
+            Assert.Equal(-1, gearbox.Gear());
+            Assert.True(Warning());
+        }
+        finally
+        {
+            Rewired.ReInput.players.GetPlayer(0).SetActionValue("Vehicle_Key1", 0f);
+        }
+    }
+
     static AudioSource EngineSound() => VehicleService().MainVehicle.Model3D.GetComponents<AudioSource>().Single(s => s.clip != null && s.clip.name == "Motor_On");
 
     [Fact]
