@@ -12,6 +12,5 @@ public class TrainingManagerInstaller : SMKMonoInstaller
         Container.BindInterfacesAndSelfTo<TrainingManagerSceneService>().AsSingle();
         Container.Bind<BaseTrainingManagerStep>().To<AssetTMStep>().AsSingle();
         Container.BindInterfacesTo<IsInsideTriggerAutomotive>().AsSingle();
-        Container.Bind<IPhysicEnvironmentService>().To<PhysicEnvironmentService>().AsSingle();
     }
 }
