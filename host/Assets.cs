@@ -29,6 +29,7 @@ namespace Host
                 Object.DontDestroyOnLoad(prefabs);
                 Resources.Register("SimulatorFsm", SimulatorFsm());
                 Resources.Register("LoginFsm", LoginFsm());
+                Cameras.Register(Prefab);
                 Vehicles.Register(Prefab);
                 Scenery.Register(Prefab);
                 Infractions.Register(Prefab);
@@ -94,7 +95,7 @@ namespace Host
             fsm.AddState("Idle");
             fsm.AddState("Session", new SessionTimeAction());
             fsm.AddState("Load Exercise", new StartExerciseAction { startExerciseEvent = FsmEvent.GetFsmEvent(ExerciseStarted) });
-            fsm.AddState("Exercise", new ExerciseTimeAction());
+            fsm.AddState("Exercise", new ExerciseTimeAction(), new EnableCamerasAction { enableCamera = true });
             fsm.AddGlobalTransition("StartSimulator", "Session");
             fsm.AddTransition("Session", FsmEvent.Finished.Name, "Load Exercise");
             fsm.AddTransition("Load Exercise", ExerciseStarted, "Exercise");

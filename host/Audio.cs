@@ -22,6 +22,7 @@ namespace Host
                 .SetValue(engine, AnimationCurve.Linear(0f, 0f, 1f, 1f));
             go.AddComponent<GearAudioManager>();
             go.AddComponent<VehicleWrongGearAudioManager>();
+            go.AddComponent<CameraAudioManager>();
             go.AddComponent<SoundLog>();
             return go;
         }

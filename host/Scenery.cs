@@ -38,7 +38,7 @@ namespace Host
             shared.ShadowSetting = ShadowSetting();
             shared.VegetationSetting = ScriptableObject.CreateInstance<VegetationSetting>();
             shared.TrafficSetting = TrafficSetting(prefab);
-            shared.CameraScenerySetting = ScriptableObject.CreateInstance<CameraScenerySetting>();
+            shared.CameraScenerySetting = Cameras.ScenerySetting();
             shared.MinimapSetting = ScriptableObject.CreateInstance<MinimapSetting>();
             shared.SpawnPointSetting = ScriptableObject.CreateInstance<SpawnPointSetting>();
 

@@ -1,6 +1,7 @@
 using System.Globalization;
 using System.Linq;
 using TellaDor.Services;
+using TellaDor.Services.Locutions;
 using UnityEngine;
 using VehicleDynamics;
 using Xunit;
@@ -30,6 +31,41 @@ public class CameraAudioTests
         {
             input.Apply();
             EngineLoop.Frame(Host.Program.FrameStep);
+        }
+    }
+
+    [Fact]
+    public void TheDriversViewSitsAtTheMachinesCameraPivotAndTheCameraActionsSwitchIt()
+    {
+        using (var log = new LogCapture())
+        {
+            StartAndDrive(0.1f);
+            var cameras = Host.Boot.Context.Container.Resolve<IAWSCameraService>();
+            Assert.True(cameras.IsServiceReady);
+            var view = cameras.MainCamera.transform;
+            var machine = VehicleService().MainVehicle.Model3D.transform;
+            Assert.Equal("DriverSeat", view.parent.name);
+            Assert.True(view.parent.IsChildOf(machine));
+            Assert.Equal(view.parent.position, view.position);
+
+            // The next external pivot: the view sits at the one behind the machine
+            var pivot = cameras.NextPivot(TellaDor.Services.AWSCamera.PIVOT_TYPE.EXTERNAL);
+            EngineLoop.Frame(Host.Program.FrameStep);
+            Assert.Equal("Behind", pivot.Id);
+            Assert.Same(pivot.transform, view.parent);
+            Assert.True(log.Has("View at Behind"));
+
+            // Following the machine: the camera FSM's smooth follow leaves the pivot and keeps 15 m behind it
+            cameras.ChangeBehaviour(TellaDor.Services.AWSCamera.CAMERA_BEHAVIOUR.SMOOTH_FOLLOW, machine.gameObject);
+            EngineLoop.Run(0.5f, Host.Program.FrameStep);
+            Assert.Null(view.parent);
+            Assert.Equal(15f, Vector3.Distance(new Vector3(view.position.x, 0f, view.position.z), new Vector3(machine.position.x, 0f, machine.position.z)), 0);
+            Assert.Equal("SMOOTH_FOLLOW", cameras.MainCamera.GetComponent<PlayMakerFSM>().ActiveStateName);
+
+            // A behaviour that is not registered leaves the view as it is
+            Host.Boot.Context.Container.Resolve<IAWSCameraSystem>().ChangeBehaviour(cameras.MainLogicCamera, "Unknown");
+            Assert.True(log.Has("Failed to change behaviour with id [Unknown]. Behaviour not found"));
+            Assert.Equal("SMOOTH_FOLLOW", cameras.MainCamera.GetComponent<PlayMakerFSM>().ActiveStateName);
         }
     }
 
@@ -67,6 +103,42 @@ public class CameraAudioTests
         finally
         {
             Rewired.ReInput.players.GetPlayer(0).SetActionValue("Vehicle_Key1", 0f);
+        }
+    }
+
+    [Fact]
+    public void ALocutionIsSpokenThroughTheTextToSpeech()
+    {
+        using (var log = new LogCapture())
+        {
+            Host.Boot.Start();
+            var locutions = Host.Boot.Project.Resolve<IGlobalLocutionService>();
+            bool started = false, completed = false;
+            System.Action onStarted = () => started = true, onCompleted = () => completed = true;
+            locutions.OnSpeakStarted += onStarted;
+            locutions.OnSpeakCompleted += onCompleted;
+            try
+            {
+                Assert.True(locutions.IsServiceReady);
+                locutions.Speak(new Locution("Start", "Arranque el motor y suelte el freno de estacionamiento"));
+                Assert.True(started && locutions.IsSpeaking);
+                Assert.True(log.Has("Speaker: \"Arranque el motor y suelte el freno de estacionamiento\""));
+                EngineLoop.Run(4f, Host.Program.FrameStep);
+                Assert.True(completed);
+                Assert.False(locutions.IsSpeaking);
+
+                // A locution by its id takes its text from the localization; one stopped is told as ended at once
+                completed = false;
+                locutions.Speak("Locution_0042");
+                Assert.True(log.Has("Speaker: \"" + Host.Boot.Project.Resolve<ILocalizationService>().Get("Locution_0042") + "\""));
+                locutions.Stop();
+                Assert.True(completed && !locutions.IsSpeaking);
+            }
+            finally
+            {
+                locutions.OnSpeakStarted -= onStarted;
+                locutions.OnSpeakCompleted -= onCompleted;
+            }
         }
     }
 

@@ -41,6 +41,11 @@ public class EnviroSkyMgr : MonoBehaviour
 {
     public static EnviroSkyMgr instance;
 
+    /// <summary>The sky's edition: the light (LW) or the full (HD) one; each has its own additional cameras.</summary>
+    public enum EnviroSkyVersion { LW, HD }
+
+    public EnviroSkyVersion currentEnviroSkyVersion = EnviroSkyVersion.HD;
+
     public EnviroComponents Components = new EnviroComponents();
 
     EnviroSky Sky => GetComponent<EnviroSky>() ?? EnviroSky.instance;

@@ -41,6 +41,7 @@ namespace TellaDor.Services.Orchestrator
             }
             order.Add(typeof(Infraction.IInfractionService));
             order.Add(typeof(ITrainingManagerSceneService));
+            order.Add(typeof(IAWSCameraService));
             return order;
         }
 

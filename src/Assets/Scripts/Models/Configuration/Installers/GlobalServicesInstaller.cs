@@ -50,6 +50,7 @@ public class GlobalServicesInstaller : MonoInstaller
         Container.BindInterfacesTo<PerformanceService>().AsSingle();
         Container.BindInterfacesTo<GlobalAudioService>().AsSingle();
         Container.BindInterfacesTo<GlobalCameraService>().AsSingle();
+        Container.BindInterfacesTo<TellaDor.Services.Locutions.GlobalLocutionService>().AsSingle();
         Container.BindInterfacesTo<VehicleDatabaseService>().FromComponentInNewPrefabResource("VehicleDatabase").AsSingle();
     }
 }

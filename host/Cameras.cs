@@ -1,0 +1,174 @@
+using System.Collections.Generic;
+using System.Globalization;
+using HutongGames.PlayMaker;
+using HutongGames.PlayMaker.Actions;
+using Perception;
+using TellaDor;
+using TellaDor.Services;
+using TellaDor.Services.AWSCamera;
+using TellaDor.Services.SceneryService;
+using UnityEngine;
+
+namespace Host
+{
+    /// <summary>
+    /// The camera assets that the repo does not hold, built in code: the logic camera template with its camera FSM
+    /// (one state a camera behaviour, run by the camera actions), the templates of its layers' cameras, the driving
+    /// camera's setting and the camera behaviours (the vehicle camera settings), and the pivots of the machines' camera
+    /// pivot piece: the driver's seat and a view from behind.
+    /// </summary>
+    public static class Cameras
+    {
+        static GameObject logicCamera, environmentCamera, globalCamera, passengerCamera;
+        static VehicleCameraSettings settings;
+
+        public static void Register(System.Func<string, GameObject> prefab)
+        {
+            environmentCamera = CameraTemplate(prefab("EnvironmentCamera"));
+            environmentCamera.AddComponent<UserBehavior>();
+            globalCamera = CameraTemplate(prefab("GlobalCamera"));
+            passengerCamera = CameraTemplate(prefab("PassengerCamera"));
+            logicCamera = LogicCamera(prefab("LogicCamera"));
+            settings = Settings();
+        }
+
+        /// <summary>The camera services' installer of the boot scene's context, with the assets as the editor sets them.</summary>
+        public static CameraServicesInstaller Installer(GameObject context)
+        {
+            var installer = context.AddComponent<CameraServicesInstaller>();
+            installer.LogicCameraTemplate = logicCamera;
+            installer.EnvironmentCameraTemplate = environmentCamera;
+            installer.GlobalCameraTemplate = globalCamera;
+            installer.PassengerCameraTemplate = passengerCamera;
+            installer.CameraSettings = settings;
+            return installer;
+        }
+
+        /// <summary>The pivots of a machine's camera pivot piece: the driver's seat, in the cab, and a view from behind and above.</summary>
+        public static void AddPivots(GameObject cameraPivot)
+        {
+            Pivot(cameraPivot, "DriverSeat", PIVOT_TYPE.DRIVING, new Vector3(-1.2f, 4.3f, 2.5f), Vector3.zero);
+            Pivot(cameraPivot, "Behind", PIVOT_TYPE.EXTERNAL, new Vector3(0f, 9f, -18f), new Vector3(15f, 0f, 0f));
+        }
+
+        /// <summary>The scenery's camera setting: the near and far planes (those of the setting), no layer culled nearer than
+        /// the far plane, in good or low visibility, and one culling distance for all the screens.</summary>
+        public static CameraScenerySetting ScenerySetting()
+        {
+            var setting = ScriptableObject.CreateInstance<CameraScenerySetting>();
+            setting.CullDistances = ScriptableObject.CreateInstance<LogicCameraLayerCullDistanceScriptable>();
+            setting.CullDistances.cullDistances = new float[32];
+            setting.LowVisibilityCullDistances = ScriptableObject.CreateInstance<LogicCameraLayerCullDistanceScriptable>();
+            setting.LowVisibilityCullDistances.cullDistances = new float[32];
+            var distances = ScriptableObject.CreateInstance<CullingDistance>();
+            distances.cullDistances = new float[32];
+            setting.DistancesToUse.Add(distances);
+            return setting;
+        }
+
+        static void Pivot(GameObject parent, string id, PIVOT_TYPE type, Vector3 position, Vector3 rotation)
+        {
+            var go = new GameObject(id);
+            go.transform.SetParent(parent.transform, false);
+            go.transform.localPosition = position;
+            go.transform.localEulerAngles = rotation;
+            var pivot = go.AddComponent<Pivot>();
+            pivot.Id = id;
+            pivot.PivotTypes.Add(new PivotTypeIsUsed { Type = type });
+        }
+
+        static GameObject CameraTemplate(GameObject go)
+        {
+            go.AddComponent<Camera>();
+            return go;
+        }
+
+        // The logic camera: its cameras' and canvas' roots, its perception, and its FSM, whose variables the logic
+        // camera sets before it sends the behaviour's event: the camera sits at the pivot (and looks around by the
+        // driver's input), follows the target from behind, or copies the target's place.
+        static GameObject LogicCamera(GameObject go)
+        {
+            new GameObject("Cameras").transform.SetParent(go.transform, false);
+            new GameObject("Canvas").transform.SetParent(go.transform, false);
+            go.AddComponent<CameraPerceptionController>();
+            go.AddComponent<LogicCamera>();
+            var playMaker = go.AddComponent<PlayMakerFSM>();
+            playMaker.FsmName = "LogicCamera";
+            var fsm = playMaker.Fsm;
+            var variables = playMaker.FsmVariables;
+            variables.GetFsmBool("EnableInputs");
+            var enableBehaviours = variables.GetFsmBool("EnableBehaviours");
+            enableBehaviours.Value = true;
+            var target = variables.GetFsmGameObject("BehaviourTarget");
+            var pivot = variables.GetFsmGameObject("BehaviourPivot");
+            var data = variables.GetFsmObject("BehaviourData");
+
+            fsm.AddState("Idle");
+            fsm.AddState(CAMERA_BEHAVIOUR.PARENT.ToString(),
+                new SetParent { parent = pivot, resetLocalPosition = true, resetLocalRotation = true },
+                new CameraRotationByInputAction { RotationSmoothness = 4f, RotationLimitLeft = 70f, RotationLimitRight = 70f, EnableBehaviour = enableBehaviours });
+            fsm.AddState(CAMERA_BEHAVIOUR.SMOOTH_FOLLOW.ToString(),
+                new SetParent(),
+                new CrashCameraSmoothAction { targetObject = target, Distance = 15f, Height = 6f, RotationDamping = 3f, HeightDamping = 2f });
+            fsm.AddState(CAMERA_BEHAVIOUR.CLONE_TRANSFORM.ToString(),
+                new SetParent(),
+                new CloneCameraAction { cameraBehaviourData = data });
+            foreach (var behaviour in new[] { CAMERA_BEHAVIOUR.PARENT, CAMERA_BEHAVIOUR.SMOOTH_FOLLOW, CAMERA_BEHAVIOUR.CLONE_TRANSFORM })
+                fsm.AddGlobalTransition(behaviour.ToString(), behaviour.ToString());
+            go.AddComponent<FsmInjector>();
+            go.AddComponent<ViewLog>();
+            return go;
+        }
+
+        // The driving camera: one environment camera, on the main screen, with the listener; and the behaviours that the
+        // camera FSM runs.
+        static VehicleCameraSettings Settings()
+        {
+            var environment = ScriptableObject.CreateInstance<LogicCameraLayer>();
+            environment.Id = "Environment";
+            environment.LayerType = LOGIC_CAMERA_LAYER_TYPE.LAYER_ENVIRONMENT;
+            environment.LayersToRender = -1;
+            var driving = ScriptableObject.CreateInstance<LogicCameraSetting>();
+            driving.CameraType = LOGIC_CAMERAS.DRIVING;
+            driving.CameraLayersWithNumber.Add(new LogicCameraSetting.CameraLayerNumberCameras { layer = environment, numberOfCameras = 1 });
+            driving.ScreenConfigurations.Add(new LogicCameraSetting.CameraScreenConfiguration());
+
+            var settings = ScriptableObject.CreateInstance<VehicleCameraSettings>();
+            settings.CameraSettings.Add(driving);
+            settings.BehaviourData.Add(Behaviour<ParentTransformBehaviourData>("Parent"));
+            settings.BehaviourData.Add(Behaviour<SmoothFollowCameraBehaviourData>("SmoothFollow"));
+            settings.BehaviourData.Add(Behaviour<SimpleCameraBehaviourData>("Clone"));
+            return settings;
+        }
+
+        static T Behaviour<T>(string id) where T : AbstractCameraBehaviourData
+        {
+            var behaviour = ScriptableObject.CreateInstance<T>();
+            behaviour.ID = id;
+            return behaviour;
+        }
+
+        /// <summary>Logs where the view is whenever it moves to another place (a pivot or the world), and once a second
+        /// while it moves or turns.</summary>
+        public class ViewLog : MonoBehaviour
+        {
+            Transform parent;
+            Vector3 logged;
+            float facing, next;
+
+            void LateUpdate()
+            {
+                bool changed = (transform.position - logged).magnitude > 1f || Mathf.Abs(Mathf.DeltaAngle(transform.eulerAngles.y, facing)) > 10f;
+                if (transform.parent == parent && !(changed && Time.time >= next))
+                    return;
+                parent = transform.parent;
+                logged = transform.position;
+                facing = transform.eulerAngles.y;
+                next = Time.time + 1f;
+                var place = parent != null ? "at " + parent.name : "free";
+                Debug.Log(string.Format(CultureInfo.InvariantCulture, "View {0}: ({1:F1}, {2:F1}, {3:F1}), facing {4:F0} deg", place,
+                    logged.x, logged.y, logged.z, facing));
+            }
+        }
+    }
+}

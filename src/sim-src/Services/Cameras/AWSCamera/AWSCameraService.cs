@@ -1,0 +1,236 @@
+using System;
+using System.Collections.Generic;
+using TellaDor.Configuration;
+using TellaDor.Services.AWSCamera;
+using TellaDor.Services.ProductService;
+using TellaDor.Services.SceneryService;
+using UnityEngine;
+using VehicleDynamics;
+using Zenject;
+
+namespace TellaDor.Services
+{
+    /// <summary>
+    /// The trainee's cameras. Once the machine is ready, its pivots (the Pivot children of its CameraPivotDescritor)
+    /// are handed to the pivot handler, the main logic camera is created through the camera system with the driving
+    /// setting, and placed at the machine's first driving pivot, parented to it. A camera that moves to another pivot,
+    /// or follows a target, takes the registered behaviour of that kind, and the pivot change is told to the listeners.
+    /// </summary>
+    public class AWSCameraService : MonoBehaviour, IAWSCameraService, ISceneService, IDisposable
+    {
+        private const string LogTag = "AWSCameraService ";
+
+        protected IConfiguration _configuration;
+        protected IVehicleService _vehicleService;
+        protected IAWSCameraSystem _cameraSystem;
+        protected PivotHandler _pivotHandler;
+        protected LogicCameraSetting[] _drivingCameraSettings;
+        protected AbstractCameraBehaviourData[] _cameraBehaviourData;
+        private ServiceHelper _serviceHelper;
+
+        protected Dictionary<CAMERA_BEHAVIOUR, AbstractCameraBehaviourData> behaviourByType;
+        protected Dictionary<LOGIC_CAMERAS, LogicCameraSetting> settingsByType;
+        protected LogicCamera mainCamera;
+        protected bool externalCamerasRegistered;
+
+        protected CameraScenerySetting CameraSceneryScenerySetting { get; set; }
+        protected LogicCamerasConfigurableSetting LogicCamerasConfigurableSetting { get; set; }
+
+        public virtual event CameraPivotChanged OnCameraPivotChanged;
+        public virtual event LogicCameraCreated OnCameraCreated;
+        public virtual event ServiceReady OnServiceReady;
+        public virtual event ServiceInitializationFailed OnServiceFailed;
+
+        public virtual string ServiceName
+        {
+            get { return typeof(AWSCameraService).ToString(); }
+        }
+
+        public bool IsServiceReady { get; protected set; }
+
+        public ILogicCamera MainLogicCamera
+        {
+            get { return mainCamera; }
+        }
+
+        public GameObject MainCamera
+        {
+            get { return mainCamera ? mainCamera.gameObject : null; }
+        }
+
+        [Inject]
+        private void Resolve(IConfiguration configuration, IVehicleService vehicleService, IAWSCameraSystem cameraSystem,
+            PivotHandler pivotHandler, LogicCameraSetting[] drivingCameraSettings, AbstractCameraBehaviourData[] cameraBehaviourData,
+            ServiceHelper serviceHelper)
+        {
+            _configuration = configuration;
+            _vehicleService = vehicleService;
+            _cameraSystem = cameraSystem;
+            _pivotHandler = pivotHandler;
+            _drivingCameraSettings = drivingCameraSettings;
+            _cameraBehaviourData = cameraBehaviourData;
+            _serviceHelper = serviceHelper;
+        }
+
+        public virtual void InitializeInScene(IExerciseConfiguration exerciseConfiguration)
+        {
+            // A service whose scene is gone has no cameras to make
+            if (!this)
+            {
+                return;
+            }
+
+            if (CheckInstance())
+            {
+                OnServiceFailed?.Invoke(this, 19, 1, string.Format("Service {0} has been instanced twice", ServiceName));
+                return;
+            }
+
+            CameraSceneryScenerySetting = _configuration.GetSetting<CameraScenerySetting>();
+            LogicCamerasConfigurableSetting = _configuration.GetSetting<LogicCamerasConfigurableSetting>();
+            InitializeSettingsAndBehaviours();
+
+            var camParams = new CamParams(exerciseConfiguration);
+            _vehicleService.SubscribeVehicleReady(() =>
+            {
+                if (!this)
+                {
+                    return;
+                }
+
+                AddPivots(_vehicleService.MainVehicle.Model3D);
+                externalCamerasRegistered = true;
+                CreateDrivingCamera(settingsByType[LOGIC_CAMERAS.DRIVING], camParams);
+                IsServiceReady = true;
+                OnServiceReady?.Invoke(this);
+            });
+        }
+
+        protected bool CheckInstance()
+        {
+            return _serviceHelper.CheckInstance(this);
+        }
+
+        protected virtual void InitializeSettingsAndBehaviours()
+        {
+            behaviourByType = new Dictionary<CAMERA_BEHAVIOUR, AbstractCameraBehaviourData>(_cameraBehaviourData.Length);
+            foreach (var cameraBehaviourData in _cameraBehaviourData)
+            {
+                behaviourByType[cameraBehaviourData.Behaviour] = cameraBehaviourData;
+            }
+
+            settingsByType = new Dictionary<LOGIC_CAMERAS, LogicCameraSetting>(_drivingCameraSettings.Length);
+            foreach (var logicCameraSetting in _drivingCameraSettings)
+            {
+                settingsByType[logicCameraSetting.CameraType] = logicCameraSetting;
+            }
+        }
+
+        /// <summary>Creates the main logic camera with the setting and places it at the next driving pivot.</summary>
+        public void CreateDrivingCamera(LogicCameraSetting setting, CamParams camParams)
+        {
+            mainCamera = (LogicCamera)_cameraSystem.CreateCamera(setting, camParams);
+            NextPivot(PIVOT_TYPE.DRIVING);
+            OnCameraCreated?.Invoke();
+        }
+
+        /// <summary>Adds the pivots of the game object's camera pivot piece.</summary>
+        protected void AddPivots(GameObject root)
+        {
+            var descriptor = root.GetComponentInChildren<CameraPivotDescritor>();
+            _pivotHandler.AddPivots(descriptor != null ? descriptor.gameObject : root, PIVOT_SOURCE.LOCAL);
+        }
+
+        public Pivot NextPivot(PIVOT_TYPE type)
+        {
+            var pivot = _pivotHandler.NextPivot(PIVOT_SOURCE.LOCAL, type);
+            if (pivot == null)
+            {
+                Debug.LogWarning(LogTag + "No " + type + " pivot to move the camera to");
+                return null;
+            }
+
+            if (mainCamera != null)
+            {
+                var behaviour = type == PIVOT_TYPE.HEAD_OUT ? CAMERA_BEHAVIOUR.HEAD_OUT : CAMERA_BEHAVIOUR.PARENT;
+                ChangeBehaviour(mainCamera, behaviour, pivot.gameObject, pivot, type);
+                NotifyPivotChanged(mainCamera, pivot, type);
+            }
+
+            return pivot;
+        }
+
+        public void ChangeBehaviour(CAMERA_BEHAVIOUR behaviour, GameObject target)
+        {
+            ChangeBehaviour(mainCamera, behaviour, target);
+        }
+
+        /// <summary>The camera takes the registered behaviour of the kind, with its target, and sits at the pivot when one is given.</summary>
+        protected void ChangeBehaviour(ILogicCamera camera, CAMERA_BEHAVIOUR behaviour, GameObject target, Pivot pivot = null, PIVOT_TYPE type = PIVOT_TYPE.EXTERNAL)
+        {
+            if (!behaviourByType.TryGetValue(behaviour, out var data))
+            {
+                Debug.LogError(LogTag + "No camera behaviour " + behaviour + " is registered");
+                return;
+            }
+
+            data.Target = target;
+            data.Pivot = pivot;
+            data.PivotType = type;
+            if (pivot != null)
+            {
+                _cameraSystem.ChangePivot(camera, pivot, type);
+            }
+
+            _cameraSystem.ChangeBehaviour(camera, data);
+        }
+
+        protected void NotifyPivotChanged(ILogicCamera camera, Pivot pivot, PIVOT_TYPE type)
+        {
+            OnCameraPivotChanged?.Invoke(camera, pivot, type);
+        }
+
+        public virtual void EnableCameras(bool enable)
+        {
+            mainCamera.EnableInstancedCameras(enable);
+        }
+
+        public virtual void EnableCamerasWithLayer(bool enable, string layer)
+        {
+            mainCamera.EnableInstancedCamerasWithLayer(enable, layer);
+        }
+
+        public void OnBreathalyerLevel(BreathalyzerLevel level)
+        {
+            mainCamera.ApplyBreathalyerLevel(level);
+        }
+
+        public void OnTirednessLevel(TirednessLevel level)
+        {
+            mainCamera.ApplyTirednessLevel(level);
+        }
+
+        public virtual void FinalizeInScene()
+        {
+            IsServiceReady = false;
+            if (mainCamera != null)
+            {
+                Destroy(mainCamera.gameObject);
+            }
+        }
+
+        // The service goes with its scene: another one may take its place
+        private void OnDestroy()
+        {
+            IsServiceReady = false;
+        }
+
+        public void OnExerciseEndInScene()
+        {
+        }
+
+        public virtual void Dispose()
+        {
+        }
+    }
+}

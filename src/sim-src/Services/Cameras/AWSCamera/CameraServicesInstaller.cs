@@ -1,0 +1,35 @@
+using TellaDor.Services.AWSCamera;
+using UnityEngine;
+using Zenject;
+
+namespace TellaDor.Services
+{
+    /// <summary>
+    /// Binds, for the exercise scene's context, the trainee's cameras: the logic camera factory with its template, the
+    /// camera templates of its layers, the camera system with the behaviours and the settings of the vehicle camera
+    /// settings, the pivot handler, and the camera service that the scene orchestrator initializes.
+    /// </summary>
+    public class CameraServicesInstaller : SMKMonoInstaller
+    {
+        public GameObject LogicCameraTemplate;
+        public GameObject EnvironmentCameraTemplate;
+        public GameObject GlobalCameraTemplate;
+        public GameObject PassengerCameraTemplate;
+        public VehicleCameraSettings CameraSettings;
+
+        public override void InstallBindings()
+        {
+            Container.BindIFactory<LogicCameraSetting, CamParams, ILogicCamera>().FromFactory<LogicCameraFactory>();
+            Container.BindInstance(LogicCameraTemplate).WhenInjectedInto<IFactory<LogicCameraSetting, CamParams, ILogicCamera>>();
+            Container.BindInstance(EnvironmentCameraTemplate).WithId("environmentCameraTemplate");
+            Container.BindInstance(GlobalCameraTemplate).WithId("globalCameraTemplate");
+            Container.BindInstance(PassengerCameraTemplate).WithId("passengerCameraTemplate");
+
+            Container.BindInstance(CameraSettings.CameraSettings.ToArray());
+            Container.BindInstance(CameraSettings.BehaviourData.ToArray());
+            Container.Bind<IAWSCameraSystem>().To<AWSCameraSystem>().AsSingle();
+            Container.Bind<PivotHandler>().AsSingle();
+            Container.BindInterfacesTo<AWSCameraService>().AsSingle();
+        }
+    }
+}
