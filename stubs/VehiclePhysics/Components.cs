@@ -154,7 +154,7 @@ namespace VehiclePhysics
         public static void FixedUpdate(ActuatorBase[] actuators) { foreach (var a in actuators) if (a.isActiveAndEnabled) a.Step(Time.deltaTime); }
     }
 
-    public class GroundMaterial { }
+    public class GroundMaterial { public PhysicMaterial physicMaterial; }
 
     public class GroundMaterialHit { }
 
