@@ -31,12 +31,14 @@ namespace Host
                 Resources.Register("LoginFsm", LoginFsm());
                 Cameras.Register(Prefab);
                 Vehicles.Register(Prefab);
+                Hud.Register(Prefab);
                 Scenery.Register(Prefab);
                 Infractions.Register(Prefab);
                 Replay.Register(Prefab);
                 Resources.Register("ProductService", ProductService());
                 RegisterTelemetry();
             }
+            Vehicles.NewSimulation();
             if (exercise.TryGetValue("SCENARIO", out var scenario))
                 SceneManager.RegisterScene(scenario, () => new GameObject(scenario + " Terrain"));
         }

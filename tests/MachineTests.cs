@@ -18,6 +18,17 @@ public class MachineTests
     {
         readonly HashSet<string> used = new HashSet<string>();
 
+        /// <summary>Starts the exercise from a cockpit at rest and waits for the trainee's machine.</summary>
+        public Cockpit(Dictionary<string, string> exercise = null)
+        {
+            foreach (var action in typeof(RewiredActions).GetFields().Where(f => f.IsLiteral && f.FieldType == typeof(int)))
+                Rewired.ReInput.players.GetPlayer(0).SetActionValue((int)action.GetRawConstantValue(), 0f);
+            Host.Boot.Start(exercise ?? Host.Boot.LoadExercise());
+            var vehicles = Host.Boot.Context.Container.Resolve<IVehicleService>();
+            for (int i = 0; i < 600 && !vehicles.IsServiceReady; i++)
+                EngineLoop.Frame(Host.Program.FrameStep);
+        }
+
         public void Drive(float seconds, params string[] lines)
         {
             float start = Time.time;
@@ -48,9 +59,6 @@ public class MachineTests
     [Fact]
     public void TheDumpersSpeedRisesWithThrottleInGearAndFallsWithTheBrake()
     {
-        Host.Boot.Start();
-        EngineLoop.Run(1f, Host.Program.FrameStep); // the first network step
-        EngineLoop.Run(1f, Host.Program.FrameStep); // the first network step
         using (var cockpit = new Cockpit())
         {
             cockpit.Drive(4f, StartInDrive.Append("1.5 Vehicle_Throttle 1").ToArray());
@@ -59,6 +67,120 @@ public class MachineTests
             Assert.InRange(speed, 3f, 70f);
             cockpit.Drive(1.5f, "0 Vehicle_Throttle 0", "0 Vehicle_Brake 1");
             Assert.True(body.SpeedInKilometersPerHour() < speed - 3f);
+        }
+    }
+
+    [Fact]
+    public void TheDumpersLightsFollowTheirSwitchesOnceTheKeyIsIn()
+    {
+        using (var cockpit = new Cockpit())
+        {
+            var lights = Host.Boot.Context.Container.Resolve<IVehicleLightsController>();
+            cockpit.Drive(0.5f, "0 Lights_Dipped_Beam_Headlights 1");
+            Assert.True(lights.IsReady);
+            Assert.False(lights.GetLightStatus(VehicleLightsController.LightID.DippedBeam));
+            cockpit.Drive(0.5f, "0.1 Vehicle_Key1 1");
+            Assert.True(lights.GetLightStatus(VehicleLightsController.LightID.DippedBeam));
+            Assert.False(lights.GetLightStatus(VehicleLightsController.LightID.FullBeam));
+        }
+    }
+
+    [Fact]
+    public void AnInjectedLightsFailureTurnsTheHeadlightsOffUntilRepaired()
+    {
+        using (var cockpit = new Cockpit())
+        {
+            var lights = Host.Boot.Context.Container.Resolve<IVehicleLightsController>();
+            cockpit.Drive(0.5f, "0 Vehicle_Key1 1", "0 Lights_Dipped_Beam_Headlights 1", "0.2 Breakdown_Break_Lights 1", "0.3 Breakdown_Break_Lights 0");
+            Assert.True(Machine().GetInteriorComponent<VehicleDynamics.Breakdown.IBreakdownController>() != null);
+            Assert.False(lights.GetLightStatus(VehicleLightsController.LightID.DippedBeam));
+            cockpit.Drive(0.3f, "0 Breakdown_FixAll 1", "0.1 Breakdown_FixAll 0");
+            Assert.True(lights.GetLightStatus(VehicleLightsController.LightID.DippedBeam));
+        }
+    }
+
+    static Dictionary<string, string> ExerciseWith(string machine)
+    {
+        var exercise = Host.Boot.LoadExercise();
+        exercise["VEHICLE_TYPE"] = machine;
+        return exercise;
+    }
+
+    static float Joint(string name) => ((Component)Machine()).GetComponentsInChildren<AGXUnity.Constraint>(true)
+        .First(c => c.name == name).GetCurrentAngle(AGXUnity.Constraint.ControllerType.Primary);
+
+    [Fact]
+    public void TheExcavatorDrivesOnItsTracksAndRaisesItsBoom()
+    {
+        using (var cockpit = new Cockpit(ExerciseWith(Host.Vehicles.Excavator)))
+        {
+            cockpit.Drive(2.5f, "0.1 Vehicle_Key1 1", "0.2 Vehicle_Key2 1", "0.4 Vehicle_Key2 0",
+                "0.5 Machinery_LeftTrack 1", "0.5 Machinery_RightTrack 1");
+            Assert.IsType<VehicleDynamics.AGX.ExcavatorController>(Machine().GetInteriorComponent<VehicleDynamics.IExcavatorAGX>());
+            Assert.True(Machine().GetInteriorComponent<IVehicleRigidbody>().SpeedInKilometersPerHour() > 0.5f);
+            cockpit.Drive(1f, "0 Machinery_LeftTrack 0", "0 Machinery_RightTrack 0", "0 Machinery_Boom 1");
+            Assert.True(Joint("BoomCylinder") > 0.5f);
+            Assert.Equal(0f, Joint("StickCylinder"));
+        }
+    }
+
+    [Fact]
+    public void TheInstructorsWeightButtonsLoadAndEmptyTheDumper()
+    {
+        using (var cockpit = new Cockpit())
+        {
+            var load = Machine().GetInteriorComponent<ILoad>();
+            cockpit.Drive(0.3f, "0 Cargo_Weight50 1", "0.1 Cargo_Weight50 0");
+            Assert.Equal(0.5f, load.LoadValueNormalized, 2);
+            Assert.Equal(22.5f, load.GetCurrentLoad() / 1000f, 1);
+            cockpit.Drive(0.3f, "0 Cargo_Weight0 1", "0.1 Cargo_Weight0 0");
+            Assert.Equal(0f, load.GetCurrentLoad());
+        }
+    }
+
+    [Fact]
+    public void TheWheelLoaderDrivesInForwardSteersOnItsArticulationAndRaisesItsBoom()
+    {
+        using (var cockpit = new Cockpit(ExerciseWith(Host.Vehicles.WheelLoader)))
+        {
+            cockpit.Drive(2f, "0.1 Vehicle_Key1 1", "0.2 Vehicle_Key2 1", "0.4 Vehicle_Key2 0", "0.5 Gearbox_Drive 1",
+                "0.6 Gearbox_Drive 0", "0.7 Vehicle_Throttle 1", "1 Vehicle_Wheel 0.5");
+            Assert.IsType<VehicleDynamics.AGX.WheelLoaderXEController>(Machine().GetInteriorComponent<VehicleDynamics.IWheelLoaderAGX>());
+            Assert.True(Machine().GetInteriorComponent<IVehicleRigidbody>().SpeedInKilometersPerHour() > 1f);
+            Assert.True(Joint("Steer") > 0.2f);
+            cockpit.Drive(1f, "0 Vehicle_Throttle 0", "0 Machinery_Boom 1");
+            Assert.True(Joint("BoomCylinder") > 0.5f);
+        }
+    }
+
+    [Fact]
+    public void TheDozerDrivesOnItsTracksAndLiftsItsBladeAndRipper()
+    {
+        using (var cockpit = new Cockpit(ExerciseWith(Host.Vehicles.Dozer)))
+        {
+            cockpit.Drive(2.5f, "0.1 Vehicle_Key1 1", "0.2 Vehicle_Key2 1", "0.4 Vehicle_Key2 0", "0.5 Gearbox_Drive 1",
+                "0.6 Gearbox_Drive 0", "0.7 Vehicle_Throttle 1");
+            Assert.IsType<VehicleDynamics.AGX.DozerBladeController>(Machine().GetInteriorComponent<VehicleDynamics.IDozerBlade>());
+            Assert.True(Machine().GetInteriorComponent<IVehicleRigidbody>().SpeedInKilometersPerHour() > 0.5f);
+            cockpit.Drive(1.5f, "0 Gearbox_Neutral 1", "0.1 Gearbox_Neutral 0", "0.2 Machinery_BladeLift 1", "0.2 Machinery_RipperLift 1");
+            Assert.True(Joint("BladeLiftCylinder") > 0.1f);
+            Assert.True(Joint("RipperLiftCylinder") > 0.1f);
+        }
+    }
+
+    [Fact]
+    public void TheSkidSteerLoaderDrivesASideAtATimeAndTiltsItsBucket()
+    {
+        using (var cockpit = new Cockpit(ExerciseWith(Host.Vehicles.SkidSteer)))
+        {
+            cockpit.Drive(2.5f, "0.1 Vehicle_Key1 1", "0.2 Vehicle_Key2 1", "0.4 Vehicle_Key2 0", "0.5 Vehicle_Throttle 1",
+                "0.6 Machinery_LeftTrack 1", "0.6 Machinery_RightTrack 1");
+            Assert.IsType<VehicleDynamics.AGX.SkidSteerLoaderController>(Machine().GetInteriorComponent<VehicleDynamics.IWheelLoaderAGX>());
+            float speed = Machine().GetInteriorComponent<IVehicleRigidbody>().SpeedInKilometersPerHour();
+            Assert.True(speed > 1f);
+            cockpit.Drive(1.5f, "0 Machinery_LeftTrack 0", "0 Machinery_RightTrack 0", "0 Machinery_Bucket 1");
+            Assert.True(Machine().GetInteriorComponent<IVehicleRigidbody>().SpeedInKilometersPerHour() < speed);
+            Assert.True(Joint("BucketTilt") > 0.1f);
         }
     }
 }
