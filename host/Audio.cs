@@ -14,9 +14,8 @@ namespace Host
     /// </summary>
     public static class Audio
     {
-        public static GameObject Managers()
+        public static void Managers(GameObject go)
         {
-            var go = new GameObject("AudioManagers");
             var engine = go.AddComponent<ExcavatorEngineAudioManager>();
             typeof(ExcavatorEngineAudioManager).GetField("rpmToVolumeCurve", BindingFlags.Instance | BindingFlags.NonPublic)
                 .SetValue(engine, AnimationCurve.Linear(0f, 0f, 1f, 1f));
@@ -24,7 +23,6 @@ namespace Host
             go.AddComponent<VehicleWrongGearAudioManager>();
             go.AddComponent<CameraAudioManager>();
             go.AddComponent<SoundLog>();
-            return go;
         }
 
         /// <summary>Logs, once a simulated second, the sounds playing on the trainee's machine with their volume and pitch.</summary>

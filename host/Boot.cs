@@ -76,7 +76,6 @@ namespace Host
             Context.Installers.Add(go.AddComponent<ReplayInstaller>());
             Context.Installers.Add(go.AddComponent<TrainingManagerInstaller>());
             Context.Installers.Add(Cameras.Installer(go));
-            Audio.Managers();
             Infractions.Install(go, Context);
             Scenery.Install(go, Context);
             Hud.Install(go, Context);
