@@ -1,11 +1,12 @@
-using System.Globalization;
 using System.IO;
 using System.Linq;
-using AGXUnity;
 using TellaDor.Services;
-using VehicleDynamics;
+using TellaDor.Services.Registry;
+using TellaDor.Services.Replay;
 using UnityEngine;
+using VehicleDynamics;
 using Xunit;
+using Zenject;
 
 // Group 47: the session recorded in the simulation mode and played back in the Replay mode.
 public class ReplayTests
@@ -13,37 +14,29 @@ public class ReplayTests
     static string ReplayMode => Path.Combine(Application.dataPath, "Replay.xml");
     const string Recording = "Temp/replay_1.smkrz";
 
-    // Once the exercise runs, drives the dumper forward for a few seconds and quits, which writes the recording; gives where the chassis ended.
-    static Vector3 RecordADrive()
+    // Once the exercise runs, the trainee's machine is moved 6 m forward in two seconds; then the trainee quits, which
+    // writes the recording. Gives the machine's id and where it ended.
+    static (int id, Vector3 position) RecordADrive()
     {
         Host.Boot.Start();
         var orchestrator = Host.Boot.Context.Container.Resolve<IOrchestrator>();
         for (float end = Time.time + 5f; !orchestrator.OrchestratorReady && Time.time < end; )
             EngineLoop.Frame(Host.Program.FrameStep);
-        var lines = new[] { "0.2 Vehicle_Key1 1", "0.5 Vehicle_Key2 1", "0.8 Vehicle_Key2 0", "1 Gearbox_Neutral 1",
-            "1.1 Gearbox_Neutral 0", "1.2 Gearbox_Drive 1", "1.3 Gearbox_Drive 0", "1.5 Vehicle_Throttle 1", "3.5 Vehicle_Throttle 0" }.Select(l => l.Split(' '));
-        var input = new Host.InputFile(lines.Select(p =>
-            (float.Parse(p[0], CultureInfo.InvariantCulture) + Time.time).ToString(CultureInfo.InvariantCulture) + " " + p[1] + " " + p[2]));
-        for (float end = Time.time + 4f; Time.time < end; EngineLoop.Frame(Host.Program.FrameStep))
-            input.Apply();
-        // The trainee lets go, so that the next run starts from rest
-        foreach (var p in lines)
-            Rewired.ReInput.players.GetPlayer(0).SetActionValue(p[1], 0f);
-        EngineLoop.Frame(Host.Program.FrameStep);
-        Vector3 chassis = Chassis().position;
+        var machine = ((Component)Host.Boot.Context.Container.Resolve<IVehicleService>().MainVehicle).transform;
+        for (int frame = 1; frame <= 120; frame++)
+        {
+            machine.position = new Vector3(0, 0, frame * 0.05f);
+            EngineLoop.Frame(Host.Program.FrameStep);
+        }
+        var recorded = (machine.GetComponent<RegistrableIdentity>().InstanceID, machine.position);
         Host.Boot.Quit();
-        return chassis;
+        return recorded;
     }
 
-    // The chassis of the trainee's machine: the body under its model (the vehicle service's, the replay's graphic vehicle)
-    static Transform Chassis(GameObject machine) => System.Array.Find(machine.GetComponentsInChildren<RigidBody>(), b => b.name == "Chassis").transform;
-    static Transform Chassis() => Chassis(((Component)Host.Boot.Context.Container.Resolve<IVehicleService>().MainVehicle.Dynamics).gameObject);
-
     [Fact]
-    public void TheDumpersDriveIsRecordedAndPlayedBackFrameByFrameToTheRecordingsEnd()
+    public void TheMachinesDriveIsRecordedAndPlayedBackFrameByFrameToTheRecordingsEnd()
     {
-        Vector3 recorded = RecordADrive();
-        Assert.True(recorded.magnitude > 0.5f);
+        var (id, recorded) = RecordADrive();
         Assert.True(File.Exists(Recording));
         using (var log = new LogCapture())
         {
@@ -53,12 +46,12 @@ public class ReplayTests
                 EngineLoop.Run(1f, Host.Program.FrameStep);
                 var replay = Host.Boot.Context.Container.Resolve<ISceneReplayService>();
                 Assert.True(replay.IsPlaying);
-                Transform chassis = Chassis(replay.GraphicVehicles[0]);
-                Assert.True(chassis.position.magnitude < recorded.magnitude);
+                Transform machine = replay.GetReplayObjectById(id).transform;
+                Assert.InRange(machine.position.z, 0.01f, recorded.z - 1f);
                 EngineLoop.Run(replay.LastReplayTime, Host.Program.FrameStep);
                 Assert.False(replay.IsPlaying);
                 Assert.Equal(replay.LastReplayIndex, replay.CurrentReplayIndex);
-                Assert.True(Vector3.Distance(recorded, chassis.position) < 0.2f);
+                Assert.True(Vector3.Distance(recorded, machine.position) < 0.1f, recorded + " " + machine.position);
                 Assert.True(log.Has("The recording ends at frame " + replay.LastReplayIndex));
             }
             finally { Host.Replay.Stop(); }
@@ -90,5 +83,84 @@ public class ReplayTests
             }
             finally { Host.Replay.Stop(); }
         }
+    }
+
+    // Records the object for its frames, changed at each frame by change, writes it as the recording does, and loads
+    // the players of a copy of it from what was written.
+    static ReplayPlayController RecordAndLoad(System.Func<GameObject> make, System.Action<GameObject, int> change, int frames = 10)
+    {
+        var recorded = make();
+        var container = new DiContainer();
+        var recording = new ReplayRecordController(recorded, container, false);
+        for (int frame = 0; frame < frames; frame++)
+        {
+            change(recorded, frame);
+            recording.Record(frame);
+        }
+        var file = new MemoryStream();
+        recording.ToFile(new BinaryWriter(file), true);
+        file.Position = 0;
+        var reader = new BinaryReader(file);
+        Assert.Equal(ReplayRecordController.ObjectTag, reader.ReadString());
+        reader.ReadString(); reader.ReadInt32(); reader.ReadString(); reader.ReadBoolean();
+        return new ReplayPlayController(make(), reader, container, frames - 1);
+    }
+
+    // A recorder looks at every Rate-th frame and writes only the frames in which its data changed; its player holds
+    // each recorded frame up to the next one. Here the active status of a hierarchy (looked at every third frame).
+    [Fact]
+    public void AHierarchysActiveStatusIsRecordedOnTheFramesItChangesAndPlayedBackUpToTheNext()
+    {
+        GameObject Barrier()
+        {
+            var go = new GameObject("Barrier");
+            go.AddComponent<MultiTag>().Tags.Add(Tags.ReplayMultipleActiveStatus);
+            new GameObject("Arm").transform.SetParent(go.transform);
+            return go;
+        }
+        var playback = RecordAndLoad(Barrier, (go, frame) => go.transform.GetChild(0).gameObject.SetActive(frame < 4));
+        var arm = playback.GameObject.transform.GetChild(0).gameObject;
+        Assert.Contains(RecorderID.ACTIVE_MULTIPLE_STATUS, playback.Recorders);
+        Assert.Equal(2, playback.GameObject.GetComponent<ReplayMultipleActiveStatusPlayer>().RecordedFrames);
+        playback.Play(5);
+        Assert.True(arm.activeSelf);
+        playback.Play(6);
+        Assert.False(arm.activeSelf);
+        playback.Play(2);
+        Assert.True(arm.activeSelf);
+    }
+
+    // The dumper's load shows as one of its sand mounds: the recorder (every 15th frame) writes the mound shown when it
+    // changes, and that all are hidden (an emptied dump body) as its own value; the player shows that mound only.
+    [Fact]
+    public void TheDumpBodysLoadIsRecordedAsTheSandMoundShownAndAnEmptiedBodyHidesThemAll()
+    {
+        GameObject DumpBody()
+        {
+            var go = new GameObject("DumpBody");
+            var load = go.AddComponent<LoadHandler>();
+            load.sandMounds = new GameObject[3];
+            for (int i = 0; i < 3; i++)
+            {
+                load.sandMounds[i] = new GameObject("Mound" + i);
+                load.sandMounds[i].transform.SetParent(go.transform);
+            }
+            load.HideSandMound();
+            return go;
+        }
+        // Loaded at frame 10 to the second mound, then emptied at frame 25
+        var playback = RecordAndLoad(DumpBody, (go, frame) =>
+        {
+            if (frame == 10) go.GetComponent<LoadHandler>().SetSandMound(1);
+            if (frame == 25) go.GetComponent<LoadHandler>().HideSandMound();
+        }, 40);
+        var mounds = playback.GameObject.GetComponent<LoadHandler>().sandMounds;
+        Assert.Contains(RecorderID.DUMPER_BUCKET_LOAD, playback.Recorders);
+        playback.Play(20);
+        Assert.Equal(new[] { false, true, false }, mounds.Select(m => m.activeSelf));
+        playback.Play(35);
+        Assert.Equal(new[] { false, false, false }, mounds.Select(m => m.activeSelf));
+        playback.Play(5);
+        Assert.Equal(new[] { false, false, false }, mounds.Select(m => m.activeSelf));
     }
 }
