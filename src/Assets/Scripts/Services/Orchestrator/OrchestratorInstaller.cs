@@ -46,6 +46,7 @@ namespace TellaDor.Services.Orchestrator
             {
                 order.Add(typeof(IGUIService));
             }
+            order.Add(typeof(IAWSCameraService));
             return order;
         }
 
