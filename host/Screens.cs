@@ -2,6 +2,7 @@
 // state while the login FSM shows the CIP login screen through the GUI service; the login file types the trainee's
 // CIP into its field and presses its accept button; the CIP login sends its FSM event, the menu is chosen
 // (SelectConfirmMenuAction: free practice) and the simulator FSM goes on to the session and the exercise as without it.
+// The instructor's panel of the scene dumpers' charge level is on the dumper's screen, with or without the login.
 using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
@@ -64,6 +65,7 @@ namespace Host
             var screens = (List<ScreenReference>)typeof(AbstractStateMachineGUIService)
                 .GetField("screens", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(gui);
             screens.Add(new ScreenReference { id = CIPLoginScreen, prefabPath = new[] { CIPLoginScreen } });
+            InstructorPanels(Resources.Load<GameObject>(Hud.DumperScreen));
             Hud.RegisterScreen(CIPLoginScreen, screen =>
             {
                 var go = new GameObject("CIPLogin");
@@ -79,6 +81,40 @@ namespace Host
                 descriptor.FsmAcceptEvent = CIPAccepted;
                 go.AddComponent<HCOM_CIPLogin>();
             });
+        }
+
+        /// <summary>
+        /// The instructor's panel of the scene's dumpers' charge level, on the dumper's screen: a button (a toggle) for
+        /// each level, which sets the session's SCENE_DUMPERS_WEIGHT_CHARGE; the log reads the level that is on.
+        /// </summary>
+        static void InstructorPanels(GameObject screen)
+        {
+            var go = new GameObject("SceneDumperChargeLevel");
+            go.transform.SetParent(screen.transform, false);
+            var descriptor = go.AddComponent<HDES_PI_SceneDumperChargeLevel>();
+            foreach (var (field, value) in new[] { ("Charge00Button", "0"), ("Charge25Button", "0.25"), ("Charge50Button", "0.5"), ("Charge75Button", "0.75"), ("Charge100Button", "1") })
+            {
+                var button = Child<Toggle>(go, field);
+                var piValue = button.gameObject.AddComponent<HCOM_PI_Value>();
+                piValue.ParamName = "SCENE_DUMPERS_WEIGHT_CHARGE";
+                piValue.Value = value;
+                typeof(HDES_PI_SceneDumperChargeLevel).GetField(field).SetValue(descriptor, button);
+            }
+            go.AddComponent<HCOM_PI_SceneDumperChargeLevel>();
+            go.AddComponent<ChargeLevelLog>();
+        }
+
+        class ChargeLevelLog : MonoBehaviour
+        {
+            string shown;
+
+            void Update()
+            {
+                var on = GetComponentsInChildren<Toggle>().Where(t => t.isOn).Select(t => t.name).FirstOrDefault() ?? "none";
+                if (on == shown) return;
+                shown = on;
+                Debug.Log(string.Format(CultureInfo.InvariantCulture, "PI at {0:F1} s: scene dumpers' charge level {1}", Time.time, on));
+            }
         }
 
         static T Child<T>(GameObject parent, string name) where T : Component
@@ -146,18 +182,39 @@ namespace Host
             }
         }
 
-        /// <summary>The login file's steps, due in seconds from the start: "CIP text" types into the CIP field, "Accept" presses its button.</summary>
+        /// <summary>
+        /// The login file's steps, due in seconds from the start: "CIP text" types into the CIP field, "Accept" presses
+        /// its button, "Click name" clicks the widget of that name on the screens shown (an instructor's button).
+        /// </summary>
         class Steps : MonoBehaviour
         {
             float start;
 
             void Start() => start = Time.time;
 
+            static void Click(string name)
+            {
+                var widget = FindObjectsOfType<Selectable>().FirstOrDefault(s => s.name == name);
+                if (widget == null)
+                {
+                    Debug.LogError("Login: no widget " + name + " to click");
+                    return;
+                }
+                Debug.Log("Login: Click " + name);
+                foreach (var handler in widget.GetComponents<UnityEngine.EventSystems.IPointerClickHandler>())
+                    handler.OnPointerClick(new UnityEngine.EventSystems.PointerEventData(UnityEngine.EventSystems.EventSystem.current));
+            }
+
             void Update()
             {
                 while (steps != null && steps.Count > 0 && steps.Peek().time <= Time.time - start)
                 {
                     var (_, step, value) = steps.Dequeue();
+                    if (step == "Click")
+                    {
+                        Click(value);
+                        continue;
+                    }
                     var login = FindObjectOfType<HDES_CIPLogin>(true);
                     if (login == null)
                     {

@@ -1,3 +1,4 @@
+using System.Linq;
 using TellaDor;
 using TellaDor.Services;
 using UnityEngine;
@@ -29,5 +30,17 @@ public class ScreensTests
             Assert.Equal("Free Practice", Fsm("LoginFsm").ActiveStateName);
             Assert.Equal("Exercise", Fsm("SimulatorFsm").ActiveStateName);
         }
+    }
+
+    [Fact]
+    public void TheInstructorsChargeLevelButtonSetsTheSessionsSceneDumpersChargeAndShowsItsLevel()
+    {
+        Host.Boot.Start();
+        EngineLoop.Run(1.5f, Host.Program.FrameStep);
+        var button = Object.FindObjectsOfType<UnityEngine.UI.Toggle>().First(t => t.name == "Charge75Button");
+        button.GetComponent<TellaDor.HUD.HCOM_PI_Value>().OnPointerClick(null);
+        Assert.Equal("0.75", Host.Boot.Project.Resolve<IContextService>().ModifiedExerciseParameteres["SCENE_DUMPERS_WEIGHT_CHARGE"]);
+        Assert.True(button.isOn);
+        Assert.Equal(new[] { "Charge75Button" }, button.transform.parent.GetComponentsInChildren<UnityEngine.UI.Toggle>().Where(t => t.isOn).Select(t => t.name));
     }
 }

@@ -1,4 +1,5 @@
 using UnityEngine;
+using UnityEngine.UI;
 
 namespace TellaDor.HUD
 {
@@ -12,6 +13,9 @@ namespace TellaDor.HUD
 
         protected bool categoryOpened;
 
+        /// <summary>Whether the exercise has what the component acts on (CheckCategoryAvailability).</summary>
+        protected bool Available;
+
         public override void InitializeComponent(IHScreen screen, IHComponentDescriptor descriptor)
         {
             base.InitializeComponent(screen, descriptor);
@@ -22,6 +26,7 @@ namespace TellaDor.HUD
             }
 
             SetCategoryOpened(false);
+            CheckCategoryAvailability();
         }
 
         public override void ShowComponent(object screenData)
@@ -32,6 +37,15 @@ namespace TellaDor.HUD
         /// <summary>Makes the category's button available when the exercise has what the component acts on.</summary>
         protected virtual void CheckCategoryAvailability()
         {
+        }
+
+        /// <summary>Shows the option as the active one (a toggle's check) or not.</summary>
+        protected void ToggleVisualActivation(Selectable option, bool active)
+        {
+            if (option is Toggle toggle)
+            {
+                toggle.isOn = active;
+            }
         }
 
         private void ToggleCategory()

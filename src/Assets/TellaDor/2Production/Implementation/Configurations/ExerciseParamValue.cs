@@ -12,9 +12,12 @@ namespace TellaDor
         /// <summary>For a SCENARIO: "1" when it has traffic.</summary>
         public string HasTraffic { get; set; } = "0";
 
+        /// <summary>For a SCENARIO: "1" when it has dumpers that the trainee loads.</summary>
+        public string HasLoadableDumpers { get; set; } = "0";
+
         public ExerciseParamValue CopyExerciseParamValue(ExerciseParamValue other)
         {
-            return new ExerciseParamValue { ID = other.ID, Value = other.Value, DebugEnvironment = other.DebugEnvironment, HasTraffic = other.HasTraffic };
+            return new ExerciseParamValue { ID = other.ID, Value = other.Value, DebugEnvironment = other.DebugEnvironment, HasTraffic = other.HasTraffic, HasLoadableDumpers = other.HasLoadableDumpers };
         }
     }
 }

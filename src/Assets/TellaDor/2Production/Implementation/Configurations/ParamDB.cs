@@ -45,7 +45,8 @@ namespace TellaDor
                         ID = (string)value.Attribute("id"),
                         Value = (string)value.Attribute("value"),
                         DebugEnvironment = (string)value.Attribute("DebugEnvironment"),
-                        HasTraffic = (string)value.Attribute("HasTraffic") ?? "0"
+                        HasTraffic = (string)value.Attribute("HasTraffic") ?? "0",
+                        HasLoadableDumpers = (string)value.Attribute("HasLoadableDumpers") ?? "0"
                     });
                 }
                 db.Parameters.Add(param);
