@@ -66,6 +66,7 @@ namespace Host
                 .GetField("screens", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(gui);
             screens.Add(new ScreenReference { id = CIPLoginScreen, prefabPath = new[] { CIPLoginScreen } });
             InstructorPanels(Resources.Load<GameObject>(Hud.DumperScreen));
+            SpecialScreens(prefab(HUDInstaller.SpecialScreenServicePrefab));
             Hud.RegisterScreen(CIPLoginScreen, screen =>
             {
                 var go = new GameObject("CIPLogin");
@@ -102,6 +103,42 @@ namespace Host
             }
             go.AddComponent<HCOM_PI_SceneDumperChargeLevel>();
             go.AddComponent<ChargeLevelLog>();
+        }
+
+        /// <summary>
+        /// The special screens' service with its manager's canvas and database: the rollover-prevention screen, a dial
+        /// that moves between its left and right marks with the machine's speed and a machine that rolls as it does.
+        /// </summary>
+        static void SpecialScreens(GameObject service)
+        {
+            service.AddComponent<Canvas>();
+            var manager = service.AddComponent<SpecialScreenManager>();
+            service.AddComponent<SpecialScreenService>();
+            var screen = new GameObject("RolloverPrevention");
+            screen.transform.SetParent(service.transform.parent, false);
+            screen.AddComponent<RectTransform>();
+            var rollover = screen.AddComponent<RolloverPreventionScreen>();
+            foreach (var field in new[] { "dial", "leftPosition", "rightPosition", "vehicle" })
+                Vehicles.SetField(rollover, field, Child<RectTransform>(screen, field));
+            screen.transform.Find("rightPosition").localPosition = new Vector3(100f, 0f, 0f);
+            screen.AddComponent<RolloverLog>();
+            manager.ddbb = ScriptableObject.CreateInstance<SpecialScreenDatabase>();
+            manager.ddbb.specialScreens.Add(new ScreenIdValuePair { id = SpecialScreenID.RolloverPrevention, screenGo = screen });
+            Resources.Register(HUDInstaller.SpecialScreenServicePrefab, service);
+        }
+
+        /// <summary>Reads the rollover-prevention screen once a simulated second: the dial's place between its marks (0 to 100) and the machine's roll.</summary>
+        class RolloverLog : MonoBehaviour
+        {
+            int second;
+
+            void Update()
+            {
+                if (Mathf.FloorToInt(Time.time) <= second) return;
+                second = Mathf.FloorToInt(Time.time);
+                Debug.Log(string.Format(CultureInfo.InvariantCulture, "Special screen {0} at {1:F0} s: dial at {2:F1}, machine rolled {3:F1} deg",
+                    name, Time.time, transform.Find("dial").localPosition.x, Mathf.DeltaAngle(0f, transform.Find("vehicle").eulerAngles.z)));
+            }
         }
 
         class ChargeLevelLog : MonoBehaviour
@@ -184,7 +221,8 @@ namespace Host
 
         /// <summary>
         /// The login file's steps, due in seconds from the start: "CIP text" types into the CIP field, "Accept" presses
-        /// its button, "Click name" clicks the widget of that name on the screens shown (an instructor's button).
+        /// its button, "Click name" clicks the widget of that name on the screens shown (an instructor's button), "Special id"
+        /// shows the special screen of that id.
         /// </summary>
         class Steps : MonoBehaviour
         {
@@ -213,6 +251,11 @@ namespace Host
                     if (step == "Click")
                     {
                         Click(value);
+                        continue;
+                    }
+                    if (step == "Special")
+                    {
+                        Boot.Context.Container.Resolve<ISpecialScreenService>().ShowScreen((SpecialScreenID)System.Enum.Parse(typeof(SpecialScreenID), value), 0f, 0f, 300f, 200f);
                         continue;
                     }
                     var login = FindObjectOfType<HDES_CIPLogin>(true);

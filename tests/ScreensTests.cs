@@ -43,4 +43,21 @@ public class ScreensTests
         Assert.True(button.isOn);
         Assert.Equal(new[] { "Charge75Button" }, button.transform.parent.GetComponentsInChildren<UnityEngine.UI.Toggle>().Where(t => t.isOn).Select(t => t.name));
     }
+
+    [Fact]
+    public void TheSpecialScreenServiceShowsTheRolloverScreenFromItsDatabaseOnceAndHidesIt()
+    {
+        Host.Boot.Start();
+        EngineLoop.Run(1.5f, Host.Program.FrameStep);
+        var service = Host.Boot.Context.Container.Resolve<ISpecialScreenService>();
+        service.ShowScreen(SpecialScreenID.RolloverPrevention, 10f, 20f, 300f, 200f);
+        service.ShowScreen(SpecialScreenID.RolloverPrevention, 10f, 20f, 300f, 200f);
+        EngineLoop.Run(0.1f, Host.Program.FrameStep);
+        var screens = Object.FindObjectsOfType<RolloverPreventionScreen>();
+        Assert.Single(screens);
+        Assert.Equal(new Vector2(300f, 200f), screens[0].GetComponent<RectTransform>().sizeDelta);
+        service.HideScreen(SpecialScreenID.RolloverPrevention);
+        EngineLoop.Run(0.1f, Host.Program.FrameStep);
+        Assert.Empty(Object.FindObjectsOfType<RolloverPreventionScreen>());
+    }
 }

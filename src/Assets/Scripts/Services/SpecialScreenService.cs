@@ -1,0 +1,35 @@
+using TellaDor.Configuration;
+using UnityEngine;
+using Zenject;
+
+namespace TellaDor.Services
+{
+    /// <summary>
+    /// The special screens through the SpecialScreenManager beside it (its canvas and its database): on the display
+    /// that the product's SpecialScreenConfigurableSetting names, one logic screen a display.
+    /// </summary>
+    [RequireComponent(typeof(SpecialScreenManager))]
+    public class SpecialScreenService : MonoBehaviour, ISpecialScreenService
+    {
+        private SpecialScreenManager manager;
+
+        [Inject]
+        private void Resolve(DiContainer container, IConfiguration configuration)
+        {
+            manager = GetComponent<SpecialScreenManager>();
+            manager.ConfigurableSetting = configuration.GetSetting<SpecialScreenConfigurableSetting>();
+            manager.Initialize(container, false, 1);
+        }
+
+        public void ShowScreen(SpecialScreenID id, float xPos, float yPos, float width, float height, params object[] optionals)
+        {
+            Debug.Log("SpecialScreenService Showing " + id);
+            manager.ShowScreen(id, xPos, yPos, width, height, optionals);
+        }
+
+        public void HideScreen(SpecialScreenID id)
+        {
+            manager.HideScreen(id);
+        }
+    }
+}
