@@ -27,6 +27,8 @@ namespace Host
         public const string CIPAccepted = "CIP ACCEPTED";
         public const string ExerciseConfirmed = "EXERCISE CONFIRMED";
         public const string CIPLoginScreen = "HUD/Login/CIPLogin";
+        public const string CPFScreen = "HUD/Login/CPFDigits";
+        public const string CPFRead = "CPF READ";
 
         static Queue<(float time, string step, string value)> steps;
 
@@ -56,6 +58,7 @@ namespace Host
             if (steps == null) return;
             configurator.InitialFsmEventName = StartLogin;
             new GameObject("LoginSteps").AddComponent<Steps>();
+            new GameObject("EventSystem").AddComponent<UnityEngine.EventSystems.EventSystem>();
         }
 
         /// <summary>The GUI service's login screens: the CIP login, its descriptor's widgets and its component.</summary>
@@ -66,6 +69,14 @@ namespace Host
                 .GetField("screens", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(gui);
             screens.Add(new ScreenReference { id = CIPLoginScreen, prefabPath = new[] { CIPLoginScreen } });
             InstructorPanels(Resources.Load<GameObject>(Hud.DumperScreen));
+            screens.Add(new ScreenReference { id = CPFScreen, prefabPath = new[] { CPFScreen } });
+            Hud.RegisterScreen(CPFScreen, CPFDigits);
+            var digit = prefab("CPFDigit");
+            var button = Child<Button>(digit, "Button");
+            var cpfDigit = button.gameObject.AddComponent<HUD_E_CPFDigit>();
+            cpfDigit.numberLabel = Child<Text>(button.gameObject, "Number");
+            cpfDigit.arrowGroup = Child<RectTransform>(button.gameObject, "Arrows").gameObject;
+            Resources.Register("CPFDigit", digit);
             SpecialScreens(prefab(HUDInstaller.SpecialScreenServicePrefab));
             Hud.RegisterScreen(CIPLoginScreen, screen =>
             {
@@ -154,6 +165,20 @@ namespace Host
             }
         }
 
+        // The CPF screen: its digits are created when it shows (Product_CPFDigits of them), then read on accept.
+        static void CPFDigits(GameObject screen)
+        {
+            var go = new GameObject("CPFDigits");
+            go.transform.SetParent(screen.transform, false);
+            var descriptor = go.AddComponent<HDES_CPFDigits>();
+            descriptor.formTitle = Child<Text>(go, "formTitle");
+            descriptor.acceptButton = Child<Button>(go, "acceptButton");
+            descriptor.grid = Child<HorizontalLayoutGroup>(go, "grid");
+            descriptor.infoHelpGroup = Child<CanvasGroup>(go, "infoHelpGroup").gameObject;
+            descriptor.CPFConfirmReadEventName = CPFRead;
+            go.AddComponent<HCOM_DinamicCpfDigits>();
+        }
+
         static T Child<T>(GameObject parent, string name) where T : Component
         {
             var go = new GameObject(name);
@@ -173,6 +198,8 @@ namespace Host
         public static void AddLoginStates(Fsm fsm)
         {
             fsm.AddState("CIP Login", new ShowScreen { ScreenId = CIPLoginScreen, Data = new InfoScreenData { IsStudent = true } });
+            fsm.AddState("CPF Login", new ShowScreen { ScreenId = CPFScreen, Data = new CPFScreenData { IsStudent = true, CpfReadFsmEventName = CPFRead, CpfStringContainer = "CPF" } });
+            fsm.Variables.GetVariable<FsmString>("CPF");
             fsm.AddState("Menu", new SelectConfirmMenuAction
             {
                 ShowFreePracticeScreen = FsmEvent.GetFsmEvent("FREE PRACTICE"),
@@ -181,7 +208,8 @@ namespace Host
             });
             fsm.AddState("Free Practice", new SendToFsm { EventName = ExerciseConfirmed });
             fsm.AddGlobalTransition(ShowCIPLogin, "CIP Login");
-            fsm.AddTransition("CIP Login", CIPAccepted, "Menu");
+            fsm.AddTransition("CIP Login", CIPAccepted, "CPF Login");
+            fsm.AddTransition("CPF Login", CPFRead, "Menu");
             fsm.AddTransition("Menu", "FREE PRACTICE", "Free Practice");
         }
 
@@ -230,6 +258,20 @@ namespace Host
 
             void Start() => start = Time.time;
 
+            // The CPF's digits take the value's digits in order, as the trainee sets them; AcceptCPF presses its accept button.
+            static void CPF(string step, string value)
+            {
+                var cpf = FindObjectOfType<HDES_CPFDigits>(true);
+                var digits = cpf.grid.GetComponentsInChildren<HUD_E_CPFDigit>();
+                if (step == "CPF")
+                    for (int i = 0; i < digits.Length && i < value.Length; i++)
+                        digits[i].number = value[i] - '0';
+                else
+                    ((Button)cpf.acceptButton).onClick.Invoke();
+                Debug.Log($"Login: {step} '{value}': {digits.Length} digits '{string.Concat(digits.Select(d => d.number))}', " +
+                          $"login FSM's CPF '{Object.FindObjectsOfType<PlayMakerFSM>().First(f => f.FsmName == "Login").FsmVariables.FindFsmString("CPF")}'");
+            }
+
             static void Click(string name)
             {
                 var widget = FindObjectsOfType<Selectable>().FirstOrDefault(s => s.name == name);
@@ -256,6 +298,11 @@ namespace Host
                     if (step == "Special")
                     {
                         Boot.Context.Container.Resolve<ISpecialScreenService>().ShowScreen((SpecialScreenID)System.Enum.Parse(typeof(SpecialScreenID), value), 0f, 0f, 300f, 200f);
+                        continue;
+                    }
+                    if (step == "CPF" || step == "AcceptCPF")
+                    {
+                        CPF(step, value);
                         continue;
                     }
                     var login = FindObjectOfType<HDES_CIPLogin>(true);

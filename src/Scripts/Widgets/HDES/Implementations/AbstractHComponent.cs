@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using UnityEngine;
 
 namespace TellaDor.HUD
@@ -13,6 +14,12 @@ namespace TellaDor.HUD
         public IHComponentDescriptor Descriptor { get; private set; }
 
         public virtual string ComponentID => GetType().Name;
+
+        /// <summary>The screen that initialized the component, as a component that keeps it sets it.</summary>
+        protected IHScreen _screen;
+
+        /// <summary>The HUD widgets that the component fills in.</summary>
+        protected List<HWidget> hudElements = new List<HWidget>();
 
         public virtual void InitializeComponent(IHScreen screen, IHComponentDescriptor descriptor)
         {

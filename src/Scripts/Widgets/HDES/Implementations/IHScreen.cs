@@ -11,6 +11,9 @@ namespace TellaDor.HUD
 
         bool StaticScreen { get; set; }
 
+        /// <summary>The widget that the screen selects first.</summary>
+        UnityEngine.GameObject firstSelectableObject { get; set; }
+
         void InitializeScreen();
 
         void ShowScreen(object screenData);
