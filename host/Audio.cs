@@ -22,6 +22,10 @@ namespace Host
             go.AddComponent<GearAudioManager>();
             go.AddComponent<VehicleWrongGearAudioManager>();
             go.AddComponent<CameraAudioManager>();
+            // The weather's sounds, on a game object of their own that follows the machine's model
+            var environment = new GameObject("EnvironmentAudio");
+            environment.transform.SetParent(go.transform, false);
+            environment.AddComponent<EnvironmentAudioManager>();
             go.AddComponent<SoundLog>();
         }
 

@@ -14,7 +14,8 @@ namespace TellaDor.Services
     /// The trainee's cameras. Once the machine is ready, its pivots (the Pivot children of its CameraPivotDescritor)
     /// are handed to the pivot handler, the main logic camera is created through the camera system with the driving
     /// setting, and placed at the machine's first driving pivot, parented to it. A camera that moves to another pivot,
-    /// or follows a target, takes the registered behaviour of that kind, and the pivot change is told to the listeners.
+    /// or follows a target, takes the registered behaviour of that kind, and the pivot change is told to the listeners;
+    /// so is the view going under a roof, which the logic camera signals.
     /// </summary>
     public class AWSCameraService : MonoBehaviour, IAWSCameraService, ISceneService, IDisposable
     {
@@ -27,6 +28,7 @@ namespace TellaDor.Services
         protected LogicCameraSetting[] _drivingCameraSettings;
         protected AbstractCameraBehaviourData[] _cameraBehaviourData;
         private ServiceHelper _serviceHelper;
+        private SignalBus _signalBus;
 
         protected Dictionary<CAMERA_BEHAVIOUR, AbstractCameraBehaviourData> behaviourByType;
         protected Dictionary<LOGIC_CAMERAS, LogicCameraSetting> settingsByType;
@@ -40,6 +42,7 @@ namespace TellaDor.Services
         public virtual event LogicCameraCreated OnCameraCreated;
         public virtual event ServiceReady OnServiceReady;
         public virtual event ServiceInitializationFailed OnServiceFailed;
+        public event Action<bool> OnCeilingChanged;
 
         public virtual string ServiceName
         {
@@ -61,8 +64,11 @@ namespace TellaDor.Services
         [Inject]
         private void Resolve(IConfiguration configuration, IVehicleService vehicleService, IAWSCameraSystem cameraSystem,
             PivotHandler pivotHandler, LogicCameraSetting[] drivingCameraSettings, AbstractCameraBehaviourData[] cameraBehaviourData,
-            ServiceHelper serviceHelper)
+            ServiceHelper serviceHelper, [InjectOptional] SignalBus signalBus)
         {
+            // The logic camera tells when its view goes under a roof
+            _signalBus = signalBus;
+            _signalBus?.Subscribe<VehicleEnterInZone>(OnVehicleEnterInZone);
             _configuration = configuration;
             _vehicleService = vehicleService;
             _cameraSystem = cameraSystem;
@@ -219,10 +225,16 @@ namespace TellaDor.Services
             }
         }
 
+        private void OnVehicleEnterInZone(VehicleEnterInZone zone)
+        {
+            OnCeilingChanged?.Invoke(zone.Inside);
+        }
+
         // The service goes with its scene: another one may take its place
         private void OnDestroy()
         {
             IsServiceReady = false;
+            _signalBus?.Unsubscribe<VehicleEnterInZone>(OnVehicleEnterInZone);
         }
 
         public void OnExerciseEndInScene()

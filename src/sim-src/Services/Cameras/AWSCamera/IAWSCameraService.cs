@@ -1,3 +1,4 @@
+using System;
 using TellaDor.Services.AWSCamera;
 using UnityEngine;
 
@@ -11,6 +12,9 @@ namespace TellaDor.Services
     {
         event CameraPivotChanged OnCameraPivotChanged;
         event LogicCameraCreated OnCameraCreated;
+
+        /// <summary>The view has gone under a ceiling (true), or out from under it.</summary>
+        event Action<bool> OnCeilingChanged;
 
         ILogicCamera MainLogicCamera { get; }
         GameObject MainCamera { get; }
