@@ -134,11 +134,12 @@ namespace Host
             scenery.encapsulateColliderPrefab = encapsulateCollider;
             Roads();
             var installer = go.AddComponent<EnvironmentInstaller>();
-            installer.environmentSettings = environment;
+            // A scene's installer starts from its serialized settings: the scenario may change its copy
+            installer.environmentSettings = (EnvironmentInstaller.Settings)typeof(object).GetMethod("MemberwiseClone", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(environment, null);
             context.Installers.Add(installer);
         }
 
-        // The glass's rain, hail and snow: more drops, faster, the stronger the weather.
+        // The glass's rain, hail and snow: more drops, faster, the stronger the weather; the water on the asphalt.
         static EnvironmentSetting EnvironmentSetting()
         {
             var setting = ScriptableObject.CreateInstance<EnvironmentSetting>();
@@ -153,7 +154,7 @@ namespace Host
                 hail.SetsModifier[i] = new HailModifier.Sets { BurstParticles = new Vector2(10 * i, 20 * i), StartSpeedParticles = 4 + i, StaticRainIntensity = i / 6f, HailIntensity = i / 3f, RainRefractionIntensity = i / 6f };
                 snow.SetsModifier[i] = new SnowModifier.Sets { BurstParticles = new Vector2(15 * i, 30 * i), StartSpeedParticles = 1 + i / 2f, StaticRainIntensity = i / 6f, SnowIntensity = i / 3f, RainRefractionIntensity = i / 6f };
             }
-            setting.Modifiers.AddRange(new ModifierEnvironment[] { rain, hail, snow });
+            setting.Modifiers.AddRange(new ModifierEnvironment[] { rain, hail, snow, ScriptableObject.CreateInstance<AquaplaningModifier>() });
             return setting;
         }
 

@@ -61,6 +61,20 @@ public class EnvironmentTests
     }
 
     [Fact]
+    public void AnAsphaltEventAppliesItsModifierOnTopOfTheWeatherAndTakesTheGrip()
+    {
+        Host.Boot.Start();
+        EngineLoop.Run(2f, Host.Program.FrameStep);
+        var environment = Scene<IEnvironmentService>();
+        environment.SetModifier(EnvironmentParams.TModifier.AQUAPLANING);
+        Assert.Contains(environment.EnvironmentConfig.ModifiersApplied, m => m is AquaplaningModifier);
+        Assert.Contains(environment.EnvironmentConfig.ModifiersApplied, m => m is RainyModifier);
+        Assert.Equal(0.4f, Scene<IPhysicEnvironmentService>().GripFactor);
+        environment.SetModifier(EnvironmentParams.TModifier.AQUAPLANING, false);
+        Assert.Equal(0.8f, Scene<IPhysicEnvironmentService>().GripFactor);
+    }
+
+    [Fact]
     public void TheWindshieldsGlassTakesTheWeather()
     {
         Host.Boot.Start();
