@@ -60,12 +60,21 @@ namespace Host
         {
             var go = new GameObject("SceneContext");
             Context = go.AddComponent<SceneContext>();
+            // The scene's mode first, when it runs another than the configuration's: the installers bind by it
+            if (Replay.Mode != null) Context.Installers.Add(go.AddComponent<Replay.SceneInstaller>());
+            if (TrainingManagerRun.Mode != null) Context.Installers.Add(go.AddComponent<TrainingManagerRun.SceneInstaller>());
             Context.Installers.Add(go.AddComponent<OrchestratorInstaller>());
             Context.Installers.Add(go.AddComponent<VehicleServicesInstaller>());
-            if (Replay.Mode != null) Context.Installers.Add(go.AddComponent<Replay.SceneInstaller>());
+            var dataBus = go.AddComponent<DataBusInstaller>();
+            dataBus.dataBusService = Resources.Load<GameObject>(Assets.DataBusService);
+            Context.Installers.Add(dataBus);
+            var telemetry = go.AddComponent<TelemetryInstaller>();
+            telemetry.telemetryService = telemetry.AGXTelemetryService = Resources.Load<GameObject>(Assets.TelemetryService);
+            telemetry.piTelemetryService = Resources.Load<GameObject>(Assets.PITelemetryService);
+            Context.Installers.Add(telemetry);
+            new GameObject("TelemetryLog").AddComponent<TelemetryLog>();
             Context.Installers.Add(go.AddComponent<ReplayInstaller>());
             Context.Installers.Add(go.AddComponent<TrainingManagerInstaller>());
-            if (TrainingManagerRun.Mode != null) Context.Installers.Add(go.AddComponent<TrainingManagerRun.SceneInstaller>());
             Infractions.Install(go, Context);
             Scenery.Install(go, Context);
             new GameObject("FsmConfigurator").AddComponent<FsmConfigurator>();

@@ -5,6 +5,7 @@ using TellaDor.Services.Audio;
 using TellaDor.Services.HardwareService;
 using TellaDor.Services.PerformanceService;
 using TellaDor.Services.ProductService;
+using TellaDor.Services.Telemetry;
 using TellaDor.Services.VR;
 using TellaDor.Services.WorkFlow;
 using TellaDor.SimulatorModes;
@@ -31,6 +32,7 @@ public class GlobalServicesInstaller : MonoInstaller
         Container.Bind<INetworkMessageService>().To<NetworkMessageService>().AsSingle();
         // The network session: the simulator starts as host, server and client at once
         Container.BindInterfacesAndSelfTo<SimNetworkManager>().AsSingle();
+        Container.BindInterfacesAndSelfTo<GlobalTelemetryService>().AsSingle();
 
         // The session's clocks and trainee identification, used by the simulator FSM's actions
         Container.BindInterfacesAndSelfTo<SessionTimeManager>().AsSingle();

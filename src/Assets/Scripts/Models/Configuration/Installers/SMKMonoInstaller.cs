@@ -3,8 +3,9 @@ using TellaDor.SimulatorModes;
 using Zenject;
 
 /// <summary>
-/// The base of the project's installers: they read the configuration and the simulator mode, bound in the project
-/// context (GlobalServicesInstaller), to choose what to bind.
+/// The base of the project's installers: they read the configuration, bound in the project context
+/// (GlobalServicesInstaller), and the simulator mode of their context (the project's, unless the scene runs another), to
+/// choose what to bind.
 /// </summary>
 public abstract class SMKMonoInstaller : MonoInstaller
 {
@@ -13,8 +14,8 @@ public abstract class SMKMonoInstaller : MonoInstaller
         get { return ProjectContext.Instance.Container.Resolve<IConfiguration>(); }
     }
 
-    public static ISimulatorModes SimMode
+    public ISimulatorModes SimMode
     {
-        get { return ProjectContext.Instance.Container.Resolve<ISimulatorModes>(); }
+        get { return Container.Resolve<ISimulatorModes>(); }
     }
 }

@@ -1,0 +1,34 @@
+using System.Collections.Generic;
+using System.Globalization;
+using TellaDor.Services.Telemetry;
+using UnityEngine;
+
+namespace Host
+{
+    /// <summary>
+    /// Logs once a simulated second the trainee's machine's values that the data bus carries, read back through the
+    /// exercise's telemetry service once the exercise is loaded; a value that no writer has published shows as "none".
+    /// </summary>
+    public class TelemetryLog : MonoBehaviour
+    {
+        static readonly TelemetryId[] Ids =
+        {
+            TelemetryId.IgnitionKey, TelemetryId.EngineRunning, TelemetryId.MotorRotation, TelemetryId.GasPedal, TelemetryId.BrakePedal,
+            TelemetryId.HandBrake, TelemetryId.SteerPosition, TelemetryId.GearShift, TelemetryId.DumpPosition, TelemetryId.Velocity
+        };
+
+        int second;
+
+        void Update()
+        {
+            if (Mathf.FloorToInt(Time.time) <= second || Boot.Context == null || Boot.Context.Container.TryResolve<IOrchestrator>()?.OrchestratorReady != true)
+                return;
+            var telemetry = Boot.Context.Container.Resolve<ITelemetryService>();
+            second = Mathf.FloorToInt(Time.time);
+            var values = new List<string>();
+            foreach (var id in Ids)
+                values.Add(id.Header + " " + (telemetry.TryGetValue(id, out float value) ? value.ToString("0.##", CultureInfo.InvariantCulture) : "none"));
+            Debug.Log(string.Format(CultureInfo.InvariantCulture, "Telemetry at {0} s: ", second) + string.Join(", ", values));
+        }
+    }
+}
