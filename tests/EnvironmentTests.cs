@@ -15,7 +15,7 @@ public class EnvironmentTests
     public void TheEnvironmentTakesTheWeatherAndTimeOfDayThatTheExerciseSets()
     {
         Host.Boot.Start();
-        EngineLoop.Run(2f, Host.Program.FrameStep);
+        EngineLoop.Run(3f, Host.Program.FrameStep);
         IEnvironmentConfiguration environment = Scene<IEnvironmentService>().EnvironmentConfig;
         Assert.Equal(EnvironmentParams.TWeather.RAINY, environment.CurrentWeather);
         Assert.Equal(EnvironmentParams.TIntensity.MODERATE, environment.CurrentIntensity);
@@ -28,6 +28,12 @@ public class EnvironmentTests
         // The low east wind (5 m/s) on the still machine's 30 m2
         var drag = Scene<VehicleDynamics.IVehicleService>().MainVehicle.Dynamics.GetInteriorComponent<DynamicWind.RegionWind.IDragForce>();
         Assert.Equal(0.5f * 1.225f * 0.9f * 30f * 25f, drag.ForceMagnitude, 1);
+        // The bus carries them: the hour and temperature to the telemetry, the wind's share of its scale
+        var telemetry = Scene<TellaDor.Services.Telemetry.ITelemetryService>();
+        Assert.Equal(12f, telemetry.GetValue(TellaDor.Services.Telemetry.TelemetryId.CurrentDaytimeHour));
+        Assert.Equal(12f, telemetry.GetValue(TellaDor.Services.Telemetry.TelemetryId.CurrentDegrees));
+        Assert.True(Scene<IDataBusService>().TryRead(DataBusKey.WindIntensity, out DataBusObject wind));
+        Assert.Equal(drag.ForceMagnitude / 20000f, (float)wind.Value, 3);
     }
 
     [Fact]
