@@ -30,12 +30,14 @@ namespace Host
                 Resources.Register("SimulatorFsm", SimulatorFsm());
                 Resources.Register("LoginFsm", LoginFsm());
                 Vehicles.Register(Prefab);
+                Hud.Register(Prefab);
                 Scenery.Register(Prefab);
                 Infractions.Register(Prefab);
                 Replay.Register(Prefab);
                 Resources.Register("ProductService", ProductService());
                 RegisterTelemetry();
             }
+            Vehicles.NewSimulation();
             if (exercise.TryGetValue("SCENARIO", out var scenario))
                 SceneManager.RegisterScene(scenario, () => new GameObject(scenario + " Terrain"));
         }

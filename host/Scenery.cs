@@ -115,7 +115,8 @@ namespace Host
             body.transform.SetParent(physics.transform, false);
             var mesh = body.AddComponent<SkinnedMeshRenderer>();
             mesh.sharedMaterials = new[] { new Material(new Shader { name = "CustomShaders/Vehicles/SMKGlass" }) { name = "Glass" } };
-            physics.AddComponent<VehicleMeshDescriptor>().mainSkinnedMesh = mesh;
+            var descriptor = physics.GetComponent<VehicleMeshDescriptor>();
+            (descriptor != null ? descriptor : physics.AddComponent<VehicleMeshDescriptor>()).mainSkinnedMesh = mesh;
             physics.AddComponent<DynamicWind.RegionWind.DragForce>();
             var windshield = new GameObject("Windshield");
             windshield.transform.SetParent(physics.transform, false);

@@ -1,0 +1,283 @@
+using System.Collections.Generic;
+using System.Linq;
+using AGXUnity;
+using UnityEngine;
+using VehicleDatabase;
+using VehicleDynamics;
+using VehicleDynamics.AGX;
+using VehicleDynamics.ComponentBasedModel;
+using VehicleDynamics.Input;
+using VehicleFactory;
+
+namespace Host
+{
+    /// <summary>
+    /// The machines of the vehicle database besides the dumper, each built in code like the dumper with the least that
+    /// its components read: its physics (AGX bodies, the joints of its drive and of its work tool), its components and
+    /// its input rig.
+    /// </summary>
+    public static partial class Vehicles
+    {
+        public const string Excavator = "CAT_374";
+        public const string WheelLoader = "CAT_982XE";
+        public const string Dozer = "CAT_D6XE";
+        public const string SkidSteer = "CAT_246";
+
+        /// <summary>The machines that the exercise's VEHICLE_TYPE may name, besides the dumper and the forklift, each with its lights.</summary>
+        static IEnumerable<MotorVehiclePieceCollection> Machines(System.Func<string, GameObject> prefab)
+        {
+            foreach (var machine in MachinePieces(prefab))
+            {
+                machine.lightsPrefab = Lights(prefab, machine.name);
+                yield return machine;
+            }
+        }
+
+        static IEnumerable<MotorVehiclePieceCollection> MachinePieces(System.Func<string, GameObject> prefab)
+        {
+            yield return Pieces(prefab, Excavator, UserVehicleId.CAT_374, ExcavatorPhysics,
+                Rig(new ExcavatorComponentInput(), new TracksComponentInput()));
+            yield return Pieces(prefab, WheelLoader, UserVehicleId.CAT_982XE, WheelLoaderPhysics,
+                Rig(new XEThrottleComponentInput { ThrottleAxis = RewiredActions.Vehicle_Throttle }, XEBrakesInput(),
+                    new XEGearComponentInput(), new SteerComponentInput { WheelAxis = RewiredActions.Vehicle_Wheel },
+                    new WheelLoaderComponentInput()));
+            yield return Pieces(prefab, Dozer, UserVehicleId.CAT_D6XE, DozerPhysics,
+                Rig(new ThrotleComponentInput { ThrotleAxis = RewiredActions.Vehicle_Throttle }, XEBrakesInput(),
+                    new XEGearComponentInput(), new DozerSidewaysComponentInput(), new DozerBladeComponentInput(),
+                    new RipperComponentInput()));
+            yield return Pieces(prefab, SkidSteer, UserVehicleId.CAT_246, SkidSteerPhysics,
+                Rig(new ThrotleComponentInput { ThrotleAxis = RewiredActions.Vehicle_Throttle }, XEBrakesInput(),
+                    new TracksComponentInput(), new WheelLoaderComponentInput()));
+        }
+
+        // The machine's root: its input rig (the key, then the machine's own modules), the log of its state and its size
+        static System.Action<GameObject> Rig(params BaseInputModule[] modules) => root =>
+        {
+            SetField(root.AddComponent<ConfigurableInput>(), "inputModules", modules.Prepend(
+                new VehicleKeyInput { key1Button = RewiredActions.Vehicle_Key1, key2Button = RewiredActions.Vehicle_Key2 }).ToArray());
+            root.AddComponent<StateLog>();
+            root.AddComponent<EncapsulateColliderUtility>();
+        };
+
+        static XEBrakesComponentInput XEBrakesInput() =>
+            new XEBrakesComponentInput { BrakeAxis = RewiredActions.Vehicle_Brake, ParkingBrakeId = RewiredActions.Vehicle_HandbrakeParking };
+
+        // The CAT 374 tracked excavator: the chassis rolls on its two sprockets, driven through the torque converter,
+        // the gear of the throttle wheel and a clutch and gear a side; the upper structure swings on a hinge, and the
+        // boom, stick and bucket cylinders move the arm.
+        static GameObject ExcavatorPhysics(GameObject go)
+        {
+            var fake = Frame(go, out var chassis, 75000f);
+            var leftSprocket = Axle(fake, "LeftSprocket", Wheel(fake, "LeftTrackSprocket", 0.45f), chassis);
+            var rightSprocket = Axle(fake, "RightSprocket", Wheel(fake, "RightTrackSprocket", 0.45f), chassis);
+            var swing = Joint(fake, ConstraintType.Hinge, "Swing");
+            var boom = Cylinder(fake, "BoomCylinder", 0f, 1.8f);
+            var stick = Cylinder(fake, "StickCylinder", 0f, 2.0f);
+            var bucket = Cylinder(fake, "BucketCylinder", 0f, 1.4f);
+
+            var machine = new GameObject("Excavator");
+            machine.transform.SetParent(go.transform, false);
+            machine.AddComponent<HydraulicLock>();
+            var gearbox = machine.AddComponent<ExcavatorGearBox>();
+            // The throttle wheel's gear: from 200 (slowest) to 100
+            gearbox.minGearRatio = 100f;
+            gearbox.maxGearRatio = 200f;
+            var drivetrain = machine.AddComponent<ExcavatorDriveTrain>();
+            SetField(drivetrain, "_parameters", Engine(700, 1800, 0.018));
+            SetField(drivetrain, "_minRPM", 700f);
+            SetField(drivetrain, "_maxRPM", 1800f);
+            SetField(drivetrain, "rpmAnimModifier", 0.5f);
+            SetField(drivetrain, "maxSpeed", 5f);
+            SetField(drivetrain, "_bodyRigidbody", chassis);
+            SetField(drivetrain, "_leftSprocket", leftSprocket);
+            SetField(drivetrain, "_rightSprocket", rightSprocket);
+            drivetrain.minThrottleReference = 0.5f;
+            drivetrain.maxThrottleReference = 1f;
+
+            var arm = machine.AddComponent<ExcavatorController>();
+            SetField(arm, "SwingHinge", swing);
+            SetField(arm, "BoomPrismatic", boom);
+            SetField(arm, "StickPrismatic", stick);
+            SetField(arm, "BucketPrismatic", bucket);
+            return go;
+        }
+
+        // The CAT D6 XE dozer: six road wheels a side on the power line through the torque converter, the XE gearbox's
+        // gear and a clutch a side; the blade lifts, tilts and turns on its joints, the ripper lifts and tilts.
+        static GameObject DozerPhysics(GameObject go)
+        {
+            var fake = Frame(go, out var chassis, 23000f);
+            var machine = new GameObject("Dozer");
+            machine.transform.SetParent(go.transform, false);
+            machine.AddComponent<HydraulicLock>();
+            machine.AddComponent<RabbitTurtleComponent>();
+            machine.AddComponent<XEBrakes>();
+            machine.AddComponent<XEThrottle>();
+            var gearbox = machine.AddComponent<DozerGearBox>();
+            // Three forward and three reverse speeds, gear and final drive together, on 0.4 m road wheels
+            SetField(gearbox, "fGearRatios", new[] { 60f, 35f, 22f });
+            SetField(gearbox, "rGearRatios", new[] { 50f, 30f, 20f });
+            SetField(gearbox, "gears", new[] { 60f, 35f, 22f });
+            var steering = machine.AddComponent<ExcavatorWheelsSteering>();
+            steering.leftFrontCylindricalJoint = steering.leftbackCylindricalJoint = new Constraint[0];
+            steering.rightFrontCylindricalJoint = steering.rightbackCylindricalJoint = new Constraint[0];
+            var drivetrain = machine.AddComponent<DozerDriveTrain>();
+            SetField(drivetrain, "_parameters", Engine(800, 1750, 0.0093));
+            SetField(drivetrain, "_minRPM", 800f);
+            SetField(drivetrain, "_maxRPM", 1750f);
+            SetField(drivetrain, "rpmAnimModifier", 0.5f);
+            SetField(drivetrain, "maxSpeed", 11f);
+            SetField(drivetrain, "_bodyRigidbody", chassis);
+            SetField(drivetrain, "leftWheels", Side(fake, chassis, "LeftRoadWheel", 0.4f));
+            SetField(drivetrain, "rightWheels", Side(fake, chassis, "RightRoadWheel", 0.4f));
+            drivetrain.leftTrackAnim = new GameObject("LeftTrack").AddComponent<Animator>();
+            drivetrain.leftTrackAnim.transform.SetParent(fake.transform, false);
+            drivetrain.rightTrackAnim = new GameObject("RightTrack").AddComponent<Animator>();
+            drivetrain.rightTrackAnim.transform.SetParent(fake.transform, false);
+
+            var blade = machine.AddComponent<DozerBladeController>();
+            SetField(blade, "BladeLiftPrismatic", Cylinder(fake, "BladeLiftCylinder", 0f, 1.2f));
+            SetField(blade, "BladeTiltHinge", Limited(fake, "BladeTilt", -0.2f, 0.2f));
+            SetField(blade, "BladeRotationHinge", Limited(fake, "BladeRotation", -0.4f, 0.4f));
+            SetField(blade, "BladeInclinationHinge", Limited(fake, "BladeInclination", -0.2f, 0.2f));
+            var shovel = new GameObject("BladeShovel");
+            shovel.transform.SetParent(fake.transform, false);
+            SetField(blade, "_bladeShovel", shovel.AddComponent<AGXUnity.Model.DeformableTerrainShovel>());
+            var ripperHinge = Joint(fake, ConstraintType.Hinge, "RipperHinge");
+            SetField(blade, "_ripperLiftHinge", ripperHinge);
+            var ripper = machine.AddComponent<RipperController>();
+            SetField(ripper, "RipperLiftPrismatic", Cylinder(fake, "RipperLiftCylinder", 0f, 0.8f));
+            SetField(ripper, "RipperTiltPrismatic", Cylinder(fake, "RipperTiltCylinder", 0f, 0.5f));
+            SetField(ripper, "_ripperLiftHinge", ripperHinge);
+            SetField(ripper, "_ripperTiltHinge", Joint(fake, ConstraintType.Hinge, "RipperTiltHinge"));
+            return go;
+        }
+
+        // Six wheels on one side, each on its axle joined to the chassis (a drivetrain's side, gear by gear)
+        static Constraint[] Side(GameObject fake, RigidBody chassis, string side, float radius) => Enumerable.Range(0, 6)
+            .Select(i => Axle(fake, side + "Axle" + i, Wheel(fake, side + i, radius), chassis)).ToArray();
+
+        // The CAT 246 skid-steer loader: its wheels, six a side as its drivetrain drives them, each side through its own
+        // clutch and gear; the loader arm by the wheel loader's controller.
+        static GameObject SkidSteerPhysics(GameObject go)
+        {
+            var fake = Frame(go, out var chassis, 4000f);
+            var machine = new GameObject("SkidSteer");
+            machine.transform.SetParent(go.transform, false);
+            machine.AddComponent<HydraulicLock>();
+            machine.AddComponent<RabbitTurtleComponent>();
+            machine.AddComponent<XEBrakes>();
+            var gearbox = machine.AddComponent<SkidSteerGearBox>();
+            // Gear and final drive together on 0.4 m wheels: about 12 km/h in hare and 8 km/h in turtle at 2500 rpm
+            SetField(gearbox, "hareGearRatio", 32f);
+            SetField(gearbox, "hareTurnGearRatio", 45f);
+            SetField(gearbox, "turtleGearRatio", 48f);
+            SetField(gearbox, "turtleTurnGearRatio", 60f);
+            SetField(gearbox, "gearChangeSpeed", 1f);
+            var drivetrain = machine.AddComponent<SkidSteerLoaderDriveTrain>();
+            SetField(drivetrain, "_parameters", Engine(1000, 2500, 0.0033));
+            SetField(drivetrain, "_minRPM", 1000f);
+            SetField(drivetrain, "_maxRPM", 2500f);
+            SetField(drivetrain, "rpmAnimModifier", 0.5f);
+            SetField(drivetrain, "maxSpeed", 12f);
+            SetField(drivetrain, "_bodyRigidbody", chassis);
+            SetField(drivetrain, "leftWheels", Side(fake, chassis, "LeftWheel", 0.4f));
+            SetField(drivetrain, "rightWheels", Side(fake, chassis, "RightWheel", 0.4f));
+
+            var arm = machine.AddComponent<SkidSteerLoaderController>();
+            // The boom on its cylinder; the bucket tilts on its hinge
+            SetField(arm, "BoomPrismatic", Cylinder(fake, "BoomCylinder", 0f, 0.9f));
+            SetField(arm, "_boomHinge", Joint(fake, ConstraintType.Hinge, "BoomHinge"));
+            SetField(arm, "_bucketHinge", Limited(fake, "BucketTilt", -0.8f, 0.8f));
+            // The bucket's reach does not change with the boom here: its limits are the hinge's range.
+            foreach (var curve in new[] { "bucketMinRangeCurve", "bucketMinValueCurve" })
+                SetField(arm, curve, AnimationCurve.Linear(-90f, -0.8f, 90f, -0.8f));
+            foreach (var curve in new[] { "bucketMaxRangeCurve", "bucketMaxValueCurve" })
+                SetField(arm, curve, AnimationCurve.Linear(-90f, 0.8f, 90f, 0.8f));
+            return go;
+        }
+
+        // A hinge that turns between its limits (rad)
+        static Constraint Limited(GameObject parent, string name, float min, float max) => Ranged(parent, ConstraintType.Hinge, name, min, max);
+
+        // The CAT 982 XE wheel loader: four wheels on the power line through the XE gearbox's clutch and progressive
+        // gear; the front frame steers on its articulation hinge; the boom and bucket cylinders move the loader arm.
+        static GameObject WheelLoaderPhysics(GameObject go)
+        {
+            var fake = Frame(go, out var chassis, 45000f);
+            var articulation = Limited(fake, "Steer", -0.7f, 0.7f);
+            var boom = Cylinder(fake, "BoomCylinder", 0f, 1.6f);
+            var bucket = Cylinder(fake, "BucketCylinder", 0f, 1.2f);
+
+            var machine = new GameObject("WheelLoader");
+            machine.transform.SetParent(go.transform, false);
+            machine.AddComponent<HydraulicLock>();
+            machine.AddComponent<InclinometerAGX>();
+            var gearbox = machine.AddComponent<XEGearBox>();
+            // Gear and final drive together, forward and reverse: about 40 km/h at the top at 1800 rpm on 0.95 m tyres.
+            SetField(gearbox, "fGearRatios", new[] { 60f, 35f, 22f, 16f });
+            SetField(gearbox, "rGearRatios", new[] { 60f, 35f });
+            machine.AddComponent<XEThrottle>();
+            machine.AddComponent<XEBrakes>();
+            var drivetrain = machine.AddComponent<WheelLoaderDriveTrain>();
+            SetField(drivetrain, "allowExternalInput", true);
+            SetField(drivetrain, "_parameters", Engine(700, 1800, 0.013));
+            SetField(drivetrain, "_minRPM", 700f);
+            SetField(drivetrain, "_maxRPM", 1800f);
+            SetField(drivetrain, "rpmAnimModifier", 0.5f);
+            SetField(drivetrain, "maxSpeed", 40f);
+            SetField(drivetrain, "_bodyRigidbody", chassis);
+            foreach (var wheel in new[] { "FrontLeft", "FrontRight", "BackLeft", "BackRight" })
+                SetField(drivetrain, "_" + char.ToLower(wheel[0]) + wheel.Substring(1) + "HingeGO", Axle(fake, wheel + "Axle", Wheel(fake, wheel + "Wheel", 0.95f), chassis));
+
+            var steer = machine.AddComponent<SteerSingleHingeAGX>();
+            steer.SteerHinge = articulation;
+            var arm = machine.AddComponent<WheelLoaderXEController>();
+            SetField(arm, "BoomPrismatic", boom);
+            SetField(arm, "BucketPrismatic", bucket);
+            SetField(arm, "_boomHinge", Joint(fake, ConstraintType.Hinge, "BoomHinge"));
+            SetField(arm, "_bucketHinge", Joint(fake, ConstraintType.Hinge, "BucketHinge"));
+            // The bucket's reach does not change with the boom here: its limit is the cylinder's travel.
+            SetField(arm, "bucketMaxRangeCurve", AnimationCurve.Linear(-90f, 1.2f, 90f, 1.2f));
+            SetField(arm, "bucketMinValueCurve", AnimationCurve.Linear(-90f, 0f, 90f, 0f));
+            SetField(arm, "bucketMaxValueCurve", AnimationCurve.Linear(-90f, 1.2f, 90f, 1.2f));
+            return go;
+        }
+
+        // A machine of components: under its FakeVehicle the chassis (of this mass) that gives its rigidbody, its
+        // inclinometer and its body mesh.
+        static GameObject Frame(GameObject go, out RigidBody chassis, float mass)
+        {
+            go.AddComponent<ConfigurableVehicle>();
+            var fake = new GameObject("FakeVehicle");
+            fake.transform.SetParent(go.transform, false);
+            chassis = Body(fake, "Chassis");
+            chassis.MassProperties.Mass.UserValue = mass;
+            chassis.MassProperties.Mass.UseDefault = false;
+            go.AddComponent<AlgoryxInternalInterfaces>().AlgoryxPhysicsRigidbody = chassis.transform;
+            go.AddComponent<InclinometerAGX>();
+            Mesh(go);
+            return fake;
+        }
+
+        static CombustionParametersScriptableObject Engine(double idle, double maxPower, double displacement)
+        {
+            var engine = ScriptableObject.CreateInstance<CombustionParametersScriptableObject>();
+            engine.idleRPM = idle;
+            engine.maxPowerRPM = maxPower;
+            engine.displacementVolume = displacement;
+            return engine;
+        }
+
+        // A hydraulic cylinder: moved by its target speed between its limits (m)
+        static Constraint Cylinder(GameObject parent, string name, float min, float max) => Ranged(parent, ConstraintType.Prismatic, name, min, max);
+
+        static Constraint Ranged(GameObject parent, ConstraintType type, string name, float min, float max)
+        {
+            var joint = Joint(parent, type, name);
+            joint.GetController<RangeController>().Range = new AGXUnity.RangeReal(min, max);
+            joint.GetController<RangeController>().Enable = true;
+            return joint;
+        }
+    }
+}
