@@ -49,6 +49,8 @@ public class GlobalServicesInstaller : MonoInstaller
         Container.BindInterfacesTo<GlobalVRService>().AsSingle();
         Container.BindInterfacesTo<PerformanceService>().AsSingle();
         Container.BindInterfacesTo<GlobalAudioService>().AsSingle();
+        Container.BindInterfacesTo<GlobalCameraService>().AsSingle();
+        Container.BindInterfacesTo<TellaDor.Services.Locutions.GlobalLocutionService>().AsSingle();
         Container.BindInterfacesTo<VehicleDatabaseService>().FromComponentInNewPrefabResource("VehicleDatabase").AsSingle();
     }
 }
