@@ -33,6 +33,7 @@ namespace Host
                 Hud.Register(Prefab);
                 Scenery.Register(Prefab);
                 Infractions.Register(Prefab);
+                Cycles.Register();
                 Replay.Register(Prefab);
                 Resources.Register("ProductService", ProductService());
                 RegisterTelemetry();
@@ -96,7 +97,7 @@ namespace Host
             fsm.AddState("Idle");
             fsm.AddState("Session", new SessionTimeAction());
             fsm.AddState("Load Exercise", new StartExerciseAction { startExerciseEvent = FsmEvent.GetFsmEvent(ExerciseStarted) });
-            fsm.AddState("Exercise", new ExerciseTimeAction());
+            fsm.AddState("Exercise", new ExerciseTimeAction(), new WorkflowStatusAction { status = TellaDor.Services.WorkFlow.WorkflowStatus.Simulation });
             fsm.AddGlobalTransition("StartSimulator", "Session");
             fsm.AddTransition("Session", FsmEvent.Finished.Name, "Load Exercise");
             fsm.AddTransition("Load Exercise", ExerciseStarted, "Exercise");

@@ -77,6 +77,7 @@ namespace Host
             Context.Installers.Add(go.AddComponent<TrainingManagerInstaller>());
             Infractions.Install(go, Context);
             Scenery.Install(go, Context);
+            Cycles.Install();
             Hud.Install(go, Context);
             new GameObject("FsmConfigurator").AddComponent<FsmConfigurator>();
         }

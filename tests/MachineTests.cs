@@ -196,4 +196,18 @@ public class MachineTests
             Assert.True(Joint("BucketTilt") > 0.1f);
         }
     }
+
+    [Fact]
+    public void TheDumpersWorkCycleIsCountedWhenItDrivesIntoTheLoadZone()
+    {
+        using (var cockpit = new Cockpit())
+        {
+            var cycles = Machine().GetInteriorComponent<VehicleDynamics.ComponentBasedModel.IDumperCycle>();
+            cockpit.Drive(2f, StartInDrive);
+            Assert.Empty(cycles.DumperLoadCycles);
+            cockpit.Drive(4f, "0 Vehicle_Throttle 1");
+            Assert.Equal(1, cycles.DumperLoadCycles.Single().CycleNum);
+            Assert.Equal((int)VehicleDynamics.ComponentBasedModel.DumperLoadCycle.DumperSubcycleType.Loaded, cycles.CurrentDumperSubcycle.Type);
+        }
+    }
 }

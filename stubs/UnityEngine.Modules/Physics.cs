@@ -98,12 +98,15 @@ namespace UnityEngine
     {
         public bool enabled = true;
         public bool isTrigger;
+        // The world box that the collider takes (axis-aligned; rotation is left out)
+        public virtual Bounds bounds => new Bounds(transform.position, Vector3.zero);
     }
 
     public class BoxCollider : Collider
     {
         public Vector3 center;
         public Vector3 size = Vector3.one;
+        public override Bounds bounds => new Bounds(transform.TransformPoint(center), Vector3.Scale(size, transform.lossyScale));
     }
 
     // A wheel's ground contact; with no collision world nothing fills it in.
@@ -172,6 +175,7 @@ namespace UnityEngine
         public static void Simulate(float step)
         {
             foreach (var rb in Object.FindObjectsOfType<Rigidbody>()) rb.Step(step);
+            Triggers.Step();
         }
     }
 }

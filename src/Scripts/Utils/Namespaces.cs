@@ -15,3 +15,5 @@ namespace TellaDor.ExamModes { }
 namespace TellaDor.Util.Extensions { }
 namespace TellaDor.SimulatorModes.Replay { }
 namespace TellaDor.Services.SceneryService { }
+namespace TellaDor.Services.Cargo { }
+namespace VehicleDynamics.Constructionmachine.Base { }

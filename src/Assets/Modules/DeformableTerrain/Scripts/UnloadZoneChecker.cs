@@ -21,6 +21,19 @@ namespace TellaDor.Services
         public event Action<UnloadZoneChecker> OnUnloadZoneEnter;
         public event Action<UnloadZoneChecker> OnUnloadZoneExit;
 
+        /// <summary>
+        /// Whether the collider's box lies wholly inside the zone's trigger (the zone's own collider).
+        /// </summary>
+        public bool IsColliderCompletelyInsideTrigger(Collider other)
+        {
+            var trigger = GetComponent<Collider>();
+            if (trigger == null || other == null)
+                return false;
+            var zone = trigger.bounds;
+            var box = other.bounds;
+            return zone.Contains(box.min) && zone.Contains(box.max);
+        }
+
         private void OnTriggerEnter(Collider other)
         {
             if (other.CompareTag("Player"))

@@ -206,7 +206,7 @@ namespace VehicleDynamics.ComponentBasedModel
             
             for (int i = 1; i <= 125; i++)
             {
-                dumperLoad.SetLoadPercentage(i/ 125f);
+                dumperLoad.SetLoadPercentage(i/ 125f, 0);
                     
                 yield return new WaitForSecondsRealtime(0.1f);
             }
@@ -444,6 +444,8 @@ namespace VehicleDynamics.ComponentBasedModel
             
             StopAllCoroutines();
         }
+
+        public float CargoInVehicle => dumperLoad.GetCurrentLoad();
 
         public int AVGCycleTime { get { return (int) meanCycleTime.Mean; } }
 

@@ -9,6 +9,8 @@ namespace VehicleDynamics.ComponentBasedModel
 
         public DumperSubcycle UnloadCycle;
 
+        public enum DumperSubcycleType { Loaded = 1, Unloaded = 2 }
+
         [System.Serializable]
         public class DumperSubcycle
         {

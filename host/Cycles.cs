@@ -1,0 +1,79 @@
+using System.Globalization;
+using HutongGames.PlayMaker;
+using TellaDor.Services;
+using TellaDor.Services.Telemetry;
+using TellaDor.Services.WorkFlow;
+using UnityEngine;
+using VehicleDynamics.ComponentBasedModel;
+using Zenject;
+
+namespace Host
+{
+    /// <summary>
+    /// The dumper's work cycles: its cycle counter (DumperCycleComponent) beside its other components, the collider of
+    /// its chassis by which the scenery's zones find the trainee's machine ("Player"), and a load zone of the scenery
+    /// ahead of where the machine starts. The session's flow reaches its Simulation step when the exercise runs
+    /// (WorkflowStatusAction), and CycleLog logs the cycle that the data bus carries, read back through the telemetry.
+    /// </summary>
+    public static class Cycles
+    {
+        public static void Register()
+        {
+            var physics = Resources.Load<GameObject>("Vehicles/" + Vehicles.Machine + "/Physics");
+            physics.transform.Find("Dumper").gameObject.AddComponent<DumperCycleComponent>();
+            // The machine's box: 5 m wide, 4 m high, 9 m long
+            var chassis = physics.transform.Find("FakeVehicle/Chassis").gameObject;
+            chassis.tag = "Player";
+            chassis.layer = LayerMask.NameToLayer("P_UserVehicle");
+            chassis.AddComponent<BoxCollider>().size = new Vector3(5f, 4f, 9f);
+        }
+
+        /// <summary>The scenery's load zone, 20 m long, whose near end lies 8 m ahead of the machine's start.</summary>
+        public static void Install()
+        {
+            var zone = new GameObject("LoadZone");
+            zone.transform.position = new Vector3(0f, 0f, 18f);
+            var trigger = zone.AddComponent<BoxCollider>();
+            trigger.isTrigger = true;
+            trigger.size = new Vector3(10f, 8f, 20f);
+            zone.AddComponent<UnloadZoneChecker>().loadZone = UnloadZoneChecker.LoadZone.LoadZone;
+            new GameObject("CycleLog").AddComponent<CycleLog>();
+        }
+    }
+
+    /// <summary>An action of the simulator FSM's graph: the session's flow moves to its step.</summary>
+    public class WorkflowStatusAction : FsmStateAction
+    {
+        [Inject] private WorkflowService _workflowService;
+        public WorkflowStatus status;
+
+        public override void OnEnter()
+        {
+            base.OnEnter();
+            _workflowService.ChangeFlowStatus(status);
+        }
+    }
+
+    /// <summary>Logs the trainee's work cycle when its number, its subcycle (1 loaded, 2 unloaded) or its load changes.</summary>
+    public class CycleLog : MonoBehaviour
+    {
+        string last;
+
+        void Update()
+        {
+            if (Boot.Context == null || Boot.Context.Container.TryResolve<IOrchestrator>()?.OrchestratorReady != true)
+                return;
+            var telemetry = Boot.Context.Container.Resolve<ITelemetryService>();
+            if (!telemetry.TryGetValue(TelemetryId.CycleNum, out float number) || number <= 0f)
+                return;
+            telemetry.TryGetValue(TelemetryId.CycleType, out float type);
+            telemetry.TryGetValue(TelemetryId.CyclePercentLoad, out float load);
+            string state = string.Format(CultureInfo.InvariantCulture, "cycle {0}, {1} subcycle, load {2} %", number,
+                type == 1f ? "loaded" : type == 2f ? "unloaded" : type.ToString(CultureInfo.InvariantCulture), load);
+            if (state == last)
+                return;
+            last = state;
+            Debug.Log(string.Format(CultureInfo.InvariantCulture, "Cycle at {0:0.0} s: ", Time.time) + state);
+        }
+    }
+}
