@@ -78,6 +78,7 @@ namespace Host
             Infractions.Install(go, Context);
             Scenery.Install(go, Context);
             Hud.Install(go, Context);
+            DebugTools.Install();
             new GameObject("FsmConfigurator").AddComponent<FsmConfigurator>();
         }
 

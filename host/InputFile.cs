@@ -9,7 +9,7 @@ namespace Host
 {
     /// <summary>
     /// Timed action values that drive a run from its start, as a trainee at the cockpit would: one line a value,
-    /// "time action value" (seconds, a RewiredActions name, the value); blank lines and lines starting with # are skipped.
+    /// "time action value" (seconds, a RewiredActions name, the value; or a KeyCode name, 1 holds the key and 0 lets it go); blank lines and lines starting with # are skipped.
     /// </summary>
     public class InputFile
     {
@@ -33,6 +33,12 @@ namespace Host
             while (lines.Count > 0 && lines.Peek().time <= Time.time)
             {
                 var (time, action, value) = lines.Dequeue();
+                if (ReInput.mapping.GetActionId(action) < 0 && System.Enum.TryParse(action, out KeyCode key))
+                {
+                    Debug.Log($"Input: key {key} {(value != 0f ? "down" : "up")}");
+                    Input.SetKey(key, value != 0f);
+                    continue;
+                }
                 if (ReInput.mapping.GetActionId(action) < 0)
                 {
                     Debug.LogError($"Input: no action '{action}'; the line at {time.ToString(CultureInfo.InvariantCulture)} s is skipped");
