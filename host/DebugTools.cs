@@ -17,8 +17,8 @@ namespace Host
     /// profiling window (ProfilingStatistics with its FPS counter, toggled by the Debug_ProfilingWindow action) and,
     /// once the trainee's machine is spawned, its debug info (DebugInfoManager on the piece with its drive train, whose
     /// prefab holds the machine's gear and brake info and the mock debug panels, shown by Ctrl+Shift+I). When the info
-    /// shows, the developer opens the mock panels (MockDebugPanelController.DoStart); the log reads the shown texts
-    /// and the FPS counter once a second.
+    /// shows, the developer opens the mock panels (MockDebugPanelController.DoStart); while the info shows or the
+    /// counter runs, the log reads the info's texts and the FPS counter once a second.
     /// </summary>
     public class DebugTools : MonoBehaviour
     {
@@ -69,6 +69,7 @@ namespace Host
             if (Mathf.FloorToInt(Time.time) <= second) return;
             second = Mathf.FloorToInt(Time.time);
             var texts = info != null ? info.GetComponentsInChildren<Text>().Where(t => t.text.Trim().Length > 0).Select(t => t.name + " " + t.text.Replace("\n", " ").Trim()) : Enumerable.Empty<string>();
+            if (fpsCounter.OperationMode == OperationMode.Disabled && !texts.Any()) return;
             Debug.Log(string.Format(CultureInfo.InvariantCulture, "Debug at {0} s: FPS counter {1}{2}{3}", second, fpsCounter.OperationMode,
                 fpsCounter.OperationMode == OperationMode.Disabled ? "" : " (" + fpsCounter.LastFps + " fps)",
                 texts.Any() ? "; " + string.Join(" | ", texts) : ""));
@@ -77,7 +78,8 @@ namespace Host
         /// <summary>The machine's debug info: DebugInfoManager on its piece, with the prefab that it instantiates there.</summary>
         public static DebugInfoManager AddDebugInfo(GameObject piece)
         {
-            // DebugInfo / Canvas / the infos (their piece is three parents up), and the mock panels' canvas beside it
+            // DebugInfo / Canvas / the infos (their piece is three parents up), and the mock panels' canvas beside it (the
+            // driving panel that the controller opens, and the excavator's own beside it on the excavator)
             var prefab = new GameObject("DebugInfo");
             prefab.SetActive(false);
             var canvas = new GameObject("Canvas");
@@ -86,9 +88,9 @@ namespace Host
                 Fill(Child(canvas, info.Name).AddComponent(info));
             var mockCanvas = Child(prefab, "CanvasDebug");
             mockCanvas.SetActive(false);
-            var driving = Child(mockCanvas, "DrivingPanel")
-                .AddComponent(piece.GetComponent<ExcavatorGearBox>() ? typeof(MockExcavatorDrivingPanelController) : typeof(MockDrivingPanelController));
+            var driving = Child(mockCanvas, "DrivingPanel").AddComponent<MockDrivingPanelController>();
             Fill(driving);
+            if (piece.GetComponent<ExcavatorGearBox>()) Fill(Child(mockCanvas, "ExcavatorDrivingPanel").AddComponent<MockExcavatorDrivingPanelController>());
             var panels = prefab.AddComponent<MockDebugPanelController>();
             Vehicles.SetField(panels, "drivingPanelController", driving);
             Vehicles.SetField(panels, "canvasDebug", mockCanvas);
