@@ -80,6 +80,7 @@ namespace Host
             Scenery.Install(go, Context);
             Cycles.Install();
             Hud.Install(go, Context);
+            DebugTools.Install();
             new GameObject("FsmConfigurator").AddComponent<FsmConfigurator>();
         }
 
