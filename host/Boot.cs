@@ -78,7 +78,9 @@ namespace Host
             Context.Installers.Add(Cameras.Installer(go));
             Infractions.Install(go, Context);
             Scenery.Install(go, Context);
+            Cycles.Install();
             Hud.Install(go, Context);
+            DebugTools.Install();
             Screens.Configure(new GameObject("FsmConfigurator").AddComponent<FsmConfigurator>());
         }
 
