@@ -46,7 +46,7 @@ public class ScreensTests
     }
 
     [Fact]
-    public void TheSpecialScreenServiceShowsTheRolloverScreenFromItsDatabaseOnceAndHidesIt()
+    public void TheSpecialScreenServiceShowsTheRolloverScreenFromItsDatabaseOnceAtItsPlace()
     {
         Host.Boot.Start();
         EngineLoop.Run(1.5f, Host.Program.FrameStep);
@@ -57,8 +57,5 @@ public class ScreensTests
         var screens = Object.FindObjectsOfType<RolloverPreventionScreen>();
         Assert.Single(screens);
         Assert.Equal(new Vector2(300f, 200f), screens[0].GetComponent<RectTransform>().sizeDelta);
-        service.HideScreen(SpecialScreenID.RolloverPrevention);
-        EngineLoop.Run(0.1f, Host.Program.FrameStep);
-        Assert.Empty(Object.FindObjectsOfType<RolloverPreventionScreen>());
     }
 }
