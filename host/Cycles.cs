@@ -28,7 +28,7 @@ namespace Host
             chassis.AddComponent<BoxCollider>().size = new Vector3(5f, 4f, 9f);
         }
 
-        /// <summary>The scenery's load zone, 20 m long, whose near end lies 8 m ahead of the machine's start.</summary>
+        /// <summary>The scenery's load zone, 20 m long, whose near end lies 8 m ahead of the machine's start, and its spawn point.</summary>
         public static void Install()
         {
             var zone = new GameObject("LoadZone");
@@ -38,6 +38,8 @@ namespace Host
             trigger.size = new Vector3(10f, 8f, 20f);
             zone.AddComponent<UnloadZoneChecker>().loadZone = UnloadZoneChecker.LoadZone.LoadZone;
             new GameObject("CycleLog").AddComponent<CycleLog>();
+            // The scenery's spawn point, where the spawner places the machine at the start
+            new GameObject("SpawnPoint").AddComponent<SpawnPointDescriptor>();
         }
     }
 

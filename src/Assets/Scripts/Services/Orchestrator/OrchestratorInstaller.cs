@@ -46,6 +46,11 @@ namespace TellaDor.Services.Orchestrator
             {
                 order.Add(typeof(IGUIService));
             }
+            // The spawner places the machine at the scenery's spawn point, with its popups, and starts its physics
+            if (!SimMode.IsReplayMode() && !SimMode.IsTrainingManagerMode())
+            {
+                order.Add(typeof(IVehicleSpawnerService));
+            }
             return order;
         }
 

@@ -18,6 +18,7 @@ public class VehicleServicesInstaller : SMKMonoInstaller
         Container.BindIFactory<int, Action<IUserVehicle>, IUserVehicle>().FromFactory<AlgoryxUserVehicleFactory>();
         Container.BindInterfacesTo<VehicleService>().AsSingle();
         Container.Bind<ISpawnPointService>().To<SpawnPointService>().AsSingle();
+        Container.BindInterfacesTo<VehicleSpawnerService>().AsSingle();
         Container.BindInterfacesAndSelfTo<AlgoryxCollisionsService>().AsSingle();
         Container.BindInterfacesTo<CargoCollisionPlugin>().AsSingle();
         Container.Bind<VehiclesHub>().AsSingle();
