@@ -218,4 +218,18 @@ public class MachineTests
             Assert.Equal((int)VehicleDynamics.ComponentBasedModel.DumperLoadCycle.DumperSubcycleType.Loaded, cycles.CurrentDumperSubcycle.Type);
         }
     }
+
+    [Fact]
+    public void TheMachinesPhysicsIsOnOnceSpawnedAndOffWhenTheSceneEnds()
+    {
+        using (var log = new LogCapture())
+        {
+            using (var cockpit = new Cockpit())
+                cockpit.Drive(0.5f);
+            Assert.True(log.Has("Physics Enabled: True"));
+            Host.Boot.Quit();
+            Assert.Equal("Physics Enabled: False", log.Lines.Last(l => l.StartsWith("Physics Enabled")));
+            Assert.False(log.Has("FinalizeInScene of the scene services failed"));
+        }
+    }
 }
