@@ -61,18 +61,9 @@ namespace Host
             return filter;
         }
 
-        static readonly List<IInfractionService> scenes = new List<IInfractionService>();
-
-        /// <summary>
-        /// The scene's part: the infraction installer with the prefab, and the log of what the service scores. The
-        /// infraction services of the scenes before end its exercise first, as the end of an exercise would end it.
-        /// </summary>
+        /// <summary>The scene's part: the infraction installer with the prefab, and the log of what the service scores.</summary>
         public static void Install(GameObject go, SceneContext context)
         {
-            foreach (var before in scenes)
-                if (before.IsServiceReady)
-                    before.OnExerciseEndInScene();
-            scenes.Clear();
             var installer = go.AddComponent<InfractionInstaller>();
             installer.infractions = Resources.Load<GameObject>(Prefab);
             context.Installers.Add(installer);
@@ -109,11 +100,13 @@ namespace Host
             void Construct(IInfractionService service)
             {
                 this.service = service;
-                scenes.Add(service);
             }
 
             void Start()
             {
+                // The service of a mode that scores none (DummyInfractionService) has no points to follow
+                if (service is DummyInfractionService)
+                    return;
                 service.SubscribeAnyInfraction(data => Debug.Log(string.Format(CultureInfo.InvariantCulture,
                     "Infraction {0} ({1}, {2}): \"{3}\" at {4:F1} s, {5} points", data.Id, (int)data.Id, data.Category, data.LocutionKey, data.Time, data.Points)));
                 service.SubscribeInfractionPoints(points => Debug.Log(string.Format(

@@ -20,6 +20,8 @@ namespace TellaDor.Services.Orchestrator
             Container.BindInterfacesAndSelfTo<SceneOrchestrator>().AsSingle();
             // The simulator FSM is created in this context, so that its actions reach the orchestrator
             Container.Bind<FsmFactory>().AsSingle();
+            // A scene service is instanced twice when its scene holds two: the services of the scenes before are gone
+            Container.Bind<ServiceHelper>().AsSingle();
             // The scene services that ServicesLoaderPlugin initializes, in this order
             Container.BindInstance(InitializationOrder()).WithId("initializationOrder");
             BindPlugins();

@@ -1,3 +1,4 @@
+using VehicleDynamics;
 using UnityEngine;
 using Zenject;
 

@@ -2,6 +2,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using VehicleDynamics;
+using VehicleDynamics.Components;
 using UnityEngine;
 using Zenject;
 

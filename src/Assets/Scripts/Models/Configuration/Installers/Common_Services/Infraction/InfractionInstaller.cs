@@ -4,7 +4,7 @@ using Zenject;
 
 /// <summary>
 /// Binds the infraction service of the mode: the trainee's simulator detects and scores the infractions with the
-/// detectors of the infractions prefab (once InfractionService builds); the instructor receives them from it over the network; the other modes score
+/// detectors of the infractions prefab (InfractionService); the instructor receives them from it over the network; the other modes score
 /// none (the replay's infraction service plays them back once the replay's infraction players build).
 /// </summary>
 public class InfractionInstaller : JALTALORMonoInstaller
@@ -25,10 +25,9 @@ public class InfractionInstaller : JALTALORMonoInstaller
         }
         else
         {
-            // The trainee's simulator: InfractionService scores the detectors of the prefab once the scenery service
-            // (ISceneryService, environment issue) that it takes builds; until then no infraction is scored.
+            // The trainee's simulator: InfractionService scores the detectors of the prefab
             Container.BindIFactory<Infractions>().FromComponentInNewPrefab(infractions);
-            Container.BindInterfacesTo<DummyInfractionService>().AsSingle();
+            Container.BindInterfacesTo<InfractionService>().AsSingle();
         }
     }
 }
