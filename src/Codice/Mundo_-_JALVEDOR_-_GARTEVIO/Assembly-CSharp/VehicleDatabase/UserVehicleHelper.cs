@@ -38,6 +38,10 @@ namespace VehicleDatabase
 
         public TelemetryToBabel TelemetryToBabel { get; private set; }
 
+        /// <summary>Resources folder of the vehicles' driving camera data, one asset a vehicle named after its menu key (none: the camera setting's own).</summary>
+        public const string CameraDataFolder = "CameraVehicleData/";
+
+        public TellaDor.CameraVehicleData CameraData { get; private set; }
         public InfractionFilter InfractionFilter { get; private set; }
 
         /// <summary>What the HUD shows of the vehicle, and its weight class (Resources, in the HUD data folder).</summary>
@@ -58,6 +62,7 @@ namespace VehicleDatabase
 
             TelemetryFilter = UserVehicle != null ? Resources.Load<TelemetryFilter>(TelemetryFolder + UserVehicle.key) : null;
             TelemetryToBabel = Resources.Load<TelemetryToBabel>(TelemetryFolder + nameof(TelemetryToBabel));
+            CameraData = UserVehicle != null ? Resources.Load<TellaDor.CameraVehicleData>(CameraDataFolder + UserVehicle.key) : null;
             HudConfigurationParameters = UserVehicle != null ? Resources.Load<HUDConfigurationParametersData>(HudDataFolder + UserVehicle.key + "Parameters") : null;
             if (HudConfigurationParameters == null)
             {
