@@ -16,7 +16,7 @@ public class HudTests
     static T Panel<T>(string name) where T : Component => GameObject.Find(name).GetComponent<T>();
 
     /// <summary>Runs the frames for the seconds, feeding the input lines (seconds from now, action, value).</summary>
-    static void Drive(float seconds, params string[] lines)
+    internal static void Drive(float seconds, params string[] lines)
     {
         float start = Time.time;
         var input = new Host.InputFile(lines.Select(l =>

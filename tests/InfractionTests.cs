@@ -1,4 +1,3 @@
-using System.Globalization;
 using System.IO;
 using System.Linq;
 using TellaDor.Services;
@@ -12,21 +11,9 @@ public class InfractionTests
     static IInfractionService Service() => Host.Boot.Context.Container.Resolve<IInfractionService>();
 
     /// <summary>Runs the frames for the seconds, feeding a data file's input lines from now on.</summary>
-    static void Drive(string file, float seconds)
-    {
-        float start = Time.time;
-        var input = new Host.InputFile(File.ReadAllLines(Path.Combine(Application.dataPath, file)).Select(l =>
-        {
-            var p = l.Split((char[])null, System.StringSplitOptions.RemoveEmptyEntries);
-            if (p.Length != 3 || l.StartsWith("#")) return l;
-            return (float.Parse(p[0], CultureInfo.InvariantCulture) + start).ToString(CultureInfo.InvariantCulture) + " " + p[1] + " " + p[2];
-        }));
-        while (Time.time < start + seconds)
-        {
-            input.Apply();
-            EngineLoop.Frame(Host.Program.FrameStep);
-        }
-    }
+    static void Drive(string file, float seconds) => HudTests.Drive(seconds, File.ReadAllLines(Path.Combine(Application.dataPath, file))
+        .Select(l => string.Join(" ", l.Split((char[])null, System.StringSplitOptions.RemoveEmptyEntries)))
+        .Where(l => l.Length > 0 && !l.StartsWith("#")).ToArray());
 
     [Fact]
     public void TheDumpersRuleBreakingDriveIsRaisedByItsDetectorsAndScored()
