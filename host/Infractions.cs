@@ -1,11 +1,13 @@
 using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
+using System.Reflection;
 using System.Xml.Serialization;
 using TellaDor;
 using TellaDor.Services;
 using TellaDor.Services.Infraction;
 using UnityEngine;
+using VehicleDatabase;
 using VehicleDynamics;
 using VehicleDynamics.Sensor;
 using Zenject;
@@ -31,6 +33,7 @@ namespace Host
             Detector<DrivingWithRaisedBoxInfraction>(root, InfractionId.DrivingWithRaisedBox, Category.Security);
             Detector<AccelerateInNeutralGearInfraction>(root, InfractionId.AccelerateInNeutralGear, Category.Efficiency);
             Detector<DirectionChangeWithElevatedForks>(root, InfractionId.DirectionChangeWithElevatedForks, Category.Security);
+            Detector<SettedSpeedLimitInfraction>(root, InfractionId.SettedSpeedLimit, Category.Security);
             Resources.Register(Prefab, root);
 
             // The sensors and the driver's controls that the detectors read on the machines
@@ -41,7 +44,8 @@ namespace Host
                 physics.AddComponent<VehicleInput>();
             }
 
-            Resources.Register(VehicleDatabase.UserVehicleHelper.InfractionsFolder + Vehicles.Machine, Filter(InfractionId.DrivingWithHandbrake, InfractionId.DrivingWithRaisedBox, InfractionId.AccelerateInNeutralGear));
+            Resources.Register(VehicleDatabase.UserVehicleHelper.InfractionsFolder + Vehicles.Machine, Filter(InfractionId.DrivingWithHandbrake, InfractionId.DrivingWithRaisedBox, InfractionId.AccelerateInNeutralGear, InfractionId.SettedSpeedLimit));
+            SpeedLimit(Vehicles.Machine, MachineSpeedLimit);
             Resources.Register(VehicleDatabase.UserVehicleHelper.InfractionsFolder + Vehicles.Forklift, Filter(InfractionId.DirectionChangeWithElevatedForks));
         }
 
@@ -52,6 +56,17 @@ namespace Host
             var detector = go.AddComponent<T>();
             Vehicles.SetField(detector, "id", id);
             Vehicles.SetField(detector, "category", category);
+        }
+
+        /// <summary>The speed (km/h) that the dumper's database entry sets for it (the haul road's limit).</summary>
+        public const int MachineSpeedLimit = 12;
+
+        /// <summary>Sets the speed limit of the machine's entry of the vehicle database, as its settings would hold it.</summary>
+        static void SpeedLimit(string machine, int kmPerHour)
+        {
+            var service = Resources.Load<GameObject>("VehicleDatabase").GetComponent<VehicleDatabaseService>();
+            var data = (DataModelManager)typeof(VehicleDatabaseService).GetField("dataModelManager", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(service);
+            data.userData.userVehicles.Find(v => v.key == machine).motorVehicle.SerializedSettings.SpeedLimit = kmPerHour;
         }
 
         static InfractionFilter Filter(params InfractionId[] ids)

@@ -21,11 +21,12 @@ public class InfractionTests
         using (var log = new LogCapture())
         {
             Host.Boot.Start();
-            Drive("Infractions.txt", 7f);
+            Drive("Infractions.txt", 11.5f);
             Assert.IsType<InfractionService>(Service());
             Assert.False(log.Has("has been instanced twice"));
             Assert.True(log.Has("Infraction AccelerateInNeutralGear (3, Efficiency)"));
             Assert.True(log.Has("Infraction DrivingWithHandbrake (1, Security)"));
+            Assert.True(log.Has("Infraction SettedSpeedLimit (5, Security)"));
             Assert.Equal(1, Service().Count(Category.Efficiency));
             Assert.Equal(100 - 5, Service().EfficiencyCurrentPoints);
             Assert.Equal(100 - 10 * Service().Count(Category.Security), Service().SecurityCurrentPoints);
