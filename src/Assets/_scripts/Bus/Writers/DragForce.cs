@@ -7,7 +7,8 @@ namespace DynamicWind.RegionWind
     /// <summary>
     /// The wind's drag on the machine that it sits on: the air's speed relative to the machine (the environment's wind,
     /// blowing from its direction at its intensity's speed, less the machine's own velocity) pushes on the machine's
-    /// frontal area: F = 1/2 · air density · drag coefficient · area · v².
+    /// frontal area: F = 1/2 · air density · drag coefficient · area · v². A roof over the machine (its perception's)
+    /// shelters it from the wind.
     /// </summary>
     public class DragForce : MonoBehaviour, IDragForce
     {
@@ -20,6 +21,7 @@ namespace DynamicWind.RegionWind
         public float frontalArea = 30f;
 
         [InjectOptional] private IEnvironmentService _environmentService;
+        [InjectOptional] private VehicleDynamics.IVehicleService _vehicleService;
 
         private Vector3 _lastPosition;
         private bool _hasLastPosition;
@@ -29,13 +31,17 @@ namespace DynamicWind.RegionWind
         /// <summary>The air's velocity relative to the machine, in the machine's axes.</summary>
         public Vector3 LocalVelocity { get; private set; }
 
+        public bool HasOcclusion { get; private set; }
+
         private void FixedUpdate()
         {
             Vector3 velocity = _hasLastPosition ? (transform.position - _lastPosition) / Time.fixedDeltaTime : Vector3.zero;
             _lastPosition = transform.position;
             _hasLastPosition = true;
 
-            Vector3 air = Wind() - velocity;
+            global::Perception.IVehiclePerceptionController perception = _vehicleService?.MainVehicle?.PerceptionController;
+            HasOcclusion = perception != null && perception.IsRoofed;
+            Vector3 air = (HasOcclusion ? Vector3.zero : Wind()) - velocity;
             LocalVelocity = transform.InverseTransformDirection(air);
             ForceMagnitude = 0.5f * AirDensity * dragCoefficient * frontalArea * air.sqrMagnitude;
         }
