@@ -78,6 +78,7 @@ namespace Host
             Context.Installers.Add(Cameras.Installer(go));
             Infractions.Install(go, Context);
             Scenery.Install(go, Context);
+            Cycles.Install();
             Hud.Install(go, Context);
             new GameObject("FsmConfigurator").AddComponent<FsmConfigurator>();
         }
