@@ -1,3 +1,5 @@
+using AWSCamera = TellaDor.Services.AWSCamera;
+using TellaDor.Services.AWSCamera;
 using TellaDor;
 using TellaDor.Services;
 using UnityEngine;
