@@ -1,8 +1,10 @@
 using System.Globalization;
 using System.IO;
 using System.Linq;
+using TellaDor;
 using CodeStage.AdvancedFPSCounter;
 using TellaDor.Services;
+using TellaDor.Services.AWSCamera;
 using UnityEngine;
 using UnityEngine.UI;
 using VehicleDynamics;
@@ -80,5 +82,31 @@ public class DebugTests
         Assert.Equal(60, counter.LastFps);
         Run(0.5f, "0 Debug_ProfilingWindow 1", "0.1 Debug_ProfilingWindow 0");
         Assert.Equal(OperationMode.Disabled, counter.OperationMode);
+    }
+
+    [Fact]
+    public void TheTestCameraSceneBindsItsCameraSystemAndItsClientMakesADrivingCamera()
+    {
+        Host.Boot.Start();
+        Run(3f);
+        var cameras = Host.Boot.Context.Container.Resolve<IAWSCameraService>();
+        var first = cameras.MainCamera;
+        // A camera test scene: its test installer binds the camera system with the driving cameras' settings, and its
+        // context the exercise's configuration, beside the boot scene's camera service
+        var scene = new Zenject.DiContainer(Host.Boot.Context.Container);
+        var installer = new GameObject("TestAWSCameraInstaller").AddComponent<TestAWSCameraInstaller>();
+        installer.CameraSettings = Host.Boot.Context.Container.Resolve<LogicCameraSetting[]>();
+        installer.logicCameraTemplate = new GameObject("LogicCamera");
+        installer.smoothFollowCameraBehaviourData = ScriptableObject.CreateInstance<SmoothFollowCameraBehaviourData>();
+        installer.orbitBehaviourData = ScriptableObject.CreateInstance<OrbitBehaviourData>();
+        installer.freeBehaviourData = ScriptableObject.CreateInstance<FreeBehaviourData>();
+        installer.TestChangeLayers = new LogicCameraLayer[0];
+        scene.Inject(installer);
+        installer.InstallBindings();
+        Assert.NotSame(Host.Boot.Context.Container.Resolve<IAWSCameraSystem>(), scene.Resolve<IAWSCameraSystem>());
+        scene.BindInstance<IExerciseConfiguration>(Host.Boot.Context.Container.Resolve<TellaDor.Services.Orchestrator.Plugins.IExerciseConfigurationPlugin>().ExerciseConfiguration);
+        scene.Inject(new GameObject("TestFacadeClient").AddComponent<TestFacadeClient>());
+        Assert.NotSame(first, cameras.MainCamera);
+        Assert.Equal("DriverSeat", cameras.MainCamera.transform.parent.name);
     }
 }
