@@ -75,10 +75,12 @@ namespace Host
             new GameObject("TelemetryLog").AddComponent<TelemetryLog>();
             Context.Installers.Add(go.AddComponent<ReplayInstaller>());
             Context.Installers.Add(go.AddComponent<TrainingManagerInstaller>());
+            Context.Installers.Add(Cameras.Installer(go));
             Infractions.Install(go, Context);
             Scenery.Install(go, Context);
             Cycles.Install();
             Hud.Install(go, Context);
+            DebugTools.Install();
             new GameObject("FsmConfigurator").AddComponent<FsmConfigurator>();
         }
 

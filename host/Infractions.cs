@@ -1,11 +1,13 @@
 using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
+using System.Reflection;
 using System.Xml.Serialization;
 using TellaDor;
 using TellaDor.Services;
 using TellaDor.Services.Infraction;
 using UnityEngine;
+using VehicleDatabase;
 using VehicleDynamics;
 using VehicleDynamics.Sensor;
 using Zenject;
@@ -31,6 +33,7 @@ namespace Host
             Detector<DrivingWithRaisedBoxInfraction>(root, InfractionId.DrivingWithRaisedBox, Category.Security);
             Detector<AccelerateInNeutralGearInfraction>(root, InfractionId.AccelerateInNeutralGear, Category.Efficiency);
             Detector<DirectionChangeWithElevatedForks>(root, InfractionId.DirectionChangeWithElevatedForks, Category.Security);
+            Detector<SettedSpeedLimitInfraction>(root, InfractionId.SettedSpeedLimit, Category.Security);
             Resources.Register(Prefab, root);
 
             // The sensors and the driver's controls that the detectors read on the machines
@@ -41,7 +44,8 @@ namespace Host
                 physics.AddComponent<VehicleInput>();
             }
 
-            Resources.Register(VehicleDatabase.UserVehicleHelper.InfractionsFolder + Vehicles.Machine, Filter(InfractionId.DrivingWithHandbrake, InfractionId.DrivingWithRaisedBox, InfractionId.AccelerateInNeutralGear));
+            Resources.Register(VehicleDatabase.UserVehicleHelper.InfractionsFolder + Vehicles.Machine, Filter(InfractionId.DrivingWithHandbrake, InfractionId.DrivingWithRaisedBox, InfractionId.AccelerateInNeutralGear, InfractionId.SettedSpeedLimit));
+            SpeedLimit(Vehicles.Machine, MachineSpeedLimit);
             Resources.Register(VehicleDatabase.UserVehicleHelper.InfractionsFolder + Vehicles.Forklift, Filter(InfractionId.DirectionChangeWithElevatedForks));
         }
 
@@ -54,6 +58,17 @@ namespace Host
             Vehicles.SetField(detector, "category", category);
         }
 
+        /// <summary>The speed (km/h) that the dumper's database entry sets for it (the haul road's limit).</summary>
+        public const int MachineSpeedLimit = 12;
+
+        /// <summary>Sets the speed limit of the machine's entry of the vehicle database, as its settings would hold it.</summary>
+        static void SpeedLimit(string machine, int kmPerHour)
+        {
+            var service = Resources.Load<GameObject>("VehicleDatabase").GetComponent<VehicleDatabaseService>();
+            var data = (DataModelManager)typeof(VehicleDatabaseService).GetField("dataModelManager", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(service);
+            data.userData.userVehicles.Find(v => v.key == machine).motorVehicle.SerializedSettings.SpeedLimit = kmPerHour;
+        }
+
         static InfractionFilter Filter(params InfractionId[] ids)
         {
             var filter = ScriptableObject.CreateInstance<InfractionFilter>();
@@ -61,18 +76,9 @@ namespace Host
             return filter;
         }
 
-        static readonly List<IInfractionService> scenes = new List<IInfractionService>();
-
-        /// <summary>
-        /// The scene's part: the infraction installer with the prefab, and the log of what the service scores. The
-        /// infraction services of the scenes before end its exercise first, as the end of an exercise would end it.
-        /// </summary>
+        /// <summary>The scene's part: the infraction installer with the prefab, and the log of what the service scores.</summary>
         public static void Install(GameObject go, SceneContext context)
         {
-            foreach (var before in scenes)
-                if (before.IsServiceReady)
-                    before.OnExerciseEndInScene();
-            scenes.Clear();
             var installer = go.AddComponent<InfractionInstaller>();
             installer.infractions = Resources.Load<GameObject>(Prefab);
             context.Installers.Add(installer);
@@ -109,11 +115,13 @@ namespace Host
             void Construct(IInfractionService service)
             {
                 this.service = service;
-                scenes.Add(service);
             }
 
             void Start()
             {
+                // The service of a mode that scores none (DummyInfractionService) has no points to follow
+                if (service is DummyInfractionService)
+                    return;
                 service.SubscribeAnyInfraction(data => Debug.Log(string.Format(CultureInfo.InvariantCulture,
                     "Infraction {0} ({1}, {2}): \"{3}\" at {4:F1} s, {5} points", data.Id, (int)data.Id, data.Category, data.LocutionKey, data.Time, data.Points)));
                 service.SubscribeInfractionPoints(points => Debug.Log(string.Format(

@@ -20,6 +20,8 @@ namespace TellaDor.Services.Orchestrator
             Container.BindInterfacesAndSelfTo<SceneOrchestrator>().AsSingle();
             // The simulator FSM is created in this context, so that its actions reach the orchestrator
             Container.Bind<FsmFactory>().AsSingle();
+            // A scene service is instanced twice when its scene holds two: the services of the scenes before are gone
+            Container.Bind<ServiceHelper>().AsSingle();
             // The scene services that ServicesLoaderPlugin initializes, in this order
             Container.BindInstance(InitializationOrder()).WithId("initializationOrder");
             BindPlugins();
@@ -46,6 +48,7 @@ namespace TellaDor.Services.Orchestrator
             {
                 order.Add(typeof(IGUIService));
             }
+            order.Add(typeof(IAWSCameraService));
             // The spawner places the machine at the scenery's spawn point, with its popups, and starts its physics
             if (!SimMode.IsReplayMode() && !SimMode.IsTrainingManagerMode())
             {
