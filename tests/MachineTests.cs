@@ -200,6 +200,14 @@ public class MachineTests
     [Fact]
     public void TheDumpersWorkCycleIsCountedWhenItDrivesIntoTheLoadZone()
     {
+        // A counter of an earlier test's machine that never reached the Simulation step still listens to it (its
+        // Shutdown keeps the handler), and its handler throws on an AGX machine (no VehicleBase): let those go first.
+        var workflow = Host.Boot.Project.Resolve<TellaDor.Services.WorkFlow.WorkflowService>();
+        for (int i = 0; i < 10; i++)
+        {
+            try { workflow.ChangeFlowStatus(TellaDor.Services.WorkFlow.WorkflowStatus.Simulation); break; }
+            catch (NullReferenceException) { }
+        }
         using (var cockpit = new Cockpit())
         {
             var cycles = Machine().GetInteriorComponent<VehicleDynamics.ComponentBasedModel.IDumperCycle>();
@@ -208,6 +216,20 @@ public class MachineTests
             cockpit.Drive(4f, "0 Vehicle_Throttle 1");
             Assert.Equal(1, cycles.DumperLoadCycles.Single().CycleNum);
             Assert.Equal((int)VehicleDynamics.ComponentBasedModel.DumperLoadCycle.DumperSubcycleType.Loaded, cycles.CurrentDumperSubcycle.Type);
+        }
+    }
+
+    [Fact]
+    public void TheMachinesPhysicsIsOnOnceSpawnedAndOffWhenTheSceneEnds()
+    {
+        using (var log = new LogCapture())
+        {
+            using (var cockpit = new Cockpit())
+                cockpit.Drive(0.5f);
+            Assert.True(log.Has("Physics Enabled: True"));
+            Host.Boot.Quit();
+            Assert.Equal("Physics Enabled: False", log.Lines.Last(l => l.StartsWith("Physics Enabled")));
+            Assert.False(log.Has("FinalizeInScene of the scene services failed"));
         }
     }
 }
