@@ -18,10 +18,10 @@ namespace TellaDor.Services
 
         public bool IsServiceReady { get; protected set; }
 
-        /// <summary>True when another active component of this service's type lives already: the service is instanced twice.</summary>
+        /// <summary>True when another component of this service's type lives already: the service is instanced twice.</summary>
         protected bool CheckInstance()
         {
-            foreach (Object other in FindObjectsOfType(GetType()))
+            foreach (Object other in FindObjectsOfType(GetType(), true))
             {
                 if (other != this)
                 {
