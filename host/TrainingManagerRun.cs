@@ -34,12 +34,10 @@ namespace Host
             Boot.Start(exercise);
         }
 
-        /// <summary>Back to the configuration's mode and the exercise of the menus, with the AGX simulation that the
-        /// training manager hid (TMLoaderPlugin) stepping again: the host keeps one simulation for the whole run.</summary>
+        /// <summary>Back to the configuration's mode and the exercise of the menus.</summary>
         public static void Stop()
         {
             Mode = null;
-            AGXUnity.Simulation.Instance.gameObject.SetActive(true);
             Boot.Project.Resolve<IContextService>().CurrentExerciseConfiguration = null;
         }
 
