@@ -76,6 +76,7 @@ namespace Host
             Context.Installers.Add(go.AddComponent<ReplayInstaller>());
             Context.Installers.Add(go.AddComponent<TrainingManagerInstaller>());
             Context.Installers.Add(Cameras.Installer(go));
+            Context.Installers.Add(Cameras.TrainingManagerInstaller(go));
             Infractions.Install(go, Context);
             Scenery.Install(go, Context);
             Cycles.Install();

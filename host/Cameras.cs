@@ -44,6 +44,14 @@ namespace Host
             return installer;
         }
 
+        /// <summary>The training manager's scene's own logic cameras, with the same template.</summary>
+        public static TrainingManagerCameraInstaller TrainingManagerInstaller(GameObject context)
+        {
+            var installer = context.AddComponent<TrainingManagerCameraInstaller>();
+            installer.LogicCameraTemplate = logicCamera;
+            return installer;
+        }
+
         /// <summary>The pivots of a machine's camera pivot piece: the driver's seat, in the cab, and a view from behind and above.</summary>
         public static void AddPivots(GameObject cameraPivot)
         {
@@ -135,6 +143,13 @@ namespace Host
 
             var settings = ScriptableObject.CreateInstance<VehicleCameraSettings>();
             settings.CameraSettings.Add(driving);
+            // A replay's instructor and observer views render as the driver's
+            foreach (var replay in new[] { LOGIC_CAMERAS.PI_DRIVING_REPLAY, LOGIC_CAMERAS.PO_DRIVING_REPLAY })
+            {
+                var setting = Object.Instantiate(driving);
+                setting.CameraType = replay;
+                settings.CameraSettings.Add(setting);
+            }
             settings.BehaviourData.Add(Behaviour<ParentTransformBehaviourData>("Parent"));
             settings.BehaviourData.Add(Behaviour<SmoothFollowCameraBehaviourData>("SmoothFollow"));
             settings.BehaviourData.Add(Behaviour<SimpleCameraBehaviourData>("Clone"));

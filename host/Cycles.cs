@@ -65,8 +65,9 @@ namespace Host
         {
             if (Boot.Context == null || Boot.Context.Container.TryResolve<IOrchestrator>()?.OrchestratorReady != true)
                 return;
-            var telemetry = Boot.Context.Container.Resolve<ITelemetryService>();
-            if (!telemetry.TryGetValue(TelemetryId.CycleNum, out float number) || number <= 0f)
+            // The training manager's scene has no telemetry
+            var telemetry = Boot.Context.Container.TryResolve<ITelemetryService>();
+            if (telemetry == null || !telemetry.TryGetValue(TelemetryId.CycleNum, out float number) || number <= 0f)
                 return;
             telemetry.TryGetValue(TelemetryId.CycleType, out float type);
             telemetry.TryGetValue(TelemetryId.CyclePercentLoad, out float load);

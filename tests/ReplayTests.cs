@@ -58,6 +58,23 @@ public class ReplayTests
         }
     }
 
+    // Group 43: the Replay mode's camera service puts the instructor's and the observer's views at the replayed machine's seat
+    [Fact]
+    public void TheReplaysInstructorAndObserverViewsSitAtTheReplayedMachinesDriverSeat()
+    {
+        RecordADrive();
+        try
+        {
+            Host.Replay.Play(ReplayMode);
+            EngineLoop.Run(1.5f, Host.Program.FrameStep);
+            var cameras = Assert.IsType<AWSReplayCameraService>(Host.Boot.Context.Container.Resolve<IAWSCameraService>());
+            Assert.True(cameras.IsServiceReady);
+            foreach (var camera in new[] { cameras.PILogicCamera, cameras.POLogicCamera })
+                Assert.Equal("DriverSeat", ((Component)camera).transform.parent.name);
+        }
+        finally { Host.Replay.Stop(); }
+    }
+
     [Theory]
     [InlineData(false)]
     [InlineData(true)]

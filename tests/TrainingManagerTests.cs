@@ -63,6 +63,8 @@ public class TrainingManagerTests
                 RunUntil(() => log.Has("Playing audio warning"));
                 Assert.True(log.Has("Plugin ITMLoaderPlugin (5/6)"));
                 Assert.True(Host.Boot.Context.Container.Resolve<IOrchestrator>().OrchestratorReady);
+                // The training manager's scene has its own camera service (group 43)
+                Assert.IsType<TrainingManagerEditorCameraService>(Host.Boot.Context.Container.Resolve<IAWSCameraService>());
                 var tm = Host.Boot.Context.Container.Resolve<TrainingManagerSceneService>();
                 Assert.Equal(3, tm.MojoManager.Context.getSceneObjects.Count);
                 Assert.True(((SmartTrigger)tm.MojoManager.Context.GetSmartObject("WarningZone")).Inside);

@@ -9,7 +9,6 @@ using TellaDor.Corosinc;
 using TellaDor.PerformanceAnalysis.Log;
 using TellaDor.Performance;
 using UnityEngine;
-using Utils;
 using TellaDor.Configuration;
 using VehicleDynamics;
 using VehicleFactory;

@@ -14,3 +14,8 @@ namespace SimulatorServices { }
 namespace TellaDor.Utils.Debugging { }
 namespace TellaDor.EventHandling { }
 namespace AudioManagerNamespace { }
+namespace TellaDor.Corosinc { }
+namespace TellaDor.Performance { }
+namespace VehiclePart.Computer { }
+namespace TellaDor.Services.CollectionConfig { }
+namespace TellaDor.Services.FunctionalitiesView { }

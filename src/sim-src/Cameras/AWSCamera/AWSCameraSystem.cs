@@ -81,6 +81,11 @@ namespace TellaDor.Services
             return _logicCameraFactory.Create(setting, camParams);
         }
 
+        public T CreateCamera<T>(LogicCameraSetting setting, CamParams camParams) where T : class, ILogicCamera
+        {
+            return (T)CreateCamera(setting, camParams);
+        }
+
         public void ChangeBehaviour(ILogicCamera camera, ICameraBehaviourData behaviour)
         {
             camera.ChangeBehaviour(behaviour);

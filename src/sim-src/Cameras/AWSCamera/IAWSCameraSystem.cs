@@ -7,6 +7,7 @@ namespace TellaDor.Services
     public interface IAWSCameraSystem
     {
         ILogicCamera CreateCamera(LogicCameraSetting setting, CamParams camParams);
+        T CreateCamera<T>(LogicCameraSetting setting, CamParams camParams) where T : class, ILogicCamera;
         void ApplyUsing(ILogicCamera camera, Pivot pivot, CAMERA_BEHAVIOUR cameraBehaviour, GameObject cameraBehaviourTarget, LogicCameraSetting setting);
         void ApplyUsing(ILogicCamera camera, Pivot pivot, ICameraBehaviourData behaviour, LogicCameraSetting setting);
         void ApplyUsing(GameObject camera, Pivot pivot, ICameraBehaviourData behaviour, LogicCameraSetting setting);

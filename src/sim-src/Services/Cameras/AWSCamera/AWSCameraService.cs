@@ -2,10 +2,13 @@ using System;
 using System.Collections.Generic;
 using TellaDor.Configuration;
 using TellaDor.Services.AWSCamera;
+using TellaDor.Services.EnvironmentService;
 using TellaDor.Services.ProductService;
 using TellaDor.Services.SceneryService;
+using TellaDor.Services.VR;
 using UnityEngine;
 using VehicleDynamics;
+using VehicleFactory;
 using Zenject;
 
 namespace TellaDor.Services
@@ -30,8 +33,9 @@ namespace TellaDor.Services
         private ServiceHelper _serviceHelper;
         private SignalBus _signalBus;
 
-        protected Dictionary<CAMERA_BEHAVIOUR, AbstractCameraBehaviourData> behaviourByType;
-        protected Dictionary<LOGIC_CAMERAS, LogicCameraSetting> settingsByType;
+        // Empty until the service is initialized in its scene; a scene whose load stops finalizes it so
+        protected Dictionary<CAMERA_BEHAVIOUR, AbstractCameraBehaviourData> behaviourByType = new Dictionary<CAMERA_BEHAVIOUR, AbstractCameraBehaviourData>();
+        protected Dictionary<LOGIC_CAMERAS, LogicCameraSetting> settingsByType = new Dictionary<LOGIC_CAMERAS, LogicCameraSetting>();
         protected LogicCamera mainCamera;
         protected bool externalCamerasRegistered;
 
@@ -76,6 +80,46 @@ namespace TellaDor.Services
             _drivingCameraSettings = drivingCameraSettings;
             _cameraBehaviourData = cameraBehaviourData;
             _serviceHelper = serviceHelper;
+        }
+
+        /// <summary>What the instructor's and the replay's camera services are injected with, handed on to the trainee's part.</summary>
+        public void ResolveDependencies(IProductService productService, IVehicleFactoryService vehicleFactoryService,
+            IVehicleService vehicleService, IConfiguration configuration, IAWSCameraSystem cameraSystem, PivotHandler pivotHandler,
+            IEnvironmentService environmentService, LogicCameraSetting[] drivingCameraSettings,
+            AbstractCameraBehaviourData[] cameraBehaviourData, INetworkMessageService networkService, ISceneryService sceneryService,
+            IGlobalVRService globalVrService, RenderTexture passengerCamera, ISpecialScreenService specialScreenService,
+            IGlobalCameraService globalCameraService)
+        {
+            // What the cameras use is injected into the trainee's part already (Resolve)
+        }
+
+        /// <summary>The trainee's machine reaches the instructor's station through the network: its pivots are the remote ones.</summary>
+        protected void NetInitialize()
+        {
+            if (_vehicleService != null)
+            {
+                _vehicleService.OnRemoteVehicle += AddRemotePivots;
+            }
+        }
+
+        protected void NetFinalize()
+        {
+            if (_vehicleService != null)
+            {
+                _vehicleService.OnRemoteVehicle -= AddRemotePivots;
+            }
+        }
+
+        private void AddRemotePivots()
+        {
+            _pivotHandler.AddPivots(_vehicleService.RemoteMotorVehicle.GraphicVehicle, PIVOT_SOURCE.REMOTE);
+            externalCamerasRegistered = true;
+        }
+
+        /// <summary>The external views: the pivots of the local machine, once it is ready; the remote machine's come through the network.</summary>
+        protected void CreateExternalCameras()
+        {
+            _vehicleService.SubscribeVehicleReady(() => AddPivots(_vehicleService.MainVehicle.Model3D));
         }
 
         public virtual void InitializeInScene(IExerciseConfiguration exerciseConfiguration)
@@ -140,11 +184,10 @@ namespace TellaDor.Services
             OnCameraCreated?.Invoke();
         }
 
-        /// <summary>Adds the pivots of the game object's camera pivot piece.</summary>
+        /// <summary>Adds the pivots of the game object and its children.</summary>
         protected void AddPivots(GameObject root)
         {
-            var descriptor = root.GetComponentInChildren<CameraPivotDescritor>();
-            _pivotHandler.AddPivots(descriptor != null ? descriptor.gameObject : root, PIVOT_SOURCE.LOCAL);
+            _pivotHandler.AddPivots(root, PIVOT_SOURCE.LOCAL);
         }
 
         public Pivot NextPivot(PIVOT_TYPE type)
