@@ -42,7 +42,7 @@ namespace Host
             }
             Vehicles.NewSimulation();
             if (exercise.TryGetValue("SCENARIO", out var scenario))
-                SceneManager.RegisterScene(scenario, () => new GameObject(scenario + " Terrain"));
+                SceneManager.RegisterScene(scenario, () => Scenery.Terrain(scenario));
         }
 
         public const string DataBusService = "DataBusService";

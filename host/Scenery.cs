@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using System.Reflection;
 using TellaDor.Services;
 using TellaDor.Services.EnvironmentService;
@@ -6,6 +7,8 @@ using TellaDor.Services.EnvironmentService.Shadow;
 using TellaDor.Services.SceneryService;
 using UnityEngine;
 using VehicleDynamics;
+using VehicleDynamics.Breakdown;
+using VehicleDynamics.Input;
 using VehicleFactory;
 using Zenject;
 
@@ -23,7 +26,7 @@ namespace Host
     {
         static ScenesDataSetting scenesData;
         static EnvironmentInstaller.Settings environment;
-        static GameObject trafficService, encapsulateCollider;
+        static GameObject trafficService, encapsulateCollider, vegetationService;
 
         public static void Register(Func<string, GameObject> prefab)
         {
@@ -36,7 +39,7 @@ namespace Host
             shared.EnvSetting = EnvironmentSetting();
             shared.EnviroSkySettings = ScriptableObject.CreateInstance<EnviroSkySetting>();
             shared.ShadowSetting = ShadowSetting();
-            shared.VegetationSetting = ScriptableObject.CreateInstance<VegetationSetting>();
+            shared.VegetationSetting = Vegetations();
             shared.TrafficSetting = TrafficSetting(prefab);
             shared.CameraScenerySetting = Cameras.ScenerySetting();
             shared.MinimapSetting = ScriptableObject.CreateInstance<MinimapSetting>();
@@ -61,6 +64,54 @@ namespace Host
             trafficService = prefab("TrafficService");
             trafficService.AddComponent<AlgoryxTrafficService>();
             encapsulateCollider = prefab("TrafficEncapsulateCollider");
+            Vegetation(prefab);
+        }
+
+        // The vegetation's service, the sky's sun and wind zone that it gives the vegetation, and the country's
+        // vegetation (the configuration's ES: Mediterranean).
+        static void Vegetation(Func<string, GameObject> prefab)
+        {
+            vegetationService = prefab("VegetationService");
+            vegetationService.AddComponent<VegetationService>();
+            Resources.Register(vegetationService.name, vegetationService);
+            var sky = environment._enviroSky.GetComponent<EnviroSkyMgr>();
+            sky.Components.DirectLight = new GameObject("Sun");
+            sky.Components.DirectLight.transform.SetParent(sky.transform, false);
+            sky.Components.DirectLight.AddComponent<Light>();
+            var wind = new GameObject("WindZone");
+            wind.transform.SetParent(sky.transform, false);
+            sky.Components.windZone = wind.AddComponent<WindZone>();
+            var localization = ScriptableObject.CreateInstance<VegetationLocalizationSetting>();
+            localization.VegetationType = VegetationSetting.TVegetation.MEDITERRANEAN;
+            Resources.Register("Localization/ES/" + nameof(VegetationLocalizationSetting), localization);
+        }
+
+        // Half the grass, the quarry's baked Mediterranean vegetation, and more snow on the plants the harder it snows.
+        static VegetationSetting Vegetations()
+        {
+            var setting = ScriptableObject.CreateInstance<VegetationSetting>();
+            setting.simulationDensity.grassDensity = 0.5f;
+            var package = ScriptableObject.CreateInstance<AwesomeTechnologies.Vegetation.PersistentStorage.PersistentVegetationStoragePackage>();
+            package.name = "QuarryMediterranean";
+            setting.Packages.Add(new VegetationSetting.VegetationPackage { Vegetation = VegetationSetting.TVegetation.MEDITERRANEAN, Package = package });
+            foreach (EnvironmentParams.TIntensity intensity in Enum.GetValues(typeof(EnvironmentParams.TIntensity)))
+                setting.Setting[new VegetationSetting.VegetationKey(intensity)] = (int)intensity / 3f;
+            return setting;
+        }
+
+        /// <summary>The scenery's scene: its terrain, and the Vegetation Studio manager with the quarry's vegetation system.</summary>
+        public static GameObject Terrain(string scenario)
+        {
+            var terrain = new GameObject(scenario + " Terrain");
+            var manager = new GameObject("VegetationStudioManager");
+            manager.transform.SetParent(terrain.transform, false);
+            var system = new GameObject("VegetationSystemPro");
+            system.transform.SetParent(manager.transform, false);
+            var vegetation = system.AddComponent<AwesomeTechnologies.VegetationSystem.VegetationSystemPro>();
+            vegetation.PersistentVegetationStorage = system.AddComponent<AwesomeTechnologies.Vegetation.PersistentStorage.PersistentVegetationStorage>();
+            manager.AddComponent<AwesomeTechnologies.VegetationStudio.VegetationStudioManager>().VegetationSystemList.Add(vegetation);
+            new GameObject("VegetationLog").AddComponent<VegetationLog>().transform.SetParent(terrain.transform, false);
+            return terrain;
         }
 
         // The scenery's traffic: at most 10 cars, six in ten Golfs and four in ten rigid trucks, each a root with its
@@ -124,6 +175,28 @@ namespace Host
             var rain = new GameObject("RainOnGlass");
             rain.transform.SetParent(windshield.transform, false);
             rain.AddComponent<ParticleSystem>();
+            Mirrors(physics);
+        }
+
+        // The cab's rearview mirrors, left and right of the interior, each with its camera, and their breakdowns, which
+        // the instructor's mirror buttons break.
+        static void Mirrors(GameObject physics)
+        {
+            var interior = physics.AddComponent<InteriorDescriptor>();
+            foreach (var (name, side) in new[] { ("LeftRearview", -1f), ("RightRearview", 1f) })
+            {
+                var mirror = new GameObject(name);
+                mirror.transform.SetParent(physics.transform, false);
+                mirror.transform.localPosition = new Vector3(2.2f * side, 3.5f, 3f);
+                mirror.AddComponent<Camera>();
+                interior.rearviews.Add(mirror.transform);
+            }
+            physics.GetComponentInChildren<BaseBreakdownController>(true).breakdowns.AddRange(new Breakdown[] { new LeftMirrorsBroken(), new RightMirrorsBroken() });
+            var root = Resources.Load<GameObject>("Vehicles/" + Vehicles.Machine + "/Root");
+            var modules = (BaseInputModule[])typeof(ConfigurableInput).GetField("inputModules", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(root.GetComponent<ConfigurableInput>());
+            var buttons = modules.OfType<BreakdownInput>().First().breakdowns;
+            buttons.Add(new BaseInputModule.InputToValue { actionId = RewiredActions.Breakdown_Break_Left_Mirror, value = (int)Id.LeftMirrorBroken });
+            buttons.Add(new BaseInputModule.InputToValue { actionId = RewiredActions.Breakdown_Break_Right_Mirror, value = (int)Id.RightMirrorBroken });
         }
 
         /// <summary>Adds the scenery's and the environment's installers to the scene context.</summary>
@@ -134,6 +207,7 @@ namespace Host
             context.Installers.Add(scenery);
             scenery.trafficServicePrefab = trafficService;
             scenery.encapsulateColliderPrefab = encapsulateCollider;
+            scenery.vegetationServicePrefab = vegetationService;
             Roads();
             var installer = go.AddComponent<EnvironmentInstaller>();
             // A scene's installer starts from its serialized settings: the scenario may change its copy

@@ -49,6 +49,8 @@ namespace TellaDor.Services.Orchestrator
                 order.Add(typeof(IGUIService));
             }
             order.Add(typeof(IAWSCameraService));
+            // The vegetation is drawn for the cameras that the camera service made
+            order.Add(typeof(IVegetationService));
             // The spawner places the machine at the scenery's spawn point, with its popups, and starts its physics
             if (!SimMode.IsReplayMode() && !SimMode.IsTrainingManagerMode())
             {

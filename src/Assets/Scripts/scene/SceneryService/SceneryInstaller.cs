@@ -7,13 +7,15 @@ namespace TellaDor.Services.SceneryService
     /// <summary>
     /// Binds, for the exercise scene's context, the scenery: the scenery service with the scenes' data (the settings of
     /// each scenery) that it writes in the configuration, and the scenery's traffic: the traffic service (from its
-    /// prefab), the traffic vehicles' factory and the factory of the collider that the traffic sees the trainee by.
+    /// prefab), the traffic vehicles' factory and the factory of the collider that the traffic sees the trainee by; and
+    /// the scenery's vegetation service (from its prefab).
     /// </summary>
     public class SceneryInstaller : SMKMonoInstaller
     {
         public ScenesDataSetting scenesDataSetting;
         public GameObject trafficServicePrefab;
         public GameObject encapsulateColliderPrefab;
+        public GameObject vegetationServicePrefab;
 
         public override void InstallBindings()
         {
@@ -23,6 +25,8 @@ namespace TellaDor.Services.SceneryService
             Container.BindInterfacesTo<AlgoryxTrafficService>().FromComponentInNewPrefab(trafficServicePrefab).AsSingle();
             Container.Bind<ITrafficVehicleFactoryService>().To<TrafficVehicleFactoryService>().AsSingle();
             Container.BindFactory<Transform, TrafficService.ColliderFactory>().FromComponentInNewPrefab(encapsulateColliderPrefab);
+
+            Container.BindInterfacesTo<VegetationService>().FromComponentInNewPrefab(vegetationServicePrefab).AsSingle();
         }
     }
 }

@@ -9,7 +9,7 @@ using Zenject;
 /// <summary>
 /// Binds, for the exercise scene's context, the trainee's machine: the user vehicle factory that builds it from the
 /// vehicle database's piece collections, and the vehicle service that has it built, starts it and places it; the
-/// factories of its pieces made after the spawn, the controller of its lights and the hub its breakdowns are given.
+/// factories of its pieces made after the spawn, the controller of its lights, the hub its breakdowns are given and its rearview mirrors.
 /// </summary>
 public class VehicleServicesInstaller : SMKMonoInstaller
 {
@@ -22,6 +22,7 @@ public class VehicleServicesInstaller : SMKMonoInstaller
         Container.BindInterfacesAndSelfTo<AlgoryxCollisionsService>().AsSingle();
         Container.BindInterfacesTo<CargoCollisionPlugin>().AsSingle();
         Container.Bind<VehiclesHub>().AsSingle();
+        Container.Bind<IRearviewService>().To<RearviewService>().AsSingle();
         Container.Bind<IVehicleFactoryService>().To<VehicleFactoryService>().AsSingle();
         Container.BindInterfacesAndSelfTo<VehicleLightsController>().FromComponentInNewPrefabResource("VehicleLightsController").AsSingle().NonLazy();
     }
