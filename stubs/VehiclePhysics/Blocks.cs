@@ -182,6 +182,8 @@ namespace VehiclePhysics
         {
             public float automaticGearUpRevs = 2000f;
             public float automaticGearDownRevs = 1200f;
+            public float[] forwardGearRatios = { 4.5f, 2.8f, 1.8f, 1.3f, 1.0f, 0.8f };
+            public float finalDriveRatio = 3.5f;
         }
 
         public Settings settings = new Settings();
@@ -191,8 +193,10 @@ namespace VehiclePhysics
         internal int gear;
 
         // The gear mode and manual gear that are set on the Input channel are the ones engaged:
-        // P and N hold no gear, R the reverse gear, any D the first gear, M the manual gear.
-        internal void Select(int[] input)
+        // P and N hold no gear, R the reverse gear, M the manual gear; D shifts through the forward gears (D1 ... D7
+        // up to that gear) by the rpm that the wheels give the engine in the gear engaged, up past automaticGearUpRevs
+        // and down below automaticGearDownRevs.
+        internal void Select(int[] input, VehicleBase vehicle = null)
         {
             mode = (AutomaticGear)Mathf.Clamp(input[InputData.AutomaticGear], 0, (int)AutomaticGear.D7);
             switch (mode)
@@ -201,8 +205,22 @@ namespace VehiclePhysics
                 case AutomaticGear.P:
                 case AutomaticGear.N: gear = 0; break;
                 case AutomaticGear.R: gear = -1; break;
-                default: gear = 1; break;
+                default:
+                    int top = Mathf.Max(1, settings.forwardGearRatios.Length);
+                    if (mode > AutomaticGear.D) top = Mathf.Min(top, mode - AutomaticGear.D);
+                    gear = Mathf.Clamp(gear, 1, top);
+                    if (vehicle != null && !bypassAutoShift) AutoShift(vehicle, top);
+                    break;
             }
+        }
+
+        void AutoShift(VehicleBase vehicle, int top)
+        {
+            if (vehicle.wheelCount == 0 || settings.forwardGearRatios.Length == 0) return;
+            float wheelRpm = Mathf.Abs(vehicle.speed) / Mathf.Max(vehicle.wheels[0].ext.radius, 0.01f) / RpmToRad;
+            float rpm = wheelRpm * settings.forwardGearRatios[gear - 1] * settings.finalDriveRatio;
+            if (rpm > settings.automaticGearUpRevs && gear < top) gear++;
+            else if (rpm < settings.automaticGearDownRevs && gear > 1) gear--;
         }
     }
 

@@ -104,7 +104,7 @@ namespace VehiclePhysics
             int[] input = data.Get(Channel.Input);
             drivetrain.engine.settings = engine;
             drivetrain.gearbox.settings = gearbox;
-            drivetrain.gearbox.Select(input);
+            drivetrain.gearbox.Select(input, this);
             float limit = speedControl.speedLimiter ? speedControl.speedLimit : 0f;
             drivetrain.Run(this, input, drivetrain.gearbox.gear, input[InputData.Throttle] / 10000f, limit, out driveForce, out brakeForce);
 

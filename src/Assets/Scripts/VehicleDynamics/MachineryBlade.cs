@@ -1,0 +1,52 @@
+using UnityEngine;
+using VehiclePhysics.Specialized;
+
+namespace VehicleDynamics
+{
+    /// <summary>
+    /// The blade of a machine on Vehicle Physics Pro (a bulldozer): the wheel loader control at its front, whose boom
+    /// lifts the blade and whose bucket tilts it; the ripper is the one at its back.
+    /// </summary>
+    public class MachineryBlade : WheelLoaderWrapperBase, IMachineryBlade
+    {
+        private readonly WheelLoaderControl wheelLoaderControl;
+
+        public static MachineryBlade CreateIfMachineryBlade(Vehicle vehicle)
+        {
+            WheelLoaderControl wheelLoaderControl = GetFrontWheelLoader(vehicle.VehicleBase);
+            if (wheelLoaderControl != null)
+            {
+                var engine = vehicle.GetInteriorComponent<IEngine>();
+                return new MachineryBlade(wheelLoaderControl, engine);
+            }
+            return null;
+        }
+
+        private static WheelLoaderControl GetFrontWheelLoader(VehiclePhysics.VehicleBase vehicleBase)
+        {
+            WheelLoaderControl returnVal = null;
+            float greatestZ = float.NegativeInfinity;
+
+            foreach (var wheelLoader in vehicleBase.GetComponentsInChildren<WheelLoaderControl>(true))
+            {
+                Vector3 vehicleRelativePosition = vehicleBase.transform.InverseTransformPoint(wheelLoader.boomJoint.transform.position);
+                if (vehicleRelativePosition.z > greatestZ)
+                {
+                    greatestZ = vehicleRelativePosition.z;
+                    returnVal = wheelLoader;
+                }
+            }
+
+            return returnVal;
+        }
+
+        private MachineryBlade(WheelLoaderControl wheelLoaderControl, IEngine engine) : base(wheelLoaderControl, engine)
+        {
+            this.wheelLoaderControl = wheelLoaderControl;
+        }
+
+        public float BoomPosition => wheelLoaderControl.boomPosition;
+
+        public float BucketPosition => wheelLoaderControl.bucketPosition;
+    }
+}

@@ -1,0 +1,75 @@
+using UnityEngine;
+using VehiclePhysics;
+
+namespace VehicleDynamics
+{
+    /// <summary>
+    /// The size of a Vehicle Physics Pro vehicle: the box, in the vehicle's own axes, that holds its colliders on the
+    /// layers of the mask (a vehicle without such colliders is a point at its origin). The box is taken again at each
+    /// query, as the vehicle's parts move.
+    /// </summary>
+    public class VehicleSize : IVehicleSizeQuery
+    {
+        private readonly VehicleBase vehicle;
+        private readonly LayerMask layerMask;
+
+        public VehicleSize(VehicleBase vehicle, LayerMask layerMask)
+        {
+            this.vehicle = vehicle;
+            this.layerMask = layerMask;
+        }
+
+        /// <summary>The box in the vehicle's local space.</summary>
+        public Bounds Bounds
+        {
+            get
+            {
+                Transform t = vehicle.transform;
+                bool found = false;
+                var local = new Bounds(Vector3.zero, Vector3.zero);
+                foreach (var collider in vehicle.GetComponentsInChildren<Collider>(true))
+                {
+                    if (collider.isTrigger || (layerMask.value & (1 << collider.gameObject.layer)) == 0)
+                        continue;
+                    Bounds world = collider.bounds;
+                    foreach (var corner in new[] { world.min, world.max })
+                    {
+                        Vector3 p = t.InverseTransformPoint(corner);
+                        if (!found)
+                            local = new Bounds(p, Vector3.zero);
+                        else
+                            local.Encapsulate(p);
+                        found = true;
+                    }
+                }
+                return local;
+            }
+        }
+
+        public Vector3 Size => Bounds.size;
+        public Vector3 LocalCenter => Bounds.center;
+        public Vector3 LocalFrontPosition => LocalCenter + Vector3.forward * Length * 0.5f;
+        public Vector3 LocalBackPosition => LocalCenter - Vector3.forward * Length * 0.5f;
+        public float Width => Size.x;
+        public float Length => Size.z;
+        public float Height => Size.y;
+
+        public Vector3 GetCenter()
+        {
+            return vehicle.transform.TransformPoint(LocalCenter);
+        }
+
+        public Vector3[] GetWorldCorners()
+        {
+            Bounds b = Bounds;
+            Transform t = vehicle.transform;
+            return new[]
+            {
+                t.TransformPoint(new Vector3(b.min.x, b.min.y, b.max.z)),
+                t.TransformPoint(new Vector3(b.max.x, b.min.y, b.max.z)),
+                t.TransformPoint(new Vector3(b.max.x, b.min.y, b.min.z)),
+                t.TransformPoint(new Vector3(b.min.x, b.min.y, b.min.z)),
+            };
+        }
+    }
+}
