@@ -87,6 +87,8 @@ namespace VehiclePhysics
             if (sensorStarting) sensorStalled = false;
             if (ignitionInput < 0) sensorWorking = false;
             else if (ignitionInput > 0 && fuel > 0f) sensorWorking = true;
+            // The starter cranks a starting engine up to the speed at which it catches and no longer stalls.
+            if (sensorStarting && sensorWorking) sensorRpm = Mathf.Max(sensorRpm, settings.idleRpm * settings.stallBias);
 
             float throttle = sensorWorking ? Mathf.Clamp01(throttleInput) * fuel : 0f;
             float target = sensorWorking && fuel > 0f ? Mathf.Lerp(settings.idleRpm, settings.maxRpm, throttle) : 0f;

@@ -15,7 +15,7 @@ public class VehicleServicesInstaller : SMKMonoInstaller
 {
     public override void InstallBindings()
     {
-        Container.BindIFactory<int, Action<IUserVehicle>, IUserVehicle>().FromFactory<AlgoryxUserVehicleFactory>();
+        Container.BindIFactory<int, Action<IUserVehicle>, IUserVehicle>().FromFactory<UserVehicleFactory>();
         Container.BindInterfacesTo<VehicleService>().AsSingle();
         Container.Bind<ISpawnPointService>().To<SpawnPointService>().AsSingle();
         Container.BindInterfacesTo<VehicleSpawnerService>().AsSingle();

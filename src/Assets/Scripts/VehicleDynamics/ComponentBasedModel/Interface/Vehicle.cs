@@ -12,7 +12,7 @@ namespace VehicleDynamics {
     /// machine components (IVehicleComponent) under its GameObject and the parts found under its GameObject.
     /// It starts when its physics vehicle is ready (SetVehiclePhysics, called by VehicleSolver) or when Init is called:
     /// components without dependencies, components that need the physics vehicle, components that need the vehicle,
-    /// then the machine components (Init, InjectDependencies with the vehicle as container, InitWithDependencies), whose
+    /// its ignition, then the machine components (Init, InjectDependencies with the vehicle as container, InitWithDependencies), whose
     /// OnUpdate and OnFixedUpdate it calls every frame from then on.
     /// </summary>
     public abstract class Vehicle : MonoBehaviour, IVehicle, IContainer {
@@ -86,6 +86,7 @@ namespace VehicleDynamics {
             if (vehicleBase != null)
                 InitVehiclePhysicsDependencyComponents();
             InitVehicleDependencyComponents();
+            InitIgnition();
             InjectRemainingParts();
 
             foreach (var component in vehicleComponents)
@@ -133,6 +134,24 @@ namespace VehicleDynamics {
         /// </summary>
         protected virtual void InitVehicleDependencyComponents()
         {
+        }
+
+        /// <summary>
+        /// The vehicle's ignition, which its key turns: the one that its subclass or its parts give, or else one of its
+        /// own. On the physics vehicle its status (off -1, drive 0, ignite 1) is the key of the vehicle's engine.
+        /// </summary>
+        private void InitIgnition()
+        {
+            var ignition = GetInteriorComponent<IIgnitionController>();
+            if (ignition == null)
+            {
+                var ownIgnition = new MultiBlockableIgnitionController();
+                AddInteriorComponent(typeof(IIgnitionController), ownIgnition);
+                AddInteriorComponent(typeof(IIgnitionControllerWithBlocker), ownIgnition);
+                ignition = ownIgnition;
+            }
+            if (vehicleBase != null)
+                ignition.OnStatusChanged += status => vehicleBase.data.Set(Channel.Input, InputData.Key, Mathf.Clamp((int)status, -1, 1));
         }
 
         /// <summary>

@@ -74,6 +74,7 @@ namespace TellaDor.Vehicles
 
         public virtual void Initialize(Action readyCallback)
         {
+            SetActive(true);
             if (Dynamics == null)
             {
                 Dynamics = GetComponent<Vehicle>();
@@ -169,7 +170,7 @@ namespace TellaDor.Vehicles
             _vehicleFactory = vehicleFactory;
         }
 
-        /// <summary>Makes the pieces of the vehicle; it stays inactive until the vehicle service starts it.</summary>
+        /// <summary>Makes the pieces of the vehicle; it stays inactive until the vehicle service starts it (Initialize with its ready callback).</summary>
         protected virtual void Instantiate()
         {
             SetRootAndCacheComponents(parent);
