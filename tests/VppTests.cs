@@ -1,6 +1,4 @@
-using System.Globalization;
 using System.IO;
-using System.Linq;
 using TellaDor.Services;
 using TellaDor.Vehicles;
 using UnityEngine;
@@ -20,22 +18,6 @@ public class VppTests
             EngineLoop.Frame(Host.Program.FrameStep);
     }
 
-    /// <summary>Feeds input lines (seconds from now, action, value) for that many seconds, then lets every action go.</summary>
-    static void Drive(float seconds, params string[] lines)
-    {
-        float start = Time.time;
-        var input = new Host.InputFile(lines.Select(l =>
-        {
-            var p = l.Split(' ');
-            return (float.Parse(p[0], CultureInfo.InvariantCulture) + start).ToString(CultureInfo.InvariantCulture) + " " + p[1] + " " + p[2];
-        }));
-        while (Time.time < start + seconds)
-        {
-            input.Apply();
-            EngineLoop.Frame(Host.Program.FrameStep);
-        }
-    }
-
     [Fact]
     public void TheTruckChosenByTheExerciseStartsShiftsUpWithSpeedAndBrakes()
     {
@@ -45,13 +27,13 @@ public class VppTests
             var truck = Vehicles().MainVehicle;
             Assert.IsType<UserVehicleMotor>(truck);
             Assert.IsType<ComponentsMotorVehicle>(truck.Dynamics);
-            Drive(5f, "0.2 Vehicle_Key1 1", "0.5 Vehicle_Key2 1", "0.8 Vehicle_Key2 0",
+            HudTests.Drive(5f, "0.2 Vehicle_Key1 1", "0.5 Vehicle_Key2 1", "0.8 Vehicle_Key2 0",
                 "1 Gearbox_Neutral 1", "1.1 Gearbox_Neutral 0", "1.2 Gearbox_Drive 1", "1.3 Gearbox_Drive 0", "1.5 Vehicle_Throttle 1");
             Assert.True(truck.GetInteriorComponent<IEngine>().IsWorking());
             float speed = truck.GetInteriorComponent<IVehicleRigidbody>().SpeedInKilometersPerHour();
             Assert.InRange(speed, 10f, 90f);
             Assert.True(truck.GetInteriorComponent<IGearbox>().Gear() > 1);
-            Drive(1.5f, "0 Vehicle_Throttle 0", "0 Vehicle_Brake 1");
+            HudTests.Drive(1.5f, "0 Vehicle_Throttle 0", "0 Vehicle_Brake 1");
             Assert.True(truck.GetInteriorComponent<IVehicleRigidbody>().SpeedInKilometersPerHour() < speed - 8f);
         }
         finally
