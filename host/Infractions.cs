@@ -46,6 +46,9 @@ namespace Host
 
             Resources.Register(VehicleDatabase.UserVehicleHelper.InfractionsFolder + Vehicles.Machine, Filter(InfractionId.DrivingWithHandbrake, InfractionId.DrivingWithRaisedBox, InfractionId.AccelerateInNeutralGear, InfractionId.SettedSpeedLimit));
             SpeedLimit(Vehicles.Machine, MachineSpeedLimit);
+            // The Vehicle Physics Pro vehicles' speed limits (km/h)
+            SpeedLimit(Vehicles.Truck, 80);
+            SpeedLimit(Vehicles.Backhoe, 40);
             Resources.Register(VehicleDatabase.UserVehicleHelper.InfractionsFolder + Vehicles.Forklift, Filter(InfractionId.DirectionChangeWithElevatedForks));
         }
 

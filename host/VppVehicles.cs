@@ -21,6 +21,7 @@ namespace Host
     public static partial class Vehicles
     {
         public const string Truck = "Truck_Scania_R440";
+        public const string Backhoe = "JCB_3CX";
 
         static IEnumerable<MotorVehiclePieceCollection> VppVehicles(System.Func<string, GameObject> prefab)
         {
@@ -39,6 +40,32 @@ namespace Host
             });
             truck.lightsPrefab = Lights(prefab, Truck);
             yield return truck;
+
+            var backhoe = VppPieces(prefab, Backhoe, UserVehicleId.JCB_3CX, BackhoePhysics, root =>
+            {
+                var vehicle = root.AddComponent<BackhoeLoaderVehicle>();
+                root.AddComponent<UserVehicleMotor>();
+                SetField(vehicle, "gearboxController", root.AddComponent<ConfigurableAutomaticGearboxController>());
+                SetField(vehicle, "excavatorSettings", new ExcavatorBackhoeSettings());
+                root.AddComponent<InclinometerController>();
+                // The driver's controls that the infractions read
+                root.AddComponent<VehicleInput>();
+                root.AddComponent<ForcefeedbackHardwareConnection>();
+                SetField(root.AddComponent<ConfigurableInput>(), "inputModules", new BaseInputModule[]
+                {
+                    new VehicleKeyInput { key1Button = RewiredActions.Vehicle_Key1, key2Button = RewiredActions.Vehicle_Key2 },
+                    new AxisInput { inputActionId = RewiredActions.Vehicle_Throttle, axisId = InputData.Throttle },
+                    new BrakesComponentInput { BrakeAxis = RewiredActions.Vehicle_Brake, HandBrakeAxis = RewiredActions.Vehicle_Handbrake },
+                    new SteeringWheelInput { inputActionId = RewiredActions.Vehicle_Wheel },
+                    new DumperVPPGearComponentInput(),
+                    // The operator's seat (front: loader, back: excavator) and the two arms' levers
+                    new BackhoeLoaderInput(),
+                    new WheelLoaderInput(),
+                    new ExcavatorBackhoeInput(),
+                });
+            });
+            backhoe.lightsPrefab = Lights(prefab, Backhoe);
+            yield return backhoe;
         }
 
         /// <summary>Registers a VPP vehicle's pieces and gives its entry of the vehicle database.</summary>
@@ -93,20 +120,85 @@ namespace Host
             controller.gearbox.forwardGearRatios = new[] { 7.5f, 4.5f, 2.9f, 1.9f, 1.3f, 1f };
             controller.brakes.maxBrakeTorque = 14000f;
             controller.brakes.handbrakeTorque = 20000f;
-            var integration = go.AddComponent<VPPIntegration>();
-            integration.layerChanger.layerName = "Vehicle";
-            var bodyBox = new GameObject("Body");
-            bodyBox.transform.SetParent(go.transform, false);
-            bodyBox.transform.localPosition = new Vector3(0f, 1.6f, 0f);
-            var box = bodyBox.AddComponent<BoxCollider>();
-            box.size = new Vector3(2.5f, 3.2f, 7.5f);
+            go.AddComponent<VPPIntegration>();
+            Box(go, new Vector3(0f, 1.6f, 0f), new Vector3(2.5f, 3.2f, 7.5f));
             go.AddComponent<GearboxController>();
-            foreach (var (name, x, z) in new[] { ("FrontLeft", -1f, 2.5f), ("FrontRight", 1f, 2.5f), ("RearLeft", -1f, -2f), ("RearRight", 1f, -2f) })
+            Wheels(go, 1f, 2.5f, -2f, 0.52f);
+        }
+
+        // A backhoe loader of 8 t: its loader arm at the front (a wheel loader control), its excavator arm on the sideshift
+        // at the back, the cargo of the bucket that the operator works (the anchors of the front and back buckets).
+        static void BackhoePhysics(GameObject go)
+        {
+            go.AddComponent<Rigidbody>().mass = 8000f;
+            var controller = go.AddComponent<VPVehicleController>();
+            controller.engine.idleRpm = 800f;
+            controller.engine.idleRpmTorque = 300f;
+            controller.engine.peakRpm = 1500f;
+            controller.engine.peakRpmTorque = 500f;
+            controller.engine.maxRpm = 2200f;
+            controller.gearbox.forwardGearRatios = new[] { 20f, 11f, 6f, 3.5f };
+            controller.gearbox.automaticGearUpRevs = 1900f;
+            controller.brakes.maxBrakeTorque = 8000f;
+            controller.brakes.handbrakeTorque = 8000f;
+            go.AddComponent<VPPIntegration>();
+            Box(go, new Vector3(0f, 1.5f, 0f), new Vector3(2.3f, 3f, 5.8f));
+            Wheels(go, 1f, 1.4f, -1.1f, 0.6f);
+            var loader = go.AddComponent<VehiclePhysics.Specialized.WheelLoaderControl>();
+            loader.boomJoint = VehicleJoint(go, "LoaderBoom", new Vector3(0f, 1.5f, 2f));
+            loader.bucketJoint = VehicleJoint(loader.boomJoint.gameObject, "LoaderBucket", new Vector3(0f, 0f, 1.5f));
+            loader.steeringJoint = VehicleJoint(go, "Steering", Vector3.zero);
+            var excavator = go.AddComponent<VehiclePhysics.Specialized.ExcavatorControl>();
+            excavator.sideshiftJoint = VehicleJoint(go, "Sideshift", new Vector3(0f, 1.2f, -2.8f));
+            excavator.swingJoint = VehicleJoint(excavator.sideshiftJoint.gameObject, "Swing", Vector3.zero);
+            excavator.boomJoint = VehicleJoint(excavator.swingJoint.gameObject, "ExcavatorBoom", new Vector3(0f, 0.3f, -0.3f));
+            excavator.stickJoint = VehicleJoint(excavator.boomJoint.gameObject, "Stick", new Vector3(0f, 0f, -2.5f));
+            excavator.bucketJoint = VehicleJoint(excavator.stickJoint.gameObject, "ExcavatorBucket", new Vector3(0f, 0f, -1.8f));
+            excavator.swingLimit = true;
+            var cargo = go.AddComponent<CargoManager>();
+            cargo.createWhenVehicleReady = true;
+            cargo.settings = BucketCargo(new Vector3(0f, 1f, 3.5f));
+            foreach (var (name, z) in new[] { ("FrontBucketAnchor", 3.5f), ("BackBucketAnchor", -5f) })
+            {
+                var anchor = new GameObject(name);
+                anchor.transform.SetParent(go.transform, false);
+                anchor.transform.localPosition = new Vector3(0f, 1f, z);
+                anchor.AddComponent<CargoAnchorSwitcher>().settings = BucketCargo(anchor.transform.localPosition);
+            }
+        }
+
+        static Cargo.Settings BucketCargo(Vector3 middle) => new Cargo.Settings
+        {
+            hasCargo = true, type = Cargo.Type.Bucket, payload = 1500f, middle = middle,
+            width = new Vector2(-1f, 1f), height = new Vector2(0f, 0.8f), length = new Vector2(-0.5f, 0.5f),
+        };
+
+        static VPVehicleJoint VehicleJoint(GameObject parent, string name, Vector3 position)
+        {
+            var joint = new GameObject(name);
+            joint.transform.SetParent(parent.transform, false);
+            joint.transform.localPosition = position;
+            return joint.AddComponent<VPVehicleJoint>();
+        }
+
+        // The body's box, on the vehicle's layer
+        static void Box(GameObject go, Vector3 center, Vector3 size)
+        {
+            var body = new GameObject("Body");
+            body.transform.SetParent(go.transform, false);
+            body.transform.localPosition = center;
+            body.AddComponent<BoxCollider>().size = size;
+        }
+
+        // Two axles, the front one at frontZ and the rear one at rearZ, of wheels of that radius
+        static void Wheels(GameObject go, float halfTrack, float frontZ, float rearZ, float radius)
+        {
+            foreach (var (name, x, z) in new[] { ("FrontLeft", -halfTrack, frontZ), ("FrontRight", halfTrack, frontZ), ("RearLeft", -halfTrack, rearZ), ("RearRight", halfTrack, rearZ) })
             {
                 var wheel = new GameObject(name + "Wheel");
                 wheel.transform.SetParent(go.transform, false);
-                wheel.transform.localPosition = new Vector3(x, 0.52f, z);
-                wheel.AddComponent<VPWheelCollider>().radius = 0.52f;
+                wheel.transform.localPosition = new Vector3(x, radius, z);
+                wheel.AddComponent<VPWheelCollider>().radius = radius;
             }
         }
 
@@ -139,6 +231,16 @@ namespace Host
                 if (gearbox != null)
                     parts.Add(string.Format(CultureInfo.InvariantCulture, "gear {0} ({1})", gearbox.Gear(), gearbox.GetAutomaticMode()));
                 parts.Add(string.Format(CultureInfo.InvariantCulture, "brake {0:F2}", userVehicle.VehicleBase.data.Get(Channel.Input, InputData.Brake) / 10000f));
+                var backhoe = vehicle.GetInteriorComponent<IBackhoeLoader>();
+                var loader = vehicle.GetInteriorComponent<IWheelLoader>();
+                var excavator = vehicle.GetInteriorComponent<IExcavator>();
+                if (backhoe != null)
+                    parts.Add("seat " + backhoe.SeatPosition);
+                if (loader != null)
+                    parts.Add(string.Format(CultureInfo.InvariantCulture, "loader boom {0:F2}, bucket {1:F2}", loader.BoomPosition, loader.BucketPosition));
+                if (excavator != null)
+                    parts.Add(string.Format(CultureInfo.InvariantCulture, "excavator swing {0:F2}, boom {1:F2}, stick {2:F2}, bucket {3:F2}",
+                        excavator.SwingPosition, excavator.BoomPosition, excavator.ArmPosition, excavator.BucketPosition));
                 Debug.Log(string.Format(CultureInfo.InvariantCulture, "VPP vehicle {0} at {1:F0} s: ", name, Time.time) + string.Join(", ", parts));
             }
         }

@@ -43,4 +43,33 @@ public class VppTests
             EngineLoop.Frame(Host.Program.FrameStep);
         }
     }
+
+    [Fact]
+    public void TheBackhoeLoadersOperatorWorksTheLoaderFromTheFrontSeatAndTheExcavatorFromTheBack()
+    {
+        Start("Exercise_JCB_3CX.xml");
+        try
+        {
+            var backhoe = Vehicles().MainVehicle;
+            Assert.IsType<BackhoeLoaderVehicle>(backhoe.Dynamics);
+            var excavator = backhoe.GetInteriorComponent<IExcavator>();
+            var loader = backhoe.GetInteriorComponent<IWheelLoader>();
+            // From the front seat the excavator's levers move nothing but the loader's arm
+            HudTests.Drive(2.5f, "0.2 Vehicle_Key1 1", "0.5 Vehicle_Key2 1", "0.8 Vehicle_Key2 0", "1 Machinery_Boom 1");
+            Assert.True(loader.BoomPosition > 0.2f);
+            Assert.Equal(0.5f, excavator.ArmPosition, 3);
+            // From the back seat the same lever moves the excavator's boom, and the loader's arm stays
+            float boom = loader.BoomPosition;
+            HudTests.Drive(1.5f, "0 Machinery_Boom 0", "0 Machinery_BackhoeMode 1", "0.2 Machinery_Boom 1");
+            Assert.Equal(BackhoeLoader.SeatPositionType.back, backhoe.GetInteriorComponent<IBackhoeLoader>().SeatPosition);
+            Assert.True(excavator.BoomPosition > 0.6f);
+            Assert.InRange(loader.BoomPosition, boom - 0.01f, boom + 0.01f);
+        }
+        finally
+        {
+            foreach (var action in new[] { "Vehicle_Key1", "Machinery_Boom", "Machinery_BackhoeMode" })
+                Rewired.ReInput.players.GetPlayer(0).SetActionValue(action, 0f);
+            EngineLoop.Frame(Host.Program.FrameStep);
+        }
+    }
 }

@@ -1,15 +1,18 @@
 using UnityEngine;
+using VehiclePhysics;
 
 namespace VehicleDynamics
 {
     /// <summary>
     /// The driver's controls of a machine whose input modules set its components directly: it reads them back from
     /// those components (throttle, brakes, parking brake, retarder, steering, key), and keeps the pedals that the input
-    /// modules hand to it (clutch, trailer brake, hidden brake) and the bus channel of the brake pedal.
+    /// modules hand to it (clutch, trailer brake, hidden brake) and the bus channel of the brake pedal. On a Vehicle
+    /// Physics Pro vehicle, a control that no component gives is read from the vehicle's input channel.
     /// </summary>
-    public class VehicleInput : MonoBehaviour, IVehicleInput, IVehicleReliant
+    public class VehicleInput : MonoBehaviour, IVehicleInput, IVehicleReliant, IVehiclePhysicsReliant
     {
         private Vehicle vehicle;
+        private VehicleBase vehicleBase;
         private float clutchPedal;
         private float trailerBrake;
         private float hiddenBrake;
@@ -20,12 +23,22 @@ namespace VehicleDynamics
             this.vehicle = vehicle;
         }
 
+        public void SetVehiclePhysics(VehicleBase vehiclebase)
+        {
+            vehicleBase = vehiclebase;
+            if (vehicle == null)
+                vehicle = vehiclebase.GetComponentInParent<Vehicle>();
+        }
+
         private T Get<T>() where T : class => vehicle != null ? vehicle.GetInteriorComponent<T>() : null;
+
+        // An entry of the physics vehicle's input channel, as a ratio
+        private float Channel(int entry) => vehicleBase != null ? vehicleBase.data.Get(VehiclePhysics.Channel.Input, entry) / 10000f : 0f;
 
         public float Throttle()
         {
             var throttle = Get<IThrotle>();
-            return throttle != null ? throttle.NormalizedThrotle : 0f;
+            return throttle != null ? throttle.NormalizedThrotle : Channel(InputData.Throttle);
         }
 
         public bool IsBraking() => Brake() > 0f;
@@ -40,7 +53,7 @@ namespace VehicleDynamics
         public bool IsHandbrake()
         {
             var brakes = Get<IVehicleBrakes>();
-            return brakes is IDumperBrakes dumperBrakes ? dumperBrakes.ParkingBrake : brakes != null && brakes.HandBrakeEngaged;
+            return brakes is IDumperBrakes dumperBrakes ? dumperBrakes.ParkingBrake : brakes != null ? brakes.HandBrakeEngaged : Channel(InputData.Handbrake) > 0f;
         }
 
         public float FrontBrake()
@@ -59,7 +72,7 @@ namespace VehicleDynamics
         public float Brake()
         {
             var brakes = Get<IVehicleBrakes>();
-            return brakes is IDumperBrakes dumperBrakes ? dumperBrakes.ServiceBrake : brakes != null ? brakes.NormalizedBrakeTorque : 0f;
+            return brakes is IDumperBrakes dumperBrakes ? dumperBrakes.ServiceBrake : brakes != null ? brakes.NormalizedBrakeTorque : Channel(InputData.Brake);
         }
 
         public float ClutchPedal() => clutchPedal;
@@ -79,7 +92,7 @@ namespace VehicleDynamics
         public float Steer()
         {
             var steer = Get<ISteer>();
-            return steer != null ? steer.NormalizedSteer : 0f;
+            return steer != null ? steer.NormalizedSteer : Channel(InputData.Steer);
         }
 
         public void SetHiddenBrake(float hiddenBrake) => this.hiddenBrake = hiddenBrake;

@@ -74,7 +74,6 @@ namespace TellaDor.Vehicles
 
         public virtual void Initialize(Action readyCallback)
         {
-            SetActive(true);
             if (Dynamics == null)
             {
                 Dynamics = GetComponent<Vehicle>();
@@ -170,13 +169,12 @@ namespace TellaDor.Vehicles
             _vehicleFactory = vehicleFactory;
         }
 
-        /// <summary>Makes the pieces of the vehicle; it stays inactive until the vehicle service starts it (Initialize with its ready callback).</summary>
+        /// <summary>Makes the pieces of the vehicle, active, so that its dynamics start on a running physics vehicle.</summary>
         protected virtual void Instantiate()
         {
             SetRootAndCacheComponents(parent);
             InstantiatePhysics(transform);
             InstantiateModel(vehiclePhysics.transform);
-            SetActive(false);
         }
 
         /// <summary>Hangs the root of the vehicle under the parent and keeps its dynamics.</summary>
