@@ -30,6 +30,7 @@ namespace Host
             (typeof(WheelLoaderXEController), new[] { typeof(XEGearsInfo) }),
             (typeof(DozerDriveTrain), new[] { typeof(BulldozerDebugInfo) }),
             (typeof(SkidSteerLoaderDriveTrain), new[] { typeof(SkidSteerLoaderDebugInfo) }),
+            (typeof(BackhoeLoaderDriveTrain), new[] { typeof(GearsInfo) }),
         };
 
         // The counter lives on across the scenes, as the boot scene's counter does: it is injected once, in the first
