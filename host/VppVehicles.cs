@@ -22,6 +22,7 @@ namespace Host
     {
         public const string Truck = "Truck_Scania_R440";
         public const string Backhoe = "JCB_3CX";
+        public const string Bulldozer = "CAT_D11";
 
         static IEnumerable<MotorVehiclePieceCollection> VppVehicles(System.Func<string, GameObject> prefab)
         {
@@ -66,6 +67,27 @@ namespace Host
             });
             backhoe.lightsPrefab = Lights(prefab, Backhoe);
             yield return backhoe;
+
+            var bulldozer = VppPieces(prefab, Bulldozer, UserVehicleId.CAT_D11, BulldozerPhysics, root =>
+            {
+                var vehicle = root.AddComponent<BulldozerVehicle>();
+                root.AddComponent<UserVehicleMotor>();
+                SetField(vehicle, "gearboxController", root.AddComponent<GearboxController>());
+                root.AddComponent<InclinometerController>();
+                root.AddComponent<BulldozerRabbitTurtleControl>();
+                root.AddComponent<VehicleInput>();
+                SetField(root.AddComponent<ConfigurableInput>(), "inputModules", new BaseInputModule[]
+                {
+                    new VehicleKeyInput { key1Button = RewiredActions.Vehicle_Key1, key2Button = RewiredActions.Vehicle_Key2 },
+                    new AxisInput { inputActionId = RewiredActions.Vehicle_Throttle, axisId = InputData.Throttle },
+                    new BrakesInput { brakeAxis = RewiredActions.Vehicle_Brake },
+                    new DumperVPPGearComponentInput(),
+                    new MachineryBladeInput(),
+                    new RipperInput(),
+                });
+            });
+            bulldozer.lightsPrefab = Lights(prefab, Bulldozer);
+            yield return bulldozer;
         }
 
         /// <summary>Registers a VPP vehicle's pieces and gives its entry of the vehicle database.</summary>
@@ -167,6 +189,34 @@ namespace Host
             }
         }
 
+        // A bulldozer of 100 t on its tracks' road wheels: the blade's wheel loader control at the front, the ripper's at
+        // the back.
+        static void BulldozerPhysics(GameObject go)
+        {
+            go.AddComponent<Rigidbody>().mass = 100000f;
+            var controller = go.AddComponent<VehiclePhysics.Specialized.VPBulldozerController>();
+            controller.engine.idleRpm = 700f;
+            controller.engine.idleRpmTorque = 2500f;
+            controller.engine.peakRpm = 1400f;
+            controller.engine.peakRpmTorque = 4300f;
+            controller.engine.maxRpm = 1900f;
+            controller.gearbox.forwardGearRatios = new[] { 9f, 6f, 4f };
+            controller.speedControl.speedLimiter = true;
+            controller.speedControl.speedLimit = 3.2f;
+            controller.brakes.maxBrakeTorque = 40000f;
+            go.AddComponent<VPPIntegration>();
+            Box(go, new Vector3(0f, 2.3f, 0f), new Vector3(4.5f, 4.6f, 7f));
+            Wheels(go, 1.6f, 2.2f, -2.2f, 0.5f);
+            foreach (var (name, z) in new[] { ("Blade", 4.5f), ("Ripper", -4.5f) })
+            {
+                var part = new GameObject(name);
+                part.transform.SetParent(go.transform, false);
+                var control = part.AddComponent<VehiclePhysics.Specialized.WheelLoaderControl>();
+                control.boomJoint = VehicleJoint(part, name + "Lift", new Vector3(0f, 1f, z));
+                control.bucketJoint = VehicleJoint(control.boomJoint.gameObject, name + "Tilt", Vector3.zero);
+            }
+        }
+
         static Cargo.Settings BucketCargo(Vector3 middle) => new Cargo.Settings
         {
             hasCargo = true, type = Cargo.Type.Bucket, payload = 1500f, middle = middle,
@@ -238,6 +288,12 @@ namespace Host
                     parts.Add("seat " + backhoe.SeatPosition);
                 if (loader != null)
                     parts.Add(string.Format(CultureInfo.InvariantCulture, "loader boom {0:F2}, bucket {1:F2}", loader.BoomPosition, loader.BucketPosition));
+                var blade = vehicle.GetInteriorComponent<IMachineryBlade>();
+                var ripper = vehicle.GetInteriorComponent<IRipper>();
+                if (blade != null)
+                    parts.Add(string.Format(CultureInfo.InvariantCulture, "blade lift {0:F2}, tilt {1:F2}", blade.LiftPosition, blade.TiltPosition));
+                if (ripper != null)
+                    parts.Add(string.Format(CultureInfo.InvariantCulture, "ripper lift {0:F2}, tilt {1:F2}", ripper.LiftPosition, ripper.TiltPosition));
                 if (excavator != null)
                     parts.Add(string.Format(CultureInfo.InvariantCulture, "excavator swing {0:F2}, boom {1:F2}, stick {2:F2}, bucket {3:F2}",
                         excavator.SwingPosition, excavator.BoomPosition, excavator.ArmPosition, excavator.BucketPosition));

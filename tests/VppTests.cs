@@ -72,4 +72,26 @@ public class VppTests
             EngineLoop.Frame(Host.Program.FrameStep);
         }
     }
+
+    [Fact]
+    public void TheBulldozersBladeAndRipperEachFollowTheirOwnLevers()
+    {
+        Start("Exercise_CAT_D11.xml");
+        try
+        {
+            var bulldozer = Vehicles().MainVehicle;
+            Assert.IsType<BulldozerVehicle>(bulldozer.Dynamics);
+            HudTests.Drive(2f, "0.2 Vehicle_Key1 1", "0.5 Vehicle_Key2 1", "0.8 Vehicle_Key2 0", "1 Machinery_BladeLift 1");
+            var blade = bulldozer.GetInteriorComponent<IMachineryBlade>();
+            var ripper = bulldozer.GetInteriorComponent<IRipper>();
+            Assert.True(blade.LiftPosition > 0.2f);
+            Assert.Equal(0f, ripper.LiftPosition);
+        }
+        finally
+        {
+            foreach (var action in new[] { "Vehicle_Key1", "Machinery_BladeLift" })
+                Rewired.ReInput.players.GetPlayer(0).SetActionValue(action, 0f);
+            EngineLoop.Frame(Host.Program.FrameStep);
+        }
+    }
 }

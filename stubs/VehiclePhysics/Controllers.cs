@@ -314,27 +314,8 @@ namespace VehiclePhysics.Specialized
         private protected override float TopSpeed => maxTrackRpm * Block.RpmToRad * SprocketRadius;
     }
 
-    // Bulldozer on the standard Input channel (key, throttle, gear mode, brake).
-    public class VPBulldozerController : VehicleBase
-    {
-        readonly Drivetrain drivetrain = new Drivetrain();
-        readonly Brakes.Settings brakes = new Brakes.Settings();
-
-        protected override void OnInitialize() => SetWheelsFromColliders(GetComponentsInChildren<VPWheelCollider>(true));
-
-        protected override void DoUpdateBlocks()
-        {
-            int[] input = data.Get(Channel.Input);
-            drivetrain.gearbox.Select(input);
-            drivetrain.Run(this, input, drivetrain.gearbox.gear, input[InputData.Throttle] / 10000f, 0f, out driveForce, out brakeForce);
-            float brake = input[InputData.Brake] / 10000f;
-            Drivetrain.Brake(this, brake, brake, brakes, input[InputData.Handbrake] / 10000f, 0f);
-        }
-
-        protected override void DoUpdateData() => drivetrain.Write(this);
-
-        public override object GetInternalObject(Type type) => type == typeof(Engine) ? drivetrain.engine : type == typeof(Gearbox) ? drivetrain.gearbox : null;
-    }
+    // Bulldozer: the vehicle controller on the standard Input channel (key, throttle, gear mode, brake).
+    public class VPBulldozerController : VPVehicleController { }
 
     public class VPMotorcycleController : VPTwoWheelController { }
 }
