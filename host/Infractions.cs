@@ -48,6 +48,7 @@ namespace Host
             SpeedLimit(Vehicles.Machine, MachineSpeedLimit);
             // The Vehicle Physics Pro vehicles' speed limits (km/h)
             SpeedLimit(Vehicles.Truck, 80);
+            SpeedLimit(Vehicles.CraneTruck, 80);
             SpeedLimit(Vehicles.Backhoe, 40);
             SpeedLimit(Vehicles.Bulldozer, 15);
             Resources.Register(VehicleDatabase.UserVehicleHelper.InfractionsFolder + Vehicles.Forklift, Filter(InfractionId.DirectionChangeWithElevatedForks));

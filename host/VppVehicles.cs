@@ -23,6 +23,7 @@ namespace Host
         public const string Truck = "Truck_Scania_R440";
         public const string Backhoe = "JCB_3CX";
         public const string Bulldozer = "CAT_D11";
+        public const string CraneTruck = "MercedesBenz_Axor_3344_forestal";
 
         static IEnumerable<MotorVehiclePieceCollection> VppVehicles(System.Func<string, GameObject> prefab)
         {
@@ -30,17 +31,21 @@ namespace Host
             {
                 root.AddComponent<ComponentsMotorVehicle>();
                 root.AddComponent<UserVehicleMotor>();
-                SetField(root.AddComponent<ConfigurableInput>(), "inputModules", new BaseInputModule[]
-                {
-                    new VehicleKeyInput { key1Button = RewiredActions.Vehicle_Key1, key2Button = RewiredActions.Vehicle_Key2 },
-                    new ThrotleInput { throtleAxis = RewiredActions.Vehicle_Throttle },
-                    new BrakesInput { brakeAxis = RewiredActions.Vehicle_Brake },
-                    new SteeringWheelInput { inputActionId = RewiredActions.Vehicle_Wheel },
-                    new DumperVPPGearComponentInput(),
-                });
+                TruckInput(root);
             });
             truck.lightsPrefab = Lights(prefab, Truck);
             yield return truck;
+
+            // The forestry truck: the truck's physics, its engine the crane's (turtle and rabbit rpm)
+            var craneTruck = VppPieces(prefab, CraneTruck, UserVehicleId.MercedesBenz_Axor_3344_forestal, TruckPhysics, root =>
+            {
+                root.AddComponent<ComponentsSMKVehicle>();
+                root.AddComponent<UserVehicleMotor>();
+                root.AddComponent<EngineCraneComponent>();
+                TruckInput(root);
+            });
+            craneTruck.lightsPrefab = Lights(prefab, CraneTruck);
+            yield return craneTruck;
 
             var backhoe = VppPieces(prefab, Backhoe, UserVehicleId.JCB_3CX, BackhoePhysics, root =>
             {
@@ -89,6 +94,16 @@ namespace Host
             bulldozer.lightsPrefab = Lights(prefab, Bulldozer);
             yield return bulldozer;
         }
+
+        // The truck's cockpit: key, throttle, brake, steering wheel and automatic gear lever
+        static void TruckInput(GameObject root) => SetField(root.AddComponent<ConfigurableInput>(), "inputModules", new BaseInputModule[]
+        {
+            new VehicleKeyInput { key1Button = RewiredActions.Vehicle_Key1, key2Button = RewiredActions.Vehicle_Key2 },
+            new ThrotleInput { throtleAxis = RewiredActions.Vehicle_Throttle },
+            new BrakesInput { brakeAxis = RewiredActions.Vehicle_Brake },
+            new SteeringWheelInput { inputActionId = RewiredActions.Vehicle_Wheel },
+            new DumperVPPGearComponentInput(),
+        });
 
         /// <summary>Registers a VPP vehicle's pieces and gives its entry of the vehicle database.</summary>
         static MotorVehiclePieceCollection VppPieces(System.Func<string, GameObject> prefab, string vehicle, int id,

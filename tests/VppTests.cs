@@ -94,4 +94,27 @@ public class VppTests
             EngineLoop.Frame(Host.Program.FrameStep);
         }
     }
+
+    [Fact]
+    public void TheForestryTrucksCraneEngineStartsOnlyWithTheKeyHeldLongEnough()
+    {
+        Start("Exercise_MercedesBenz_Axor_3344_forestal.xml");
+        try
+        {
+            var truck = Vehicles().MainVehicle;
+            Assert.IsType<ComponentsSMKVehicle>(truck.Dynamics);
+            var engine = truck.GetInteriorComponent<IEngine>();
+            Assert.IsType<EngineCraneComponent>(engine);
+            HudTests.Drive(1f, "0.2 Vehicle_Key1 1", "0.4 Vehicle_Key2 1", "0.7 Vehicle_Key2 0");
+            Assert.False(engine.IsWorking());
+            HudTests.Drive(2f, "0 Vehicle_Key2 1", "1.8 Vehicle_Key2 0");
+            Assert.True(engine.IsWorking());
+        }
+        finally
+        {
+            foreach (var action in new[] { "Vehicle_Key1", "Vehicle_Key2" })
+                Rewired.ReInput.players.GetPlayer(0).SetActionValue(action, 0f);
+            EngineLoop.Frame(Host.Program.FrameStep);
+        }
+    }
 }
