@@ -18,6 +18,14 @@ public class VppTests
             EngineLoop.Frame(Host.Program.FrameStep);
     }
 
+    /// <summary>Lets the actions go, so that the next test starts from rest.</summary>
+    static void Release(params string[] actions)
+    {
+        foreach (var action in actions)
+            Rewired.ReInput.players.GetPlayer(0).SetActionValue(action, 0f);
+        EngineLoop.Frame(Host.Program.FrameStep);
+    }
+
     [Fact]
     public void TheTruckChosenByTheExerciseStartsShiftsUpWithSpeedAndBrakes()
     {
@@ -38,9 +46,7 @@ public class VppTests
         }
         finally
         {
-            foreach (var action in new[] { "Vehicle_Key1", "Vehicle_Brake", "Vehicle_Throttle" })
-                Rewired.ReInput.players.GetPlayer(0).SetActionValue(action, 0f);
-            EngineLoop.Frame(Host.Program.FrameStep);
+            Release("Vehicle_Key1", "Vehicle_Brake", "Vehicle_Throttle");
         }
     }
 
@@ -67,9 +73,7 @@ public class VppTests
         }
         finally
         {
-            foreach (var action in new[] { "Vehicle_Key1", "Machinery_Boom", "Machinery_BackhoeMode" })
-                Rewired.ReInput.players.GetPlayer(0).SetActionValue(action, 0f);
-            EngineLoop.Frame(Host.Program.FrameStep);
+            Release("Vehicle_Key1", "Machinery_Boom", "Machinery_BackhoeMode");
         }
     }
 
@@ -89,9 +93,7 @@ public class VppTests
         }
         finally
         {
-            foreach (var action in new[] { "Vehicle_Key1", "Machinery_BladeLift" })
-                Rewired.ReInput.players.GetPlayer(0).SetActionValue(action, 0f);
-            EngineLoop.Frame(Host.Program.FrameStep);
+            Release("Vehicle_Key1", "Machinery_BladeLift");
         }
     }
 
@@ -112,9 +114,7 @@ public class VppTests
         }
         finally
         {
-            foreach (var action in new[] { "Vehicle_Key1", "Vehicle_Key2" })
-                Rewired.ReInput.players.GetPlayer(0).SetActionValue(action, 0f);
-            EngineLoop.Frame(Host.Program.FrameStep);
+            Release("Vehicle_Key1", "Vehicle_Key2");
         }
     }
 }
