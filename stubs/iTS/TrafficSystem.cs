@@ -50,6 +50,8 @@ public class TSLaneConnector
 /// <summary>A traffic light over some lanes.</summary>
 public class TSTrafficLight : MonoBehaviour
 {
+    public enum LightType { Red, Yellow, Green }
+
     public int[] lanes = new int[0];
 }
 

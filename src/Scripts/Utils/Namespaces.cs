@@ -17,3 +17,4 @@ namespace TellaDor.SimulatorModes.Replay { }
 namespace TellaDor.Services.SceneryService { }
 namespace TellaDor.Services.Cargo { }
 namespace VehicleDynamics.Constructionmachine.Base { }
+namespace TellaDor.Modules { }

@@ -33,6 +33,7 @@ namespace TellaDor.Services.Orchestrator
         {
             var order = new List<Type> { typeof(SceneryService.ISceneryService), typeof(TellaDor.Services.Algoryx.IAlgoryxCollisionsService), typeof(IVehicleService),
                 typeof(EnvironmentService.IEnvironmentService), typeof(IPhysicEnvironmentService), typeof(ITrafficService) };
+            if (!SimMode.IsReplayMode()) order.Add(typeof(Passengers.IPassengersService));
             if (!SimMode.IsReplayMode() && !SimMode.IsTrainingManagerMode())
             {
                 order.Add(typeof(IDataBusService));

@@ -23,6 +23,8 @@ namespace TellaDor.Services.SceneryService
             Container.BindInterfacesTo<AlgoryxTrafficService>().FromComponentInNewPrefab(trafficServicePrefab).AsSingle();
             Container.Bind<ITrafficVehicleFactoryService>().To<TrafficVehicleFactoryService>().AsSingle();
             Container.BindFactory<Transform, TrafficService.ColliderFactory>().FromComponentInNewPrefab(encapsulateColliderPrefab);
+            // The passengers of the scenery's bus stops and of the trainee's bus; the replay plays them back instead
+            if (!SimMode.IsReplayMode()) Container.BindInterfacesTo<Passengers.PassengersService>().AsSingle();
         }
     }
 }

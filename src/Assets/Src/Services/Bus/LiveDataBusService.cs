@@ -27,6 +27,7 @@ namespace TellaDor.Services
         [Inject] private TellaDor.Configuration.IConfiguration configuration;
         [Inject] private IContextService contextService;
         [InjectOptional] private IVehicleLightsController lightsController;
+        [InjectOptional] private Passengers.IPassengersService passengersService;
 
         public override event ServiceReady OnServiceReady;
         public override event ServiceInitializationFailed OnServiceFailed;
@@ -62,6 +63,7 @@ namespace TellaDor.Services
             Add(SceneryCargoManagerWriter.Create(this, deformableTerrains));
             if (environmentService != null) Add(EnvironmentWriter.Create(this, environmentService));
             if (trafficService != null) Add(TrafficWriter.Create(this, trafficService, configuration, contextService));
+            Add(PassengersWriter.Create(this, passengersService));
             if (lightsController != null)
             {
                 Add(LightsWriter.Create(this, lightsController));

@@ -29,5 +29,10 @@ namespace TellaDor.Services.Replay.DataTypes
             writer.Write(fullPathHash);
             writer.Write(fixedTime);
         }
+
+        public override string ToString()
+        {
+            return "state " + fullPathHash + " at " + fixedTime.ToString(System.Globalization.CultureInfo.InvariantCulture) + " s";
+        }
     }
 }
