@@ -55,10 +55,10 @@ namespace Host
         }
     }
 
-    /// <summary>Logs the bus's stop requests and the driver's state when they change.</summary>
+    /// <summary>Logs the bus's stop requests and the driver's state when they change, and the machine's perception.</summary>
     public class PassengersLog : MonoBehaviour
     {
-        string lastRequests, lastDriver;
+        string lastRequests, lastDriver, lastPerception;
 
         void Update()
         {
@@ -71,6 +71,9 @@ namespace Host
                 string handicapped = telemetry.TryGetValue(TelemetryId.StopRequestedByHandicapped, out float value) ? value.ToString(CultureInfo.InvariantCulture) : "none";
                 Log(ref lastRequests, string.Format(CultureInfo.InvariantCulture, "stop requested by common {0}, by handicapped {1}", common, handicapped));
             }
+            var perception = Boot.Context.Container.TryResolve<VehicleDynamics.IVehicleService>()?.MainVehicle?.PerceptionController;
+            if (perception != null)
+                Log(ref lastPerception, "the machine perceives through " + perception.GetType().Name + ", roofed " + perception.IsRoofed);
             // The trainee's view: the environment camera of the camera service's logic camera
             var cameras = Boot.Context.Container.TryResolve<IAWSCameraService>()?.MainLogicCamera?.EnvironmentCameras;
             var driver = cameras != null && cameras.Length > 0 ? cameras[0].GetComponent<UserBehavior>() : null;
