@@ -27,6 +27,8 @@ namespace TellaDor.Services.SceneryService
             Container.BindFactory<Transform, TrafficService.ColliderFactory>().FromComponentInNewPrefab(encapsulateColliderPrefab);
 
             Container.BindInterfacesTo<VegetationService>().FromComponentInNewPrefab(vegetationServicePrefab).AsSingle();
+            // The passengers of the scenery's bus stops and of the trainee's bus; the replay plays them back instead
+            if (!SimMode.IsReplayMode()) Container.BindInterfacesTo<Passengers.PassengersService>().AsSingle();
         }
     }
 }
