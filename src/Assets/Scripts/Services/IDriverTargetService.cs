@@ -6,5 +6,8 @@ namespace TellaDor.Services
         int MaxPoints { get; }
 
         int CurrentPoints { get; }
+
+        /// <summary>A dial's or a pedal's target changed.</summary>
+        event System.Action<DriverTargetService.TargetKey, ITargetValue> OnTargetChange;
     }
 }

@@ -7,5 +7,6 @@ namespace TellaDor.Services.EnvironmentService
     {
         public GameObject EnvironmentEvents => null;
         public GameObject DeformableSurface => null;
+        public DeformableSurfaceEnvironment DeformableSurfaceEnvironment => null;
     }
 }

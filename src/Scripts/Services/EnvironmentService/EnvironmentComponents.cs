@@ -11,6 +11,7 @@ namespace TellaDor.Services.EnvironmentService
     {
         public GameObject EnvironmentEvents { get; }
         public GameObject DeformableSurface { get; }
+        public DeformableSurfaceEnvironment DeformableSurfaceEnvironment => DeformableSurface != null ? DeformableSurface.GetComponent<DeformableSurfaceEnvironment>() : null;
 
         public EnvironmentComponents(EnvironmentInstaller.Settings settings, DiContainer container)
         {

@@ -7,5 +7,6 @@ namespace TellaDor.Services.EnvironmentService
     {
         GameObject EnvironmentEvents { get; }
         GameObject DeformableSurface { get; }
+        DeformableSurfaceEnvironment DeformableSurfaceEnvironment { get; }
     }
 }

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
+using Zenject;
 
 namespace TellaDor.HUD
 {
@@ -21,6 +22,10 @@ namespace TellaDor.HUD
         /// <summary>The HUD widgets that the component fills in.</summary>
         protected List<HWidget> hudElements = new List<HWidget>();
 
+        /// <summary>The container that created the component, to create the panels that it loads.</summary>
+        [Inject]
+        protected DiContainer _container;
+
         public virtual void InitializeComponent(IHScreen screen, IHComponentDescriptor descriptor)
         {
             ParentScreen = screen;
@@ -32,6 +37,23 @@ namespace TellaDor.HUD
         public virtual void HideComponent()
         {
             gameObject.SetActive(false);
+        }
+
+        /// <summary>Initializes and shows the components of a panel that the component has loaded, each with the descriptor beside it, on its own screen.</summary>
+        protected void LoadDescriptorsToComponents(GameObject panel)
+        {
+            foreach (AbstractHComponentDescriptor descriptor in panel.GetComponentsInChildren<AbstractHComponentDescriptor>(true))
+            {
+                AbstractHComponent component = descriptor.GetComponent<AbstractHComponent>();
+                if (component == null)
+                {
+                    continue;
+                }
+
+                ParentScreen?.RegisterComponent(component);
+                component.InitializeComponent(ParentScreen, descriptor);
+                component.ShowComponent(null);
+            }
         }
 
         protected virtual void Update()

@@ -1,5 +1,4 @@
 using UnityEngine;
-using TellaDor.HUD.Instructor;
 using TellaDor.Services;
 using TellaDor.Services.Replay;
 using TellaDor.Services.Telemetry;

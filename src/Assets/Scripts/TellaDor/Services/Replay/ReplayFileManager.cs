@@ -32,6 +32,10 @@ namespace TellaDor.Services.Replay
         public float DeltaTime { get; private set; }
         public int LastIndex { get; private set; }
 
+        /// <summary>The recorded session (null until the header is read), and the event that tells it is read.</summary>
+        public ReplaySessionInfo Session { get; private set; }
+        public event System.Action OnSessionInfoLoaded;
+
         /// <summary>True when the file is there (a recording, or the telemetry that goes with it).</summary>
         public static bool Exists(string path)
         {
@@ -78,6 +82,8 @@ namespace TellaDor.Services.Replay
             }
             DeltaTime = reader.ReadSingle();
             LastIndex = reader.ReadInt32();
+            Session = new ReplaySessionInfo { Vehicle = VehicleType };
+            OnSessionInfoLoaded?.Invoke();
         }
 
         /// <summary>The reader at the next object of the recording; false at the end tag.</summary>

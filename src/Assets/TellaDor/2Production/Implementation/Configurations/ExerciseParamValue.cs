@@ -15,9 +15,12 @@ namespace TellaDor
         /// <summary>For a SCENARIO: "1" when it has dumpers that the trainee loads.</summary>
         public string HasLoadableDumpers { get; set; } = "0";
 
+        /// <summary>For a SPAWN_POINT: the SCENARIO whose spawn point it is.</summary>
+        public string Reference { get; set; }
+
         public ExerciseParamValue CopyExerciseParamValue(ExerciseParamValue other)
         {
-            return new ExerciseParamValue { ID = other.ID, Value = other.Value, DebugEnvironment = other.DebugEnvironment, HasTraffic = other.HasTraffic, HasLoadableDumpers = other.HasLoadableDumpers };
+            return new ExerciseParamValue { ID = other.ID, Value = other.Value, DebugEnvironment = other.DebugEnvironment, HasTraffic = other.HasTraffic, HasLoadableDumpers = other.HasLoadableDumpers, Reference = other.Reference };
         }
     }
 }

@@ -8,7 +8,7 @@ namespace TellaDor
     /// <summary>
     /// The simulator's exercise parameters and the values that each can take, read from a file of
     /// &lt;param key="..."&gt;&lt;value id="..." value="..." .../&gt;&lt;/param&gt; elements (a value's other attributes are
-    /// DebugEnvironment and HasTraffic).
+    /// DebugEnvironment, HasTraffic, HasLoadableDumpers and a spawn point's Reference).
     /// </summary>
     public class ParamDB
     {
@@ -46,7 +46,8 @@ namespace TellaDor
                         Value = (string)value.Attribute("value"),
                         DebugEnvironment = (string)value.Attribute("DebugEnvironment"),
                         HasTraffic = (string)value.Attribute("HasTraffic") ?? "0",
-                        HasLoadableDumpers = (string)value.Attribute("HasLoadableDumpers") ?? "0"
+                        HasLoadableDumpers = (string)value.Attribute("HasLoadableDumpers") ?? "0",
+                        Reference = (string)value.Attribute("Reference")
                     });
                 }
                 db.Parameters.Add(param);
