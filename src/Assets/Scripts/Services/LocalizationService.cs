@@ -21,6 +21,7 @@ namespace TellaDor.Services
         public LocalizationService(IConfiguration configuration)
         {
             SetCurrentLanguage(configuration.TryGetValue("Configuration_Country", out string country) ? country : "EN");
+            Localization.Service = this;
         }
 
         public void SetCurrentLanguage(string language)

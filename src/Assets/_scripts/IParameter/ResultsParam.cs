@@ -11,6 +11,19 @@ namespace TellaDor.Configuration
         [XmlAttribute("key")]
         public string key;
 
+        /// <summary>The parameter's result in the exercise (the errors of its kind), its localization keys and its icon.</summary>
+        [XmlAttribute("value")]
+        public string value;
+
+        [XmlAttribute("Title")]
+        public string Title;
+
+        [XmlAttribute("Description")]
+        public string Description;
+
+        [XmlAttribute("Icon")]
+        public string Icon;
+
         [XmlElement("value")]
         public List<ResultsParamValue> Values = new List<ResultsParamValue>();
 

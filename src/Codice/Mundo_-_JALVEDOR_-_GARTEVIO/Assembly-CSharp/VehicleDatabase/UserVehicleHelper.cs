@@ -71,5 +71,28 @@ namespace VehicleDatabase
 
             InfractionFilter = UserVehicle != null ? Resources.Load<InfractionFilter>(InfractionsFolder + UserVehicle.key) : null;
         }
-    }
+
+        // What the machine has, as its HUD configuration parameters say (the menus show or hide the parameters by them).
+        public bool HasSnowThickness() => HudConfigurationParameters.SnowThickness;
+        public bool HasWindDirection() => HudConfigurationParameters.WindDirection;
+        public bool HasWindIntensity() => HudConfigurationParameters.WindIntensity;
+        public bool AllowableLoadType() => HudConfigurationParameters.AllowableLoadType;
+        public bool AllowableLoadViscosity() => HudConfigurationParameters.AllowableLoadViscosity;
+        public bool LongitudinalLoadPosition() => HudConfigurationParameters.LongitudinalLoadPosition;
+        public bool LateralLoadPosition() => HudConfigurationParameters.LateralLoadPosition;
+        public bool VerticalLoadPosition() => HudConfigurationParameters.VerticalLoadPosition;
+        public bool BlindSpotOnBoardOnBoard() => HudConfigurationParameters.BlindSpotOnBoard;
+        public bool SpeedLimiterOnBoard() => HudConfigurationParameters.SpeedLimiterOnBoard;
+        public bool CruiseSpeedOnBoard() => HudConfigurationParameters.CruiseSpeedOnBoard;
+        public bool ParkingSensorOnBoard() => HudConfigurationParameters.ParkingSensorOnBoard;
+        public bool HasChainsAvailable() => HudConfigurationParameters.AvailableChains;
+        public bool ABS() => HudConfigurationParameters.ABS;
+        public bool ASR() => HudConfigurationParameters.ASR;
+        public bool ESP() => HudConfigurationParameters.ESP;
+        public bool Inclinometer() => HudConfigurationParameters.Inclinometer;
+        public bool BrakeAssistantDevice() => HudConfigurationParameters.BrakeAssistantDevice;
+        public System.Collections.Generic.List<TellaDor.Services.VOT.TransmissionType> TransmissionTypeList() => HudConfigurationParameters.TransmissionTypeList ?? new System.Collections.Generic.List<TellaDor.Services.VOT.TransmissionType>();
+        public System.Collections.Generic.List<TellaDor.Services.VOT.LoadableVehicle> LoadableVehicleList() => HudConfigurationParameters.LoadableVehicleList;
+        public System.Collections.Generic.List<TellaDor.Services.VOT.DumperLoadPositionType> DumperLoadPositionTypeList() => HudConfigurationParameters.DumperLoadPositionTypeList;
+}
 }

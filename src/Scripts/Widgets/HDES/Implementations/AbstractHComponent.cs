@@ -26,6 +26,10 @@ namespace TellaDor.HUD
         [Inject]
         protected DiContainer _container;
 
+        /// <summary>The GUI service that shows the component's screen (none where the HUD is not installed).</summary>
+        [InjectOptional]
+        protected TellaDor.Services.IGUIService _guiService;
+
         public virtual void InitializeComponent(IHScreen screen, IHComponentDescriptor descriptor)
         {
             ParentScreen = screen;
@@ -33,6 +37,12 @@ namespace TellaDor.HUD
         }
 
         public abstract void ShowComponent(object screenData);
+
+        /// <summary>Shows the component's view.</summary>
+        public void ShowComponent()
+        {
+            gameObject.SetActive(true);
+        }
 
         public virtual void HideComponent()
         {

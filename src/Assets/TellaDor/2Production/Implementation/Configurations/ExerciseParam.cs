@@ -7,5 +7,17 @@ namespace TellaDor
     {
         public string key;
         public List<ExerciseParamValue> Values = new List<ExerciseParamValue>();
+
+        /// <summary>The localization key of the parameter's name.</summary>
+        public string Title;
+
+        /// <summary>The menus' category of the parameter (PracticeCategory, AmbientPresetCategory, UserCategory: the scenery's; others: the machine's).</summary>
+        public string Category;
+
+        /// <summary>The value of the parameter that is that value; null when it can take none such.</summary>
+        public ExerciseParamValue GetValue(string value)
+        {
+            return Values.Find(v => v.Value == value);
+        }
     }
 }

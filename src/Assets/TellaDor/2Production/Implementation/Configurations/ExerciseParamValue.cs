@@ -15,12 +15,20 @@ namespace TellaDor
         /// <summary>For a SCENARIO: "1" when it has dumpers that the trainee loads.</summary>
         public string HasLoadableDumpers { get; set; } = "0";
 
+        /// <summary>The localization keys of the value's name and of how the menus show it, and its icon in the common atlas.</summary>
+        public string Title { get; set; }
+        public string ShowValueAs { get; set; }
+        public string Icon { get; set; }
+
+        /// <summary>For a WEATHER_TYPE: "1" when it has an intensity.</summary>
+        public string HasIntensity { get; set; } = "0";
+
         /// <summary>For a SPAWN_POINT: the SCENARIO whose spawn point it is.</summary>
         public string Reference { get; set; }
 
         public ExerciseParamValue CopyExerciseParamValue(ExerciseParamValue other)
         {
-            return new ExerciseParamValue { ID = other.ID, Value = other.Value, DebugEnvironment = other.DebugEnvironment, HasTraffic = other.HasTraffic, HasLoadableDumpers = other.HasLoadableDumpers, Reference = other.Reference };
+            return new ExerciseParamValue { ID = other.ID, Value = other.Value, DebugEnvironment = other.DebugEnvironment, HasTraffic = other.HasTraffic, HasLoadableDumpers = other.HasLoadableDumpers, Reference = other.Reference, Title = other.Title, ShowValueAs = other.ShowValueAs, Icon = other.Icon, HasIntensity = other.HasIntensity };
         }
     }
 }

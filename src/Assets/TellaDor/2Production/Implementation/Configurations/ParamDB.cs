@@ -7,8 +7,8 @@ namespace TellaDor
 {
     /// <summary>
     /// The simulator's exercise parameters and the values that each can take, read from a file of
-    /// &lt;param key="..."&gt;&lt;value id="..." value="..." .../&gt;&lt;/param&gt; elements (a value's other attributes are
-    /// DebugEnvironment, HasTraffic, HasLoadableDumpers and a spawn point's Reference).
+    /// &lt;param key="..."&gt;&lt;value id="..." value="..." .../&gt;&lt;/param&gt; elements (a parameter's Title and Category;
+    /// a value's Title, ShowValueAs (its value by default), Icon, DebugEnvironment, HasTraffic, HasIntensity, HasLoadableDumpers and a spawn point's Reference).
     /// </summary>
     public class ParamDB
     {
@@ -37,7 +37,7 @@ namespace TellaDor
 
             foreach (XElement element in XDocument.Load(path).Root.Elements("param"))
             {
-                var param = new ExerciseParam { key = (string)element.Attribute("key") };
+                var param = new ExerciseParam { key = (string)element.Attribute("key"), Title = (string)element.Attribute("Title"), Category = (string)element.Attribute("Category") ?? string.Empty };
                 foreach (XElement value in element.Elements("value"))
                 {
                     param.Values.Add(new ExerciseParamValue
@@ -47,7 +47,11 @@ namespace TellaDor
                         DebugEnvironment = (string)value.Attribute("DebugEnvironment"),
                         HasTraffic = (string)value.Attribute("HasTraffic") ?? "0",
                         HasLoadableDumpers = (string)value.Attribute("HasLoadableDumpers") ?? "0",
-                        Reference = (string)value.Attribute("Reference")
+                        Reference = (string)value.Attribute("Reference"),
+                        Title = (string)value.Attribute("Title"),
+                        ShowValueAs = (string)value.Attribute("ShowValueAs") ?? (string)value.Attribute("value"),
+                        Icon = (string)value.Attribute("Icon"),
+                        HasIntensity = (string)value.Attribute("HasIntensity") ?? "0"
                     });
                 }
                 db.Parameters.Add(param);

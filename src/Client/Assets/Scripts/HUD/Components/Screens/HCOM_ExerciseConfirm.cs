@@ -3,7 +3,7 @@ namespace TellaDor.HUD
     using Configuration;
     using System;
     using System.Collections.Generic;
-    using Services;
+    using TellaDor.Services;
     using UnityEngine;
     using Zenject;
     using UnityEngine.EventSystems;
