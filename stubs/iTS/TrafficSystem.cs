@@ -18,12 +18,26 @@ public class TSLaneInfo
     {
         Light = 1,
         Medium = 2,
-        Heavy = 4
+        Heavy = 4,
+        Pedestrian = 8
     }
 
     public TSPoints[] points = new TSPoints[0];
     public TSLaneConnector[] connectors = new TSLaneConnector[0];
     public VehicleType vehicleType = VehicleType.Light;
+
+    /// <summary>The lane's ends and the points between them.</summary>
+    public Vector3 StartingPoint => points.Length > 0 ? points[0].point : Vector3.zero;
+    public Vector3 EndPoint => points.Length > 0 ? points[points.Length - 1].point : Vector3.zero;
+    public System.Collections.Generic.List<Vector3> middlePoints => MiddlePoints(points);
+
+    internal static System.Collections.Generic.List<Vector3> MiddlePoints(TSPoints[] points)
+    {
+        var middle = new System.Collections.Generic.List<Vector3>();
+        for (int i = 1; i < points.Length - 1; i++)
+            middle.Add(points[i].point);
+        return middle;
+    }
 
     /// <summary>The lane's speed limit, in km/h.</summary>
     public float maxSpeed;
@@ -45,6 +59,9 @@ public class TSLaneConnector
 {
     public int nextLane;
     public TSPoints[] points = new TSPoints[0];
+
+    /// <summary>The connector's points between its ends.</summary>
+    public System.Collections.Generic.List<Vector3> middlePoints => TSLaneInfo.MiddlePoints(points);
 }
 
 /// <summary>A traffic light over some lanes.</summary>

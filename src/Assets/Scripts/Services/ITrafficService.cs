@@ -9,6 +9,9 @@ namespace TellaDor.Services
 
         float GetUserLaneSpeed();
 
+        /// <summary>The road network of the scene (the minimap relocates the machine on its lanes).</summary>
+        TSMainManager TsMainManager { get; }
+
         /// <summary>The place and heading on the road a distance from the trainee's machine, or none where there is no road.</summary>
         void GetPositionRelativeToUserVehicle(float distance, out Vector3? position, out Quaternion? rotation);
     }

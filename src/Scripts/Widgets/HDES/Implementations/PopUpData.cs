@@ -2,7 +2,7 @@ using UnityEngine;
 
 namespace TellaDor.HUD
 {
-    /// <summary>What a popup shows (title and message locution keys) and how it closes: by itself after closeAt seconds when autoClose.</summary>
+    /// <summary>What a popup shows (title and message locution keys) and how it closes: by itself after closeAt seconds when autoClose (answering its default signal), or by its buttons.</summary>
     public class PopUpData : ScriptableObject
     {
         public string title;
@@ -10,6 +10,10 @@ namespace TellaDor.HUD
         public float closeAt;
         public bool hideScreenOnShow;
         public bool autoClose;
+        public PopUpButtonMode buttons;
+
+        /// <summary>The signal that the popup's callback receives when the popup closes by itself (none: it receives none).</summary>
+        public string defaultButtonSignal;
     }
 
     /// <summary>Which popups a popup that is shown closes.</summary>

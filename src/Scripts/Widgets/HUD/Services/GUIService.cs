@@ -23,6 +23,7 @@ namespace TellaDor.HUD.Services
             public GameObject Instance;
             public Func<string, bool> SignalCallback;
             public float CloseAt = float.MaxValue;
+            public string DefaultSignal;
         }
 
         [SerializeField]
@@ -129,6 +130,7 @@ namespace TellaDor.HUD.Services
             if (data.autoClose)
             {
                 popup.CloseAt = Time.time + data.closeAt;
+                popup.DefaultSignal = data.defaultButtonSignal;
             }
 
             HDES_Popup view = popup.Instance.GetComponentInChildren<HDES_Popup>(true);
@@ -182,6 +184,10 @@ namespace TellaDor.HUD.Services
         {
             if (popups.Count > 0 && Time.time >= popups[popups.Count - 1].CloseAt)
             {
+                if (popups[popups.Count - 1].DefaultSignal != null)
+                {
+                    EvaluatePopupSignal(popups[popups.Count - 1].DefaultSignal);
+                }
                 CloseLastPopup();
             }
         }
