@@ -1,7 +1,8 @@
 // The screens' flow, an option of the host (a login file as its third argument): the simulator FSM waits in its Login
 // state while the login FSM shows the CIP login screen through the GUI service; the login file types the trainee's
-// CIP into its field and presses its accept button; the CIP login sends its FSM event, the menu is chosen
-// (SelectConfirmMenuAction: free practice) and the simulator FSM goes on to the session and the exercise as without it.
+// CIP into its field and presses its accept button; the CIP login sends its FSM event, then the CPF screen; the menu is
+// chosen (SelectConfirmMenuAction: free practice), the exercise confirmation shows the exercise's parameters, and its
+// accept button sends the simulator FSM on to the session and the exercise as without it.
 // The instructor's panel of the scene dumpers' charge level is on the dumper's screen, with or without the login.
 using System.Collections.Generic;
 using System.Globalization;
@@ -29,6 +30,8 @@ namespace Host
         public const string CIPLoginScreen = "HUD/Login/CIPLogin";
         public const string CPFScreen = "HUD/Login/CPFDigits";
         public const string CPFRead = "CPF READ";
+        public const string ExerciseConfirmScreen = "HUD/Login/ExerciseConfirm";
+        public const string CancelExercise = "CANCEL EXERCISE";
 
         static Queue<(float time, string step, string value)> steps;
 
@@ -77,6 +80,13 @@ namespace Host
             cpfDigit.numberLabel = Child<Text>(button.gameObject, "Number");
             cpfDigit.arrowGroup = Child<RectTransform>(button.gameObject, "Arrows").gameObject;
             Resources.Register("CPFDigit", digit);
+            screens.Add(new ScreenReference { id = ExerciseConfirmScreen, prefabPath = new[] { ExerciseConfirmScreen } });
+            Hud.RegisterScreen(ExerciseConfirmScreen, ExerciseConfirm);
+            var row = prefab("XMLParamsInfoButton");
+            var info = row.AddComponent<HDES_InfoParam>();
+            info.m_Title = Child<Text>(row, "Title");
+            info.m_Value = Child<Text>(row, "Value");
+            Resources.Register("XMLParamsInfoButton", row);
             SpecialScreens(prefab(HUDInstaller.SpecialScreenServicePrefab));
             Hud.RegisterScreen(CIPLoginScreen, screen =>
             {
@@ -179,6 +189,27 @@ namespace Host
             go.AddComponent<HCOM_DinamicCpfDigits>();
         }
 
+        // The exercise confirmation: the rows of the exercise's parameters (the XMLParamsInfoButton prefab), the scenery's
+        // and the machine's, and its buttons, which send their events to the FSMs.
+        static void ExerciseConfirm(GameObject screen)
+        {
+            var go = new GameObject("ExerciseConfirm");
+            go.transform.SetParent(screen.transform, false);
+            var descriptor = go.AddComponent<HDES_ExerciseConfirm>();
+            descriptor.gridScenaryParameters = Child<VerticalLayoutGroup>(go, "gridScenaryParameters");
+            descriptor.gridVehicleParameters = Child<VerticalLayoutGroup>(go, "gridVehicleParameters");
+            descriptor.acceptButton = FsmEventButton(go, "AcceptExercise", ExerciseConfirmed);
+            descriptor.cancelButton = FsmEventButton(go, "CancelExercise", CancelExercise);
+            go.AddComponent<HCOM_ExerciseConfirm>();
+        }
+
+        static GameObject FsmEventButton(GameObject parent, string name, string fsmEvent)
+        {
+            var button = Child<Button>(parent, name);
+            button.gameObject.AddComponent<HFsmEventButton>().fsmEvent = fsmEvent;
+            return button.gameObject;
+        }
+
         static T Child<T>(GameObject parent, string name) where T : Component
         {
             var go = new GameObject(name);
@@ -206,11 +237,14 @@ namespace Host
                 ShowTeachingPlanScreen = FsmEvent.GetFsmEvent("TEACHING PLAN"),
                 IsTeachingPlan = false
             });
-            fsm.AddState("Free Practice", new SendToFsm { EventName = ExerciseConfirmed });
+            fsm.AddState("Exercise Confirm", new ShowExerciseConfirm());
+            fsm.AddState("Exercise Confirmed");
             fsm.AddGlobalTransition(ShowCIPLogin, "CIP Login");
             fsm.AddTransition("CIP Login", CIPAccepted, "CPF Login");
             fsm.AddTransition("CPF Login", CPFRead, "Menu");
-            fsm.AddTransition("Menu", "FREE PRACTICE", "Free Practice");
+            fsm.AddTransition("Menu", "FREE PRACTICE", "Exercise Confirm");
+            fsm.AddTransition("Exercise Confirm", ExerciseConfirmed, "Exercise Confirmed");
+            fsm.AddTransition("Exercise Confirm", CancelExercise, "Menu");
         }
 
         /// <summary>Shows a screen of the GUI service with its data, as a state of the login FSM.</summary>
@@ -226,6 +260,26 @@ namespace Host
             {
                 Debug.Log("Login FSM: " + State.Name + " shows the screen " + ScreenId);
                 container.Resolve<GUIService>().ShowScreen(ScreenId, Data);
+            }
+        }
+
+        /// <summary>
+        /// Shows the exercise confirmation with the exercise's parameters, as the free-practice menu hands them: those
+        /// that the menus offer (the simulator's parameters), with the values chosen (the session's exercise).
+        /// </summary>
+        public class ShowExerciseConfirm : FsmStateAction
+        {
+            [Inject]
+            DiContainer container;
+
+            public override void OnEnter()
+            {
+                var offered = container.Resolve<TellaDor.Configuration.IConfiguration>().OriginalSimParametersDB.Parameters;
+                var data = new HUDExerciseConfirmScreenData();
+                foreach (var parameter in container.Resolve<IContextService>().OriginalExerciseParameteres.Where(p => offered.Exists(o => o.key == p.Key)))
+                    data.Params[parameter.Key] = parameter.Value;
+                Debug.Log("Login FSM: " + State.Name + " shows the screen " + ExerciseConfirmScreen + " with " + string.Join(", ", data.Params.Select(p => p.Key + " " + p.Value)));
+                container.Resolve<GUIService>().ShowScreen(ExerciseConfirmScreen, data);
             }
         }
 

@@ -16,7 +16,7 @@ public class ScreensTests
         context.CurrentStudent = new BaseStudent();
         using (var log = new LogCapture())
         {
-            Host.Screens.Start(new[] { "0.2 Accept", "0.4 CIP 12345678901", "0.6 Accept", "0.8 CPF 98765432100", "0.9 AcceptCPF" });
+            Host.Screens.Start(new[] { "0.2 Accept", "0.4 CIP 12345678901", "0.6 Accept", "0.8 CPF 98765432100", "0.9 AcceptCPF", "1.0 Click AcceptExercise" });
             try
             {
                 EngineLoop.Run(0.3f, Host.Program.FrameStep);
@@ -28,7 +28,7 @@ public class ScreensTests
             finally { Host.Screens.Stop(); }
             Assert.Equal("12345678901", context.CurrentStudent.CIP);
             Assert.Equal("98765432100", Fsm("LoginFsm").FsmVariables.FindFsmString("CPF").Value);
-            Assert.Equal("Free Practice", Fsm("LoginFsm").ActiveStateName);
+            Assert.Equal("Exercise Confirmed", Fsm("LoginFsm").ActiveStateName);
             Assert.Equal("Exercise", Fsm("SimulatorFsm").ActiveStateName);
         }
     }

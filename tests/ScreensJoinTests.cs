@@ -1,0 +1,34 @@
+using System.Linq;
+using TellaDor;
+using TellaDor.HUD;
+using TellaDor.Services;
+using UnityEngine;
+using Xunit;
+
+// Groups 39, 40 and 42 joined to the program: the exercise confirmation, the results, the instructor's panels and the minimap.
+public class ScreensJoinTests
+{
+    static PlayMakerFSM Fsm(string name) => GameObject.Find(name + "(Clone)").GetComponent<PlayMakerFSM>();
+
+    [Fact]
+    public void TheExerciseConfirmationShowsTheExercisesParametersButWhatTheMachineLacksAndItsAcceptStartsTheExercise()
+    {
+        Host.Boot.Project.Resolve<IContextService>().CurrentStudent = new BaseStudent();
+        Host.Screens.Start(new[] { "0.1 CIP 12345678901", "0.2 Accept", "0.3 CPF 98765432100", "0.4 AcceptCPF" });
+        try
+        {
+            EngineLoop.Run(0.6f, Host.Program.FrameStep);
+            var confirm = Object.FindObjectOfType<HDES_ExerciseConfirm>();
+            string Rows(UnityEngine.UI.VerticalLayoutGroup grid) => string.Join(", ", grid.GetComponentsInChildren<HDES_InfoParam>()
+                .Select(r => r.m_Title.text + " " + r.m_Value.text));
+            Assert.Equal("Session time 10 min, Scenario Quarry, Time of day DAY, Weather RAINY, Weather intensity MODERATE, Traffic Medium", Rows(confirm.gridScenaryParameters));
+            Assert.Equal("Machine CAT 775G", Rows(confirm.gridVehicleParameters));
+            Assert.Equal("Login", Fsm("SimulatorFsm").ActiveStateName);
+            confirm.acceptButton.GetComponent<HFsmEventButton>().OnPointerClick(null);
+            EngineLoop.Run(1.5f, Host.Program.FrameStep);
+        }
+        finally { Host.Screens.Stop(); }
+        Assert.Equal("Exercise Confirmed", Fsm("LoginFsm").ActiveStateName);
+        Assert.Equal("Exercise", Fsm("SimulatorFsm").ActiveStateName);
+    }
+}
