@@ -32,6 +32,8 @@ namespace Host
         public const string CPFRead = "CPF READ";
         public const string ExerciseConfirmScreen = "HUD/Login/ExerciseConfirm";
         public const string CancelExercise = "CANCEL EXERCISE";
+        public const string ExerciseEnd = "EXERCISE END";
+        public const string ResultsScreen = "HUD/Results";
 
         static Queue<(float time, string step, string value)> steps;
 
@@ -82,6 +84,8 @@ namespace Host
             Resources.Register("CPFDigit", digit);
             screens.Add(new ScreenReference { id = ExerciseConfirmScreen, prefabPath = new[] { ExerciseConfirmScreen } });
             Hud.RegisterScreen(ExerciseConfirmScreen, ExerciseConfirm);
+            screens.Add(new ScreenReference { id = ResultsScreen, prefabPath = new[] { ResultsScreen } });
+            Hud.RegisterScreen(ResultsScreen, go => Hud.Panel<HDES_ResultsParamDescription, HCOM_ResultsParamDescription>(go, "ResultsParamDescription"));
             var row = prefab("XMLParamsInfoButton");
             var info = row.AddComponent<HDES_InfoParam>();
             info.m_Title = Child<Text>(row, "Title");
@@ -217,12 +221,18 @@ namespace Host
             return go.GetComponent<T>() ?? go.AddComponent<T>();
         }
 
-        /// <summary>The simulator FSM's Login state: it hands the login to the login FSM and waits for the exercise's confirmation.</summary>
+        /// <summary>
+        /// The simulator FSM's Login state: it hands the login to the login FSM and waits for the exercise's confirmation;
+        /// and its Results state, when the exercise ends (its time is up, or the trainee escapes): the exercise's errors into
+        /// the results' parameters, and the results screen.
+        /// </summary>
         public static void AddSimulatorStates(Fsm fsm)
         {
             fsm.AddState("Login", new SendToFsm { Login = true, EventName = ShowCIPLogin });
             fsm.AddGlobalTransition(StartLogin, "Login");
             fsm.AddTransition("Login", ExerciseConfirmed, "Session");
+            fsm.AddState("Results", new ConsolidateResultsErrorsAction(), new ShowScreen { ScreenId = ResultsScreen });
+            fsm.AddTransition("Exercise", ExerciseEnd, "Results");
         }
 
         /// <summary>The login FSM's screens: the CIP login, the menu chosen, the exercise confirmed to the simulator FSM.</summary>
@@ -258,7 +268,7 @@ namespace Host
 
             public override void OnEnter()
             {
-                Debug.Log("Login FSM: " + State.Name + " shows the screen " + ScreenId);
+                Debug.Log(Fsm.Name + " FSM: " + State.Name + " shows the screen " + ScreenId);
                 container.Resolve<GUIService>().ShowScreen(ScreenId, Data);
             }
         }

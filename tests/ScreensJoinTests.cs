@@ -31,4 +31,18 @@ public class ScreensJoinTests
         Assert.Equal("Exercise Confirmed", Fsm("LoginFsm").ActiveStateName);
         Assert.Equal("Exercise", Fsm("SimulatorFsm").ActiveStateName);
     }
+
+    [Fact]
+    public void WhenTheTraineeEndsTheExerciseTheResultsScreenShowsItsErrorsByKind()
+    {
+        Host.Boot.Start();
+        // Accelerating in neutral (an efficiency error), then the trainee escapes
+        HudTests.Drive(4.2f, "1.2 Vehicle_Key1 1", "1.5 Vehicle_Key2 1", "1.8 Vehicle_Key2 0", "2.0 Gearbox_Neutral 1", "2.1 Gearbox_Neutral 0",
+            "2.5 Vehicle_Throttle 1", "3.5 Vehicle_Throttle 0", "3.8 Exercise_EscapePressed 1", "4.0 Exercise_EscapePressed 0");
+        Assert.Equal("Results", Fsm("SimulatorFsm").ActiveStateName);
+        var results = Object.FindObjectOfType<HDES_ResultsParamDescription>();
+        Assert.Equal("CAT 775G DUMPER", results.DescriptionRowHeaderLabel.text);
+        Assert.Equal("x0", results.SecurityErrorText.text);
+        Assert.Equal("x1", results.EfficiencyErrorText.text);
+    }
 }
