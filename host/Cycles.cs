@@ -28,7 +28,7 @@ namespace Host
             chassis.AddComponent<BoxCollider>().size = new Vector3(5f, 4f, 9f);
         }
 
-        /// <summary>The scenery's load zone, 20 m long, whose near end lies 8 m ahead of the machine's start, and its spawn point.</summary>
+        /// <summary>The scenery's load zone, 20 m long, whose near end lies 8 m ahead of the machine's start, and its spawn points.</summary>
         public static void Install()
         {
             var zone = new GameObject("LoadZone");
@@ -40,6 +40,8 @@ namespace Host
             new GameObject("CycleLog").AddComponent<CycleLog>();
             // The scenery's spawn point, where the spawner places the machine at the start
             new GameObject("SpawnPoint").AddComponent<SpawnPointDescriptor>();
+            // and a second, 30 m to its left, that the instructor's spawn buttons offer as well
+            new GameObject("SpawnPoint2").AddComponent<SpawnPointDescriptor>().transform.position = new Vector3(-30f, 0f, 0f);
         }
     }
 

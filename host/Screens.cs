@@ -128,6 +128,49 @@ namespace Host
             }
             go.AddComponent<HCOM_PI_SceneDumperChargeLevel>();
             go.AddComponent<ChargeLevelLog>();
+            SpawnPanel(screen);
+            CollisionPanel(screen);
+            Hud.Panel<HDES_PI_SnowThickness, HCOM_PI_SnowThickness>(screen, "SnowThickness");
+        }
+
+        /// <summary>
+        /// The instructor's spawn panel: a button (a toggle, under its own row) for each spawn point of the scenery, which
+        /// has the spawner place the machine there; the categories of positioning and spawning on demand, which the product
+        /// does not offer.
+        /// </summary>
+        static void SpawnPanel(GameObject screen)
+        {
+            var go = new GameObject("Spawn");
+            go.transform.SetParent(screen.transform, false);
+            var descriptor = go.AddComponent<HDES_PI_Spawn>();
+            descriptor.InstructorPositionCategory = Child<RectTransform>(go, "InstructorPositionCategory").gameObject;
+            descriptor.InstructorSpawnOnDemandCategory = Child<RectTransform>(go, "InstructorSpawnOnDemandCategory").gameObject;
+            descriptor.SpawnButtons = new List<Selectable>();
+            for (int i = 0; i < 2; i++)
+            {
+                var button = Child<Toggle>(Child<RectTransform>(go, "Spawn" + (i + 1)).gameObject, "Spawn" + (i + 1) + "Button");
+                button.gameObject.AddComponent<HDES_PI_SpawnValue>().SpawnPointIndex = i;
+                button.gameObject.AddComponent<HCOM_PI_SpawnValue>();
+                descriptor.SpawnButtons.Add(button);
+            }
+            go.AddComponent<HCOM_PI_Spawn>();
+            go.AddComponent<SpawnLog>().Label = "spawn point";
+        }
+
+        /// <summary>The instructor's collisions: its buttons ask the server to turn the collisions' physics on or off.</summary>
+        static void CollisionPanel(GameObject screen)
+        {
+            var go = new GameObject("InstructorCollision");
+            go.transform.SetParent(screen.transform, false);
+            var descriptor = go.AddComponent<HDES_PI_InstructorCollision>();
+            descriptor.EnableButton = Child<Toggle>(go, "EnableCollisionsButton");
+            descriptor.DisableButton = Child<Toggle>(go, "DisableCollisionsButton");
+            descriptor.EnableButton.gameObject.AddComponent<HDES_PI_PhysicsButton>().activatePhysics = true;
+            descriptor.DisableButton.gameObject.AddComponent<HDES_PI_PhysicsButton>();
+            descriptor.EnableButton.gameObject.AddComponent<HCOM_PI_PhysicsButton>();
+            descriptor.DisableButton.gameObject.AddComponent<HCOM_PI_PhysicsButton>();
+            go.AddComponent<HCOM_PI_InstructorCollision>();
+            go.AddComponent<ChargeLevelLog>().Label = "collisions";
         }
 
         /// <summary>
@@ -166,8 +209,10 @@ namespace Host
             }
         }
 
+        /// <summary>Logs the instructor's option that is on (the toggle checked) when it changes.</summary>
         class ChargeLevelLog : MonoBehaviour
         {
+            public string Label = "scene dumpers' charge level";
             string shown;
 
             void Update()
@@ -175,7 +220,20 @@ namespace Host
                 var on = GetComponentsInChildren<Toggle>().Where(t => t.isOn).Select(t => t.name).FirstOrDefault() ?? "none";
                 if (on == shown) return;
                 shown = on;
-                Debug.Log(string.Format(CultureInfo.InvariantCulture, "PI at {0:F1} s: scene dumpers' charge level {1}", Time.time, on));
+                Debug.Log(string.Format(CultureInfo.InvariantCulture, "PI at {0:F1} s: {1} {2}", Time.time, Label, on) + Detail());
+            }
+
+            protected virtual string Detail() => string.Empty;
+        }
+
+        /// <summary>The spawn panel's log, with where the machine is (its chassis).</summary>
+        class SpawnLog : ChargeLevelLog
+        {
+            protected override string Detail()
+            {
+                var vehicles = Boot.Context.Container.TryResolve<VehicleDynamics.IVehicleService>();
+                var chassis = vehicles?.MainVehicle?.Dynamics.GetInteriorComponent<VehicleDynamics.IVehicleTransform>()?.Transform;
+                return chassis != null ? string.Format(CultureInfo.InvariantCulture, ", machine at ({0:F1}, {1:F1}, {2:F1})", chassis.position.x, chassis.position.y, chassis.position.z) : string.Empty;
             }
         }
 

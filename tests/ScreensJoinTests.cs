@@ -45,4 +45,19 @@ public class ScreensJoinTests
         Assert.Equal("x0", results.SecurityErrorText.text);
         Assert.Equal("x1", results.EfficiencyErrorText.text);
     }
+
+    [Fact]
+    public void TheInstructorsSpawnButtonHasTheSpawnerPlaceTheMachineAtItsSpawnPoint()
+    {
+        Host.Boot.Start();
+        EngineLoop.Run(1.5f, Host.Program.FrameStep);
+        var chassis = Host.Boot.Context.Container.Resolve<VehicleDynamics.IVehicleService>().MainVehicle.Dynamics
+            .GetInteriorComponent<VehicleDynamics.IVehicleTransform>().Transform;
+        Assert.Equal(Vector3.zero, chassis.position);
+        var button = Object.FindObjectsOfType<UnityEngine.UI.Toggle>().First(t => t.name == "Spawn2Button");
+        button.GetComponent<HCOM_PI_SpawnValue>().OnPointerClick(null);
+        EngineLoop.Run(0.1f, Host.Program.FrameStep);
+        Assert.True(button.isOn);
+        Assert.Equal(new Vector3(-30f, 0f, 0f), chassis.position);
+    }
 }
