@@ -37,6 +37,8 @@ namespace Host
             trigger.isTrigger = true;
             trigger.size = new Vector3(10f, 8f, 20f);
             zone.AddComponent<UnloadZoneChecker>().loadZone = UnloadZoneChecker.LoadZone.LoadZone;
+            // a point of interest that the minimap shows
+            zone.AddComponent<TellaDor.HUD.Panels.Map.PointOfInterestDescriptor>().ItemInfo = new bl_MMItemInfo { Target = zone.transform };
             new GameObject("CycleLog").AddComponent<CycleLog>();
             // The scenery's spawn point, where the spawner places the machine at the start
             new GameObject("SpawnPoint").AddComponent<SpawnPointDescriptor>();

@@ -92,6 +92,7 @@ namespace Host
             info.m_Value = Child<Text>(row, "Value");
             Resources.Register("XMLParamsInfoButton", row);
             SpecialScreens(prefab(HUDInstaller.SpecialScreenServicePrefab));
+            Minimap.Register(prefab);
             Hud.RegisterScreen(CIPLoginScreen, screen =>
             {
                 var go = new GameObject("CIPLogin");
@@ -131,6 +132,7 @@ namespace Host
             SpawnPanel(screen);
             CollisionPanel(screen);
             Hud.Panel<HDES_PI_SnowThickness, HCOM_PI_SnowThickness>(screen, "SnowThickness");
+            Minimap.Panel(screen);
         }
 
         /// <summary>
@@ -371,7 +373,8 @@ namespace Host
 
         /// <summary>
         /// The login file's steps, due in seconds from the start: "CIP text" types into the CIP field, "Accept" presses
-        /// its button, "Click name" clicks the widget of that name on the screens shown (an instructor's button), "Special id"
+        /// its button, "Click name" clicks the widget of that name on the screens shown (an instructor's button), "Down name" puts
+        /// the pointer down on the object of that name (the machine on the minimap), "Key name 1|0" holds a key down or lets it go, "Special id"
         /// shows the special screen of that id.
         /// </summary>
         class Steps : MonoBehaviour
@@ -392,6 +395,14 @@ namespace Host
                     ((Button)cpf.acceptButton).onClick.Invoke();
                 Debug.Log($"Login: {step} '{value}': {digits.Length} digits '{string.Concat(digits.Select(d => d.number))}', " +
                           $"login FSM's CPF '{Object.FindObjectsOfType<PlayMakerFSM>().First(f => f.FsmName == "Login").FsmVariables.FindFsmString("CPF")}'");
+            }
+
+            // A pointer down on the object of that name (the machine's body on the minimap)
+            static void Down(string name)
+            {
+                var target = FindObjectsOfType<UnityEngine.EventSystems.EventTrigger>().FirstOrDefault(t => t.name.Contains(name));
+                Debug.Log("Login: Down " + name + (target == null ? ": nothing of that name" : string.Empty));
+                target?.OnPointerDown(new UnityEngine.EventSystems.PointerEventData(UnityEngine.EventSystems.EventSystem.current));
             }
 
             static void Click(string name)
@@ -415,6 +426,18 @@ namespace Host
                     if (step == "Click")
                     {
                         Click(value);
+                        continue;
+                    }
+                    if (step == "Down")
+                    {
+                        Down(value);
+                        continue;
+                    }
+                    if (step == "Key")
+                    {
+                        var key = value.Split(' ');
+                        Debug.Log("Login: key " + key[0] + (key[1] == "1" ? " down" : " up"));
+                        Input.SetKey((KeyCode)System.Enum.Parse(typeof(KeyCode), key[0]), key[1] == "1");
                         continue;
                     }
                     if (step == "Special")

@@ -60,4 +60,23 @@ public class ScreensJoinTests
         Assert.True(button.isOn);
         Assert.Equal(new Vector3(-30f, 0f, 0f), chassis.position);
     }
+
+    [Fact]
+    public void TheMinimapShowsTheMachineAndTheLoadZoneAndTheInstructorTurnsTheMachineFromItThroughAPopup()
+    {
+        Host.Boot.Start();
+        EngineLoop.Run(1.5f, Host.Program.FrameStep);
+        var icons = Object.FindObjectOfType<minimap.LogicMinimap>().Items.ToDictionary(i => i.Key.Target.name, i => i.Value.anchoredPosition);
+        Assert.Equal(new Vector2(0f, 18f), icons["LoadZone"]);
+        Assert.Equal(Vector2.zero, icons.Single(i => i.Key.Contains("Physics")).Value);
+        var turn = Object.FindObjectOfType<MinimapUserVehicleRotation>();
+        Input.SetKey(KeyCode.LeftShift, true);
+        try { turn.OnPointerDownDelegate(new UnityEngine.EventSystems.PointerEventData(null)); }
+        finally { Input.SetKey(KeyCode.LeftShift, false); }
+        var accept = Object.FindObjectsOfType<HDialogButton>().Single(b => b.DialogSignal == DIALOG_SIGNAL.ACCEPT);
+        accept.OnPointerClick(null);
+        EngineLoop.Run(0.1f, Host.Program.FrameStep);
+        Assert.Equal(180f, turn.Target.eulerAngles.y, 1);
+        Assert.Empty(Object.FindObjectsOfType<HDialogButton>());
+    }
 }

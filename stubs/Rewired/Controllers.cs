@@ -108,6 +108,9 @@ namespace Rewired
         public int controllerId => controller.id;
         public ControllerType controllerType => controller.type;
         public bool enabled { get; set; } = true;
+        /// <summary>The map's category and layout (the input editor's; a controller's map made here is Default's).</summary>
+        public string categoryName { get; set; } = "Default";
+        public string layoutName { get; set; } = "Default";
         public IEnumerable<ActionElementMap> AllMaps => maps;
         public IEnumerable<ActionElementMap> ButtonMaps => maps.Where(m => m.elementType == ControllerElementType.Button);
         public IEnumerable<ActionElementMap> AxisMaps => maps.Where(m => m.elementType == ControllerElementType.Axis);

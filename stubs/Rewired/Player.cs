@@ -41,6 +41,9 @@ namespace Rewired
         public string descriptiveName => name;
         public ControllerHelper controllers { get; }
 
+        /// <summary>Whether the player takes part in the game (its input is read by who asks for it).</summary>
+        public bool isPlaying { get; set; } = true;
+
         // --- Stand-in only: what the host or a test feeds in place of devices; it is read at the next frame's input update.
         public void SetActionValue(int actionId, float value) => hostValues[actionId] = value;
         public void SetActionValue(int actionId, bool pressed) => SetActionValue(actionId, pressed ? 1f : 0f);
@@ -175,6 +178,12 @@ namespace Rewired
                 internal readonly List<ControllerMap> list = new List<ControllerMap>();
                 public IEnumerable<ControllerMap> GetAllMaps() => list;
                 public IEnumerable<ControllerMap> GetAllMaps(ControllerType controllerType) => list.Where(m => m.controllerType == controllerType);
+
+                /// <summary>Enables or disables the player's maps of the category.</summary>
+                public void SetMapsEnabled(bool state, string categoryName)
+                {
+                    foreach (var map in list.Where(m => m.categoryName == categoryName)) map.enabled = state;
+                }
             }
         }
     }

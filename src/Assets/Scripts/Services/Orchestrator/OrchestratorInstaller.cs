@@ -43,6 +43,11 @@ namespace TellaDor.Services.Orchestrator
             }
             order.Add(typeof(Infraction.IInfractionService));
             order.Add(typeof(ITrainingManagerSceneService));
+            // The minimap, with the machine's icon, before the HUD's panel that shows it
+            if (!SimMode.IsReplayMode() && !SimMode.IsTrainingManagerMode())
+            {
+                order.Add(typeof(IMiniMapService));
+            }
             // The HUD shows the machine's panels from the telemetry
             if (!SimMode.IsTrainingManagerMode())
             {

@@ -24,6 +24,7 @@ public class GlobalServicesInstaller : MonoInstaller
         Container.Bind<ISimulatorModes>().To<ConfiguredSimulatorModes>().AsSingle();
         Container.Bind<IContextService>().To<ContextService>().AsSingle();
         Container.Bind<ILocalizationService>().To<LocalizationService>().AsSingle();
+        Container.Bind<IInputMapService>().To<InputMapService>().AsSingle();
         Container.Bind<IGameObjectCreationService>().To<GameObjectCreationService>().AsSingle();
         Container.BindInterfacesAndSelfTo<WorkflowService>().AsSingle();
         Container.Bind<ServiceHelper>().AsSingle();
