@@ -133,6 +133,7 @@ namespace Host
             CollisionPanel(screen);
             Hud.Panel<HDES_PI_SnowThickness, HCOM_PI_SnowThickness>(screen, "SnowThickness");
             Minimap.Panel(screen);
+            PedalsGraph(screen);
         }
 
         /// <summary>
@@ -157,6 +158,40 @@ namespace Host
             }
             go.AddComponent<HCOM_PI_Spawn>();
             go.AddComponent<SpawnLog>().Label = "spawn point";
+        }
+
+        /// <summary>
+        /// The instructor's graph of the pedals (an internal class of the program's assembly, that a prefab names as any
+        /// other script): the brake's, accelerator's and clutch's channels, each shown while its toggle is on.
+        /// </summary>
+        static void PedalsGraph(GameObject screen)
+        {
+            var go = new GameObject("PedalsGraph");
+            go.transform.SetParent(screen.transform, false);
+            var graph = go.AddComponent(typeof(AbstractHComponent).Assembly.GetType("TellaDor.HUD.CarPedalsGraphManager"));
+            foreach (var field in new[] { "BrakeToggle", "AcceleratorToggle", "ClutchToggle" })
+            {
+                var toggle = Child<Toggle>(go, field);
+                toggle.isOn = true;
+                graph.GetType().GetField(field).SetValue(graph, toggle);
+            }
+            go.AddComponent<GraphLog>();
+        }
+
+        /// <summary>Reads the graph once a simulated second: each channel, whether it is shown, its samples and the last one.</summary>
+        class GraphLog : MonoBehaviour
+        {
+            int second;
+
+            void Update()
+            {
+                if (Mathf.FloorToInt(Time.time) <= second) return;
+                second = Mathf.FloorToInt(Time.time);
+                var graph = GetComponent<TelemetryGraphManager>();
+                Debug.Log(string.Format(CultureInfo.InvariantCulture, "Graph {0} at {1:F0} s: ", name, Time.time) + string.Join("; ", graph.Channels.Select(c =>
+                    string.Format(CultureInfo.InvariantCulture, "{0} {1}, {2} samples{3}", c.Id.Header, c.Visible ? "shown" : "hidden", c.Samples.Count,
+                        c.Samples.Count > 0 ? string.Format(CultureInfo.InvariantCulture, ", last {0:0.##}", c.Samples[c.Samples.Count - 1]) : string.Empty))));
+            }
         }
 
         /// <summary>The instructor's collisions: its buttons ask the server to turn the collisions' physics on or off.</summary>
