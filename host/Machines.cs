@@ -99,6 +99,10 @@ namespace Host
             SetField(arm, "BoomPrismatic", boom);
             SetField(arm, "StickPrismatic", stick);
             SetField(arm, "BucketPrismatic", bucket);
+            // The arm's hinges, whose angles the controller reads as the boom's, stick's and bucket's positions
+            SetField(arm, "_boomHinge", Joint(fake, ConstraintType.Hinge, "BoomHinge"));
+            SetField(arm, "_stickHinge", Joint(fake, ConstraintType.Hinge, "StickHinge"));
+            SetField(arm, "_bucketHinge", Joint(fake, ConstraintType.Hinge, "BucketHinge"));
             return go;
         }
 

@@ -10,11 +10,11 @@ using Xunit;
 // Groups 2 to 8, 12, 22, 23, 29 and 30: every kind of machine, driven and worked as the trainee does.
 public class MachineTests
 {
-    static IVehicle Machine() => Host.Boot.Context.Container.Resolve<IVehicleService>().MainVehicle.Dynamics;
+    internal static IVehicle Machine() => Host.Boot.Context.Container.Resolve<IVehicleService>().MainVehicle.Dynamics;
 
     /// <summary>The trainee at the cockpit: feeds input lines (seconds from now, action, value); let go when disposed,
     /// so that the next test starts from rest.</summary>
-    sealed class Cockpit : IDisposable
+    internal sealed class Cockpit : IDisposable
     {
         readonly HashSet<string> used = new HashSet<string>();
 
@@ -53,7 +53,7 @@ public class MachineTests
         }
     }
 
-    static readonly string[] StartInDrive = { "0.2 Vehicle_Key1 1", "0.5 Vehicle_Key2 1", "0.8 Vehicle_Key2 0",
+    internal static readonly string[] StartInDrive = { "0.2 Vehicle_Key1 1", "0.5 Vehicle_Key2 1", "0.8 Vehicle_Key2 0",
         "1 Gearbox_Neutral 1", "1.1 Gearbox_Neutral 0", "1.2 Gearbox_Drive 1", "1.3 Gearbox_Drive 0" };
 
     [Fact]
@@ -112,14 +112,14 @@ public class MachineTests
         }
     }
 
-    static Dictionary<string, string> ExerciseWith(string machine)
+    internal static Dictionary<string, string> ExerciseWith(string machine)
     {
         var exercise = Host.Boot.LoadExercise();
         exercise["VEHICLE_TYPE"] = machine;
         return exercise;
     }
 
-    static float Joint(string name) => ((Component)Machine()).GetComponentsInChildren<AGXUnity.Constraint>(true)
+    internal static float Joint(string name) => ((Component)Machine()).GetComponentsInChildren<AGXUnity.Constraint>(true)
         .First(c => c.name == name).GetCurrentAngle(AGXUnity.Constraint.ControllerType.Primary);
 
     [Fact]

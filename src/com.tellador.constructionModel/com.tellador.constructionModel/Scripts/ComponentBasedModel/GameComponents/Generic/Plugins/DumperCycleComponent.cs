@@ -98,7 +98,7 @@ namespace VehicleDynamics.ComponentBasedModel
             _unloadZoneChecker = new List<UnloadZoneChecker>(FindObjectsOfType<UnloadZoneChecker>());
             SubscribeToUnloadZoneChecker();
             
-            iaCollider =_vehicleService.MainVehicle.Dynamics.VehicleBase.gameObject.GetComponentsInChildren<Collider>()?.ToList()
+            iaCollider =_vehicleService.MainVehicle.Model3D.GetComponentsInChildren<Collider>()?.ToList()
                     .FirstOrDefault(c => c.CompareTag("Player") && c.gameObject.layer == LayerMask.NameToLayer("P_UserVehicle"));
         }
         

@@ -1,0 +1,56 @@
+using System.Linq;
+using TellaDor.Services;
+using TellaDor.Services.Telemetry;
+using UnityEngine;
+using VehicleDynamics;
+using Xunit;
+using Cockpit = MachineTests.Cockpit;
+
+// Issue 11: the machines' jobs joined to the running program (the dumper's counter, the bus's speed, the excavator's
+// arm, the simple AGX power train, the loader's bucket areas, the dumper's tipping body, the forklift).
+public class MachineJoinTests
+{
+    static IVehicle Machine() => MachineTests.Machine();
+
+    [Fact]
+    public void TheDumpersCounterFindsItsBodyInTheLoadZoneSoTheHornLoadsIt()
+    {
+        using (var log = new LogCapture())
+        using (var cockpit = new Cockpit())
+        {
+            cockpit.Drive(10f, MachineTests.StartInDrive.Concat(new[] { "1.5 Vehicle_Throttle 1", "6.3 Vehicle_Throttle 0", "6.4 Vehicle_Brake 1" }).ToArray());
+            var load = Machine().GetInteriorComponent<ILoad>();
+            Assert.Equal(0f, load.LoadValueNormalized);
+            cockpit.Drive(3f, "0 Vehicle_Horn 1", "0.1 Vehicle_Horn 0");
+            Assert.False(log.Has("DumperCycleComponent.OnSimulation"));
+            Assert.False(log.Has("incorrecta"));
+            Assert.True(load.LoadValueNormalized > 0.05f);
+        }
+    }
+
+    [Fact]
+    public void TheTelemetryReadsTheMachinesSpeedFromItsBody()
+    {
+        using (var cockpit = new Cockpit())
+        {
+            cockpit.Drive(4f, MachineTests.StartInDrive.Append("1.5 Vehicle_Throttle 1").ToArray());
+            var telemetry = Host.Boot.Context.Container.Resolve<ITelemetryService>();
+            Assert.True(telemetry.TryGetValue(TelemetryId.Velocity, out float speed));
+            Assert.Equal(Machine().GetInteriorComponent<IVehicleRigidbody>().SpeedInKilometersPerHour(), speed, 0);
+            Assert.InRange(speed, 3f, 70f);
+        }
+    }
+
+    [Fact]
+    public void TheExcavatorsArmReachesTheBusAsItsHingesTurn()
+    {
+        using (var log = new LogCapture())
+        using (var cockpit = new Cockpit(MachineTests.ExerciseWith(Host.Vehicles.Excavator)))
+        {
+            cockpit.Drive(1f, "0.1 Vehicle_Key1 1", "0.2 Vehicle_Key2 1", "0.4 Vehicle_Key2 0");
+            Assert.False(log.Has("ExcavatorAGXWriter stops writing"));
+            Assert.True(Host.Boot.Context.Container.Resolve<IDataBusService>().TryRead(DataBusKey.ExcavatorBoom, out DataBusObject boom));
+            Assert.Equal(0f, (float)boom.Value);
+        }
+    }
+}
