@@ -66,14 +66,10 @@ public class HudTests
         Drive(3f);
         Assert.NotNull(Gui().CurrentScreen);
         var parkingBrake = Panel<HDES_JungLSP_Indicators>("Indicators").ParkingBreak;
-        // The values that the forklift's ignition and brakes write
-        var bus = Host.Boot.Context.Container.Resolve<IDataBusService>();
-        bus.Write(DataBusKey.IgnitionKey, (int)IgnitionState.Drive);
-        bus.Write(DataBusKey.HandBrake, true);
-        Drive(0.1f);
+        // The values that the forklift's ignition and brakes write: the key in, the parking brake pulled and let go
+        Drive(0.3f, "0 Vehicle_Key1 1", "0.1 Vehicle_Handbrake 1");
         Assert.Equal(1f, parkingBrake.color.a);
-        bus.Write(DataBusKey.HandBrake, false);
-        Drive(0.1f);
+        Drive(0.1f, "0 Vehicle_Handbrake 0", "0 Vehicle_Key1 0");
         Assert.Equal(0f, parkingBrake.color.a);
     }
 

@@ -53,4 +53,21 @@ public class MachineJoinTests
             Assert.Equal(0f, (float)boom.Value);
         }
     }
+
+    [Fact]
+    public void TheForkliftsSimplePowerTrainDrivesItsFrontWheelsAndTheBrakesStopIt()
+    {
+        using (var cockpit = new Cockpit(MachineTests.ExerciseWith(Host.Vehicles.Forklift)))
+        {
+            cockpit.Drive(3f, "0.1 Vehicle_Key1 1", "0.2 Vehicle_Key2 1", "0.9 Vehicle_Key2 0", "1 Vehicle_Throttle 1");
+            var powerTrain = Machine().GetInteriorComponent<VehicleDynamics.Input.IAGXSimplePowrTrainManager>();
+            Assert.IsType<VehicleDynamics.Input.PowerTrainAGX>(powerTrain);
+            Assert.True(Machine().GetInteriorComponent<IEngine>().IsWorking());
+            float speed = Machine().GetInteriorComponent<IVehicleRigidbody>().SpeedInKilometersPerHour();
+            Assert.InRange(speed, 3f, 19f); // the hare's top speed: 19 km/h
+            Assert.True(powerTrain.outputRpm > 0f);
+            cockpit.Drive(1.5f, "0 Vehicle_Throttle 0", "0 Vehicle_Brake 1");
+            Assert.True(Machine().GetInteriorComponent<IVehicleRigidbody>().SpeedInKilometersPerHour() < 1f);
+        }
+    }
 }

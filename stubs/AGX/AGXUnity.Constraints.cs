@@ -164,13 +164,21 @@ namespace AGXUnity
         }
 
         [field: SerializeField] public float Compliance { get; set; } = 1e-10f;
-        [field: SerializeField] public RangeReal ForceRange { get; set; } = new RangeReal(float.NegativeInfinity, float.PositiveInfinity);
+        [SerializeField] RangeReal forceRange = new RangeReal(float.NegativeInfinity, float.PositiveInfinity);
+
+        /// <summary>The force (torque) the lock holds with: a brake holds a wheel only up to its force.</summary>
+        public RangeReal ForceRange
+        {
+            get => forceRange;
+            set { forceRange = value; native.forceRange = new agx.RangeReal(value.Min, value.Max); }
+        }
 
         protected override void OnAwake()
         {
             base.OnAwake();
             native.position = position;
             native.damping = damping;
+            native.forceRange = new agx.RangeReal(forceRange.Min, forceRange.Max);
         }
     }
 

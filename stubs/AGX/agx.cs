@@ -238,8 +238,14 @@ namespace agx
         public void setForceRange(RangeReal range) => forceRange = range;
     }
 
-    /// <summary>Holds the degree of freedom at a position; it gets there within about its damping time.</summary>
-    public class Lock1D : ElementaryConstraint { internal double position; }
+    /// <summary>Holds the degree of freedom at a position; it gets there within about its damping time. With a finite
+    /// force range it holds only up to that force (a brake on a wheel's axle).</summary>
+    public class Lock1D : ElementaryConstraint
+    {
+        internal double position;
+        internal RangeReal forceRange = new RangeReal(double.NegativeInfinity, double.PositiveInfinity);
+        internal bool Finite => !double.IsInfinity(forceRange.Lower) || !double.IsInfinity(forceRange.Upper);
+    }
 
     /// <summary>Keeps the degree of freedom inside its range.</summary>
     public class Range1D : ElementaryConstraint
@@ -262,7 +268,7 @@ namespace agx
         {
             if (dt <= 0) return;
             double next = value;
-            if (lockController.enabled)
+            if (lockController.enabled && !(rolls && lockController.Finite))
                 next = value + (lockController.position - value) * (lockController.damping > dt ? dt / lockController.damping : 1);
             else if (rolls)
                 next = value + rolling * dt;
@@ -312,6 +318,21 @@ namespace agx
             var motor = getMotor1D();
             if (!motor.enabled || motor.speed != 0) return 0;
             return Math.Min(Math.Abs(motor.forceRange.Lower), Math.Abs(motor.forceRange.Upper));
+        }
+
+        /// <summary>The torque its lock holds the hinge with when that lock is a brake (a finite force range), else 0.</summary>
+        internal double LockBrake()
+        {
+            var brake = dofs[0].lockController;
+            if (!brake.enabled || !brake.Finite) return 0;
+            return Math.Min(Math.Abs(brake.forceRange.Lower), Math.Abs(brake.forceRange.Upper));
+        }
+
+        /// <summary>Its motor turns it at its speed, with some force that way (a wheel driven by its own motor).</summary>
+        internal bool MotorDrives()
+        {
+            var motor = getMotor1D();
+            return motor.enabled && motor.speed != 0 && (motor.speed > 0 ? motor.forceRange.Upper > 0 : motor.forceRange.Lower < 0);
         }
     }
 

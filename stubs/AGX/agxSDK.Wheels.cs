@@ -1,5 +1,6 @@
 // Stands in for AGX Dynamics' contacts of wheels on the ground (agxSDK): no contacts here, so a body on wheels (the
-// connected body of hinges whose reference body is round) moves along its forward axis at its wheels' rim speed.
+// connected body of hinges whose reference body is round) moves along its forward axis at its wheels' rim speed: the
+// speed of a power line or of the wheel's own motor, slowed by its brakes (a motor held at rest, a lock of finite force).
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -24,10 +25,10 @@ namespace agxSDK
                 var chassis = vehicle.Key;
                 Vec3 forward = chassis.Forward();
                 double speed = Vec3.Dot(chassis.getVelocity(), forward);
-                var driven = vehicle.Where(h => h.driven).ToList();
+                var driven = vehicle.Where(h => h.driven || h.MotorDrives()).ToList();
                 if (driven.Count > 0)
-                    speed += (driven.Average(h => h.driveSpeed * h.body1.Radius()) - speed) * Math.Min(1, dt / DriveTime);
-                double braking = vehicle.Sum(h => (h.lineBrake + h.MotorBrake()) / h.body1.Radius()) / Math.Max(chassis.mass, 1e-6) * dt
+                    speed += (driven.Average(h => (h.driven ? h.driveSpeed : h.getMotor1D().speed) * h.body1.Radius()) - speed) * Math.Min(1, dt / DriveTime);
+                double braking = vehicle.Sum(h => (h.lineBrake + h.MotorBrake() + h.LockBrake()) / h.body1.Radius()) / Math.Max(chassis.mass, 1e-6) * dt
                     + (driven.Count == 0 ? RollingResistance * dt : 0);
                 speed = Math.Abs(speed) <= braking ? 0 : speed - Math.Sign(speed) * braking;
                 var velocity = Vec3.Times(forward, speed);

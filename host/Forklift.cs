@@ -1,0 +1,52 @@
+using System.Collections.Generic;
+using AGXUnity;
+using UnityEngine;
+using VehicleDynamics;
+using VehicleDynamics.AGX;
+using VehicleDynamics.Input;
+
+namespace Host
+{
+    /// <summary>
+    /// The Toyota 8FG forklift, built in code like the other machines: its front wheels driven by its simple AGX power
+    /// train (PowerTrainAGX) at their own joints' motors and braked at their axles (BrakeSystemAGX), its rear wheels
+    /// steered on their hinges (SteerAxleAGX), its inching pedal as the power train's clutch; and its input rig.
+    /// </summary>
+    public static partial class Vehicles
+    {
+        // The cockpit of the forklift: key, throttle, brake and parking brake, steering wheel, hare and turtle
+        static System.Action<GameObject> ForkliftRig() => Rig(
+            new ThrotleComponentInput { ThrotleAxis = RewiredActions.Vehicle_Throttle },
+            new BrakesComponentInput { BrakeAxis = RewiredActions.Vehicle_Brake, HandBrakeAxis = RewiredActions.Vehicle_Handbrake },
+            new SteerComponentInput { WheelAxis = RewiredActions.Vehicle_Wheel },
+            new RabbitTurtleInput());
+
+        static GameObject ForkliftPhysics(GameObject go)
+        {
+            var fake = Frame(go, out var chassis, 3600f);
+            var frontLeft = Axle(fake, "FrontLeftAxle", Wheel(fake, "FrontLeftWheel", 0.35f), chassis);
+            var frontRight = Axle(fake, "FrontRightAxle", Wheel(fake, "FrontRightWheel", 0.35f), chassis);
+            Axle(fake, "RearLeftAxle", Wheel(fake, "RearLeftWheel", 0.3f), chassis);
+            Axle(fake, "RearRightAxle", Wheel(fake, "RearRightWheel", 0.3f), chassis);
+            // The rear wheels steer, each held at its angle by its lock
+            var rearLeftSteer = Limited(fake, "RearLeftSteer", -1.1f, 1.1f);
+            var rearRightSteer = Limited(fake, "RearRightSteer", -1.1f, 1.1f);
+            foreach (var steerJoint in new[] { rearLeftSteer, rearRightSteer })
+                steerJoint.GetController<LockController>().Enable = true;
+
+            var machine = new GameObject("Forklift");
+            machine.transform.SetParent(go.transform, false);
+            machine.AddComponent<InchingPedal>();
+            var powerTrain = machine.AddComponent<PowerTrainAGX>();
+            // Toyota 4Y engine: idles at 750 rpm, 2600 rpm at the top; one forward speed of the torque converter
+            SetField(powerTrain, "powerTrain", new PowerTrain { IdleRPM = 750f, MaxRPM = 2600f, MaxTorque = 180f, GearRatios = new[] { -20f, 0f, 20f }, gear = 2 });
+            powerTrain.TractionAxis = new List<Constraint> { frontLeft, frontRight };
+            var brakes = machine.AddComponent<BrakeSystemAGX>();
+            brakes.brakesList = new List<BrakeAGX> { new BrakeAGX { goBrakeAxle = frontLeft, MaxBrakeTorqueConfig = 6000 }, new BrakeAGX { goBrakeAxle = frontRight, MaxBrakeTorqueConfig = 6000 } };
+            var steer = machine.AddComponent<SteerAxleAGX>();
+            steer.angleLeftWheels = rearLeftSteer;
+            steer.angleRightWheels = rearRightSteer;
+            return go;
+        }
+    }
+}
