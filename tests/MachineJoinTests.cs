@@ -70,4 +70,19 @@ public class MachineJoinTests
             Assert.True(Machine().GetInteriorComponent<IVehicleRigidbody>().SpeedInKilometersPerHour() < 1f);
         }
     }
+
+    [Fact]
+    public void TheDumpBodyTipsAsItsCylindersExtendSoDrivingWithItRaisedIsAnInfraction()
+    {
+        using (var log = new LogCapture())
+        using (var cockpit = new Cockpit())
+        {
+            var dumper = Machine().GetInteriorComponent<IDumper>();
+            cockpit.Drive(4.5f, "0.2 Vehicle_Key1 1", "0.5 Vehicle_Key2 1", "0.8 Vehicle_Key2 0", "1 Machinery_Dump 1", "4.4 Machinery_Dump 0");
+            Assert.InRange(dumper.DumpPosition, 0.2f, 1f);
+            Assert.InRange(MachineTests.Joint("DumpHinge"), 0.15f, 0.8f);
+            cockpit.Drive(8f, "0 Gearbox_Neutral 1", "0.1 Gearbox_Neutral 0", "0.2 Gearbox_Drive 1", "0.3 Gearbox_Drive 0", "0.4 Vehicle_Throttle 1");
+            Assert.True(log.Has("Infraction DrivingWithRaisedBox"));
+        }
+    }
 }

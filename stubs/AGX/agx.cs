@@ -309,6 +309,8 @@ namespace agx
         /// <summary>Set for a step by a power line: the speed its engine turns this hinge at, and the brakes on its shafts.</summary>
         internal bool driven;
         internal double driveSpeed, lineBrake;
+        /// <summary>The axis it turns about, in the connected body's frame (the z axis of its frame, as in AGX).</summary>
+        internal Vec3 axis = new Vec3(0, 0, 1);
         internal Hinge() { }
         public Hinge(RigidBody body, Frame frame) { body1 = body; this.frame = frame; }
 

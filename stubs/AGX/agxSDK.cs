@@ -38,12 +38,13 @@ namespace agxSDK
         }
 
         /// <summary>One step: engines toward their throttle, driving their hinges; bodies on wheels roll by their wheels;
-        /// constraints move by their controllers, bodies by their velocities.</summary>
+        /// constraints move by their controllers, hinges pushed by cylinders follow them; bodies move by their velocities.</summary>
         internal void stepForward()
         {
             foreach (var p in powerLines.ToArray()) p.Step(timeStep);
             Wheels.Roll(constraints, timeStep);
             foreach (var c in constraints.ToArray()) c.Step(timeStep);
+            Linkages.Follow(constraints, timeStep);
             foreach (var b in bodies.ToArray()) b.Step(timeStep);
         }
     }
