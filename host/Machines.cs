@@ -40,7 +40,7 @@ namespace Host
             yield return Pieces(prefab, WheelLoader, UserVehicleId.CAT_982XE, WheelLoaderPhysics,
                 Rig(new XEThrottleComponentInput { ThrottleAxis = RewiredActions.Vehicle_Throttle }, XEBrakesInput(),
                     new XEGearComponentInput(), new SteerComponentInput { WheelAxis = RewiredActions.Vehicle_Wheel },
-                    new WheelLoaderComponentInput()));
+                    new WheelLoaderComponentInput(), new DumperLoadInput()));
             yield return Pieces(prefab, Dozer, UserVehicleId.CAT_D6XE, DozerPhysics,
                 Rig(new ThrotleComponentInput { ThrotleAxis = RewiredActions.Vehicle_Throttle }, XEBrakesInput(),
                     new XEGearComponentInput(), new DozerSidewaysComponentInput(), new DozerBladeComponentInput(),
@@ -240,7 +240,7 @@ namespace Host
             SetField(arm, "BoomPrismatic", boom);
             SetField(arm, "BucketPrismatic", bucket);
             SetField(arm, "_boomHinge", Joint(fake, ConstraintType.Hinge, "BoomHinge"));
-            SetField(arm, "_bucketHinge", Joint(fake, ConstraintType.Hinge, "BucketHinge"));
+            SetField(arm, "_bucketHinge", Bucket(fake, chassis, bucket, machine));
             // The bucket's reach does not change with the boom here: its limit is the cylinder's travel.
             SetField(arm, "bucketMaxRangeCurve", AnimationCurve.Linear(-90f, 1.2f, 90f, 1.2f));
             SetField(arm, "bucketMinValueCurve", AnimationCurve.Linear(-90f, 0f, 90f, 0f));

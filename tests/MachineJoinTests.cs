@@ -85,4 +85,20 @@ public class MachineJoinTests
             Assert.True(log.Has("Infraction DrivingWithRaisedBox"));
         }
     }
+
+    [Fact]
+    public void TheLoadersBucketPoursItsLoadOutWhenTippedPastTheSlideAngle()
+    {
+        using (var cockpit = new Cockpit(MachineTests.ExerciseWith(Host.Vehicles.WheelLoader)))
+        {
+            cockpit.Drive(1.5f, "0.1 Vehicle_Key1 1", "0.2 Vehicle_Key2 1", "0.4 Vehicle_Key2 0", "0.5 Cargo_Weight50 1", "0.6 Cargo_Weight50 0",
+                "0.7 Machinery_Bucket 1", "1 Machinery_Bucket 0");
+            var load = Machine().GetInteriorComponent<ILoad>();
+            Assert.IsType<BucketManager>(load);
+            Assert.Equal(0.5f, load.LoadValueNormalized, 2); // tipped less than the slide angle: it holds its load
+            cockpit.Drive(2f, "0 Machinery_Bucket 1");
+            Assert.True(MachineTests.Joint("BucketHinge") > Mathf.PI / 4f);
+            Assert.InRange(load.LoadValueNormalized, 0.05f, 0.45f);
+        }
+    }
 }

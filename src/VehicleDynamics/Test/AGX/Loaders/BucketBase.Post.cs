@@ -1,0 +1,23 @@
+using UnityEngine;
+
+/// <summary>
+/// The bucket's floor after each step of the simulation: tipped past the angle at which its material slides, the
+/// bucket's load pours out over the lip, a particle a step, through the bucket's emptying generator.
+/// </summary>
+public partial class BucketBase
+{
+    [Tooltip("Tilt of the floor from level (degrees) past which the load slides out")]
+    [SerializeField]
+    private float slideAngle = 45f;
+
+    [SerializeField]
+    private EmptyingParticleGenerator emptyingParticleGenerator;
+
+    private void Post()
+    {
+        if (bucketManager == null || emptyingParticleGenerator == null || bucketManager.IsEmpty())
+            return;
+        if (Vector3.Angle(transform.up, Vector3.up) > slideAngle)
+            emptyingParticleGenerator.Generate();
+    }
+}
