@@ -32,7 +32,7 @@ namespace Host
             Assets.Register(exercise);
             SceneManager.RegisterScene(SceneName, Build);
             Project.Resolve<IContextService>().ValidateParameters(exercise);
-            Infractions.Start(Project.Resolve<IContextService>());
+            Infractions.Start(Project.Resolve<IContextService>(), exercise);
             Replay.ChooseExercise(exercise);
             SceneManager.LoadScene(SceneName);
         }

@@ -10,16 +10,18 @@ namespace Host
     /// <summary>
     /// The Toyota 8FG forklift, built in code like the other machines: its front wheels driven by its simple AGX power
     /// train (PowerTrainAGX) at their own joints' motors and braked at their axles (BrakeSystemAGX), its rear wheels
-    /// steered on their hinges (SteerAxleAGX), its inching pedal as the power train's clutch; and its input rig.
+    /// steered on their hinges (SteerAxleAGX), its inching pedal as the power train's clutch; its forks on the mast's
+    /// joints (ForkliftController); and its input rig.
     /// </summary>
     public static partial class Vehicles
     {
-        // The cockpit of the forklift: key, throttle, brake and parking brake, steering wheel, hare and turtle
+        // The cockpit of the forklift: key, throttle, brake and parking brake, steering wheel, hare and turtle, fork levers
         static System.Action<GameObject> ForkliftRig() => Rig(
             new ThrotleComponentInput { ThrotleAxis = RewiredActions.Vehicle_Throttle },
             new BrakesComponentInput { BrakeAxis = RewiredActions.Vehicle_Brake, HandBrakeAxis = RewiredActions.Vehicle_Handbrake },
             new SteerComponentInput { WheelAxis = RewiredActions.Vehicle_Wheel },
-            new RabbitTurtleInput());
+            new RabbitTurtleInput(),
+            new LifterComponentInput());
 
         static GameObject ForkliftPhysics(GameObject go)
         {
@@ -46,6 +48,12 @@ namespace Host
             var steer = machine.AddComponent<SteerAxleAGX>();
             steer.angleLeftWheels = rearLeftSteer;
             steer.angleRightWheels = rearRightSteer;
+
+            // The mast: the carriage lifts 3 m on its cylinder, the mast tilts back and forth, the carriage shifts sideways
+            var forks = machine.AddComponent<ForkliftController>();
+            forks.LiftPrismatic = Cylinder(fake, "LiftCylinder", 0f, 3f);
+            forks.TiltHinge = Limited(fake, "MastTilt", -0.1f, 0.2f);
+            forks.SideShiftPrismatic = Ranged(fake, ConstraintType.Prismatic, "SideShift", -0.1f, 0.1f);
             return go;
         }
     }

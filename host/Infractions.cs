@@ -85,11 +85,14 @@ namespace Host
             new GameObject("InfractionLog").AddComponent<Log>();
         }
 
-        /// <summary>The infractions that the exercise scores and its points, from the data file (none without it).</summary>
-        public static void Start(IContextService context)
+        /// <summary>The infractions that the exercise scores and its points, from the data file (none without it): the
+        /// dumper's infractions, so the exercise of another machine is free practice (its machine's filter).</summary>
+        public static void Start(IContextService context, Dictionary<string, string> parameters)
         {
             string path = Path.Combine(Application.dataPath, ExerciseFile);
-            if (!File.Exists(path))
+            context.ExerciseInfractions = null;
+            context.ExercisePoints = null;
+            if (!File.Exists(path) || (parameters.TryGetValue("VEHICLE_TYPE", out string machine) && machine != Vehicles.Machine))
                 return;
             ExerciseInfractions exercise;
             using (var stream = File.OpenRead(path))

@@ -101,4 +101,20 @@ public class MachineJoinTests
             Assert.InRange(load.LoadValueNormalized, 0.05f, 0.45f);
         }
     }
+
+    [Fact]
+    public void TheForkliftsExerciseLiftsItsForksWithTheEngineRunning()
+    {
+        var exercise = Host.Boot.LoadExercise(System.IO.Path.Combine(Application.dataPath, "Exercise_Toyota8FG_AGX.xml"));
+        using (var cockpit = new Cockpit(exercise))
+        {
+            cockpit.Drive(1f, "0.1 LogSim_Lift 1", "0.9 LogSim_Lift 0");
+            var forks = Machine().GetInteriorComponent<ILifter>();
+            Assert.Equal(0f, forks.LiftValue); // the engine is off: no hydraulic pump
+            cockpit.Drive(2f, "0.1 Vehicle_Key1 1", "0.2 Vehicle_Key2 1", "0.9 Vehicle_Key2 0", "1 LogSim_Lift 1", "1.9 LogSim_Lift 0");
+            Assert.InRange(forks.LiftValue, 0.1f, 3f);
+            Assert.True(Host.Boot.Context.Container.Resolve<IDataBusService>().TryRead(DataBusKey.Lift, out DataBusObject lift));
+            Assert.Equal(forks.LiftValue, (float)lift.Value, 2);
+        }
+    }
 }
