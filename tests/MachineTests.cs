@@ -25,7 +25,8 @@ public class MachineTests
                 Rewired.ReInput.players.GetPlayer(0).SetActionValue((int)action.GetRawConstantValue(), 0f);
             Host.Boot.Start(exercise ?? Host.Boot.LoadExercise());
             var vehicles = Host.Boot.Context.Container.Resolve<IVehicleService>();
-            for (int i = 0; i < 600 && !vehicles.IsServiceReady; i++)
+            var orchestrator = Host.Boot.Context.Container.Resolve<IOrchestrator>();
+            for (int i = 0; i < 600 && !(vehicles.IsServiceReady && orchestrator.OrchestratorReady); i++)
                 EngineLoop.Frame(Host.Program.FrameStep);
         }
 
