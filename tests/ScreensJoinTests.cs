@@ -93,4 +93,27 @@ public class ScreensJoinTests
         Assert.False(graph.Channels[0].Visible);
         Assert.True(gas.Visible);
     }
+
+    [Fact]
+    public void TheInstructorsCollisionsButtonAsksTheServerForThePhysicsAndGoesBackWhenItFails()
+    {
+        Host.Boot.Start();
+        EngineLoop.Run(1.5f, Host.Program.FrameStep);
+        var network = Host.Boot.Context.Container.Resolve<INetworkMessageService>();
+        TellaDor.Services.Network.Messages.PIPhysicsChangeNetMessage asked = null;
+        network.RegisterServerMessageHandler(NetMessageType.C2S_PI_PHYSICS_ACTIVATE,
+            message => asked = message.ReadMessage<TellaDor.Services.Network.Messages.PIPhysicsChangeNetMessage>());
+        try
+        {
+            var panel = Object.FindObjectOfType<HDES_PI_InstructorCollision>();
+            var enable = (UnityEngine.UI.Toggle)panel.EnableButton;
+            Assert.True(((UnityEngine.UI.Toggle)panel.DisableButton).isOn);
+            enable.GetComponent<HCOM_PI_PhysicsButton>().OnPointerClick(null);
+            Assert.True(asked.activate);
+            Assert.True(enable.isOn);
+            network.ClientSendErrorMessage(NetError.NETPHYSICS);
+            Assert.True(((UnityEngine.UI.Toggle)panel.DisableButton).isOn);
+        }
+        finally { network.UnRegisterServerMessageHandler(NetMessageType.C2S_PI_PHYSICS_ACTIVATE); }
+    }
 }

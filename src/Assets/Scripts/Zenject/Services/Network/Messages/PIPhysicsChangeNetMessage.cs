@@ -6,6 +6,11 @@ namespace TellaDor.Services.Network.Messages
         public bool activate;
         public bool fromServer;
 
+        /// <summary>As the network reads it.</summary>
+        public PIPhysicsChangeNetMessage()
+        {
+        }
+
         public PIPhysicsChangeNetMessage(bool activate, bool fromServer)
         {
             this.activate = activate;
