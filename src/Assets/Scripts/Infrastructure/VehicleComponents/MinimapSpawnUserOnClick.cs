@@ -3,7 +3,7 @@ using UnityEngine;
 
 /// <summary>
 /// The free spawn of the minimap (Configuration_Minimap_FreeSpawn): a click on the map with Left Control and Left Shift
-/// held spawns the trainee's machine at the place of the scenery clicked, facing as it did.
+/// held spawns the trainee's machine at the place of the scenery clicked (on the last monitor, the instructor's), facing north.
 /// </summary>
 public class MinimapSpawnUserOnClick : MonoBehaviour
 {
@@ -32,7 +32,7 @@ public class MinimapSpawnUserOnClick : MonoBehaviour
         if (camera.pixelRect.Contains(mousePosition) && Physics.Raycast(camera.ScreenPointToRay(mousePosition), out RaycastHit hit, Mathf.Infinity, (int)layerMask))
         {
             Debug.Log("Minimap: the machine spawned at " + hit.point);
-            _vehicleSpawnerService.NetRequestSpawnAt(hit.point, _minimapService.MinimapUserVehicleRelocation.transform.rotation);
+            _vehicleSpawnerService.NetRequestSpawnAt(hit.point, Quaternion.identity);
         }
     }
 }
