@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using TellaDor.Services.Input;
-using TellaDor.Simulation.Mining.VS;
 using TellaDor.Sensors.VehicleSensing;
 
 namespace VehicleDynamics.ComponentBasedModel

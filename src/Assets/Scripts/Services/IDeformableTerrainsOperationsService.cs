@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using TellaDor.Services.DeformableTerrains;
 
 namespace TellaDor.Services
@@ -7,6 +8,11 @@ namespace TellaDor.Services
     public interface IDeformableTerrainsOperationsService : ISceneService
     {
         ISceneryCargoManager GetSceneryCargoManager();
+
+        List<AGXUnity.Model.DeformableTerrain> GetDeformableTerrains();
+
+        /// <summary>The load of the trainee's machine.</summary>
+        VehicleDynamics.ILoadManager GetUserLoadManager();
 
         /// <summary>Takes away all the soil particles of the deformable terrains.</summary>
         void ClearAllParticlesFromDeformableTerrain();

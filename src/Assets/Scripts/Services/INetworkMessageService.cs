@@ -24,5 +24,6 @@ namespace TellaDor.Services
         void ClientSendMessageToServer(NetMessageType messageType);
         void ClientSendErrorMessage(NetError error);
         void ServerSendMessageToOthers(NetMessageType messageType, BaseNetMessage message);
+        void ServerSendMessageToClient(NetworkConnection connection, NetMessageType messageType, BaseNetMessage message);
     }
 }

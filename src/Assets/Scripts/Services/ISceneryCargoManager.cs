@@ -1,4 +1,6 @@
+using System;
 using System.Collections.Generic;
+using VehicleDynamics;
 
 namespace TellaDor.Services
 {
@@ -16,6 +18,9 @@ namespace TellaDor.Services
 
         /// <summary>Empties the loads of the dumpers that the trainee does not drive.</summary>
         void SetLoadDumpersAsEmpty();
+
+        /// <summary>Cargo unloaded (kg) in an unload zone of the scenery, with the zone.</summary>
+        event Action<float, UnloadZoneContainer> OnUnloaded;
 
         /// <summary>Sets the load of the trainee's dumper to that percentage.</summary>
         void SetUserDumperLoadLevel0();

@@ -88,5 +88,11 @@ namespace TellaDor.Services
                 handler(message);
             }
         }
+
+        /// <summary>The host's only client is its own: the message goes to the handlers of the id registered here.</summary>
+        public void ServerSendMessageToClient(NetworkConnection connection, NetMessageType messageType, BaseNetMessage message)
+        {
+            ServerSendMessageToOthers(messageType, message);
+        }
     }
 }

@@ -9,4 +9,10 @@ public class AGXParticlesDetector : MonoBehaviour
     {
         IsDetecting = true;
     }
+
+    /// <summary>The deformable terrain whose particles it detects: it starts detecting them.</summary>
+    public void SetDeformableTerrain(AGXUnity.Model.DeformableTerrain deformableTerrain)
+    {
+        InitParticlesDetector();
+    }
 }

@@ -46,6 +46,14 @@ public class BucketManager : MonoBehaviour, ILoad
     }
 
     /// <summary>
+    /// The deformable terrain whose particles fall in the bucket, in the simulator's mode: the bucket starts empty.
+    /// </summary>
+    public void InitializedByService(AGXUnity.Model.DeformableTerrain deformableTerrain, TellaDor.SimulatorModes.Mode simMode)
+    {
+        InitBucket();
+    }
+
+    /// <summary>
     /// A particle has fallen on the cell (cellX, cellZ) of the grid.
     /// </summary>
     public void AddParticle(int cellX, int cellZ)

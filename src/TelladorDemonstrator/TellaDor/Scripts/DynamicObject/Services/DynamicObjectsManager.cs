@@ -110,7 +110,7 @@ namespace Tellador.DynamicObject.Services
         public IEnumerator CreateObject(int descriptorIndex)
         {
             yield return new WaitForEndOfFrame();
-            BaseDynamicObjectDescriptor descriptor = _descriptorsInScene[descriptorIndex];
+            var descriptor = _descriptorsInScene[descriptorIndex];
             GameObject prefab = NetworkManagerUtils.GetPrefabByName(_networkService,descriptor.PrefabName);
 
             if (prefab != null)

@@ -13,9 +13,9 @@ namespace VehicleDynamics.ComponentBasedModel
                 currentLoadCycle.TruckTime = (int) (Time.unscaledTime - _initialCycleTime);
                 currentLoadCycle.TruckLoad = (int) _cycleCargoUnloaded;
                 
-                _avgTruckLoad = Mathf.RoundToInt((avgTruckLoadValue + currentLoadCycle.TruckLoad) /
+                _avgTruckLoad = Mathf.RoundToInt((float)(avgTruckLoadValue + currentLoadCycle.TruckLoad) /
                                          _cycleTruckNum);
-                _avgTruckTime = Mathf.RoundToInt((avgTruckTimeValue + currentLoadCycle.TruckTime) /
+                _avgTruckTime = Mathf.RoundToInt((float)(avgTruckTimeValue + currentLoadCycle.TruckTime) /
                                          _cycleTruckNum);
                 
                 UpdatedCurrentSubcycle();
@@ -29,7 +29,7 @@ namespace VehicleDynamics.ComponentBasedModel
                 currentLoadSubcycle.CycleTime = (int) (Time.unscaledTime - _initialSubcycleTime);
                 currentLoadSubcycle.CycleLoad = (int) _currentCargoUnloadedSubcycle;
                 currentLoadSubcycle.CyclePercentLoad = Mathf.RoundToInt(_currentCargoSubcycleRatio*100);
-                _avgCycleTime = Mathf.RoundToInt((avgCycleTimeValue + currentLoadSubcycle.CycleTime) / _totalSubcyclesCounter);
+                _avgCycleTime = Mathf.RoundToInt((float)(avgCycleTimeValue + currentLoadSubcycle.CycleTime) / _totalSubcyclesCounter);
             }
         }
     }
