@@ -36,6 +36,7 @@ namespace Host
                 Scenery.Register(Prefab);
                 Infractions.Register(Prefab);
                 Cycles.Register();
+                Cargo.Register();
                 Replay.Register(Prefab);
                 Resources.Register("ProductService", ProductService());
                 RegisterTelemetry();

@@ -79,6 +79,7 @@ namespace Host
             Infractions.Install(go, Context);
             Scenery.Install(go, Context);
             Cycles.Install();
+            Cargo.Install();
             Hud.Install(go, Context);
             DebugTools.Install();
             Screens.Configure(new GameObject("FsmConfigurator").AddComponent<FsmConfigurator>());

@@ -49,7 +49,7 @@ namespace Host
             Resources.Register(VehicleDatabase.UserVehicleHelper.InfractionsFolder + Vehicles.Forklift, Filter(InfractionId.DirectionChangeWithElevatedForks));
         }
 
-        static void Detector<T>(GameObject root, InfractionId id, Category category) where T : InfractionMonobehaviour
+        internal static void Detector<T>(GameObject root, InfractionId id, Category category) where T : InfractionMonobehaviour
         {
             var go = new GameObject(typeof(T).Name);
             go.transform.SetParent(root.transform, false);

@@ -4,7 +4,8 @@ namespace VehicleDynamics
 {
     /// <summary>
     /// A container of cargo (a machine's bucket, a dumper's body): the mass of material that it holds (kg) against its
-    /// capacity. It follows the load (ILoad) of the bucket among its children, whose particles fall in and leave.
+    /// capacity. It follows the load (ILoad) of the bucket among its children: the mass of the particles that fall in
+    /// and leave.
     /// </summary>
     public class CCargoContainer : MonoBehaviour
     {
@@ -27,7 +28,7 @@ namespace VehicleDynamics
         protected virtual void Update()
         {
             if (_load != null)
-                SetCargoMass(_load.LoadValueNormalized * maxCargo, true);
+                SetCargoMass(_load.GetCurrentLoad(), true);
         }
 
         /// <summary>Sets the material held; a change is told (CargoChanged) unless it comes from elsewhere.</summary>
