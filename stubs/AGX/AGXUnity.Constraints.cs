@@ -71,6 +71,9 @@ namespace AGXUnity
                 if (controller.Dof < Native.dofs.Length) controller.Bind(Native.dofs[controller.Dof]);
             Native.body1 = NativeBody(AttachmentPair.ReferenceObject);
             Native.body2 = NativeBody(AttachmentPair.ConnectedObject);
+            // A hinge turns about the z axis of its frame (its transform), kept in the connected body's frame
+            if (Native is agx.Hinge hinge && hinge.body2 != null)
+                hinge.axis = agx.Quat.Rotate(agx.Quat.Conjugate(hinge.body2.getRotation()), AGXUnity.Utils.Extensions.ToHandedVec3(transform.forward));
             simulation = GetSimulation();
             simulation.add(Native);
             return true;
@@ -164,13 +167,21 @@ namespace AGXUnity
         }
 
         [field: SerializeField] public float Compliance { get; set; } = 1e-10f;
-        [field: SerializeField] public RangeReal ForceRange { get; set; } = new RangeReal(float.NegativeInfinity, float.PositiveInfinity);
+        [SerializeField] RangeReal forceRange = new RangeReal(float.NegativeInfinity, float.PositiveInfinity);
+
+        /// <summary>The force (torque) the lock holds with: a brake holds a wheel only up to its force.</summary>
+        public RangeReal ForceRange
+        {
+            get => forceRange;
+            set { forceRange = value; native.forceRange = new agx.RangeReal(value.Min, value.Max); }
+        }
 
         protected override void OnAwake()
         {
             base.OnAwake();
             native.position = position;
             native.damping = damping;
+            native.forceRange = new agx.RangeReal(forceRange.Min, forceRange.Max);
         }
     }
 
