@@ -79,6 +79,7 @@ namespace Host
                 source.clip = new AudioClip { name = "Shovel_Floor" };
                 var manager = container.InstantiateComponent<AGXWheelLoaderShovelAudioManager>(go);
                 manager.shovelWithFloorAudio = source;
+                Debug.Log("Shovel sound " + manager.GetType().Name + " on the machine's model " + vehicles.MainVehicle.Model3D.name);
             }
         }
     }
