@@ -39,3 +39,22 @@ public class EnvironmentJoinTests
         Assert.True(cameras.Single(c => c.name == "RightRearview").enabled);
     }
 }
+
+public class DeformableTerrainJoinTests
+{
+    [Fact]
+    public void AProductWithoutDeformableSurfaceHasTheFakeServiceWhichGivesNoSceneryCargo()
+    {
+        using (var log = new LogCapture())
+        {
+            Host.Boot.Start();
+            EngineLoop.Run(2f, Host.Program.FrameStep);
+            var service = Host.Boot.Context.Container.Resolve<IDeformableTerrainsOperationsService>();
+            Assert.IsType<FakeDeformableTerrainsOperationService>(service);
+            Assert.Null(service.GetSceneryCargoManager());
+            Assert.True(log.Has(" writers: "));
+            Assert.False(log.Has("SceneryCargoManagerWriter"));
+            Assert.False(log.Has("The load stopped"));
+        }
+    }
+}

@@ -17,3 +17,11 @@ namespace TellaDor.SimulatorModes.Replay { }
 namespace TellaDor.Services.SceneryService { }
 namespace TellaDor.Services.Cargo { }
 namespace VehicleDynamics.Constructionmachine.Base { }
+namespace TellaDor.Pools { }
+namespace TellaDor.Pools.Particles { }
+namespace TellaDor.Replay { }
+namespace TellaDor.Utils.GUI { }
+namespace TellaDor.Services.Network.Exceptions { }
+namespace TellaDor.Services.Network.Messages.MyTKUnderlying { }
+namespace Smk.Sophus { }
+namespace GameServer.Messages { }

@@ -45,9 +45,9 @@ namespace TellaDor.Services
 
         void ParticlesPause(bool enable);
 
-        void RegisterTerrain(DeformableTerrain terrain);
+        void RegisterTerrain(AGXUnity.Model.DeformableTerrain terrain);
 
-        void UnregisterTerrain(DeformableTerrain terrain);
+        void UnregisterTerrain(AGXUnity.Model.DeformableTerrain terrain);
 
         void RegisterTerrainModifier(TerrainModifier modifier);
 

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using AGXUnity.Collide;
+using AGXUnity.Model;
 using TellaDor.Services.DeformableTerrains;
 using VehicleDynamics;
 
@@ -121,7 +122,7 @@ namespace TellaDor.Services
 
         ISceneryCargoManager IDeformableTerrainsOperationsService.GetSceneryCargoManager()
         {
-            throw new System.NotImplementedException();
+            return GetCargoManager();
         }
 
         TSTrafficAI IDeformableTerrainsOperationsService.SpawnCargoDumper(int laneindex)

@@ -8,7 +8,8 @@ namespace TellaDor.Services.SceneryService
     /// Binds, for the exercise scene's context, the scenery: the scenery service with the scenes' data (the settings of
     /// each scenery) that it writes in the configuration, and the scenery's traffic: the traffic service (from its
     /// prefab), the traffic vehicles' factory and the factory of the collider that the traffic sees the trainee by; and
-    /// the scenery's vegetation service (from its prefab).
+    /// the scenery's vegetation service (from its prefab) and, for a product without a deformable surface, the
+    /// fake deformable terrains' service.
     /// </summary>
     public class SceneryInstaller : SMKMonoInstaller
     {
@@ -27,6 +28,11 @@ namespace TellaDor.Services.SceneryService
             Container.BindFactory<Transform, TrafficService.ColliderFactory>().FromComponentInNewPrefab(encapsulateColliderPrefab);
 
             Container.BindInterfacesTo<VegetationService>().FromComponentInNewPrefab(vegetationServicePrefab).AsSingle();
+
+            // A product without a deformable surface has the fake deformable terrains' service: no scenery cargo, and
+            // not a scene service that the services loader starts (its scene-service members throw)
+            if (!Configuration.TryGetValue("Product_Has_DeformableSurface", out bool hasDeformableSurface) || !hasDeformableSurface)
+                Container.Bind<IDeformableTerrainsOperationsService>().To<FakeDeformableTerrainsOperationService>().AsSingle();
         }
     }
 }

@@ -23,15 +23,12 @@ using VehicleDynamics;
 using VehicleFactory;
 using Zenject;
 using ILoadManager = VehicleDynamics.ILoadManager;
-using IObjectPool = TellaDor.Pools.IObjectPool;
 using MyTKUnderlying = TellaDor.Services.Network.Messages.MyTKUnderlying;
 using Object = System.Object;
 using Mode = TellaDor.SimulatorModes.Mode;
 using TellaDor.Services.Network;
 using TellaDor.Services.Network.Exceptions;
 using TellaDor.Services.Network.Messages;
-using OperationAckMessage = GameServer.Messages.OperationAckMessage;
-using OperationResponseMessage = GameServer.Messages.OperationResponseMessage;
 
 namespace TellaDor.Services.DeformableTerrains
 {
