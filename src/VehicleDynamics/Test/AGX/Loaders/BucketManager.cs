@@ -54,6 +54,18 @@ public class BucketManager : MonoBehaviour, ILoad
     }
 
     /// <summary>
+    /// The same, the bucket starting as full as the exercise says (a percentage). Whether it is the instructor's copy
+    /// or the trainee's own bucket changes nothing of its load.
+    /// </summary>
+    public void InitializedByService(AGXUnity.Model.DeformableTerrain deformableTerrain, TellaDor.SimulatorModes.Mode simMode,
+        float initLoadPercentage, bool isInstructorCopy, bool isUserVehicle)
+    {
+        InitializedByService(deformableTerrain, simMode);
+        if (initLoadPercentage > 0f)
+            SetLoadPercentage(initLoadPercentage / 100f, 0);
+    }
+
+    /// <summary>
     /// A particle has fallen on the cell (cellX, cellZ) of the grid.
     /// </summary>
     public void AddParticle(int cellX, int cellZ)
