@@ -91,13 +91,13 @@ namespace Host
         }
 
         /// <summary>The infractions that the exercise scores and its points, from the data file (none without it): the
-        /// dumper's infractions, so the exercise of another machine is free practice (its machine's filter).</summary>
+        /// dumper's and the excavator's infractions, so the exercise of another machine is free practice (its machine's filter).</summary>
         public static void Start(IContextService context, Dictionary<string, string> parameters)
         {
             string path = Path.Combine(Application.dataPath, ExerciseFile);
             context.ExerciseInfractions = null;
             context.ExercisePoints = null;
-            if (!File.Exists(path) || (parameters.TryGetValue("VEHICLE_TYPE", out string machine) && machine != Vehicles.Machine))
+            if (!File.Exists(path) || (parameters.TryGetValue("VEHICLE_TYPE", out string machine) && machine != Vehicles.Machine && machine != Vehicles.Excavator))
                 return;
             ExerciseInfractions exercise;
             using (var stream = File.OpenRead(path))
