@@ -135,7 +135,7 @@ namespace TellaDor.Services.Replay
 
             PositionHandlebarLights(parent);
 
-            PositionMultipleHandlebarLights(piecesParentDescriptorGO);
+            PositionMultipleHandlebarLights(piecesParentDescriptorGO ?? parent);
         }
 
 

@@ -173,6 +173,7 @@ namespace UnityEngine
         public Vector2 mainTextureScale { get => values.TryGetValue(Shader.PropertyToID("_MainTex_ST"), out var v) ? (Vector2)v : Vector2.one; set => values[Shader.PropertyToID("_MainTex_ST")] = value; }
 
         // No shader source to read, so a material has the properties that were given values.
+        public Vector2 mainTextureOffset { get => values.TryGetValue(Shader.PropertyToID("_MainTex_Offset"), out var v) ? (Vector2)v : Vector2.zero; set => values[Shader.PropertyToID("_MainTex_Offset")] = value; }
         public bool HasProperty(string name) => values.ContainsKey(Shader.PropertyToID(name));
         public void SetFloat(string name, float value) => values[Shader.PropertyToID(name)] = value;
         public float GetFloat(string name) => values.TryGetValue(Shader.PropertyToID(name), out var v) && v is float f ? f : 0f;

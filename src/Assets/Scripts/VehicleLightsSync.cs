@@ -1,4 +1,5 @@
 using System;
+using TellaDor.Services;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.Networking;

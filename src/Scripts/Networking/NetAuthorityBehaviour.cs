@@ -22,6 +22,9 @@ public abstract class NetAuthorityBehaviour : NetworkBehaviour
     // The network permissions are set and the behaviour has started
     protected bool authorized;
 
+    // The behaviour has started on the network (NetStart has run)
+    protected bool _initialized => authorized;
+
     private float nextSendTime;
 
     /// <summary>Sets the behaviour up on the object when its part is there; an object without the part is left as it is.</summary>

@@ -17,3 +17,6 @@ namespace TellaDor.SimulatorModes.Replay { }
 namespace TellaDor.Services.SceneryService { }
 namespace TellaDor.Services.Cargo { }
 namespace VehicleDynamics.Constructionmachine.Base { }
+namespace SmokyData { }
+namespace Traffic.scripts { }
+namespace VehicleDynamics.AGX.Signals { }

@@ -9,4 +9,13 @@ public class AGXParticlesDetector : MonoBehaviour
     {
         IsDetecting = true;
     }
+
+    /// <summary>The terrain whose particles it detects.</summary>
+    public AGXUnity.Model.DeformableTerrain Terrain { get; private set; }
+
+    public void SetDeformableTerrain(AGXUnity.Model.DeformableTerrain terrain)
+    {
+        Terrain = terrain;
+        InitParticlesDetector();
+    }
 }

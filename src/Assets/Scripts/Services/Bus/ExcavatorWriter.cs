@@ -1,3 +1,5 @@
+using VehicleDynamics;
+
 namespace TellaDor.Services.Bus
 {
     public class ExcavatorWriter: ComponentWriter<IExcavator, ExcavatorWriter>, IBusWriter

@@ -42,6 +42,8 @@ namespace TellaDor.Services.Replay
         USERVEHICLE_WHEELS,
         USERVEHICLE_WIPERS,
         VEHICLE_SKIN,
-        WHEELLOADER_TRANSFORMS
+        WHEELLOADER_TRANSFORMS,
+        INFRACTION,
+        INFRACTION_POINTS
     }
 }

@@ -22,6 +22,9 @@ namespace TellaDor.Services.Replay
 
         public int RecordedFrames { get; private set; }
 
+        /// <summary>A recorder that waits for something before its default data is NotReady until then: it records no frame meanwhile.</summary>
+        protected RecordStatus Status { get; set; } = RecordStatus.Ready;
+
         protected BinaryWriter Writer { get; private set; }
 
         /// <summary>True until the recorder has looked at its first frame.</summary>
@@ -55,7 +58,7 @@ namespace TellaDor.Services.Replay
 
         public void Record(int index)
         {
-            if (!FirstFrame && index % Rate != 0)
+            if (Status != RecordStatus.Ready || (!FirstFrame && index % Rate != 0))
             {
                 return;
             }

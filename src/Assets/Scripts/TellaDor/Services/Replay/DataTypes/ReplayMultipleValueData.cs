@@ -46,5 +46,10 @@ namespace TellaDor.Services.Replay.DataTypes
         {
             return Status.Length;
         }
+
+        public override string ToString()
+        {
+            return "[" + string.Join(", ", Status) + "]";
+        }
     }
 }

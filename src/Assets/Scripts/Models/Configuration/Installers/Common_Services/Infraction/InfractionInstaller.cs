@@ -5,7 +5,7 @@ using Zenject;
 /// <summary>
 /// Binds the infraction service of the mode: the trainee's simulator detects and scores the infractions with the
 /// detectors of the infractions prefab (InfractionService); the instructor receives them from it over the network; the other modes score
-/// none (the replay's infraction service plays them back once the replay's infraction players build).
+/// none; the replay's infraction service plays back the infractions that the session recorded.
 /// </summary>
 public class InfractionInstaller : JALTALORMonoInstaller
 {
@@ -15,7 +15,12 @@ public class InfractionInstaller : JALTALORMonoInstaller
 
     public override void InstallBindings()
     {
-        if (!installInfractions || SimMode.IsReplayMode() || SimMode.IsTrainingManagerMode())
+        if (installInfractions && SimMode.IsReplayMode())
+        {
+            // The replay plays back the recorded infractions and points (the replay's infraction players)
+            Container.BindInterfacesTo<ReplayInfractionService>().AsSingle();
+        }
+        else if (!installInfractions || SimMode.IsReplayMode() || SimMode.IsTrainingManagerMode())
         {
             Container.BindInterfacesTo<DummyInfractionService>().AsSingle();
         }

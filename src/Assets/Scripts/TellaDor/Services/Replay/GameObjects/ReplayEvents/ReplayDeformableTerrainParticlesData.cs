@@ -1,4 +1,5 @@
 using System.IO;
+using TellaDor.Services.DeformableTerrains;
 using TellaDor.Services.Replay.DataTypes;
 
 namespace TellaDor.Services.Replay

@@ -1,0 +1,33 @@
+using UnityEngine;
+
+namespace TellaDor.Graphics
+{
+    /// <summary>Moves the texture of an OffsetTextureDescriptor's renderers to the offset of its chosen tile.</summary>
+    public class OffsetTextureCreator : DescriptorCreator<OffsetTextureDescriptor>
+    {
+        protected override void Choose()
+        {
+            Descriptor.OffsetElement = Random.Range(0, Descriptor.offsets.Length);
+        }
+
+        public override void SetSettings()
+        {
+            int element = Descriptor.OffsetElement;
+            if (element < 0 || element >= Descriptor.offsets.Length)
+            {
+                return;
+            }
+
+            foreach (Renderer renderer in Descriptor.renderers)
+            {
+                if (renderer != null)
+                {
+                    foreach (Material material in renderer.sharedMaterials)
+                    {
+                        material.mainTextureOffset = Descriptor.offsets[element];
+                    }
+                }
+            }
+        }
+    }
+}
