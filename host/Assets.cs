@@ -37,12 +37,13 @@ namespace Host
                 Infractions.Register(Prefab);
                 Cycles.Register();
                 Replay.Register(Prefab);
+                ReplayNet.Register();
                 Resources.Register("ProductService", ProductService());
                 RegisterTelemetry();
             }
             Vehicles.NewSimulation();
             if (exercise.TryGetValue("SCENARIO", out var scenario))
-                SceneManager.RegisterScene(scenario, () => new GameObject(scenario + " Terrain"));
+                SceneManager.RegisterScene(scenario, () => { new GameObject(scenario + " Terrain"); ReplayNet.Scenery(); });
         }
 
         public const string DataBusService = "DataBusService";

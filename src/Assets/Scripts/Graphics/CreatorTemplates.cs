@@ -11,5 +11,17 @@ public static class CreatorTemplates
         {
             DescriptorCreators<MaterialDescriptor, MaterialCreator>.CreateWithDescriptor(descriptor).InitializeCreator(mode);
         }
+        foreach (PlateDescriptor descriptor in go.GetComponents<PlateDescriptor>())
+        {
+            DescriptorCreators<PlateDescriptor, PlateCreator>.CreateWithDescriptor(descriptor).InitializeCreator(mode);
+        }
+        foreach (WheelsPivotDescriptor descriptor in go.GetComponents<WheelsPivotDescriptor>())
+        {
+            DescriptorCreators<WheelsPivotDescriptor, WheelPivotCreator>.CreateWithDescriptor(descriptor).InitializeCreator(mode);
+        }
+        foreach (OffsetTextureDescriptor descriptor in go.GetComponents<OffsetTextureDescriptor>())
+        {
+            DescriptorCreators<OffsetTextureDescriptor, OffsetTextureCreator>.CreateWithDescriptor(descriptor).InitializeCreator(mode);
+        }
     }
 }

@@ -22,7 +22,10 @@ public class VehicleMeshDescriptor : MonoBehaviour
     public SkinnedMeshRenderer mainSkinnedMesh;
     public List<Skin> skins = new List<Skin>();
 
-    public Skin CurrentSkin { get; private set; }
+    private Skin currentSkin;
+
+    /// <summary>The skin that the model wears: its first, until another is put on.</summary>
+    public Skin CurrentSkin => currentSkin ?? (skins.Count > 0 ? skins[0] : null);
 
     /// <summary>Puts on the skin of that id: its materials on the main renderers; an id that the model lacks changes nothing.</summary>
     public void SetSkinById(Skin.Id id)
@@ -33,7 +36,7 @@ public class VehicleMeshDescriptor : MonoBehaviour
             return;
         }
 
-        CurrentSkin = skin;
+        currentSkin = skin;
         foreach (Renderer renderer in MainMeshes ?? new Renderer[0])
         {
             if (renderer != null)

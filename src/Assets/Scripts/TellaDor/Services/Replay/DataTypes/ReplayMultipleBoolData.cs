@@ -44,5 +44,10 @@ namespace TellaDor.Services.Replay.DataTypes
         {
             return Status.Count;
         }
+
+        public override string ToString()
+        {
+            return "[" + string.Join(", ", Status.Select(on => on ? "on" : "off")) + "]";
+        }
     }
 }

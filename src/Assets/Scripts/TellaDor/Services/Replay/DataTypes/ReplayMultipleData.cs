@@ -44,5 +44,10 @@ namespace TellaDor.Services.Replay.DataTypes
         {
             return Items.Count;
         }
+
+        public override string ToString()
+        {
+            return "[" + string.Join("; ", Items) + "]";
+        }
     }
 }

@@ -4,6 +4,11 @@ namespace TellaDor.Services.Replay.DataTypes
 {
     public class ReplayMultipleFloatData : ReplayMultipleValueData<float>
     {
+        /// <summary>A frame of no values (a player that loads its frames as they come, with no length first).</summary>
+        public ReplayMultipleFloatData() : base(0)
+        {
+        }
+
         public ReplayMultipleFloatData(int length) : base(length)
         {
         }

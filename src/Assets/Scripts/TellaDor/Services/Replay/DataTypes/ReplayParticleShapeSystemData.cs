@@ -55,6 +55,11 @@ namespace TellaDor.Services.Replay.DataTypes
             return ShapePosition.GetHashCode();
         }
 
+        public override string ToString()
+        {
+            return (EmissionEnabled ? "emission on" : "emission off") + (IsEmitting ? ", playing" : "");
+        }
+
         /// <summary>The shapes of an object's particle systems in one frame.</summary>
         public class ReplayMultipleParticleShapeSystemsData : ReplayMultipleData<ReplayParticleShapeSystemData>
         {

@@ -52,5 +52,10 @@ namespace TellaDor.Services.Replay.DataTypes
         {
             return StartLifeTime.GetHashCode();
         }
+
+        public override string ToString()
+        {
+            return (EmissionEnabled ? "emission on" : "emission off") + (IsEmitting ? ", playing" : "") + (GoEnabled ? "" : ", inactive");
+        }
     }
 }
