@@ -87,7 +87,7 @@ public class ReplayTests
 
     // Records the object for its frames, changed at each frame by change, writes it as the recording does, and loads
     // the players of a copy of it from what was written.
-    static ReplayPlayController RecordAndLoad(System.Func<GameObject> make, System.Action<GameObject, int> change, int frames = 10)
+    internal static ReplayPlayController RecordAndLoad(System.Func<GameObject> make, System.Action<GameObject, int> change, int frames = 10)
     {
         var recorded = make();
         var container = new DiContainer();

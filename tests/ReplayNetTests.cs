@@ -1,0 +1,229 @@
+using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using TellaDor.Services;
+using TellaDor.Services.DeformableTerrains;
+using TellaDor.Services.Infraction;
+using TellaDor.Services.Replay;
+using UnityEngine;
+using UnityEngine.Networking;
+using Xunit;
+
+// Groups 47 (the recorders and players of the graphics' variants, crossing entities, particles, the user vehicle's
+// parts, the forklift), 48 (the sync behaviours), 28 (the replay's infraction service): one session of the dumper
+// recorded in the simulation mode, with what its scene holds, and played back in the Replay mode.
+public class ReplayNetTests
+{
+    static string ReplayMode => Path.Combine(Application.dataPath, "Replay.xml");
+
+    /// <summary>What the session and its replay showed, read while each ran.</summary>
+    sealed class Session
+    {
+        public readonly List<string> RecordLog = new List<string>(), ReplayLog = new List<string>();
+        public List<string> RecordedVariants, ReplayedVariants;
+        public bool PedestrianStoppedEarly, PedestrianStoppedAtEnd;
+        public Vector3 PedestrianRecorded, PedestrianReplayed;
+        public bool BeaconEarly, BeaconAtEnd;
+        public int SkinAtEnd;
+        public bool DustEarly, DustAtEnd;
+        public Vector2 SignOffsetRecorded, SignOffsetReplayed;
+        public List<string> InfractionsRecorded, InfractionsReplayed;
+        public int SecurityRecorded, SecurityReplayed;
+        public IInfractionService ReplayInfractions;
+        public string FrontWheelSynced;
+        public int OptionalCargoPieces;
+    }
+
+    static Session session;
+
+    static Session Recorded => session ?? (session = RecordAndPlay());
+
+    static void Run(float seconds, Host.InputFile input = null)
+    {
+        for (float end = Time.time + seconds; Time.time < end; )
+        {
+            input?.Apply();
+            EngineLoop.Frame(Host.Program.FrameStep);
+        }
+    }
+
+    // The plates' and wheels' variants that the traffic cars show, sorted
+    static List<string> TrafficVariants() => Object.FindObjectsOfType<VehicleTextureDescriptor>()
+        .Where(d => d.name.StartsWith("Traffic"))
+        .Select(d => d.GetType().Name + " " + d.TransformPivots[0].ObjectPositionY).OrderBy(v => v).ToList();
+
+    static GameObject Scene(string name) => GameObject.Find(name);
+
+    // The dumper breaks its rules (data/Infractions.txt) for 6 s; at 2.5 s the pedestrian is stopped, the dumper's
+    // beacon goes off, its second skin goes on and the parked truck's dust starts. The trainee quits; then the replay
+    // plays the recording to its end.
+    static Session RecordAndPlay()
+    {
+        var s = new Session();
+        using (var log = new LogCapture())
+        {
+            Host.Boot.Start();
+            float start = Time.time;
+            var input = new Host.InputFile(File.ReadAllLines(Path.Combine(Application.dataPath, "Infractions.txt"))
+                .Select(l => l.Trim()).Where(l => l.Length > 0 && !l.StartsWith("#"))
+                .Select(l => l.Split((char[])null, System.StringSplitOptions.RemoveEmptyEntries))
+                .Select(p => (float.Parse(p[0], CultureInfo.InvariantCulture) + start).ToString(CultureInfo.InvariantCulture) + " " + p[1] + " " + p[2]));
+            Run(2.5f, input);
+            Scene("Pedestrian").GetComponent<CrossingEntityMovement>().StopAnimation();
+            var dumper = Object.FindObjectsOfType<VehicleMeshDescriptor>().First(d => d.skins.Count > 1);
+            dumper.transform.Find("Beacon").gameObject.SetActive(false);
+            dumper.SetSkinById((VehicleMeshDescriptor.Skin.Id)1);
+            var dust = Scene("ParkedTruck").transform.Find("Dust").GetComponent<ParticleSystem>();
+            dust.Play();
+            Run(3.5f, input);
+            s.RecordedVariants = TrafficVariants();
+            s.PedestrianRecorded = Scene("Pedestrian").transform.position;
+            s.SignOffsetRecorded = Scene("RoadSign_TM").GetComponent<Renderer>().sharedMaterials[0].mainTextureOffset;
+            var infractions = Host.Boot.Context.Container.Resolve<IInfractionService>();
+            s.InfractionsRecorded = log.Lines.Where(l => l.StartsWith("Infraction ") && !l.StartsWith("Infraction points")).Select(l => l.Split(' ')[1]).ToList();
+            s.SecurityRecorded = infractions.SecurityCurrentPoints;
+            s.FrontWheelSynced = string.Join(", ", Scene("ParkedTruck").GetComponents<NetworkTransformChild>().Select(c => c.target.name));
+            s.OptionalCargoPieces = Scene("ParkedTruck").GetComponent<OptionalCargoSync>()._descriptors.Count;
+            Host.Boot.Quit();
+            s.RecordLog.AddRange(log.Lines);
+        }
+        using (var log = new LogCapture())
+        {
+            try
+            {
+                Host.Replay.Play(ReplayMode);
+                Run(1f);
+                var replay = Host.Boot.Context.Container.Resolve<ISceneReplayService>();
+                var pedestrian = replay.GetReplayObjectById(Host.ReplayNet.PedestrianId);
+                var dumper = Object.FindObjectsOfType<VehicleMeshDescriptor>().First(d => d.skins.Count > 1);
+                var dust = replay.GetReplayObjectById(Host.ReplayNet.TruckId).transform.Find("Dust").GetComponent<ParticleSystem>();
+                s.PedestrianStoppedEarly = pedestrian.GetComponent<CrossingEntityMovement>().Stop;
+                s.BeaconEarly = dumper.transform.Find("Beacon").gameObject.activeSelf;
+                s.DustEarly = dust.isPlaying;
+                Run(replay.LastReplayTime);
+                s.PedestrianStoppedAtEnd = pedestrian.GetComponent<CrossingEntityMovement>().Stop;
+                s.PedestrianReplayed = pedestrian.transform.position;
+                s.BeaconAtEnd = dumper.transform.Find("Beacon").gameObject.activeSelf;
+                s.SkinAtEnd = (int)dumper.CurrentSkin.id;
+                s.DustAtEnd = dust.isPlaying;
+                s.ReplayedVariants = TrafficVariants();
+                s.SignOffsetReplayed = replay.GetReplayObjectById(Host.ReplayNet.SignId).GetComponent<Renderer>().sharedMaterials[0].mainTextureOffset;
+                s.ReplayInfractions = Host.Boot.Context.Container.Resolve<IInfractionService>();
+                s.InfractionsReplayed = ((ReplayInfractionService)s.ReplayInfractions).GetInfractionList().Select(i => i.Id.ToString()).ToList();
+                s.SecurityReplayed = s.ReplayInfractions.SecurityCurrentPoints;
+            }
+            finally { Host.Replay.Stop(); }
+            s.ReplayLog.AddRange(log.Lines);
+        }
+        return s;
+    }
+
+    // The traffic cars' creators choose their plates and wheels at random; the replay, which creates the cars again
+    // from their prefabs, shows the recorded ones. The training manager's sign shows the tile of its atlas in the replay.
+    [Fact]
+    public void TheTrafficCarsPlatesAndWheelsChosenInTheSessionShowAgainInTheReplay()
+    {
+        var s = Recorded;
+        Assert.Contains(s.RecordLog, l => l.Contains("Traffic/Golf/Model3D(Clone): MULTIPLE_PLATE wrote 1 frames"));
+        Assert.Contains(s.RecordedVariants, v => !v.EndsWith(" 0"));
+        Assert.Equal(s.RecordedVariants, s.ReplayedVariants);
+        Assert.Equal(Vector2.zero, s.SignOffsetRecorded);
+        Assert.Equal(new Vector2(0.5f, 0f), s.SignOffsetReplayed);
+    }
+
+    // The pedestrian walks until stopped; the replay stops it at the recorded frame, where it stood.
+    [Fact]
+    public void APedestrianStoppedInTheSessionStopsAgainInTheReplay()
+    {
+        var s = Recorded;
+        Assert.False(s.PedestrianStoppedEarly);
+        Assert.True(s.PedestrianStoppedAtEnd);
+        Assert.True(Vector3.Distance(s.PedestrianRecorded, s.PedestrianReplayed) < 0.01f, s.PedestrianRecorded + " " + s.PedestrianReplayed);
+    }
+
+    // The user vehicle's parts: its optional beacon goes off and its second skin goes on at the recorded frames.
+    [Fact]
+    public void TheDumpersOptionalPartsAndSkinAreRecordedAndPlayedBack()
+    {
+        var s = Recorded;
+        Assert.True(s.BeaconEarly);
+        Assert.False(s.BeaconAtEnd);
+        Assert.Equal(1, s.SkinAtEnd);
+        Assert.Contains(s.ReplayLog, l => l.Contains("Vehicles/CAT_775G/Physics(Clone):") && l.Contains("USERVEHICLE_OPTIONALGO, USERVEHICLE_WHEELS, USERVEHICLE_WIPERS, VEHICLE_SKIN"));
+    }
+
+    [Fact]
+    public void TheParkedTrucksDustIsRecordedAndPlayedBackWhenItStarts()
+    {
+        var s = Recorded;
+        Assert.False(s.DustEarly);
+        Assert.True(s.DustAtEnd);
+    }
+
+    // The replay's infraction service (bound in the Replay mode) plays back the infractions and points of the session.
+    [Fact]
+    public void TheSessionsInfractionsArePlayedBackByTheReplaysInfractionService()
+    {
+        var s = Recorded;
+        Assert.IsType<ReplayInfractionService>(s.ReplayInfractions);
+        Assert.Equal(new[] { "AccelerateInNeutralGear", "DrivingWithHandbrake" }, s.InfractionsRecorded);
+        Assert.Equal(s.InfractionsRecorded, s.InfractionsReplayed);
+        Assert.Equal(s.SecurityRecorded, s.SecurityReplayed);
+        Assert.Contains(s.ReplayLog, l => l.StartsWith("Infraction DrivingWithHandbrake (1, Security)"));
+    }
+
+    // The scene's networked objects and the machines carry the sync behaviours of their parts, which start on the
+    // network once the server spawns them; the forklift's transform sync leaves the poses of its parts to be sent.
+    [Fact]
+    public void TheSyncBehavioursStartOnTheNetworkWithThePartsTheySync()
+    {
+        var s = Recorded;
+        foreach (string sync in new[] { "MultiplePlatesSync] ParkedTruck", "MultipleWheelsPivotSync] ParkedTruck", "TrafficVehicleWheelSync] ParkedTruck",
+            "SMKTrafficVehicleGraphicsSync] ParkedTruck", "OptionalCargoSync] ParkedTruck", "CyclistAnimationSync] Cyclist", "CrossingEntitySync] Pedestrian",
+            "LoadedAssetNetBehaviour] BucketProp", "VehicleGlassSync] Vehicles/CAT_775G", "VehicleSkinSync] Vehicles/CAT_775G",
+            "VehicleOptionalSync] Vehicles/CAT_775G", "ParticlesSync] Vehicles/CAT_775G" })
+            Assert.Contains(s.RecordLog, l => l.StartsWith("[" + sync) && l.Contains("starts on the network"));
+        Assert.Equal("FrontWheel", s.FrontWheelSynced);
+        Assert.Equal(4, s.OptionalCargoPieces);
+        var forklift = Resources.Load<GameObject>("Vehicles/" + Host.Vehicles.Forklift + "/Physics");
+        Assert.Null(forklift.GetComponent<AGXForkliftTransformSync>());
+        Assert.Equal(7, forklift.GetComponents<NetworkTransformChild>().Length);
+        Assert.NotNull(Resources.Load<GameObject>("Vehicles/" + Host.Vehicles.Dozer + "/Physics").GetComponent<ExtendedParticlesSync>());
+        Assert.NotNull(Resources.Load<GameObject>("Vehicles/" + Host.Vehicles.WheelLoader + "/Physics").GetComponent<LoadWeightLightsSync>());
+    }
+
+    // The forklift's front: the recorder writes its parts' poses in the frames they moved, the player puts them back.
+    [Fact]
+    public void TheForkliftsFrontIsRecordedAndPlayedBack()
+    {
+        var playback = ReplayTests.RecordAndLoad(() => Object.Instantiate(Resources.Load<GameObject>("Vehicles/" + Host.Vehicles.Forklift + "/Physics")),
+            (go, frame) => go.transform.Find("FakeVehicle/ExtColumn/MidColumn/IntColumn/LeftForkNail").localPosition = new Vector3(0f, frame < 5 ? 0f : 1.5f, 0f));
+        Assert.Contains(RecorderID.AGXFORKLIFT, playback.Recorders);
+        var nail = playback.GameObject.transform.Find("FakeVehicle/ExtColumn/MidColumn/IntColumn/LeftForkNail");
+        playback.Play(2);
+        Assert.Equal(0f, nail.position.y, 3);
+        playback.Play(9);
+        Assert.Equal(1.5f, nail.position.y, 3);
+    }
+
+    // The deformable terrain's particles in the replay: each particle's compressed move and the corrections of whole
+    // positions are read back as they were written.
+    [Fact]
+    public void TheTerrainsParticlesAreReadBackAsWritten()
+    {
+        var data = new ParticlesData { timeStamp = 2.5f };
+        data.transformsData = new[] { new TransformDataCompressor.CompressedTransformsData { Id = 7, scale = 3 } };
+        data.transformsData[0].deltaPosition.y = 200;
+        data.positionCorrector = new[] { new TransformDataCompressor.PositionTransformDataCorrector { Id = 7, position = new Vector3(1f, 2f, 3f) } };
+        var file = new MemoryStream();
+        new ReplayDeformableTerrainParticlesData(data).Write(new BinaryWriter(file));
+        file.Position = 0;
+        var read = new ReplayDeformableTerrainParticlesData();
+        read.Read(new BinaryReader(file));
+        Assert.Equal(200, read.Data.transformsData[0].deltaPosition.y);
+        Assert.Equal(new Vector3(1f, 2f, 3f), read.Data.positionCorrector[0].position);
+        Assert.True(read.Equals(new ReplayDeformableTerrainParticlesData(data)));
+        Assert.Equal(file.Length, file.Position);
+    }
+}
