@@ -10,7 +10,8 @@ namespace Host
     /// The parts of the exercise that the replay records and the network keeps in step, as the prefabs and the scenery
     /// hold them in the Unity project, built in code: the traffic cars' plates and wheels, which their creators choose
     /// (a few variants each); the dumper's wheels, skins, wipers and optional parts, with the sync behaviours of its
-    /// cab's glass, skin, optional parts and particles; and the scenery's objects on the network and in the replay: a
+    /// lights, cab's glass, skin, optional parts and particles; the forklift's front, the dozer's blade dust and the
+    /// wheel loader's arm and load-weight lights; and the scenery's objects on the network and in the replay: a
     /// parked truck (plates, wheels, cargo, dust), a cyclist, a pedestrian crossing the road, a road sign of the
     /// training manager's and a bucket of material.
     /// </summary>
@@ -23,6 +24,9 @@ namespace Host
             foreach (string car in new[] { "Golf", "RigidTruck" })
                 Variants(Resources.Load<GameObject>("Traffic/" + car + "/Model3D"));
             Dumper(Resources.Load<GameObject>("Vehicles/" + Vehicles.Machine + "/Physics"));
+            var lights = Resources.Load<GameObject>("Vehicles/" + Vehicles.Machine + "/Lights");
+            lights.AddComponent<NetworkIdentity>();
+            NetAuthorityBehaviour.AddTo(lights, typeof(VehicleLightsSync));
             Forklift(Resources.Load<GameObject>("Vehicles/" + Vehicles.Forklift + "/Physics"));
             Dozer(Recorded("Vehicles/" + Vehicles.Dozer + "/Physics"));
             WheelLoader(Recorded("Vehicles/" + Vehicles.WheelLoader + "/Physics"));
@@ -54,6 +58,7 @@ namespace Host
                 parts.Wheels.Add(Child(fake, wheel).transform);
             physics.AddComponent<NetworkIdentity>().localPlayerAuthority = true;
             NetAuthorityBehaviour.AddTo(physics, typeof(AGXForkliftTransformSync));
+            physics.AddComponent<Network.NetLog>();
         }
 
         // The dust that the dozer's blade throws while it moves, kept in step on the network
@@ -64,6 +69,7 @@ namespace Host
             Child(physics, "BladeDust").AddComponent<ParticleSystem>();
             physics.AddComponent<NetworkIdentity>().localPlayerAuthority = true;
             NetAuthorityBehaviour.AddTo(physics, typeof(ExtendedParticlesSync));
+            physics.AddComponent<Network.NetLog>();
         }
 
         // The wheel loader's arm (articulation, boom and bucket with their cylinders) and its load-weight lights
@@ -84,6 +90,7 @@ namespace Host
             loadweight.RedLight = Child(physics, "RedLight");
             physics.AddComponent<NetworkIdentity>().localPlayerAuthority = true;
             NetAuthorityBehaviour.AddTo(physics, typeof(LoadWeightLightsSync));
+            physics.AddComponent<Network.NetLog>();
         }
 
         // Two plates and two axles of wheels, each with its variants (plates of three designs, wheels of two)

@@ -181,7 +181,7 @@ public class ReplayNetTests
         var s = Recorded;
         foreach (string sync in new[] { "MultiplePlatesSync] ParkedTruck", "MultipleWheelsPivotSync] ParkedTruck", "TrafficVehicleWheelSync] ParkedTruck",
             "SMKTrafficVehicleGraphicsSync] ParkedTruck", "OptionalCargoSync] ParkedTruck", "CyclistAnimationSync] Cyclist", "CrossingEntitySync] Pedestrian",
-            "LoadedAssetNetBehaviour] BucketProp", "VehicleGlassSync] Vehicles/CAT_775G", "VehicleSkinSync] Vehicles/CAT_775G",
+            "LoadedAssetNetBehaviour] BucketProp", "VehicleLightsSync] Vehicles/CAT_775G/Lights", "VehicleGlassSync] Vehicles/CAT_775G", "VehicleSkinSync] Vehicles/CAT_775G",
             "VehicleOptionalSync] Vehicles/CAT_775G", "ParticlesSync] Vehicles/CAT_775G" })
             Assert.Contains(s.RecordLog, l => l.StartsWith("[" + sync) && l.Contains("starts on the network"));
         Assert.Equal("FrontWheel", s.FrontWheelSynced);
