@@ -54,8 +54,9 @@ namespace Host
             parts.IntColumn = Child(parts.MidColumn, "IntColumn");
             parts.LeftForkNail = Child(parts.IntColumn, "LeftForkNail");
             parts.RightForkNail = Child(parts.IntColumn, "RightForkNail");
-            foreach (string wheel in new[] { "FrontLeftWheel", "FrontRightWheel", "BackLeftWheel", "BackRightWheel" })
-                parts.Wheels.Add(Child(fake, wheel).transform);
+            // Its wheels, where its physics has them (else marks of them)
+            foreach (string wheel in new[] { "FrontLeftWheel", "FrontRightWheel", "RearLeftWheel", "RearRightWheel" })
+                parts.Wheels.Add(fake.transform.Find(wheel) ?? Child(fake, wheel).transform);
             physics.AddComponent<NetworkIdentity>().localPlayerAuthority = true;
             NetAuthorityBehaviour.AddTo(physics, typeof(AGXForkliftTransformSync));
             physics.AddComponent<Network.NetLog>();

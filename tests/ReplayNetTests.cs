@@ -55,6 +55,16 @@ public class ReplayNetTests
 
     static GameObject Scene(string name) => GameObject.Find(name);
 
+    // A data file's input lines, from now on
+    static Host.InputFile Input(string file)
+    {
+        float start = Time.time;
+        return new Host.InputFile(File.ReadAllLines(Path.Combine(Application.dataPath, file))
+            .Select(l => l.Trim()).Where(l => l.Length > 0 && !l.StartsWith("#"))
+            .Select(l => l.Split((char[])null, System.StringSplitOptions.RemoveEmptyEntries))
+            .Select(p => (float.Parse(p[0], CultureInfo.InvariantCulture) + start).ToString(CultureInfo.InvariantCulture) + " " + p[1] + " " + p[2]));
+    }
+
     // The dumper breaks its rules (data/Infractions.txt) for 6 s; at 2.5 s the pedestrian is stopped, the dumper's
     // beacon goes off, its second skin goes on and the parked truck's dust starts. The trainee quits; then the replay
     // plays the recording to its end.
@@ -64,11 +74,7 @@ public class ReplayNetTests
         using (var log = new LogCapture())
         {
             Host.Boot.Start();
-            float start = Time.time;
-            var input = new Host.InputFile(File.ReadAllLines(Path.Combine(Application.dataPath, "Infractions.txt"))
-                .Select(l => l.Trim()).Where(l => l.Length > 0 && !l.StartsWith("#"))
-                .Select(l => l.Split((char[])null, System.StringSplitOptions.RemoveEmptyEntries))
-                .Select(p => (float.Parse(p[0], CultureInfo.InvariantCulture) + start).ToString(CultureInfo.InvariantCulture) + " " + p[1] + " " + p[2]));
+            var input = Input("Infractions.txt");
             Run(2.5f, input);
             Scene("Pedestrian").GetComponent<CrossingEntityMovement>().StopAnimation();
             var dumper = Object.FindObjectsOfType<VehicleMeshDescriptor>().First(d => d.skins.Count > 1);
@@ -191,6 +197,34 @@ public class ReplayNetTests
         Assert.Equal(7, forklift.GetComponents<NetworkTransformChild>().Length);
         Assert.NotNull(Resources.Load<GameObject>("Vehicles/" + Host.Vehicles.Dozer + "/Physics").GetComponent<ExtendedParticlesSync>());
         Assert.NotNull(Resources.Load<GameObject>("Vehicles/" + Host.Vehicles.WheelLoader + "/Physics").GetComponent<LoadWeightLightsSync>());
+    }
+
+    // The dozer's blade throws dust while the dozer drives (data/Dozer.txt: from 2.5 s to 5.3 s); the replay emits it
+    // at the recorded frames and stops it after.
+    [Fact]
+    public void TheDozersBladeDustIsRecordedWhileItDrivesAndPlayedBack()
+    {
+        Host.Boot.Start(Host.Boot.LoadExercise(Path.Combine(Application.dataPath, "Exercise_CAT_D6XE.xml")));
+        var input = Input("Dozer.txt");
+        Run(4f, input);
+        var blade = Object.FindObjectOfType<BladeParticlesFXComponent>().GetComponentInChildren<ParticleSystem>();
+        Assert.True(blade.emission.enabled);
+        Run(3f, input);
+        Assert.False(blade.emission.enabled);
+        Host.Boot.Quit();
+        try
+        {
+            Host.Replay.Play(ReplayMode);
+            var replay = Host.Boot.Context.Container.Resolve<ISceneReplayService>();
+            Run(1f);
+            var dust = Object.FindObjectOfType<BladeParticlesFXComponent>().GetComponentInChildren<ParticleSystem>();
+            Assert.False(dust.emission.enabled);
+            Run(2.5f);
+            Assert.True(dust.emission.enabled);
+            Run(replay.LastReplayTime - replay.CurrentReplayTime);
+            Assert.False(dust.emission.enabled);
+        }
+        finally { Host.Replay.Stop(); }
     }
 
     // The forklift's front: the recorder writes its parts' poses in the frames they moved, the player puts them back.
