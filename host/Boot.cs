@@ -32,7 +32,7 @@ namespace Host
             Assets.Register(exercise);
             SceneManager.RegisterScene(SceneName, Build);
             Project.Resolve<IContextService>().ValidateParameters(exercise);
-            Infractions.Start(Project.Resolve<IContextService>());
+            Infractions.Start(Project.Resolve<IContextService>(), exercise);
             Replay.ChooseExercise(exercise);
             SceneManager.LoadScene(SceneName);
         }
@@ -76,9 +76,11 @@ namespace Host
             Context.Installers.Add(go.AddComponent<ReplayInstaller>());
             Context.Installers.Add(go.AddComponent<TrainingManagerInstaller>());
             Context.Installers.Add(Cameras.Installer(go));
+            Context.Installers.Add(Cameras.TrainingManagerInstaller(go));
             Infractions.Install(go, Context);
             Scenery.Install(go, Context);
             Cycles.Install();
+            Passengers.Install();
             Hud.Install(go, Context);
             DebugTools.Install();
             Screens.Configure(new GameObject("FsmConfigurator").AddComponent<FsmConfigurator>());

@@ -20,3 +20,4 @@ namespace VehicleDynamics.Constructionmachine.Base { }
 namespace SmokyData { }
 namespace Traffic.scripts { }
 namespace VehicleDynamics.AGX.Signals { }
+namespace TellaDor.Modules { }

@@ -33,6 +33,7 @@ namespace TellaDor.Services.Orchestrator
         {
             var order = new List<Type> { typeof(SceneryService.ISceneryService), typeof(TellaDor.Services.Algoryx.IAlgoryxCollisionsService), typeof(IVehicleService),
                 typeof(EnvironmentService.IEnvironmentService), typeof(IPhysicEnvironmentService), typeof(ITrafficService) };
+            if (!SimMode.IsReplayMode()) order.Add(typeof(Passengers.IPassengersService));
             if (!SimMode.IsReplayMode() && !SimMode.IsTrainingManagerMode())
             {
                 order.Add(typeof(IDataBusService));
@@ -43,12 +44,19 @@ namespace TellaDor.Services.Orchestrator
             }
             order.Add(typeof(Infraction.IInfractionService));
             order.Add(typeof(ITrainingManagerSceneService));
+            // The minimap, with the machine's icon, before the HUD's panel that shows it
+            if (!SimMode.IsReplayMode() && !SimMode.IsTrainingManagerMode())
+            {
+                order.Add(typeof(IMiniMapService));
+            }
             // The HUD shows the machine's panels from the telemetry
             if (!SimMode.IsTrainingManagerMode())
             {
                 order.Add(typeof(IGUIService));
             }
             order.Add(typeof(IAWSCameraService));
+            // The vegetation is drawn for the cameras that the camera service made
+            order.Add(typeof(IVegetationService));
             // The spawner places the machine at the scenery's spawn point, with its popups, and starts its physics
             if (!SimMode.IsReplayMode() && !SimMode.IsTrainingManagerMode())
             {
