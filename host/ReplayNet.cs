@@ -147,6 +147,7 @@ namespace Host
         /// <summary>The scenery's objects that the network spawns and the replay records, in the exercise's scene.</summary>
         public static void Scenery()
         {
+            new GameObject("ExcavatorBusLog").AddComponent<ExcavatorBusLog>();
             var truck = SceneObject("ParkedTruck", TruckId, new Vector3(-10f, 0f, 20f));
             Variants(truck);
             truck.GetComponent<PlateDescriptor>().TransformPivots[0].ObjectPositionY = 2;
@@ -193,4 +194,37 @@ namespace Host
             return go;
         }
     }
+
+    /// <summary>
+    /// Logs once a simulated second the backhoe excavator's values that its bus writers publish (ExcavatorWriter,
+    /// ExcavatorBackhoeWriter), read back through the telemetry; a machine without that excavator logs nothing.
+    /// </summary>
+    public class ExcavatorBusLog : MonoBehaviour
+    {
+        static readonly TellaDor.Services.Telemetry.TelemetryId[] Ids =
+        {
+            TellaDor.Services.Telemetry.TelemetryId.BLSwingPosition, TellaDor.Services.Telemetry.TelemetryId.BLBoomPosition,
+            TellaDor.Services.Telemetry.TelemetryId.BLStickPosition, TellaDor.Services.Telemetry.TelemetryId.BLBucketPosition,
+            TellaDor.Services.Telemetry.TelemetryId.AguilonMode, TellaDor.Services.Telemetry.TelemetryId.SwingBlocked,
+            TellaDor.Services.Telemetry.TelemetryId.InputsBlocked, TellaDor.Services.Telemetry.TelemetryId.BucketLocked,
+            TellaDor.Services.Telemetry.TelemetryId.IsoSaeMode
+        };
+
+        int second;
+
+        void Update()
+        {
+            if (Mathf.FloorToInt(Time.time) <= second || Boot.Context == null || Boot.Context.Container.TryResolve<IOrchestrator>()?.OrchestratorReady != true)
+                return;
+            second = Mathf.FloorToInt(Time.time);
+            var telemetry = Boot.Context.Container.Resolve<TellaDor.Services.Telemetry.ITelemetryService>();
+            var values = new List<string>();
+            foreach (var id in Ids)
+                if (telemetry.TryGetValue(id, out float value))
+                    values.Add(id.Header + " " + value.ToString("0.##", System.Globalization.CultureInfo.InvariantCulture));
+            if (values.Count > 0)
+                Debug.Log("Excavator bus at " + second + " s: " + string.Join(", ", values));
+        }
+    }
+
 }

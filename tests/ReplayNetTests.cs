@@ -12,7 +12,8 @@ using Xunit;
 
 // Groups 47 (the recorders and players of the graphics' variants, crossing entities, particles, the user vehicle's
 // parts, the forklift), 48 (the sync behaviours), 28 (the replay's infraction service): one session of the dumper
-// recorded in the simulation mode, with what its scene holds, and played back in the Replay mode.
+// recorded in the simulation mode, with what its scene holds, and played back in the Replay mode; 45 (the excavator's
+// bus writers).
 public class ReplayNetTests
 {
     static string ReplayMode => Path.Combine(Application.dataPath, "Replay.xml");
@@ -225,6 +226,23 @@ public class ReplayNetTests
             Assert.False(dust.emission.enabled);
         }
         finally { Host.Replay.Stop(); }
+    }
+
+    // Group 45: the backhoe loader's excavator, worked from the back seat (data/Backhoe.txt: swing and boom down from
+    // 7 s), is published by its bus writers, and read back through the telemetry.
+    [Fact]
+    public void TheBackhoesExcavatorIsWrittenOnTheLiveBus()
+    {
+        using (var log = new LogCapture())
+        {
+            Host.Boot.Start(Host.Boot.LoadExercise(Path.Combine(Application.dataPath, "Exercise_JCB_3CX.xml")));
+            Run(8.5f, Input("Backhoe.txt"));
+            Assert.Contains(log.Lines, l => l.StartsWith("LiveDataBusService") && l.Contains("ExcavatorBackhoeWriter, ExcavatorWriter"));
+            var telemetry = Host.Boot.Context.Container.Resolve<TellaDor.Services.Telemetry.ITelemetryService>();
+            Assert.True(telemetry.TryGetValue(TellaDor.Services.Telemetry.TelemetryId.BLSwingPosition, out float swing) && swing > 0f);
+            Assert.True(telemetry.TryGetValue(TellaDor.Services.Telemetry.TelemetryId.BLBoomPosition, out float boom) && boom < 0.5f);
+            Assert.True(telemetry.TryGetValue(TellaDor.Services.Telemetry.TelemetryId.InputsBlocked, out float blocked) && blocked == 0f);
+        }
     }
 
     // The forklift's front: the recorder writes its parts' poses in the frames they moved, the player puts them back.
