@@ -257,6 +257,9 @@ public class ReplayNetTests
         Assert.Equal(0f, nail.position.y, 3);
         playback.Play(9);
         Assert.Equal(1.5f, nail.position.y, 3);
+        // The world as it was: the two forklifts go
+        foreach (var forklift in Object.FindObjectsOfType<VehicleDynamics.Descriptors.Algoryx.AGXFrontForkPartsDescriptor>())
+            Object.DestroyImmediate(forklift.gameObject);
     }
 
     // The deformable terrain's particles in the replay: each particle's compressed move and the corrections of whole
