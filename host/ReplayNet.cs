@@ -13,7 +13,7 @@ namespace Host
     /// lights, cab's glass, skin, optional parts and particles; the forklift's front, the dozer's blade dust and the
     /// wheel loader's arm and load-weight lights; and the scenery's objects on the network and in the replay: a
     /// parked truck (plates, wheels, cargo, dust), a cyclist, a pedestrian crossing the road, a road sign of the
-    /// training manager's and a bucket of material.
+    /// training manager's and a bucket of material; and the log of what the backhoe excavator's bus writers publish.
     /// </summary>
     public static class ReplayNet
     {
