@@ -17,6 +17,9 @@ namespace TellaDor.SimulatorModes.Replay { }
 namespace TellaDor.Services.SceneryService { }
 namespace TellaDor.Services.Cargo { }
 namespace VehicleDynamics.Constructionmachine.Base { }
+namespace SmokyData { }
+namespace Traffic.scripts { }
+namespace VehicleDynamics.AGX.Signals { }
 namespace TellaDor.Modules { }
 namespace TellaDor.Pools { }
 namespace TellaDor.Pools.Particles { }

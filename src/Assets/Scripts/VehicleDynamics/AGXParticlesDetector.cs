@@ -10,9 +10,12 @@ public class AGXParticlesDetector : MonoBehaviour
         IsDetecting = true;
     }
 
-    /// <summary>The deformable terrain whose particles it detects: it starts detecting them.</summary>
-    public void SetDeformableTerrain(AGXUnity.Model.DeformableTerrain deformableTerrain)
+    /// <summary>The terrain whose particles it detects.</summary>
+    public AGXUnity.Model.DeformableTerrain Terrain { get; private set; }
+
+    public void SetDeformableTerrain(AGXUnity.Model.DeformableTerrain terrain)
     {
+        Terrain = terrain;
         InitParticlesDetector();
     }
 }
