@@ -135,7 +135,7 @@ public class AGXAssetTMStep : BaseTrainingManagerStep
         {
             if (!instantiated.Contains(d.gameObject))
             {
-                CreatorTemplates.Instantiate(d.gameObject, SimulatorModes.Mode.Simulation);
+                CreatorTemplates.Instantiate(d.gameObject, TellaDor.SimulatorModes.Mode.Simulation);
                 instantiated.Add(d.gameObject);
             }
         }

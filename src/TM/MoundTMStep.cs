@@ -34,7 +34,7 @@ public class MoundTMStep : BaseTrainingManagerStep
 
     private void OnAssetSpawned(GameObject spawned, TrainingManager.TMAsset asset)
     {
-        TerrainData terrainData = Instantiate(TmService.Prefabs.SmallMoundTerrainData);
+        TerrainData terrainData = Object.Instantiate(TmService.Prefabs.SmallMoundTerrainData);
 
         spawned.name = asset.Name;
         spawned.transform.position = asset.Position;

@@ -6,12 +6,9 @@ namespace TrainingManager
 {
     /// <summary>An asset that the author placed in the exercise: its prefab, where it stands and the scripts it carries.</summary>
     [System.Serializable]
-    public class TMAsset
+    public class TMAsset : TMItem
     {
-        [XmlAttribute("name")] public string Name { get; set; }
         [XmlAttribute("prefab")] public string Prefab { get; set; }
-        public Vector3 Position { get; set; }
-        public Vector3 Angle { get; set; }
         public Vector3 Size { get; set; } = Vector3.one;
         [XmlAttribute("enabled")] public bool Enabled { get; set; } = true;
         [XmlAttribute("visible")] public bool Visible { get; set; } = true;

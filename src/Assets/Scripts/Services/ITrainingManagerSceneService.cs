@@ -14,6 +14,9 @@ namespace TellaDor.Services
         /// <summary>The ditches and pipelines that the exercise's assets hold.</summary>
         List<IDitch> Ditches { get; }
 
+        /// <summary>The assets that the steps copy for the exercise's items.</summary>
+        TrainingManagerPrefabs Prefabs { get; }
+
         /// <summary>Registers an object whose scripts run in the exercise.</summary>
         void AddSmartObject(MojoSharp.SmartObjects.SmartObject smartObject);
 

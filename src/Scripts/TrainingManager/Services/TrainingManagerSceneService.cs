@@ -25,6 +25,7 @@ namespace TellaDor.Services.TrainingManager
         [Inject] private IOrchestrator orchestrator;
         [Inject] private List<BaseTrainingManagerStep> steps;
         [InjectOptional] private IIsInsideTriggerHelper isInsideTriggerHelper;
+        [InjectOptional] private TrainingManagerPrefabs prefabs;
 
         private IExerciseConfiguration exercise;
         private readonly List<BaseTrainingManagerStep> activeSteps = new List<BaseTrainingManagerStep>();
@@ -42,6 +43,7 @@ namespace TellaDor.Services.TrainingManager
         public string ParsingErrors { get; set; } = string.Empty;
         public List<IDitch> Ditches { get; } = new List<IDitch>();
         public MojoManager MojoManager { get; private set; }
+        public TrainingManagerPrefabs Prefabs => prefabs;
 
         public void InitializeInScene(IExerciseConfiguration exerciseConfiguration)
         {

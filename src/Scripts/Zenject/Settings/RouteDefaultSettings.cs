@@ -1,9 +1,7 @@
 using TellaDor.Configuration;
 using TellaDor.Services;
-using NetMsgId = Sockets.NetMessageTypes.NetMessageType;
 using RouteCreator;
 using System;
-using Sockets.FreeRoutes;
 using UnityEngine;
 using Zenject;
 using AssetType = RouteCreator.AssetType;
@@ -33,8 +31,8 @@ public class RouteDefaultSettings
     {
         get
         {
-            configuration.TryGetValue("Configuration_TMBaseProduct", out var tMBaseProduct);
-            configuration.TryGetValue("Configuration_Country", out var countryConfiguration);
+            configuration.TryGetValue("Configuration_TMBaseProduct", out string tMBaseProduct);
+            configuration.TryGetValue("Configuration_Country", out string countryConfiguration);
 
             TellaDor.Configuration.ProductModelFromFile.Load(tMBaseProduct, countryConfiguration).ProductConfigParameters
                 .TryGetValue("Product_Root", out var productRoot);

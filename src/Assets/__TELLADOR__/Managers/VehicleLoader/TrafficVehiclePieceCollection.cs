@@ -14,5 +14,6 @@ namespace VehicleFactory
         public VehiclePiece RootPrefab => rootPrefab;
         public VehiclePiece PhysicsPrefab => physicsPrefab;
         public VehiclePiece Model3DPrefab => model3DPrefab;
+        public TrafficVehicleInfo.Id Id => (TrafficVehicleInfo.Id)id;
     }
 }

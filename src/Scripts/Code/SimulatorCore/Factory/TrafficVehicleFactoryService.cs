@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using TellaDor.Configuration;
 using TellaDor.Services;
 using UnityEngine;
@@ -22,6 +23,10 @@ namespace VehicleFactory
             _gameObjectCreationService = gameObjectCreationService;
             _container = container;
         }
+
+        /// <summary>The traffic vehicles that the scenery's traffic setting gives pieces for.</summary>
+        public List<TrafficVehiclePieceCollection> trafficVehicles =>
+            _configuration.GetSetting<TrafficSetting>()?.Vehicles ?? new List<TrafficVehiclePieceCollection>();
 
         public void Create(TrafficVehicleInfo.Id id, Action<GameObject> onCreated)
         {

@@ -1,12 +1,8 @@
 using System.Collections.Generic;
-using data_measures_sender;
 using RouteCreator;
 using TellaDor.Services;
 using TellaDor.Services.Network.Messages;
-using Sockets.FreeRoutes;
-using Sockets.NetMessageTypes;
 using UnityEngine;
-using Utils;
 using Zenject;
 
 
@@ -30,7 +26,7 @@ public class PICircuitLinesSync : MonoBehaviour
 
     private void SendRequestMessage()
     {
-        networkMessageService.ClientSendMessageToServer(NetMessageType.CIRCUITLINES_REQUEST_PIECES, new TellaDor.Services.Network.Messages.EmptyNetMessage());
+        networkMessageService.ClientSendMessageToServer(NetMessageType.PIECES_CIRCUITLINES_REQUEST, new TellaDor.Services.Network.Messages.EmptyNetMessage());
     }
 
     void SubscribeToMessages()

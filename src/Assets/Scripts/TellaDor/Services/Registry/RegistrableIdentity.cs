@@ -13,6 +13,8 @@ namespace TellaDor.Services.Registry
 
         public int instanceID;
         public List<RegistryType> registryTypes = new List<RegistryType>();
+        /// <summary>The id of the prefab that the object comes from, which stays the same across sessions.</summary>
+        public string GUID;
 
         public int InstanceID
         {

@@ -1,0 +1,15 @@
+namespace RouteCreator
+{
+    /// <summary>What the route's options panel edits of a route, and its edit and delete buttons.</summary>
+    public interface IRouteEditor
+    {
+        string Name { get; set; }
+        int[] VehicleType { get; set; }
+        int LoopType { get; set; }
+        float Speed { get; set; }
+        int Amount { get; set; }
+        float Frecuency { get; set; }
+        void Edit();
+        void Delete();
+    }
+}

@@ -1,0 +1,26 @@
+using System.Collections.Generic;
+using TrainingManager;
+using UnityEngine;
+
+namespace TellaDor.Services.TrainingManager
+{
+    /// <summary>The assets of the exercise in the training manager's editor (and its indications, ditches, pipes and mounds).</summary>
+    public class TrainingManagerEditorAssetsManager : TrainingManagerEditorItemsManager<TMAsset>, IAssetManagerContainer
+    {
+        public TrainingManagerEditorAssetsManager(List<TMAsset> assets) : base(assets) { }
+
+        public int AddOrModify(string prefab, string guid, Vector3 position, Vector3 angle, Vector3 size)
+        {
+            TMAsset asset = AddOrModify(prefab, position, angle);
+            asset.Prefab = prefab;
+            asset.Size = size;
+            return asset.Id;
+        }
+
+        /// <summary>Whether the asset is built as an AGX body when the exercise runs.</summary>
+        public void SetAgxPhysicsAttribute(TMAsset asset, bool agxPhysics)
+        {
+            asset.AgxPhysics = agxPhysics;
+        }
+    }
+}

@@ -1,0 +1,46 @@
+using Zenject;
+
+namespace TellaDor.Services.TrainingManager
+{
+    /// <summary>
+    /// The training manager's editor of the exercise that the session opens (the context's exercise): the keepers of its
+    /// items work on the exercise's lists, so that what the editor places is what the exercise holds.
+    /// </summary>
+    public class TrainingManagerEditorGlobalService : ITrainingManagerEditorGlobalService
+    {
+        [Inject] private IContextService context;
+
+        private ExerciseTemplate exercise;
+        private TrainingManagerEditorAssetsManager assets;
+        private TrainingManagerEditorLogSimAssetsManager logSimAssets;
+        private TrainingManagerEditorSpawnPointsManager spawnPoints;
+        private TrainingManagerEditorTriggersManager triggers;
+        private TrainingManagerEditorPalletsManager pallets;
+
+        public ExerciseTemplate Exercise
+        {
+            get
+            {
+                var current = (ExerciseTemplate)context.CurrentExerciseConfiguration.ExerciseTemplate;
+                if (current != exercise)
+                {
+                    exercise = current;
+                    assets = new TrainingManagerEditorAssetsManager(exercise.TrainingManagerExercise.Assets);
+                    logSimAssets = new TrainingManagerEditorLogSimAssetsManager(exercise.TrainingManagerExercise.LogSimAssets);
+                    spawnPoints = new TrainingManagerEditorSpawnPointsManager(exercise.TrainingManagerExercise.SpawnPoints);
+                    triggers = new TrainingManagerEditorTriggersManager(exercise.TrainingManagerExercise.Triggers);
+                    pallets = new TrainingManagerEditorPalletsManager(exercise.TrainingManagerExercise.Pallets);
+                }
+                return exercise;
+            }
+        }
+
+        public TrainingManagerEditorAssetsManager TMAssetsManager => Exercise != null ? assets : null;
+        public TrainingManagerEditorLogSimAssetsManager TMLogSimAssetsManager => Exercise != null ? logSimAssets : null;
+        public TrainingManagerEditorSpawnPointsManager TMSpawnPointsManager => Exercise != null ? spawnPoints : null;
+        public TrainingManagerEditorTriggersManager TMTriggersManager => Exercise != null ? triggers : null;
+        public TrainingManagerEditorPalletsManager TMPalletsManager => Exercise != null ? pallets : null;
+
+        public RouteCreatorManager TMRouteCreatorManager { get; set; }
+    }
+}

@@ -1,0 +1,21 @@
+using System.Collections.Generic;
+using TrainingManager;
+using UnityEngine;
+
+namespace TellaDor.Services.TrainingManager
+{
+    /// <summary>The logistics product's assets of the exercise in the training manager's editor.</summary>
+    public class TrainingManagerEditorLogSimAssetsManager : TrainingManagerEditorItemsManager<TMLogSimAsset>, IAssetManagerContainer
+    {
+        public TrainingManagerEditorLogSimAssetsManager(List<TMLogSimAsset> assets) : base(assets) { }
+
+        public int AddOrModify(string prefab, string guid, Vector3 position, Vector3 angle, Vector3 size)
+        {
+            TMLogSimAsset asset = AddOrModify(prefab, position, angle);
+            asset.Prefab = prefab;
+            asset.Guid = guid;
+            asset.Size = size;
+            return asset.Id;
+        }
+    }
+}

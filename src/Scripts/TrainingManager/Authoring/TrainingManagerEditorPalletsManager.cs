@@ -1,0 +1,21 @@
+using System.Collections.Generic;
+using TrainingManager;
+using UnityEngine;
+
+namespace TellaDor.Services.TrainingManager
+{
+    /// <summary>The pallets of the exercise in the training manager's editor.</summary>
+    public class TrainingManagerEditorPalletsManager : TrainingManagerEditorItemsManager<TMPallet>
+    {
+        public TrainingManagerEditorPalletsManager(List<TMPallet> pallets) : base(pallets) { }
+
+        public int AddOrModify(string prefab, Vector3 position, Vector3 angle, bool enabled, int cargo)
+        {
+            TMPallet pallet = AddOrModify(prefab, position, angle);
+            pallet.Prefab = prefab;
+            pallet.Enabled = enabled;
+            pallet.Cargo = cargo;
+            return pallet.Id;
+        }
+    }
+}
