@@ -75,6 +75,7 @@ namespace Host
             new GameObject("TelemetryLog").AddComponent<TelemetryLog>();
             Context.Installers.Add(go.AddComponent<ReplayInstaller>());
             Context.Installers.Add(go.AddComponent<TrainingManagerInstaller>());
+            if (TrainingManagerRun.Mode != null) TrainingManagerEditor.Install(go, Context);
             Context.Installers.Add(Cameras.Installer(go));
             Infractions.Install(go, Context);
             Scenery.Install(go, Context);

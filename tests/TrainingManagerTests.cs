@@ -1,3 +1,4 @@
+using System.Linq;
 using MojoSharp.Compilator;
 using MojoSharp.Context;
 using MojoSharp.Machine;
@@ -64,7 +65,7 @@ public class TrainingManagerTests
                 Assert.True(log.Has("Plugin ITMLoaderPlugin (5/6)"));
                 Assert.True(Host.Boot.Context.Container.Resolve<IOrchestrator>().OrchestratorReady);
                 var tm = Host.Boot.Context.Container.Resolve<TrainingManagerSceneService>();
-                Assert.Equal(3, tm.MojoManager.Context.getSceneObjects.Count);
+                Assert.Equal(5, tm.MojoManager.Context.getSceneObjects.Count);
                 Assert.True(((SmartTrigger)tm.MojoManager.Context.GetSmartObject("WarningZone")).Inside);
                 Assert.True(log.Has("Playing audio warning"));
                 RunUntil(() => !GameObject.Find("Cone"));
@@ -90,7 +91,7 @@ public class TrainingManagerTests
                 Scripts = { new TrainingManager.TMScript { MethodName = "Start", FileName = "Broken.txt" },
                             new TrainingManager.TMScript { MethodName = "OnEnter", FileName = "WarningZone.txt" } }
             });
-            Host.Boot.Context.Container.Resolve<BaseTrainingManagerStep>().InitializeInScene(new TellaDor.ExerciseConfiguration(template));
+            Host.Boot.Context.Container.ResolveAll<BaseTrainingManagerStep>().OfType<AssetTMStep>().Single().InitializeInScene(new TellaDor.ExerciseConfiguration(template));
 
             var gate = ((TrainingManagerSceneService)tm).MojoManager.Context.GetSmartObject("Gate");
             Assert.Equal(new Vector3(5, 0, 7), gate.transform.position);

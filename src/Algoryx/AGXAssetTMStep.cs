@@ -82,6 +82,7 @@ public class AGXAssetTMStep : BaseTrainingManagerStep
         spawned.SetActive(asset.Enabled);
         var spawnedSmartObject = container.InstantiateComponent<SmartAsset>(spawned);
         spawnedSmartObject.ParentObject = spawned;
+        LoadScripts(spawnedSmartObject, asset.Scripts);
         TmService.AddSmartObject(spawnedSmartObject);
         PrepareAGXAsset(asset, spawned);
         InstantiateDescriptors(spawned);
