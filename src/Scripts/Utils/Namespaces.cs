@@ -17,3 +17,9 @@ namespace TellaDor.SimulatorModes.Replay { }
 namespace TellaDor.Services.SceneryService { }
 namespace TellaDor.Services.Cargo { }
 namespace VehicleDynamics.Constructionmachine.Base { }
+namespace SimuSim.Scripts { }
+namespace SimuSim.Vehicles { }
+namespace TellaDor.Classes.Json { }
+namespace TellaDor.SimLogic { }
+namespace TellaDor.UI.Mirrors.Paint { }
+namespace Telco.Fx { }
