@@ -13,7 +13,7 @@ public static class TransformUtils
     }
 
     /// <summary>Hangs the child under the parent, keeping where it is in the world.</summary>
-    public static void AddChild(Transform parent, Transform child)
+    public static void AddChild(this Transform parent, Transform child)
     {
         child.SetParent(parent, true);
     }
