@@ -23,3 +23,6 @@ namespace TellaDor.Classes.Json { }
 namespace TellaDor.SimLogic { }
 namespace TellaDor.UI.Mirrors.Paint { }
 namespace Telco.Fx { }
+namespace Sockets.FreeRoutes { }
+namespace Sockets.NetMessageTypes { }
+namespace data_measures_sender { }

@@ -2,6 +2,7 @@ using TellaDor.Configuration;
 using TellaDor.Services;
 using RouteCreator;
 using System;
+using Sockets.FreeRoutes;
 using UnityEngine;
 using Zenject;
 using AssetType = RouteCreator.AssetType;

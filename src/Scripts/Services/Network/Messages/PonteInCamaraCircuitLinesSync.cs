@@ -1,7 +1,10 @@
 using System.Collections.Generic;
+using data_measures_sender;
 using RouteCreator;
 using TellaDor.Services;
 using TellaDor.Services.Network.Messages;
+using Sockets.FreeRoutes;
+using Sockets.NetMessageTypes;
 using UnityEngine;
 using Zenject;
 
