@@ -23,7 +23,8 @@ namespace Host
         {
             if (Mathf.FloorToInt(Time.time) <= second || Boot.Context == null || Boot.Context.Container.TryResolve<IOrchestrator>()?.OrchestratorReady != true)
                 return;
-            var telemetry = Boot.Context.Container.Resolve<ITelemetryService>();
+            var telemetry = Boot.Context.Container.TryResolve<ITelemetryService>();
+            if (telemetry == null) return; // a scene with no telemetry (the Training manager mode)
             second = Mathf.FloorToInt(Time.time);
             var values = new List<string>();
             foreach (var id in Ids)
