@@ -26,3 +26,4 @@ namespace Telco.Fx { }
 namespace Sockets.FreeRoutes { }
 namespace Sockets.NetMessageTypes { }
 namespace data_measures_sender { }
+namespace TellaDor.Modules { }

@@ -9,19 +9,20 @@ using Zenject;
 /// <summary>
 /// Binds, for the exercise scene's context, the trainee's machine: the user vehicle factory that builds it from the
 /// vehicle database's piece collections, and the vehicle service that has it built, starts it and places it; the
-/// factories of its pieces made after the spawn, the controller of its lights and the hub its breakdowns are given.
+/// factories of its pieces made after the spawn, the controller of its lights, the hub its breakdowns are given and its rearview mirrors.
 /// </summary>
 public class VehicleServicesInstaller : SMKMonoInstaller
 {
     public override void InstallBindings()
     {
-        Container.BindIFactory<int, Action<IUserVehicle>, IUserVehicle>().FromFactory<AlgoryxUserVehicleFactory>();
+        Container.BindIFactory<int, Action<IUserVehicle>, IUserVehicle>().FromFactory<UserVehicleFactory>();
         Container.BindInterfacesTo<VehicleService>().AsSingle();
         Container.Bind<ISpawnPointService>().To<SpawnPointService>().AsSingle();
         Container.BindInterfacesTo<VehicleSpawnerService>().AsSingle();
         Container.BindInterfacesAndSelfTo<AlgoryxCollisionsService>().AsSingle();
         Container.BindInterfacesTo<CargoCollisionPlugin>().AsSingle();
         Container.Bind<VehiclesHub>().AsSingle();
+        Container.Bind<IRearviewService>().To<RearviewService>().AsSingle();
         Container.Bind<IVehicleFactoryService>().To<VehicleFactoryService>().AsSingle();
         Container.BindInterfacesAndSelfTo<VehicleLightsController>().FromComponentInNewPrefabResource("VehicleLightsController").AsSingle().NonLazy();
     }
