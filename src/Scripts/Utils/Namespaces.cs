@@ -20,6 +20,15 @@ namespace VehicleDynamics.Constructionmachine.Base { }
 namespace SmokyData { }
 namespace Traffic.scripts { }
 namespace VehicleDynamics.AGX.Signals { }
+namespace SimuSim.Scripts { }
+namespace SimuSim.Vehicles { }
+namespace TellaDor.Classes.Json { }
+namespace TellaDor.SimLogic { }
+namespace TellaDor.UI.Mirrors.Paint { }
+namespace Telco.Fx { }
+namespace Sockets.FreeRoutes { }
+namespace Sockets.NetMessageTypes { }
+namespace data_measures_sender { }
 namespace TellaDor.Modules { }
 namespace TellaDor.Pools { }
 namespace TellaDor.Pools.Particles { }

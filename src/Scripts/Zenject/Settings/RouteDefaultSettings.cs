@@ -1,6 +1,5 @@
 using TellaDor.Configuration;
 using TellaDor.Services;
-using NetMsgId = Sockets.NetMessageTypes.NetMessageType;
 using RouteCreator;
 using System;
 using Sockets.FreeRoutes;
@@ -33,8 +32,8 @@ public class RouteDefaultSettings
     {
         get
         {
-            configuration.TryGetValue("Configuration_TMBaseProduct", out var tMBaseProduct);
-            configuration.TryGetValue("Configuration_Country", out var countryConfiguration);
+            configuration.TryGetValue("Configuration_TMBaseProduct", out string tMBaseProduct);
+            configuration.TryGetValue("Configuration_Country", out string countryConfiguration);
 
             TellaDor.Configuration.ProductModelFromFile.Load(tMBaseProduct, countryConfiguration).ProductConfigParameters
                 .TryGetValue("Product_Root", out var productRoot);
