@@ -38,6 +38,7 @@ namespace Host
         public class NetLog : MonoBehaviour
         {
             int second;
+            int messages;
 
             void Update()
             {
@@ -47,8 +48,10 @@ namespace Host
                 second = Mathf.FloorToInt(Time.time);
                 var parts = GetComponents<NetworkTransformChild>().Where(c => c.target).Select(c => c.target.name).ToList();
                 var syncs = GetComponents<NetAuthorityBehaviour>().Select(s => s.GetType().Name);
-                Debug.Log(string.Format(CultureInfo.InvariantCulture, "Net at {0:F0} s: machine netId {1} sent at {2} with {3} parts' poses ({4}); syncs {5}",
-                    Time.time, identity.netId, Format(GetComponent<NetworkTransform>()?.lastSentPosition ?? default), parts.Count, string.Join(", ", parts), string.Join(", ", syncs)));
+                NetworkServer.GetStatsOut(out int sent, out _, out _, out _);
+                Debug.Log(string.Format(CultureInfo.InvariantCulture, "Net at {0:F0} s: machine netId {1} sent at {2} with {3} parts' poses ({4}); syncs {5}; {6} commands and RPCs in the last second",
+                    Time.time, identity.netId, Format(GetComponent<NetworkTransform>()?.lastSentPosition ?? default), parts.Count, string.Join(", ", parts), string.Join(", ", syncs), sent - messages));
+                messages = sent;
             }
 
             static string Format(Vector3 v) => string.Format(CultureInfo.InvariantCulture, "({0:F2}, {1:F2}, {2:F2})", v.x, v.y, v.z);

@@ -20,6 +20,7 @@ namespace Host
             if (args.Length > 2 && Screens.IsLogin(args[2])) Screens.Start(args[2]);
             else if (args.Length > 2 && Replay.IsReplay(args[2])) Replay.Play(args[2]);
             else if (args.Length > 2 && Boot.IsExercise(args[2])) Boot.Start(Boot.LoadExercise(args[2]));
+            else if (args.Length > 2 && DebugMode.IsDebug(args[2])) Replay.Play(args[2]);
             else if (args.Length > 2) TrainingManagerRun.Start(args[2]);
             else Boot.Start();
             int frames = Mathf.CeilToInt(seconds / FrameStep);

@@ -38,6 +38,7 @@ namespace UnityEngine.Networking
             connectionToClient = localConnection;
             foreach (var behaviour in GetComponents<NetworkBehaviour>())
             {
+                NetworkWeaver.Weave(behaviour.GetType());
                 behaviour.OnStartServer();
                 if (isClient) { behaviour.PreStartClient(); behaviour.OnStartClient(); }
                 behaviour.OnStartAuthority();

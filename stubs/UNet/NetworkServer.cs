@@ -70,6 +70,17 @@ namespace UnityEngine.Networking
 
         public static GameObject FindLocalObject(NetworkInstanceId netId) => spawned.TryGetValue(netId, out var identity) && identity ? identity.gameObject : null;
 
+        static int messagesOut;
+
+        internal static void CountMessage() => messagesOut++;
+
+        /// <summary>What the server has sent: the messages (the commands and RPCs that the host runs), none buffered.</summary>
+        public static void GetStatsOut(out int numMsgs, out int numBufferedMsgs, out int numBytes, out int lastBufferedPerSecond)
+        {
+            numMsgs = messagesOut;
+            numBufferedMsgs = numBytes = lastBufferedPerSecond = 0;
+        }
+
         public static void SetClientReady(NetworkConnection conn) => conn.isReady = true;
 
         internal static void Forget(NetworkIdentity identity) => spawned.Remove(identity.netId);

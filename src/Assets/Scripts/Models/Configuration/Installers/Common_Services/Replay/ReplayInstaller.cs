@@ -9,7 +9,7 @@ using Zenject;
 
 /// <summary>
 /// Binds the replay for the exercise scene's context, by the scene's simulator mode: in the simulation mode the record
-/// service, in the replay mode the scene replay service (each from its prefab), each initialized by the
+/// service (a test scene records as it does), in the replay mode the scene replay service (each from its prefab), each initialized by the
 /// services loader right after the vehicle service; in every mode the handler of the replay's errors.
 /// </summary>
 public class ReplayInstaller : SMKMonoInstaller
@@ -22,7 +22,7 @@ public class ReplayInstaller : SMKMonoInstaller
         Container.Bind<IErrorHandler>().To<ErrorHandler>().AsSingle();
 
         ISimulatorModes simMode = Container.Resolve<ISimulatorModes>();
-        if (simMode.IsSimulationMode())
+        if (simMode.IsSimulationMode() || simMode.IsTestSceneMode())
         {
             // Created with the scene, so that it sees the network's second step and the spawns of the exercise
             Container.BindInterfacesTo<RecordService>().FromComponentInNewPrefabResource(RecordServicePrefab).AsSingle().NonLazy();
