@@ -34,6 +34,10 @@ namespace Host
             physics.AddComponent<NetLog>();
         }
 
+        /// <summary>The exercise scene's network physics manager (the AGX one): the machines that another station drives follow the network here.</summary>
+        public static void PhysicsManager(GameObject scene) =>
+            new GameObject("NetworkPhysicsManager").AddComponent<AlgoryxNetworkPhysicsManager>().transform.SetParent(scene.transform, false);
+
         /// <summary>Logs once a simulated second what the machine's network object sends: its pose and its parts' poses.</summary>
         public class NetLog : MonoBehaviour
         {

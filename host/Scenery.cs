@@ -111,6 +111,7 @@ namespace Host
             vegetation.PersistentVegetationStorage = system.AddComponent<AwesomeTechnologies.Vegetation.PersistentStorage.PersistentVegetationStorage>();
             manager.AddComponent<AwesomeTechnologies.VegetationStudio.VegetationStudioManager>().VegetationSystemList.Add(vegetation);
             new GameObject("VegetationLog").AddComponent<VegetationLog>().transform.SetParent(terrain.transform, false);
+            Network.PhysicsManager(terrain);
             return terrain;
         }
 

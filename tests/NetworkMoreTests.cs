@@ -49,4 +49,18 @@ public class NetworkMoreTests
             finally { Host.Replay.Stop(); }
         }
     }
+
+    [Fact]
+    public void TheNetworkPhysicsManagerLeavesTheMachineThatTheHostDrivesToItsOwnPhysics()
+    {
+        using (var log = new LogCapture())
+        {
+            Host.Boot.Start();
+            EngineLoop.Run(2f, Host.Program.FrameStep);
+            var manager = Object.FindObjectOfType<AlgoryxNetworkPhysicsManager>();
+            Assert.Equal("Quarry", manager.gameObject.scene.name);
+            Assert.True(log.Has("Physics Enabled: True"));
+            Assert.False(log.Has("follows the network: its physics is off here"));
+        }
+    }
 }

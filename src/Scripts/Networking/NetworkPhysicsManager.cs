@@ -10,6 +10,11 @@ public class NetworkPhysicsManager : MonoBehaviour
 {
     private readonly HashSet<NetworkIdentity> configured = new HashSet<NetworkIdentity>();
 
+    private void Start()
+    {
+        Debug.Log("[NetworkPhysicsManager] " + GetType().Name + " in " + gameObject.scene.name + ": the physics of the networked objects that another station drives goes off here");
+    }
+
     private void Update()
     {
         foreach (NetworkIdentity identity in FindObjectsOfType<NetworkIdentity>())
