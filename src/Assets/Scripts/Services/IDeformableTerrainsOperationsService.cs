@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using TellaDor.Services.DeformableTerrains;
 
 namespace TellaDor.Services
@@ -7,6 +8,11 @@ namespace TellaDor.Services
     public interface IDeformableTerrainsOperationsService : ISceneService
     {
         ISceneryCargoManager GetSceneryCargoManager();
+
+        List<AGXUnity.Model.DeformableTerrain> GetDeformableTerrains();
+
+        /// <summary>The load of the trainee's machine.</summary>
+        VehicleDynamics.ILoadManager GetUserLoadManager();
 
         /// <summary>Takes away all the soil particles of the deformable terrains.</summary>
         void ClearAllParticlesFromDeformableTerrain();
@@ -39,9 +45,9 @@ namespace TellaDor.Services
 
         void ParticlesPause(bool enable);
 
-        void RegisterTerrain(DeformableTerrain terrain);
+        void RegisterTerrain(AGXUnity.Model.DeformableTerrain terrain);
 
-        void UnregisterTerrain(DeformableTerrain terrain);
+        void UnregisterTerrain(AGXUnity.Model.DeformableTerrain terrain);
 
         void RegisterTerrainModifier(TerrainModifier modifier);
 
