@@ -232,9 +232,9 @@ namespace Host
             }
         }
 
-        static Cargo.Settings BucketCargo(Vector3 middle) => new Cargo.Settings
+        static VehicleDynamics.Cargo.Settings BucketCargo(Vector3 middle) => new VehicleDynamics.Cargo.Settings
         {
-            hasCargo = true, type = Cargo.Type.Bucket, payload = 1500f, middle = middle,
+            hasCargo = true, type = VehicleDynamics.Cargo.Type.Bucket, payload = 1500f, middle = middle,
             width = new Vector2(-1f, 1f), height = new Vector2(0f, 0.8f), length = new Vector2(-0.5f, 0.5f),
         };
 
