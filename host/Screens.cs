@@ -1,7 +1,8 @@
 // The screens' flow, an option of the host (a login file as its third argument): the simulator FSM waits in its Login
 // state while the login FSM shows the CIP login screen through the GUI service; the login file types the trainee's
-// CIP into its field and presses its accept button; the CIP login sends its FSM event, the menu is chosen
-// (SelectConfirmMenuAction: free practice) and the simulator FSM goes on to the session and the exercise as without it.
+// CIP into its field and presses its accept button; the CIP login sends its FSM event, then the CPF screen; the menu is
+// chosen (SelectConfirmMenuAction: free practice), the exercise confirmation shows the exercise's parameters, and its
+// accept button sends the simulator FSM on to the session and the exercise as without it.
 // The instructor's panel of the scene dumpers' charge level is on the dumper's screen, with or without the login.
 using System.Collections.Generic;
 using System.Globalization;
@@ -29,6 +30,10 @@ namespace Host
         public const string CIPLoginScreen = "HUD/Login/CIPLogin";
         public const string CPFScreen = "HUD/Login/CPFDigits";
         public const string CPFRead = "CPF READ";
+        public const string ExerciseConfirmScreen = "HUD/Login/ExerciseConfirm";
+        public const string CancelExercise = "CANCEL EXERCISE";
+        public const string ExerciseEnd = "EXERCISE END";
+        public const string ResultsScreen = "HUD/Results";
 
         static Queue<(float time, string step, string value)> steps;
 
@@ -77,7 +82,17 @@ namespace Host
             cpfDigit.numberLabel = Child<Text>(button.gameObject, "Number");
             cpfDigit.arrowGroup = Child<RectTransform>(button.gameObject, "Arrows").gameObject;
             Resources.Register("CPFDigit", digit);
+            screens.Add(new ScreenReference { id = ExerciseConfirmScreen, prefabPath = new[] { ExerciseConfirmScreen } });
+            Hud.RegisterScreen(ExerciseConfirmScreen, ExerciseConfirm);
+            screens.Add(new ScreenReference { id = ResultsScreen, prefabPath = new[] { ResultsScreen } });
+            Hud.RegisterScreen(ResultsScreen, go => Hud.Panel<HDES_ResultsParamDescription, HCOM_ResultsParamDescription>(go, "ResultsParamDescription"));
+            var row = prefab("XMLParamsInfoButton");
+            var info = row.AddComponent<HDES_InfoParam>();
+            info.m_Title = Child<Text>(row, "Title");
+            info.m_Value = Child<Text>(row, "Value");
+            Resources.Register("XMLParamsInfoButton", row);
             SpecialScreens(prefab(HUDInstaller.SpecialScreenServicePrefab));
+            Minimap.Register(prefab);
             Hud.RegisterScreen(CIPLoginScreen, screen =>
             {
                 var go = new GameObject("CIPLogin");
@@ -114,6 +129,85 @@ namespace Host
             }
             go.AddComponent<HCOM_PI_SceneDumperChargeLevel>();
             go.AddComponent<ChargeLevelLog>();
+            SpawnPanel(screen);
+            CollisionPanel(screen);
+            Hud.Panel<HDES_PI_SnowThickness, HCOM_PI_SnowThickness>(screen, "SnowThickness");
+            Minimap.Panel(screen);
+            PedalsGraph(screen);
+        }
+
+        /// <summary>
+        /// The instructor's spawn panel: a button (a toggle, under its own row) for each spawn point of the scenery, which
+        /// has the spawner place the machine there; the categories of positioning and spawning on demand, which the product
+        /// does not offer.
+        /// </summary>
+        static void SpawnPanel(GameObject screen)
+        {
+            var go = new GameObject("Spawn");
+            go.transform.SetParent(screen.transform, false);
+            var descriptor = go.AddComponent<HDES_PI_Spawn>();
+            descriptor.InstructorPositionCategory = Child<RectTransform>(go, "InstructorPositionCategory").gameObject;
+            descriptor.InstructorSpawnOnDemandCategory = Child<RectTransform>(go, "InstructorSpawnOnDemandCategory").gameObject;
+            descriptor.SpawnButtons = new List<Selectable>();
+            for (int i = 0; i < 2; i++)
+            {
+                var button = Child<Toggle>(Child<RectTransform>(go, "Spawn" + (i + 1)).gameObject, "Spawn" + (i + 1) + "Button");
+                button.gameObject.AddComponent<HDES_PI_SpawnValue>().SpawnPointIndex = i;
+                button.gameObject.AddComponent<HCOM_PI_SpawnValue>();
+                descriptor.SpawnButtons.Add(button);
+            }
+            go.AddComponent<HCOM_PI_Spawn>();
+            go.AddComponent<SpawnLog>().Label = "spawn point";
+        }
+
+        /// <summary>
+        /// The instructor's graph of the pedals (an internal class of the program's assembly, that a prefab names as any
+        /// other script): the brake's, accelerator's and clutch's channels, each shown while its toggle is on.
+        /// </summary>
+        static void PedalsGraph(GameObject screen)
+        {
+            var go = new GameObject("PedalsGraph");
+            go.transform.SetParent(screen.transform, false);
+            var graph = go.AddComponent(typeof(AbstractHComponent).Assembly.GetType("TellaDor.HUD.CarPedalsGraphManager"));
+            foreach (var field in new[] { "BrakeToggle", "AcceleratorToggle", "ClutchToggle" })
+            {
+                var toggle = Child<Toggle>(go, field);
+                toggle.isOn = true;
+                graph.GetType().GetField(field).SetValue(graph, toggle);
+            }
+            go.AddComponent<GraphLog>();
+        }
+
+        /// <summary>Reads the graph once a simulated second: each channel, whether it is shown, its samples and the last one.</summary>
+        class GraphLog : MonoBehaviour
+        {
+            int second;
+
+            void Update()
+            {
+                if (Mathf.FloorToInt(Time.time) <= second) return;
+                second = Mathf.FloorToInt(Time.time);
+                var graph = GetComponent<TelemetryGraphManager>();
+                Debug.Log(string.Format(CultureInfo.InvariantCulture, "Graph {0} at {1:F0} s: ", name, Time.time) + string.Join("; ", graph.Channels.Select(c =>
+                    string.Format(CultureInfo.InvariantCulture, "{0} {1}, {2} samples{3}", c.Id.Header, c.Visible ? "shown" : "hidden", c.Samples.Count,
+                        c.Samples.Count > 0 ? string.Format(CultureInfo.InvariantCulture, ", last {0:0.##}", c.Samples[c.Samples.Count - 1]) : string.Empty))));
+            }
+        }
+
+        /// <summary>The instructor's collisions: its buttons ask the server to turn the collisions' physics on or off.</summary>
+        static void CollisionPanel(GameObject screen)
+        {
+            var go = new GameObject("InstructorCollision");
+            go.transform.SetParent(screen.transform, false);
+            var descriptor = go.AddComponent<HDES_PI_InstructorCollision>();
+            descriptor.EnableButton = Child<Toggle>(go, "EnableCollisionsButton");
+            descriptor.DisableButton = Child<Toggle>(go, "DisableCollisionsButton");
+            descriptor.EnableButton.gameObject.AddComponent<HDES_PI_PhysicsButton>().activatePhysics = true;
+            descriptor.DisableButton.gameObject.AddComponent<HDES_PI_PhysicsButton>();
+            descriptor.EnableButton.gameObject.AddComponent<HCOM_PI_PhysicsButton>();
+            descriptor.DisableButton.gameObject.AddComponent<HCOM_PI_PhysicsButton>();
+            go.AddComponent<HCOM_PI_InstructorCollision>();
+            go.AddComponent<ChargeLevelLog>().Label = "collisions";
         }
 
         /// <summary>
@@ -152,8 +246,10 @@ namespace Host
             }
         }
 
+        /// <summary>Logs the instructor's option that is on (the toggle checked) when it changes.</summary>
         class ChargeLevelLog : MonoBehaviour
         {
+            public string Label = "scene dumpers' charge level";
             string shown;
 
             void Update()
@@ -161,7 +257,20 @@ namespace Host
                 var on = GetComponentsInChildren<Toggle>().Where(t => t.isOn).Select(t => t.name).FirstOrDefault() ?? "none";
                 if (on == shown) return;
                 shown = on;
-                Debug.Log(string.Format(CultureInfo.InvariantCulture, "PI at {0:F1} s: scene dumpers' charge level {1}", Time.time, on));
+                Debug.Log(string.Format(CultureInfo.InvariantCulture, "PI at {0:F1} s: {1} {2}", Time.time, Label, on) + Detail());
+            }
+
+            protected virtual string Detail() => string.Empty;
+        }
+
+        /// <summary>The spawn panel's log, with where the machine is (its chassis).</summary>
+        class SpawnLog : ChargeLevelLog
+        {
+            protected override string Detail()
+            {
+                var vehicles = Boot.Context.Container.TryResolve<VehicleDynamics.IVehicleService>();
+                var chassis = vehicles?.MainVehicle?.Dynamics.GetInteriorComponent<VehicleDynamics.IVehicleTransform>()?.Transform;
+                return chassis != null ? string.Format(CultureInfo.InvariantCulture, ", machine at ({0:F1}, {1:F1}, {2:F1})", chassis.position.x, chassis.position.y, chassis.position.z) : string.Empty;
             }
         }
 
@@ -179,6 +288,27 @@ namespace Host
             go.AddComponent<HCOM_DinamicCpfDigits>();
         }
 
+        // The exercise confirmation: the rows of the exercise's parameters (the XMLParamsInfoButton prefab), the scenery's
+        // and the machine's, and its buttons, which send their events to the FSMs.
+        static void ExerciseConfirm(GameObject screen)
+        {
+            var go = new GameObject("ExerciseConfirm");
+            go.transform.SetParent(screen.transform, false);
+            var descriptor = go.AddComponent<HDES_ExerciseConfirm>();
+            descriptor.gridScenaryParameters = Child<VerticalLayoutGroup>(go, "gridScenaryParameters");
+            descriptor.gridVehicleParameters = Child<VerticalLayoutGroup>(go, "gridVehicleParameters");
+            descriptor.acceptButton = FsmEventButton(go, "AcceptExercise", ExerciseConfirmed);
+            descriptor.cancelButton = FsmEventButton(go, "CancelExercise", CancelExercise);
+            go.AddComponent<HCOM_ExerciseConfirm>();
+        }
+
+        static GameObject FsmEventButton(GameObject parent, string name, string fsmEvent)
+        {
+            var button = Child<Button>(parent, name);
+            button.gameObject.AddComponent<HFsmEventButton>().fsmEvent = fsmEvent;
+            return button.gameObject;
+        }
+
         static T Child<T>(GameObject parent, string name) where T : Component
         {
             var go = new GameObject(name);
@@ -186,12 +316,18 @@ namespace Host
             return go.GetComponent<T>() ?? go.AddComponent<T>();
         }
 
-        /// <summary>The simulator FSM's Login state: it hands the login to the login FSM and waits for the exercise's confirmation.</summary>
+        /// <summary>
+        /// The simulator FSM's Login state: it hands the login to the login FSM and waits for the exercise's confirmation;
+        /// and its Results state, when the exercise ends (its time is up, or the trainee escapes): the exercise's errors into
+        /// the results' parameters, and the results screen.
+        /// </summary>
         public static void AddSimulatorStates(Fsm fsm)
         {
             fsm.AddState("Login", new SendToFsm { Login = true, EventName = ShowCIPLogin });
             fsm.AddGlobalTransition(StartLogin, "Login");
             fsm.AddTransition("Login", ExerciseConfirmed, "Session");
+            fsm.AddState("Results", new ConsolidateResultsErrorsAction(), new ShowScreen { ScreenId = ResultsScreen });
+            fsm.AddTransition("Exercise", ExerciseEnd, "Results");
         }
 
         /// <summary>The login FSM's screens: the CIP login, the menu chosen, the exercise confirmed to the simulator FSM.</summary>
@@ -206,11 +342,14 @@ namespace Host
                 ShowTeachingPlanScreen = FsmEvent.GetFsmEvent("TEACHING PLAN"),
                 IsTeachingPlan = false
             });
-            fsm.AddState("Free Practice", new SendToFsm { EventName = ExerciseConfirmed });
+            fsm.AddState("Exercise Confirm", new ShowExerciseConfirm());
+            fsm.AddState("Exercise Confirmed");
             fsm.AddGlobalTransition(ShowCIPLogin, "CIP Login");
             fsm.AddTransition("CIP Login", CIPAccepted, "CPF Login");
             fsm.AddTransition("CPF Login", CPFRead, "Menu");
-            fsm.AddTransition("Menu", "FREE PRACTICE", "Free Practice");
+            fsm.AddTransition("Menu", "FREE PRACTICE", "Exercise Confirm");
+            fsm.AddTransition("Exercise Confirm", ExerciseConfirmed, "Exercise Confirmed");
+            fsm.AddTransition("Exercise Confirm", CancelExercise, "Menu");
         }
 
         /// <summary>Shows a screen of the GUI service with its data, as a state of the login FSM.</summary>
@@ -224,8 +363,28 @@ namespace Host
 
             public override void OnEnter()
             {
-                Debug.Log("Login FSM: " + State.Name + " shows the screen " + ScreenId);
+                Debug.Log(Fsm.Name + " FSM: " + State.Name + " shows the screen " + ScreenId);
                 container.Resolve<GUIService>().ShowScreen(ScreenId, Data);
+            }
+        }
+
+        /// <summary>
+        /// Shows the exercise confirmation with the exercise's parameters, as the free-practice menu hands them: those
+        /// that the menus offer (the simulator's parameters), with the values chosen (the session's exercise).
+        /// </summary>
+        public class ShowExerciseConfirm : FsmStateAction
+        {
+            [Inject]
+            DiContainer container;
+
+            public override void OnEnter()
+            {
+                var offered = container.Resolve<TellaDor.Configuration.IConfiguration>().OriginalSimParametersDB.Parameters;
+                var data = new HUDExerciseConfirmScreenData();
+                foreach (var parameter in container.Resolve<IContextService>().OriginalExerciseParameteres.Where(p => offered.Exists(o => o.key == p.Key)))
+                    data.Params[parameter.Key] = parameter.Value;
+                Debug.Log("Login FSM: " + State.Name + " shows the screen " + ExerciseConfirmScreen + " with " + string.Join(", ", data.Params.Select(p => p.Key + " " + p.Value)));
+                container.Resolve<GUIService>().ShowScreen(ExerciseConfirmScreen, data);
             }
         }
 
@@ -249,7 +408,8 @@ namespace Host
 
         /// <summary>
         /// The login file's steps, due in seconds from the start: "CIP text" types into the CIP field, "Accept" presses
-        /// its button, "Click name" clicks the widget of that name on the screens shown (an instructor's button), "Special id"
+        /// its button, "Click name" clicks the widget of that name on the screens shown (an instructor's button), "Down name" puts
+        /// the pointer down on the object of that name (the machine on the minimap), "Key name 1|0" holds a key down or lets it go, "Special id"
         /// shows the special screen of that id.
         /// </summary>
         class Steps : MonoBehaviour
@@ -270,6 +430,14 @@ namespace Host
                     ((Button)cpf.acceptButton).onClick.Invoke();
                 Debug.Log($"Login: {step} '{value}': {digits.Length} digits '{string.Concat(digits.Select(d => d.number))}', " +
                           $"login FSM's CPF '{Object.FindObjectsOfType<PlayMakerFSM>().First(f => f.FsmName == "Login").FsmVariables.FindFsmString("CPF")}'");
+            }
+
+            // A pointer down on the object of that name (the machine's body on the minimap)
+            static void Down(string name)
+            {
+                var target = FindObjectsOfType<UnityEngine.EventSystems.EventTrigger>().FirstOrDefault(t => t.name.Contains(name));
+                Debug.Log("Login: Down " + name + (target == null ? ": nothing of that name" : string.Empty));
+                target?.OnPointerDown(new UnityEngine.EventSystems.PointerEventData(UnityEngine.EventSystems.EventSystem.current));
             }
 
             static void Click(string name)
@@ -293,6 +461,18 @@ namespace Host
                     if (step == "Click")
                     {
                         Click(value);
+                        continue;
+                    }
+                    if (step == "Down")
+                    {
+                        Down(value);
+                        continue;
+                    }
+                    if (step == "Key")
+                    {
+                        var key = value.Split(' ');
+                        Debug.Log("Login: key " + key[0] + (key[1] == "1" ? " down" : " up"));
+                        Input.SetKey((KeyCode)System.Enum.Parse(typeof(KeyCode), key[0]), key[1] == "1");
                         continue;
                     }
                     if (step == "Special")

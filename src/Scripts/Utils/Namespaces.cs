@@ -17,6 +17,7 @@ namespace TellaDor.SimulatorModes.Replay { }
 namespace TellaDor.Services.SceneryService { }
 namespace TellaDor.Services.Cargo { }
 namespace VehicleDynamics.Constructionmachine.Base { }
+namespace TellaDor.Modules { }
 namespace TellaDor.Pools { }
 namespace TellaDor.Pools.Particles { }
 namespace TellaDor.Replay { }

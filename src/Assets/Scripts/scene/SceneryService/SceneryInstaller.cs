@@ -28,6 +28,8 @@ namespace TellaDor.Services.SceneryService
             Container.BindFactory<Transform, TrafficService.ColliderFactory>().FromComponentInNewPrefab(encapsulateColliderPrefab);
 
             Container.BindInterfacesTo<VegetationService>().FromComponentInNewPrefab(vegetationServicePrefab).AsSingle();
+            // The passengers of the scenery's bus stops and of the trainee's bus; the replay plays them back instead
+            if (!SimMode.IsReplayMode()) Container.BindInterfacesTo<Passengers.PassengersService>().AsSingle();
 
             // A product without a deformable surface has the fake deformable terrains' service: no scenery cargo, and
             // not a scene service that the services loader starts (its scene-service members throw)
