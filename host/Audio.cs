@@ -1,8 +1,11 @@
 using System.Globalization;
 using System.Reflection;
 using TellaDor.Services.Audio.Managers;
+using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 using VehicleDynamics;
+using VehicleDynamics.Input;
 using Zenject;
 
 namespace Host
@@ -29,15 +32,57 @@ namespace Host
             go.AddComponent<SoundLog>();
         }
 
-        /// <summary>Logs, once a simulated second, the sounds playing on the trainee's machine with their volume and pitch.</summary>
+        /// <summary>
+        /// A motor vehicle's manual shift, as its input rig (MotorVehicleInput) has it: the clutch pedal (ClutchInput, on
+        /// the vehicle's input) and the gear input's auto/manual button (Gearbox_AutoManual), which puts the gearbox in
+        /// manual; the lever's shift up and down then change the gear. The wrong shift's sound (WrongGearAudioManager)
+        /// grinds the gears on a shift without the clutch, and plays the gear going in when the clutch comes up.
+        /// </summary>
+        public static void ManualShift(GameObject root)
+        {
+            root.AddComponent<VehicleInput>();
+            var rig = root.GetComponent<ConfigurableInput>();
+            var field = typeof(ConfigurableInput).GetField("inputModules", BindingFlags.Instance | BindingFlags.NonPublic);
+            var modules = (BaseInputModule[])field.GetValue(rig);
+            field.SetValue(rig, modules.Concat(new BaseInputModule[]
+            {
+                new ClutchInput(),
+                new GearInput
+                {
+                    hasManualPreselectorShift = false,
+                    hasAutoManualButton = true,
+                    gearStick = new List<BaseInputModule.SeveralInputToValue>(),
+                    gearShift = new BaseInputModule.InputToValue[0],
+                    preselectorShiftUnit = new List<BaseInputModule.InputToValue>(),
+                    automaticStick = new List<BaseInputModule.InputToValue>(),
+                    automaticShiftUnit = new List<BaseInputModule.InputToValue>(),
+                    secuencialGearShiftAutomaticMode = new List<BaseInputModule.InputToValue>(),
+                },
+            }).ToArray());
+            root.AddComponent<WrongGearAudioManager>();
+            root.AddComponent<SoundLog>();
+        }
+
+        /// <summary>Logs each sound that starts on the trainee's machine and, once a simulated second, the sounds playing on the trainee's machine with their volume and pitch.</summary>
         public class SoundLog : MonoBehaviour
         {
             [Inject] IVehicleService vehicleService;
             int second;
 
+            readonly Dictionary<AudioSource, AudioClip> started = new Dictionary<AudioSource, AudioClip>();
+
             void Update()
             {
-                if (Mathf.FloorToInt(Time.time) <= second || vehicleService?.MainVehicle?.Model3D == null)
+                if (vehicleService?.MainVehicle?.Model3D == null)
+                    return;
+                // A sound that begins is logged at once, whatever its length
+                foreach (var source in vehicleService.MainVehicle.Model3D.GetComponents<AudioSource>())
+                {
+                    if (source.isPlaying && source.clip != null && (!started.TryGetValue(source, out var clip) || clip != source.clip))
+                        Debug.Log("Sound " + source.clip.name + " starts on the machine");
+                    started[source] = source.isPlaying ? source.clip : null;
+                }
+                if (Mathf.FloorToInt(Time.time) <= second)
                     return;
                 second = Mathf.FloorToInt(Time.time);
                 foreach (var source in vehicleService.MainVehicle.Model3D.GetComponents<AudioSource>())

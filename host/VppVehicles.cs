@@ -32,6 +32,7 @@ namespace Host
                 root.AddComponent<ComponentsMotorVehicle>();
                 root.AddComponent<UserVehicleMotor>();
                 TruckInput(root);
+                Audio.ManualShift(root);
             });
             truck.lightsPrefab = Lights(prefab, Truck);
             yield return truck;

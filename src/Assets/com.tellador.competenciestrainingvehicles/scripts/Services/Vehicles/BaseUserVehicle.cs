@@ -79,6 +79,8 @@ namespace TellaDor.Vehicles
                 Dynamics = GetComponent<Vehicle>();
             }
 
+            // The input modules that the injection initializes read the breakdowns (the gear input: the clutch repaired)
+            BreakdownController = Dynamics.GetInteriorComponent<BaseBreakdownController>();
             InjectDependencies();
             _userVehicleBehaviourManager = GetComponentInChildren<UserVehicleBehaviourManager>();
             if (_userVehicleBehaviourManager != null)

@@ -1,0 +1,50 @@
+using System.IO;
+using TellaDor.Services;
+using UnityEngine;
+using VehicleDynamics;
+using Xunit;
+
+// Groups 43 and 44, the rest: the parts of the cameras and sounds that the host joins to its machines.
+public class CameraAudioMoreTests
+{
+    static IVehicleService Vehicles() => Host.Boot.Context.Container.Resolve<IVehicleService>();
+
+    static void Release(params string[] actions)
+    {
+        foreach (var action in actions)
+            Rewired.ReInput.players.GetPlayer(0).SetActionValue(action, 0f);
+        EngineLoop.Frame(Host.Program.FrameStep);
+    }
+
+    [Fact]
+    public void TheTrucksGearsGrindOnAManualShiftWithoutTheClutch()
+    {
+        Host.Boot.Start(Host.Boot.LoadExercise(Path.Combine(Application.dataPath, "Exercise_Truck_Scania_R440.xml")));
+        for (int i = 0; i < 600 && !Vehicles().IsServiceReady; i++)
+            EngineLoop.Frame(Host.Program.FrameStep);
+        using (var log = new LogCapture())
+        {
+            try
+            {
+                var gearbox = Vehicles().MainVehicle.GetInteriorComponent<IGearbox>();
+                // The auto/manual button puts the gearbox in manual; a shift up without the clutch grinds the gears
+                HudTests.Drive(1.5f, "0.2 Vehicle_Key1 1", "0.3 Vehicle_Key2 1", "0.8 Vehicle_Key2 0",
+                    "1 Gearbox_AutoManual 1", "1.1 Gearbox_AutoManual 0", "1.3 Gearbox_GearShiftUp 1", "1.4 Gearbox_GearShiftUp 0");
+                Assert.True(gearbox.IsManual());
+                Assert.Equal(1, gearbox.Gear());
+                Assert.True(log.Has("Sound Gear_Grinds starts on the machine"));
+
+                // With the clutch down the gear goes in quietly, and sounds as the clutch comes up
+                log.Lines.Clear();
+                HudTests.Drive(1f, "0 Vehicle_Clutch 1", "0.1 Gearbox_GearShiftUp 1", "0.2 Gearbox_GearShiftUp 0", "0.5 Vehicle_Clutch 0");
+                Assert.Equal(2, gearbox.Gear());
+                Assert.False(log.Has("Sound Gear_Grinds starts"));
+                Assert.True(log.Has("Sound Gear starts on the machine"));
+            }
+            finally
+            {
+                Release("Vehicle_Key1", "Vehicle_Clutch");
+            }
+        }
+    }
+}
