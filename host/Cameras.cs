@@ -125,11 +125,12 @@ namespace Host
                 fsm.AddGlobalTransition(behaviour.ToString(), behaviour.ToString());
             go.AddComponent<FsmInjector>();
             go.AddComponent<ViewLog>();
+            go.AddComponent<CamerasLog>();
             return go;
         }
 
-        // The driving camera: one environment camera, on the main screen, with the listener; and the behaviours that the
-        // camera FSM runs.
+        // The driving camera: two environment cameras, the front one on the main screen and the rear one on the dashboard;
+        // and the behaviours that the camera FSM runs.
         static VehicleCameraSettings Settings()
         {
             var environment = ScriptableObject.CreateInstance<LogicCameraLayer>();
@@ -138,8 +139,16 @@ namespace Host
             environment.LayersToRender = -1;
             var driving = ScriptableObject.CreateInstance<LogicCameraSetting>();
             driving.CameraType = LOGIC_CAMERAS.DRIVING;
-            driving.CameraLayersWithNumber.Add(new LogicCameraSetting.CameraLayerNumberCameras { layer = environment, numberOfCameras = 1 });
-            driving.ScreenConfigurations.Add(new LogicCameraSetting.CameraScreenConfiguration());
+            driving.CameraLayersWithNumber.Add(new LogicCameraSetting.CameraLayerNumberCameras { layer = environment, numberOfCameras = 2 });
+            driving.ScreenConfigurations.Add(new LogicCameraSetting.CameraScreenConfiguration { overrideRotation = true, overrideFOV = true });
+            // The second environment camera looks back, on the dashboard's monitor: the machine's rear camera
+            driving.ScreenConfigurations.Add(new LogicCameraSetting.CameraScreenConfiguration
+            {
+                Location = ScreenConfiguration.ScreenPosition.Dashboard,
+                overrideRotation = true,
+                rotation = new Vector3(0f, 180f, 0f),
+                overrideFOV = true,
+            });
 
             var settings = ScriptableObject.CreateInstance<VehicleCameraSettings>();
             settings.CameraSettings.Add(driving);
@@ -156,11 +165,38 @@ namespace Host
             return settings;
         }
 
+        /// <summary>The machine's rear camera, shown in reverse (RearGearCameraController): the second environment camera
+        /// of the logic camera.</summary>
+        public static void RearGearCamera(GameObject components)
+        {
+            var rear = components.AddComponent<RearGearCameraController>();
+            typeof(RearGearCameraController).GetField("_rearCameraIndex", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
+                .SetValue(rear, 1);
+        }
+
         static T Behaviour<T>(string id) where T : AbstractCameraBehaviourData
         {
             var behaviour = ScriptableObject.CreateInstance<T>();
             behaviour.ID = id;
             return behaviour;
+        }
+
+        /// <summary>Logs an environment camera of the logic camera that is turned on or off, with where it looks.</summary>
+        public class CamerasLog : MonoBehaviour
+        {
+            readonly Dictionary<Camera, bool> shown = new Dictionary<Camera, bool>();
+
+            void LateUpdate()
+            {
+                foreach (var camera in GetComponentsInChildren<Camera>(true))
+                {
+                    bool active = camera.gameObject.activeSelf;
+                    if (shown.TryGetValue(camera, out var was) && was != active)
+                        Debug.Log(string.Format(CultureInfo.InvariantCulture, "Camera {0} of {1} {2}: facing {3:F0} deg", camera.name,
+                            camera.transform.parent.name, active ? "on" : "off", camera.transform.eulerAngles.y));
+                    shown[camera] = active;
+                }
+            }
         }
 
         /// <summary>Logs where the view is whenever it moves to another place (a pivot or the world), and once a second

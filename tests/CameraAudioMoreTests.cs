@@ -47,4 +47,35 @@ public class CameraAudioMoreTests
             }
         }
     }
+
+    [Fact]
+    public void TheDumpersRearCameraShowsInReverse()
+    {
+        Host.Boot.Start();
+        var cameras = Host.Boot.Context.Container.Resolve<IAWSCameraService>();
+        for (int i = 0; i < 600 && !cameras.IsServiceReady; i++)
+            EngineLoop.Frame(Host.Program.FrameStep);
+        using (var log = new LogCapture())
+        {
+            try
+            {
+                // The logic camera's second environment camera looks back from the driver's seat
+                HudTests.Drive(0.5f, "0.1 Gearbox_Neutral 1", "0.2 Gearbox_Neutral 0");
+                var rear = cameras.MainLogicCamera.EnvironmentCameras[1];
+                Assert.False(rear.gameObject.activeSelf);
+                Assert.True(cameras.MainLogicCamera.EnvironmentCameras[0].gameObject.activeSelf);
+                HudTests.Drive(0.5f, "0.1 Gearbox_Reverse 1", "0.2 Gearbox_Reverse 0");
+                Assert.True(rear.gameObject.activeSelf);
+                Assert.Equal(180f, Mathf.Abs(Mathf.DeltaAngle(cameras.MainCamera.transform.eulerAngles.y, rear.transform.eulerAngles.y)), 0);
+                Assert.True(log.Has("Camera Camera_1 of Layer_Environment on: facing"));
+                // Out of reverse the rear camera goes off again
+                HudTests.Drive(0.5f, "0.1 Gearbox_Neutral 1", "0.2 Gearbox_Neutral 0");
+                Assert.False(rear.gameObject.activeSelf);
+            }
+            finally
+            {
+                Release("Gearbox_Reverse", "Gearbox_Neutral");
+            }
+        }
+    }
 }
