@@ -82,6 +82,7 @@ public class AGXAssetTMStep : BaseTrainingManagerStep
         spawned.SetActive(asset.Enabled);
         var spawnedSmartObject = container.InstantiateComponent<SmartAsset>(spawned);
         spawnedSmartObject.ParentObject = spawned;
+        LoadScripts(spawnedSmartObject, asset.Scripts);
         TmService.AddSmartObject(spawnedSmartObject);
         PrepareAGXAsset(asset, spawned);
         InstantiateDescriptors(spawned);
@@ -135,7 +136,7 @@ public class AGXAssetTMStep : BaseTrainingManagerStep
         {
             if (!instantiated.Contains(d.gameObject))
             {
-                CreatorTemplates.Instantiate(d.gameObject, SimulatorModes.Mode.Simulation);
+                CreatorTemplates.Instantiate(d.gameObject, TellaDor.SimulatorModes.Mode.Simulation);
                 instantiated.Add(d.gameObject);
             }
         }
