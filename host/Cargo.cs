@@ -50,9 +50,9 @@ namespace Host
             bucket.transform.SetParent(machine.transform, false);
             bucket.transform.localPosition = place;
             bucket.AddComponent<RigidBody>();
-            bucket.AddComponent<BucketManager>();
-            // As much as the bucket's load holds: 9 cells of 50 particles of 100 kg
-            Vehicles.SetField(bucket.AddComponent<VehicleCargoContainer>(), "maxCargo", 45000f);
+            // A bucket of some 7 m3 of earth: 9 cells of 50 particles of 25 kg, 11.25 t in all
+            Vehicles.SetField(bucket.AddComponent<BucketManager>(), "particleMass", 25f);
+            Vehicles.SetField(bucket.AddComponent<VehicleCargoContainer>(), "maxCargo", 11250f);
             return bucket;
         }
 

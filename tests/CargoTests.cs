@@ -36,7 +36,7 @@ public class CargoTests
             HudTests.Drive(14.6f, "0.1 Vehicle_Key1 1", "0.2 Vehicle_Key2 1", "0.4 Vehicle_Key2 0", "0.5 Machinery_Swing 1",
                 "14 Machinery_Swing 0", "14.1 Cargo_Weight50 1", "14.2 Cargo_Weight50 0");
             var bucket = Machine().GetComponentInVehicle<VehicleCargoContainer>();
-            Assert.Equal(22500f, bucket.Cargo);
+            Assert.Equal(5625f, bucket.Cargo);
             Assert.Equal(0.5f, bucket.GetCargoRatio);
             Assert.True(log.Has("Infraction BadCabPositioningDuringOperation (6, Security)"));
             HudTests.Drive(0.5f, "0 Cargo_Weight0 1", "0.1 Cargo_Weight0 0");
