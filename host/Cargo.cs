@@ -1,6 +1,5 @@
 using System.Linq;
 using System.Reflection;
-using AGXUnity;
 using TellaDor.Services;
 using TellaDor.Services.Audio.Managers;
 using TellaDor.Services.Infraction;
@@ -13,8 +12,8 @@ namespace Host
 {
     /// <summary>
     /// The cargo of the machines' tools, as their prefabs hold it, built in code: the CAT 374 excavator's and the CAT 982
-    /// XE loader's buckets (an AGX body with its load, BucketManager, and its cargo container, VehicleCargoContainer,
-    /// and the contact of the bucket with the ground), the excavator's cargo on the terrains
+    /// XE loader's buckets (its load, BucketManager, and its cargo container, VehicleCargoContainer, on the chassis,
+    /// and the contact with the ground), the excavator's cargo on the terrains
     /// (DeformableTerrainsCargoManager) with its load buttons (DumperLoadInput: Cargo_Weight0..100 set the bucket's load,
     /// as the bucket areas would fill it digging), the shovels' sounds (ContactSandAudioManager on the excavator;
     /// AGXWheelLoaderShovelAudioManager, added to the loader once it is spawned) and the excavator's detectors
@@ -27,33 +26,34 @@ namespace Host
 
         public static void Register()
         {
-            var excavator = Piece(Vehicles.Excavator, "Excavator");
+            var excavator = Resources.Load<GameObject>("Vehicles/" + Vehicles.Excavator + "/Physics");
             excavator.AddComponent<DeformableTerrainsCargoManager>();
             Bucket(excavator, BucketAtRest).AddComponent<AGXCollisionWithTerrain>();
-            var input = Resources.Load<GameObject>("Vehicles/" + Vehicles.Excavator + "/Root").GetComponent<ConfigurableInput>();
+            var root = Resources.Load<GameObject>("Vehicles/" + Vehicles.Excavator + "/Root");
+            var input = root.GetComponent<ConfigurableInput>();
             var modules = (BaseInputModule[])typeof(ConfigurableInput).GetField("inputModules", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(input);
             Vehicles.SetField(input, "inputModules", modules.Append(new DumperLoadInput()).ToArray());
-            Resources.Load<GameObject>("Vehicles/" + Vehicles.Excavator + "/Root").AddComponent<ContactSandAudioManager>();
-            Bucket(Piece(Vehicles.WheelLoader, "WheelLoader"), new Vector3(0f, 0.5f, 5f)).AddComponent<AGXCollisionWithHeightField>();
+            root.AddComponent<ContactSandAudioManager>();
+            Bucket(Resources.Load<GameObject>("Vehicles/" + Vehicles.WheelLoader + "/Physics"), new Vector3(0f, 0.5f, 5f))
+                .AddComponent<AGXCollisionWithHeightField>();
 
             var infractions = Resources.Load<GameObject>(Infractions.Prefab);
             Infractions.Detector<BadCabPositioningDuringOperationAGXInfraction>(infractions, InfractionId.BadCabPositioningDuringOperation, Category.Security);
             Infractions.Detector<ExcavatorUnloadingFromTooHigh>(infractions, InfractionId.ExcavatorUnloadingFromTooHigh, Category.Security);
         }
 
-        static GameObject Piece(string machine, string name) =>
-            Resources.Load<GameObject>("Vehicles/" + machine + "/Physics").transform.Find(name).gameObject;
-
-        static GameObject Bucket(GameObject machine, Vector3 place)
+        /// <summary>The bucket, at its place on the machine's chassis (the host's arms have no bodies: the bucket rides on
+        /// the chassis body, whose contacts stand for the bucket's); returns the chassis body's game object.</summary>
+        static GameObject Bucket(GameObject physics, Vector3 place)
         {
+            var chassis = physics.transform.Find("FakeVehicle/Chassis").gameObject;
             var bucket = new GameObject("Bucket");
-            bucket.transform.SetParent(machine.transform, false);
+            bucket.transform.SetParent(chassis.transform, false);
             bucket.transform.localPosition = place;
-            bucket.AddComponent<RigidBody>();
             // A bucket of some 7 m3 of earth: 9 cells of 50 particles of 25 kg, 11.25 t in all
             Vehicles.SetField(bucket.AddComponent<BucketManager>(), "particleMass", 25f);
             Vehicles.SetField(bucket.AddComponent<VehicleCargoContainer>(), "maxCargo", 11250f);
-            return bucket;
+            return chassis;
         }
 
         /// <summary>The scene's part: the loader's shovel sound, added to the loader once it is spawned.</summary>

@@ -28,7 +28,7 @@ public class CargoTests
     }
 
     [Fact]
-    public void LoadingTheExcavatorsBucketWithTheCabTurnedBackIsScoredAndEmptyingItAtRestIsNot()
+    public void TheExcavatorsBucketLoadedWithTheCabTurnedBackOrEmptiedFromTooHighIsScoredAndEmptiedAtRestIsNot()
     {
         using (var log = new LogCapture())
         {
@@ -43,7 +43,11 @@ public class CargoTests
             Assert.Equal(0f, bucket.Cargo);
             Assert.False(log.Has("Infraction ExcavatorUnloadingFromTooHigh"));
             Assert.Equal(90, Host.Boot.Context.Container.Resolve<IInfractionService>().SecurityCurrentPoints);
-            LetGo("Machinery_Swing", "Cargo_Weight50", "Cargo_Weight0", "Vehicle_Key1");
+            // The bucket raised 7 m above the machine (the host's arm has no bodies: it is put there) empties from too high
+            bucket.transform.localPosition = new Vector3(0f, 7f, 8f);
+            HudTests.Drive(0.5f, "0 Cargo_Weight25 1", "0.1 Cargo_Weight25 0", "0.3 Cargo_Weight0 1", "0.4 Cargo_Weight0 0");
+            Assert.True(log.Has("Infraction ExcavatorUnloadingFromTooHigh (7, Security)"));
+            LetGo("Machinery_Swing", "Cargo_Weight50", "Cargo_Weight25", "Cargo_Weight0", "Vehicle_Key1");
         }
     }
 
