@@ -32,7 +32,7 @@ namespace Host
             Assets.Register(exercise);
             SceneManager.RegisterScene(SceneName, Build);
             Project.Resolve<IContextService>().ValidateParameters(exercise);
-            Infractions.Start(Project.Resolve<IContextService>());
+            Infractions.Start(Project.Resolve<IContextService>(), exercise);
             Replay.ChooseExercise(exercise);
             SceneManager.LoadScene(SceneName);
         }
@@ -80,7 +80,8 @@ namespace Host
             Infractions.Install(go, Context);
             Scenery.Install(go, Context);
             Cycles.Install();
-            Cargo.Install();
+            Passengers.Install();
+            ToolCargo.Install();
             Hud.Install(go, Context);
             DebugTools.Install();
             Screens.Configure(new GameObject("FsmConfigurator").AddComponent<FsmConfigurator>());

@@ -11,15 +11,15 @@ using Zenject;
 namespace Host
 {
     /// <summary>
-    /// The cargo of the machines' tools, as their prefabs hold it, built in code: the CAT 374 excavator's and the CAT 982
-    /// XE loader's buckets (its load, BucketManager, and its cargo container, VehicleCargoContainer, on the chassis,
-    /// and the contact with the ground), the excavator's cargo on the terrains
+    /// The cargo of the machines' tools, as their prefabs hold it, built in code: the CAT 374 excavator's bucket (its load,
+    /// BucketManager, and its cargo container, VehicleCargoContainer, on the chassis, and the contact with the ground) and
+    /// the CAT 982 XE loader's cargo container beside its bucket's load and its bucket body's contact with the ground, the excavator's cargo on the terrains
     /// (DeformableTerrainsCargoManager) with its load buttons (DumperLoadInput: Cargo_Weight0..100 set the bucket's load,
     /// as the bucket areas would fill it digging), the shovels' sounds (ContactSandAudioManager on the excavator;
     /// AGXWheelLoaderShovelAudioManager, added to the loader once it is spawned) and the excavator's detectors
     /// of the infractions prefab.
     /// </summary>
-    public static class Cargo
+    public static class ToolCargo
     {
         /// <summary>The bucket's place on the excavator: at rest, 3 m up and 8 m ahead of the machine.</summary>
         public static readonly Vector3 BucketAtRest = new Vector3(0f, 3f, 8f);
@@ -34,12 +34,17 @@ namespace Host
             var modules = (BaseInputModule[])typeof(ConfigurableInput).GetField("inputModules", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(input);
             Vehicles.SetField(input, "inputModules", modules.Append(new DumperLoadInput()).ToArray());
             root.AddComponent<ContactSandAudioManager>();
-            Bucket(Resources.Load<GameObject>("Vehicles/" + Vehicles.WheelLoader + "/Physics"), new Vector3(0f, 0.5f, 5f))
-                .AddComponent<AGXCollisionWithHeightField>();
+            // The wheel loader's bucket (Vehicles.Bucket): its cargo container beside its load, its body's contact with the ground
+            var loader = Resources.Load<GameObject>("Vehicles/" + Vehicles.WheelLoader + "/Physics").transform;
+            Vehicles.SetField(loader.Find("WheelLoader").gameObject.AddComponent<VehicleCargoContainer>(), "maxCargo", 45000f);
+            loader.Find("FakeVehicle/Bucket").gameObject.AddComponent<AGXCollisionWithHeightField>();
 
             var infractions = Resources.Load<GameObject>(Infractions.Prefab);
             Infractions.Detector<BadCabPositioningDuringOperationAGXInfraction>(infractions, InfractionId.BadCabPositioningDuringOperation, Category.Security);
             Infractions.Detector<ExcavatorUnloadingFromTooHigh>(infractions, InfractionId.ExcavatorUnloadingFromTooHigh, Category.Security);
+            // The excavator's exercise is free practice: its filter chooses its detectors
+            Resources.Register(VehicleDatabase.UserVehicleHelper.InfractionsFolder + Vehicles.Excavator,
+                Infractions.Filter(InfractionId.BadCabPositioningDuringOperation, InfractionId.ExcavatorUnloadingFromTooHigh));
         }
 
         /// <summary>The bucket, at its place on the machine's chassis (the host's arms have no bodies: the bucket rides on
