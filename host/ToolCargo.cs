@@ -42,7 +42,7 @@ namespace Host
             var infractions = Resources.Load<GameObject>(Infractions.Prefab);
             Infractions.Detector<BadCabPositioningDuringOperationAGXInfraction>(infractions, InfractionId.BadCabPositioningDuringOperation, Category.Security);
             Infractions.Detector<ExcavatorUnloadingFromTooHigh>(infractions, InfractionId.ExcavatorUnloadingFromTooHigh, Category.Security);
-            // The excavator's exercise is free practice: its filter chooses its detectors
+            // In free practice the excavator's filter chooses its detectors
             Resources.Register(VehicleDatabase.UserVehicleHelper.InfractionsFolder + Vehicles.Excavator,
                 Infractions.Filter(InfractionId.BadCabPositioningDuringOperation, InfractionId.ExcavatorUnloadingFromTooHigh));
         }
