@@ -74,7 +74,7 @@ namespace Host
             data.userData.userVehicles.Find(v => v.key == machine).motorVehicle.SerializedSettings.SpeedLimit = kmPerHour;
         }
 
-        static InfractionFilter Filter(params InfractionId[] ids)
+        internal static InfractionFilter Filter(params InfractionId[] ids)
         {
             var filter = ScriptableObject.CreateInstance<InfractionFilter>();
             filter.ApplicableInfractions = new List<InfractionId>(ids);
