@@ -55,7 +55,11 @@ namespace Host
         }
 
         /// <summary>Back to the run without the screens.</summary>
-        public static void Stop() => steps = null;
+        public static void Stop()
+        {
+            steps = null;
+            Menus.Stop();
+        }
 
         /// <summary>The boot scene's part: the simulator FSM starts at its Login state, and the login's steps run.</summary>
         public static void Configure(FsmConfigurator configurator)
@@ -91,6 +95,7 @@ namespace Host
             info.m_Title = Child<Text>(row, "Title");
             info.m_Value = Child<Text>(row, "Value");
             Resources.Register("XMLParamsInfoButton", row);
+            Menus.Register(prefab, screens);
             SpecialScreens(prefab(HUDInstaller.SpecialScreenServicePrefab));
             Minimap.Register(prefab);
             Hud.RegisterScreen(CIPLoginScreen, screen =>
@@ -309,7 +314,7 @@ namespace Host
             return button.gameObject;
         }
 
-        static T Child<T>(GameObject parent, string name) where T : Component
+        internal static T Child<T>(GameObject parent, string name) where T : Component
         {
             var go = new GameObject(name);
             go.transform.SetParent(parent.transform, false);
@@ -347,7 +352,7 @@ namespace Host
             fsm.AddGlobalTransition(ShowCIPLogin, "CIP Login");
             fsm.AddTransition("CIP Login", CIPAccepted, "CPF Login");
             fsm.AddTransition("CPF Login", CPFRead, "Menu");
-            fsm.AddTransition("Menu", "FREE PRACTICE", "Exercise Confirm");
+            Menus.AddLoginStates(fsm);
             fsm.AddTransition("Exercise Confirm", ExerciseConfirmed, "Exercise Confirmed");
             fsm.AddTransition("Exercise Confirm", CancelExercise, "Menu");
         }
@@ -381,7 +386,7 @@ namespace Host
             {
                 var offered = container.Resolve<TellaDor.Configuration.IConfiguration>().OriginalSimParametersDB.Parameters;
                 var data = new HUDExerciseConfirmScreenData();
-                foreach (var parameter in container.Resolve<IContextService>().OriginalExerciseParameteres.Where(p => offered.Exists(o => o.key == p.Key)))
+                foreach (var parameter in container.Resolve<IContextService>().OriginalExerciseParameteres.Where(p => offered.Any(o => o.key == p.Key)))
                     data.Params[parameter.Key] = parameter.Value;
                 Debug.Log("Login FSM: " + State.Name + " shows the screen " + ExerciseConfirmScreen + " with " + string.Join(", ", data.Params.Select(p => p.Key + " " + p.Value)));
                 container.Resolve<GUIService>().ShowScreen(ExerciseConfirmScreen, data);
@@ -451,6 +456,8 @@ namespace Host
                 Debug.Log("Login: Click " + name);
                 foreach (var handler in widget.GetComponents<UnityEngine.EventSystems.IPointerClickHandler>())
                     handler.OnPointerClick(new UnityEngine.EventSystems.PointerEventData(UnityEngine.EventSystems.EventSystem.current));
+                // A button's click is its onClick too, as Unity's Button takes it
+                (widget as Button)?.onClick.Invoke();
             }
 
             void Update()
@@ -461,6 +468,17 @@ namespace Host
                     if (step == "Click")
                     {
                         Click(value);
+                        continue;
+                    }
+                    if (step == "Choose")
+                    {
+                        Menus.Choose(value);
+                        continue;
+                    }
+                    if (step == "Event")
+                    {
+                        Debug.Log("Login: Event " + value);
+                        FindObjectsOfType<PlayMakerFSM>().First(f => f.FsmName == "Login").SendEvent(value);
                         continue;
                     }
                     if (step == "Down")

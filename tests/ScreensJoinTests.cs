@@ -14,7 +14,7 @@ public class ScreensJoinTests
     public void TheExerciseConfirmationShowsTheExercisesParametersButWhatTheMachineLacksAndItsAcceptStartsTheExercise()
     {
         Host.Boot.Project.Resolve<IContextService>().CurrentStudent = new BaseStudent();
-        Host.Screens.Start(new[] { "0.1 CIP 12345678901", "0.2 Accept", "0.3 CPF 98765432100", "0.4 AcceptCPF" });
+        Host.Screens.Start(new[] { "0.1 CIP 12345678901", "0.2 Accept", "0.3 CPF 98765432100", "0.4 AcceptCPF", "0.5 Click AcceptFreePractice" });
         try
         {
             EngineLoop.Run(0.6f, Host.Program.FrameStep);

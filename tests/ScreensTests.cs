@@ -16,7 +16,7 @@ public class ScreensTests
         context.CurrentStudent = new BaseStudent();
         using (var log = new LogCapture())
         {
-            Host.Screens.Start(new[] { "0.2 Accept", "0.4 CIP 12345678901", "0.6 Accept", "0.8 CPF 98765432100", "0.9 AcceptCPF", "1.0 Click AcceptExercise" });
+            Host.Screens.Start(new[] { "0.2 Accept", "0.4 CIP 12345678901", "0.6 Accept", "0.8 CPF 98765432100", "0.9 AcceptCPF", "0.95 Click AcceptFreePractice", "1.0 Click AcceptExercise" });
             try
             {
                 EngineLoop.Run(0.3f, Host.Program.FrameStep);

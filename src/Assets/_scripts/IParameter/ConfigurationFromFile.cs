@@ -107,6 +107,24 @@ namespace TellaDor.Configuration
             get { return simParametersDB ?? (simParametersDB = ParamDB.Read(Path.Combine(Application.dataPath, "SimParameters.xml"))); }
         }
 
+        private ConfigurationParamDB configurationParametersDB;
+
+        /// <summary>The parameters of ConfigurationParameters.xml in the data folder, read when first asked for.</summary>
+        public ConfigurationParamDB ConfigurationParametersDB
+        {
+            get { return configurationParametersDB ?? (configurationParametersDB = ConfigurationParamDB.Read(Path.Combine(Application.dataPath, ConfigurationParamDB.FileName))); }
+        }
+
+        public void LoadConfigurationParams(Dictionary<string, Param> parameters)
+        {
+            foreach (KeyValuePair<string, Param> parameter in parameters)
+            {
+                values[parameter.Key] = parameter.Value.value;
+            }
+
+            Debug.Log(LogTag + " " + parameters.Count + " parameters changed: " + string.Join(", ", parameters.Select(p => p.Key + " " + p.Value.value)));
+        }
+
         public void Write(IConfigurationSettingsWritter writter, IConfigurationSettings configurationSettings)
         {
             foreach (KeyValuePair<Type, object> setting in configurationSettings.Settings)

@@ -20,5 +20,11 @@ namespace TellaDor.Configuration
 
         /// <summary>The exercise parameters and the values that each can take (SimParameters.xml).</summary>
         ParamDB OriginalSimParametersDB { get; }
+
+        /// <summary>The parameters that the configuration screen shows (ConfigurationParameters.xml).</summary>
+        ConfigurationParamDB ConfigurationParametersDB { get; }
+
+        /// <summary>Sets the configuration's keys to the parameters' values (the configuration screen's changes).</summary>
+        void LoadConfigurationParams(System.Collections.Generic.Dictionary<string, Param> parameters);
     }
 }

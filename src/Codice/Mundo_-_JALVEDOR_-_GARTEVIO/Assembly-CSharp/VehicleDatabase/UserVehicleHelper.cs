@@ -92,7 +92,11 @@ namespace VehicleDatabase
         public bool Inclinometer() => HudConfigurationParameters.Inclinometer;
         public bool BrakeAssistantDevice() => HudConfigurationParameters.BrakeAssistantDevice;
         public System.Collections.Generic.List<TellaDor.Services.VOT.TransmissionType> TransmissionTypeList() => HudConfigurationParameters.TransmissionTypeList ?? new System.Collections.Generic.List<TellaDor.Services.VOT.TransmissionType>();
-        public System.Collections.Generic.List<TellaDor.Services.VOT.LoadableVehicle> LoadableVehicleList() => HudConfigurationParameters.LoadableVehicleList;
-        public System.Collections.Generic.List<TellaDor.Services.VOT.DumperLoadPositionType> DumperLoadPositionTypeList() => HudConfigurationParameters.DumperLoadPositionTypeList;
+        public System.Collections.Generic.List<TellaDor.Services.VOT.LoadableVehicle> LoadableVehicleList() => HudConfigurationParameters.LoadableVehicleList ?? new System.Collections.Generic.List<TellaDor.Services.VOT.LoadableVehicle>();
+        public System.Collections.Generic.List<TellaDor.Services.VOT.DumperLoadPositionType> DumperLoadPositionTypeList() => HudConfigurationParameters.DumperLoadPositionTypeList ?? new System.Collections.Generic.List<TellaDor.Services.VOT.DumperLoadPositionType>();
+        public System.Collections.Generic.List<TellaDor.Services.LoadTypeId> AllowableLoadTypeList() => HudConfigurationParameters.AllowableLoadTypeList ?? new System.Collections.Generic.List<TellaDor.Services.LoadTypeId>();
+        // A machine that takes a kind of load takes its level (WEIGHT_CHARGE) too
+        public bool AllowableLoadLevel() => HudConfigurationParameters.AllowableLoadType;
+        public TellaDor.Services.VOT.VehicleType VehicleType() => HudConfigurationParameters.VehicleType;
 }
 }

@@ -19,6 +19,15 @@ namespace TellaDor.HUD
         /// <summary>The component whose view holds the widget.</summary>
         public AbstractHComponent ParentComponent { get; set; }
 
+        /// <summary>The widget's navigation among its list's widgets, as its component set it (its button's may change).</summary>
+        public UnityEngine.UI.Navigation KeyNavegation { get; set; }
+
+        /// <summary>What scrolls the list that holds the widget when the widget is dragged; null when it has none.</summary>
+        public UIDragScrollView UIDragScrollViewComponent
+        {
+            get { return GetComponent<UIDragScrollView>(); }
+        }
+
         public abstract void ApplyData(object data);
 
         public abstract void RefreshData(object data);

@@ -1,12 +1,13 @@
-using System.Collections.Generic;
-
 namespace TellaDor
 {
     /// <summary>An exercise parameter (SCENARIO, DAYTIME...) and the values it can take.</summary>
     public class ExerciseParam
     {
         public string key;
-        public List<ExerciseParamValue> Values = new List<ExerciseParamValue>();
+        public ExerciseParamValue[] Values = new ExerciseParamValue[0];
+
+        /// <summary>The value chosen, when one is.</summary>
+        public string value;
 
         /// <summary>The localization key of the parameter's name.</summary>
         public string Title;
@@ -17,7 +18,7 @@ namespace TellaDor
         /// <summary>The value of the parameter that is that value; null when it can take none such.</summary>
         public ExerciseParamValue GetValue(string value)
         {
-            return Values.Find(v => v.Value == value);
+            return System.Array.Find(Values, v => v.Value == value);
         }
     }
 }

@@ -8,22 +8,39 @@ namespace TellaDor
     /// <summary>
     /// The simulator's exercise parameters and the values that each can take, read from a file of
     /// &lt;param key="..."&gt;&lt;value id="..." value="..." .../&gt;&lt;/param&gt; elements (a parameter's Title and Category;
-    /// a value's Title, ShowValueAs (its value by default), Icon, DebugEnvironment, HasTraffic, HasIntensity, HasLoadableDumpers and a spawn point's Reference).
+    /// a value's Title, ShowValueAs (its value by default), Icon, DebugEnvironment, HasTraffic, HasIntensity, AllowsChains, HasLoadableDumpers and a spawn point's Reference).
     /// </summary>
     public class ParamDB
     {
-        public List<ExerciseParam> Parameters { get; } = new List<ExerciseParam>();
+        public ExerciseParam[] Parameters { get; set; } = new ExerciseParam[0];
 
         /// <summary>The parameter of that key; null, with an error in the log, when the database has none.</summary>
         public ExerciseParam GetParamByID(string id)
         {
-            ExerciseParam param = Parameters.Find(p => p.key == id);
+            ExerciseParam param = System.Array.Find(Parameters, p => p.key == id);
             if (param == null)
             {
                 Debug.LogError("ParamDB No parameter " + id);
             }
 
             return param;
+        }
+
+        /// <summary>A copy of the parameter of that key, with copies of its values, that the menus filter as they need.</summary>
+        public ExerciseParam GetClonedParamByID(string id)
+        {
+            ExerciseParam param = GetParamByID(id);
+            return param == null ? null : new ExerciseParam
+            {
+                key = param.key, value = param.value, Title = param.Title, Category = param.Category,
+                Values = System.Array.ConvertAll(param.Values, v => new ExerciseParamValue().CopyExerciseParamValue(v))
+            };
+        }
+
+        public void AddParameter(ExerciseParam param)
+        {
+            var parameters = new List<ExerciseParam>(Parameters) { param };
+            Parameters = parameters.ToArray();
         }
 
         public static ParamDB Read(string path)
@@ -38,9 +55,10 @@ namespace TellaDor
             foreach (XElement element in XDocument.Load(path).Root.Elements("param"))
             {
                 var param = new ExerciseParam { key = (string)element.Attribute("key"), Title = (string)element.Attribute("Title"), Category = (string)element.Attribute("Category") ?? string.Empty };
+                var values = new List<ExerciseParamValue>();
                 foreach (XElement value in element.Elements("value"))
                 {
-                    param.Values.Add(new ExerciseParamValue
+                    values.Add(new ExerciseParamValue
                     {
                         ID = (string)value.Attribute("id"),
                         Value = (string)value.Attribute("value"),
@@ -51,10 +69,12 @@ namespace TellaDor
                         Title = (string)value.Attribute("Title"),
                         ShowValueAs = (string)value.Attribute("ShowValueAs") ?? (string)value.Attribute("value"),
                         Icon = (string)value.Attribute("Icon"),
-                        HasIntensity = (string)value.Attribute("HasIntensity") ?? "0"
+                        HasIntensity = (string)value.Attribute("HasIntensity") ?? "0",
+                        AllowsChains = (string)value.Attribute("AllowsChains") ?? "0"
                     });
                 }
-                db.Parameters.Add(param);
+                param.Values = values.ToArray();
+                db.AddParameter(param);
             }
 
             return db;

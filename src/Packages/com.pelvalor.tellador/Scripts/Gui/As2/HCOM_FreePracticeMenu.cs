@@ -16,16 +16,14 @@ using TellaDor.Core;
 using TellaDor.Core.Hud;
 using TellaDor.Services;
 using TellaDor.Services.Gui;
-using TellaDor.Simulation.Controllers.OperationMode;
 using TellaDor.Utils;
-using TellaDor.VehicleDynamics;
 using TellaDor.ZMS;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.U2D;
 using UnityEngine.UI;
 using Zenject;
-using VehicleType = TellaDor.Configuration.VehicleType;
+using VehicleType = TellaDor.Services.VOT.VehicleType;
 
 namespace TellaDor.HUD
 {

@@ -1,0 +1,63 @@
+using System.Collections.Generic;
+using System.Linq;
+using TellaDor;
+using TellaDor.Configuration;
+using TellaDor.HUD;
+using TellaDor.Services;
+using UnityEngine;
+using Xunit;
+
+// Issue 14's rest: the free-practice menu and the configuration screen in the login's flow.
+public class ScreensMoreTests
+{
+    static PlayMakerFSM Fsm(string name) => GameObject.Find(name + "(Clone)").GetComponent<PlayMakerFSM>();
+
+    [Fact]
+    public void TheFreePracticeMenuOffersTheExercisesParametersAndItsAcceptMakesTheChoiceTheSessionsExercise()
+    {
+        var context = Host.Boot.Project.Resolve<IContextService>();
+        context.CurrentStudent = new BaseStudent();
+        Host.Screens.Start(new[] { "0.1 CIP 12345678901", "0.2 Accept", "0.3 CPF 98765432100", "0.4 AcceptCPF", "0.5 Choose WEATHER_TYPE" });
+        try
+        {
+            EngineLoop.Run(0.6f, Host.Program.FrameStep);
+            Assert.Equal("Free Practice", Fsm("LoginFsm").ActiveStateName);
+            var buttons = Object.FindObjectsOfType<HWID_ExerciseParameterHSelectionButton>(true).ToDictionary(b => b.CurrentParameter.key);
+            Assert.Equal("CAT 775G", buttons["VEHICLE_TYPE"].ValueText.text);
+            // The weather chosen has no intensity: its button hides, and the intensity is none
+            Assert.Equal("SUNNY", buttons["WEATHER_TYPE"].ValueText.text);
+            Assert.False(buttons["WEATHER_INTENSITY"].gameObject.activeSelf);
+            Object.FindObjectOfType<HButtonAcceptExerciseAction>().OnPointerClick(null);
+            EngineLoop.Run(0.1f, Host.Program.FrameStep);
+            Assert.Equal("Exercise Confirm", Fsm("LoginFsm").ActiveStateName);
+            Assert.Equal("SUNNY", context.OriginalExerciseParameteres["WEATHER_TYPE"]);
+            Assert.Equal("NONE", context.OriginalExerciseParameteres["WEATHER_INTENSITY"]);
+            Assert.Equal("Quarry", context.OriginalExerciseParameteres["SCENARIO"]);
+        }
+        finally { Host.Screens.Stop(); }
+    }
+
+    [Fact]
+    public void TheConfigurationScreenChangesTheConfigurationsParametersOnAccept()
+    {
+        var configuration = Host.Boot.Project.Resolve<IConfiguration>();
+        Host.Screens.Start(new[] { "0.15 Event SHOW CONFIGURATION", "0.16 Choose Configuration_Minimap_FreeSpawn", "0.17 Click AcceptConfiguration" });
+        try
+        {
+            EngineLoop.Run(0.165f, Host.Program.FrameStep);
+            Assert.Equal("Configuration", Fsm("LoginFsm").ActiveStateName);
+            Assert.Equal("False", configuration.GetValue("Configuration_Minimap_FreeSpawn"));
+            EngineLoop.Run(0.1f, Host.Program.FrameStep);
+            Assert.Equal("True", configuration.GetValue("Configuration_Minimap_FreeSpawn"));
+            Assert.Equal("CIP Login", Fsm("LoginFsm").ActiveStateName);
+        }
+        finally
+        {
+            Host.Screens.Stop();
+            configuration.LoadConfigurationParams(new Dictionary<string, Param>
+            {
+                ["Configuration_Minimap_FreeSpawn"] = new Param("Configuration_Minimap_FreeSpawn", "False", Param.ParamAccesibleType.PUBLIC)
+            });
+        }
+    }
+}
