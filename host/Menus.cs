@@ -84,6 +84,18 @@ namespace Host
             go.AddComponent<ListLog>();
         }
 
+        /// <summary>The login screen's button that opens the product's web page (Product_OpenURL), when the product has it on.</summary>
+        public static void OpenURLButton(GameObject screen)
+        {
+            var go = new GameObject("OpenURL");
+            go.transform.SetParent(screen.transform, false);
+            var descriptor = go.AddComponent<HDES_OpenURLFromButton>();
+            descriptor.button = Child<Button>(go, "OpenURLButton");
+            descriptor.AvailabilityConfigKey = "Product_OpenURL_Available";
+            descriptor.URLConfigKey = "Product_OpenURL";
+            go.AddComponent<HCOM_openURLFromButton>();
+        }
+
         static T Child<T>(GameObject parent, string name) where T : Component => Screens.Child<T>(parent, name);
 
         /// <summary>

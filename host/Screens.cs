@@ -112,6 +112,7 @@ namespace Host
                 descriptor.IncorrectCIPFormat.gameObject.SetActive(false);
                 descriptor.FsmAcceptEvent = CIPAccepted;
                 go.AddComponent<HCOM_CIPLogin>();
+                Menus.OpenURLButton(screen);
             });
         }
 

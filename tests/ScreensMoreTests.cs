@@ -60,4 +60,16 @@ public class ScreensMoreTests
             });
         }
     }
+
+    [Fact]
+    public void TheLoginScreensWebButtonOpensTheProductsPage()
+    {
+        using (var log = new LogCapture())
+        {
+            Host.Screens.Start(new[] { "0.18 Click OpenURLButton" });
+            try { EngineLoop.Run(0.2f, Host.Program.FrameStep); }
+            finally { Host.Screens.Stop(); }
+            Assert.True(log.Has("OpenURL: http://localhost/"));
+        }
+    }
 }
