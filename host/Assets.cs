@@ -99,7 +99,7 @@ namespace Host
             fsm.AddState("Idle");
             fsm.AddState("Session", new SessionTimeAction());
             fsm.AddState("Load Exercise", new StartExerciseAction { startExerciseEvent = FsmEvent.GetFsmEvent(ExerciseStarted) });
-            fsm.AddState("Exercise", new ExerciseTimeAction(), new EnableCamerasAction { enableCamera = true }, new WorkflowStatusAction { status = TellaDor.Services.WorkFlow.WorkflowStatus.Simulation },
+            fsm.AddState("Exercise", new ExerciseTimeAction(), new EnableCamerasAction { enableCamera = true }, new WorkflowStatusAction { status = TellaDor.Services.WorkFlow.WorkflowStatus.Simulation }, new ReplayScreen.Show(),
                 new WaitForFSMToEndAction { TimeEndEvent = FsmEvent.GetFsmEvent(Screens.ExerciseEnd), EscapeEndEvent = FsmEvent.GetFsmEvent(Screens.ExerciseEnd) });
             fsm.AddGlobalTransition("StartSimulator", "Session");
             fsm.AddTransition("Session", FsmEvent.Finished.Name, "Load Exercise");

@@ -96,6 +96,7 @@ namespace Host
             info.m_Value = Child<Text>(row, "Value");
             Resources.Register("XMLParamsInfoButton", row);
             Menus.Register(prefab, screens);
+            ReplayScreen.Register(prefab, screens);
             SpecialScreens(prefab(HUDInstaller.SpecialScreenServicePrefab));
             Minimap.Register(prefab);
             Hud.RegisterScreen(CIPLoginScreen, screen =>

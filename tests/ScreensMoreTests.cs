@@ -72,4 +72,28 @@ public class ScreensMoreTests
             Assert.True(log.Has("OpenURL: http://localhost/"));
         }
     }
+
+    [Fact]
+    public void InTheReplayTheInstructorsTelemetryPanelsShowTheRecordedMachinesPanelsFedByTheReplayedTelemetry()
+    {
+        Host.Boot.Start();
+        HudTests.Drive(3f, "1.2 Vehicle_Key1 1", "1.5 Vehicle_Key2 1", "1.7 Vehicle_Key2 0");
+        Host.Boot.Quit();
+        try
+        {
+            Host.Replay.Play(System.IO.Path.Combine(Application.dataPath, "Replay.xml"));
+            EngineLoop.Run(2.5f, Host.Program.FrameStep);
+            var dashboard = GameObject.Find("TelemetryDashboard");
+            var rpm = dashboard.GetComponentInChildren<HDES_PI_RPMSlider>();
+            Assert.NotNull(rpm);
+            Host.Boot.Context.Container.Resolve<TellaDor.Services.Telemetry.ITelemetryService>().TryGetValue(TellaDor.Services.Telemetry.TelemetryId.RPM, out float replayed);
+            Assert.True(replayed > 0f);
+            Assert.Equal(replayed, rpm.rpmSlider.value);
+            // The telemetry panel takes its placeholder's place
+            var telemetry = GameObject.Find("Telemetry").GetComponent<HDES_PI_Telemetry>().CanvasGroup.transform;
+            Assert.Equal(1, telemetry.childCount);
+            Assert.NotNull(telemetry.GetComponentInChildren<HDES_PI_Minesim_Pedals>());
+        }
+        finally { Host.Replay.Stop(); }
+    }
 }

@@ -1,4 +1,4 @@
-// Stand-in for Zenject: the fluent binding syntax (To, From*, As*, WithId, WhenInjectedInto, NonLazy, UnderTransformGroup).
+// Stand-in for Zenject: the fluent binding syntax (To, From*, FromMethod, As*, WithId, WhenInjectedInto, NonLazy, UnderTransformGroup).
 using System;
 using System.Linq;
 using Object = UnityEngine.Object;
@@ -72,6 +72,20 @@ namespace Zenject
             binding.Concrete = typeof(TConcrete);
             return this;
         }
+
+        /// <summary>The object is what the method gives, called when first resolved (lazily).</summary>
+        public ScopeConditionBinder FromMethod(Func<InjectContext, TContract> method)
+        {
+            binding.Kind = BindKind.Method;
+            binding.Method = context => method(context);
+            return this;
+        }
+    }
+
+    /// <summary>What a FromMethod binding's method is told: the container resolving it.</summary>
+    public class InjectContext
+    {
+        public DiContainer Container { get; internal set; }
     }
 
     public class FactoryToChoiceBinder<TFactoryContract> : ScopeConditionBinder

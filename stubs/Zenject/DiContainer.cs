@@ -187,6 +187,10 @@ namespace Zenject
             {
                 case BindKind.Instance: return b.Instance;
                 case BindKind.Resolve: return ResolveRequired(type, null, null);
+                case BindKind.Method:
+                    object made = b.Method(new InjectContext { Container = this });
+                    created?.Invoke(made);
+                    return made;
                 case BindKind.Prefab:
                 case BindKind.PrefabResource:
                     object main = null;
@@ -325,7 +329,7 @@ namespace Zenject
         }
     }
 
-    internal enum BindKind { New, Instance, Resolve, Prefab, PrefabResource }
+    internal enum BindKind { New, Instance, Resolve, Prefab, PrefabResource, Method }
     internal enum BindScope { Transient, Cached, Single }
 
     // One binding statement: the contract types it answers, how it makes its object and how long it keeps it.
@@ -344,6 +348,7 @@ namespace Zenject
         public bool NonLazy;
         public Type Product;           // BindFactory: what the factory makes; Kind and the prefab say how
         public readonly Dictionary<Type, object> Cache = new Dictionary<Type, object>();
+        public Func<InjectContext, object> Method;  // FromMethod
 
         public Binding(IEnumerable<Type> contracts) { Contracts = contracts.Distinct().ToList(); }
 

@@ -9,7 +9,7 @@ using Zenject;
 
 /// <summary>
 /// Binds the replay for the exercise scene's context, by the scene's simulator mode: in the simulation mode the record
-/// service, in the replay mode the scene replay service (each from its prefab), each initialized by the
+/// service, in the replay mode the scene replay service (each from its prefab) and the recording's file, each service initialized by the
 /// services loader right after the vehicle service; in every mode the handler of the replay's errors.
 /// </summary>
 public class ReplayInstaller : SMKMonoInstaller
@@ -33,6 +33,9 @@ public class ReplayInstaller : SMKMonoInstaller
             // Created with the scene, so that it sees the exercise's spawns
             Container.BindInterfacesTo<SceneReplayService>().FromComponentInNewPrefabResource(SceneReplayServicePrefab).AsSingle().NonLazy();
             InitializeAfterVehicleService(typeof(ISceneReplayService));
+            // The recording's file as the replay's screens read it (its session: the machine), opened when first asked for
+            Container.Bind<ReplayFileManager>().FromMethod(context => new ReplayFileManager(
+                context.Container.Resolve<IContextService>().GetVariableValue<string>(SceneReplayService.ReplayFilePathVariable))).AsSingle();
         }
     }
 
