@@ -62,6 +62,27 @@ public class ScreensMoreTests
     }
 
     [Fact]
+    public void AConfigurationParameterThatTheProductNamesAndTheDatabaseLacksEndsTheListAtTheAcceptButton()
+    {
+        var configuration = Host.Boot.Project.Resolve<IConfiguration>();
+        Param Listed(string value) => new Param("Product_ConfigurationParams", value, Param.ParamAccesibleType.PUBLIC);
+        configuration.LoadConfigurationParams(new Dictionary<string, Param> { ["Product_ConfigurationParams"] = Listed("Configuration_Language,Configuration_Volume") });
+        using (var log = new LogCapture())
+        {
+            Host.Screens.Start(new[] { "0.15 Event SHOW CONFIGURATION" });
+            try { EngineLoop.Run(0.2f, Host.Program.FrameStep); }
+            finally
+            {
+                Host.Screens.Stop();
+                configuration.LoadConfigurationParams(new Dictionary<string, Param> { ["Product_ConfigurationParams"] = Listed("Configuration_Language,Configuration_Minimap_FreeSpawn") });
+            }
+            Assert.True(log.Has("Product without label for configuration parameters"));
+            Assert.Equal("AcceptConfiguration", UnityEngine.EventSystems.EventSystem.current.currentSelectedGameObject.name);
+            Assert.Single(Object.FindObjectsOfType<HWID_ConfigurationParameterHSelectionButton>());
+        }
+    }
+
+    [Fact]
     public void TheLoginScreensWebButtonOpensTheProductsPage()
     {
         using (var log = new LogCapture())
