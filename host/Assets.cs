@@ -36,13 +36,15 @@ namespace Host
                 Scenery.Register(Prefab);
                 Infractions.Register(Prefab);
                 Cycles.Register();
+                Cargo.Register();
                 Replay.Register(Prefab);
+                ReplayNet.Register();
                 Resources.Register("ProductService", ProductService());
                 RegisterTelemetry();
             }
             Vehicles.NewSimulation();
             if (exercise.TryGetValue("SCENARIO", out var scenario))
-                SceneManager.RegisterScene(scenario, () => Scenery.Terrain(scenario));
+                SceneManager.RegisterScene(scenario, () => { Scenery.Terrain(scenario); ReplayNet.Scenery(); });
         }
 
         public const string DataBusService = "DataBusService";
