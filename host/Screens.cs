@@ -417,7 +417,8 @@ namespace Host
         /// The login file's steps, due in seconds from the start: "CIP text" types into the CIP field, "Accept" presses
         /// its button, "Click name" clicks the widget of that name on the screens shown (an instructor's button), "Down name" puts
         /// the pointer down on the object of that name (the machine on the minimap), "Key name 1|0" holds a key down or lets it go, "Special id"
-        /// shows the special screen of that id.
+        /// shows the special screen of that id, "Choose KEY" clicks the menus' selection button of that parameter, "Event NAME" sends the
+        /// event to the login FSM.
         /// </summary>
         class Steps : MonoBehaviour
         {
