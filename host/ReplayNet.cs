@@ -112,7 +112,7 @@ namespace Host
             var pivot = Child(go, name);
             for (int i = 0; i < variants; i++)
                 Child(pivot, name + i).SetActive(i == 0);
-            return new VehicleTextureDescriptor.MyList { Object = pivot.transform };
+            return new VehicleTextureDescriptor.MyList { TransformPivot = pivot.transform };
         }
 
         static GameObject Child(GameObject parent, string name)
@@ -164,7 +164,8 @@ namespace Host
             NetAuthorityBehaviour.AddTo(cyclist, typeof(CyclistAnimationSync));
 
             var pedestrian = SceneObject("Pedestrian", PedestrianId, new Vector3(-4f, 0f, 40f));
-            pedestrian.AddComponent<CrossingEntityMovement>();
+            // It crosses the quarry's two lanes and their sides
+            pedestrian.AddComponent<CrossingEntityMovement>().crossingDistance = 30f;
             NetAuthorityBehaviour.AddTo(pedestrian, typeof(CrossingEntitySync));
 
             var sign = SceneObject("RoadSign_TM", SignId, new Vector3(-8f, 0f, 10f));

@@ -2,11 +2,16 @@ using UnityEngine;
 
 /// <summary>
 /// A pedestrian or an animal that crosses the road: it walks ahead at its speed, its animation playing, until something
-/// stops it (StopAnimation): then it stays where it is.
+/// stops it (StopAnimation): then it stays where it is. Once it has crossed (crossingDistance metres), it goes, unless
+/// it is not to destroy itself (autoDestroy).
 /// </summary>
 public class CrossingEntityMovement : MonoBehaviour
 {
     public float kmhSpeed = 5f;
+    public float crossingDistance = 10f;
+    public bool autoDestroy = true;
+
+    private float walked;
 
     public bool Stop { get; private set; }
 
@@ -17,7 +22,13 @@ public class CrossingEntityMovement : MonoBehaviour
             return;
         }
 
-        transform.position += transform.forward * (kmhSpeed / 3.6f * Time.deltaTime);
+        float step = kmhSpeed / 3.6f * Time.deltaTime;
+        transform.position += transform.forward * step;
+        walked += step;
+        if (autoDestroy && walked >= crossingDistance)
+        {
+            Destroy(gameObject);
+        }
     }
 
     public void StopAnimation()

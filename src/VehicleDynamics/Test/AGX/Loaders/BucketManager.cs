@@ -147,13 +147,4 @@ public class BucketManager : MonoBehaviour, ILoad
         cell.particles = count;
         cell.fillingPercent = maxParticlesPerCell > 0 ? 100f * count / maxParticlesPerCell : 0f;
     }
-
-    /// <summary>
-    /// The bucket of an object of the scene on a station that follows the session (instructor, replay): its grid is
-    /// laid, empty, for the terrain's particles that the network or the replay puts in it.
-    /// </summary>
-    public void InitializedByService(AGXUnity.Model.DeformableTerrain terrain, TellaDor.SimulatorModes.Mode mode)
-    {
-        InitBucket();
-    }
 }
