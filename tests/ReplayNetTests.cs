@@ -191,6 +191,9 @@ public class ReplayNetTests
             "LoadedAssetNetBehaviour] BucketProp", "VehicleLightsSync] Vehicles/CAT_775G/Lights", "VehicleGlassSync] Vehicles/CAT_775G", "VehicleSkinSync] Vehicles/CAT_775G",
             "VehicleOptionalSync] Vehicles/CAT_775G", "ParticlesSync] Vehicles/CAT_775G" })
             Assert.Contains(s.RecordLog, l => l.StartsWith("[" + sync) && l.Contains("starts on the network"));
+        // What they carry by command and RPC: the parked truck's first plate shows its third design
+        Assert.Contains(s.RecordLog, l => l.StartsWith("[UNet] MultiplePlatesSync") && l.Contains("command CmdBroadcast(0, 2)"));
+        Assert.Contains(s.RecordLog, l => l.StartsWith("[UNet] OptionalCargoSync") && l.Contains("RPC Rpc(0, 2)"));
         Assert.Equal("FrontWheel", s.FrontWheelSynced);
         Assert.Equal(4, s.OptionalCargoPieces);
         var forklift = Resources.Load<GameObject>("Vehicles/" + Host.Vehicles.Forklift + "/Physics");
