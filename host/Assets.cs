@@ -36,7 +36,7 @@ namespace Host
                 Scenery.Register(Prefab);
                 Infractions.Register(Prefab);
                 Cycles.Register();
-                Cargo.Register();
+                ToolCargo.Register();
                 Replay.Register(Prefab);
                 ReplayNet.Register();
                 Resources.Register("ProductService", ProductService());

@@ -82,7 +82,7 @@ namespace Host
             Scenery.Install(go, Context);
             Cycles.Install();
             Passengers.Install();
-            Cargo.Install();
+            ToolCargo.Install();
             Hud.Install(go, Context);
             DebugTools.Install();
             Screens.Configure(new GameObject("FsmConfigurator").AddComponent<FsmConfigurator>());
