@@ -48,6 +48,7 @@ namespace Host
             var steer = machine.AddComponent<SteerAxleAGX>();
             steer.angleLeftWheels = rearLeftSteer;
             steer.angleRightWheels = rearRightSteer;
+            ForkliftWheels(machine, fake);
 
             // The mast: the carriage lifts 3 m on its cylinder, the mast tilts back and forth, the carriage shifts sideways
             var forks = machine.AddComponent<ForkliftController>();

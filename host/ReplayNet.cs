@@ -59,6 +59,7 @@ namespace Host
                 parts.Wheels.Add(fake.transform.Find(wheel) ?? Child(fake, wheel).transform);
             physics.AddComponent<NetworkIdentity>().localPlayerAuthority = true;
             NetAuthorityBehaviour.AddTo(physics, typeof(AGXForkliftTransformSync));
+            NetAuthorityBehaviour.AddTo(physics, typeof(AGXWheelSync));
             physics.AddComponent<Network.NetLog>();
         }
 

@@ -195,7 +195,7 @@ public class ReplayNetTests
         Assert.Equal(4, s.OptionalCargoPieces);
         var forklift = Resources.Load<GameObject>("Vehicles/" + Host.Vehicles.Forklift + "/Physics");
         Assert.Null(forklift.GetComponent<AGXForkliftTransformSync>());
-        Assert.Equal(7, forklift.GetComponents<NetworkTransformChild>().Length);
+        Assert.Equal(11, forklift.GetComponents<NetworkTransformChild>().Length);
         Assert.NotNull(Resources.Load<GameObject>("Vehicles/" + Host.Vehicles.Dozer + "/Physics").GetComponent<ExtendedParticlesSync>());
         Assert.NotNull(Resources.Load<GameObject>("Vehicles/" + Host.Vehicles.WheelLoader + "/Physics").GetComponent<LoadWeightLightsSync>());
     }

@@ -18,7 +18,7 @@ namespace UnityEngine.Networking
     public sealed class NetworkSettingsAttribute : Attribute { public int channel; public float sendInterval = 0.1f; }
 
     [RequireComponent(typeof(NetworkIdentity))]
-    public class NetworkBehaviour : MonoBehaviour
+    public partial class NetworkBehaviour : MonoBehaviour
     {
         NetworkIdentity identity;
         NetworkIdentity Identity => identity ? identity : (identity = GetComponent<NetworkIdentity>());

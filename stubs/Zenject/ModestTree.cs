@@ -9,3 +9,16 @@ namespace ModestTree
         public static bool IsEmpty<T>(this IEnumerable<T> enumerable) => !enumerable.Any();
     }
 }
+
+namespace ModestTree
+{
+    /// <summary>Zenject's asserts: a failed one throws.</summary>
+    public static class Assert
+    {
+        public static void IsNotNull(object val)
+        {
+            if (val == null)
+                throw new Zenject.ZenjectException("Assert Hit! Found null pointer when value was expected");
+        }
+    }
+}
