@@ -34,6 +34,8 @@ namespace Host
             Detector<AccelerateInNeutralGearInfraction>(root, InfractionId.AccelerateInNeutralGear, Category.Efficiency);
             Detector<DirectionChangeWithElevatedForks>(root, InfractionId.DirectionChangeWithElevatedForks, Category.Security);
             Detector<SettedSpeedLimitInfraction>(root, InfractionId.SettedSpeedLimit, Category.Security);
+            Detector<DrivingWithArmOrBoomDeployedAGXInfraction>(root, InfractionId.DrivingWithArmOrBoomDeployedAGX, Category.Security);
+            Detector<DrivingWithShovelRaisedAGXInfraction>(root, InfractionId.DrivingWithShovelRaisedAGX, Category.Security);
             Resources.Register(Prefab, root);
 
             // The sensors and the driver's controls that the detectors read on the machines
@@ -52,6 +54,15 @@ namespace Host
             SpeedLimit(Vehicles.Backhoe, 40);
             SpeedLimit(Vehicles.Bulldozer, 15);
             Resources.Register(VehicleDatabase.UserVehicleHelper.InfractionsFolder + Vehicles.Forklift, Filter(InfractionId.DirectionChangeWithElevatedForks));
+            // The AGX machines' filters: without one the service enables every detector, also those of other machines
+            Resources.Register(VehicleDatabase.UserVehicleHelper.InfractionsFolder + Vehicles.Excavator, Filter(InfractionId.DrivingWithArmOrBoomDeployedAGX));
+            Resources.Register(VehicleDatabase.UserVehicleHelper.InfractionsFolder + Vehicles.WheelLoader, Filter(InfractionId.DrivingWithShovelRaisedAGX));
+            Resources.Register(VehicleDatabase.UserVehicleHelper.InfractionsFolder + Vehicles.SkidSteer, Filter(InfractionId.DrivingWithShovelRaisedAGX));
+            Resources.Register(VehicleDatabase.UserVehicleHelper.InfractionsFolder + Vehicles.Dozer, Filter(InfractionId.SettedSpeedLimit));
+            SpeedLimit(Vehicles.Dozer, DozerSpeedLimit);
+            // The Vehicle Physics Pro vehicles' filter: their speed limit (set above)
+            foreach (var vehicle in new[] { Vehicles.Truck, Vehicles.CraneTruck, Vehicles.Backhoe, Vehicles.Bulldozer })
+                Resources.Register(VehicleDatabase.UserVehicleHelper.InfractionsFolder + vehicle, Filter(InfractionId.SettedSpeedLimit));
         }
 
         static void Detector<T>(GameObject root, InfractionId id, Category category) where T : InfractionMonobehaviour
@@ -65,6 +76,9 @@ namespace Host
 
         /// <summary>The speed (km/h) that the dumper's database entry sets for it (the haul road's limit).</summary>
         public const int MachineSpeedLimit = 12;
+
+        /// <summary>The speed (km/h) that the CAT D6 XE's database entry sets for it (the work site's limit for the dozer).</summary>
+        public const int DozerSpeedLimit = 5;
 
         /// <summary>Sets the speed limit of the machine's entry of the vehicle database, as its settings would hold it.</summary>
         static void SpeedLimit(string machine, int kmPerHour)

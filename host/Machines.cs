@@ -100,8 +100,8 @@ namespace Host
             SetField(arm, "StickPrismatic", stick);
             SetField(arm, "BucketPrismatic", bucket);
             // The arm's hinges, whose angles the controller reads as the boom's, stick's and bucket's positions
-            SetField(arm, "_boomHinge", Joint(fake, ConstraintType.Hinge, "BoomHinge"));
-            SetField(arm, "_stickHinge", Joint(fake, ConstraintType.Hinge, "StickHinge"));
+            SetField(arm, "_boomHinge", ArmHinge(fake, chassis, boom, "BoomHinge", -1.0f));
+            SetField(arm, "_stickHinge", ArmHinge(fake, chassis, stick, "StickHinge", -1.2f));
             SetField(arm, "_bucketHinge", Joint(fake, ConstraintType.Hinge, "BucketHinge"));
             return go;
         }
@@ -190,8 +190,9 @@ namespace Host
 
             var arm = machine.AddComponent<SkidSteerLoaderController>();
             // The boom on its cylinder; the bucket tilts on its hinge
-            SetField(arm, "BoomPrismatic", Cylinder(fake, "BoomCylinder", 0f, 0.9f));
-            SetField(arm, "_boomHinge", Joint(fake, ConstraintType.Hinge, "BoomHinge"));
+            var boom = Cylinder(fake, "BoomCylinder", 0f, 0.9f);
+            SetField(arm, "BoomPrismatic", boom);
+            SetField(arm, "_boomHinge", ArmHinge(fake, chassis, boom, "BoomHinge", -1.2f));
             SetField(arm, "_bucketHinge", Limited(fake, "BucketTilt", -0.8f, 0.8f));
             // The bucket's reach does not change with the boom here: its limits are the hinge's range.
             foreach (var curve in new[] { "bucketMinRangeCurve", "bucketMinValueCurve" })
@@ -239,7 +240,7 @@ namespace Host
             var arm = machine.AddComponent<WheelLoaderXEController>();
             SetField(arm, "BoomPrismatic", boom);
             SetField(arm, "BucketPrismatic", bucket);
-            SetField(arm, "_boomHinge", Joint(fake, ConstraintType.Hinge, "BoomHinge"));
+            SetField(arm, "_boomHinge", ArmHinge(fake, chassis, boom, "BoomHinge", -0.8f));
             SetField(arm, "_bucketHinge", Bucket(fake, chassis, bucket, machine));
             // The bucket's reach does not change with the boom here: its limit is the cylinder's travel.
             SetField(arm, "bucketMaxRangeCurve", AnimationCurve.Linear(-90f, 1.2f, 90f, 1.2f));

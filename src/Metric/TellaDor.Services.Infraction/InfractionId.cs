@@ -12,6 +12,8 @@ namespace TellaDor.Services.Infraction
         AccelerateInNeutralGear = 3,
         DirectionChangeWithElevatedForks = 4,
         SettedSpeedLimit = 5,
+        DrivingWithArmOrBoomDeployedAGX = 6,
+        DrivingWithShovelRaisedAGX = 7,
         Collision = 32,
         ConeCollision = 33,
         InstructorCollision = 36,

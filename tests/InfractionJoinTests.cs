@@ -1,0 +1,84 @@
+using TellaDor.Services;
+using TellaDor.Services.Infraction;
+using UnityEngine;
+using Xunit;
+using static MachineTests;
+
+// Group 27's detectors on the machines that they are meant for: each machine's filter (free practice) enables its own
+// detectors only, which read what the machine has and raise the rule that its drive breaks.
+public class InfractionJoinTests
+{
+    static bool Threw(LogCapture log) => log.Lines.Exists(l => l.StartsWith("Exception"));
+
+    [Fact]
+    public void TheExcavatorsFilterEnablesItsArmDetectorWhichRaisesDrivingWithTheBoomUp()
+    {
+        using (var log = new LogCapture())
+        using (var cockpit = new Cockpit(ExerciseWith(Host.Vehicles.Excavator)))
+        {
+            cockpit.Drive(9.5f, "0.1 Vehicle_Key1 1", "0.2 Vehicle_Key2 1", "0.4 Vehicle_Key2 0", "0.5 Machinery_Boom 1",
+                "2 Machinery_Boom 0", "0.5 Machinery_LeftTrack 1", "0.5 Machinery_RightTrack 1");
+            Assert.True(log.Has("[Infractions] DrivingWithArmOrBoomDeployedAGX enabled (1 kinds)"));
+            Assert.True(log.Has("Infraction DrivingWithArmOrBoomDeployedAGX (6, Security)"));
+            Assert.False(Threw(log));
+        }
+    }
+
+    [Fact]
+    public void TheSkidSteersBoomRaisedWhileDrivingIsTheShovelRaisedInfraction()
+    {
+        using (var log = new LogCapture())
+        using (var cockpit = new Cockpit(ExerciseWith(Host.Vehicles.SkidSteer)))
+        {
+            cockpit.Drive(8.5f, "0.1 Vehicle_Key1 1", "0.2 Vehicle_Key2 1", "0.4 Vehicle_Key2 0", "0.5 Vehicle_Throttle 1",
+                "0.6 Machinery_LeftTrack 1", "0.6 Machinery_RightTrack 1", "0.6 Machinery_Boom 1", "2 Machinery_Boom 0");
+            Assert.True(log.Has("Infraction DrivingWithShovelRaisedAGX (7, Security)"));
+            Assert.False(Threw(log));
+        }
+    }
+
+    [Fact]
+    public void TheDozerPastItsDatabaseSpeedLimitIsTheSpeedLimitInfraction()
+    {
+        using (var log = new LogCapture())
+        using (var cockpit = new Cockpit(ExerciseWith(Host.Vehicles.Dozer)))
+        {
+            cockpit.Drive(6f, "0.1 Vehicle_Key1 1", "0.2 Vehicle_Key2 1", "0.4 Vehicle_Key2 0", "0.5 Gearbox_Drive 1",
+                "0.6 Gearbox_Drive 0", "0.7 Gearbox_GearShiftUp 1", "0.8 Gearbox_GearShiftUp 0", "0.9 Gearbox_GearShiftUp 1",
+                "1 Gearbox_GearShiftUp 0", "1.1 Vehicle_Throttle 1");
+            Assert.True(log.Has("[Infractions] SettedSpeedLimit enabled (1 kinds)"));
+            Assert.True(log.Has("Infraction SettedSpeedLimit (5, Security)"));
+            Assert.False(Threw(log));
+        }
+    }
+
+    [Fact]
+    public void AVehiclePhysicsProTrucksFilterIsItsSpeedLimitOnly()
+    {
+        using (var log = new LogCapture())
+        using (var cockpit = new Cockpit(Host.Boot.LoadExercise(System.IO.Path.Combine(Application.dataPath, "Exercise_Truck_Scania_R440.xml"))))
+        {
+            cockpit.Drive(2.5f);
+            Assert.True(log.Has("[Infractions] SettedSpeedLimit enabled (1 kinds)"));
+            Assert.False(log.Has("DirectionChangeWithElevatedForks enabled"));
+            Assert.False(Threw(log));
+        }
+    }
+
+    [Fact]
+    public void TheArmDetectorThatAnExerciseScoresOnAMachineWithoutAnArmStaysIdle()
+    {
+        var context = Host.Boot.Project.Resolve<IContextService>();
+        using (var log = new LogCapture())
+        {
+            Host.Boot.Start(ExerciseWith(Host.Vehicles.Dozer));
+            context.ExerciseInfractions = new[] { new InfractionData { ID = "006", Points = "10" } };
+            // The dozer drives with its blade up: it has no excavator's arm, which the detector looks for at its start
+            HudTests.Drive(6f, "0.1 Vehicle_Key1 1", "0.2 Vehicle_Key2 1", "0.4 Vehicle_Key2 0", "0.5 Gearbox_Drive 1",
+                "0.6 Gearbox_Drive 0", "0.7 Vehicle_Throttle 1", "0.7 Machinery_BladeLift 1", "5.5 Vehicle_Throttle 0", "5.5 Machinery_BladeLift 0");
+            Assert.True(log.Has("[Infractions] DrivingWithArmOrBoomDeployedAGX enabled (1 kinds)"));
+            Assert.False(log.Has("Infraction DrivingWithArmOrBoomDeployedAGX"));
+            Assert.False(Threw(log));
+        }
+    }
+}
