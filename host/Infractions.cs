@@ -36,6 +36,8 @@ namespace Host
             Detector<SettedSpeedLimitInfraction>(root, InfractionId.SettedSpeedLimit, Category.Security);
             Detector<DrivingWithArmOrBoomDeployedAGXInfraction>(root, InfractionId.DrivingWithArmOrBoomDeployedAGX, Category.Security);
             Detector<DrivingWithShovelRaisedAGXInfraction>(root, InfractionId.DrivingWithShovelRaisedAGX, Category.Security);
+            Detector<DrivingWithLifterRaisedInfraction>(root, InfractionId.DrivingWithLifterRaised, Category.Security);
+            Detector<NoLightsWhileDrivingInfraction>(root, InfractionId.NoLightsWhileDriving, Category.Security);
             Resources.Register(Prefab, root);
 
             // The sensors and the driver's controls that the detectors read on the machines
@@ -53,15 +55,17 @@ namespace Host
             SpeedLimit(Vehicles.CraneTruck, 80);
             SpeedLimit(Vehicles.Backhoe, 40);
             SpeedLimit(Vehicles.Bulldozer, 15);
-            Resources.Register(VehicleDatabase.UserVehicleHelper.InfractionsFolder + Vehicles.Forklift, Filter(InfractionId.DirectionChangeWithElevatedForks));
+            Resources.Register(VehicleDatabase.UserVehicleHelper.InfractionsFolder + Vehicles.Forklift, Filter(InfractionId.DirectionChangeWithElevatedForks, InfractionId.DrivingWithLifterRaised));
             // The AGX machines' filters: without one the service enables every detector, also those of other machines
             Resources.Register(VehicleDatabase.UserVehicleHelper.InfractionsFolder + Vehicles.Excavator, Filter(InfractionId.DrivingWithArmOrBoomDeployedAGX));
             Resources.Register(VehicleDatabase.UserVehicleHelper.InfractionsFolder + Vehicles.WheelLoader, Filter(InfractionId.DrivingWithShovelRaisedAGX));
             Resources.Register(VehicleDatabase.UserVehicleHelper.InfractionsFolder + Vehicles.SkidSteer, Filter(InfractionId.DrivingWithShovelRaisedAGX));
             Resources.Register(VehicleDatabase.UserVehicleHelper.InfractionsFolder + Vehicles.Dozer, Filter(InfractionId.SettedSpeedLimit));
             SpeedLimit(Vehicles.Dozer, DozerSpeedLimit);
-            // The Vehicle Physics Pro vehicles' filter: their speed limit (set above)
-            foreach (var vehicle in new[] { Vehicles.Truck, Vehicles.CraneTruck, Vehicles.Backhoe, Vehicles.Bulldozer })
+            // The Vehicle Physics Pro vehicles' filters: their speed limit (set above), and the road's lights for the trucks
+            foreach (var vehicle in new[] { Vehicles.Truck, Vehicles.CraneTruck })
+                Resources.Register(VehicleDatabase.UserVehicleHelper.InfractionsFolder + vehicle, Filter(InfractionId.SettedSpeedLimit, InfractionId.NoLightsWhileDriving));
+            foreach (var vehicle in new[] { Vehicles.Backhoe, Vehicles.Bulldozer })
                 Resources.Register(VehicleDatabase.UserVehicleHelper.InfractionsFolder + vehicle, Filter(InfractionId.SettedSpeedLimit));
         }
 

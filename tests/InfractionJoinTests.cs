@@ -1,5 +1,6 @@
 using TellaDor.Services;
 using TellaDor.Services.Infraction;
+using TellaDor.SimulatorModes;
 using UnityEngine;
 using Xunit;
 using static MachineTests;
@@ -53,14 +54,29 @@ public class InfractionJoinTests
     }
 
     [Fact]
-    public void AVehiclePhysicsProTrucksFilterIsItsSpeedLimitOnly()
+    public void ATruckDrivenWithoutItsDippedHeadlightsIsTheNoLightsInfraction()
     {
         using (var log = new LogCapture())
         using (var cockpit = new Cockpit(Host.Boot.LoadExercise(System.IO.Path.Combine(Application.dataPath, "Exercise_Truck_Scania_R440.xml"))))
         {
-            cockpit.Drive(2.5f);
-            Assert.True(log.Has("[Infractions] SettedSpeedLimit enabled (1 kinds)"));
+            cockpit.Drive(5f, "0.2 Vehicle_Key1 1", "0.5 Vehicle_Key2 1", "0.8 Vehicle_Key2 0", "1 Gearbox_Neutral 1",
+                "1.1 Gearbox_Neutral 0", "1.2 Gearbox_Drive 1", "1.3 Gearbox_Drive 0", "1.5 Vehicle_Throttle 1");
+            Assert.True(log.Has("[Infractions] NoLightsWhileDriving enabled (2 kinds)"));
             Assert.False(log.Has("DirectionChangeWithElevatedForks enabled"));
+            Assert.True(log.Has("Infraction NoLightsWhileDriving (9, Security)"));
+            Assert.False(Threw(log));
+        }
+    }
+
+    [Fact]
+    public void TheForkliftDrivenFastWithItsForksRaisedIsTheLifterRaisedInfraction()
+    {
+        using (var log = new LogCapture())
+        using (var cockpit = new Cockpit(ExerciseWith(Host.Vehicles.Forklift)))
+        {
+            cockpit.Drive(6f, "0.1 Vehicle_Key1 1", "0.2 Vehicle_Key2 1", "0.9 Vehicle_Key2 0", "1 LogSim_Lift 1",
+                "2 LogSim_Lift 0", "2 Vehicle_Throttle 1");
+            Assert.True(log.Has("Infraction DrivingWithLifterRaised (8, Security)"));
             Assert.False(Threw(log));
         }
     }
@@ -80,5 +96,37 @@ public class InfractionJoinTests
             Assert.False(log.Has("Infraction DrivingWithArmOrBoomDeployedAGX"));
             Assert.False(Threw(log));
         }
+    }
+
+    /// <summary>The simulator mode of the installer's context.</summary>
+    sealed class Modes : ISimulatorModes
+    {
+        public Modes(Mode mode) { Mode = InstallationMode = mode; }
+        public Mode Mode { get; }
+        public Mode InstallationMode { get; }
+        public bool IsSimulationMode() => Mode == Mode.Simulation;
+        public bool IsInstructorMode() => Mode == Mode.Instructor;
+        public bool IsReplayMode() => Mode == Mode.Replay;
+        public bool IsTrainingManagerMode() => Mode == Mode.TrainingManager;
+        public bool IsTestSceneMode() => Mode == Mode.TestScene;
+    }
+
+    [Theory]
+    [InlineData(Mode.Simulation, typeof(InfractionService))]
+    [InlineData(Mode.Instructor, typeof(PIInfractionService))]
+    [InlineData(Mode.Replay, typeof(DummyInfractionService))]
+    [InlineData(Mode.TrainingManager, typeof(DummyInfractionService))]
+    public void TheInstallerBindsTheInfractionServiceOfTheMode(Mode mode, System.Type service)
+    {
+        Host.Boot.Start();
+        var container = new Zenject.DiContainer(Host.Boot.Context.Container);
+        container.BindInstance<ISimulatorModes>(new Modes(mode));
+        var go = new GameObject("InfractionInstaller");
+        var installer = go.AddComponent<InfractionInstaller>();
+        installer.infractions = Resources.Load<GameObject>(Host.Infractions.Prefab);
+        container.Inject(installer);
+        installer.InstallBindings();
+        Assert.IsType(service, container.Resolve<IInfractionService>());
+        Object.Destroy(go);
     }
 }

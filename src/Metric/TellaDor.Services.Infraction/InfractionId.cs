@@ -14,6 +14,8 @@ namespace TellaDor.Services.Infraction
         SettedSpeedLimit = 5,
         DrivingWithArmOrBoomDeployedAGX = 6,
         DrivingWithShovelRaisedAGX = 7,
+        DrivingWithLifterRaised = 8,
+        NoLightsWhileDriving = 9,
         Collision = 32,
         ConeCollision = 33,
         InstructorCollision = 36,
