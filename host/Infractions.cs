@@ -62,11 +62,11 @@ namespace Host
             Resources.Register(VehicleDatabase.UserVehicleHelper.InfractionsFolder + Vehicles.SkidSteer, Filter(InfractionId.DrivingWithShovelRaisedAGX));
             Resources.Register(VehicleDatabase.UserVehicleHelper.InfractionsFolder + Vehicles.Dozer, Filter(InfractionId.SettedSpeedLimit));
             SpeedLimit(Vehicles.Dozer, DozerSpeedLimit);
-            // The Vehicle Physics Pro vehicles' filters: their speed limit (set above), and the road's lights for the trucks
-            foreach (var vehicle in new[] { Vehicles.Truck, Vehicles.CraneTruck })
+            // The Vehicle Physics Pro vehicles' filters: their speed limit (set above), and the road's lights for the
+            // vehicles that drive on roads (the trucks and the backhoe loader)
+            foreach (var vehicle in new[] { Vehicles.Truck, Vehicles.CraneTruck, Vehicles.Backhoe })
                 Resources.Register(VehicleDatabase.UserVehicleHelper.InfractionsFolder + vehicle, Filter(InfractionId.SettedSpeedLimit, InfractionId.NoLightsWhileDriving));
-            foreach (var vehicle in new[] { Vehicles.Backhoe, Vehicles.Bulldozer })
-                Resources.Register(VehicleDatabase.UserVehicleHelper.InfractionsFolder + vehicle, Filter(InfractionId.SettedSpeedLimit));
+            Resources.Register(VehicleDatabase.UserVehicleHelper.InfractionsFolder + Vehicles.Bulldozer, Filter(InfractionId.SettedSpeedLimit));
         }
 
         static void Detector<T>(GameObject root, InfractionId id, Category category) where T : InfractionMonobehaviour
