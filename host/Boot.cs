@@ -75,12 +75,14 @@ namespace Host
             new GameObject("TelemetryLog").AddComponent<TelemetryLog>();
             Context.Installers.Add(go.AddComponent<ReplayInstaller>());
             Context.Installers.Add(go.AddComponent<TrainingManagerInstaller>());
+            if (TrainingManagerRun.Mode != null) TrainingManagerEditor.Install(go, Context);
             Context.Installers.Add(Cameras.Installer(go));
             Context.Installers.Add(Cameras.TrainingManagerInstaller(go));
             Infractions.Install(go, Context);
             Scenery.Install(go, Context);
             Cycles.Install();
             Passengers.Install();
+            Cargo.Install();
             Hud.Install(go, Context);
             DebugTools.Install();
             Screens.Configure(new GameObject("FsmConfigurator").AddComponent<FsmConfigurator>());

@@ -69,7 +69,7 @@ namespace Host
             Resources.Register(VehicleDatabase.UserVehicleHelper.InfractionsFolder + Vehicles.Bulldozer, Filter(InfractionId.SettedSpeedLimit));
         }
 
-        static void Detector<T>(GameObject root, InfractionId id, Category category) where T : InfractionMonobehaviour
+        internal static void Detector<T>(GameObject root, InfractionId id, Category category) where T : InfractionMonobehaviour
         {
             var go = new GameObject(typeof(T).Name);
             go.transform.SetParent(root.transform, false);
@@ -109,13 +109,15 @@ namespace Host
         }
 
         /// <summary>The infractions that the exercise scores and its points, from the data file (none without it): the
-        /// dumper's infractions, so the exercise of another machine is free practice (its machine's filter).</summary>
+        /// dumper's, and another machine's from its own file (ExerciseInfractions_&lt;machine&gt;.xml: the excavator's), so
+        /// the exercise of a machine without one is free practice (its machine's filter).</summary>
         public static void Start(IContextService context, Dictionary<string, string> parameters)
         {
-            string path = Path.Combine(Application.dataPath, ExerciseFile);
+            parameters.TryGetValue("VEHICLE_TYPE", out string machine);
+            string path = Path.Combine(Application.dataPath, machine == null || machine == Vehicles.Machine ? ExerciseFile : "ExerciseInfractions_" + machine + ".xml");
             context.ExerciseInfractions = null;
             context.ExercisePoints = null;
-            if (!File.Exists(path) || (parameters.TryGetValue("VEHICLE_TYPE", out string machine) && machine != Vehicles.Machine))
+            if (!File.Exists(path))
                 return;
             ExerciseInfractions exercise;
             using (var stream = File.OpenRead(path))

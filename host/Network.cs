@@ -34,10 +34,15 @@ namespace Host
             physics.AddComponent<NetLog>();
         }
 
+        /// <summary>The exercise scene's network physics manager (the AGX one): the machines that another station drives follow the network here.</summary>
+        public static void PhysicsManager(GameObject scene) =>
+            new GameObject("NetworkPhysicsManager").AddComponent<AlgoryxNetworkPhysicsManager>().transform.SetParent(scene.transform, false);
+
         /// <summary>Logs once a simulated second what the machine's network object sends: its pose and its parts' poses.</summary>
         public class NetLog : MonoBehaviour
         {
             int second;
+            int messages;
 
             void Update()
             {
@@ -47,8 +52,10 @@ namespace Host
                 second = Mathf.FloorToInt(Time.time);
                 var parts = GetComponents<NetworkTransformChild>().Where(c => c.target).Select(c => c.target.name).ToList();
                 var syncs = GetComponents<NetAuthorityBehaviour>().Select(s => s.GetType().Name);
-                Debug.Log(string.Format(CultureInfo.InvariantCulture, "Net at {0:F0} s: machine netId {1} sent at {2} with {3} parts' poses ({4}); syncs {5}",
-                    Time.time, identity.netId, Format(GetComponent<NetworkTransform>()?.lastSentPosition ?? default), parts.Count, string.Join(", ", parts), string.Join(", ", syncs)));
+                NetworkServer.GetStatsOut(out int sent, out _, out _, out _);
+                Debug.Log(string.Format(CultureInfo.InvariantCulture, "Net at {0:F0} s: machine netId {1} sent at {2} with {3} parts' poses ({4}); syncs {5}; {6} commands and RPCs in the last second",
+                    Time.time, identity.netId, Format(GetComponent<NetworkTransform>()?.lastSentPosition ?? default), parts.Count, string.Join(", ", parts), string.Join(", ", syncs), sent - messages));
+                messages = sent;
             }
 
             static string Format(Vector3 v) => string.Format(CultureInfo.InvariantCulture, "({0:F2}, {1:F2}, {2:F2})", v.x, v.y, v.z);

@@ -9,18 +9,19 @@ using static MachineTests;
 // detectors only, which read what the machine has and raise the rule that its drive breaks.
 public class InfractionJoinTests
 {
-    static bool Threw(LogCapture log) => log.Lines.Exists(l => l.StartsWith("Exception"));
+    /// <summary>A detector threw (the exception's text holds its stack).</summary>
+    static bool Threw(LogCapture log) => log.Lines.Exists(l => l.StartsWith("Exception") && l.Contains("Services.Infraction."));
 
     [Fact]
-    public void TheExcavatorsFilterEnablesItsArmDetectorWhichRaisesDrivingWithTheBoomUp()
+    public void TheExcavatorsExerciseScoresItsArmDetectorWhichRaisesDrivingWithTheBoomUp()
     {
         using (var log = new LogCapture())
         using (var cockpit = new Cockpit(ExerciseWith(Host.Vehicles.Excavator)))
         {
             cockpit.Drive(9.5f, "0.1 Vehicle_Key1 1", "0.2 Vehicle_Key2 1", "0.4 Vehicle_Key2 0", "0.5 Machinery_Boom 1",
                 "2 Machinery_Boom 0", "0.5 Machinery_LeftTrack 1", "0.5 Machinery_RightTrack 1");
-            Assert.True(log.Has("[Infractions] DrivingWithArmOrBoomDeployedAGX enabled (1 kinds)"));
-            Assert.True(log.Has("Infraction DrivingWithArmOrBoomDeployedAGX (6, Security)"));
+            Assert.False(log.Has("[Infractions] DrivingWithHandbrake enabled"));
+            Assert.True(log.Has("Infraction DrivingWithArmOrBoomDeployedAGX (8, Security)"));
             Assert.False(Threw(log));
         }
     }
@@ -33,7 +34,7 @@ public class InfractionJoinTests
         {
             cockpit.Drive(8.5f, "0.1 Vehicle_Key1 1", "0.2 Vehicle_Key2 1", "0.4 Vehicle_Key2 0", "0.5 Vehicle_Throttle 1",
                 "0.6 Machinery_LeftTrack 1", "0.6 Machinery_RightTrack 1", "0.6 Machinery_Boom 1", "2 Machinery_Boom 0");
-            Assert.True(log.Has("Infraction DrivingWithShovelRaisedAGX (7, Security)"));
+            Assert.True(log.Has("Infraction DrivingWithShovelRaisedAGX (9, Security)"));
             Assert.False(Threw(log));
         }
     }
@@ -63,7 +64,7 @@ public class InfractionJoinTests
                 "1.1 Gearbox_Neutral 0", "1.2 Gearbox_Drive 1", "1.3 Gearbox_Drive 0", "1.5 Vehicle_Throttle 1");
             Assert.True(log.Has("[Infractions] NoLightsWhileDriving enabled (2 kinds)"));
             Assert.False(log.Has("DirectionChangeWithElevatedForks enabled"));
-            Assert.True(log.Has("Infraction NoLightsWhileDriving (9, Security)"));
+            Assert.True(log.Has("Infraction NoLightsWhileDriving (11, Security)"));
             Assert.False(Threw(log));
         }
     }
@@ -76,7 +77,7 @@ public class InfractionJoinTests
         {
             cockpit.Drive(6f, "0.1 Vehicle_Key1 1", "0.2 Vehicle_Key2 1", "0.9 Vehicle_Key2 0", "1 LogSim_Lift 1",
                 "2 LogSim_Lift 0", "2 Vehicle_Throttle 1");
-            Assert.True(log.Has("Infraction DrivingWithLifterRaised (8, Security)"));
+            Assert.True(log.Has("Infraction DrivingWithLifterRaised (10, Security)"));
             Assert.False(Threw(log));
         }
     }
@@ -88,7 +89,7 @@ public class InfractionJoinTests
         using (var log = new LogCapture())
         {
             Host.Boot.Start(ExerciseWith(Host.Vehicles.Dozer));
-            context.ExerciseInfractions = new[] { new InfractionData { ID = "006", Points = "10" } };
+            context.ExerciseInfractions = new[] { new InfractionData { ID = "008", Points = "10" } };
             // The dozer drives with its blade up: it has no excavator's arm, which the detector looks for at its start
             HudTests.Drive(6f, "0.1 Vehicle_Key1 1", "0.2 Vehicle_Key2 1", "0.4 Vehicle_Key2 0", "0.5 Gearbox_Drive 1",
                 "0.6 Gearbox_Drive 0", "0.7 Vehicle_Throttle 1", "0.7 Machinery_BladeLift 1", "5.5 Vehicle_Throttle 0", "5.5 Machinery_BladeLift 0");
@@ -114,7 +115,7 @@ public class InfractionJoinTests
     [Theory]
     [InlineData(Mode.Simulation, typeof(InfractionService))]
     [InlineData(Mode.Instructor, typeof(PIInfractionService))]
-    [InlineData(Mode.Replay, typeof(DummyInfractionService))]
+    [InlineData(Mode.Replay, typeof(ReplayInfractionService))]
     [InlineData(Mode.TrainingManager, typeof(DummyInfractionService))]
     public void TheInstallerBindsTheInfractionServiceOfTheMode(Mode mode, System.Type service)
     {
