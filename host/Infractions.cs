@@ -34,6 +34,10 @@ namespace Host
             Detector<AccelerateInNeutralGearInfraction>(root, InfractionId.AccelerateInNeutralGear, Category.Efficiency);
             Detector<DirectionChangeWithElevatedForks>(root, InfractionId.DirectionChangeWithElevatedForks, Category.Security);
             Detector<SettedSpeedLimitInfraction>(root, InfractionId.SettedSpeedLimit, Category.Security);
+            Detector<DrivingWithArmOrBoomDeployedAGXInfraction>(root, InfractionId.DrivingWithArmOrBoomDeployedAGX, Category.Security);
+            Detector<DrivingWithShovelRaisedAGXInfraction>(root, InfractionId.DrivingWithShovelRaisedAGX, Category.Security);
+            Detector<DrivingWithLifterRaisedInfraction>(root, InfractionId.DrivingWithLifterRaised, Category.Security);
+            Detector<NoLightsWhileDrivingInfraction>(root, InfractionId.NoLightsWhileDriving, Category.Security);
             Resources.Register(Prefab, root);
 
             // The sensors and the driver's controls that the detectors read on the machines
@@ -51,7 +55,18 @@ namespace Host
             SpeedLimit(Vehicles.CraneTruck, 80);
             SpeedLimit(Vehicles.Backhoe, 40);
             SpeedLimit(Vehicles.Bulldozer, 15);
-            Resources.Register(VehicleDatabase.UserVehicleHelper.InfractionsFolder + Vehicles.Forklift, Filter(InfractionId.DirectionChangeWithElevatedForks));
+            Resources.Register(VehicleDatabase.UserVehicleHelper.InfractionsFolder + Vehicles.Forklift, Filter(InfractionId.DirectionChangeWithElevatedForks, InfractionId.DrivingWithLifterRaised));
+            // The AGX machines' filters: without one the service enables every detector, also those of other machines
+            Resources.Register(VehicleDatabase.UserVehicleHelper.InfractionsFolder + Vehicles.Excavator, Filter(InfractionId.DrivingWithArmOrBoomDeployedAGX));
+            Resources.Register(VehicleDatabase.UserVehicleHelper.InfractionsFolder + Vehicles.WheelLoader, Filter(InfractionId.DrivingWithShovelRaisedAGX));
+            Resources.Register(VehicleDatabase.UserVehicleHelper.InfractionsFolder + Vehicles.SkidSteer, Filter(InfractionId.DrivingWithShovelRaisedAGX));
+            Resources.Register(VehicleDatabase.UserVehicleHelper.InfractionsFolder + Vehicles.Dozer, Filter(InfractionId.SettedSpeedLimit));
+            SpeedLimit(Vehicles.Dozer, DozerSpeedLimit);
+            // The Vehicle Physics Pro vehicles' filters: their speed limit (set above), and the road's lights for the
+            // vehicles that drive on roads (the trucks and the backhoe loader)
+            foreach (var vehicle in new[] { Vehicles.Truck, Vehicles.CraneTruck, Vehicles.Backhoe })
+                Resources.Register(VehicleDatabase.UserVehicleHelper.InfractionsFolder + vehicle, Filter(InfractionId.SettedSpeedLimit, InfractionId.NoLightsWhileDriving));
+            Resources.Register(VehicleDatabase.UserVehicleHelper.InfractionsFolder + Vehicles.Bulldozer, Filter(InfractionId.SettedSpeedLimit));
         }
 
         internal static void Detector<T>(GameObject root, InfractionId id, Category category) where T : InfractionMonobehaviour
@@ -65,6 +80,9 @@ namespace Host
 
         /// <summary>The speed (km/h) that the dumper's database entry sets for it (the haul road's limit).</summary>
         public const int MachineSpeedLimit = 12;
+
+        /// <summary>The speed (km/h) that the CAT D6 XE's database entry sets for it (the work site's limit for the dozer).</summary>
+        public const int DozerSpeedLimit = 5;
 
         /// <summary>Sets the speed limit of the machine's entry of the vehicle database, as its settings would hold it.</summary>
         static void SpeedLimit(string machine, int kmPerHour)
@@ -91,13 +109,15 @@ namespace Host
         }
 
         /// <summary>The infractions that the exercise scores and its points, from the data file (none without it): the
-        /// dumper's and the excavator's infractions, so the exercise of another machine is free practice (its machine's filter).</summary>
+        /// dumper's, and another machine's from its own file (ExerciseInfractions_&lt;machine&gt;.xml: the excavator's), so
+        /// the exercise of a machine without one is free practice (its machine's filter).</summary>
         public static void Start(IContextService context, Dictionary<string, string> parameters)
         {
-            string path = Path.Combine(Application.dataPath, ExerciseFile);
+            parameters.TryGetValue("VEHICLE_TYPE", out string machine);
+            string path = Path.Combine(Application.dataPath, machine == null || machine == Vehicles.Machine ? ExerciseFile : "ExerciseInfractions_" + machine + ".xml");
             context.ExerciseInfractions = null;
             context.ExercisePoints = null;
-            if (!File.Exists(path) || (parameters.TryGetValue("VEHICLE_TYPE", out string machine) && machine != Vehicles.Machine && machine != Vehicles.Excavator))
+            if (!File.Exists(path))
                 return;
             ExerciseInfractions exercise;
             using (var stream = File.OpenRead(path))
