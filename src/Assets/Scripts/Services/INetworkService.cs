@@ -18,5 +18,8 @@ namespace TellaDor.Services
 
         /// <summary>Tells the server that this client has loaded the exercise.</summary>
         void SetClientReady();
+
+        /// <summary>A simulator found on the network, for the instructor's station to list.</summary>
+        void AddSimulationSession(SimulatorNetSession session);
     }
 }

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System;
 using UnityEngine;
 using UnityEngine.Networking;
@@ -26,6 +27,14 @@ namespace TellaDor.Services
         public void Initialize()
         {
             StartHost();
+        }
+
+        private readonly List<SimulatorNetSession> sessions = new List<SimulatorNetSession>();
+
+        public void AddSimulationSession(SimulatorNetSession session)
+        {
+            sessions.Add(session);
+            Debug.Log(LOG_CAT + " Simulator found: " + session);
         }
 
         public bool IsConnected()

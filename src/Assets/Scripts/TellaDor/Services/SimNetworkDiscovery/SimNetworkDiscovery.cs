@@ -1,7 +1,6 @@
 namespace TellaDor.Services.SimNetworkDiscovery
 {
 	using TellaDor.Configuration;
-	using TellaDor.Localization;
 	using Services;
 	using UnityEngine;
 	using System;
