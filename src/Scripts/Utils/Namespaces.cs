@@ -27,3 +27,11 @@ namespace Sockets.FreeRoutes { }
 namespace Sockets.NetMessageTypes { }
 namespace data_measures_sender { }
 namespace TellaDor.Modules { }
+namespace TellaDor.Pools { }
+namespace TellaDor.Pools.Particles { }
+namespace TellaDor.Replay { }
+namespace TellaDor.Utils.GUI { }
+namespace TellaDor.Services.Network.Exceptions { }
+namespace TellaDor.Services.Network.Messages.MyTKUnderlying { }
+namespace Smk.Sophus { }
+namespace GameServer.Messages { }
