@@ -112,7 +112,7 @@ namespace Host
             var pivot = Child(go, name);
             for (int i = 0; i < variants; i++)
                 Child(pivot, name + i).SetActive(i == 0);
-            return new VehicleTextureDescriptor.MyList { Object = pivot.transform };
+            return new VehicleTextureDescriptor.MyList { TransformPivot = pivot.transform };
         }
 
         static GameObject Child(GameObject parent, string name)

@@ -110,4 +110,22 @@ public class TrainingManagerJoinTests
             Assert.Equal(AssetType.pedrestrian, characters["Workman"].Item2);
         });
     }
+
+    [Fact]
+    public void AFreeRoutePedestrianWalksWhereItsRouteTakesItWhileTheRoutePlays()
+    {
+        Run(() =>
+        {
+            var settings = Scene<FreeRoutesInstaller.FreeRouteSettings>();
+            var workman = Object.Instantiate(settings.construsimPedestrian);
+            var character = new FreeRouteCharacter(workman.transform, settings, Host.Boot.Project.Resolve<ICoroutineService>());
+            Assert.True(character.isPedestrian);
+            character.speed = new Vector3(0, 0, 2f);
+            character.Move(new Vector3(1, 0, 4), false, true);
+            Assert.Equal(new Vector3(1, 0, 4), workman.transform.position);
+            Assert.Equal(5f, character.animator.GetFloat("Speed"));
+            character.Move(new Vector3(1, 0, 5), false, false);
+            Assert.Equal(0f, character.animator.GetFloat("Speed"));
+        });
+    }
 }

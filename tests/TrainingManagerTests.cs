@@ -61,6 +61,9 @@ public class TrainingManagerTests
             try
             {
                 Host.TrainingManagerRun.Start(System.IO.Path.Combine(Application.dataPath, "TrainingManager.xml"));
+                // A script of the scene before may still log: wait for this scene's zone to have the machine inside
+                RunUntil(() => Host.Boot.Context.Container.Resolve<IOrchestrator>().OrchestratorReady &&
+                    Host.Boot.Context.Container.Resolve<TrainingManagerSceneService>().MojoManager?.Context.GetSmartObject("WarningZone") is SmartTrigger zone && zone.Inside);
                 RunUntil(() => log.Has("Playing audio warning"));
                 Assert.True(log.Has("Plugin ITMLoaderPlugin (5/6)"));
                 Assert.True(Host.Boot.Context.Container.Resolve<IOrchestrator>().OrchestratorReady);

@@ -11,7 +11,7 @@ public abstract class VehicleTextureDescriptor : MonoBehaviour
     [Serializable]
     public class MyList
     {
-        public Transform Object;
+        public Transform TransformPivot;
         public int ObjectPositionY;
     }
 
@@ -20,7 +20,7 @@ public abstract class VehicleTextureDescriptor : MonoBehaviour
     /// <summary>Chooses at random one variant for every pivot, among the variants of the first.</summary>
     public void ChooseVariant()
     {
-        int variants = TransformPivots.Count > 0 && TransformPivots[0].Object != null ? TransformPivots[0].Object.childCount : 0;
+        int variants = TransformPivots.Count > 0 && TransformPivots[0].TransformPivot != null ? TransformPivots[0].TransformPivot.childCount : 0;
         int chosen = UnityEngine.Random.Range(0, Mathf.Max(variants, 1));
         foreach (MyList pivot in TransformPivots)
         {
@@ -33,13 +33,13 @@ public abstract class VehicleTextureDescriptor : MonoBehaviour
     {
         foreach (MyList pivot in TransformPivots)
         {
-            if (pivot.Object == null)
+            if (pivot.TransformPivot == null)
             {
                 continue;
             }
-            for (int i = 0; i < pivot.Object.childCount; i++)
+            for (int i = 0; i < pivot.TransformPivot.childCount; i++)
             {
-                pivot.Object.GetChild(i).gameObject.SetActive(i == pivot.ObjectPositionY);
+                pivot.TransformPivot.GetChild(i).gameObject.SetActive(i == pivot.ObjectPositionY);
             }
         }
     }
