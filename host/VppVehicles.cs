@@ -93,6 +93,8 @@ namespace Host
             });
             bulldozer.lightsPrefab = Lights(prefab, Bulldozer);
             yield return bulldozer;
+
+            yield return MiningTruckPieces(prefab);
         }
 
         // The truck's cockpit: key, throttle, brake, steering wheel and automatic gear lever

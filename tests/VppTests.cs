@@ -8,10 +8,10 @@ using Xunit;
 // Group 8: the vehicles built on Vehicle Physics Pro, chosen by the exercise and driven as the trainee does.
 public class VppTests
 {
-    static IVehicleService Vehicles() => Host.Boot.Context.Container.Resolve<IVehicleService>();
+    internal static IVehicleService Vehicles() => Host.Boot.Context.Container.Resolve<IVehicleService>();
 
     /// <summary>Starts the exercise of that file and waits for the trainee's vehicle.</summary>
-    static void Start(string exercise)
+    internal static void Start(string exercise)
     {
         Host.Boot.Start(Host.Boot.LoadExercise(Path.Combine(Application.dataPath, exercise)));
         for (int i = 0; i < 600 && !Vehicles().IsServiceReady; i++)
@@ -19,7 +19,7 @@ public class VppTests
     }
 
     /// <summary>Lets the actions go, so that the next test starts from rest.</summary>
-    static void Release(params string[] actions)
+    internal static void Release(params string[] actions)
     {
         foreach (var action in actions)
             Rewired.ReInput.players.GetPlayer(0).SetActionValue(action, 0f);

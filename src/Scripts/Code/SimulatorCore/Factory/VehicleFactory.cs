@@ -20,9 +20,9 @@ namespace TellaDor.Vehicles.VehicleFactory
             _pieces = pieces;
         }
 
-        public VPVehicleController InstantiatePhysics()
+        public VehicleBase InstantiatePhysics()
         {
-            return _pieces.physicsPrefab.Get<VPVehicleController>();
+            return _pieces.physicsPrefab.Get<VehicleBase>();
         }
 
         public GameObject InstantiateModel()

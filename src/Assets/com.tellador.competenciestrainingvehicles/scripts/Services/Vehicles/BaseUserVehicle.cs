@@ -29,7 +29,7 @@ namespace TellaDor.Vehicles
         protected ParsedSettings parsedSettings;
         protected SerializedSettings serializedSettings;
         protected Vehicle dynamics;
-        protected VPVehicleController vehiclePhysics;
+        protected VehicleBase vehiclePhysics;
         protected GameObject model3D;
 
         public int Id { get; set; }

@@ -9,13 +9,13 @@ namespace TellaDor.Vehicles
     /// </summary>
     public class JointUtils
     {
-        private readonly VPVehicleController _front;
-        private readonly VPVehicleController _behind;
+        private readonly VehicleBase _front;
+        private readonly VehicleBase _behind;
         private readonly JointDescriptor _frontVehicleJoint;
         private readonly JointDescriptor _behindVehicleJoint;
         private ConfigurableJoint _joint;
 
-        private JointUtils(VPVehicleController front, VPVehicleController behind)
+        private JointUtils(VehicleBase front, VehicleBase behind)
         {
             _front = front;
             _behind = behind;
@@ -23,13 +23,13 @@ namespace TellaDor.Vehicles
             _behindVehicleJoint = GetJointDescriptor(behind, JointDescriptor.Position.Front);
         }
 
-        public static JointUtils Create(VPVehicleController front, VPVehicleController behind)
+        public static JointUtils Create(VehicleBase front, VehicleBase behind)
         {
             return new JointUtils(front, behind);
         }
 
         /// <summary>The joint at the back of the vehicle, where the vehicle behind it hitches.</summary>
-        public static JointDescriptor GetBehindJointDescritor(VPVehicleController vehicle)
+        public static JointDescriptor GetBehindJointDescritor(VehicleBase vehicle)
         {
             return GetJointDescriptor(vehicle, JointDescriptor.Position.Behind);
         }
@@ -87,7 +87,7 @@ namespace TellaDor.Vehicles
             return _frontVehicleJoint != null && _behindVehicleJoint != null;
         }
 
-        private static JointDescriptor GetJointDescriptor(VPVehicleController vehicle, JointDescriptor.Position position)
+        private static JointDescriptor GetJointDescriptor(VehicleBase vehicle, JointDescriptor.Position position)
         {
             foreach (JointDescriptor joint in vehicle.GetComponentsInChildren<JointDescriptor>(true))
             {

@@ -9,7 +9,7 @@ namespace TellaDor.Vehicles
     /// </summary>
     public static class MatchInertiaHandler
     {
-        public static void Setup(VPVehicleController vehicle, VPVehicleController frontVehicle)
+        public static void Setup(VehicleBase vehicle, VehicleBase frontVehicle)
         {
             var body = vehicle.GetComponent<Rigidbody>();
             var frontBody = frontVehicle.GetComponent<Rigidbody>();

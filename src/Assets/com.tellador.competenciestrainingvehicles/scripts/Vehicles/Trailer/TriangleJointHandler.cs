@@ -6,7 +6,7 @@ namespace TellaDor.Vehicles
     /// <summary>The drawbar triangle of a trailer's 3D model hangs from the front joint of its physics and moves with it.</summary>
     public static class TriangleJointHandler
     {
-        public static void Setup(VPVehicleController vehicle, GameObject model3D)
+        public static void Setup(VehicleBase vehicle, GameObject model3D)
         {
             var triangleJoint = model3D.GetComponentInChildren<TriangleJointDescriptor>(true);
             if (triangleJoint == null || triangleJoint.triangle == null)
