@@ -1,3 +1,8 @@
+using System.IO;
+using System.Linq;
+using TellaDor.Services;
+using TellaDor.Services.Registry;
+using UnityEngine;
 using VehicleDynamics;
 using VehiclePhysics.Specialized;
 using Xunit;
@@ -26,6 +31,37 @@ public class VppMoreTests
         finally
         {
             Release("Vehicle_Key1", "Vehicle_Brake", "Vehicle_Throttle");
+        }
+    }
+
+    [Fact]
+    public void TheTrucksPhysicsIsRecordedAndPlayedBackWhereItDrove()
+    {
+        Start("Exercise_Truck_Scania_R440.xml");
+        var physics = Vehicles().MainVehicle.VehicleBase.transform;
+        int id = physics.GetComponent<RegistrableIdentity>().InstanceID;
+        using (var log = new LogCapture())
+        {
+            for (int frame = 1; frame <= 60; frame++)
+            {
+                physics.position = new Vector3(0, 0, frame * 0.1f);
+                EngineLoop.Frame(Host.Program.FrameStep);
+            }
+            Vector3 recorded = physics.position;
+            Host.Boot.Quit();
+            Assert.True(log.Has("Vehicles/Truck_Scania_R440/Physics(Clone): TRANSFORM wrote"));
+            Assert.False(log.Has("Physics(Clone)] doesn't contains a ReplayIdentity"));
+            int recording = log.Lines.Count;
+            try
+            {
+                Host.Replay.Play(Path.Combine(Application.dataPath, "Replay.xml"));
+                EngineLoop.Run(1f, Host.Program.FrameStep);
+                var replay = Host.Boot.Context.Container.Resolve<ISceneReplayService>();
+                EngineLoop.Run(replay.LastReplayTime, Host.Program.FrameStep);
+                Assert.True(Vector3.Distance(recorded, replay.GetReplayObjectById(id).transform.position) < 0.1f);
+                Assert.DoesNotContain(log.Lines.Skip(recording), l => l.StartsWith("Exception"));
+            }
+            finally { Host.Replay.Stop(); }
         }
     }
 }
