@@ -55,7 +55,11 @@ namespace Host
         }
 
         /// <summary>Back to the run without the screens.</summary>
-        public static void Stop() => steps = null;
+        public static void Stop()
+        {
+            steps = null;
+            Menus.Stop();
+        }
 
         /// <summary>The boot scene's part: the simulator FSM starts at its Login state, and the login's steps run.</summary>
         public static void Configure(FsmConfigurator configurator)
@@ -91,6 +95,8 @@ namespace Host
             info.m_Title = Child<Text>(row, "Title");
             info.m_Value = Child<Text>(row, "Value");
             Resources.Register("XMLParamsInfoButton", row);
+            Menus.Register(prefab, screens);
+            ReplayScreen.Register(prefab, screens);
             SpecialScreens(prefab(HUDInstaller.SpecialScreenServicePrefab));
             Minimap.Register(prefab);
             Hud.RegisterScreen(CIPLoginScreen, screen =>
@@ -107,6 +113,7 @@ namespace Host
                 descriptor.IncorrectCIPFormat.gameObject.SetActive(false);
                 descriptor.FsmAcceptEvent = CIPAccepted;
                 go.AddComponent<HCOM_CIPLogin>();
+                Menus.OpenURLButton(screen);
             });
         }
 
@@ -309,7 +316,7 @@ namespace Host
             return button.gameObject;
         }
 
-        static T Child<T>(GameObject parent, string name) where T : Component
+        internal static T Child<T>(GameObject parent, string name) where T : Component
         {
             var go = new GameObject(name);
             go.transform.SetParent(parent.transform, false);
@@ -347,7 +354,7 @@ namespace Host
             fsm.AddGlobalTransition(ShowCIPLogin, "CIP Login");
             fsm.AddTransition("CIP Login", CIPAccepted, "CPF Login");
             fsm.AddTransition("CPF Login", CPFRead, "Menu");
-            fsm.AddTransition("Menu", "FREE PRACTICE", "Exercise Confirm");
+            Menus.AddLoginStates(fsm);
             fsm.AddTransition("Exercise Confirm", ExerciseConfirmed, "Exercise Confirmed");
             fsm.AddTransition("Exercise Confirm", CancelExercise, "Menu");
         }
@@ -381,7 +388,7 @@ namespace Host
             {
                 var offered = container.Resolve<TellaDor.Configuration.IConfiguration>().OriginalSimParametersDB.Parameters;
                 var data = new HUDExerciseConfirmScreenData();
-                foreach (var parameter in container.Resolve<IContextService>().OriginalExerciseParameteres.Where(p => offered.Exists(o => o.key == p.Key)))
+                foreach (var parameter in container.Resolve<IContextService>().OriginalExerciseParameteres.Where(p => offered.Any(o => o.key == p.Key)))
                     data.Params[parameter.Key] = parameter.Value;
                 Debug.Log("Login FSM: " + State.Name + " shows the screen " + ExerciseConfirmScreen + " with " + string.Join(", ", data.Params.Select(p => p.Key + " " + p.Value)));
                 container.Resolve<GUIService>().ShowScreen(ExerciseConfirmScreen, data);
@@ -410,7 +417,8 @@ namespace Host
         /// The login file's steps, due in seconds from the start: "CIP text" types into the CIP field, "Accept" presses
         /// its button, "Click name" clicks the widget of that name on the screens shown (an instructor's button), "Down name" puts
         /// the pointer down on the object of that name (the machine on the minimap), "Key name 1|0" holds a key down or lets it go, "Special id"
-        /// shows the special screen of that id.
+        /// shows the special screen of that id, "Choose KEY" clicks the menus' selection button of that parameter, "Event NAME" sends the
+        /// event to the login FSM.
         /// </summary>
         class Steps : MonoBehaviour
         {
@@ -451,6 +459,8 @@ namespace Host
                 Debug.Log("Login: Click " + name);
                 foreach (var handler in widget.GetComponents<UnityEngine.EventSystems.IPointerClickHandler>())
                     handler.OnPointerClick(new UnityEngine.EventSystems.PointerEventData(UnityEngine.EventSystems.EventSystem.current));
+                // A button's click is its onClick too, as Unity's Button takes it
+                (widget as Button)?.onClick.Invoke();
             }
 
             void Update()
@@ -461,6 +471,17 @@ namespace Host
                     if (step == "Click")
                     {
                         Click(value);
+                        continue;
+                    }
+                    if (step == "Choose")
+                    {
+                        Menus.Choose(value);
+                        continue;
+                    }
+                    if (step == "Event")
+                    {
+                        Debug.Log("Login: Event " + value);
+                        FindObjectsOfType<PlayMakerFSM>().First(f => f.FsmName == "Login").SendEvent(value);
                         continue;
                     }
                     if (step == "Down")
