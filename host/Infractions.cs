@@ -67,6 +67,9 @@ namespace Host
             foreach (var vehicle in new[] { Vehicles.Truck, Vehicles.CraneTruck, Vehicles.Backhoe })
                 Resources.Register(VehicleDatabase.UserVehicleHelper.InfractionsFolder + vehicle, Filter(InfractionId.SettedSpeedLimit, InfractionId.NoLightsWhileDriving));
             Resources.Register(VehicleDatabase.UserVehicleHelper.InfractionsFolder + Vehicles.Bulldozer, Filter(InfractionId.SettedSpeedLimit));
+            // The mining truck drives in the mine: its speed limit
+            SpeedLimit(Vehicles.MiningTruck, 40);
+            Resources.Register(VehicleDatabase.UserVehicleHelper.InfractionsFolder + Vehicles.MiningTruck, Filter(InfractionId.SettedSpeedLimit));
         }
 
         internal static void Detector<T>(GameObject root, InfractionId id, Category category) where T : InfractionMonobehaviour
