@@ -83,12 +83,7 @@ namespace Host
             gearbox.minGearRatio = 100f;
             gearbox.maxGearRatio = 200f;
             var drivetrain = machine.AddComponent<ExcavatorDriveTrain>();
-            SetField(drivetrain, "_parameters", Engine(700, 1800, 0.018));
-            SetField(drivetrain, "_minRPM", 700f);
-            SetField(drivetrain, "_maxRPM", 1800f);
-            SetField(drivetrain, "rpmAnimModifier", 0.5f);
-            SetField(drivetrain, "maxSpeed", 5f);
-            SetField(drivetrain, "_bodyRigidbody", chassis);
+            DriveTrain(drivetrain, 700, 1800, 0.018, 5f, chassis);
             SetField(drivetrain, "_leftSprocket", leftSprocket);
             SetField(drivetrain, "_rightSprocket", rightSprocket);
             drivetrain.minThrottleReference = 0.5f;
@@ -126,12 +121,7 @@ namespace Host
             steering.leftFrontCylindricalJoint = steering.leftbackCylindricalJoint = new Constraint[0];
             steering.rightFrontCylindricalJoint = steering.rightbackCylindricalJoint = new Constraint[0];
             var drivetrain = machine.AddComponent<DozerDriveTrain>();
-            SetField(drivetrain, "_parameters", Engine(800, 1750, 0.0093));
-            SetField(drivetrain, "_minRPM", 800f);
-            SetField(drivetrain, "_maxRPM", 1750f);
-            SetField(drivetrain, "rpmAnimModifier", 0.5f);
-            SetField(drivetrain, "maxSpeed", 11f);
-            SetField(drivetrain, "_bodyRigidbody", chassis);
+            DriveTrain(drivetrain, 800, 1750, 0.0093, 11f, chassis);
             SetField(drivetrain, "leftWheels", Side(fake, chassis, "LeftRoadWheel", 0.4f));
             SetField(drivetrain, "rightWheels", Side(fake, chassis, "RightRoadWheel", 0.4f));
             drivetrain.leftTrackAnim = new GameObject("LeftTrack").AddComponent<Animator>();
@@ -179,12 +169,7 @@ namespace Host
             SetField(gearbox, "turtleTurnGearRatio", 60f);
             SetField(gearbox, "gearChangeSpeed", 1f);
             var drivetrain = machine.AddComponent<SkidSteerLoaderDriveTrain>();
-            SetField(drivetrain, "_parameters", Engine(1000, 2500, 0.0033));
-            SetField(drivetrain, "_minRPM", 1000f);
-            SetField(drivetrain, "_maxRPM", 2500f);
-            SetField(drivetrain, "rpmAnimModifier", 0.5f);
-            SetField(drivetrain, "maxSpeed", 12f);
-            SetField(drivetrain, "_bodyRigidbody", chassis);
+            DriveTrain(drivetrain, 1000, 2500, 0.0033, 12f, chassis);
             SetField(drivetrain, "leftWheels", Side(fake, chassis, "LeftWheel", 0.4f));
             SetField(drivetrain, "rightWheels", Side(fake, chassis, "RightWheel", 0.4f));
 
@@ -226,12 +211,7 @@ namespace Host
             machine.AddComponent<XEBrakes>();
             var drivetrain = machine.AddComponent<WheelLoaderDriveTrain>();
             SetField(drivetrain, "allowExternalInput", true);
-            SetField(drivetrain, "_parameters", Engine(700, 1800, 0.013));
-            SetField(drivetrain, "_minRPM", 700f);
-            SetField(drivetrain, "_maxRPM", 1800f);
-            SetField(drivetrain, "rpmAnimModifier", 0.5f);
-            SetField(drivetrain, "maxSpeed", 40f);
-            SetField(drivetrain, "_bodyRigidbody", chassis);
+            DriveTrain(drivetrain, 700, 1800, 0.013, 40f, chassis);
             foreach (var wheel in new[] { "FrontLeft", "FrontRight", "BackLeft", "BackRight" })
                 SetField(drivetrain, "_" + char.ToLower(wheel[0]) + wheel.Substring(1) + "HingeGO", Axle(fake, wheel + "Axle", Wheel(fake, wheel + "Wheel", 0.95f), chassis));
 
@@ -263,6 +243,18 @@ namespace Host
             go.AddComponent<InclinometerAGX>();
             Mesh(go);
             return fake;
+        }
+
+        // A drive train's engine, its rpm range (the engine's idle to its maximum power), its top speed (km/h) and the
+        // body that it moves
+        static void DriveTrain(Component drivetrain, double idle, double maxPower, double displacement, float maxSpeed, RigidBody chassis)
+        {
+            SetField(drivetrain, "_parameters", Engine(idle, maxPower, displacement));
+            SetField(drivetrain, "_minRPM", (float)idle);
+            SetField(drivetrain, "_maxRPM", (float)maxPower);
+            SetField(drivetrain, "rpmAnimModifier", 0.5f);
+            SetField(drivetrain, "maxSpeed", maxSpeed);
+            SetField(drivetrain, "_bodyRigidbody", chassis);
         }
 
         static CombustionParametersScriptableObject Engine(double idle, double maxPower, double displacement)
