@@ -19,7 +19,7 @@ namespace Host
     /// </summary>
     public static class Cameras
     {
-        static GameObject logicCamera, environmentCamera, globalCamera, passengerCamera;
+        static GameObject logicCamera, loaderCamera, environmentCamera, globalCamera, passengerCamera;
         static VehicleCameraSettings settings;
 
         public static void Register(System.Func<string, GameObject> prefab)
@@ -28,15 +28,17 @@ namespace Host
             environmentCamera.AddComponent<UserBehavior>();
             globalCamera = CameraTemplate(prefab("GlobalCamera"));
             passengerCamera = CameraTemplate(prefab("PassengerCamera"));
-            logicCamera = LogicCamera(prefab("LogicCamera"));
+            logicCamera = LogicCamera(prefab("LogicCamera"), false);
+            loaderCamera = LogicCamera(prefab("WheelLoaderLogicCamera"), true);
             settings = Settings();
         }
 
-        /// <summary>The camera services' installer of the boot scene's context, with the assets as the editor sets them.</summary>
-        public static CameraServicesInstaller Installer(GameObject context)
+        /// <summary>The camera services' installer of the boot scene's context, with the assets as the editor sets them:
+        /// a wheel loader's product has its own logic camera, whose driver's view follows the raised bucket.</summary>
+        public static CameraServicesInstaller Installer(GameObject context, string machine)
         {
             var installer = context.AddComponent<CameraServicesInstaller>();
-            installer.LogicCameraTemplate = logicCamera;
+            installer.LogicCameraTemplate = machine == Vehicles.WheelLoader ? loaderCamera : logicCamera;
             installer.EnvironmentCameraTemplate = environmentCamera;
             installer.GlobalCameraTemplate = globalCamera;
             installer.PassengerCameraTemplate = passengerCamera;
@@ -52,9 +54,12 @@ namespace Host
             return installer;
         }
 
-        /// <summary>The pivots of a machine's camera pivot piece: the driver's seat, in the cab, and a view from behind and above.</summary>
+        /// <summary>The pivots of a machine's camera pivot piece: the driver's seat, in the cab, and a view from behind and
+        /// above; on an AGX machine they ride on its chassis' body, which its physics moves.</summary>
         public static void AddPivots(GameObject cameraPivot)
         {
+            var chassis = cameraPivot.transform.Find("FakeVehicle/Chassis");
+            if (chassis != null) cameraPivot = chassis.gameObject;
             Pivot(cameraPivot, "DriverSeat", PIVOT_TYPE.DRIVING, new Vector3(-1.2f, 4.3f, 2.5f), Vector3.zero);
             Pivot(cameraPivot, "Behind", PIVOT_TYPE.EXTERNAL, new Vector3(0f, 9f, -18f), new Vector3(15f, 0f, 0f));
         }
@@ -72,6 +77,18 @@ namespace Host
             distances.cullDistances = new float[32];
             setting.DistancesToUse.Add(distances);
             return setting;
+        }
+
+        /// <summary>A wheel loader's driver's seat is the pivot that its driver's view turns (the camera pivot's first
+        /// pivot), up towards where the raised bucket is, ahead of the cab, while the boom is raised (20 degrees a second).</summary>
+        public static void FollowBucket(GameObject physics)
+        {
+            var chassis = physics.transform.Find("FakeVehicle/Chassis");
+            chassis.Find("DriverSeat").gameObject.AddComponent<CameraPivotDescritor>();
+            var bucket = new GameObject("RaisedBucket");
+            bucket.transform.SetParent(chassis, false);
+            bucket.transform.localPosition = new Vector3(0f, 6f, 8f);
+            bucket.AddComponent<VehicleDynamics.Descriptors.Algoryx.CameraFollowerDescriptor>().CameraTarget = bucket.transform;
         }
 
         static void Pivot(GameObject parent, string id, PIVOT_TYPE type, Vector3 position, Vector3 rotation)
@@ -94,7 +111,7 @@ namespace Host
         // The logic camera: its cameras' and canvas' roots, its perception, and its FSM, whose variables the logic
         // camera sets before it sends the behaviour's event: the camera sits at the pivot (and looks around by the
         // driver's input), follows the target from behind, or copies the target's place.
-        static GameObject LogicCamera(GameObject go)
+        static GameObject LogicCamera(GameObject go, bool followBucket)
         {
             new GameObject("Cameras").transform.SetParent(go.transform, false);
             new GameObject("Canvas").transform.SetParent(go.transform, false);
@@ -113,7 +130,9 @@ namespace Host
 
             fsm.AddState("Idle");
             fsm.AddState(CAMERA_BEHAVIOUR.PARENT.ToString(),
-                new SetParent { parent = pivot, resetLocalPosition = true, resetLocalRotation = true },
+                followBucket
+                    ? new AGXDriverCameraFollowBehaviourAction { Parent = pivot, ResetLocalPosition = true, ResetLocalRotation = true, timeSmooth = 20f }
+                    : (FsmStateAction)new SetParent { parent = pivot, resetLocalPosition = true, resetLocalRotation = true },
                 new CameraRotationByInputAction { RotationSmoothness = 4f, RotationLimitLeft = 70f, RotationLimitRight = 70f, EnableBehaviour = enableBehaviours });
             fsm.AddState(CAMERA_BEHAVIOUR.SMOOTH_FOLLOW.ToString(),
                 new SetParent(),
@@ -200,25 +219,27 @@ namespace Host
         }
 
         /// <summary>Logs where the view is whenever it moves to another place (a pivot or the world), and once a second
-        /// while it moves or turns.</summary>
+        /// while it moves or turns (its pitch when it looks up or down).</summary>
         public class ViewLog : MonoBehaviour
         {
             Transform parent;
             Vector3 logged;
-            float facing, next;
+            float facing, pitch, next;
 
             void LateUpdate()
             {
-                bool changed = (transform.position - logged).magnitude > 1f || Mathf.Abs(Mathf.DeltaAngle(transform.eulerAngles.y, facing)) > 10f;
+                bool changed = (transform.position - logged).magnitude > 1f || Mathf.Abs(Mathf.DeltaAngle(transform.eulerAngles.y, facing)) > 10f
+                    || Mathf.Abs(Mathf.DeltaAngle(transform.eulerAngles.x, pitch)) > 10f;
                 if (transform.parent == parent && !(changed && Time.time >= next))
                     return;
                 parent = transform.parent;
                 logged = transform.position;
                 facing = transform.eulerAngles.y;
+                pitch = transform.eulerAngles.x;
                 next = Time.time + 1f;
                 var place = parent != null ? "at " + parent.name : "free";
-                Debug.Log(string.Format(CultureInfo.InvariantCulture, "View {0}: ({1:F1}, {2:F1}, {3:F1}), facing {4:F0} deg", place,
-                    logged.x, logged.y, logged.z, facing));
+                Debug.Log(string.Format(CultureInfo.InvariantCulture, "View {0}: ({1:F1}, {2:F1}, {3:F1}), facing {4:F0} deg{5}", place,
+                    logged.x, logged.y, logged.z, facing, Mathf.Abs(Mathf.DeltaAngle(pitch, 0f)) > 1f ? string.Format(CultureInfo.InvariantCulture, ", looking {0} {1:F0} deg", pitch > 180f ? "up" : "down", Mathf.Abs(Mathf.DeltaAngle(pitch, 0f))) : ""));
             }
         }
     }

@@ -37,10 +37,12 @@ namespace Host
         {
             yield return Pieces(prefab, Excavator, UserVehicleId.CAT_374, ExcavatorPhysics,
                 Rig(new ExcavatorComponentInput(), new TracksComponentInput()));
-            yield return Pieces(prefab, WheelLoader, UserVehicleId.CAT_982XE, WheelLoaderPhysics,
+            var loader = Pieces(prefab, WheelLoader, UserVehicleId.CAT_982XE, WheelLoaderPhysics,
                 Rig(new XEThrottleComponentInput { ThrottleAxis = RewiredActions.Vehicle_Throttle }, XEBrakesInput(),
                     new XEGearComponentInput(), new SteerComponentInput { WheelAxis = RewiredActions.Vehicle_Wheel },
                     new WheelLoaderComponentInput(), new DumperLoadInput()));
+            Cameras.FollowBucket(Resources.Load<GameObject>("Vehicles/" + WheelLoader + "/Physics"));
+            yield return loader;
             yield return Pieces(prefab, Dozer, UserVehicleId.CAT_D6XE, DozerPhysics,
                 Rig(new ThrotleComponentInput { ThrotleAxis = RewiredActions.Vehicle_Throttle }, XEBrakesInput(),
                     new XEGearComponentInput(), new DozerSidewaysComponentInput(), new DozerBladeComponentInput(),

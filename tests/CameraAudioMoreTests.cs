@@ -78,4 +78,33 @@ public class CameraAudioMoreTests
             }
         }
     }
+
+    [Fact]
+    public void TheWheelLoadersDriverViewRidesWithItAndLooksUpAtTheRaisedBucket()
+    {
+        Host.Boot.Start(Host.Boot.LoadExercise(Path.Combine(Application.dataPath, "Exercise_CAT_982XE.xml")));
+        var cameras = Host.Boot.Context.Container.Resolve<IAWSCameraService>();
+        for (int i = 0; i < 600 && !cameras.IsServiceReady; i++)
+            EngineLoop.Frame(Host.Program.FrameStep);
+        try
+        {
+            var view = cameras.MainCamera.transform;
+            var start = view.position;
+            // The seat rides on the chassis: the view goes where the machine drives
+            HudTests.Drive(3f, "0.1 Vehicle_Key1 1", "0.3 Vehicle_Key2 1", "0.6 Vehicle_Key2 0", "0.8 Gearbox_Drive 1", "0.9 Gearbox_Drive 0",
+                "1 Vehicle_Throttle 1", "2.5 Vehicle_Throttle 0", "2.5 Vehicle_Brake 1");
+            Assert.True(view.position.z > start.z + 1f);
+            Assert.Equal(0f, Mathf.DeltaAngle(view.eulerAngles.x, 0f), 1);
+
+            // The boom raised past 40 degrees: the view turns up towards the bucket; lowered, it comes back
+            HudTests.Drive(4f, "0 Machinery_Boom 1", "2 Machinery_Boom 0");
+            Assert.True(Mathf.DeltaAngle(view.eulerAngles.x, 0f) > 20f);
+            HudTests.Drive(6f, "0 Machinery_Boom -1", "2 Machinery_Boom 0");
+            Assert.Equal(0f, Mathf.DeltaAngle(view.eulerAngles.x, 0f), 1);
+        }
+        finally
+        {
+            Release("Vehicle_Key1", "Vehicle_Brake");
+        }
+    }
 }
