@@ -72,6 +72,7 @@ namespace Host
                 });
             });
             backhoe.lightsPrefab = Lights(prefab, Backhoe);
+            Dust(prefab, Backhoe, 1f, -1.1f);
             yield return backhoe;
 
             var bulldozer = VppPieces(prefab, Bulldozer, UserVehicleId.CAT_D11, BulldozerPhysics, root =>

@@ -14,7 +14,8 @@ namespace TellaDor.Vehicles
     /// The user vehicle built on Vehicle Physics Pro: the root of the trainee's vehicle (a motor vehicle or one of its
     /// trailers), with its dynamics (the Vehicle on the root) under which hang its physics and its 3D model.
     /// Its factory makes the pieces: Initialize hangs the root under its parent, makes the physics and the model, starts
-    /// the behaviours of the vehicle and applies the settings of the exercise.
+    /// the behaviours of the vehicle and applies the settings of the exercise. Its dynamics (the machine components) start
+    /// when the vehicle service starts it (Initialize with its ready callback), once the service knows it as its vehicle.
     /// </summary>
     public abstract class BaseUserVehicle : MonoBehaviour, IUserVehicle
     {
@@ -78,6 +79,10 @@ namespace TellaDor.Vehicles
             {
                 Dynamics = GetComponent<Vehicle>();
             }
+            if (dynamics != null && !dynamics.IsReady())
+            {
+                ResolvePropulsion();
+            }
 
             // The input modules that the injection initializes read the breakdowns (the gear input: the clutch repaired)
             BreakdownController = Dynamics.GetInteriorComponent<BaseBreakdownController>();
@@ -108,12 +113,12 @@ namespace TellaDor.Vehicles
 
         public T GetComponentInVehicle<T>() where T : class
         {
-            return IsReady ? GetComponentInChildren<T>() : null;
+            return GetComponentInChildren<T>();
         }
 
         public T[] GetComponentsInVehicle<T>() where T : class
         {
-            return IsReady ? GetComponentsInChildren<T>(true) : null;
+            return GetComponentsInChildren<T>(true);
         }
 
         public void AddChild(Transform t)
@@ -210,7 +215,6 @@ namespace TellaDor.Vehicles
 
         protected virtual void InitUserVehicleBehaviours()
         {
-            ResolvePropulsion();
             ResolveOtherDescriptors();
         }
 
