@@ -1,18 +1,23 @@
 using System.Collections.Generic;
+using System.Globalization;
 using TellaDor.Vehicles;
 using UnityEngine;
 using VehicleDatabase;
 using VehicleDynamics;
+using VehicleDynamics.Input;
 using VehicleFactory;
 using VehiclePhysics;
 using VehiclePhysics.Specialized;
+using VehiclePhysics.Utility;
 
 namespace Host
 {
     /// <summary>
     /// The diesel-electric mining truck (Vehicle Physics Pro's VPDieselElectricController2 under the program's
     /// DieselElectricConfigurableMotorVehicle): its diesel generator drives the two AC motors of its rear axle, each of
-    /// a side's twin wheels; it drives with the truck's cockpit.
+    /// a side's twin wheels; it drives with the truck's cockpit. It is the VPP dumper: its box tips on its hinge
+    /// (DumperControl) by the cab's dump lever through the engine (DumperVPPComponent), and holds the exercise's load
+    /// (DumperLoadComponent in VPP's VariableCargo), which pours out as the box tips.
     /// </summary>
     public static partial class Vehicles
     {
@@ -24,9 +29,16 @@ namespace Host
             {
                 root.AddComponent<DieselElectricConfigurableMotorVehicle>();
                 root.AddComponent<UserVehicleMotor>();
-                TruckInput(root);
+                root.AddComponent<DumperVPPComponent>();
+                var parameters = ScriptableObject.CreateInstance<DumperLoadParameters>();
+                parameters.optimalLoadWeight = Payload;
+                SetField(root.AddComponent<DumperLoadComponent>(), "dumperLoadParameters", parameters);
+                root.AddComponent<DumperLog>();
+                // The dump lever: up, down, hold and float (the rigid frame hauler's)
+                TruckInput(root, new RigidFrameHaulerInput());
             });
             truck.lightsPrefab = Lights(prefab, MiningTruck);
+            DumpBodyModel(Resources.Load<GameObject>("Vehicles/" + MiningTruck + "/Model"));
             return truck;
         }
 
@@ -62,6 +74,77 @@ namespace Host
             go.AddComponent<VPPIntegration>();
             Box(go, new Vector3(0f, 3.5f, 0f), new Vector3(7.5f, 7f, 15f));
             go.AddComponent<GearboxController>();
+            // The box on its hinge at the back, the cargo that it carries and the box as the container that unloads it
+            var control = go.AddComponent<DumperControl>();
+            control.dumpBodyJoint = VehicleJoint(go, "DumpBody", new Vector3(0f, 3.2f, -6f));
+            go.AddComponent<VariableCargo>().loadedMass = Payload;
+            SetField(control.dumpBodyJoint.gameObject.AddComponent<UnloadZoneContainer>(), "maxCargo", Payload);
+        }
+
+        const float Payload = 300000f;   // kg
+
+        // The model's box, which follows the hinge, with the sand mounds of each load and the unloading's particles
+        static void DumpBodyModel(GameObject model)
+        {
+            var box = new GameObject("DumpBody");
+            box.transform.SetParent(model.transform, false);
+            box.transform.localPosition = new Vector3(0f, 3.2f, -6f);
+            var mounds = new GameObject[13];
+            for (int i = 0; i < mounds.Length; i++)
+            {
+                mounds[i] = new GameObject("SandMound" + i);
+                mounds[i].transform.SetParent(box.transform, false);
+                mounds[i].SetActive(false);
+            }
+            model.AddComponent<SandPlaneDescriptor>().sandMounds = mounds;
+            ParticleSystem Particles(string name)
+            {
+                var particles = new GameObject(name);
+                particles.transform.SetParent(box.transform, false);
+                particles.transform.localPosition = new Vector3(0f, 0f, -1f);
+                return particles.AddComponent<ParticleSystem>();
+            }
+            var descriptor = model.AddComponent<DumperVPPDescriptor>();
+            descriptor.BucketTransform = box.transform;
+            descriptor.fxParticlesEmptiyingSmoke = Particles("EmptyingSmoke");
+            descriptor.fxParticlesEmptiyingStones = Particles("EmptyingStones");
+            descriptor.fxParticlesAmbiental = Particles("Ambient");
+        }
+
+        /// <summary>
+        /// Logs the dumper's box whenever what it shows changes: the sand mound of its load, the unloading's particles
+        /// and the cargo that its container (the box as an unload zone's container) was told.
+        /// </summary>
+        public class DumperLog : MonoBehaviour
+        {
+            string logged = "";
+            UnloadZoneContainer container;
+            float told;
+
+            void LateUpdate()
+            {
+                var userVehicle = GetComponent<BaseUserVehicle>();
+                var descriptor = userVehicle != null && userVehicle.IsReady ? userVehicle.GetComponentInVehicle<DumperVPPDescriptor>() : null;
+                if (descriptor == null)
+                    return;
+                if (container == null)
+                {
+                    container = userVehicle.GetComponentInVehicle<UnloadZoneContainer>();
+                    container.OnCargoVariationInZone += (cargo, zone) => told += cargo;
+                }
+                int mound = System.Array.FindIndex(userVehicle.GetComponentInVehicle<SandPlaneDescriptor>().sandMounds, m => m.activeSelf);
+                string state = string.Format(CultureInfo.InvariantCulture, "{0}, {1}", mound < 0 ? "no sand mound" : "sand mound " + mound,
+                    descriptor.fxParticlesEmptiyingStones.isPlaying ? "unloading particles playing" : "no unloading particles");
+                if (state == logged)
+                    return;
+                logged = state;
+                var dumper = userVehicle.Dynamics.GetInteriorComponent<IDumper>();
+                var load = userVehicle.Dynamics.GetInteriorComponent<ILoad>();
+                Debug.Log(string.Format(CultureInfo.InvariantCulture, "Dumper {0} at {1:F1} s: box {2:F2}, load {3:F0} % ({4:F0} t), {5}; " +
+                    "unload zone container told {6:F0} t, holds {7:F0} t", name, Time.time, dumper.DumpPosition, load.LoadValueNormalized * 100f,
+                    load.GetCurrentLoad() / 1000f, state, told / 1000f, container.Cargo / 1000f));
+                told = 0f;
+            }
         }
     }
 }

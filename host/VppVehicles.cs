@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Globalization;
+using System.Linq;
 using TellaDor.Vehicles;
 using UnityEngine;
 using VehicleDatabase;
@@ -100,14 +101,14 @@ namespace Host
         }
 
         // The truck's cockpit: key, throttle, brake, steering wheel and automatic gear lever
-        static void TruckInput(GameObject root) => SetField(root.AddComponent<ConfigurableInput>(), "inputModules", new BaseInputModule[]
+        static void TruckInput(GameObject root, params BaseInputModule[] more) => SetField(root.AddComponent<ConfigurableInput>(), "inputModules", new BaseInputModule[]
         {
             new VehicleKeyInput { key1Button = RewiredActions.Vehicle_Key1, key2Button = RewiredActions.Vehicle_Key2 },
             new ThrotleInput { throtleAxis = RewiredActions.Vehicle_Throttle },
             new BrakesInput { brakeAxis = RewiredActions.Vehicle_Brake },
             new SteeringWheelInput { inputActionId = RewiredActions.Vehicle_Wheel },
             new DumperVPPGearComponentInput(),
-        });
+        }.Concat(more).ToArray());
 
         /// <summary>Registers a VPP vehicle's pieces and gives its entry of the vehicle database.</summary>
         static MotorVehiclePieceCollection VppPieces(System.Func<string, GameObject> prefab, string vehicle, int id,
@@ -273,7 +274,7 @@ namespace Host
 
         /// <summary>
         /// Logs the state of the trainee's VPP vehicle once a simulated second, read through the program's interfaces:
-        /// engine, throttle, speed, gear and brake.
+        /// engine, throttle, speed, gear and brake, and the work tools of those that have them.
         /// </summary>
         public class VppStateLog : MonoBehaviour
         {
@@ -316,6 +317,10 @@ namespace Host
                 if (excavator != null)
                     parts.Add(string.Format(CultureInfo.InvariantCulture, "excavator swing {0:F2}, boom {1:F2}, stick {2:F2}, bucket {3:F2}",
                         excavator.SwingPosition, excavator.BoomPosition, excavator.ArmPosition, excavator.BucketPosition));
+                var dumper = vehicle.GetInteriorComponent<IDumper>();
+                var load = vehicle.GetInteriorComponent<ILoad>();
+                if (dumper != null && load != null)
+                    parts.Add(string.Format(CultureInfo.InvariantCulture, "box {0:F2}, load {1:F0} %", dumper.DumpPosition, load.LoadValueNormalized * 100f));
                 Debug.Log(string.Format(CultureInfo.InvariantCulture, "VPP vehicle {0} at {1:F0} s: ", name, Time.time) + string.Join(", ", parts));
             }
         }

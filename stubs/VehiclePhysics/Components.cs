@@ -257,12 +257,27 @@ namespace VehiclePhysics.Specialized
 
 namespace VehiclePhysics.Utility
 {
-    // Holds the cargo's load and the masses it goes between.
-    public class VariableCargo : MonoBehaviour
+    // The cargo's load and the masses it goes between: its mass by the load rides on the vehicle's body.
+    public class VariableCargo : VehicleBehaviour
     {
         public float load;   // 0 ... 1
         public float loadedMass = 1000f;
         public float unloadedMass;
+
+        float carried;
+
+        public override void UpdateVehicleInput()
+        {
+            float mass = Mathf.Lerp(unloadedMass, loadedMass, load);
+            vehicle.cachedRigidbody.mass += mass - carried;
+            carried = mass;
+        }
+
+        public override void OnDisableVehicle()
+        {
+            vehicle.cachedRigidbody.mass -= carried;
+            carried = 0f;
+        }
     }
 }
 
