@@ -4,6 +4,7 @@ using TellaDor.Vehicles;
 using UnityEngine;
 using VehicleDatabase;
 using VehicleDynamics;
+using VehicleDynamics.ComponentBasedModel;
 using VehicleDynamics.Input;
 using VehicleFactory;
 using VehiclePhysics;
@@ -39,6 +40,7 @@ namespace Host
             });
             truck.lightsPrefab = Lights(prefab, MiningTruck);
             DumpBodyModel(Resources.Load<GameObject>("Vehicles/" + MiningTruck + "/Model"));
+            DumperGearbox(Resources.Load<GameObject>("Vehicles/" + MiningTruck + "/Root"));
             return truck;
         }
 
@@ -73,12 +75,30 @@ namespace Host
             controller.dummyWheel = Wheel("GeneratorWheel", 0f, 0f);
             go.AddComponent<VPPIntegration>();
             Box(go, new Vector3(0f, 3.5f, 0f), new Vector3(7.5f, 7f, 15f));
-            go.AddComponent<GearboxController>();
             // The box on its hinge at the back, the cargo that it carries and the box as the container that unloads it
             var control = go.AddComponent<DumperControl>();
             control.dumpBodyJoint = VehicleJoint(go, "DumpBody", new Vector3(0f, 3.2f, -6f));
             go.AddComponent<VariableCargo>().loadedMass = Payload;
             SetField(control.dumpBodyJoint.gameObject.AddComponent<UnloadZoneContainer>(), "maxCargo", Payload);
+        }
+
+        // The 798's gearbox (D1 while the box is up) on the dumper's brakes, which heat by the engine, the slope and the load
+        static void DumperGearbox(GameObject root)
+        {
+            root.AddComponent<EngineVPPComponent>();
+            root.AddComponent<InclinometerComponent>();
+            var brakes = ScriptableObject.CreateInstance<DumperBrakesParametersScriptableObject>();
+            brakes.atmosphereTemperature = 20f;
+            brakes.tempCritical = 120f;
+            brakes.brakeHeatingCoefficient = 0.05f;
+            brakes.brakeCoolingCoefficient = 0.01f;
+            brakes.brakeRedZonerMultiplier = 2f;
+            brakes.coolingRPMReference = 1800f;
+            brakes.loadMultiplier = 1f;
+            brakes.inclinationMultiplier = 1f;
+            brakes.minSlopeToHeatinBrakes = 3f;
+            SetField(root.AddComponent<ElectricDumperVPPBrakes>(), "brakesParameters", brakes);
+            root.AddComponent<Dumper798GearboxComponent>();
         }
 
         const float Payload = 300000f;   // kg

@@ -33,6 +33,9 @@ public class VppDumperTests
             Assert.Equal(0f, load.LoadValueNormalized);
             Assert.Equal(0f, container.Cargo);
             Assert.False(stones.isPlaying);
+            // The lever in drive with the box up engages D1 only (the 798's gearbox)
+            HudTests.Drive(1f, "0 Vehicle_Brake 1", "0.2 Gearbox_Drive 1", "0.3 Gearbox_Drive 0");
+            Assert.Equal(GearboxAutomaticGear.D1, truck.Dynamics.GetInteriorComponent<IGearbox>().GetAutomaticMode());
 
             // An exercise that sets no load: the box rises empty
             var exercise = Host.Boot.LoadExercise(Path.Combine(Application.dataPath, "Exercise_Caterpillar_798AC.xml"));
@@ -46,7 +49,7 @@ public class VppDumperTests
         }
         finally
         {
-            Release("Vehicle_Key1", "Machinery_FixDumpUp");
+            Release("Vehicle_Key1", "Machinery_FixDumpUp", "Vehicle_Brake");
         }
     }
 }
