@@ -38,6 +38,7 @@ namespace Host
             Detector<DrivingWithShovelRaisedAGXInfraction>(root, InfractionId.DrivingWithShovelRaisedAGX, Category.Security);
             Detector<DrivingWithLifterRaisedInfraction>(root, InfractionId.DrivingWithLifterRaised, Category.Security);
             Detector<NoLightsWhileDrivingInfraction>(root, InfractionId.NoLightsWhileDriving, Category.Security);
+            Detector<KickstandInfracction>(root, InfractionId.Kickstand, Category.Security);
             Resources.Register(Prefab, root);
 
             // The sensors and the driver's controls that the detectors read on the machines
@@ -70,6 +71,8 @@ namespace Host
             // The mining truck drives in the mine: its speed limit
             SpeedLimit(Vehicles.MiningTruck, 40);
             Resources.Register(VehicleDatabase.UserVehicleHelper.InfractionsFolder + Vehicles.MiningTruck, Filter(InfractionId.SettedSpeedLimit));
+            // The motorcycle: the engine started with the kickstand down
+            Resources.Register(VehicleDatabase.UserVehicleHelper.InfractionsFolder + Vehicles.Motorcycle, Filter(InfractionId.Kickstand));
         }
 
         internal static void Detector<T>(GameObject root, InfractionId id, Category category) where T : InfractionMonobehaviour

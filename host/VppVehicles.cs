@@ -96,6 +96,7 @@ namespace Host
             yield return bulldozer;
 
             yield return MiningTruckPieces(prefab);
+            yield return MotorcyclePieces(prefab);
         }
 
         // The truck's cockpit: key, throttle, brake, steering wheel and automatic gear lever
@@ -299,6 +300,9 @@ namespace Host
                 if (gearbox != null)
                     parts.Add(string.Format(CultureInfo.InvariantCulture, "gear {0} ({1})", gearbox.Gear(), gearbox.GetAutomaticMode()));
                 parts.Add(string.Format(CultureInfo.InvariantCulture, "brake {0:F2}", userVehicle.VehicleBase.data.Get(Channel.Input, InputData.Brake) / 10000f));
+                var kickstand = vehicle.GetInteriorComponent<IKickstand>();
+                if (kickstand != null)
+                    parts.Add(MotorcycleState(userVehicle.VehicleBase, kickstand));
                 var backhoe = vehicle.GetInteriorComponent<IBackhoeLoader>();
                 var loader = vehicle.GetInteriorComponent<IWheelLoader>();
                 var excavator = vehicle.GetInteriorComponent<IExcavator>();

@@ -129,7 +129,10 @@ namespace VehiclePhysics
         }
     }
 
-    // A motorbike: first wheel the front one; the brake input works the front brake, the handbrake input the rear one.
+    // A motorbike: first wheel the front one, which the handlebar (the steer input) turns up to maxSteerAngle. It drives
+    // as the vehicle controller does, through the drive train's engine and gearbox, with none while the clutch lever is
+    // pulled; the brake input works the front brake, the handbrake input the rear one. Riding, the steered front wheel
+    // turns the body at v·tan(steer)/wheelbase, and the body leans into the curve at atan(v·turn rate/g).
     public class VPTwoWheelController : VehicleBase
     {
         public Engine.Settings engine = new Engine.Settings();
@@ -152,9 +155,22 @@ namespace VehiclePhysics
             int[] input = data.Get(Channel.Input);
             drivetrain.engine.settings = engine;
             drivetrain.gearbox.Select(input);
-            drivetrain.Run(this, input, drivetrain.gearbox.gear, input[InputData.Throttle] / 10000f, 0f, out driveForce, out brakeForce);
+            int gear = input[InputData.Clutch] > 5000 ? 0 : drivetrain.gearbox.gear;
+            drivetrain.Run(this, input, gear, input[InputData.Throttle] / 10000f, 0f, out driveForce, out brakeForce);
             for (int i = 0; i < wheelCount; i++)
                 wheels[i].AddBrakeTorque(i == 0 ? input[InputData.Brake] / 10000f * brakes.maxBrakeTorque : input[InputData.Handbrake] / 10000f * brakes.handbrakeTorque);
+            if (wheelCount >= 2) Steer(Mathf.Clamp(input[InputData.Steer] / 10000f, -1f, 1f) * maxSteerAngle);
+        }
+
+        void Steer(float angle)
+        {
+            wheelState[0].wheelCol.transform.localRotation = Quaternion.Euler(0f, angle, 0f);
+            float wheelbase = Mathf.Max(Mathf.Abs(GetWheelLocalPosition(wheelState[0].wheelCol).z - GetWheelLocalPosition(wheelState[1].wheelCol).z), 0.1f);
+            float turnRate = speed * Mathf.Tan(angle * Mathf.Deg2Rad) / wheelbase;
+            float lean = Mathf.Atan(speed * turnRate / -Physics.gravity.y) * Mathf.Rad2Deg;
+            Vector3 forward = transform.forward;
+            float heading = Mathf.Atan2(forward.x, forward.z) * Mathf.Rad2Deg + turnRate * Mathf.Rad2Deg * Time.fixedDeltaTime;
+            transform.rotation = Quaternion.Euler(0f, heading, -lean);
         }
 
         protected override void DoUpdateData() => drivetrain.Write(this);

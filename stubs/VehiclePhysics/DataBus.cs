@@ -16,6 +16,7 @@ namespace VehiclePhysics
         public const int Throttle = 1;       // 0 ... 10000
         public const int Brake = 2;          // 0 ... 10000
         public const int Handbrake = 3;      // 0 ... 10000
+        public const int Clutch = 4;         // 0 ... 10000, pulled: the engine free of the gearbox
         public const int ManualGear = 5;     // gear number, -1 reverse
         public const int AutomaticGear = 6;  // Gearbox.AutomaticGear
         public const int Retarder = 8;       // retarder level

@@ -40,6 +40,13 @@ namespace VehicleDynamics
         public float AVGGear { get; private set; }
         public float RGearTimePerc => gearTime > 0f ? reverseTime / gearTime : 0f;
 
+        /// <summary>A manual gearbox (a motorcycle's sequential one) has no automatic positions: it starts in manual mode.</summary>
+        private void Awake()
+        {
+            if (type == GearboxType.Manual)
+                automaticMode = GearboxAutomaticGear.M;
+        }
+
         public void SetVehiclePhysics(VehicleBase vehiclebase)
         {
             vehicle = vehiclebase;

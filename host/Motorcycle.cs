@@ -1,0 +1,80 @@
+using System.Globalization;
+using System.IO;
+using SMB_Adv.Dynamics;
+using TellaDor.Vehicles;
+using UnityEngine;
+using VehicleDatabase;
+using VehicleDynamics;
+using VehicleDynamics.Input;
+using VehicleFactory;
+using VehiclePhysics;
+
+namespace Host
+{
+    /// <summary>
+    /// The motorcycle (Vehicle Physics Pro's two-wheeler under the program's MotorVehicle): its handlebar and kickstand,
+    /// a sequential gearbox behind a clutch lever, front and rear brake levers, the motorbike's blocks with the settings
+    /// of its JSON file (MotorcycleFileSettingsUtils), ridden with the code's motorcycle input rig (MotorcycleInput).
+    /// </summary>
+    public static partial class Vehicles
+    {
+        public const string Motorcycle = "Yamaha_YBR_125";
+
+        static MotorVehiclePieceCollection MotorcyclePieces(System.Func<string, GameObject> prefab)
+        {
+            var motorcycle = VppPieces(prefab, Motorcycle, UserVehicleId.Yamaha_YBR_125, MotorcyclePhysics, root =>
+            {
+                root.AddComponent<MotorVehicle>();
+                root.AddComponent<UserVehicleMotorcycle>();
+                // The rig's fall-off lever is left out: nothing of the program is its IFallOff
+                var input = root.AddComponent<MotorcycleInput>();
+                input.steeringWheel = new MotorcycleHandlebarInput { inputActionId = RewiredActions.Vehicle_Wheel, axisId = InputData.Steer };
+                input.throttle = new ThresholdAxisInput { inputActionId = RewiredActions.Vehicle_Throttle, axisId = InputData.Throttle };
+                input.clutch = new ThresholdAxisInput { inputActionId = RewiredActions.Vehicle_Clutch, axisId = InputData.Clutch };
+                input.ignition = new MotorcycleIgnitionInput { key1Button = RewiredActions.Vehicle_Key1, key2Button = RewiredActions.Vehicle_Key2 };
+                input.geabox = new SimpleGearInput();
+                input.brakes = new MotorcycleBrakesInput();
+                input.kickstand = new kickstandInput();
+            });
+            motorcycle.lightsPrefab = Lights(prefab, Motorcycle);
+            return motorcycle;
+        }
+
+        // A 125 cc motorcycle of 200 kg with its rider: the handlebar, the kickstand, a five-speed sequential gearbox and
+        // two wheels of 0.3 m, 1.3 m apart, the front one first; engine, brakes and steering from data/Motorcycle.json.
+        static void MotorcyclePhysics(GameObject go)
+        {
+            go.AddComponent<Rigidbody>().mass = 200f;
+            var controller = go.AddComponent<VPTwoWheelController>();
+            go.AddComponent<VPPIntegration>();
+            Box(go, new Vector3(0f, 0.6f, 0f), new Vector3(0.8f, 1.2f, 2f));
+            go.AddComponent<Handlebar>();
+            go.AddComponent<Kickstand>();
+            var gearbox = go.AddComponent<GearboxController>();
+            SetField(gearbox, "type", GearboxType.Manual);
+            SetField(gearbox, "forwardGearCount", 5);
+            SetField(gearbox, "reverseGearCount", 0);
+            foreach (var (name, z) in new[] { ("FrontWheel", 0.65f), ("RearWheel", -0.65f) })
+            {
+                var wheel = new GameObject(name);
+                wheel.transform.SetParent(go.transform, false);
+                wheel.transform.localPosition = new Vector3(0f, 0.3f, z);
+                wheel.AddComponent<VPWheelCollider>().radius = 0.3f;
+            }
+            MotorcycleFileSettingsUtils.LoadFromJSON(Path.Combine(Application.dataPath, "Motorcycle.json"), controller,
+                go.AddComponent<LeanController>(), go.AddComponent<HandlebarController>(), go.AddComponent<FallOffGenerator>(), go.AddComponent<CamberForceController>());
+            controller.engine.frictionTorque = 2f;
+        }
+
+        // The motorcycle's part of the state log: throttle, clutch and rear brake on its physics' input, its kickstand,
+        // the handlebar's steer, and the heading and lean of its body
+        static string MotorcycleState(VehicleBase bike, IKickstand kickstand)
+        {
+            float Input(int id) => bike.data.Get(Channel.Input, id) / 10000f;
+            Transform body = bike.transform;
+            return string.Format(CultureInfo.InvariantCulture, "throttle {0:F2}, clutch {1:F2}, rear brake {2:F2}, kickstand {3}, handlebar {4:F2}, heading {5:F0} deg, lean {6:F0} deg",
+                Input(InputData.Throttle), Input(InputData.Clutch), Input(InputData.Handbrake), kickstand.IsMounted ? "down" : "up", Input(InputData.Steer),
+                Mathf.Atan2(body.forward.x, body.forward.z) * Mathf.Rad2Deg, Mathf.Asin(-body.right.y) * Mathf.Rad2Deg + 0f);
+        }
+    }
+}

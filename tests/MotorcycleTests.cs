@@ -1,0 +1,44 @@
+using TellaDor.Services;
+using TellaDor.Vehicles;
+using VehicleDynamics;
+using VehiclePhysics;
+using Xunit;
+using static VppTests;
+
+// Issue 11: the motorcycle of the vehicle database, chosen by the exercise and ridden with its own input rig.
+public class MotorcycleTests
+{
+    [Fact]
+    public void TheMotorcycleStartsOffItsKickstandRidesLeansIntoACurveAndBrakes()
+    {
+        Start("Exercise_Yamaha_YBR_125.xml");
+        try
+        {
+            var bike = Vehicles().MainVehicle;
+            Assert.IsType<UserVehicleMotorcycle>(bike);
+            Assert.IsType<VPTwoWheelController>(bike.VehicleBase);
+            var body = bike.VehicleBase.transform;
+            using (var log = new LogCapture())
+            {
+                // In gear with the kickstand down the key does not start it, and the kickstand infraction is raised
+                HudTests.Drive(1f, "0 Motorcycle_KickStand 1", "0 Gearbox_GearShiftUp 1", "0.1 Gearbox_GearShiftUp 0",
+                    "0.2 Vehicle_Key1 1", "0.4 Vehicle_Key2 1", "0.8 Vehicle_Key2 0");
+                Assert.False(bike.GetInteriorComponent<IEngine>().IsWorking());
+                Assert.True(log.Has("Infraction Kickstand (12, Security)"));
+            }
+            HudTests.Drive(6f, "0 Motorcycle_KickStand 0", "0 Vehicle_Key2 1", "0.3 Vehicle_Key2 0", "0.5 Vehicle_Throttle 1",
+                "3 Vehicle_Wheel 0.05");
+            Assert.True(Host.Boot.Context.Container.Resolve<IDataBusService>().TryRead(DataBusKey.KickStand, out DataBusObject kickstand) && !(bool)kickstand.Value);
+            float speed = bike.GetInteriorComponent<IVehicleRigidbody>().SpeedInKilometersPerHour();
+            Assert.InRange(speed, 30f, 90f);
+            Assert.InRange(UnityEngine.Mathf.Atan2(body.forward.x, body.forward.z) * UnityEngine.Mathf.Rad2Deg, 10f, 90f);
+            Assert.True(body.right.y < -0.2f);
+            HudTests.Drive(1.5f, "0 Vehicle_Throttle 0", "0 Vehicle_Wheel 0", "0 Motorcycle_FrontBrake 1");
+            Assert.True(bike.GetInteriorComponent<IVehicleRigidbody>().SpeedInKilometersPerHour() < speed - 20f);
+        }
+        finally
+        {
+            Release("Vehicle_Key1", "Vehicle_Throttle", "Vehicle_Wheel", "Motorcycle_FrontBrake", "Motorcycle_KickStand");
+        }
+    }
+}
