@@ -14,7 +14,8 @@ namespace Host
     /// <summary>
     /// The motorcycle (Vehicle Physics Pro's two-wheeler under the program's MotorVehicle): its handlebar and kickstand,
     /// a sequential gearbox behind a clutch lever, front and rear brake levers, the motorbike's blocks with the settings
-    /// of its JSON file (MotorcycleFileSettingsUtils), ridden with the code's motorcycle input rig (MotorcycleInput).
+    /// of its JSON file (MotorcycleFileSettingsUtils), ridden with the code's motorcycle input rig (MotorcycleInput); its
+    /// physics is on the network with its wheels' sync.
     /// </summary>
     public static partial class Vehicles
     {
@@ -54,13 +55,20 @@ namespace Host
             SetField(gearbox, "type", GearboxType.Manual);
             SetField(gearbox, "forwardGearCount", 5);
             SetField(gearbox, "reverseGearCount", 0);
+            var wheels = new System.Collections.Generic.List<WheelsDescriptor.Axle>();
             foreach (var (name, z) in new[] { ("FrontWheel", 0.65f), ("RearWheel", -0.65f) })
             {
                 var wheel = new GameObject(name);
                 wheel.transform.SetParent(go.transform, false);
                 wheel.transform.localPosition = new Vector3(0f, 0.3f, z);
                 wheel.AddComponent<VPWheelCollider>().radius = 0.3f;
+                wheels.Add(new WheelsDescriptor.Axle { leftWheel = new WheelsDescriptor.Wheel { wheel = wheel.transform } });
             }
+            // On the network, its wheels' turn is sent to the other stations
+            go.AddComponent<MotorbikeWheelDescriptor>().axles = wheels.ToArray();
+            go.AddComponent<UnityEngine.Networking.NetworkIdentity>().localPlayerAuthority = true;
+            NetAuthorityBehaviour.AddTo(go, typeof(MotorBikeWheelSync));
+            go.AddComponent<Network.NetLog>();
             MotorcycleFileSettingsUtils.LoadFromJSON(Path.Combine(Application.dataPath, "Motorcycle.json"), controller,
                 go.AddComponent<LeanController>(), go.AddComponent<HandlebarController>(), go.AddComponent<FallOffGenerator>(), go.AddComponent<CamberForceController>());
             controller.engine.frictionTorque = 2f;

@@ -18,6 +18,7 @@ public class MotorcycleTests
             Assert.IsType<UserVehicleMotorcycle>(bike);
             Assert.IsType<VPTwoWheelController>(bike.VehicleBase);
             var body = bike.VehicleBase.transform;
+            Assert.Equal(2, body.GetComponent<MotorBikeWheelSync>().wheels.Count);
             using (var log = new LogCapture())
             {
                 // In gear with the kickstand down the key does not start it, and the kickstand infraction is raised
