@@ -31,6 +31,7 @@ namespace Host
                 Resources.Register("LoginFsm", LoginFsm());
                 Cameras.Register(Prefab);
                 Vehicles.Register(Prefab);
+                Cameras.TransparentCab(Resources.Load<GameObject>("Vehicles/" + Vehicles.Machine + "/Physics"));
                 Hud.Register(Prefab);
                 Screens.Register(Prefab);
                 Scenery.Register(Prefab);

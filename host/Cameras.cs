@@ -91,6 +91,38 @@ namespace Host
             bucket.AddComponent<VehicleDynamics.Descriptors.Algoryx.CameraFollowerDescriptor>().CameraTarget = bucket.transform;
         }
 
+        /// <summary>The machine's cab pillars, which fade while the view is the driver's (TransparentPiecesDescriptor: its
+        /// meshes and the project's materials that fade), and the log of their fading.</summary>
+        public static void TransparentCab(GameObject physics)
+        {
+            var pillars = new Material(new Shader { name = "Standard" }) { name = "CabPillars" };
+            foreach (var property in new[] { "_Mode", "_SrcBlend", "_DstBlend", "_ZWrite" })
+                pillars.SetFloat(property, 0f);
+            var cab = new GameObject("Cab");
+            cab.transform.SetParent(physics.transform, false);
+            var renderer = cab.AddComponent<MeshRenderer>();
+            renderer.sharedMaterials = new[] { new Material(pillars) };
+            var descriptor = physics.AddComponent<TransparentPiecesDescriptor>();
+            Vehicles.SetField(descriptor, "_targetMeshes", new List<MeshRenderer> { renderer });
+            Vehicles.SetField(descriptor, "_referenceMaterials", new List<Material> { pillars });
+            cab.AddComponent<FadeLog>();
+        }
+
+        /// <summary>Logs the cab's pieces going transparent or opaque.</summary>
+        public class FadeLog : MonoBehaviour
+        {
+            int queue = -1;
+
+            void LateUpdate()
+            {
+                var material = GetComponent<MeshRenderer>().materials[0];
+                if (material.renderQueue == queue)
+                    return;
+                queue = material.renderQueue;
+                Debug.Log(string.Format("Cab {0} {1} (render queue {2})", material.name, material.IsKeywordEnabled("_ALPHABLEND_ON") ? "fades" : "opaque", queue));
+            }
+        }
+
         static void Pivot(GameObject parent, string id, PIVOT_TYPE type, Vector3 position, Vector3 rotation)
         {
             var go = new GameObject(id);
@@ -143,6 +175,7 @@ namespace Host
             foreach (var behaviour in new[] { CAMERA_BEHAVIOUR.PARENT, CAMERA_BEHAVIOUR.SMOOTH_FOLLOW, CAMERA_BEHAVIOUR.CLONE_TRANSFORM })
                 fsm.AddGlobalTransition(behaviour.ToString(), behaviour.ToString());
             go.AddComponent<FsmInjector>();
+            go.AddComponent<CameraTransparencyManager>();
             go.AddComponent<ViewLog>();
             go.AddComponent<CamerasLog>();
             return go;

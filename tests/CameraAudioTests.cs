@@ -47,6 +47,9 @@ public class CameraAudioTests
             Assert.Equal("DriverSeat", view.parent.name);
             Assert.True(view.parent.IsChildOf(machine));
             Assert.Equal(view.parent.position, view.position);
+            // From the driver's seat the cab's pillars fade (CameraTransparencyManager); from outside they are opaque
+            var pillars = machine.Find("Cab").GetComponent<MeshRenderer>().materials[0];
+            Assert.Equal(3000, pillars.renderQueue);
 
             // The next external pivot: the view sits at the one behind the machine
             var pivot = cameras.NextPivot(TellaDor.Services.AWSCamera.PIVOT_TYPE.EXTERNAL);
@@ -54,6 +57,8 @@ public class CameraAudioTests
             Assert.Equal("Behind", pivot.Id);
             Assert.Same(pivot.transform, view.parent);
             Assert.True(log.Has("View at Behind"));
+            Assert.Equal(2000, pillars.renderQueue);
+            Assert.False(pillars.IsKeywordEnabled("_ALPHABLEND_ON"));
 
             // Following the machine: the camera FSM's smooth follow leaves the pivot and keeps 15 m behind it
             cameras.ChangeBehaviour(TellaDor.Services.AWSCamera.CAMERA_BEHAVIOUR.SMOOTH_FOLLOW, machine.gameObject);

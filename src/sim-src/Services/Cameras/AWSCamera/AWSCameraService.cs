@@ -176,10 +176,16 @@ namespace TellaDor.Services
             }
         }
 
-        /// <summary>Creates the main logic camera with the setting and places it at the next driving pivot.</summary>
+        /// <summary>Creates the main logic camera with the setting, starts its transparency manager and places it at the next driving pivot.</summary>
         public void CreateDrivingCamera(LogicCameraSetting setting, CamParams camParams)
         {
             mainCamera = (LogicCamera)_cameraSystem.CreateCamera(setting, camParams);
+            // The machine's pieces that hide the driver's view fade while the view is the driver's
+            var transparency = mainCamera.GetComponent<CameraTransparencyManager>();
+            if (transparency != null)
+            {
+                transparency.Initialize(this);
+            }
             NextPivot(PIVOT_TYPE.DRIVING);
             OnCameraCreated?.Invoke();
         }
@@ -264,6 +270,7 @@ namespace TellaDor.Services
             IsServiceReady = false;
             if (mainCamera != null)
             {
+                mainCamera.GetComponent<CameraTransparencyManager>()?.Dispose();
                 Destroy(mainCamera.gameObject);
             }
         }
