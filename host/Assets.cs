@@ -37,6 +37,7 @@ namespace Host
                 Infractions.Register(Prefab);
                 Cycles.Register();
                 ToolCargo.Register();
+                AudioManagers.Register();
                 Replay.Register(Prefab);
                 ReplayNet.Register();
                 Resources.Register("ProductService", ProductService());

@@ -76,7 +76,7 @@ namespace Host
                 if (vehicleService?.MainVehicle?.Model3D == null)
                     return;
                 // A sound that begins is logged at once, whatever its length
-                foreach (var source in vehicleService.MainVehicle.Model3D.GetComponents<AudioSource>())
+                foreach (var source in vehicleService.MainVehicle.Model3D.GetComponentsInChildren<AudioSource>())
                 {
                     if (source.isPlaying && source.clip != null && (!started.TryGetValue(source, out var clip) || clip != source.clip))
                         Debug.Log("Sound " + source.clip.name + " starts on the machine");
@@ -85,7 +85,7 @@ namespace Host
                 if (Mathf.FloorToInt(Time.time) <= second)
                     return;
                 second = Mathf.FloorToInt(Time.time);
-                foreach (var source in vehicleService.MainVehicle.Model3D.GetComponents<AudioSource>())
+                foreach (var source in vehicleService.MainVehicle.Model3D.GetComponentsInChildren<AudioSource>())
                     if (source.isPlaying)
                         Debug.Log(string.Format(CultureInfo.InvariantCulture, "Sound {0} on the machine: volume {1:F2}, pitch {2:F2}",
                             source.clip != null ? source.clip.name : "?", source.volume, source.pitch));

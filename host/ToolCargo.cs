@@ -77,7 +77,7 @@ namespace Host
                 if (vehicles == null || !vehicles.IsServiceReady || container.TryResolve<IOrchestrator>()?.OrchestratorReady != true)
                     return;
                 enabled = false;
-                if (vehicles.MainVehicle.GetComponentInVehicle<IWheelLoaderAGX>() == null)
+                if (vehicles.MainVehicle.GetComponentInVehicle<AGXCollisionWithHeightField>() == null)
                     return;
                 var go = new GameObject("WheelLoaderShovelAudio");
                 var source = go.AddComponent<AudioSource>();

@@ -8,6 +8,7 @@ namespace UnityEngine
         int samples, frequency;
         public float length => frequency > 0 ? (float)samples / frequency : 0f;
         internal static AudioClip Create(string name, int lengthSamples, int frequency) => new AudioClip { name = name, samples = lengthSamples, frequency = frequency };
+        public static AudioClip Create(string name, int lengthSamples, int channels, int frequency, bool stream) => Create(name, lengthSamples, frequency);
     }
 
     public class AudioListener : Behaviour { }
