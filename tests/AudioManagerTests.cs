@@ -32,8 +32,11 @@ public class AudioManagerTests
     {
         using (var cockpit = new MachineTests.Cockpit())
         {
-            cockpit.Drive(0.5f, "0.1 Vehicle_Key1 1", "0.2 Breakdown_Break_Brakes 1", "0.3 Breakdown_Break_Brakes 0");
+            // A breakdown that is no warning's (the lights) sounds none; the brakes' low oil pressure sounds the intermittent one
+            cockpit.Drive(0.4f, "0.1 Vehicle_Key1 1", "0.2 Breakdown_Break_Lights 1", "0.3 Breakdown_Break_Lights 0");
             var warning = Object.FindObjectOfType<WarningDumperAudioManager>();
+            Assert.False(warning.audioSourceIntermittent.isPlaying || warning.audioSourceContinuous.isPlaying);
+            cockpit.Drive(0.3f, "0 Breakdown_Break_Brakes 1", "0.1 Breakdown_Break_Brakes 0");
             Assert.True(warning.audioSourceIntermittent.isPlaying);
             Assert.False(warning.audioSourceContinuous.isPlaying);
             // The instructor's button again repairs it: the warning stops
