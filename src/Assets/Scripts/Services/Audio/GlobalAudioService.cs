@@ -13,7 +13,7 @@ namespace TellaDor.Services.Audio
     /// An event without a loaded clip plays nothing, with a warning the first time. Game parameter values are kept per
     /// game object (or for all of them) as they are set. The audio project's shapes (Audio/Shapes.txt) say which events loop
     /// until they are stopped, and how a game parameter (0 to 1) sets the volume or pitch of the events that play on
-    /// its game object, between a value at 0 and one at 1.
+    /// its game object (or of one event), between a value at 0 and one at 1.
     /// </summary>
     public class GlobalAudioService : MonoBehaviour, IGlobalAudioService
     {
@@ -30,7 +30,7 @@ namespace TellaDor.Services.Audio
         private readonly Dictionary<GameObject, Dictionary<string, float>> values = new Dictionary<GameObject, Dictionary<string, float>>();
         private readonly HashSet<string> missingEvents = new HashSet<string>();
         private readonly HashSet<string> loopingEvents = new HashSet<string>();
-        private readonly List<(string parameter, string property, float min, float max)> parameterShapes = new List<(string, string, float, float)>();
+        private readonly List<(string parameter, string property, float min, float max, string audioEvent)> parameterShapes = new List<(string, string, float, float, string)>();
 
         public event ServiceReady OnServiceReady;
         public event ServiceInitializationFailed OnServiceFailed;
@@ -86,7 +86,8 @@ namespace TellaDor.Services.Audio
             OnServiceReady?.Invoke(this);
         }
 
-        // Lines "loop <event>" and "<parameter> volume|pitch <at 0> <at 1>"; # starts a comment.
+        // Lines "loop <event>" and "<parameter> volume|pitch <at 0> <at 1> [event]" (the event that the shape is of; all
+        // events without one); # starts a comment.
         private void LoadShapes(string file)
         {
             if (!File.Exists(file))
@@ -101,9 +102,9 @@ namespace TellaDor.Services.Audio
                 {
                     loopingEvents.Add(words[1]);
                 }
-                else if (words.Length == 4 && (words[1] == "volume" || words[1] == "pitch"))
+                else if ((words.Length == 4 || words.Length == 5) && (words[1] == "volume" || words[1] == "pitch"))
                 {
-                    parameterShapes.Add((words[0], words[1], float.Parse(words[2], System.Globalization.CultureInfo.InvariantCulture), float.Parse(words[3], System.Globalization.CultureInfo.InvariantCulture)));
+                    parameterShapes.Add((words[0], words[1], float.Parse(words[2], System.Globalization.CultureInfo.InvariantCulture), float.Parse(words[3], System.Globalization.CultureInfo.InvariantCulture), words.Length == 5 ? words[4] : null));
                 }
                 else if (words.Length > 0)
                 {
@@ -210,7 +211,7 @@ namespace TellaDor.Services.Audio
             {
                 if (playing.Key && playing.Key.isPlaying && !fadingSources.ContainsKey(playing.Key))
                 {
-                    ApplyShapes(playing.Key);
+                    ApplyShapes(playing.Key, playing.Value.EventName);
                 }
             }
 
@@ -231,11 +232,11 @@ namespace TellaDor.Services.Audio
             }
         }
 
-        private void ApplyShapes(AudioSource source)
+        private void ApplyShapes(AudioSource source, string eventName)
         {
-            foreach (var (parameter, property, min, max) in parameterShapes)
+            foreach (var (parameter, property, min, max, audioEvent) in parameterShapes)
             {
-                if (!TryGetValue(source.gameObject, parameter, out float value) && !TryGetValue(gameObject, parameter, out value))
+                if ((audioEvent != null && audioEvent != eventName) || !TryGetValue(source.gameObject, parameter, out float value) && !TryGetValue(gameObject, parameter, out value))
                 {
                     continue;
                 }
