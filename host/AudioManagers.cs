@@ -11,7 +11,7 @@ namespace Host
     /// The audio managers of the machines' exercise scenes, as their prefabs hold them, each on the machine whose parts
     /// it reads: the dumper's dump body, service brakes, warnings (its low oil pressure and battery breakdowns), horn,
     /// wind and wipers; the excavator's shovel and tracks; the wheel loaders' arms (the XE loader's, the skid-steer's
-    /// and the backhoe's front loader) and the backhoe's steering; the dozer's tracks; the truck's error panel (its fuel
+    /// and the backhoe's front loader) and the backhoe's steering; the mining truck's box; the dozer's tracks; the truck's error panel (its fuel
     /// running out). The managers that play on their own audio sources hold a blank clip of the sound's name.
     /// </summary>
     public static class AudioManagers
@@ -39,6 +39,8 @@ namespace Host
             foreach (var loader in new[] { Vehicles.WheelLoader, Vehicles.SkidSteer, Vehicles.Backhoe })
                 Root(loader).AddComponent(typeof(BaseAudioManager).Assembly.GetType(Managers + "WheelLoaderShovelAudioManager"));
             Root(Vehicles.Backhoe).AddComponent<WheelLoaderHydraulicRotationAudioManager>();
+            // The mining truck's box on its VPP dumper control
+            Root(Vehicles.MiningTruck).AddComponent(typeof(BaseAudioManager).Assembly.GetType(Managers + "DumperBucketAudioManager"));
 
             // The truck's error panel, and the instructor's button that empties its fuel tank
             var truck = Root(Vehicles.Truck);

@@ -23,7 +23,12 @@ public class VppDumperTests
             // The lever does nothing with the engine off
             HudTests.Drive(1f, "0 Machinery_FixDumpUp 1");
             Assert.Equal(0f, dumper.DumpPosition);
-            HudTests.Drive(6.5f, "0 Vehicle_Key1 1", "0.3 Vehicle_Key2 1", "0.6 Vehicle_Key2 0");
+            using (var log = new LogCapture())
+            {
+                HudTests.Drive(6.5f, "0 Vehicle_Key1 1", "0.3 Vehicle_Key2 1", "0.6 Vehicle_Key2 0");
+                // The box's hydraulics sound as it rises (DumperBucketAudioManager)
+                Assert.True(log.Has("Sound Arm_Pull_On starts on the machine"));
+            }
             Assert.InRange(dumper.DumpPosition, 0.45f, 0.95f);
             Assert.Equal(1f - dumper.DumpPosition, load.LoadValueNormalized, 2);
             Assert.True(stones.isPlaying);
