@@ -69,7 +69,7 @@ namespace Host
                     // The operator's seat (front: loader, back: excavator) and the two arms' levers
                     new BackhoeLoaderInput(),
                     new WheelLoaderInput(),
-                    new ExcavatorBackhoeInput(),
+                    new ExcavatorBackhoeInput(), new StabilizersInput(),
                 });
             });
             backhoe.lightsPrefab = Lights(prefab, Backhoe);
@@ -198,6 +198,7 @@ namespace Host
             excavator.stickJoint = VehicleJoint(excavator.boomJoint.gameObject, "Stick", new Vector3(0f, 0f, -2.5f));
             excavator.bucketJoint = VehicleJoint(excavator.stickJoint.gameObject, "ExcavatorBucket", new Vector3(0f, 0f, -1.8f));
             excavator.swingLimit = true;
+            Stabilizers(go);
             var cargo = go.AddComponent<CargoManager>();
             cargo.createWhenVehicleReady = true;
             cargo.settings = BucketCargo(new Vector3(0f, 1f, 3.5f));
@@ -321,6 +322,7 @@ namespace Host
                 if (excavator != null)
                     parts.Add(string.Format(CultureInfo.InvariantCulture, "excavator swing {0:F2}, boom {1:F2}, stick {2:F2}, bucket {3:F2}",
                         excavator.SwingPosition, excavator.BoomPosition, excavator.ArmPosition, excavator.BucketPosition));
+                parts.AddRange(StabilizersState(vehicle));
                 var dumper = vehicle.GetInteriorComponent<IDumper>();
                 var load = vehicle.GetInteriorComponent<ILoad>();
                 if (dumper != null && load != null)

@@ -1,8 +1,11 @@
+using System.IO;
+using UnityEngine;
 using VehicleDynamics;
 using Xunit;
 using static MachineTests;
 
-// Groups 2 and 5: the low-profile loader CAT_R2900XE, its XE drive and arm with the R2900's gearbox (LPR2900GearBox).
+// Groups 2 and 5: the low-profile loader CAT_R2900XE, its XE drive and arm with the R2900's gearbox (LPR2900GearBox);
+// group 6: the backhoe loader's stabilisers.
 public class LowProfileTests
 {
     [Fact]
@@ -22,6 +25,21 @@ public class LowProfileTests
             Assert.Equal(GearboxAutomaticGear.P, gearbox.GetAutomaticMode());
             Assert.True(body.SpeedInKilometersPerHour() < 0.5f);
             Assert.True(Joint("BoomCylinder") > 0.5f);
+        }
+    }
+
+    [Fact]
+    public void TheBackhoesStabilisersGoDownByTheirLeversOnlyWhileTheEngineRuns()
+    {
+        using (var cockpit = new Cockpit(Host.Boot.LoadExercise(Path.Combine(Application.dataPath, "Exercise_JCB_3CX.xml"))))
+        {
+            var legs = Machine().GetInteriorComponent<IStabilizers>();
+            cockpit.Drive(0.5f, "0 Machinery_StabilizerLeftDown 1");
+            Assert.Equal(0f, legs.LeftPositionRatio);
+            cockpit.Drive(3f, "0 Machinery_StabilizerLeftDown 0", "0.1 Vehicle_Key1 1", "0.2 Vehicle_Key2 1", "0.4 Vehicle_Key2 0",
+                "1.5 Machinery_StabilizerLeftDown 1", "1.5 Machinery_StabilizerRightDown 1");
+            Assert.InRange(legs.LeftPositionRatio, 0.3f, 1f);
+            Assert.InRange(legs.RightPositionRatio, 0.3f, 1f);
         }
     }
 }
