@@ -31,12 +31,14 @@ namespace Host
                 Resources.Register("LoginFsm", LoginFsm());
                 Cameras.Register(Prefab);
                 Vehicles.Register(Prefab);
+                Cameras.TransparentCab(Resources.Load<GameObject>("Vehicles/" + Vehicles.Machine + "/Physics"));
                 Hud.Register(Prefab);
                 Screens.Register(Prefab);
                 Scenery.Register(Prefab);
                 Infractions.Register(Prefab);
                 Cycles.Register();
                 ToolCargo.Register();
+                AudioManagers.Register();
                 Replay.Register(Prefab);
                 ReplayNet.Register();
                 Resources.Register("ProductService", ProductService());
