@@ -33,6 +33,7 @@ namespace Host
                 Vehicles.Register(Prefab);
                 Cameras.TransparentCab(Resources.Load<GameObject>("Vehicles/" + Vehicles.Machine + "/Physics"));
                 Hud.Register(Prefab);
+                RearCamera.Register();
                 Screens.Register(Prefab);
                 Scenery.Register(Prefab);
                 Infractions.Register(Prefab);

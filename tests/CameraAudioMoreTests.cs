@@ -107,4 +107,34 @@ public class CameraAudioMoreTests
             Release("Vehicle_Key1", "Vehicle_Brake");
         }
     }
+
+    [Fact]
+    public void TheTrucksRearCameraShowsOnItsScreenWhileItsButtonIsHeld()
+    {
+        Host.Boot.Start(Host.Boot.LoadExercise(Path.Combine(Application.dataPath, "Exercise_Truck_Scania_R440.xml")));
+        var orchestrator = Host.Boot.Context.Container.Resolve<IOrchestrator>();
+        for (int i = 0; i < 600 && !orchestrator.OrchestratorReady; i++)
+            EngineLoop.Frame(Host.Program.FrameStep);
+        try
+        {
+            var truck = Vehicles().MainVehicle;
+            var camera = truck.GetComponentInVehicle<AuxCamerasDescriptor>().AuxCameras[0].AuxCamera;
+            var frame = Object.FindObjectOfType<TellaDor.HUD.HDES_AuxCameraInfo>().AuxCameraFramesImages[0].ForkFrame.gameObject;
+            HudTests.Drive(0.5f);
+            Assert.False(camera.enabled || frame.activeSelf);
+            HudTests.Drive(0.5f, "0 Camera_RearCamera 1");
+            Assert.True(camera.enabled && frame.activeSelf);
+            HudTests.Drive(0.5f, "0 Camera_RearCamera 0");
+            Assert.False(camera.enabled || frame.activeSelf);
+
+            // In reverse the rear camera is told on the data bus
+            var rear = truck.Dynamics.GetInteriorComponent<IRearCamera>();
+            HudTests.Drive(1f, "0 Vehicle_Key1 1", "0.2 Vehicle_Brake 1", "0.5 Gearbox_Reverse 1", "0.6 Gearbox_Reverse 0");
+            Assert.True(rear.IsRearCamera);
+        }
+        finally
+        {
+            Release("Camera_RearCamera", "Vehicle_Key1", "Vehicle_Brake", "Gearbox_Reverse");
+        }
+    }
 }

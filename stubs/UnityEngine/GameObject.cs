@@ -206,9 +206,9 @@ namespace UnityEngine
                 foreach (var item in list) copy.Add(Remap(item, map));
                 return copy;
             }
-            // A plain [Serializable] object is serialized by value: the copy gets its own, with its serialized fields
-            // (to Unity's depth of ten, which also ends a loop of references)
-            if (value != null && value.GetType().IsClass && !(value is string) && value.GetType().IsSerializable
+            // A plain [Serializable] object or struct is serialized by value: the copy gets its own, with its serialized
+            // fields (to Unity's depth of ten, which also ends a loop of references)
+            if (value != null && (value.GetType().IsClass || IsOwnStruct(value.GetType())) && !(value is string) && value.GetType().IsSerializable
                 && !(value is Delegate) && value.GetType().Namespace?.StartsWith("System") != true && depth < 10)
             {
                 var copy = MemberwiseCloneMethod.Invoke(value, null);
@@ -223,5 +223,8 @@ namespace UnityEngine
             }
             return value;
         }
+
+        // A struct of the program's (not the engine's values: vectors, colours...), which may hold references
+        static bool IsOwnStruct(Type type) => type.IsValueType && !type.IsPrimitive && !type.IsEnum && type.Namespace?.StartsWith("UnityEngine") != true;
     }
 }

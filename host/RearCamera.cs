@@ -1,0 +1,73 @@
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using TellaDor.HUD;
+using TellaDor.HUD.Services;
+using UnityEngine;
+using UnityEngine.UI;
+using VehicleDynamics;
+using VehicleDynamics.Input;
+
+namespace Host
+{
+    /// <summary>
+    /// The truck's rear camera: a camera at the back of its physics vehicle (AuxCamerasDescriptor), its rear camera
+    /// component (RearCameraComponent: the button shows it, reverse tells it on the bus), the button in the truck's
+    /// input rig (RearCameraInput), and the truck's HUD screen, whose aux camera panel (HCOM_AuxCameraController) turns
+    /// the camera and its frame on while the button shows it.
+    /// </summary>
+    public static class RearCamera
+    {
+        public const string TruckScreen = "HUD/" + Vehicles.Truck + "/Panels";
+
+        public static void Register()
+        {
+            var root = Resources.Load<GameObject>("Vehicles/" + Vehicles.Truck + "/Root");
+            var physics = Resources.Load<GameObject>("Vehicles/" + Vehicles.Truck + "/Physics");
+            var camera = new GameObject("RearCamera");
+            camera.transform.SetParent(physics.transform, false);
+            camera.transform.localPosition = new Vector3(0f, 3f, -5f);
+            camera.transform.localEulerAngles = new Vector3(0f, 180f, 0f);
+            var aux = physics.AddComponent<AuxCamerasDescriptor>();
+            aux.AuxCameras = new List<AuxCameraInfo> { new AuxCameraInfo { AuxCamera = camera.AddComponent<Camera>() } };
+            root.AddComponent<RearCameraComponent>();
+            var input = root.GetComponent<ConfigurableInput>();
+            var field = typeof(ConfigurableInput).GetField("inputModules", BindingFlags.Instance | BindingFlags.NonPublic);
+            field.SetValue(input, ((BaseInputModule[])field.GetValue(input)).Append(new RearCameraInput()).ToArray());
+
+            Hud.RegisterScreen(TruckScreen, screen =>
+            {
+                var panel = new GameObject("RearCamera");
+                panel.transform.SetParent(screen.transform, false);
+                var image = new GameObject("Image").AddComponent<RawImage>();
+                image.transform.SetParent(panel.transform, false);
+                var frame = new GameObject("Frame").AddComponent<Image>();
+                frame.transform.SetParent(panel.transform, false);
+                panel.AddComponent<HDES_AuxCameraInfo>().AuxCameraFramesImages = new List<HDES_AuxCameraInfo.CameraFrameImages>
+                {
+                    new HDES_AuxCameraInfo.CameraFrameImages { ForkCameraImage = image, ForkFrame = frame },
+                };
+                panel.AddComponent<HCOM_AuxCameraController>();
+                panel.AddComponent<FrameLog>().frame = frame.gameObject;
+            });
+            var gui = Resources.Load<GameObject>(HUDInstaller.GUIServicePrefab).GetComponent<GUIService>();
+            var screens = (List<ScreenReference>)typeof(GUIService).GetField("screens", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(gui);
+            screens.Add(new ScreenReference { id = Vehicles.Truck, prefabPath = new[] { TruckScreen } });
+        }
+
+        /// <summary>Logs the rear camera's frame on the truck's screen shown or hidden.</summary>
+        public class FrameLog : MonoBehaviour
+        {
+            public GameObject frame;
+            bool shown = true;
+
+            void LateUpdate()
+            {
+                if (frame.activeSelf == shown)
+                    return;
+                shown = frame.activeSelf;
+                Debug.Log("Rear camera on the truck's screen: " + (shown ? "on" : "off"));
+            }
+        }
+    }
+}
