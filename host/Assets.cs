@@ -37,6 +37,7 @@ namespace Host
                 Infractions.Register(Prefab);
                 Cycles.Register();
                 ToolCargo.Register();
+                DeformableSurface.Register(Prefab);
                 Replay.Register(Prefab);
                 ReplayNet.Register();
                 Resources.Register("ProductService", ProductService());

@@ -29,6 +29,7 @@ namespace Host
         {
             // No action is held when the exercise starts: the trainee's input device starts at rest
             Rewired.ReInput.players.GetPlayer(0).ClearActionValues();
+            DeformableSurface.Configure(exercise);
             Assets.Register(exercise);
             SceneManager.RegisterScene(SceneName, Build);
             Project.Resolve<IContextService>().ValidateParameters(exercise);
@@ -80,6 +81,7 @@ namespace Host
             Context.Installers.Add(Cameras.TrainingManagerInstaller(go));
             Infractions.Install(go, Context);
             Scenery.Install(go, Context);
+            DeformableSurface.Install(go);
             Cycles.Install();
             Passengers.Install();
             ToolCargo.Install();
@@ -96,7 +98,10 @@ namespace Host
                 config = (ExerciseConfig)new XmlSerializer(typeof(ExerciseConfig)).Deserialize(stream);
             return typeof(ExerciseConfig).GetProperties()
                 .Where(p => p.GetValue(config) != null)
-                .ToDictionary(p => p.GetCustomAttribute<XmlElementAttribute>()?.ElementName ?? p.Name, p => p.GetValue(config).ToString());
+                .ToDictionary(p => p.GetCustomAttribute<XmlElementAttribute>()?.ElementName ?? p.Name, p => p.GetValue(config).ToString())
+                // and the product's parameters that the exercise file holds (DeformableSurface.Configure)
+                .Concat(file == null ? new Dictionary<string, string>() : TellaDor.Configuration.ConfigurationFromFile.Read(file))
+                .ToDictionary(p => p.Key, p => p.Value);
         }
 
         /// <summary>Whether the file is an exercise (an ExerciseConfig) rather than a configuration.</summary>

@@ -33,6 +33,9 @@ namespace TellaDor.Services.Orchestrator
         {
             var order = new List<Type> { typeof(SceneryService.ISceneryService), typeof(TellaDor.Services.Algoryx.IAlgoryxCollisionsService), typeof(IVehicleService),
                 typeof(EnvironmentService.IEnvironmentService), typeof(IPhysicEnvironmentService), typeof(ITrafficService) };
+            // A product with a deformable surface: its terrains' service, with the trainee's machine's shovels
+            if (Configuration.TryGetValue("Product_Has_DeformableSurface", out bool hasDeformableSurface) && hasDeformableSurface)
+                order.Insert(order.IndexOf(typeof(IVehicleService)) + 1, typeof(IDeformableTerrainsOperationsService));
             if (!SimMode.IsReplayMode()) order.Add(typeof(Passengers.IPassengersService));
             if (!SimMode.IsReplayMode() && !SimMode.IsTrainingManagerMode())
             {

@@ -9,7 +9,7 @@ namespace TellaDor.Services.SceneryService
     /// each scenery) that it writes in the configuration, and the scenery's traffic: the traffic service (from its
     /// prefab), the traffic vehicles' factory and the factory of the collider that the traffic sees the trainee by; and
     /// the scenery's vegetation service (from its prefab) and, for a product without a deformable surface, the
-    /// fake deformable terrains' service.
+    /// fake deformable terrains' service (with one, the AGX deformable terrains' service).
     /// </summary>
     public class SceneryInstaller : SMKMonoInstaller
     {
@@ -17,6 +17,7 @@ namespace TellaDor.Services.SceneryService
         public GameObject trafficServicePrefab;
         public GameObject encapsulateColliderPrefab;
         public GameObject vegetationServicePrefab;
+        public GameObject deformableTerrainServicePrefab;
 
         public override void InstallBindings()
         {
@@ -35,6 +36,10 @@ namespace TellaDor.Services.SceneryService
             // not a scene service that the services loader starts (its scene-service members throw)
             if (!Configuration.TryGetValue("Product_Has_DeformableSurface", out bool hasDeformableSurface) || !hasDeformableSurface)
                 Container.Bind<IDeformableTerrainsOperationsService>().To<FakeDeformableTerrainsOperationService>().AsSingle();
+            // and one with a deformable surface the AGX deformable terrains' service (from its prefab, with the
+            // scenery's cargo manager), a scene service
+            else
+                Container.BindInterfacesTo<DeformableTerrains.DeformableTerrainAGXService>().FromComponentInNewPrefab(deformableTerrainServicePrefab).AsSingle();
         }
     }
 }

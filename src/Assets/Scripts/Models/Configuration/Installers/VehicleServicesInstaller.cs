@@ -9,7 +9,7 @@ using Zenject;
 /// <summary>
 /// Binds, for the exercise scene's context, the trainee's machine: the user vehicle factory that builds it from the
 /// vehicle database's piece collections, and the vehicle service that has it built, starts it and places it; the
-/// factories of its pieces made after the spawn, the controller of its lights, the hub its breakdowns are given and its rearview mirrors.
+/// factories of its pieces made after the spawn, its configuration (the parsed settings of its entry), the controller of its lights, the hub its breakdowns are given and its rearview mirrors.
 /// </summary>
 public class VehicleServicesInstaller : SMKMonoInstaller
 {
@@ -24,6 +24,7 @@ public class VehicleServicesInstaller : SMKMonoInstaller
         Container.Bind<VehiclesHub>().AsSingle();
         Container.Bind<IRearviewService>().To<RearviewService>().AsSingle();
         Container.Bind<IVehicleFactoryService>().To<VehicleFactoryService>().AsSingle();
+        Container.Bind<IVehicleConfigurationParserService>().To<VehicleConfigurationParserService>().AsSingle();
         Container.BindInterfacesAndSelfTo<VehicleLightsController>().FromComponentInNewPrefabResource("VehicleLightsController").AsSingle().NonLazy();
     }
 }
