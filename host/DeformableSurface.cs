@@ -69,8 +69,142 @@ namespace Host
             go.GetComponent<SceneryInstaller>().deformableTerrainServicePrefab = servicePrefab;
             if (!On)
                 return;
-            // The quarry's ground ahead of the machine's start: 60 m by 60 m of soil
             new GameObject("DeformableTerrain").AddComponent<DeformableTerrain>();
+            UnloadZone("UnloadZone", 1, new Vector3(0f, 1.25f, 8f));
+            new GameObject("ExcavatorBucketWork").AddComponent<BucketWork>();
+            new GameObject("CargoLog").AddComponent<CargoLog>();
+        }
+
+        /// <summary>A zone where the machines unload: a dumper's body (4 m by 6 m, 2.5 m high) parked at the place, its
+        /// container (UnloadZoneContainer, 40.5 t) following the load of its floor (BucketManager: 9 cells of 180
+        /// particles of 25 kg), a static AGX prop of the scenery, which the soil particles that fall in it fill.</summary>
+        static void UnloadZone(string name, int id, Vector3 place)
+        {
+            var zone = new GameObject(name);
+            zone.transform.position = place;
+            var load = zone.AddComponent<BucketManager>();
+            Vehicles.SetField(load, "particleMass", 25f);
+            Vehicles.SetField(load, "maxParticlesPerCell", 180);
+            zone.AddComponent<AGXParticlesDetector>();
+            var container = zone.AddComponent<UnloadZoneContainer>();
+            container.id = id;
+            Vehicles.SetField(container, "maxCargo", 40500f);
+            zone.AddComponent<MultiTag>().Tags.Add(Tags.StaticAGXProp);
+            var body = zone.AddComponent<BoxCollider>();
+            body.isTrigger = true;
+            body.size = new Vector3(4f, 2.5f, 6f);
+            zone.AddComponent<SoilContacts>();
+        }
+
+        /// <summary>
+        /// Stands in for the AGX contacts of the soil particles with a dumper body's floor (BuckektArea's, which the
+        /// AGX stand-in has not): a particle that falls in the body settles on the cell of the floor under it, or, that
+        /// one full, slides to the emptiest.
+        /// </summary>
+        public class SoilContacts : MonoBehaviour
+        {
+            void OnTriggerEnter(Collider other)
+            {
+                if (!other.name.StartsWith("Particle"))
+                    return;
+                var load = GetComponent<BucketManager>();
+                if (!load.BucketCellsInstantiated)
+                    load.InitBucket();
+                var box = GetComponent<BoxCollider>().bounds;
+                int x = Mathf.Clamp((int)((other.transform.position.x - box.min.x) / box.size.x * 3f), 0, 2);
+                int z = Mathf.Clamp((int)((other.transform.position.z - box.min.z) / box.size.z * 3f), 0, 2);
+                if (load.bucketCells[z * 3 + x].fillingPercent >= 100f)
+                {
+                    int emptiest = System.Array.IndexOf(load.bucketCells, load.bucketCells.OrderBy(c => c.fillingPercent).First());
+                    x = emptiest % 3;
+                    z = emptiest / 3;
+                }
+                load.AddParticle(x, z);
+                Destroy(other.gameObject);
+            }
+        }
+
+        /// <summary>
+        /// The excavator's bucket on a deformable terrain (the host's arm has no bodies): it swings with the upper
+        /// structure and tips as its cylinder extends (0 to 100 degrees over its 1.4 m); tipped past 45 degrees its floor
+        /// (BucketBase) pours its load out over the lip as soil particles (EmptyingParticleGenerator), which its exit
+        /// trigger (BuckektAreaExit) takes off its load, as the wheel loader's bucket does.
+        /// </summary>
+        public class BucketWork : MonoBehaviour
+        {
+            Transform bucket;
+            Vector3 rest;
+            IExcavatorAGX arm;
+            AGXUnity.Constraint cylinder;
+
+            void Update()
+            {
+                if (bucket == null && !Find())
+                    return;
+                float swing = arm.SwingValue;
+                bucket.localPosition = Quaternion.Euler(0f, -swing, 0f) * rest;
+                bucket.localRotation = Quaternion.Euler(Mathf.Clamp01(cylinder.GetCurrentAngle() / 1.4f) * 100f, -swing, 0f);
+            }
+
+            bool Find()
+            {
+                var container = Boot.Context != null ? Boot.Context.Container : null;
+                var vehicles = container?.TryResolve<IVehicleService>();
+                if (vehicles == null || !vehicles.IsServiceReady || vehicles.MainVehicle == null)
+                    return false;
+                var shovel = vehicles.MainVehicle.GetComponentInVehicle<ShovelDescriptor>();
+                arm = vehicles.MainVehicle.GetComponentInVehicle<IExcavatorAGX>();
+                if (shovel == null || arm == null)
+                {
+                    enabled = false;
+                    return false;
+                }
+                cylinder = ((Component)arm).transform.parent.GetComponentsInChildren<AGXUnity.Constraint>(true).First(c => c.name == "BucketCylinder");
+                bucket = shovel.transform;
+                rest = bucket.localPosition;
+                var load = bucket.GetComponent<BucketManager>();
+                var lip = new GameObject("Lip");
+                lip.transform.SetParent(bucket, false);
+                lip.transform.localPosition = new Vector3(0f, 0f, 0.8f);
+                var generator = lip.AddComponent<EmptyingParticleGenerator>();
+                var exit = Instantiate(lip, bucket);
+                exit.name = "Exit";
+                Destroy(exit.GetComponent<EmptyingParticleGenerator>());
+                exit.AddComponent<BoxCollider>().isTrigger = true;
+                Vehicles.SetField(exit.AddComponent<BuckektAreaExit>(), "bucketManager", load);
+                bucket.gameObject.AddComponent<AGXUnity.Collide.Box>();
+                var floor = bucket.gameObject.AddComponent<BucketBase>();
+                Vehicles.SetField(floor, "bucketManager", load);
+                Vehicles.SetField(floor, "emptyingParticleGenerator", generator);
+                return true;
+            }
+        }
+
+        /// <summary>Logs the unloads that the scenery's cargo manager tells: the cargo that fell in a zone once it stops
+        /// falling (half a second without more), how full the zone is, and all that was unloaded.</summary>
+        public class CargoLog : MonoBehaviour
+        {
+            ISceneryCargoManager manager;
+            UnloadZoneContainer zone;
+            float unloaded, last;
+
+            void Update()
+            {
+                if (manager == null)
+                {
+                    var service = Boot.Context?.Container.TryResolve<IDeformableTerrainsOperationsService>();
+                    if (service == null || !service.IsServiceReady)
+                        return;
+                    manager = service.GetSceneryCargoManager();
+                    manager.OnUnloaded += (cargo, container) => { unloaded += cargo; zone = container; last = Time.time; };
+                }
+                if (unloaded <= 0f || Time.time - last < 0.5f)
+                    return;
+                Debug.Log(string.Format(System.Globalization.CultureInfo.InvariantCulture,
+                    "Cargo at {0:0.0} s: {1:0} kg unloaded in zone {2} (id {3}), {4:0} % full; {5:0} kg unloaded in the zones",
+                    Time.time, unloaded, zone.name, zone.id, zone.GetCargoRatio * 100f, manager.CargoUnloaded));
+                unloaded = 0f;
+            }
         }
     }
 }
