@@ -73,7 +73,9 @@ namespace Host
             var telemetry = Boot.Context.Container.TryResolve<ITelemetryService>();
             if (telemetry == null || !telemetry.TryGetValue(TelemetryId.CycleNum, out float number) || number <= 0f)
                 return;
-            telemetry.TryGetValue(TelemetryId.CycleType, out float type);
+            // A shovel's cycle has no type (DeformableSurface.ShovelCycleLog)
+            if (!telemetry.TryGetValue(TelemetryId.CycleType, out float type))
+                return;
             telemetry.TryGetValue(TelemetryId.CyclePercentLoad, out float load);
             string state = string.Format(CultureInfo.InvariantCulture, "cycle {0}, {1} subcycle, load {2} %", number,
                 type == 1f ? "loaded" : type == 2f ? "unloaded" : type.ToString(CultureInfo.InvariantCulture), load);

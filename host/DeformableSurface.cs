@@ -4,9 +4,12 @@ using AGXUnity.Model;
 using TellaDor.Configuration;
 using TellaDor.Services;
 using TellaDor.Services.DeformableTerrains;
+using TellaDor.Services.Infraction;
 using TellaDor.Services.SceneryService;
 using UnityEngine;
 using VehicleDynamics;
+using VehicleDynamics.ComponentBasedModel;
+using VehicleDynamics.Sensor;
 using Zenject;
 
 namespace Host
@@ -43,6 +46,14 @@ namespace Host
                 configuration.LoadConfigurationParams(changed);
         }
 
+        /// <summary>The infractions that the exercise scores on a deformable surface: the machine's file's own for the
+        /// terrain (ExerciseInfractions_&lt;machine&gt;_Terrain.xml) where there is one.</summary>
+        public static string ExerciseInfractions(string path)
+        {
+            string terrain = System.IO.Path.ChangeExtension(path, null) + "_Terrain.xml";
+            return On && System.IO.File.Exists(terrain) ? terrain : path;
+        }
+
         /// <summary>Whether the product of this run has a deformable surface.</summary>
         public static bool On => SMKMonoInstaller.Configuration.TryGetValue(Flag, out bool on) && on;
 
@@ -52,6 +63,8 @@ namespace Host
             servicePrefab.AddComponent<SceneryCargoManager>();
             servicePrefab.AddComponent<DeformableTerrainAGXService>();
             Resources.Register(servicePrefab.name, servicePrefab);
+            // The detector of the unloads that the excavator's exercise on a deformable terrain scores
+            Infractions.Detector<TurnedRightOnUnloadAGXInfraction>(Resources.Load<GameObject>(Infractions.Prefab), InfractionId.TurnedRightOnUnloadAGX, Category.Security);
             // The excavator's shovel: its bucket (ToolCargo) digs the terrain with its AGX shovel
             var bucket = Resources.Load<GameObject>("Vehicles/" + Vehicles.Excavator + "/Physics").transform.Find("FakeVehicle/Chassis/Bucket").gameObject;
             var sand = new GameObject("SandAmount");
@@ -67,12 +80,27 @@ namespace Host
         public static void Install(GameObject go)
         {
             go.GetComponent<SceneryInstaller>().deformableTerrainServicePrefab = servicePrefab;
+            // The excavator counts its work cycles on a deformable terrain (its cycle counter follows the unloads that
+            // the terrain's service tells), with the sensors that the counter reads
+            var physics = Resources.Load<GameObject>("Vehicles/" + Vehicles.Excavator + "/Physics");
+            Toggle<SensorController>(physics);
+            Toggle<ExcavatorCycleComponent>(physics);
             if (!On)
                 return;
             new GameObject("DeformableTerrain").AddComponent<DeformableTerrain>();
             UnloadZone("UnloadZone", 1, new Vector3(0f, 1.25f, 8f));
             new GameObject("ExcavatorBucketWork").AddComponent<BucketWork>();
             new GameObject("CargoLog").AddComponent<CargoLog>();
+            new GameObject("ShovelCycleLog").AddComponent<ShovelCycleLog>();
+        }
+
+        static void Toggle<T>(GameObject piece) where T : Component
+        {
+            var component = piece.GetComponent<T>();
+            if (On && component == null)
+                piece.AddComponent<T>();
+            else if (!On && component != null)
+                Object.DestroyImmediate(component);
         }
 
         /// <summary>A zone where the machines unload: a dumper's body (4 m by 6 m, 2.5 m high) parked at the place, its
@@ -177,6 +205,32 @@ namespace Host
                 Vehicles.SetField(floor, "bucketManager", load);
                 Vehicles.SetField(floor, "emptyingParticleGenerator", generator);
                 return true;
+            }
+        }
+
+        /// <summary>Logs the trainee's shovel's work cycle (the truck that it loads, the unloads in it, the bucket's
+        /// subcycles, the cargo moved) that the data bus carries, read back through the telemetry, when its truck, unloads
+        /// or subcycles change.</summary>
+        public class ShovelCycleLog : MonoBehaviour
+        {
+            string last;
+
+            void Update()
+            {
+                if (Boot.Context == null || Boot.Context.Container.TryResolve<IOrchestrator>()?.OrchestratorReady != true)
+                    return;
+                var telemetry = Boot.Context.Container.TryResolve<TellaDor.Services.Telemetry.ITelemetryService>();
+                if (telemetry == null || !telemetry.TryGetValue(TellaDor.Services.Telemetry.TelemetryId.TruckNum, out float truck) || truck <= 0f)
+                    return;
+                telemetry.TryGetValue(TellaDor.Services.Telemetry.TelemetryId.TruckUnloads, out float unloads);
+                telemetry.TryGetValue(TellaDor.Services.Telemetry.TelemetryId.TotalSubcyclesCounter, out float subcycles);
+                telemetry.TryGetValue(TellaDor.Services.Telemetry.TelemetryId.CargosMoved, out float moved);
+                string state = string.Format(System.Globalization.CultureInfo.InvariantCulture,
+                    "truck {0}, {1} unloads, {2} bucket subcycles", truck, unloads, subcycles);
+                if (state == last)
+                    return;
+                last = state;
+                Debug.Log(string.Format(System.Globalization.CultureInfo.InvariantCulture, "Shovel cycle at {0:0.0} s: {1}, {2} kg moved", Time.time, state, moved));
             }
         }
 

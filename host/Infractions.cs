@@ -118,6 +118,7 @@ namespace Host
         {
             parameters.TryGetValue("VEHICLE_TYPE", out string machine);
             string path = Path.Combine(Application.dataPath, machine == null || machine == Vehicles.Machine ? ExerciseFile : "ExerciseInfractions_" + machine + ".xml");
+            path = DeformableSurface.ExerciseInfractions(path);
             context.ExerciseInfractions = null;
             context.ExercisePoints = null;
             if (!File.Exists(path))

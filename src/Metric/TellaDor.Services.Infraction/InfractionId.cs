@@ -18,6 +18,7 @@ namespace TellaDor.Services.Infraction
         DrivingWithShovelRaisedAGX = 9,
         DrivingWithLifterRaised = 10,
         NoLightsWhileDriving = 11,
+        TurnedRightOnUnloadAGX = 13,
         Collision = 32,
         ConeCollision = 33,
         InstructorCollision = 36,
