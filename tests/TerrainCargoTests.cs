@@ -1,0 +1,69 @@
+using System.IO;
+using System.Linq;
+using TellaDor.Services;
+using TellaDor.Services.DeformableTerrains;
+using TellaDor.Services.Infraction;
+using UnityEngine;
+using VehicleDynamics;
+using VehicleDynamics.ComponentBasedModel;
+using Xunit;
+
+// Groups 23, 24, 27 and 30 on a deformable terrain: the AGX deformable terrain service with the scenery's cargo
+// manager, the shovel's cycle counter and the detector of the unloads, in the excavator's exercise of a product with
+// a deformable surface (data/Exercise_CAT_374_Terrain.xml).
+public class TerrainCargoTests
+{
+    /// <summary>Starts the excavator's exercise on the deformable terrain, with the engine started, and waits for it.</summary>
+    static void Start()
+    {
+        Host.Boot.Start(Host.Boot.LoadExercise(Path.Combine(Application.dataPath, "Exercise_CAT_374_Terrain.xml")));
+        var orchestrator = Host.Boot.Context.Container.Resolve<IOrchestrator>();
+        for (int i = 0; i < 600 && !orchestrator.OrchestratorReady; i++)
+            EngineLoop.Frame(Host.Program.FrameStep);
+        HudTests.Drive(1f, "0.1 Vehicle_Key1 1", "0.2 Vehicle_Key2 1", "0.5 Vehicle_Key2 0");
+    }
+
+    /// <summary>Loads half the bucket after swinging one way, swings back the other over the dumper's body, tips the
+    /// bucket and waits for the load to pour and the bucket's subcycle to close; lets the controls go.</summary>
+    static void LoadSwingAndUnload(int firstSwing)
+    {
+        HudTests.Drive(17f, "0 Machinery_Swing " + firstSwing, "4 Machinery_Swing 0", "4.1 Cargo_Weight50 1", "4.2 Cargo_Weight50 0",
+            "4.3 Machinery_Swing " + -firstSwing, "7.9 Machinery_Swing 0", "8 Machinery_Bucket 1", "9.5 Machinery_Bucket 0");
+        foreach (var action in new[] { "Machinery_Swing", "Machinery_Bucket", "Cargo_Weight50", "Vehicle_Key1" })
+            Rewired.ReInput.players.GetPlayer(0).SetActionValue(action, 0f);
+    }
+
+    [Fact]
+    public void TheExcavatorsLoadPouredInTheDumperIsToldByTheCargoManagerAndCountedByItsCycle()
+    {
+        using (var log = new LogCapture())
+        {
+            Start();
+            var service = Host.Boot.Context.Container.Resolve<IDeformableTerrainsOperationsService>();
+            Assert.IsType<DeformableTerrainAGXService>(service);
+            Assert.True(service.IsServiceReady);
+            LoadSwingAndUnload(-1);
+            var zone = ((SceneryCargoManager)service.GetSceneryCargoManager()).GetUnloadZoneContainers.Single();
+            Assert.Equal(5625f, zone.Cargo);
+            Assert.Equal(5625f, service.GetSceneryCargoManager().CargoUnloaded);
+            var cycle = (ShovelCycleComponent)Host.Boot.Context.Container.Resolve<IVehicleService>().MainVehicle.GetComponentInVehicle<IShovelCycle>();
+            Assert.Equal(1, cycle.CurrentLoadCycle.TruckUnloads);
+            Assert.Equal(5625, cycle.CargosMoved);
+            Assert.True(log.Has("Cargo at "));
+            // Unloaded swinging left from where it loaded: not scored
+            Assert.False(log.Has("Infraction TurnedRightOnUnloadAGX"));
+        }
+    }
+
+    [Fact]
+    public void AnUnloadAfterSwingingRightFromWhereTheBucketLoadedIsScored()
+    {
+        using (var log = new LogCapture())
+        {
+            Start();
+            LoadSwingAndUnload(1);
+            Assert.True(log.Has("Infraction TurnedRightOnUnloadAGX (13, Security)"));
+            Assert.Equal(1, Host.Boot.Context.Container.Resolve<IInfractionService>().Count(Category.Security));
+        }
+    }
+}
