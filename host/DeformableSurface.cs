@@ -64,7 +64,9 @@ namespace Host
             servicePrefab.AddComponent<DeformableTerrainAGXService>();
             Resources.Register(servicePrefab.name, servicePrefab);
             // The detector of the unloads that the excavator's exercise on a deformable terrain scores
-            Infractions.Detector<TurnedRightOnUnloadAGXInfraction>(Resources.Load<GameObject>(Infractions.Prefab), InfractionId.TurnedRightOnUnloadAGX, Category.Security);
+            var infractions = Resources.Load<GameObject>(Infractions.Prefab);
+            Infractions.Detector<TurnedRightOnUnloadAGXInfraction>(infractions, InfractionId.TurnedRightOnUnloadAGX, Category.Security);
+            Infractions.Detector<UnloadingCargoFromHighAGXInfraction>(infractions, InfractionId.UnloadingCargoFromHighAGX, Category.Security);
             // The excavator's shovel: its bucket (ToolCargo) digs the terrain with its AGX shovel
             var bucket = Resources.Load<GameObject>("Vehicles/" + Vehicles.Excavator + "/Physics").transform.Find("FakeVehicle/Chassis/Bucket").gameObject;
             var sand = new GameObject("SandAmount");
@@ -73,6 +75,8 @@ namespace Host
             {
                 new ShovelParameters { deformableTerrainShovel = bucket.AddComponent<DeformableTerrainShovel>(), SandAmountGO = sand, sandMounds = new GameObject[0] }
             };
+            // Where the truck that it loads is looked for: under the bucket
+            Vehicles.SetField(bucket.AddComponent(System.Type.GetType("LoadableDumperDescriptor, Assembly-CSharp")), "raycastBackDumperPosition", bucket.transform);
         }
 
         /// <summary>The scene's part: the scenery installer's prefab of the service and, with a deformable surface, the
@@ -93,6 +97,9 @@ namespace Host
             new GameObject("CargoLog").AddComponent<CargoLog>();
             new GameObject("ShovelCycleLog").AddComponent<ShovelCycleLog>();
         }
+
+        /// <summary>The layer of the trucks that the machines load (the product's 19).</summary>
+        public const int TruckLayer = 19;
 
         static void Toggle<T>(GameObject piece) where T : Component
         {
@@ -118,6 +125,8 @@ namespace Host
             container.id = id;
             Vehicles.SetField(container, "maxCargo", 40500f);
             zone.AddComponent<MultiTag>().Tags.Add(Tags.StaticAGXProp);
+            // the trucks' layer, which the unload detectors' rays look for
+            zone.layer = TruckLayer;
             var body = zone.AddComponent<BoxCollider>();
             body.isTrigger = true;
             body.size = new Vector3(4f, 2.5f, 6f);
@@ -154,7 +163,7 @@ namespace Host
 
         /// <summary>
         /// The excavator's bucket on a deformable terrain (the host's arm has no bodies): it swings with the upper
-        /// structure and tips as its cylinder extends (0 to 100 degrees over its 1.4 m); tipped past 45 degrees its floor
+        /// structure, rises as the boom's cylinder extends (up to 6 m over its 1.8 m) and tips as its cylinder extends (0 to 100 degrees over its 1.4 m); tipped past 45 degrees its floor
         /// (BucketBase) pours its load out over the lip as soil particles (EmptyingParticleGenerator), which its exit
         /// trigger (BuckektAreaExit) takes off its load, as the wheel loader's bucket does.
         /// </summary>
@@ -163,14 +172,14 @@ namespace Host
             Transform bucket;
             Vector3 rest;
             IExcavatorAGX arm;
-            AGXUnity.Constraint cylinder;
+            AGXUnity.Constraint cylinder, boom;
 
             void Update()
             {
                 if (bucket == null && !Find())
                     return;
                 float swing = arm.SwingValue;
-                bucket.localPosition = Quaternion.Euler(0f, -swing, 0f) * rest;
+                bucket.localPosition = Quaternion.Euler(0f, -swing, 0f) * rest + Vector3.up * Mathf.Clamp01(boom.GetCurrentAngle() / 1.8f) * 6f;
                 bucket.localRotation = Quaternion.Euler(Mathf.Clamp01(cylinder.GetCurrentAngle() / 1.4f) * 100f, -swing, 0f);
             }
 
@@ -187,7 +196,9 @@ namespace Host
                     enabled = false;
                     return false;
                 }
-                cylinder = ((Component)arm).transform.parent.GetComponentsInChildren<AGXUnity.Constraint>(true).First(c => c.name == "BucketCylinder");
+                var joints = ((Component)arm).transform.parent.GetComponentsInChildren<AGXUnity.Constraint>(true);
+                cylinder = joints.First(c => c.name == "BucketCylinder");
+                boom = joints.First(c => c.name == "BoomCylinder");
                 bucket = shovel.transform;
                 rest = bucket.localPosition;
                 var load = bucket.GetComponent<BucketManager>();

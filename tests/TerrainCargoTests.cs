@@ -50,8 +50,9 @@ public class TerrainCargoTests
             Assert.Equal(1, cycle.CurrentLoadCycle.TruckUnloads);
             Assert.Equal(5625, cycle.CargosMoved);
             Assert.True(log.Has("Cargo at "));
-            // Unloaded swinging left from where it loaded: not scored
+            // Unloaded swinging left from where it loaded, 0.5 m above the body: not scored
             Assert.False(log.Has("Infraction TurnedRightOnUnloadAGX"));
+            Assert.False(log.Has("Infraction UnloadingCargoFromHighAGX"));
         }
     }
 
@@ -63,7 +64,24 @@ public class TerrainCargoTests
             Start();
             LoadSwingAndUnload(1);
             Assert.True(log.Has("Infraction TurnedRightOnUnloadAGX (13, Security)"));
+            Assert.False(log.Has("Infraction UnloadingCargoFromHighAGX"));
             Assert.Equal(1, Host.Boot.Context.Container.Resolve<IInfractionService>().Count(Category.Security));
+        }
+    }
+
+    [Fact]
+    public void AnUnloadFromHighAboveTheTruckIsScored()
+    {
+        using (var log = new LogCapture())
+        {
+            Start();
+            // The boom raised, the bucket is 9 m up: 6.5 m above the dumper's body
+            HudTests.Drive(4f, "0 Cargo_Weight50 1", "0.1 Cargo_Weight50 0", "0.2 Machinery_Boom 1", "1.2 Machinery_Boom 0",
+                "1.3 Machinery_Bucket 1", "2.8 Machinery_Bucket 0");
+            foreach (var action in new[] { "Machinery_Boom", "Machinery_Bucket", "Cargo_Weight50", "Vehicle_Key1" })
+                Rewired.ReInput.players.GetPlayer(0).SetActionValue(action, 0f);
+            Assert.True(log.Has("Infraction UnloadingCargoFromHighAGX (14, Security)"));
+            Assert.False(log.Has("Infraction TurnedRightOnUnloadAGX"));
         }
     }
 }

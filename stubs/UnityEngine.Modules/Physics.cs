@@ -1,4 +1,5 @@
-// Stand-in for Unity's physics module: rigidbodies, colliders and joints as plain value holders; no collision world, so queries find nothing.
+// Stand-in for Unity's physics module: rigidbodies, colliders and joints as plain value holders; no collision world:
+// rays hit the colliders' boxes, and no contacts.
 using System;
 using System.Collections.Generic;
 
@@ -159,9 +160,38 @@ namespace UnityEngine
         public static Vector3 gravity { get; set; } = new Vector3(0f, -9.81f, 0f);
         public static bool autoSimulation { get; set; } = true;
 
-        // No collision world: rays hit nothing.
-        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance = Mathf.Infinity, int layerMask = -5) { hitInfo = default; return false; }
-        public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance = Mathf.Infinity, int layerMask = -5) { hitInfo = default; return false; }
+        // A ray hits the nearest box (Collider.bounds) of an enabled collider on the mask's layers, triggers too (Unity's
+        // default); a box that holds the ray's origin is not hit, as in Unity.
+        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance = Mathf.Infinity, int layerMask = -5)
+        {
+            hitInfo = default;
+            var dir = direction.normalized;
+            foreach (var c in Object.FindObjectsOfType<Collider>())
+            {
+                var b = c.bounds;
+                if (!c.enabled || (layerMask & 1 << c.gameObject.layer) == 0 || b.Contains(origin) || !Enters(b, origin, dir, out float d, out Vector3 normal)
+                    || d > maxDistance || (hitInfo.collider != null && d >= hitInfo.distance)) continue;
+                hitInfo = new RaycastHit { point = origin + dir * d, normal = normal, distance = d, collider = c };
+            }
+            return hitInfo.collider != null;
+        }
+        public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance = Mathf.Infinity, int layerMask = -5) => Raycast(ray.origin, ray.direction, out hitInfo, maxDistance, layerMask);
+
+        // Where a ray from outside enters the box (the slabs' method), and the normal of the face that it enters by.
+        static bool Enters(Bounds b, Vector3 o, Vector3 d, out float t, out Vector3 normal)
+        {
+            float near = float.NegativeInfinity, far = float.PositiveInfinity;
+            normal = Vector3.zero;
+            for (int i = 0; i < 3; i++)
+            {
+                if (Mathf.Abs(d[i]) < 1e-6f) { if (o[i] < b.min[i] || o[i] > b.max[i]) { t = 0f; return false; } continue; }
+                float t1 = (b.min[i] - o[i]) / d[i], t2 = (b.max[i] - o[i]) / d[i];
+                if (Mathf.Min(t1, t2) > near) { near = Mathf.Min(t1, t2); normal = Vector3.zero; normal[i] = d[i] > 0f ? -1f : 1f; }
+                far = Mathf.Min(far, Mathf.Max(t1, t2));
+            }
+            t = near;
+            return near <= far && near >= 0f;
+        }
         public static int RaycastNonAlloc(Vector3 origin, Vector3 direction, RaycastHit[] results, float maxDistance = Mathf.Infinity, int layerMask = -5) => 0;
 
         public static void IgnoreCollision(Collider a, Collider b, bool ignore = true)

@@ -19,6 +19,7 @@ namespace TellaDor.Services.Infraction
         DrivingWithLifterRaised = 10,
         NoLightsWhileDriving = 11,
         TurnedRightOnUnloadAGX = 13,
+        UnloadingCargoFromHighAGX = 14,
         Collision = 32,
         ConeCollision = 33,
         InstructorCollision = 36,
