@@ -17,16 +17,19 @@ namespace Host
     /// <summary>
     /// The deformable terrain of a product that has one (Product_Has_DeformableSurface), as its assets would hold it,
     /// built in code: the AGX deformable terrain service's prefab (DeformableTerrainAGXService with the scenery's cargo
-    /// manager, SceneryCargoManager), the excavator's shovel (ShovelDescriptor: its bucket's DeformableTerrainShovel),
-    /// and in the scene the AGX deformable terrain. An exercise file may hold the product's parameters
-    /// (&lt;parameter key="Product_..." value="..."/&gt;, as Configuration.xml): its exercise runs with them.
+    /// manager, SceneryCargoManager), the detectors of the unloads, the excavator's shovel (ShovelDescriptor: its
+    /// bucket's DeformableTerrainShovel) and where it looks for the trucks it loads (LoadableDumperDescriptor), the
+    /// truck that the traffic parks to be loaded; in the scene the AGX deformable terrain on its ground, a dumper's body
+    /// to unload in, the excavator's bucket at work and the logs of the cargo and of the shovel's cycle. An exercise file
+    /// may hold the product's parameters (&lt;parameter key="Product_..." value="..."/&gt;, as Configuration.xml): its
+    /// exercise runs with them.
     /// </summary>
     public static class DeformableSurface
     {
         public const string Flag = "Product_Has_DeformableSurface";
         static readonly string[] ProductKeys = { Flag };
         static Dictionary<string, string> defaults;
-        static GameObject servicePrefab;
+        static GameObject servicePrefab, truck;
 
         /// <summary>The exercise's product parameters (taken out of its parameters) go to the configuration; those that
         /// it does not give are the configuration file's.</summary>
@@ -63,10 +66,11 @@ namespace Host
             servicePrefab.AddComponent<SceneryCargoManager>();
             servicePrefab.AddComponent<DeformableTerrainAGXService>();
             Resources.Register(servicePrefab.name, servicePrefab);
-            // The detector of the unloads that the excavator's exercise on a deformable terrain scores
+            // The detectors of the unloads that the excavator's exercise on a deformable terrain scores
             var infractions = Resources.Load<GameObject>(Infractions.Prefab);
             Infractions.Detector<TurnedRightOnUnloadAGXInfraction>(infractions, InfractionId.TurnedRightOnUnloadAGX, Category.Security);
             Infractions.Detector<UnloadingCargoFromHighAGXInfraction>(infractions, InfractionId.UnloadingCargoFromHighAGX, Category.Security);
+            Infractions.Detector<ClosingTruckWithLowLoadAGXInfraction>(infractions, InfractionId.ClosingTruckWithLowLoadAGX, Category.Efficiency);
             // The excavator's shovel: its bucket (ToolCargo) digs the terrain with its AGX shovel
             var bucket = Resources.Load<GameObject>("Vehicles/" + Vehicles.Excavator + "/Physics").transform.Find("FakeVehicle/Chassis/Bucket").gameObject;
             var sand = new GameObject("SandAmount");
@@ -75,8 +79,30 @@ namespace Host
             {
                 new ShovelParameters { deformableTerrainShovel = bucket.AddComponent<DeformableTerrainShovel>(), SandAmountGO = sand, sandMounds = new GameObject[0] }
             };
-            // Where the truck that it loads is looked for: under the bucket
-            Vehicles.SetField(bucket.AddComponent(System.Type.GetType("LoadableDumperDescriptor, Assembly-CSharp")), "raycastBackDumperPosition", bucket.transform);
+            // Where the truck that it loads is looked for (under the bucket), and where the horn has the traffic park
+            // it to be loaded: its ground is looked for under the cab, and it parks 8.5 m ahead on the machine's left
+            var descriptor = bucket.AddComponent(System.Type.GetType("LoadableDumperDescriptor, Assembly-CSharp"));
+            Vehicles.SetField(descriptor, "raycastBackDumperPosition", bucket.transform);
+            var chassis = bucket.transform.parent;
+            var cab = new GameObject("TruckGround");
+            cab.transform.SetParent(chassis, false);
+            cab.transform.localPosition = new Vector3(0f, 3f, 0f);
+            Vehicles.SetField(descriptor, "backBucketTransform", cab.transform);
+            var left = new GameObject("TruckSide");
+            // 45 degrees left of the machine's front
+            left.transform.SetParent(chassis, false);
+            left.transform.localRotation = Quaternion.Euler(0f, -45f, 0f);
+            Vehicles.SetField(descriptor, "excavatorFrontPosition", left.transform);
+            Vehicles.SetField(descriptor, "minHeightToBackSpawn", 1f);
+            truck = prefab("LoadableTruck");
+            truck.AddComponent<AGXUnity.RigidBody>();
+            truck.AddComponent<MultiTag>();
+            truck.AddComponent<UnityEngine.Networking.NetworkIdentity>();
+            var body = new GameObject("TruckBody");
+            body.transform.SetParent(truck.transform, false);
+            body.transform.localPosition = new Vector3(0f, 1.25f, 0f);
+            DumperBody(body, 2);
+            Resources.Register(truck.name, truck);
         }
 
         /// <summary>The scene's part: the scenery installer's prefab of the service and, with a deformable surface, the
@@ -85,21 +111,34 @@ namespace Host
         {
             go.GetComponent<SceneryInstaller>().deformableTerrainServicePrefab = servicePrefab;
             // The excavator counts its work cycles on a deformable terrain (its cycle counter follows the unloads that
-            // the terrain's service tells), with the sensors that the counter reads
+            // the terrain's service tells, and asks the fake service what it cannot answer), with the sensors that the
+            // counter reads
             var physics = Resources.Load<GameObject>("Vehicles/" + Vehicles.Excavator + "/Physics");
             Toggle<SensorController>(physics);
             Toggle<ExcavatorCycleComponent>(physics);
             if (!On)
                 return;
-            new GameObject("DeformableTerrain").AddComponent<DeformableTerrain>();
-            UnloadZone("UnloadZone", 1, new Vector3(0f, 1.25f, 8f));
+            // The terrain's ground, where the trucks park (the product's layer 21)
+            var ground = new GameObject("DeformableTerrain");
+            ground.AddComponent<DeformableTerrain>();
+            var box = ground.AddComponent<BoxCollider>();
+            box.center = new Vector3(0f, -0.5f, 0f);
+            box.size = new Vector3(100f, 1f, 100f);
+            ground.layer = GroundLayer;
+            var zone = new GameObject("UnloadZone");
+            zone.transform.position = new Vector3(0f, 1.25f, 8f);
+            DumperBody(zone, 1);
+            // The truck that the horn has the traffic park by the machine, to be loaded (the exercise's LOADABLE_VEHICLE)
+            var trucks = go.GetComponent<SceneryInstaller>().scenesDataSetting.Setting[new ScenesDataKey(SceneryParams.TScenery.DEFAULT)].TrafficSetting.LoadableVehicle;
+            if (trucks.Count == 0)
+                trucks.Add(new TrafficSetting.LoadableVehicleSetting { LoadableVehicleName = "TRUCK", LoadableVehicleGO = truck });
             new GameObject("ExcavatorBucketWork").AddComponent<BucketWork>();
             new GameObject("CargoLog").AddComponent<CargoLog>();
             new GameObject("ShovelCycleLog").AddComponent<ShovelCycleLog>();
         }
 
-        /// <summary>The layer of the trucks that the machines load (the product's 19).</summary>
-        public const int TruckLayer = 19;
+        /// <summary>The layers of the trucks that the machines load and of the ground where they park (the product's).</summary>
+        public const int TruckLayer = 19, GroundLayer = 21;
 
         static void Toggle<T>(GameObject piece) where T : Component
         {
@@ -110,13 +149,11 @@ namespace Host
                 Object.DestroyImmediate(component);
         }
 
-        /// <summary>A zone where the machines unload: a dumper's body (4 m by 6 m, 2.5 m high) parked at the place, its
-        /// container (UnloadZoneContainer, 40.5 t) following the load of its floor (BucketManager: 9 cells of 180
-        /// particles of 25 kg), a static AGX prop of the scenery, which the soil particles that fall in it fill.</summary>
-        static void UnloadZone(string name, int id, Vector3 place)
+        /// <summary>A zone where the machines unload: a dumper's body (4 m by 6 m, 2.5 m high), its container
+        /// (UnloadZoneContainer, 40.5 t) following the load of its floor (BucketManager: 9 cells of 180 particles of
+        /// 25 kg), a static AGX prop of the scenery, which the soil particles that fall in it fill.</summary>
+        static void DumperBody(GameObject zone, int id)
         {
-            var zone = new GameObject(name);
-            zone.transform.position = place;
             var load = zone.AddComponent<BucketManager>();
             Vehicles.SetField(load, "particleMass", 25f);
             Vehicles.SetField(load, "maxParticlesPerCell", 180);
@@ -163,9 +200,10 @@ namespace Host
 
         /// <summary>
         /// The excavator's bucket on a deformable terrain (the host's arm has no bodies): it swings with the upper
-        /// structure, rises as the boom's cylinder extends (up to 6 m over its 1.8 m) and tips as its cylinder extends (0 to 100 degrees over its 1.4 m); tipped past 45 degrees its floor
-        /// (BucketBase) pours its load out over the lip as soil particles (EmptyingParticleGenerator), which its exit
-        /// trigger (BuckektAreaExit) takes off its load, as the wheel loader's bucket does.
+        /// structure, rises as the boom's cylinder extends (up to 6 m over its 1.8 m) and tips as its cylinder extends
+        /// (0 to 100 degrees over its 1.4 m); tipped past 45 degrees its floor (BucketBase) pours its load out over the
+        /// lip as soil particles (EmptyingParticleGenerator), which its exit trigger (BuckektAreaExit) takes off its
+        /// load, as the wheel loader's bucket does.
         /// </summary>
         public class BucketWork : MonoBehaviour
         {
@@ -245,8 +283,9 @@ namespace Host
             }
         }
 
-        /// <summary>Logs the unloads that the scenery's cargo manager tells: the cargo that fell in a zone once it stops
-        /// falling (half a second without more), how full the zone is, and all that was unloaded.</summary>
+        /// <summary>Logs the truck that the traffic parks to be loaded, and the unloads that the scenery's cargo manager
+        /// tells: the cargo that fell in a zone once it stops falling (half a second without more), how full the zone
+        /// is, and all that was unloaded.</summary>
         public class CargoLog : MonoBehaviour
         {
             ISceneryCargoManager manager;
@@ -261,6 +300,9 @@ namespace Host
                     if (service == null || !service.IsServiceReady)
                         return;
                     manager = service.GetSceneryCargoManager();
+                    if (Boot.Context.Container.TryResolve<ITrafficService>() is AlgoryxTrafficService traffic)
+                        traffic.OnSpawnDumper += () => Debug.Log(string.Format(System.Globalization.CultureInfo.InvariantCulture,
+                            "Cargo at {0:0.0} s: the traffic parks a truck by the machine to be loaded", Time.time));
                     manager.OnUnloaded += (cargo, container) => { unloaded += cargo; zone = container; last = Time.time; };
                 }
                 if (unloaded <= 0f || Time.time - last < 0.5f)

@@ -43,7 +43,7 @@ public class TerrainCargoTests
             Assert.IsType<DeformableTerrainAGXService>(service);
             Assert.True(service.IsServiceReady);
             LoadSwingAndUnload(-1);
-            var zone = ((SceneryCargoManager)service.GetSceneryCargoManager()).GetUnloadZoneContainers.Single();
+            var zone = ((SceneryCargoManager)service.GetSceneryCargoManager()).GetUnloadZoneContainers.Single(z => z.id == 1);
             Assert.Equal(5625f, zone.Cargo);
             Assert.Equal(5625f, service.GetSceneryCargoManager().CargoUnloaded);
             var cycle = (ShovelCycleComponent)Host.Boot.Context.Container.Resolve<IVehicleService>().MainVehicle.GetComponentInVehicle<IShovelCycle>();
@@ -66,6 +66,24 @@ public class TerrainCargoTests
             Assert.True(log.Has("Infraction TurnedRightOnUnloadAGX (13, Security)"));
             Assert.False(log.Has("Infraction UnloadingCargoFromHighAGX"));
             Assert.Equal(1, Host.Boot.Context.Container.Resolve<IInfractionService>().Count(Category.Security));
+        }
+    }
+
+    [Fact]
+    public void TheTruckThatTheHornParksSentAwayHardlyLoadedIsScored()
+    {
+        using (var log = new LogCapture())
+        {
+            Start();
+            // The horn with the bucket empty parks no truck; loaded, it has the traffic park one ahead on the left
+            HudTests.Drive(12f, "0 Vehicle_Horn 1", "0.1 Vehicle_Horn 0", "0.2 Cargo_Weight50 1", "0.3 Cargo_Weight50 0",
+                "0.4 Vehicle_Horn 1", "0.5 Vehicle_Horn 0", "0.6 Machinery_Swing 1", "4.2 Machinery_Swing 0",
+                "4.3 Machinery_Bucket 1", "5.8 Machinery_Bucket 0", "11.5 Machinery_EndOfTruck 1", "11.6 Machinery_EndOfTruck 0");
+            foreach (var action in new[] { "Vehicle_Horn", "Machinery_Swing", "Machinery_Bucket", "Machinery_EndOfTruck", "Cargo_Weight50", "Vehicle_Key1" })
+                Rewired.ReInput.players.GetPlayer(0).SetActionValue(action, 0f);
+            Assert.True(log.Has("No hay suficiente carga"));
+            Assert.True(log.Has("zone TruckBody (id 2), 14 % full"));
+            Assert.True(log.Has("Infraction ClosingTruckWithLowLoadAGX (15, Efficiency)"));
         }
     }
 

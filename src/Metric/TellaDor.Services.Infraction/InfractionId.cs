@@ -20,6 +20,7 @@ namespace TellaDor.Services.Infraction
         NoLightsWhileDriving = 11,
         TurnedRightOnUnloadAGX = 13,
         UnloadingCargoFromHighAGX = 14,
+        ClosingTruckWithLowLoadAGX = 15,
         Collision = 32,
         ConeCollision = 33,
         InstructorCollision = 36,

@@ -33,9 +33,10 @@ namespace TellaDor.Services.Orchestrator
         {
             var order = new List<Type> { typeof(SceneryService.ISceneryService), typeof(TellaDor.Services.Algoryx.IAlgoryxCollisionsService), typeof(IVehicleService),
                 typeof(EnvironmentService.IEnvironmentService), typeof(IPhysicEnvironmentService), typeof(ITrafficService) };
-            // A product with a deformable surface: its terrains' service, with the trainee's machine's shovels
+            // A product with a deformable surface: its terrains' service, with the trainee's machine's shovels and the
+            // unload zones of the scenery and of the traffic's trucks
             if (Configuration.TryGetValue("Product_Has_DeformableSurface", out bool hasDeformableSurface) && hasDeformableSurface)
-                order.Insert(order.IndexOf(typeof(IVehicleService)) + 1, typeof(IDeformableTerrainsOperationsService));
+                order.Add(typeof(IDeformableTerrainsOperationsService));
             if (!SimMode.IsReplayMode()) order.Add(typeof(Passengers.IPassengersService));
             if (!SimMode.IsReplayMode() && !SimMode.IsTrainingManagerMode())
             {
