@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Globalization;
+using System.Linq;
 using TellaDor.Vehicles;
 using UnityEngine;
 using VehicleDatabase;
@@ -68,10 +69,11 @@ namespace Host
                     // The operator's seat (front: loader, back: excavator) and the two arms' levers
                     new BackhoeLoaderInput(),
                     new WheelLoaderInput(),
-                    new ExcavatorBackhoeInput(),
+                    new ExcavatorBackhoeInput(), new StabilizersInput(),
                 });
             });
             backhoe.lightsPrefab = Lights(prefab, Backhoe);
+            Dust(prefab, Backhoe, 1f, -1.1f);
             yield return backhoe;
 
             var bulldozer = VppPieces(prefab, Bulldozer, UserVehicleId.CAT_D11, BulldozerPhysics, root =>
@@ -96,17 +98,18 @@ namespace Host
             yield return bulldozer;
 
             yield return MiningTruckPieces(prefab);
+            yield return MotorcyclePieces(prefab);
         }
 
         // The truck's cockpit: key, throttle, brake, steering wheel and automatic gear lever
-        static void TruckInput(GameObject root) => SetField(root.AddComponent<ConfigurableInput>(), "inputModules", new BaseInputModule[]
+        static void TruckInput(GameObject root, params BaseInputModule[] more) => SetField(root.AddComponent<ConfigurableInput>(), "inputModules", new BaseInputModule[]
         {
             new VehicleKeyInput { key1Button = RewiredActions.Vehicle_Key1, key2Button = RewiredActions.Vehicle_Key2 },
             new ThrotleInput { throtleAxis = RewiredActions.Vehicle_Throttle },
             new BrakesInput { brakeAxis = RewiredActions.Vehicle_Brake },
             new SteeringWheelInput { inputActionId = RewiredActions.Vehicle_Wheel },
             new DumperVPPGearComponentInput(),
-        });
+        }.Concat(more).ToArray());
 
         /// <summary>Registers a VPP vehicle's pieces and gives its entry of the vehicle database.</summary>
         static MotorVehiclePieceCollection VppPieces(System.Func<string, GameObject> prefab, string vehicle, int id,
@@ -195,6 +198,7 @@ namespace Host
             excavator.stickJoint = VehicleJoint(excavator.boomJoint.gameObject, "Stick", new Vector3(0f, 0f, -2.5f));
             excavator.bucketJoint = VehicleJoint(excavator.stickJoint.gameObject, "ExcavatorBucket", new Vector3(0f, 0f, -1.8f));
             excavator.swingLimit = true;
+            Stabilizers(go);
             var cargo = go.AddComponent<CargoManager>();
             cargo.createWhenVehicleReady = true;
             cargo.settings = BucketCargo(new Vector3(0f, 1f, 3.5f));
@@ -272,7 +276,7 @@ namespace Host
 
         /// <summary>
         /// Logs the state of the trainee's VPP vehicle once a simulated second, read through the program's interfaces:
-        /// engine, throttle, speed, gear and brake.
+        /// engine, throttle, speed, gear and brake, and the work tools of those that have them.
         /// </summary>
         public class VppStateLog : MonoBehaviour
         {
@@ -299,6 +303,9 @@ namespace Host
                 if (gearbox != null)
                     parts.Add(string.Format(CultureInfo.InvariantCulture, "gear {0} ({1})", gearbox.Gear(), gearbox.GetAutomaticMode()));
                 parts.Add(string.Format(CultureInfo.InvariantCulture, "brake {0:F2}", userVehicle.VehicleBase.data.Get(Channel.Input, InputData.Brake) / 10000f));
+                var kickstand = vehicle.GetInteriorComponent<IKickstand>();
+                if (kickstand != null)
+                    parts.Add(MotorcycleState(userVehicle.VehicleBase, kickstand));
                 var backhoe = vehicle.GetInteriorComponent<IBackhoeLoader>();
                 var loader = vehicle.GetInteriorComponent<IWheelLoader>();
                 var excavator = vehicle.GetInteriorComponent<IExcavator>();
@@ -315,6 +322,11 @@ namespace Host
                 if (excavator != null)
                     parts.Add(string.Format(CultureInfo.InvariantCulture, "excavator swing {0:F2}, boom {1:F2}, stick {2:F2}, bucket {3:F2}",
                         excavator.SwingPosition, excavator.BoomPosition, excavator.ArmPosition, excavator.BucketPosition));
+                parts.AddRange(StabilizersState(vehicle));
+                var dumper = vehicle.GetInteriorComponent<IDumper>();
+                var load = vehicle.GetInteriorComponent<ILoad>();
+                if (dumper != null && load != null)
+                    parts.Add(string.Format(CultureInfo.InvariantCulture, "box {0:F2}, load {1:F0} %", dumper.DumpPosition, load.LoadValueNormalized * 100f));
                 Debug.Log(string.Format(CultureInfo.InvariantCulture, "VPP vehicle {0} at {1:F0} s: ", name, Time.time) + string.Join(", ", parts));
             }
         }

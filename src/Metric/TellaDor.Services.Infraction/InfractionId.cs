@@ -18,6 +18,7 @@ namespace TellaDor.Services.Infraction
         DrivingWithShovelRaisedAGX = 9,
         DrivingWithLifterRaised = 10,
         NoLightsWhileDriving = 11,
+        Kickstand = 12,
         TurnedRightOnUnloadAGX = 13,
         UnloadingCargoFromHighAGX = 14,
         ClosingTruckWithLowLoadAGX = 15,
