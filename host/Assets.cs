@@ -39,6 +39,7 @@ namespace Host
                 Infractions.Register(Prefab);
                 Cycles.Register();
                 ToolCargo.Register();
+                DeformableSurface.Register(Prefab);
                 AudioManagers.Register();
                 Replay.Register(Prefab);
                 ReplayNet.Register();
