@@ -99,6 +99,8 @@ namespace Host
 
             yield return MiningTruckPieces(prefab);
             yield return MotorcyclePieces(prefab);
+            yield return MixerPieces(prefab);
+            yield return PickupPieces(prefab);
         }
 
         // The truck's cockpit: key, throttle, brake, steering wheel and automatic gear lever
@@ -305,6 +307,7 @@ namespace Host
                 var kickstand = vehicle.GetInteriorComponent<IKickstand>();
                 if (kickstand != null)
                     parts.Add(MotorcycleState(userVehicle.VehicleBase, kickstand));
+                parts.AddRange(MixerPickupState(userVehicle));
                 var backhoe = vehicle.GetInteriorComponent<IBackhoeLoader>();
                 var loader = vehicle.GetInteriorComponent<IWheelLoader>();
                 var excavator = vehicle.GetInteriorComponent<IExcavator>();

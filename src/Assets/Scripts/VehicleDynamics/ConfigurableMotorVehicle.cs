@@ -51,6 +51,9 @@ namespace VehicleDynamics
             AddToInternalDependencies(engine);
             InjectVehiclePhysics(engine);
 
+            transferController = TransferController.CreateIfPickup(this);
+            AddInteriorComponent(typeof(ITransfer), transferController);
+
             breakDownController = GetComponentInChildren<IBreakdownController>(true);
             AddInteriorComponent(typeof(IBreakdownController), breakDownController);
             ((BaseBreakdownController)breakDownController).Init();            
