@@ -91,13 +91,17 @@ namespace Host
             Wheels(go, 0.8f, 1.6f, -1.5f, 0.4f);
         }
 
-        // The state log's part of the mixer (its drum: on or off, its turns and speed) and of the pickup (its transfer box)
+        // The state log's part of the mixer (its drum: on or off, its turns and speed), of the motorcycle's maneuver (the
+        // rider's push and its force) and of the pickup (its transfer box)
         static IEnumerable<string> MixerPickupState(BaseUserVehicle userVehicle)
         {
             var mixer = userVehicle.Dynamics.GetInteriorComponent<IMixer>();
             var drum = userVehicle.GetComponent<DrumLog>();
             if (mixer != null && drum != null)
                 yield return string.Format(CultureInfo.InvariantCulture, "drum {0}, {1:F2} turns, {2:F0} deg/s", mixer.MixerOn ? "on" : "off", drum.Turned / 360f, drum.Speed);
+            var maneuver = userVehicle.Dynamics.GetInteriorComponent<IManeuver>();
+            if (maneuver != null)
+                yield return string.Format(CultureInfo.InvariantCulture, "maneuver {0:F2}, force {1:F0} N", maneuver.Input, maneuver.ResultForce.z);
             var transfer = userVehicle.Dynamics.GetInteriorComponent<ITransfer>();
             if (transfer != null)
                 yield return "transfer " + (transfer.TransferPosition == TransferState.FourL ? "4L" : transfer.TransferPosition == TransferState.FourH ? "4H" : "2H");

@@ -36,6 +36,11 @@ namespace Host
                 input.geabox = new SimpleGearInput();
                 input.brakes = new MotorcycleBrakesInput();
                 input.kickstand = new kickstandInput();
+                // The maneuver (the rider walking the motorcycle): up to 300 N with the kickstand up, none from 5 km/h
+                var maneuver = root.AddComponent<ManeuverController>();
+                SetField(maneuver, "maxForce", 300f);
+                SetField(maneuver, "slope", -300f);
+                SetField(root.AddComponent<ConfigurableInput>(), "inputModules", new BaseInputModule[] { new ManeuverInput() });
             });
             motorcycle.lightsPrefab = Lights(prefab, Motorcycle);
             return motorcycle;

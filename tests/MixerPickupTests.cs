@@ -63,4 +63,23 @@ public class MixerPickupTests
             Release("Vehicle_Key1", "Vehicle_Throttle", "Pickup_Transmission1", "Pickup_Transmission2");
         }
     }
+
+    [Fact]
+    public void TheRiderWalksTheMotorcycleOnlyWithItsKickstandUp()
+    {
+        Start("Exercise_Yamaha_YBR_125.xml");
+        try
+        {
+            var bike = Vehicles().MainVehicle.Dynamics;
+            var rigidbody = bike.GetInteriorComponent<IVehicleRigidbody>();
+            HudTests.Drive(1f, "0 Motorcycle_KickStand 1", "0 Motorcycle_Maneuver 1");
+            Assert.Equal(0f, rigidbody.SpeedInKilometersPerHour());
+            HudTests.Drive(3f, "0 Motorcycle_KickStand 0");
+            Assert.InRange(rigidbody.SpeedInKilometersPerHour(), 3f, 5f);
+        }
+        finally
+        {
+            Release("Motorcycle_Maneuver");
+        }
+    }
 }

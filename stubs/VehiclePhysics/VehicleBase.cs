@@ -165,6 +165,8 @@ namespace VehiclePhysics
                 grounded++;
             }
             float maxForce = grounded > 0 ? weight * grip / grounded : weight;
+            // A force that a behaviour put on the body since the last step (its velocity beyond the one this left) pushes it too
+            if (!cachedRigidbody.isKinematic) speed += Vector3.Dot(cachedRigidbody.velocity - movedVelocity, transform.forward);
             float v = speed + Mathf.Clamp(drive, -maxForce, maxForce) / mass * dt;
             float slow = (Mathf.Min(brake, maxForce) + weight * RollingResistance) / mass * dt;
             v = Mathf.Abs(v) <= slow ? 0f : v - Mathf.Sign(v) * slow;
@@ -190,7 +192,10 @@ namespace VehiclePhysics
                 transform.position += velocity * dt;
             else
                 cachedRigidbody.velocity = cachedRigidbody.useGravity ? velocity - Physics.gravity * dt : velocity;
+            movedVelocity = velocity;
         }
+
+        Vector3 movedVelocity;   // the body's velocity once the physics' step has moved it by this step's speed
 
         const float RollingResistance = 0.015f;
 
