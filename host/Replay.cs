@@ -84,7 +84,7 @@ namespace Host
             // The Vehicle Physics Pro vehicles' physics and 3D model; not their root, whose dynamics and input rig,
             // created again without the physics that they start on, would fail every frame of the replay, nor their
             // lights, whose player looks for them on a piece that is the vehicle and has its meshes (none of theirs)
-            foreach (string vehicle in new[] { Vehicles.Truck, Vehicles.CraneTruck, Vehicles.Backhoe, Vehicles.Bulldozer, Vehicles.MiningTruck, Vehicles.Motorcycle })
+            foreach (string vehicle in new[] { Vehicles.Truck, Vehicles.CraneTruck, Vehicles.Backhoe, Vehicles.Bulldozer, Vehicles.MiningTruck, Vehicles.Motorcycle, Vehicles.Mixer, Vehicles.Pickup })
                 foreach (string piece in new[] { "Physics", "Model" })
                     MarkForReplay("Vehicles/" + vehicle + "/" + piece);
 
