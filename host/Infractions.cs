@@ -73,6 +73,8 @@ namespace Host
             Resources.Register(VehicleDatabase.UserVehicleHelper.InfractionsFolder + Vehicles.MiningTruck, Filter(InfractionId.SettedSpeedLimit));
             // The motorcycle: the engine started with the kickstand down
             Resources.Register(VehicleDatabase.UserVehicleHelper.InfractionsFolder + Vehicles.Motorcycle, Filter(InfractionId.Kickstand));
+            Resources.Register(VehicleDatabase.UserVehicleHelper.InfractionsFolder + Vehicles.Grader, Filter(InfractionId.SettedSpeedLimit));
+            SpeedLimit(Vehicles.Grader, 10);
         }
 
         internal static void Detector<T>(GameObject root, InfractionId id, Category category) where T : InfractionMonobehaviour

@@ -50,6 +50,7 @@ namespace Host
             yield return Pieces(prefab, SkidSteer, UserVehicleId.CAT_246, SkidSteerPhysics,
                 Rig(new ThrotleComponentInput { ThrotleAxis = RewiredActions.Vehicle_Throttle }, XEBrakesInput(),
                     new TracksComponentInput(), new WheelLoaderComponentInput()));
+            yield return Pieces(prefab, Grader, UserVehicleId.CAT_120_Motograder, GraderPhysics, GraderRig());
         }
 
         // The machine's root: its input rig (the key, then the machine's own modules), the log of its state and its size

@@ -1,0 +1,104 @@
+using System.Collections.Generic;
+using System.Globalization;
+using AGXUnity;
+using UnityEngine;
+using VehicleDynamics;
+using VehicleDynamics.AGX;
+using VehicleDynamics.Input;
+
+namespace Host
+{
+    /// <summary>
+    /// The CAT 120 motor grader, built in code like the other AGX machines: its tandem rear wheels on the power line
+    /// through the XE gearbox's clutch and gear (GraderDriveTrain), its front wheels, which steer and lean on their
+    /// hinges, the articulation between its frames, and its blade (GraderController): the drawbar hangs on its hinge
+    /// from the front, lowered by the left and right lift cylinders, shifted by its cylinder; the circle turns under it;
+    /// the moldboard tips on its hinge by its cylinder and shifts sideways. Its input rig is the cab's: key, throttle,
+    /// brake and parking brake, clutch, gear lever, steering wheel and the blade's levers (GraderComponentInput).
+    /// </summary>
+    public static partial class Vehicles
+    {
+        public const string Grader = "CAT_120_Motograder";
+
+        static System.Action<GameObject> GraderRig() => Rig(
+            new XEThrottleComponentInput { ThrottleAxis = RewiredActions.Vehicle_Throttle }, XEBrakesInput(),
+            new ClutchComponentInput(), new XEGearComponentInput(), new SteerComponentInput { WheelAxis = RewiredActions.Vehicle_Wheel },
+            new GraderComponentInput());
+
+        static GameObject GraderPhysics(GameObject go)
+        {
+            var fake = Frame(go, out var chassis, 15000f);
+            var machine = new GameObject("Grader");
+            machine.transform.SetParent(go.transform, false);
+            var gearbox = machine.AddComponent<XEGearBox>();
+            // Gear and final drive together on 0.7 m tyres: from 3.9 km/h in first to 43.7 km/h in eighth at 1900 rpm;
+            // a reverse gear turns the wheels the other way
+            SetField(gearbox, "fGearRatios", new[] { 128.6f, 92.9f, 64.3f, 46.9f, 29.9f, 21.6f, 16f, 11.5f });
+            SetField(gearbox, "rGearRatios", new[] { -161.8f, -86.5f, -59f, -38f, -20.2f, -14.5f });
+            machine.AddComponent<XEThrottle>();
+            machine.AddComponent<XEBrakes>();
+            var drivetrain = machine.AddComponent<GraderDriveTrain>();
+            // Cat C7.1: idles at 800 rpm, rated at 1900 rpm
+            DriveTrain(drivetrain, 800, 1900, 0.0071, 44f, chassis);
+            foreach (var (field, wheel) in new[] { ("_frontLeftHingeGO", "FrontLeft"), ("_frontRightHingeGO", "FrontRight"),
+                ("_backLeftHinge1GO", "BackLeft1"), ("_backRightHinge1GO", "BackRight1"), ("_backLeftHinge2GO", "BackLeft2"), ("_backRightHinge2GO", "BackRight2") })
+                SetField(drivetrain, field, Axle(fake, wheel + "Axle", Wheel(fake, wheel + "Wheel", 0.7f), chassis));
+
+            var blade = machine.AddComponent<GraderController>();
+            SetField(blade, "ArticulationHinge", Limited(fake, "Articulation", -0.35f, 0.35f));
+            SetField(blade, "LeftWheelSteerHinge", Limited(fake, "FrontLeftSteer", -0.8f, 0.8f));
+            SetField(blade, "RightWheelSteerHinge", Limited(fake, "FrontRightSteer", -0.8f, 0.8f));
+            SetField(blade, "LeftWheelLeanHinge", Limited(fake, "FrontLeftLean", -0.3f, 0.3f));
+            SetField(blade, "RightWheelLeanHinge", Limited(fake, "FrontRightLean", -0.3f, 0.3f));
+            // The drawbar: its back lowered by the two lift cylinders about its hinge at the front
+            var leftLift = Cylinder(fake, "LeftLiftCylinder", 0f, 0.6f);
+            var rightLift = Cylinder(fake, "RightLiftCylinder", 0f, 0.6f);
+            var liftHinge = ArmHinge(fake, chassis, leftLift, "LiftHinge", -0.3f);
+            var drawbar = liftHinge.AttachmentPair.ReferenceObject;
+            rightLift.AttachmentPair.ReferenceObject = drawbar;
+            rightLift.AttachmentPair.ConnectedObject = chassis.gameObject;
+            SetField(blade, "LeftLiftCylinderPrismatic", leftLift);
+            SetField(blade, "RightLiftCylinderPrismatic", rightLift);
+            var drawbarShift = Cylinder(fake, "DrawbarShiftCylinder", 0f, 0.6f);
+            SetField(blade, "DrawbarShiftPrismatic", drawbarShift);
+            SetField(blade, "DrawbarShiftHinge", ArmHinge(fake, chassis, drawbarShift, "DrawbarShiftHinge", 0.4f));
+            SetField(blade, "CircleRotationHinge", Limited(fake, "CircleRotation", -0.9f, 0.9f));
+            var tip = Cylinder(fake, "MoldboardTipCylinder", 0f, 0.5f);
+            SetField(blade, "MoldboardTipPrismatic", tip);
+            var tipHinge = ArmHinge(fake, chassis, tip, "MoldboardTipHinge", -0.7f);
+            SetField(blade, "_moldboardTipHinge", tipHinge);
+            SetField(blade, "MoldboardSideShiftPrismatic", Ranged(fake, ConstraintType.Prismatic, "MoldboardSideShift", -0.6f, 0.6f));
+            // The moldboard's corners on the drawbar, 2.5 m behind its hinge: on the ground (the frame's level) once the
+            // lift cylinders have lowered it about 0.12 rad
+            SetField(blade, "bucketTransform", tipHinge.AttachmentPair.ReferenceObject.transform);
+            SetField(blade, "bodyTransform", chassis.transform);
+            SetField(blade, "leftCornerTransform", Part(drawbar.transform, "LeftCorner", new Vector3(-1.8f, 0.3f, 2.5f)).transform);
+            SetField(blade, "rightCornerTransform", Part(drawbar.transform, "RightCorner", new Vector3(1.8f, 0.3f, 2.5f)).transform);
+            SetField(blade, "groundLevelReference", Part(chassis.transform, "GroundLevel", Vector3.zero).transform);
+            // Where the moldboard's ends would meet the cab's ladder and the front wheels
+            foreach (var side in new[] { ("left", -1f), ("right", 1f) })
+            {
+                SetField(blade, side.Item1 + "BucketPivot", Part(drawbar.transform, side.Item1 + "BucketPivot", new Vector3(side.Item2 * 1.8f, 0.3f, 2.5f)).transform);
+                SetField(blade, side.Item1 + "CabinPivot", Part(chassis.transform, side.Item1 + "CabinPivot", new Vector3(side.Item2 * 1.2f, 1f, 5f)).transform);
+                SetField(blade, side.Item1 + "FrontWheel", Part(chassis.transform, side.Item1 + "FrontWheel", new Vector3(side.Item2 * 1.1f, 0.7f, -2.5f)).transform);
+            }
+            return go;
+        }
+
+        /// <summary>The grader's blade for the machine's log: lift cylinders, whether the blade is on the ground,
+        /// the moldboard's tip, side shift, circle and drawbar, the articulation and the front wheels' lean.</summary>
+        static IEnumerable<string> GraderState(IVehicle vehicle)
+        {
+            var grader = vehicle.GetInteriorComponent<GraderController>();
+            if (grader == null)
+                yield break;
+            yield return "blade lift" + StateLog.Angle(vehicle, "LeftLiftCylinder", Constraint.ControllerType.Primary, " L {0:F2} m", 1f)
+                + StateLog.Angle(vehicle, "RightLiftCylinder", Constraint.ControllerType.Primary, " R {0:F2} m", 1f)
+                + (grader.IsBladeInFullContact() ? " (on the ground)" : "");
+            yield return string.Format(CultureInfo.InvariantCulture, "tip {0:F0} deg", grader.MoldboardTipValue)
+                + StateLog.Angle(vehicle, "MoldboardSideShift", Constraint.ControllerType.Primary, ", side shift {0:F2} m", 1f);
+            yield return string.Format(CultureInfo.InvariantCulture, "circle {0:F0} deg, drawbar {1:F0} deg, articulation {2:F0} deg, lean {3:F0} deg",
+                grader.CircleRotationValue, grader.DrawbarShiftValue, grader.ArticulationValue, grader.LeanValue);
+        }
+    }
+}
