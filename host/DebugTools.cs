@@ -31,6 +31,7 @@ namespace Host
             (typeof(DozerDriveTrain), new[] { typeof(BulldozerDebugInfo) }),
             (typeof(SkidSteerLoaderDriveTrain), new[] { typeof(SkidSteerLoaderDebugInfo) }),
             (typeof(BackhoeLoaderDriveTrain), new[] { typeof(GearsInfo) }),
+            (typeof(GraderDriveTrain), new[] { typeof(GraderModeDebugInfo) }),
         };
 
         // The counter lives on across the scenes, as the boot scene's counter does: it is injected once, in the first

@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Globalization;
 using AGXUnity;
+using TellaDor.Services.Infraction;
 using UnityEngine;
 using VehicleDynamics;
 using VehicleDynamics.AGX;
@@ -62,7 +63,14 @@ namespace Host
             var drawbarShift = Cylinder(fake, "DrawbarShiftCylinder", 0f, 0.6f);
             SetField(blade, "DrawbarShiftPrismatic", drawbarShift);
             SetField(blade, "DrawbarShiftHinge", ArmHinge(fake, chassis, drawbarShift, "DrawbarShiftHinge", 0.4f));
-            SetField(blade, "CircleRotationHinge", Limited(fake, "CircleRotation", -0.9f, 0.9f));
+            // The circle turns under the drawbar about its upright axis, the moldboard's ends with it
+            var circle = Body(fake, "Circle");
+            circle.transform.localPosition = new Vector3(0f, 0.3f, 2.5f);
+            var circleHinge = Limited(fake, "CircleRotation", -0.9f, 0.9f);
+            circleHinge.transform.localRotation = Quaternion.Euler(-90f, 0f, 0f);
+            circleHinge.AttachmentPair.ReferenceObject = circle.gameObject;
+            circleHinge.AttachmentPair.ConnectedObject = chassis.gameObject;
+            SetField(blade, "CircleRotationHinge", circleHinge);
             var tip = Cylinder(fake, "MoldboardTipCylinder", 0f, 0.5f);
             SetField(blade, "MoldboardTipPrismatic", tip);
             var tipHinge = ArmHinge(fake, chassis, tip, "MoldboardTipHinge", -0.7f);
@@ -75,14 +83,24 @@ namespace Host
             SetField(blade, "leftCornerTransform", Part(drawbar.transform, "LeftCorner", new Vector3(-1.8f, 0.3f, 2.5f)).transform);
             SetField(blade, "rightCornerTransform", Part(drawbar.transform, "RightCorner", new Vector3(1.8f, 0.3f, 2.5f)).transform);
             SetField(blade, "groundLevelReference", Part(chassis.transform, "GroundLevel", Vector3.zero).transform);
-            // Where the moldboard's ends would meet the cab's ladder and the front wheels
-            foreach (var side in new[] { ("left", -1f), ("right", 1f) })
-            {
-                SetField(blade, side.Item1 + "BucketPivot", Part(drawbar.transform, side.Item1 + "BucketPivot", new Vector3(side.Item2 * 1.8f, 0.3f, 2.5f)).transform);
-                SetField(blade, side.Item1 + "CabinPivot", Part(chassis.transform, side.Item1 + "CabinPivot", new Vector3(side.Item2 * 1.2f, 1f, 5f)).transform);
-                SetField(blade, side.Item1 + "FrontWheel", Part(chassis.transform, side.Item1 + "FrontWheel", new Vector3(side.Item2 * 1.1f, 0.7f, -2.5f)).transform);
-            }
+            // The moldboard's ends on the circle; the cab's ladder on its left, and the front wheels ahead
+            SetField(blade, "leftBucketPivot", Part(circle, "LeftBucketPivot", new Vector3(-1.8f, 0f, 0f)).transform);
+            SetField(blade, "rightBucketPivot", Part(circle, "RightBucketPivot", new Vector3(1.8f, 0f, 0f)).transform);
+            SetField(blade, "leftCabinPivot", Part(chassis, "Ladder", new Vector3(-1.3f, 1f, 0.5f)).transform);
+            SetField(blade, "rightCabinPivot", Part(chassis, "RightCab", new Vector3(1.3f, 1f, -3f)).transform);
+            SetField(blade, "leftFrontWheel", Part(chassis, "LeftFrontWheel", new Vector3(-1f, 0.7f, 5.5f)).transform);
+            SetField(blade, "rightFrontWheel", Part(chassis, "RightFrontWheel", new Vector3(1f, 0.7f, 5.5f)).transform);
             return go;
+        }
+
+        /// <summary>The grader's detectors in the infractions prefab (the moldboard turned to the end of the circle's
+        /// range against the cab's ladder or a front wheel), and its filter, which enables them.</summary>
+        internal static void GraderDetectors(GameObject infractions)
+        {
+            Infractions.Detector<BucketCollisionWithLadderInfraction>(infractions, InfractionId.BucketCollisionWithLadder, Category.Security);
+            Infractions.Detector<BucketCollisionWithWheelInfraction>(infractions, InfractionId.BucketCollisionWithWheel, Category.Security);
+            Resources.Register(VehicleDatabase.UserVehicleHelper.InfractionsFolder + Grader,
+                Infractions.Filter(InfractionId.BucketCollisionWithLadder, InfractionId.BucketCollisionWithWheel));
         }
 
         /// <summary>The grader's blade for the machine's log: lift cylinders, whether the blade is on the ground,

@@ -39,6 +39,7 @@ namespace Host
             Detector<DrivingWithLifterRaisedInfraction>(root, InfractionId.DrivingWithLifterRaised, Category.Security);
             Detector<NoLightsWhileDrivingInfraction>(root, InfractionId.NoLightsWhileDriving, Category.Security);
             Detector<KickstandInfracction>(root, InfractionId.Kickstand, Category.Security);
+            Vehicles.GraderDetectors(root);
             Resources.Register(Prefab, root);
 
             // The sensors and the driver's controls that the detectors read on the machines
@@ -73,8 +74,6 @@ namespace Host
             Resources.Register(VehicleDatabase.UserVehicleHelper.InfractionsFolder + Vehicles.MiningTruck, Filter(InfractionId.SettedSpeedLimit));
             // The motorcycle: the engine started with the kickstand down
             Resources.Register(VehicleDatabase.UserVehicleHelper.InfractionsFolder + Vehicles.Motorcycle, Filter(InfractionId.Kickstand));
-            Resources.Register(VehicleDatabase.UserVehicleHelper.InfractionsFolder + Vehicles.Grader, Filter(InfractionId.SettedSpeedLimit));
-            SpeedLimit(Vehicles.Grader, 10);
         }
 
         internal static void Detector<T>(GameObject root, InfractionId id, Category category) where T : InfractionMonobehaviour

@@ -40,4 +40,18 @@ public class GraderTests
             Assert.True(body.SpeedInKilometersPerHour() > 0.5f);
         }
     }
+
+    [Fact]
+    public void TheCircleTurnedToAnEndOfItsRangeBringsTheMoldboardAgainstTheLadderOneWayAndAFrontWheelTheOther()
+    {
+        using (var log = new LogCapture())
+        using (var cockpit = new Cockpit(ExerciseWith(Host.Vehicles.Grader)))
+        {
+            cockpit.Drive(3.5f, "0.1 Vehicle_Key1 1", "0.2 Vehicle_Key2 1", "0.4 Vehicle_Key2 0", "0.5 Machinery_MotograderCircleRotation 1");
+            Assert.True(log.Has("Infraction BucketCollisionWithLadder (16, Security)"));
+            Assert.False(log.Has("Infraction BucketCollisionWithWheel"));
+            cockpit.Drive(4.5f, "0 Machinery_MotograderCircleRotation -1");
+            Assert.True(log.Has("Infraction BucketCollisionWithWheel (17, Security)"));
+        }
+    }
 }

@@ -1,7 +1,8 @@
 // Stands in for AGX Dynamics' solver of closed linkages (agxSDK): with no solver here, a hinge whose two bodies
 // cylinders (prismatics) also join, and that neither its lock nor its motor moves, follows those cylinders: its angle
 // spans its range as their extension spans theirs, and its reference body (a dump body, a bucket) turns by that angle
-// about the hinge's axis on the connected body (the chassis).
+// about the hinge's axis on the connected body (the chassis); a hinge between two bodies that no cylinder spans turns its
+// reference body by its own angle.
 using System.Collections.Generic;
 using System.Linq;
 using agx;
@@ -15,10 +16,12 @@ namespace agxSDK
             foreach (var hinge in constraints.OfType<Hinge>().Where(h => h.body1 != null && h.body2 != null))
             {
                 var dof = hinge.dofs[0];
-                if (dof.lockController.enabled || (dof.motor.enabled && dof.motor.speed != 0) || !Finite(dof.range))
-                    continue;
                 var cylinders = constraints.OfType<Prismatic>().Where(p => Joins(p, hinge) && Finite(p.dofs[0].range)).ToList();
-                if (cylinders.Count == 0)
+                // A hinge that no cylinder spans, its reference body not a wheel (a circle, a turntable): that body
+                // turns by the hinge's angle, wherever its motor or lock has moved it
+                if (cylinders.Count == 0 && hinge.body1.Radius() <= 0)
+                    hinge.body1.setRotation(Quat.Mul(hinge.body2.getRotation(), AxisAngle(hinge.axis, dof.value)));
+                if (dof.lockController.enabled || (dof.motor.enabled && dof.motor.speed != 0) || !Finite(dof.range) || cylinders.Count == 0)
                     continue;
                 double travel = cylinders.Sum(c => c.dofs[0].range.upper - c.dofs[0].range.lower);
                 double extension = cylinders.Sum(c => c.dofs[0].value - c.dofs[0].range.lower);

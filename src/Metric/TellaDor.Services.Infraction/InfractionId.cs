@@ -19,6 +19,8 @@ namespace TellaDor.Services.Infraction
         DrivingWithLifterRaised = 10,
         NoLightsWhileDriving = 11,
         Kickstand = 12,
+        BucketCollisionWithLadder = 16,
+        BucketCollisionWithWheel = 17,
         Collision = 32,
         ConeCollision = 33,
         InstructorCollision = 36,
