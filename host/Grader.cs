@@ -113,10 +113,10 @@ namespace Host
             yield return "blade lift" + StateLog.Angle(vehicle, "LeftLiftCylinder", Constraint.ControllerType.Primary, " L {0:F2} m", 1f)
                 + StateLog.Angle(vehicle, "RightLiftCylinder", Constraint.ControllerType.Primary, " R {0:F2} m", 1f)
                 + (grader.IsBladeInFullContact() ? " (on the ground)" : "");
-            yield return string.Format(CultureInfo.InvariantCulture, "tip {0:F0} deg", grader.MoldboardTipValue)
+            yield return string.Format(CultureInfo.InvariantCulture, "tip {0:F0} deg", grader.MoldboardTipValue + 0f)
                 + StateLog.Angle(vehicle, "MoldboardSideShift", Constraint.ControllerType.Primary, ", side shift {0:F2} m", 1f);
             yield return string.Format(CultureInfo.InvariantCulture, "circle {0:F0} deg, drawbar {1:F0} deg, articulation {2:F0} deg, lean {3:F0} deg",
-                grader.CircleRotationValue, grader.DrawbarShiftValue, grader.ArticulationValue, grader.LeanValue);
+                grader.CircleRotationValue + 0f, grader.DrawbarShiftValue + 0f, grader.ArticulationValue + 0f, grader.LeanValue + 0f);
         }
     }
 }
