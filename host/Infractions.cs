@@ -39,6 +39,7 @@ namespace Host
             Detector<DrivingWithLifterRaisedInfraction>(root, InfractionId.DrivingWithLifterRaised, Category.Security);
             Detector<NoLightsWhileDrivingInfraction>(root, InfractionId.NoLightsWhileDriving, Category.Security);
             Detector<KickstandInfracction>(root, InfractionId.Kickstand, Category.Security);
+            Vehicles.GraderDetectors(root);
             Resources.Register(Prefab, root);
 
             // The sensors and the driver's controls that the detectors read on the machines

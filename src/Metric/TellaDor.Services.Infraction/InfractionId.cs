@@ -22,6 +22,8 @@ namespace TellaDor.Services.Infraction
         TurnedRightOnUnloadAGX = 13,
         UnloadingCargoFromHighAGX = 14,
         ClosingTruckWithLowLoadAGX = 15,
+        BucketCollisionWithLadder = 16,
+        BucketCollisionWithWheel = 17,
         Collision = 32,
         ConeCollision = 33,
         InstructorCollision = 36,
