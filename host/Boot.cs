@@ -85,6 +85,7 @@ namespace Host
             Cycles.Install();
             Passengers.Install();
             ToolCargo.Install();
+            Pallets.Install(go, Context);
             Hud.Install(go, Context);
             DebugTools.Install();
             Screens.Configure(new GameObject("FsmConfigurator").AddComponent<FsmConfigurator>());

@@ -5,7 +5,7 @@ namespace AGXUnity.Collide
 {
     public abstract class Shape : ScriptComponent
     {
-        bool isSensor;
+        [SerializeField] bool isSensor;
 
         public agxCollide.Geometry NativeGeometry { get; private set; }
 
@@ -36,7 +36,14 @@ namespace AGXUnity.Collide
 
     public class Box : Shape
     {
-        public Vector3 HalfExtents { get; set; } = new Vector3(0.5f, 0.5f, 0.5f);
+        [field: SerializeField] public Vector3 HalfExtents { get; set; } = new Vector3(0.5f, 0.5f, 0.5f);
+
+        protected override bool Initialize()
+        {
+            base.Initialize();
+            NativeGeometry.halfExtents = new agx.Vec3(HalfExtents.x, HalfExtents.y, HalfExtents.z);
+            return true;
+        }
     }
 
     public class Cylinder : Shape

@@ -146,7 +146,7 @@ namespace AGXUnity
     /// <summary>Native is created on initialize from the transform; after each step the transform follows it.</summary>
     public class RigidBody : ScriptComponent
     {
-        agx.RigidBody.MotionControl motionControl = agx.RigidBody.MotionControl.DYNAMICS;
+        [SerializeField] agx.RigidBody.MotionControl motionControl = agx.RigidBody.MotionControl.DYNAMICS;
         Simulation simulation;
 
         public agx.RigidBody Native { get; private set; }

@@ -158,8 +158,8 @@ namespace agx
         readonly Uuid uuid = new Uuid();
         Vec3 position, velocity, angularVelocity, acceleration, force, lastVelocity, cmPosition;
         Quat rotation = Quat.Identity;
-        MotionControl motionControl = MotionControl.DYNAMICS;
-        bool enabled = true;
+        internal MotionControl motionControl = MotionControl.DYNAMICS;
+        internal bool enabled = true;
         PropertyContainer properties;
         internal double mass = 1;
         internal string name = "";

@@ -1,4 +1,4 @@
-// Stands in for AGX Dynamics (agxCollide): geometries as value holders; nothing detects collisions, so contacts exist only when code makes them.
+// Stands in for AGX Dynamics (agxCollide): geometries as value holders; only boxes meet (agxSDK.Contacts): sensor boxes and the boxes that rest on others.
 using agx;
 
 namespace agxCollide
@@ -14,6 +14,8 @@ namespace agxCollide
         internal RigidBody body;
         /// <summary>The radius of a round shape (a wheel's cylinder), 0 for others.</summary>
         internal double radius;
+        /// <summary>The half extents of a box, none for other shapes.</summary>
+        internal Vec3? halfExtents;
         internal AffineMatrix4x4 localTransform = new AffineMatrix4x4(Quat.Identity, new Vec3());
 
         public uint getId() => id;

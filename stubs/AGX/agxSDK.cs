@@ -1,4 +1,4 @@
-// Stands in for AGX Dynamics (agxSDK): the simulation stepping bodies, constraints and power lines; contact listeners are held, never called.
+// Stands in for AGX Dynamics (agxSDK): the simulation stepping bodies, constraints and power lines; the contact listeners hear the sensor boxes' contacts (agxSDK.Contacts).
 using System.Collections.Generic;
 using System.Linq;
 using agxCollide;
@@ -12,6 +12,7 @@ namespace agxSDK
         readonly List<agx.Constraint> constraints = new List<agx.Constraint>();
         readonly List<agxPowerLine.PowerLine> powerLines = new List<agxPowerLine.PowerLine>();
         readonly List<ContactEventListener> listeners = new List<ContactEventListener>();
+        readonly Contacts contacts = new Contacts();
 
         public double getTimeStep() => timeStep;
         internal void setTimeStep(double dt) => timeStep = dt;
@@ -38,7 +39,8 @@ namespace agxSDK
         }
 
         /// <summary>One step: engines toward their throttle, driving their hinges; bodies on wheels roll by their wheels;
-        /// constraints move by their controllers, hinges pushed by cylinders follow them; bodies move by their velocities.</summary>
+        /// constraints move by their controllers, hinges pushed by cylinders follow them; bodies move by their velocities;
+        /// then the boxes' contacts.</summary>
         internal void stepForward()
         {
             foreach (var p in powerLines.ToArray()) p.Step(timeStep);
@@ -46,6 +48,7 @@ namespace agxSDK
             foreach (var c in constraints.ToArray()) c.Step(timeStep);
             Linkages.Follow(constraints, timeStep);
             foreach (var b in bodies.ToArray()) b.Step(timeStep);
+            contacts.Step(bodies, constraints, listeners, timeStep);
         }
     }
 

@@ -7,9 +7,12 @@ using UnityEngine.Networking;
 /// move apart from the machine (IVehicleService.AddTransformSync).
 /// The side with authority sends, sendRate times a second, the pose of each transform to sync (the first in the world,
 /// the others in the object's space) and closes the stream with its time; the other stations put them there.
+/// On its own it syncs the object's transform (a pallet's).
 /// </summary>
-public abstract class TransformSync : NetAuthorityBehaviour
+public class TransformSync : NetAuthorityBehaviour
 {
+    protected override bool ShouldAddBehaviour() => true;
+
     public List<SyncableTransfrom> transformsToSync = new List<SyncableTransfrom>();
 
     private readonly Dictionary<int, (Vector3 position, Quaternion rotation)> received = new Dictionary<int, (Vector3 position, Quaternion rotation)>();
