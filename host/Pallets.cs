@@ -149,12 +149,21 @@ namespace Host
         }
 
         /// <summary>Once the scene has loaded and the machine is there: the pallets created at their descriptors by the
-        /// scene's dynamic objects manager, and the cargo module started; then the pallets' state as it changes.</summary>
+        /// scene's dynamic objects manager, and the cargo module started; then the pallets' state as it changes, each second.</summary>
         public class Starter : MonoBehaviour
         {
             IDataBusService bus;
+            AGXDynamicObjectsManager manager;
+            CargoIsTranslatedCheckingDistance module;
             string last;
             float next;
+
+            // The scene's end lets its pallets go (the manager's DisposeScene) and ends the module
+            void OnDestroy()
+            {
+                manager?.DisposeScene();
+                module?.End();
+            }
 
             void Update()
             {
@@ -167,10 +176,10 @@ namespace Host
                     bus = container.Resolve<IDataBusService>();
                     foreach (var area in GetComponentsInChildren<LoadingAreaAGX>())
                         container.Inject(area);
-                    var manager = container.InstantiateComponent<AGXDynamicObjectsManager>(new GameObject("DynamicObjectsManager"));
+                    manager = container.InstantiateComponent<AGXDynamicObjectsManager>(new GameObject("DynamicObjectsManager"));
                     manager.InitializeScene(() => Debug.Log("[Pallets] " + string.Join(", ", FindObjectsOfType<PalletSet>().Select(p =>
                         p.name + " at " + Place(p.transform.position) + " (" + p.NotificationMode + ")"))), error => Debug.LogError("[Pallets] " + error));
-                    var module = container.InstantiateComponent<CargoIsTranslatedCheckingDistance>(new GameObject("CargoModule"));
+                    module = container.InstantiateComponent<CargoIsTranslatedCheckingDistance>(new GameObject("CargoModule"));
                     module.Initialize();
                     module.Start();
                     return;
