@@ -91,6 +91,20 @@ namespace Host
             bucket.AddComponent<VehicleDynamics.Descriptors.Algoryx.CameraFollowerDescriptor>().CameraTarget = bucket.transform;
         }
 
+        /// <summary>The screen's label of the external view's name (CameraPivotListener, for the driving camera), on its
+        /// panel, which shows only at an external pivot.</summary>
+        public static void PivotLabel(GameObject screen)
+        {
+            var panel = new GameObject("CameraName");
+            panel.transform.SetParent(screen.transform, false);
+            var label = new GameObject("Label").AddComponent<UnityEngine.UI.Text>();
+            label.transform.SetParent(panel.transform, false);
+            var listener = screen.AddComponent<CameraPivotListener>();
+            listener.LogicCameraType = LOGIC_CAMERAS.DRIVING;
+            listener.labelCameraId = label;
+            listener.camNumberPanel = panel;
+        }
+
         /// <summary>The machine's cab pillars, which fade while the view is the driver's (TransparentPiecesDescriptor: its
         /// meshes and the project's materials that fade), and the log of their fading.</summary>
         public static void TransparentCab(GameObject physics)

@@ -76,6 +76,7 @@ namespace Host
             Panel<HDES_PI_DP_PerformanceInfo, HCOM_PI_DP_PerformanceInfo>(go, "DumpBody");
             Panel<HDES_PI_DP_Breakdowns, HCOM_PI_DP_Breakdowns>(go, "Breakdowns");
             Panel<HDES_DP_Failures, DPFailuresHandler>(go, "Indicators");
+            Cameras.PivotLabel(go);
         }
 
         // A popup: its title and message, over the screens, and its buttons, which answer with their signals.

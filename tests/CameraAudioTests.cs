@@ -58,6 +58,10 @@ public class CameraAudioTests
             Assert.Same(pivot.transform, view.parent);
             Assert.True(log.Has("View at Behind"));
             Assert.Equal(2000, pillars.renderQueue);
+            // The screen's label names the external view (CameraPivotListener)
+            var label = Object.FindObjectOfType<CameraPivotListener>().labelCameraId;
+            Assert.Equal(Host.Boot.Project.Resolve<ILocalizationService>().Get("Behind"), label.text);
+            Assert.True(label.transform.parent.gameObject.activeSelf);
             Assert.False(pillars.IsKeywordEnabled("_ALPHABLEND_ON"));
 
             // Following the machine: the camera FSM's smooth follow leaves the pivot and keeps 15 m behind it
