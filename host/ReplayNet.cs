@@ -219,7 +219,10 @@ namespace Host
             if (Mathf.FloorToInt(Time.time) <= second || Boot.Context == null || Boot.Context.Container.TryResolve<IOrchestrator>()?.OrchestratorReady != true)
                 return;
             second = Mathf.FloorToInt(Time.time);
-            var telemetry = Boot.Context.Container.Resolve<TellaDor.Services.Telemetry.ITelemetryService>();
+            // The training manager's mode has no telemetry
+            var telemetry = Boot.Context.Container.TryResolve<TellaDor.Services.Telemetry.ITelemetryService>();
+            if (telemetry == null)
+                return;
             var values = new List<string>();
             foreach (var id in Ids)
                 if (telemetry.TryGetValue(id, out float value))

@@ -44,7 +44,9 @@ namespace Host
             var hudData = ScriptableObject.CreateInstance<HUDVehicleData>();
             hudData.telemetryPanel = pedals;
             hudData.Panels[HUDVehicleData.PanelType.DASHBOARD] = new HUDVehicleData.PanelData { Panel = dashboard };
-            Resources.Register(VehicleDatabase.UserVehicleHelper.HudDataFolder + Vehicles.Machine, hudData);
+            // Every machine of the database shows those panels in its replay
+            foreach (var machine in Resources.Load<GameObject>("VehicleDatabase").GetComponent<VehicleFactory.VehiclePiecesCollection>().MotorVehicles)
+                Resources.Register(VehicleDatabase.UserVehicleHelper.HudDataFolder + machine.name, hudData);
         }
 
         /// <summary>In the Replay mode, shows the replay's screen over the machine's.</summary>
