@@ -31,6 +31,7 @@ namespace Host
                 Resources.Register("LoginFsm", LoginFsm());
                 Cameras.Register(Prefab);
                 Vehicles.Register(Prefab);
+                MachineTools.Register();
                 Cameras.TransparentCab(Resources.Load<GameObject>("Vehicles/" + Vehicles.Machine + "/Physics"));
                 Hud.Register(Prefab);
                 RearCamera.Register();

@@ -1,0 +1,119 @@
+using System.Globalization;
+using System.Linq;
+using AGXUnity;
+using TellaDor.Vehicles;
+using UnityEngine;
+using VehicleDynamics;
+using VehicleDynamics.AGX;
+using VehicleDynamics.Input;
+using VehiclePhysics;
+
+namespace Host
+{
+    /// <summary>
+    /// The machines' aids that sit beside their drive and tool: the loaders' stability (the chassis' centre of mass
+    /// by the boom: SkidSteerLoaderStabilityComponent on the CAT 246, WheelloaderStabilityComponent by the roll on the
+    /// CAT 982 XE), the CAT 246's bucket that holds its particles while the boom is low (BucketParticleRetainerComponent
+    /// on its granular contact material) and the mining truck's throttle lock (ElectricDumperVPPLockThrottleComponent
+    /// on its diesel-electric controller, worked by DumperVPPLockThrottleInput), each with the log of what it sets.
+    /// </summary>
+    public static class MachineTools
+    {
+        public static void Register()
+        {
+            SkidSteer(Physics(Vehicles.SkidSteer).transform.Find("SkidSteer").gameObject);
+            WheelLoader(Physics(Vehicles.WheelLoader).transform.Find("WheelLoader").gameObject);
+            MiningTruck(Resources.Load<GameObject>("Vehicles/" + Vehicles.MiningTruck + "/Root"));
+        }
+
+        static GameObject Physics(string machine) => Resources.Load<GameObject>("Vehicles/" + machine + "/Physics");
+
+        static RigidBody Chassis(GameObject machine) => machine.transform.parent.Find("FakeVehicle/Chassis").GetComponent<RigidBody>();
+
+        // The CAT 246: its centre of mass rises from 0.5 m to 1.2 m as the boom rises (0 to 69 deg); its bucket holds
+        // the soil particles (adhesion 1 MN within 1 cm) while the boom is under 20 deg.
+        static void SkidSteer(GameObject machine)
+        {
+            var stability = machine.AddComponent<SkidSteerLoaderStabilityComponent>();
+            Vehicles.SetField(stability, "_body", Chassis(machine));
+            Vehicles.SetField(stability, "centerOfMassYCurve", AnimationCurve.Linear(0f, 0.5f, 69f, 1.2f));
+            var retainer = machine.AddComponent<BucketParticleRetainerComponent>();
+            Vehicles.SetField(retainer, "contactMatWithGranular", ScriptableObject.CreateInstance<ContactMaterial>());
+            Vehicles.SetField(retainer, "_bucketTiltThreshold", 20f);
+            machine.AddComponent<StabilityLog>();
+        }
+
+        // The CAT 982 XE: with the boom raised past its threshold its centre of mass rises with the roll (1.0 m level,
+        // 1.6 m at 20 deg)
+        static void WheelLoader(GameObject machine)
+        {
+            var stability = machine.AddComponent<WheelloaderStabilityComponent>();
+            Vehicles.SetField(stability, "_body", Chassis(machine));
+            Vehicles.SetField(stability, "centerOfMassYCurve", AnimationCurve.Linear(0f, 1f, 20f, 1.6f));
+            Vehicles.SetField(stability, "thresholdBoomValue", 10f);
+            machine.AddComponent<StabilityLog>();
+        }
+
+        // The 798's throttle lock: the cab's button (Machinery_LockedThrottle) on the diesel-electric controller's lock
+        static void MiningTruck(GameObject root)
+        {
+            root.AddComponent<ElectricDumperVPPLockThrottleComponent>();
+            var input = root.GetComponent<ConfigurableInput>();
+            var modules = (BaseInputModule[])typeof(ConfigurableInput).GetField("inputModules", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(input);
+            Vehicles.SetField(input, "inputModules", modules.Append(new DumperVPPLockThrottleInput { lockedThrottleId = RewiredActions.Machinery_LockedThrottle }).ToArray());
+            root.AddComponent<ThrottleLockLog>();
+        }
+
+        /// <summary>Logs what the loader's stability and bucket set when it changes (at most once a second): the boom, the chassis' centre of
+        /// mass, the roll and the bucket's adhesion to the soil particles.</summary>
+        public class StabilityLog : MonoBehaviour
+        {
+            string logged;
+            float last = -1f;
+
+            void Update()
+            {
+                var loader = GetComponent<IWheelLoaderAGX>();
+                var chassis = Chassis(gameObject);
+                var inclinometer = GetComponent<InclinometerAGX>();
+                var retainer = GetComponent<BucketParticleRetainerComponent>();
+                string state = string.Format(CultureInfo.InvariantCulture, "boom {0:F0} deg, roll {1:F0} deg, centre of mass {2:F2} m",
+                    Mathf.Round(loader.BoomValue) + 0f, Mathf.Round(inclinometer != null ? inclinometer.Rolling : 0f) + 0f, chassis.MassProperties.CenterOfMassOffset.UserValue.y);
+                if (retainer != null)
+                {
+                    var material = (ContactMaterial)typeof(BucketParticleRetainerComponent).GetField("contactMatWithGranular",
+                        System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(retainer);
+                    state += material.AdhesiveForce > 0f ? ", bucket holds its particles" : ", bucket lets its particles go";
+                }
+                if (state == logged || Time.time - last < 1f)
+                    return;
+                logged = state;
+                last = Time.time;
+                Debug.Log(string.Format(CultureInfo.InvariantCulture, "Stability of {0} at {1:F1} s: {2}", name, Time.time, state));
+            }
+        }
+
+        /// <summary>Logs the throttle lock whenever its button or the lock changes, with the speed and the pedal.</summary>
+        public class ThrottleLockLog : MonoBehaviour
+        {
+            string logged;
+
+            void Update()
+            {
+                var userVehicle = GetComponent<BaseUserVehicle>();
+                if (userVehicle == null || !userVehicle.IsReady)
+                    return;
+                var vehicle = userVehicle.Dynamics;
+                var throttleLock = vehicle.GetInteriorComponent<IDumperVPPLockThrottle>();
+                bool button = Rewired.ReInput.players.GetPlayer(0).GetButton(RewiredActions.Machinery_LockedThrottle);
+                string state = (throttleLock.IsThrottleLocked ? "locked" : "off") + (button ? ", button held" : "");
+                if (state == logged)
+                    return;
+                logged = state;
+                Debug.Log(string.Format(CultureInfo.InvariantCulture, "Throttle lock of {0} at {1:F1} s: {2}, speed {3:F1} km/h, throttle pedal {4:F2}",
+                    name, Time.time, state, vehicle.GetInteriorComponent<IVehicleRigidbody>().SpeedInKilometersPerHour(),
+                    userVehicle.VehicleBase.data.Get(Channel.Input, InputData.Throttle) / 10000f));
+            }
+        }
+    }
+}
