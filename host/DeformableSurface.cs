@@ -125,6 +125,12 @@ namespace Host
             box.center = new Vector3(0f, -0.5f, 0f);
             box.size = new Vector3(100f, 1f, 100f);
             ground.layer = GroundLayer;
+            // Its soil's surface, on the scenery's ground terrain layer (what the dozer's blade drags on)
+            var surface = new GameObject("GroundTerrain") { layer = LayerMask.NameToLayer("P_GroundTerrain") };
+            surface.transform.SetParent(ground.transform, false);
+            var top = surface.AddComponent<BoxCollider>();
+            top.center = new Vector3(0f, -0.005f, 0f);
+            top.size = new Vector3(100f, 0.01f, 100f);
             var zone = new GameObject("UnloadZone");
             zone.transform.position = new Vector3(0f, 1.25f, 8f);
             DumperBody(zone, 1);

@@ -23,6 +23,7 @@ namespace Host
         {
             SkidSteer(Physics(Vehicles.SkidSteer).transform.Find("SkidSteer").gameObject);
             WheelLoader(Physics(Vehicles.WheelLoader).transform.Find("WheelLoader").gameObject);
+            Dozer(Physics(Vehicles.Dozer).transform.Find("Dozer").gameObject);
             MiningTruck(Resources.Load<GameObject>("Vehicles/" + Vehicles.MiningTruck + "/Root"));
         }
 
@@ -52,6 +53,31 @@ namespace Host
             Vehicles.SetField(stability, "centerOfMassYCurve", AnimationCurve.Linear(0f, 1f, 20f, 1.6f));
             Vehicles.SetField(stability, "thresholdBoomValue", 10f);
             machine.AddComponent<StabilityLog>();
+        }
+
+        // The CAT D6 XE's blade: 3.3 m wide at the chassis' front, the shovel that the deformable terrain's service adds to
+        // its terrains (ShovelDescriptor) and whose soil BladeMassDetector weighs, its edge's trigger on the ground
+        static void Dozer(GameObject machine)
+        {
+            var fake = machine.transform.parent.Find("FakeVehicle");
+            var blade = fake.Find("BladeShovel");
+            blade.SetParent(fake.Find("Chassis"), false);
+            blade.localPosition = new Vector3(0f, 0f, 3.5f);
+            blade.localScale = new Vector3(3.3f, 1f, 1f);
+            var shovel = blade.GetComponent<AGXUnity.Model.DeformableTerrainShovel>();
+            var sand = new GameObject("SandAmount");
+            sand.transform.SetParent(blade, false);
+            blade.gameObject.AddComponent<ShovelDescriptor>().shovels = new[]
+            {
+                new ShovelParameters { deformableTerrainShovel = shovel, SandAmountGO = sand, sandMounds = new GameObject[0] }
+            };
+            Vehicles.SetField(machine.AddComponent<BladeMassDetector>(), "shovel", shovel);
+            // Its edge, which drags on the ground (BladeDraggingTrigger)
+            var edge = blade.gameObject.AddComponent<BoxCollider>();
+            edge.isTrigger = true;
+            edge.size = new Vector3(1f, 0.2f, 0.3f);
+            blade.gameObject.AddComponent<BladeDraggingTrigger>();
+            machine.AddComponent<BladeWork>();
         }
 
         // The 798's throttle lock: the cab's button (Machinery_LockedThrottle) on the diesel-electric controller's lock
@@ -90,6 +116,35 @@ namespace Host
                 logged = state;
                 last = Time.time;
                 Debug.Log(string.Format(CultureInfo.InvariantCulture, "Stability of {0} at {1:F1} s: {2}", name, Time.time, state));
+            }
+        }
+
+        /// <summary>
+        /// The dozer's blade (the host's blade has no body): its edge follows the lift cylinder, 10 cm into the ground
+        /// lowered; logs the soil that the blade carries (BladeMassDetector) when it changes, at most once a second, and
+        /// its edge's dragging on the ground as it begins and ends (BladeDraggingTrigger).
+        /// </summary>
+        public class BladeWork : MonoBehaviour
+        {
+            string logged;
+            float last = -1f;
+
+            void Start() => transform.parent.GetComponentInChildren<BladeDraggingTrigger>().onDragging += dragging =>
+                Debug.Log(string.Format(CultureInfo.InvariantCulture, "Blade of {0} at {1:F1} s: {2}", name, Time.time, dragging ? "dragging on the ground" : "off the ground"));
+
+            void Update()
+            {
+                var lift = transform.parent.GetComponentsInChildren<Constraint>(true).First(c => c.name == "BladeLiftCylinder");
+                var blade = GetComponent<BladeMassDetector>();
+                var shovel = transform.parent.GetComponentInChildren<AGXUnity.Model.DeformableTerrainShovel>().transform;
+                shovel.localPosition = new Vector3(0f, lift.GetCurrentAngle() - 0.1f, shovel.localPosition.z);
+                string state = string.Format(CultureInfo.InvariantCulture, "blade edge {0:F2} m, soil on the blade {1:F0} kg (average {2:F0} kg)",
+                    shovel.position.y, blade.GetTotalMass(), blade.GetAVGBladeLoad());
+                if (state == logged || Time.time - last < 1f)
+                    return;
+                logged = state;
+                last = Time.time;
+                Debug.Log(string.Format(CultureInfo.InvariantCulture, "Blade of {0} at {1:F1} s: {2}", name, Time.time, state));
             }
         }
 

@@ -1,5 +1,6 @@
 using AGXUnity;
 using AGXUnity.Utils;
+using System.Linq;
 using UnityEngine;
 using VehicleDynamics;
 using Xunit;
@@ -16,7 +17,7 @@ public class MachineToolsTests
         chassis.GetComponent<RigidBody>().Native.setRotation(Quaternion.Euler(0f, 0f, degrees).ToHandedQuat());
 
     [Fact]
-    public void TheLoadersCentreOfMassRisesWithTheBoomAndTheSkidSteersBucketLetsItsParticlesGoRaised()
+    public void TheLoadersCentreOfMassRisesWithTheBoomAndTheDozersBladeLoweredDragsAndPushesTheSoil()
     {
         using (var cockpit = new Cockpit(ExerciseWith(Host.Vehicles.SkidSteer)))
         {
@@ -43,6 +44,19 @@ public class MachineToolsTests
             cockpit.Drive(0.1f);
             Assert.Equal(1.45f, CentreOfMass(arm), 1);
             Roll(chassis, 0f);
+        }
+        // The dozer on a deformable terrain: its blade lowered drags on the ground and pushes soil as it drives, raised
+        // it lets it go
+        using (var cockpit = new Cockpit(Host.Boot.LoadExercise(System.IO.Path.Combine(Application.dataPath, "Exercise_CAT_D6XE_Terrain.xml"))))
+        {
+            var blade = ((Component)Machine().GetInteriorComponent<IDozerBlade>()).GetComponent<BladeMassDetector>();
+            var edge = blade.transform.parent.GetComponentInChildren<BladeDraggingTrigger>();
+            cockpit.Drive(3.5f, StartInDrive.Append("1.5 Vehicle_Throttle 1").ToArray());
+            Assert.True(edge.IsDragging());
+            Assert.True(blade.GetTotalMass() > 100f);
+            cockpit.Drive(1.5f, "0 Vehicle_Throttle 0", "0 Machinery_BladeLift 1");
+            Assert.False(edge.IsDragging());
+            Assert.Equal(0f, blade.GetTotalMass());
         }
     }
 
