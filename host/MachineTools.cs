@@ -129,14 +129,21 @@ namespace Host
             string logged;
             float last = -1f;
 
-            void Start() => transform.parent.GetComponentInChildren<BladeDraggingTrigger>().onDragging += dragging =>
-                Debug.Log(string.Format(CultureInfo.InvariantCulture, "Blade of {0} at {1:F1} s: {2}", name, Time.time, dragging ? "dragging on the ground" : "off the ground"));
+            Constraint lift;
+            Transform shovel;
+            BladeMassDetector blade;
+
+            void Start()
+            {
+                lift = transform.parent.GetComponentsInChildren<Constraint>(true).First(c => c.name == "BladeLiftCylinder");
+                shovel = transform.parent.GetComponentInChildren<AGXUnity.Model.DeformableTerrainShovel>().transform;
+                blade = GetComponent<BladeMassDetector>();
+                shovel.GetComponent<BladeDraggingTrigger>().onDragging += dragging => Debug.Log(string.Format(CultureInfo.InvariantCulture,
+                    "Blade of {0} at {1:F1} s: {2}", name, Time.time, dragging ? "dragging on the ground" : "off the ground"));
+            }
 
             void Update()
             {
-                var lift = transform.parent.GetComponentsInChildren<Constraint>(true).First(c => c.name == "BladeLiftCylinder");
-                var blade = GetComponent<BladeMassDetector>();
-                var shovel = transform.parent.GetComponentInChildren<AGXUnity.Model.DeformableTerrainShovel>().transform;
                 shovel.localPosition = new Vector3(0f, lift.GetCurrentAngle() - 0.1f, shovel.localPosition.z);
                 string state = string.Format(CultureInfo.InvariantCulture, "blade edge {0:F2} m, soil on the blade {1:F0} kg (average {2:F0} kg)",
                     shovel.position.y, blade.GetTotalMass(), blade.GetAVGBladeLoad());
