@@ -52,7 +52,7 @@ namespace Host
                     new TracksComponentInput(), new WheelLoaderComponentInput()));
             yield return Pieces(prefab, Grader, UserVehicleId.CAT_120_Motograder, GraderPhysics, GraderRig());
             yield return LowProfilePieces(prefab);
-            yield return WheeledExcavatorPieces(prefab);
+            yield return RoadWheelsExcavatorPieces(prefab);
         }
 
         // The machine's root: its input rig (the key, then the machine's own modules), the log of its state and its size

@@ -21,17 +21,17 @@ namespace Host
     /// </summary>
     public static partial class Vehicles
     {
-        public const string WheeledExcavator = "JCB_220X";
+        public const string RoadWheelsExcavator = "JCB_220X";
 
-        static MotorVehiclePieceCollection WheeledExcavatorPieces(System.Func<string, GameObject> prefab)
+        static MotorVehiclePieceCollection RoadWheelsExcavatorPieces(System.Func<string, GameObject> prefab)
         {
             // Its free practice scores the excavators' infraction (driving with the arm or boom deployed)
-            Resources.Register(UserVehicleHelper.InfractionsFolder + WheeledExcavator, Infractions.Filter(InfractionId.DrivingWithArmOrBoomDeployedAGX));
-            return Pieces(prefab, WheeledExcavator, UserVehicleId.JCB_220X, WheeledExcavatorPhysics,
+            Resources.Register(UserVehicleHelper.InfractionsFolder + RoadWheelsExcavator, Infractions.Filter(InfractionId.DrivingWithArmOrBoomDeployedAGX));
+            return Pieces(prefab, RoadWheelsExcavator, UserVehicleId.JCB_220X, RoadWheelsExcavatorPhysics,
                 Rig(new ExcavatorComponentInput(), new TracksComponentInput()));
         }
 
-        static GameObject WheeledExcavatorPhysics(GameObject go)
+        static GameObject RoadWheelsExcavatorPhysics(GameObject go)
         {
             var fake = Frame(go, out var chassis, 22000f);
             var machine = new GameObject("Excavator");
@@ -79,7 +79,7 @@ namespace Host
         }
 
         /// <summary>The road wheels' steer, for the machine's log.</summary>
-        static IEnumerable<string> WheeledExcavatorState(IVehicle vehicle)
+        static IEnumerable<string> RoadWheelsExcavatorState(IVehicle vehicle)
         {
             if (vehicle.GetInteriorComponent<ITracksAGX>() is ExcavatorDriveTrainWheels tracks)
                 yield return string.Format(System.Globalization.CultureInfo.InvariantCulture, "tracks L {0:F1} R {1:F1}", tracks.LeftTrackInput, tracks.RightTrackInput)

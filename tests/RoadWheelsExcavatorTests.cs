@@ -6,12 +6,12 @@ using static MachineTests;
 
 // Issue 11: the excavator on the code's road wheels (JCB 220X: ExcavatorDriveTrainWheels, ExcavatorWheelsSteering,
 // TracksExcavatorController), chosen by the exercise, driven on its tracks' levers and its arm worked.
-public class WheeledExcavatorTests
+public class RoadWheelsExcavatorTests
 {
     [Fact]
     public void TheTracksLeversDriveOnlyWithTheEngineOnTurnTheRoadWheelsAndLetGoBrake()
     {
-        using (var cockpit = new Cockpit(ExerciseWith(Host.Vehicles.WheeledExcavator)))
+        using (var cockpit = new Cockpit(ExerciseWith(Host.Vehicles.RoadWheelsExcavator)))
         {
             var body = Machine().GetInteriorComponent<IVehicleRigidbody>();
             cockpit.Drive(1f, "0 Machinery_LeftTrack 1", "0 Machinery_RightTrack 1");
