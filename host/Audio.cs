@@ -2,7 +2,6 @@ using System.Globalization;
 using System.Reflection;
 using TellaDor.Services.Audio.Managers;
 using System.Collections.Generic;
-using System.Linq;
 using UnityEngine;
 using VehicleDynamics;
 using VehicleDynamics.Input;
@@ -41,11 +40,7 @@ namespace Host
         public static void ManualShift(GameObject root)
         {
             root.AddComponent<VehicleInput>();
-            var rig = root.GetComponent<ConfigurableInput>();
-            var field = typeof(ConfigurableInput).GetField("inputModules", BindingFlags.Instance | BindingFlags.NonPublic);
-            var modules = (BaseInputModule[])field.GetValue(rig);
-            field.SetValue(rig, modules.Concat(new BaseInputModule[]
-            {
+            Vehicles.AddInputModules(root,
                 new ClutchInput(),
                 new GearInput
                 {
@@ -57,8 +52,7 @@ namespace Host
                     automaticStick = new List<BaseInputModule.InputToValue>(),
                     automaticShiftUnit = new List<BaseInputModule.InputToValue>(),
                     secuencialGearShiftAutomaticMode = new List<BaseInputModule.InputToValue>(),
-                },
-            }).ToArray());
+                });
             root.AddComponent<WrongGearAudioManager>();
             root.AddComponent<SoundLog>();
         }

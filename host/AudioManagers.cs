@@ -1,5 +1,3 @@
-using System.Linq;
-using System.Reflection;
 using TellaDor.Services.Audio.Managers;
 using UnityEngine;
 using VehicleDynamics.Breakdown;
@@ -46,10 +44,8 @@ namespace Host
             var truck = Root(Vehicles.Truck);
             truck.AddComponent<ErrorPanelAudioManager>();
             truck.GetComponent<BaseBreakdownController>().breakdowns.Add(new NoFuel());
-            var input = truck.GetComponent<ConfigurableInput>();
-            var modules = (BaseInputModule[])typeof(ConfigurableInput).GetField("inputModules", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(input);
-            Vehicles.SetField(input, "inputModules", modules.Append(new BreakdownInput { breakdowns = new System.Collections.Generic.List<BaseInputModule.InputToValue> {
-                new BaseInputModule.InputToValue { actionId = RewiredActions.Breakdown_No_Fuel, value = (int)Id.NoFuel } } }).ToArray());
+            Vehicles.AddInputModules(truck, new BreakdownInput { breakdowns = new System.Collections.Generic.List<BaseInputModule.InputToValue> {
+                new BaseInputModule.InputToValue { actionId = RewiredActions.Breakdown_No_Fuel, value = (int)Id.NoFuel } } });
         }
 
         // The machine's root piece, with the log of the sounds on the machine

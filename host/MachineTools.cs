@@ -84,9 +84,7 @@ namespace Host
         static void MiningTruck(GameObject root)
         {
             root.AddComponent<ElectricDumperVPPLockThrottleComponent>();
-            var input = root.GetComponent<ConfigurableInput>();
-            var modules = (BaseInputModule[])typeof(ConfigurableInput).GetField("inputModules", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(input);
-            Vehicles.SetField(input, "inputModules", modules.Append(new DumperVPPLockThrottleInput { lockedThrottleId = RewiredActions.Machinery_LockedThrottle }).ToArray());
+            Vehicles.AddInputModules(root, new DumperVPPLockThrottleInput { lockedThrottleId = RewiredActions.Machinery_LockedThrottle });
             root.AddComponent<ThrottleLockLog>();
         }
 

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using System.Linq;
 using System.Reflection;
 using TellaDor.HUD;
 using TellaDor.HUD.Services;
@@ -31,9 +30,7 @@ namespace Host
             var aux = physics.AddComponent<AuxCamerasDescriptor>();
             aux.AuxCameras = new List<AuxCameraInfo> { new AuxCameraInfo { AuxCamera = camera.AddComponent<Camera>() } };
             root.AddComponent<RearCameraComponent>();
-            var input = root.GetComponent<ConfigurableInput>();
-            var field = typeof(ConfigurableInput).GetField("inputModules", BindingFlags.Instance | BindingFlags.NonPublic);
-            field.SetValue(input, ((BaseInputModule[])field.GetValue(input)).Append(new RearCameraInput()).ToArray());
+            Vehicles.AddInputModules(root, new RearCameraInput());
 
             Hud.RegisterScreen(TruckScreen, screen =>
             {

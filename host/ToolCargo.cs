@@ -1,5 +1,3 @@
-using System.Linq;
-using System.Reflection;
 using TellaDor.Services;
 using TellaDor.Services.Audio.Managers;
 using TellaDor.Services.Infraction;
@@ -30,9 +28,7 @@ namespace Host
             excavator.AddComponent<DeformableTerrainsCargoManager>();
             Bucket(excavator, BucketAtRest).AddComponent<AGXCollisionWithTerrain>();
             var root = Resources.Load<GameObject>("Vehicles/" + Vehicles.Excavator + "/Root");
-            var input = root.GetComponent<ConfigurableInput>();
-            var modules = (BaseInputModule[])typeof(ConfigurableInput).GetField("inputModules", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(input);
-            Vehicles.SetField(input, "inputModules", modules.Append(new DumperLoadInput()).ToArray());
+            Vehicles.AddInputModules(root, new DumperLoadInput());
             root.AddComponent<ContactSandAudioManager>();
             // The wheel loader's bucket (Vehicles.Bucket): its cargo container beside its load, its body's contact with the ground
             var loader = Resources.Load<GameObject>("Vehicles/" + Vehicles.WheelLoader + "/Physics").transform;
