@@ -10,10 +10,6 @@ using UnityEngine.SceneManagement;
 
 namespace Host
 {
-    /// <summary>
-    /// The engine assets that the start needs and the repo does not hold, built in code: the simulator FSM prefab and
-    /// the exercise's scenery.
-    /// </summary>
     public static class Assets
     {
         public const string ExerciseStarted = "EXERCISE STARTED";

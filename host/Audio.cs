@@ -9,11 +9,6 @@ using Zenject;
 
 namespace Host
 {
-    /// <summary>
-    /// The audio managers of the simulator's scene, as the boot scene holds them: the engine's sound (its volume
-    /// following the rpm as the curve gives it), the gear engaging, and the wrong shift's warning;
-    /// and a log of the sounds that play on the trainee's machine.
-    /// </summary>
     public static class Audio
     {
         public static void Managers(GameObject go)
@@ -31,12 +26,6 @@ namespace Host
             go.AddComponent<SoundLog>();
         }
 
-        /// <summary>
-        /// A motor vehicle's manual shift, as its input rig (MotorVehicleInput) has it: the clutch pedal (ClutchInput, on
-        /// the vehicle's input) and the gear input's auto/manual button (Gearbox_AutoManual), which puts the gearbox in
-        /// manual; the lever's shift up and down then change the gear. The wrong shift's sound (WrongGearAudioManager)
-        /// grinds the gears on a shift without the clutch, and plays the gear going in when the clutch comes up.
-        /// </summary>
         public static void ManualShift(GameObject root)
         {
             root.AddComponent<VehicleInput>();
@@ -57,7 +46,6 @@ namespace Host
             root.AddComponent<SoundLog>();
         }
 
-        /// <summary>Logs each sound that starts on the trainee's machine and, once a simulated second, the sounds playing on the trainee's machine with their volume and pitch.</summary>
         public class SoundLog : MonoBehaviour
         {
             [Inject] IVehicleService vehicleService;

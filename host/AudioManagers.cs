@@ -5,13 +5,6 @@ using VehicleDynamics.Input;
 
 namespace Host
 {
-    /// <summary>
-    /// The audio managers of the machines' exercise scenes, as their prefabs hold them, each on the machine whose parts
-    /// it reads: the dumper's dump body, service brakes, warnings (its low oil pressure and battery breakdowns), horn,
-    /// wind and wipers; the excavator's shovel and tracks; the wheel loaders' arms (the XE loader's, the skid-steer's
-    /// and the backhoe's front loader) and the backhoe's steering; the mining truck's box; the dozer's tracks; the truck's error panel (its fuel
-    /// running out). The managers that play on their own audio sources hold a blank clip of the sound's name.
-    /// </summary>
     public static class AudioManagers
     {
         const string Managers = "TellaDor.Services.Audio.Managers.";
@@ -57,10 +50,6 @@ namespace Host
             return root;
         }
 
-        /// <summary>
-        /// Adds the dumper's brakes' sound (DumperBrakesAudioManager, with its audio source) once the exercise is loaded:
-        /// it reads the machine every frame from its first one on, so the scene brings it in with the machine ready.
-        /// </summary>
         public class Loaded : MonoBehaviour
         {
             void Update()

@@ -12,19 +12,16 @@ using Zenject;
 
 namespace Host
 {
-    /// <summary>What the boot scene holds in the Unity project: the DI contexts with their installers and FsmConfigurator.</summary>
     public static class Boot
     {
         public const string SceneName = "Boot";
         public static SceneContext Context { get; private set; }
         static ProjectContext project;
 
-        /// <summary>The project context's container: the project context lives for the whole run, as Unity's does.</summary>
         public static DiContainer Project => (project ?? (project = StartProject())).Container;
 
         public static void Start() => Start(LoadExercise());
 
-        /// <summary>Starts the boot scene with these exercise parameters, as the login and menus would choose them.</summary>
         public static void Start(Dictionary<string, string> exercise)
         {
             // No action is held when the exercise starts: the trainee's input device starts at rest
@@ -38,10 +35,6 @@ namespace Host
             SceneManager.LoadScene(SceneName);
         }
 
-        /// <summary>
-        /// As the player quits: Zenject disposes the scene's context before the scene's objects go, and with it the scene
-        /// orchestrator ends the scene services.
-        /// </summary>
         public static void Quit() => Object.DestroyImmediate(Context.gameObject);
 
         static ProjectContext StartProject()
@@ -91,7 +84,6 @@ namespace Host
             Screens.Configure(new GameObject("FsmConfigurator").AddComponent<FsmConfigurator>());
         }
 
-        /// <summary>The exercise parameters of data/Exercise.xml (or of the given exercise file), by their XML names.</summary>
         public static Dictionary<string, string> LoadExercise(string file = null)
         {
             ExerciseConfig config;
@@ -105,7 +97,6 @@ namespace Host
                 .ToDictionary(p => p.Key, p => p.Value);
         }
 
-        /// <summary>Whether the file is an exercise (an ExerciseConfig) rather than a configuration.</summary>
         public static bool IsExercise(string file)
         {
             using (var reader = System.Xml.XmlReader.Create(file))

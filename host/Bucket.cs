@@ -4,12 +4,6 @@ using UnityEngine;
 
 namespace Host
 {
-    /// <summary>
-    /// The wheel loader's bucket and its areas (BucketAreasManager): the bucket's body on its hinge, which the bucket
-    /// cylinder tips as it extends; its load (BucketManager, filled by the instructor's weight buttons); its floor
-    /// (BucketBase), its area (BuckektArea), the emptying generator at its lip and the exit trigger there that takes
-    /// the particles that pour out off the load.
-    /// </summary>
     public static partial class Vehicles
     {
         static Constraint Bucket(GameObject fake, RigidBody chassis, Constraint cylinder, GameObject machine)

@@ -11,12 +11,6 @@ using UnityEngine;
 
 namespace Host
 {
-    /// <summary>
-    /// The camera assets that the repo does not hold, built in code: the logic camera template with its camera FSM
-    /// (one state a camera behaviour, run by the camera actions), the templates of its layers' cameras, the driving
-    /// camera's setting and the camera behaviours (the vehicle camera settings), and the pivots of the machines' camera
-    /// pivot piece: the driver's seat and a view from behind.
-    /// </summary>
     public static class Cameras
     {
         static GameObject logicCamera, loaderCamera, environmentCamera, globalCamera, passengerCamera;
@@ -33,8 +27,6 @@ namespace Host
             settings = Settings();
         }
 
-        /// <summary>The camera services' installer of the boot scene's context, with the assets as the editor sets them:
-        /// a wheel loader's product has its own logic camera, whose driver's view follows the raised bucket.</summary>
         public static CameraServicesInstaller Installer(GameObject context, string machine)
         {
             var installer = context.AddComponent<CameraServicesInstaller>();
@@ -46,7 +38,6 @@ namespace Host
             return installer;
         }
 
-        /// <summary>The training manager's scene's own logic cameras, with the same template.</summary>
         public static TrainingManagerCameraInstaller TrainingManagerInstaller(GameObject context)
         {
             var installer = context.AddComponent<TrainingManagerCameraInstaller>();
@@ -54,8 +45,6 @@ namespace Host
             return installer;
         }
 
-        /// <summary>The pivots of a machine's camera pivot piece: the driver's seat, in the cab, and a view from behind and
-        /// above; on an AGX machine they ride on its chassis' body, which its physics moves.</summary>
         public static void AddPivots(GameObject cameraPivot)
         {
             var chassis = cameraPivot.transform.Find("FakeVehicle/Chassis");
@@ -64,8 +53,6 @@ namespace Host
             Pivot(cameraPivot, "Behind", PIVOT_TYPE.EXTERNAL, new Vector3(0f, 9f, -18f), new Vector3(15f, 0f, 0f));
         }
 
-        /// <summary>The scenery's camera setting: the near and far planes (those of the setting), no layer culled nearer than
-        /// the far plane, in good or low visibility, and one culling distance for all the screens.</summary>
         public static CameraScenerySetting ScenerySetting()
         {
             var setting = ScriptableObject.CreateInstance<CameraScenerySetting>();
@@ -79,8 +66,6 @@ namespace Host
             return setting;
         }
 
-        /// <summary>A wheel loader's driver's seat is the pivot that its driver's view turns (the camera pivot's first
-        /// pivot), up towards where the raised bucket is, ahead of the cab, while the boom is raised (20 degrees a second).</summary>
         public static void FollowBucket(GameObject physics)
         {
             var chassis = physics.transform.Find("FakeVehicle/Chassis");
@@ -91,8 +76,6 @@ namespace Host
             bucket.AddComponent<VehicleDynamics.Descriptors.Algoryx.CameraFollowerDescriptor>().CameraTarget = bucket.transform;
         }
 
-        /// <summary>The screen's label of the external view's name (CameraPivotListener, for the driving camera), on its
-        /// panel, which shows only at an external pivot.</summary>
         public static void PivotLabel(GameObject screen)
         {
             var panel = new GameObject("CameraName");
@@ -105,8 +88,6 @@ namespace Host
             listener.camNumberPanel = panel;
         }
 
-        /// <summary>The machine's cab pillars, which fade while the view is the driver's (TransparentPiecesDescriptor: its
-        /// meshes and the project's materials that fade), and the log of their fading.</summary>
         public static void TransparentCab(GameObject physics)
         {
             var pillars = new Material(new Shader { name = "Standard" }) { name = "CabPillars" };
@@ -122,7 +103,6 @@ namespace Host
             cab.AddComponent<FadeLog>();
         }
 
-        /// <summary>Logs the cab's pieces going transparent or opaque.</summary>
         public class FadeLog : MonoBehaviour
         {
             int queue = -1;
@@ -231,8 +211,6 @@ namespace Host
             return settings;
         }
 
-        /// <summary>The machine's rear camera, shown in reverse (RearGearCameraController): the second environment camera
-        /// of the logic camera.</summary>
         public static void RearGearCamera(GameObject components)
         {
             var rear = components.AddComponent<RearGearCameraController>();
@@ -247,7 +225,6 @@ namespace Host
             return behaviour;
         }
 
-        /// <summary>Logs an environment camera of the logic camera that is turned on or off, with where it looks.</summary>
         public class CamerasLog : MonoBehaviour
         {
             readonly Dictionary<Camera, bool> shown = new Dictionary<Camera, bool>();
@@ -265,8 +242,6 @@ namespace Host
             }
         }
 
-        /// <summary>Logs where the view is whenever it moves to another place (a pivot or the world), and once a second
-        /// while it moves or turns (its pitch when it looks up or down).</summary>
         public class ViewLog : MonoBehaviour
         {
             Transform parent;

@@ -9,12 +9,6 @@ using Zenject;
 
 namespace Host
 {
-    /// <summary>
-    /// The dumper's work cycles: its cycle counter (DumperCycleComponent) beside its other components, the collider of
-    /// its chassis by which the scenery's zones find the trainee's machine ("Player"), and a load zone of the scenery
-    /// ahead of where the machine starts. The session's flow reaches its Simulation step when the exercise runs
-    /// (WorkflowStatusAction), and CycleLog logs the cycle that the data bus carries, read back through the telemetry.
-    /// </summary>
     public static class Cycles
     {
         public static void Register()
@@ -28,7 +22,6 @@ namespace Host
             chassis.AddComponent<BoxCollider>().size = new Vector3(5f, 4f, 9f);
         }
 
-        /// <summary>The scenery's load zone, 20 m long, whose near end lies 8 m ahead of the machine's start, and its spawn points.</summary>
         public static void Install()
         {
             var zone = new GameObject("LoadZone");
@@ -47,7 +40,6 @@ namespace Host
         }
     }
 
-    /// <summary>An action of the simulator FSM's graph: the session's flow moves to its step.</summary>
     public class WorkflowStatusAction : FsmStateAction
     {
         [Inject] private WorkflowService _workflowService;
@@ -60,7 +52,6 @@ namespace Host
         }
     }
 
-    /// <summary>Logs the trainee's work cycle when its number, its subcycle (1 loaded, 2 unloaded) or its load changes.</summary>
     public class CycleLog : MonoBehaviour
     {
         string last;

@@ -12,14 +12,6 @@ using VehicleDynamics.AGX;
 
 namespace Host
 {
-    /// <summary>
-    /// The developers' tools on the running exercise, as the machines' prefabs and the boot scene hold them: the
-    /// profiling window (ProfilingStatistics with its FPS counter, toggled by the Debug_ProfilingWindow action) and,
-    /// once the trainee's machine is spawned, its debug info (DebugInfoManager on the piece with its drive train, whose
-    /// prefab holds the machine's gear and brake info and the mock debug panels, shown by Ctrl+Shift+I). When the info
-    /// shows, the developer opens the mock panels (MockDebugPanelController.DoStart); while the info shows or the
-    /// counter runs, the log reads the info's texts and the FPS counter once a second.
-    /// </summary>
     public class DebugTools : MonoBehaviour
     {
         // The info that each machine's piece carries, found by the component that the info reads
@@ -40,7 +32,6 @@ namespace Host
         MockDebugPanelController panels;
         int second;
 
-        /// <summary>Adds the profiling window to the first boot scene, where the scene's context injects it.</summary>
         public static void Install()
         {
             if (!fpsCounter)
@@ -77,7 +68,6 @@ namespace Host
                 texts.Any() ? "; " + string.Join(" | ", texts) : ""));
         }
 
-        /// <summary>The machine's debug info: DebugInfoManager on its piece, with the prefab that it instantiates there.</summary>
         public static DebugInfoManager AddDebugInfo(GameObject piece)
         {
             // DebugInfo / Canvas / the infos (their piece is three parents up), and the mock panels' canvas beside it (the

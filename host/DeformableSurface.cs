@@ -14,16 +14,6 @@ using Zenject;
 
 namespace Host
 {
-    /// <summary>
-    /// The deformable terrain of a product that has one (Product_Has_DeformableSurface), as its assets would hold it,
-    /// built in code: the AGX deformable terrain service's prefab (DeformableTerrainAGXService with the scenery's cargo
-    /// manager, SceneryCargoManager), the detectors of the unloads, the excavator's shovel (ShovelDescriptor: its
-    /// bucket's DeformableTerrainShovel) and where it looks for the trucks it loads (LoadableDumperDescriptor), the
-    /// truck that the traffic parks to be loaded; in the scene the AGX deformable terrain on its ground, a dumper's body
-    /// to unload in, the excavator's bucket at work and the logs of the cargo and of the shovel's cycle. An exercise file
-    /// may hold the product's parameters (&lt;parameter key="Product_..." value="..."/&gt;, as Configuration.xml): its
-    /// exercise runs with them.
-    /// </summary>
     public static class DeformableSurface
     {
         public const string Flag = "Product_Has_DeformableSurface";
@@ -31,8 +21,6 @@ namespace Host
         static Dictionary<string, string> defaults;
         static GameObject servicePrefab, truck;
 
-        /// <summary>The exercise's product parameters (taken out of its parameters) go to the configuration; those that
-        /// it does not give are the configuration file's.</summary>
         public static void Configure(Dictionary<string, string> exercise)
         {
             var configuration = Boot.Project.Resolve<IConfiguration>();
@@ -49,15 +37,12 @@ namespace Host
                 configuration.LoadConfigurationParams(changed);
         }
 
-        /// <summary>The infractions that the exercise scores on a deformable surface: the machine's file's own for the
-        /// terrain (ExerciseInfractions_&lt;machine&gt;_Terrain.xml) where there is one.</summary>
         public static string ExerciseInfractions(string path)
         {
             string terrain = System.IO.Path.ChangeExtension(path, null) + "_Terrain.xml";
             return On && System.IO.File.Exists(terrain) ? terrain : path;
         }
 
-        /// <summary>Whether the product of this run has a deformable surface.</summary>
         public static bool On => SMKMonoInstaller.Configuration.TryGetValue(Flag, out bool on) && on;
 
         public static void Register(System.Func<string, GameObject> prefab)
@@ -105,8 +90,6 @@ namespace Host
             Resources.Register(truck.name, truck);
         }
 
-        /// <summary>The scene's part: the scenery installer's prefab of the service and, with a deformable surface, the
-        /// scenery's deformable terrain.</summary>
         public static void Install(GameObject go)
         {
             go.GetComponent<SceneryInstaller>().deformableTerrainServicePrefab = servicePrefab;
@@ -143,7 +126,6 @@ namespace Host
             new GameObject("ShovelCycleLog").AddComponent<ShovelCycleLog>();
         }
 
-        /// <summary>The layers of the trucks that the machines load and of the ground where they park (the product's).</summary>
         public const int TruckLayer = 19, GroundLayer = 21;
 
         static void Toggle<T>(GameObject piece) where T : Component
@@ -155,9 +137,6 @@ namespace Host
                 Object.DestroyImmediate(component);
         }
 
-        /// <summary>A zone where the machines unload: a dumper's body (4 m by 6 m, 2.5 m high), its container
-        /// (UnloadZoneContainer, 40.5 t) following the load of its floor (BucketManager: 9 cells of 180 particles of
-        /// 25 kg), a static AGX prop of the scenery, which the soil particles that fall in it fill.</summary>
         static void DumperBody(GameObject zone, int id)
         {
             var load = zone.AddComponent<BucketManager>();
@@ -176,11 +155,6 @@ namespace Host
             zone.AddComponent<SoilContacts>();
         }
 
-        /// <summary>
-        /// Stands in for the AGX contacts of the soil particles with a dumper body's floor (BuckektArea's, which the
-        /// AGX stand-in has not): a particle that falls in the body settles on the cell of the floor under it, or, that
-        /// one full, slides to the emptiest.
-        /// </summary>
         public class SoilContacts : MonoBehaviour
         {
             void OnTriggerEnter(Collider other)
@@ -204,13 +178,6 @@ namespace Host
             }
         }
 
-        /// <summary>
-        /// The excavator's bucket on a deformable terrain (the host's arm has no bodies): it swings with the upper
-        /// structure, rises as the boom's cylinder extends (up to 6 m over its 1.8 m) and tips as its cylinder extends
-        /// (0 to 100 degrees over its 1.4 m); tipped past 45 degrees its floor (BucketBase) pours its load out over the
-        /// lip as soil particles (EmptyingParticleGenerator), which its exit trigger (BuckektAreaExit) takes off its
-        /// load, as the wheel loader's bucket does.
-        /// </summary>
         public class BucketWork : MonoBehaviour
         {
             Transform bucket;
@@ -263,9 +230,6 @@ namespace Host
             }
         }
 
-        /// <summary>Logs the trainee's shovel's work cycle (the truck that it loads, the unloads in it, the bucket's
-        /// subcycles, the cargo moved) that the data bus carries, read back through the telemetry, when its truck, unloads
-        /// or subcycles change.</summary>
         public class ShovelCycleLog : MonoBehaviour
         {
             string last;
@@ -289,9 +253,6 @@ namespace Host
             }
         }
 
-        /// <summary>Logs the truck that the traffic parks to be loaded, and the unloads that the scenery's cargo manager
-        /// tells: the cargo that fell in a zone once it stops falling (half a second without more), how full the zone
-        /// is, and all that was unloaded.</summary>
         public class CargoLog : MonoBehaviour
         {
             ISceneryCargoManager manager;

@@ -8,12 +8,6 @@ using VehicleDynamics.Descriptors;
 
 namespace Host
 {
-    /// <summary>
-    /// The dust that a VPP machine raises off the scenery's dirt, as its prefabs would hold it: the dust's pivot (its
-    /// DustParticleDescriptor) behind the rear axle of its 3D model, and on its root the two dust components with their
-    /// network-spawned templates: one particle system behind (DustParticleComponent, which turns its emission) and one
-    /// at each rear wheel (MultiDustParticleComponent, which plays and stops them).
-    /// </summary>
     public static partial class Vehicles
     {
         static void Dust(System.Func<string, GameObject> prefab, string vehicle, float halfTrack, float rearZ)
@@ -45,10 +39,6 @@ namespace Host
             root.AddComponent<DustLog>();
         }
 
-        /// <summary>
-        /// Logs the machine's dust whenever it changes: the emission that DustParticleComponent turns on its system and
-        /// how many of MultiDustParticleComponent's systems play, with the machine's speed.
-        /// </summary>
         public class DustLog : MonoBehaviour
         {
             string logged = "";

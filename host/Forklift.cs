@@ -7,12 +7,6 @@ using VehicleDynamics.Input;
 
 namespace Host
 {
-    /// <summary>
-    /// The Toyota 8FG forklift, built in code like the other machines: its front wheels driven by its simple AGX power
-    /// train (PowerTrainAGX) at their own joints' motors and braked at their axles (BrakeSystemAGX), its rear wheels
-    /// steered on their hinges (SteerAxleAGX), its inching pedal as the power train's clutch; its forks on the mast's
-    /// joints (ForkliftController); and its input rig.
-    /// </summary>
     public static partial class Vehicles
     {
         // The cockpit of the forklift: key, throttle, brake and parking brake, steering wheel, hare and turtle, fork levers

@@ -9,14 +9,6 @@ using VehicleDynamics.Input;
 
 namespace Host
 {
-    /// <summary>
-    /// The CAT 120 motor grader, built in code like the other AGX machines: its tandem rear wheels on the power line
-    /// through the XE gearbox's clutch and gear (GraderDriveTrain), its front wheels, which steer and lean on their
-    /// hinges, the articulation between its frames, and its blade (GraderController): the drawbar hangs on its hinge
-    /// from the front, lowered by the left and right lift cylinders, shifted by its cylinder; the circle turns under it;
-    /// the moldboard tips on its hinge by its cylinder and shifts sideways. Its input rig is the cab's: key, throttle,
-    /// brake and parking brake, clutch, gear lever, steering wheel and the blade's levers (GraderComponentInput).
-    /// </summary>
     public static partial class Vehicles
     {
         public const string Grader = "CAT_120_Motograder";
@@ -93,8 +85,6 @@ namespace Host
             return go;
         }
 
-        /// <summary>The grader's detectors in the infractions prefab (the moldboard turned to the end of the circle's
-        /// range against the cab's ladder or a front wheel), and its filter, which enables them.</summary>
         internal static void GraderDetectors(GameObject infractions)
         {
             Infractions.Detector<BucketCollisionWithLadderInfraction>(infractions, InfractionId.BucketCollisionWithLadder, Category.Security);
@@ -103,8 +93,6 @@ namespace Host
                 Infractions.Filter(InfractionId.BucketCollisionWithLadder, InfractionId.BucketCollisionWithWheel));
         }
 
-        /// <summary>The grader's blade for the machine's log: lift cylinders, whether the blade is on the ground,
-        /// the moldboard's tip, side shift, circle and drawbar, the articulation and the front wheels' lean.</summary>
         static IEnumerable<string> GraderState(IVehicle vehicle)
         {
             var grader = vehicle.GetInteriorComponent<GraderController>();

@@ -12,12 +12,6 @@ using Zenject;
 
 namespace Host
 {
-    /// <summary>
-    /// The HUD's prefabs that the repo does not hold, built in code: the GUI service with its screens, popups and
-    /// monitor; the screens of the machines, the CAT 775G dumper's instrument panels and the forklift's indicators (each
-    /// panel a descriptor with the uGUI widgets that it references, and the panel's component beside it); the popups. A log on the screen
-    /// reads its widgets back once a simulated second.
-    /// </summary>
     public static class Hud
     {
         public const string DumperScreen = "HUD/CAT_775G/Panels";
@@ -46,13 +40,11 @@ namespace Host
             Resources.Register(HUDInstaller.GUIServicePrefab, service);
         }
 
-        /// <summary>Adds the HUD's installer to the scene context.</summary>
         public static void Install(GameObject go, SceneContext context)
         {
             context.Installers.Add(go.AddComponent<HUDInstaller>());
         }
 
-        /// <summary>Registers a screen prefab under that path: a HUD screen whose panels the action adds, with the log of its widgets.</summary>
         public static void RegisterScreen(string path, Action<GameObject> panels)
         {
             var go = newPrefab(path);
@@ -94,7 +86,6 @@ namespace Host
             return go;
         }
 
-        /// <summary>A panel of the screen: the descriptor with a uGUI widget for each of its references but the lacking ones, and its component.</summary>
         public static void Panel<TDescriptor, TComponent>(GameObject screen, string name, params string[] lacking)
             where TDescriptor : AbstractHComponentDescriptor where TComponent : AbstractHComponent =>
             Panel<TDescriptor>(screen, name, typeof(TComponent), lacking);
@@ -147,7 +138,6 @@ namespace Host
             return widget;
         }
 
-        /// <summary>Logs the screen's widgets once a simulated second, as the trainee would read them: the texts shown, sliders, needles' angles and the indicators that are lit.</summary>
         public class Log : MonoBehaviour
         {
             int second;

@@ -14,12 +14,6 @@ using Zenject;
 
 namespace Host
 {
-    /// <summary>
-    /// The infractions' assets that the repo does not hold, built in code: the infractions prefab with the detectors
-    /// of the host's machines (its children, each with its id and category), the machines' sensors and driver's controls
-    /// that the detectors read, the infraction filter of each machine (free practice), and the exercise's scored
-    /// infractions with their points (data/ExerciseInfractions.xml), as the menus would give them.
-    /// </summary>
     public static class Infractions
     {
         public const string Prefab = "Infractions";
@@ -85,13 +79,10 @@ namespace Host
             Vehicles.SetField(detector, "category", category);
         }
 
-        /// <summary>The speed (km/h) that the dumper's database entry sets for it (the haul road's limit).</summary>
         public const int MachineSpeedLimit = 12;
 
-        /// <summary>The speed (km/h) that the CAT D6 XE's database entry sets for it (the work site's limit for the dozer).</summary>
         public const int DozerSpeedLimit = 5;
 
-        /// <summary>Sets the speed limit of the machine's entry of the vehicle database, as its settings would hold it.</summary>
         static void SpeedLimit(string machine, int kmPerHour)
         {
             var service = Resources.Load<GameObject>("VehicleDatabase").GetComponent<VehicleDatabaseService>();
@@ -106,7 +97,6 @@ namespace Host
             return filter;
         }
 
-        /// <summary>The scene's part: the infraction installer with the prefab, and the log of what the service scores.</summary>
         public static void Install(GameObject go, SceneContext context)
         {
             var installer = go.AddComponent<InfractionInstaller>();
@@ -115,9 +105,6 @@ namespace Host
             new GameObject("InfractionLog").AddComponent<Log>();
         }
 
-        /// <summary>The infractions that the exercise scores and its points, from the data file (none without it): the
-        /// dumper's, and another machine's from its own file (ExerciseInfractions_&lt;machine&gt;.xml: the excavator's), so
-        /// the exercise of a machine without one is free practice (its machine's filter).</summary>
         public static void Start(IContextService context, Dictionary<string, string> parameters)
         {
             parameters.TryGetValue("VEHICLE_TYPE", out string machine);
@@ -134,7 +121,6 @@ namespace Host
             context.ExercisePoints = new ExercisePoints { SecurityPoints = exercise.SecurityPoints, EfficiencyPoints = exercise.EfficiencyPoints };
         }
 
-        /// <summary>The form of data/ExerciseInfractions.xml.</summary>
         public class ExerciseInfractions
         {
             [XmlElement("SECURITY_POINTS")] public string SecurityPoints { get; set; }
@@ -142,7 +128,6 @@ namespace Host
             [XmlElement("INFRACTION")] public InfractionData[] Infractions { get; set; }
         }
 
-        /// <summary>Logs each infraction that the service scores, and the points that remain.</summary>
         public class Log : MonoBehaviour
         {
             IInfractionService service;

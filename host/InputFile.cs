@@ -7,10 +7,6 @@ using UnityEngine;
 
 namespace Host
 {
-    /// <summary>
-    /// Timed action values that drive a run from its start, as a trainee at the cockpit would: one line a value,
-    /// "time action value" (seconds, a RewiredActions name, the value; or a KeyCode name, 1 holds the key and 0 lets it go); blank lines and lines starting with # are skipped.
-    /// </summary>
     public class InputFile
     {
         readonly Queue<(float time, string action, float value)> lines;
@@ -27,7 +23,6 @@ namespace Host
 
         public static InputFile Read(string path) => new InputFile(File.ReadAllLines(path));
 
-        /// <summary>Hands the values that are due to the trainee's player; they take effect at its next input update.</summary>
         public void Apply()
         {
             while (lines.Count > 0 && lines.Peek().time <= Time.time)

@@ -9,12 +9,6 @@ using VehicleFactory;
 
 namespace Host
 {
-    /// <summary>
-    /// The CAT R2900 XE low-profile (underground) loader. The code's low-profile loader (LowProfileInputManager) is the XE
-    /// loader's parts, WheelLoaderDriveTrain and WheelLoaderXEController, with the R2900's gearbox (LPR2900GearBox, a
-    /// LowProfileGearBox): so it is built on the wheel loader's frame, drive, articulation and arm at its own sizes, with
-    /// its gearbox, whose lever (P, R, N, D) the gear buttons move as they move the XE gearbox's.
-    /// </summary>
     public static partial class Vehicles
     {
         public const string LowProfile = "CAT_R2900XE";
@@ -60,7 +54,6 @@ namespace Host
             return go;
         }
 
-        /// <summary>The low-profile loader's lever, for the state log.</summary>
         static string LowProfileLever(IVehicle vehicle) =>
             vehicle.GetInteriorComponent<IGearboxExtended>() is LowProfileGearBox gearbox ? ", lever " + gearbox.GetAutomaticMode() : "";
     }

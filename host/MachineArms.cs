@@ -3,14 +3,8 @@ using UnityEngine;
 
 namespace Host
 {
-    /// <summary>
-    /// The arms of the loaders and the excavator: a part of the arm (a boom, a stick) on its hinge, which its cylinder
-    /// turns as it extends, as the bucket's hinge turns by the bucket cylinder (host/Bucket.cs).
-    /// </summary>
     public static partial class Vehicles
     {
-        /// <summary>The hinge of the arm's part, which turns from 0 to the angle (rad) as the cylinder extends through
-        /// its travel: raising the part turns its hinge back (the controllers read the hinge's angle negated).</summary>
         static Constraint ArmHinge(GameObject fake, RigidBody chassis, Constraint cylinder, string name, float angle)
         {
             var part = Body(fake, name.Replace("Hinge", ""));

@@ -10,13 +10,6 @@ using VehiclePhysics;
 
 namespace Host
 {
-    /// <summary>
-    /// The machines' aids that sit beside their drive and tool: the loaders' stability (the chassis' centre of mass
-    /// by the boom: SkidSteerLoaderStabilityComponent on the CAT 246, WheelloaderStabilityComponent by the roll on the
-    /// CAT 982 XE), the CAT 246's bucket that holds its particles while the boom is low (BucketParticleRetainerComponent
-    /// on its granular contact material) and the mining truck's throttle lock (ElectricDumperVPPLockThrottleComponent
-    /// on its diesel-electric controller, worked by DumperVPPLockThrottleInput), each with the log of what it sets.
-    /// </summary>
     public static class MachineTools
     {
         public static void Register()
@@ -88,8 +81,6 @@ namespace Host
             root.AddComponent<ThrottleLockLog>();
         }
 
-        /// <summary>Logs what the loader's stability and bucket set when it changes (at most once a second): the boom, the chassis' centre of
-        /// mass, the roll and the bucket's adhesion to the soil particles.</summary>
         public class StabilityLog : MonoBehaviour
         {
             string logged;
@@ -117,11 +108,6 @@ namespace Host
             }
         }
 
-        /// <summary>
-        /// The dozer's blade (the host's blade has no body): its edge follows the lift cylinder, 10 cm into the ground
-        /// lowered; logs the soil that the blade carries (BladeMassDetector) when it changes, at most once a second, and
-        /// its edge's dragging on the ground as it begins and ends (BladeDraggingTrigger).
-        /// </summary>
         public class BladeWork : MonoBehaviour
         {
             string logged;
@@ -153,7 +139,6 @@ namespace Host
             }
         }
 
-        /// <summary>Logs the throttle lock whenever its button or the lock changes, with the speed and the pedal.</summary>
         public class ThrottleLockLog : MonoBehaviour
         {
             string logged;

@@ -11,11 +11,6 @@ using VehicleFactory;
 
 namespace Host
 {
-    /// <summary>
-    /// The machines of the vehicle database besides the dumper, each built in code like the dumper with the least that
-    /// its components read: its physics (AGX bodies, the joints of its drive and of its work tool), its components and
-    /// its input rig.
-    /// </summary>
     public static partial class Vehicles
     {
         public const string Excavator = "CAT_374";
@@ -23,7 +18,6 @@ namespace Host
         public const string Dozer = "CAT_D6XE";
         public const string SkidSteer = "CAT_246";
 
-        /// <summary>The machines that the exercise's VEHICLE_TYPE may name, besides the dumper and the forklift, each with its lights.</summary>
         static IEnumerable<MotorVehiclePieceCollection> Machines(System.Func<string, GameObject> prefab)
         {
             foreach (var machine in MachinePieces(prefab))

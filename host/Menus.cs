@@ -25,7 +25,6 @@ namespace Host
         public const string ShowConfiguration = "SHOW CONFIGURATION";
         public const string ConfigurationAccepted = "CONFIGURATION ACCEPTED";
 
-        /// <summary>The menus' screens and the widgets that they create: a parameter's selection button and a category's head.</summary>
         public static void Register(System.Func<string, GameObject> prefab, List<ScreenReference> screens)
         {
             screens.Add(new ScreenReference { id = FreePracticeScreen, prefabPath = new[] { FreePracticeScreen } });
@@ -84,7 +83,6 @@ namespace Host
             go.AddComponent<ListLog>();
         }
 
-        /// <summary>The login screen's button that opens the product's web page (Product_OpenURL), when the product has it on.</summary>
         public static void OpenURLButton(GameObject screen)
         {
             var go = new GameObject("OpenURL");
@@ -98,10 +96,6 @@ namespace Host
 
         static T Child<T>(GameObject parent, string name) where T : Component => Screens.Child<T>(parent, name);
 
-        /// <summary>
-        /// The login FSM's menus: the menu's free practice shows the free-practice menu, whose accept goes on to the exercise
-        /// confirmation and whose cancel back to the login; the configuration, on its event, and back to the login.
-        /// </summary>
         public static void AddLoginStates(Fsm fsm)
         {
             fsm.AddState("Free Practice", new ShowFreePractice());
@@ -113,10 +107,6 @@ namespace Host
             fsm.AddTransition("Configuration", ConfigurationAccepted, "CIP Login");
         }
 
-        /// <summary>
-        /// Shows the free-practice menu with the free exercise: the session's exercise parameters that the simulator offers,
-        /// each with all the values it can take, the exercise's own first (the one the menu starts at).
-        /// </summary>
         public class ShowFreePractice : FsmStateAction
         {
             [Inject]
@@ -142,7 +132,6 @@ namespace Host
 
         static IExerciseConfiguration offeredExercise;
 
-        /// <summary>Back to the run without the screens: the session's exercise is no longer the one the free-practice menu made.</summary>
         public static void Stop()
         {
             var context = Boot.Project.Resolve<IContextService>();
@@ -151,7 +140,6 @@ namespace Host
             offeredExercise = null;
         }
 
-        /// <summary>The login file's step "Choose KEY": a click on the selection button of that parameter, which chooses its next value.</summary>
         public static void Choose(string key)
         {
             var button = Object.FindObjectsOfType<HSelectionButton>().FirstOrDefault(b =>
@@ -165,7 +153,6 @@ namespace Host
             button.OnPointerClick(null);
         }
 
-        /// <summary>Logs the list's buttons when the values shown change: each parameter's title and value, and which are hidden.</summary>
         class ListLog : MonoBehaviour
         {
             string shown;

@@ -43,7 +43,6 @@ namespace Host
             physics.AddComponent<MinimapUserVehicleRotation>().Target = physics.GetComponentsInChildren<Transform>(true).First(t => t.name == "Chassis");
         }
 
-        /// <summary>The minimap's panel of a screen: its root (a canvas group), the map's background, canvas and drag area.</summary>
         public static void Panel(GameObject screen)
         {
             var go = AddChild(screen, "MinimapPanel");
@@ -66,10 +65,6 @@ namespace Host
             return go;
         }
 
-        /// <summary>
-        /// Reads the map's icons once a simulated second: each one's place on the map (the map spans 200 by 200, its
-        /// centre at 0, 0), and where the machine's body is, which the instructor turns from the map.
-        /// </summary>
         class Log : MonoBehaviour
         {
             int second;

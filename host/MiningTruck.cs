@@ -13,13 +13,6 @@ using VehiclePhysics.Utility;
 
 namespace Host
 {
-    /// <summary>
-    /// The diesel-electric mining truck (Vehicle Physics Pro's VPDieselElectricController2 under the program's
-    /// DieselElectricConfigurableMotorVehicle): its diesel generator drives the two AC motors of its rear axle, each of
-    /// a side's twin wheels; it drives with the truck's cockpit. It is the VPP dumper: its box tips on its hinge
-    /// (DumperControl) by the cab's dump lever through the engine (DumperVPPComponent), and holds the exercise's load
-    /// (DumperLoadComponent in VPP's VariableCargo), which pours out as the box tips.
-    /// </summary>
     public static partial class Vehicles
     {
         public const string MiningTruck = "Caterpillar_798AC";
@@ -131,10 +124,6 @@ namespace Host
             descriptor.fxParticlesAmbiental = Particles("Ambient");
         }
 
-        /// <summary>
-        /// Logs the dumper's box whenever what it shows changes: the sand mound of its load, the unloading's particles
-        /// and the cargo that its container (the box as an unload zone's container) was told.
-        /// </summary>
         public class DumperLog : MonoBehaviour
         {
             string logged = "";

@@ -10,11 +10,6 @@ using VehiclePhysics;
 
 namespace Host
 {
-    /// <summary>
-    /// The mixer truck (the Scania's truck on VPP with its drum: MixerController, its MixerDescriptor's drum on the
-    /// physics, worked by the cab's mixer button, MixerInput) and the 4x4 pickup (ConfigurableMotorVehicle with its
-    /// UserVehiclePickup, whose transfer box, TransferController, the pickup's lever works through PickupInput).
-    /// </summary>
     public static partial class Vehicles
     {
         public const string Mixer = "Kenworth_T800_mixer";
@@ -107,7 +102,6 @@ namespace Host
                 yield return "transfer " + (transfer.TransferPosition == TransferState.FourL ? "4L" : transfer.TransferPosition == TransferState.FourH ? "4H" : "2H");
         }
 
-        /// <summary>Follows the mixer's drum every frame: the angle that it turned and its speed.</summary>
         public class DrumLog : MonoBehaviour
         {
             float angle;

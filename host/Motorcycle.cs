@@ -11,12 +11,6 @@ using VehiclePhysics;
 
 namespace Host
 {
-    /// <summary>
-    /// The motorcycle (Vehicle Physics Pro's two-wheeler under the program's MotorVehicle): its handlebar and kickstand,
-    /// a sequential gearbox behind a clutch lever, front and rear brake levers, the motorbike's blocks with the settings
-    /// of its JSON file (MotorcycleFileSettingsUtils), ridden with the code's motorcycle input rig (MotorcycleInput); its
-    /// physics is on the network with its wheels' sync.
-    /// </summary>
     public static partial class Vehicles
     {
         public const string Motorcycle = "Yamaha_YBR_125";

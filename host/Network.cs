@@ -6,11 +6,6 @@ using UnityEngine.Networking;
 
 namespace Host
 {
-    /// <summary>
-    /// The networked parts of the trainee's machine, as its prefab carries them in the Unity project: the physics piece
-    /// is a network object, with the sync behaviours that the editor's setup adds where their parts are there
-    /// (NetAuthorityBehaviour.AddTo; the dumper's bucket sync is internal to the program), and a log of what the network carries of it once a second.
-    /// </summary>
     public static class Network
     {
         public static void AddDumperSyncs(GameObject physics, Transform dumpBody, Constraint hinge, Constraint lowerCylinder, Constraint upperCylinder)
@@ -34,11 +29,9 @@ namespace Host
             physics.AddComponent<NetLog>();
         }
 
-        /// <summary>The exercise scene's network physics manager (the AGX one): the machines that another station drives follow the network here.</summary>
         public static void PhysicsManager(GameObject scene) =>
             new GameObject("NetworkPhysicsManager").AddComponent<AlgoryxNetworkPhysicsManager>().transform.SetParent(scene.transform, false);
 
-        /// <summary>Logs once a simulated second what the machine's network object sends: its pose and its parts' poses.</summary>
         public class NetLog : MonoBehaviour
         {
             int second;

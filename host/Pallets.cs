@@ -17,23 +17,13 @@ using Zenject;
 
 namespace Host
 {
-    /// <summary>
-    /// The forklift's cargo, built in code: the yard's floor, two loading areas (LoadingAreaAGX "A" and "B") and the
-    /// pallet descriptors of the scene (PalletEmptyDescriptor, counted by the distance they are moved); the pallet's prefab
-    /// ("Pallet Empty AGX": its AGX body and box, PalletSet, PhysicsOperationBehaviour, TransformSync); the forklift's
-    /// tines as a body that its carriage carries, with its merge-split sensor (MergeSplitListenerAGX). Once the scene has
-    /// loaded, the scene's dynamic objects manager (AGXDynamicObjectsManager) creates the pallets at their descriptors
-    /// and the cargo module (CargoIsTranslatedCheckingDistance) counts the pallets moved.
-    /// </summary>
     public static class Pallets
     {
-        /// <summary>The pallets' places on the yard (in front of the forklift, on its way), the areas' centres.</summary>
         public static readonly Vector3[] Places = { new Vector3(0f, 0.07f, 5.5f), new Vector3(4f, 0.07f, 6f) };
         public static readonly Vector3 AreaA = new Vector3(0f, 0f, 5.5f), AreaB = new Vector3(0f, 0f, 11.5f);
         const float FloorTop = 0f;
         static GameObject prefabs;
 
-        /// <summary>The scene's part, in the forklift's exercise: its pallets, yard and areas, and the start of its managers.</summary>
         public static void Install(GameObject go, SceneContext context)
         {
             Register();
@@ -60,7 +50,6 @@ namespace Host
             yard.AddComponent<Starter>();
         }
 
-        /// <summary>The pallet's prefab and the forklift's tines, once.</summary>
         static void Register()
         {
             if (prefabs != null)
@@ -117,7 +106,6 @@ namespace Host
             Vehicles.SetField(listener, "_collisionWith", new System.Collections.Generic.List<Tags> { Tags.Box });
         }
 
-        /// <summary>Binds the scene's objects service, which the pallets report to.</summary>
         public class Installer : MonoInstaller
         {
             public override void InstallBindings()
@@ -126,7 +114,6 @@ namespace Host
             }
         }
 
-        /// <summary>The tines ride on the carriage: ahead of the chassis, at the lift cylinder's height above the floor.</summary>
         public class Carriage : MonoBehaviour
         {
             AGXUnity.RigidBody body;
@@ -148,8 +135,6 @@ namespace Host
             }
         }
 
-        /// <summary>Once the scene has loaded and the machine is there: the pallets created at their descriptors by the
-        /// scene's dynamic objects manager, and the cargo module started; then the pallets' state as it changes, each second.</summary>
         public class Starter : MonoBehaviour
         {
             IDataBusService bus;

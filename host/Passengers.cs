@@ -8,12 +8,6 @@ using UnityEngine;
 
 namespace Host
 {
-    /// <summary>
-    /// The scenery's bus stop, built in code: its area (a trigger 12 m long whose near end lies 6 m ahead of the
-    /// machine's start) and its passengers, a common one and a handicapped one with the wheelchair that goes with it,
-    /// which the session records for the replay. PassengersLog logs the bus's stop requests that the data bus carries,
-    /// read back through the telemetry, and the driver's tiredness and alcohol that the trainee's view shows.
-    /// </summary>
     public static class Passengers
     {
         public static void Install()
@@ -55,7 +49,6 @@ namespace Host
         }
     }
 
-    /// <summary>Logs the bus's stop requests and the driver's state when they change, and the machine's perception.</summary>
     public class PassengersLog : MonoBehaviour
     {
         string lastRequests, lastDriver, lastPerception;

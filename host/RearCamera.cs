@@ -9,12 +9,6 @@ using VehicleDynamics.Input;
 
 namespace Host
 {
-    /// <summary>
-    /// The truck's rear camera: a camera at the back of its physics vehicle (AuxCamerasDescriptor), its rear camera
-    /// component (RearCameraComponent: the button shows it, reverse tells it on the bus), the button in the truck's
-    /// input rig (RearCameraInput), and the truck's HUD screen, whose aux camera panel (HCOM_AuxCameraController) turns
-    /// the camera and its frame on while the button shows it.
-    /// </summary>
     public static class RearCamera
     {
         public const string TruckScreen = "HUD/" + Vehicles.Truck + "/Panels";
@@ -52,7 +46,6 @@ namespace Host
             screens.Add(new ScreenReference { id = Vehicles.Truck, prefabPath = new[] { TruckScreen } });
         }
 
-        /// <summary>Logs the rear camera's frame on the truck's screen shown or hidden.</summary>
         public class FrameLog : MonoBehaviour
         {
             public GameObject frame;

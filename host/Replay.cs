@@ -11,45 +11,29 @@ using Zenject;
 
 namespace Host
 {
-    /// <summary>
-    /// The replay's assets that the repo does not hold, built in code: the record service's prefab with the object it
-    /// creates for the scene's recorders (the environment's), and the replay's marks on the machine's pieces (each piece is a replay object
-    /// that the Replay mode creates again by its resource name; the physics piece lists the AGX bodies whose
-    /// transforms the replay records, the dump body among them).
-    /// </summary>
     public static class Replay
     {
         static IExerciseConfiguration chosen;
 
-        /// <summary>The scene's mode when the host runs the replay (the configuration file's); null otherwise.</summary>
         public static ISimulatorModes Mode { get; private set; }
 
-        /// <summary>True when the configuration file runs the Replay mode.</summary>
         public static bool IsReplay(string configurationFile) => Modes(configurationFile).IsReplayMode();
 
         static ISimulatorModes Modes(string configurationFile) => new ConfiguredSimulatorModes(new ConfigurationFromFile(configurationFile));
 
-        /// <summary>Starts the boot scene in the configuration file's mode: the Replay mode plays the session's recording.</summary>
         public static void Play(string configurationFile)
         {
             Mode = Modes(configurationFile);
             Boot.Start();
         }
 
-        /// <summary>Back to the configuration's mode.</summary>
         public static void Stop() => Mode = null;
 
-        /// <summary>The boot scene's part of the replay's run: its mode.</summary>
         public class SceneInstaller : MonoInstaller
         {
             public override void InstallBindings() => Container.BindInstance(Mode);
         }
 
-        /// <summary>
-        /// The session and the exercise as the login and menus choose them from the exercise parameters: the session's
-        /// id (SESSION_ID), which names its recording, and the exercise (EXERCISE_ID on SCENARIO), unless one was chosen
-        /// otherwise.
-        /// </summary>
         public static void ChooseExercise(Dictionary<string, string> exercise)
         {
             var context = Boot.Project.Resolve<IContextService>();

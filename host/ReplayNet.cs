@@ -6,15 +6,6 @@ using UnityEngine.Networking;
 
 namespace Host
 {
-    /// <summary>
-    /// The parts of the exercise that the replay records and the network keeps in step, as the prefabs and the scenery
-    /// hold them in the Unity project, built in code: the traffic cars' plates and wheels, which their creators choose
-    /// (a few variants each); the dumper's wheels, skins, wipers and optional parts, with the sync behaviours of its
-    /// lights, cab's glass, skin, optional parts and particles; the forklift's front, the dozer's blade dust and the
-    /// wheel loader's arm and load-weight lights; and the scenery's objects on the network and in the replay: a
-    /// parked truck (plates, wheels, cargo, dust), a cyclist, a pedestrian crossing the road, a road sign of the
-    /// training manager's and a bucket of material; and the log of what the backhoe excavator's bus writers publish.
-    /// </summary>
     public static class ReplayNet
     {
         public const int TruckId = 9001, CyclistId = 9002, PedestrianId = 9003, SignId = 9004, BucketPropId = 9005;
@@ -145,7 +136,6 @@ namespace Host
                 NetAuthorityBehaviour.AddTo(physics, sync);
         }
 
-        /// <summary>The scenery's objects that the network spawns and the replay records, in the exercise's scene.</summary>
         public static void Scenery()
         {
             new GameObject("ExcavatorBusLog").AddComponent<ExcavatorBusLog>();
@@ -197,10 +187,6 @@ namespace Host
         }
     }
 
-    /// <summary>
-    /// Logs once a simulated second the backhoe excavator's values that its bus writers publish (ExcavatorWriter,
-    /// ExcavatorBackhoeWriter), read back through the telemetry; a machine without that excavator logs nothing.
-    /// </summary>
     public class ExcavatorBusLog : MonoBehaviour
     {
         static readonly TellaDor.Services.Telemetry.TelemetryId[] Ids =

@@ -49,7 +49,6 @@ namespace Host
                 Resources.Register(VehicleDatabase.UserVehicleHelper.HudDataFolder + machine.name, hudData);
         }
 
-        /// <summary>In the Replay mode, shows the replay's screen over the machine's.</summary>
         public class Show : FsmStateAction
         {
             [Inject]

@@ -11,14 +11,6 @@ using VehicleFactory;
 
 namespace Host
 {
-    /// <summary>
-    /// The JCB 220X excavator on the code's excavator of wheels (ExcavatorDriveTrainWheels): its tracks are nine road
-    /// wheels a side, each on its hinge, driven through the torque converter, the throttle wheel's gear, a differential,
-    /// a clutch a side and a gear a wheel; the front and back road wheels steer on their cylindrical joints as the tracks'
-    /// levers differ (ExcavatorWheelsSteering). Its arm is the tracked excavators' (TracksExcavatorController, the
-    /// ExcavatorController that names this drive train), on the CAT 374's joints. Its input rig is the CAT 374's: key,
-    /// the arm's levers and the tracks' levers, which also open the engine's throttle (SetTracksThrottle).
-    /// </summary>
     public static partial class Vehicles
     {
         public const string RoadWheelsExcavator = "JCB_220X";
@@ -78,7 +70,6 @@ namespace Host
             return go;
         }
 
-        /// <summary>The road wheels' steer, for the machine's log.</summary>
         static IEnumerable<string> RoadWheelsExcavatorState(IVehicle vehicle)
         {
             if (vehicle.GetInteriorComponent<ITracksAGX>() is ExcavatorDriveTrainWheels tracks)

@@ -14,14 +14,6 @@ using Zenject;
 
 namespace Host
 {
-    /// <summary>
-    /// The exercise's world as the assets that the repo does not hold, built in code: the scenes' data with the settings
-    /// that every scenery shares (DEFAULT: basic, environment with the glass's rain, hail and snow, sky, shadows,
-    /// vegetation, traffic, cameras, minimap, spawn points), and the environment's prefabs (the environment service, the
-    /// Enviro sky, the grounds' physics; the training manager's environment), the dumper's cab with its windshield and
-    /// the traffic's cars. Install adds the scenery's and the environment's installers to the scene context, and the
-    /// scene's road network.
-    /// </summary>
     public static class Scenery
     {
         static ScenesDataSetting scenesData;
@@ -99,7 +91,6 @@ namespace Host
             return setting;
         }
 
-        /// <summary>The scenery's scene: its terrain, and the Vegetation Studio manager with the quarry's vegetation system.</summary>
         public static GameObject Terrain(string scenario)
         {
             var terrain = new GameObject(scenario + " Terrain");
@@ -200,7 +191,6 @@ namespace Host
             buttons.Add(new BaseInputModule.InputToValue { actionId = RewiredActions.Breakdown_Break_Right_Mirror, value = (int)Id.RightMirrorBroken });
         }
 
-        /// <summary>Adds the scenery's and the environment's installers to the scene context.</summary>
         public static void Install(GameObject go, SceneContext context)
         {
             var scenery = go.AddComponent<SceneryInstaller>();

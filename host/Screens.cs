@@ -37,10 +37,8 @@ namespace Host
 
         static Queue<(float time, string step, string value)> steps;
 
-        /// <summary>Whether the file is a login file (the screens' steps) rather than an exercise or a configuration.</summary>
         public static bool IsLogin(string file) => Path.GetExtension(file) == ".txt";
 
-        /// <summary>Starts the boot scene with the screens' flow, driven by the login file's steps: "time step [value]".</summary>
         public static void Start(string loginFile) => Start(File.ReadAllLines(loginFile));
 
         public static void Start(IEnumerable<string> lines)
@@ -54,14 +52,12 @@ namespace Host
             Boot.Start();
         }
 
-        /// <summary>Back to the run without the screens.</summary>
         public static void Stop()
         {
             steps = null;
             Menus.Stop();
         }
 
-        /// <summary>The boot scene's part: the simulator FSM starts at its Login state, and the login's steps run.</summary>
         public static void Configure(FsmConfigurator configurator)
         {
             if (steps == null) return;
@@ -70,7 +66,6 @@ namespace Host
             new GameObject("EventSystem").AddComponent<UnityEngine.EventSystems.EventSystem>();
         }
 
-        /// <summary>The GUI service's login screens: the CIP login, its descriptor's widgets and its component.</summary>
         public static void Register(System.Func<string, GameObject> prefab)
         {
             var gui = Resources.Load<GameObject>(HUDInstaller.GUIServicePrefab).GetComponent<GUIService>();
@@ -117,10 +112,6 @@ namespace Host
             });
         }
 
-        /// <summary>
-        /// The instructor's panel of the scene's dumpers' charge level, on the dumper's screen: a button (a toggle) for
-        /// each level, which sets the session's SCENE_DUMPERS_WEIGHT_CHARGE; the log reads the level that is on.
-        /// </summary>
         static void InstructorPanels(GameObject screen)
         {
             var go = new GameObject("SceneDumperChargeLevel");
@@ -143,11 +134,6 @@ namespace Host
             PedalsGraph(screen);
         }
 
-        /// <summary>
-        /// The instructor's spawn panel: a button (a toggle, under its own row) for each spawn point of the scenery, which
-        /// has the spawner place the machine there; the categories of positioning and spawning on demand, which the product
-        /// does not offer.
-        /// </summary>
         static void SpawnPanel(GameObject screen)
         {
             var go = new GameObject("Spawn");
@@ -167,10 +153,6 @@ namespace Host
             go.AddComponent<SpawnLog>().Label = "spawn point";
         }
 
-        /// <summary>
-        /// The instructor's graph of the pedals (an internal class of the program's assembly, that a prefab names as any
-        /// other script): the brake's, accelerator's and clutch's channels, each shown while its toggle is on.
-        /// </summary>
         static void PedalsGraph(GameObject screen)
         {
             var go = new GameObject("PedalsGraph");
@@ -185,7 +167,6 @@ namespace Host
             go.AddComponent<GraphLog>();
         }
 
-        /// <summary>Reads the graph once a simulated second: each channel, whether it is shown, its samples and the last one.</summary>
         class GraphLog : MonoBehaviour
         {
             int second;
@@ -201,7 +182,6 @@ namespace Host
             }
         }
 
-        /// <summary>The instructor's collisions: its buttons ask the server to turn the collisions' physics on or off.</summary>
         static void CollisionPanel(GameObject screen)
         {
             var go = new GameObject("InstructorCollision");
@@ -217,10 +197,6 @@ namespace Host
             go.AddComponent<ChargeLevelLog>().Label = "collisions";
         }
 
-        /// <summary>
-        /// The special screens' service with its manager's canvas and database: the rollover-prevention screen, a dial
-        /// that moves between its left and right marks with the machine's speed and a machine that rolls as it does.
-        /// </summary>
         static void SpecialScreens(GameObject service)
         {
             service.AddComponent<Canvas>();
@@ -239,7 +215,6 @@ namespace Host
             Resources.Register(HUDInstaller.SpecialScreenServicePrefab, service);
         }
 
-        /// <summary>Reads the rollover-prevention screen once a simulated second: the dial's place between its marks (0 to 100) and the machine's roll.</summary>
         class RolloverLog : MonoBehaviour
         {
             int second;
@@ -253,7 +228,6 @@ namespace Host
             }
         }
 
-        /// <summary>Logs the instructor's option that is on (the toggle checked) when it changes.</summary>
         class ChargeLevelLog : MonoBehaviour
         {
             public string Label = "scene dumpers' charge level";
@@ -270,7 +244,6 @@ namespace Host
             protected virtual string Detail() => string.Empty;
         }
 
-        /// <summary>The spawn panel's log, with where the machine is (its chassis).</summary>
         class SpawnLog : ChargeLevelLog
         {
             protected override string Detail()
@@ -323,11 +296,6 @@ namespace Host
             return go.GetComponent<T>() ?? go.AddComponent<T>();
         }
 
-        /// <summary>
-        /// The simulator FSM's Login state: it hands the login to the login FSM and waits for the exercise's confirmation;
-        /// and its Results state, when the exercise ends (its time is up, or the trainee escapes): the exercise's errors into
-        /// the results' parameters, and the results screen.
-        /// </summary>
         public static void AddSimulatorStates(Fsm fsm)
         {
             fsm.AddState("Login", new SendToFsm { Login = true, EventName = ShowCIPLogin });
@@ -337,7 +305,6 @@ namespace Host
             fsm.AddTransition("Exercise", ExerciseEnd, "Results");
         }
 
-        /// <summary>The login FSM's screens: the CIP login, the menu chosen, the exercise confirmed to the simulator FSM.</summary>
         public static void AddLoginStates(Fsm fsm)
         {
             fsm.AddState("CIP Login", new ShowScreen { ScreenId = CIPLoginScreen, Data = new InfoScreenData { IsStudent = true } });
@@ -359,7 +326,6 @@ namespace Host
             fsm.AddTransition("Exercise Confirm", CancelExercise, "Menu");
         }
 
-        /// <summary>Shows a screen of the GUI service with its data, as a state of the login FSM.</summary>
         public class ShowScreen : FsmStateAction
         {
             public string ScreenId;
@@ -375,10 +341,6 @@ namespace Host
             }
         }
 
-        /// <summary>
-        /// Shows the exercise confirmation with the exercise's parameters, as the free-practice menu hands them: those
-        /// that the menus offer (the simulator's parameters), with the values chosen (the session's exercise).
-        /// </summary>
         public class ShowExerciseConfirm : FsmStateAction
         {
             [Inject]
@@ -395,7 +357,6 @@ namespace Host
             }
         }
 
-        /// <summary>Sends an event to the login FSM or to the simulator FSM.</summary>
         public class SendToFsm : FsmStateAction
         {
             public bool Login;
@@ -413,13 +374,6 @@ namespace Host
             }
         }
 
-        /// <summary>
-        /// The login file's steps, due in seconds from the start: "CIP text" types into the CIP field, "Accept" presses
-        /// its button, "Click name" clicks the widget of that name on the screens shown (an instructor's button), "Down name" puts
-        /// the pointer down on the object of that name (the machine on the minimap), "Key name 1|0" holds a key down or lets it go, "Special id"
-        /// shows the special screen of that id, "Choose KEY" clicks the menus' selection button of that parameter, "Event NAME" sends the
-        /// event to the login FSM.
-        /// </summary>
         class Steps : MonoBehaviour
         {
             float start;

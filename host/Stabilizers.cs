@@ -5,11 +5,6 @@ using VehicleDynamics;
 
 namespace Host
 {
-    /// <summary>
-    /// The JCB 3CX's stabiliser legs at the back: VPP's StabilizersControl on its physics, which the backhoe loader's
-    /// Stabilizers (IStabilizers, published by StabilizersWriter) works while the engine runs, by their levers
-    /// (StabilizersInput: Machinery_StabilizerLeftDown and ...Up, the same for the right).
-    /// </summary>
     public static partial class Vehicles
     {
         static void Stabilizers(GameObject go)
@@ -19,7 +14,6 @@ namespace Host
             legs.rightStabilizer.joint = VehicleJoint(go, "RightStabilizer", new Vector3(1f, 0.8f, -2.4f));
         }
 
-        /// <summary>The legs' positions (0 up, 1 down), for the state log.</summary>
         static IEnumerable<string> StabilizersState(IVehicle vehicle)
         {
             var legs = vehicle.GetInteriorComponent<IStabilizers>();

@@ -5,10 +5,6 @@ using UnityEngine;
 
 namespace Host
 {
-    /// <summary>
-    /// Logs once a simulated second the trainee's machine's values that the data bus carries, read back through the
-    /// exercise's telemetry service once the exercise is loaded; a value that no writer has published shows as "none".
-    /// </summary>
     public class TelemetryLog : MonoBehaviour
     {
         static readonly TelemetryId[] Ids =

@@ -8,18 +8,8 @@ using Zenject;
 
 namespace Host
 {
-    /// <summary>
-    /// The cargo of the machines' tools, as their prefabs hold it, built in code: the CAT 374 excavator's bucket (its load,
-    /// BucketManager, and its cargo container, VehicleCargoContainer, on the chassis, and the contact with the ground) and
-    /// the CAT 982 XE loader's cargo container beside its bucket's load and its bucket body's contact with the ground, the excavator's cargo on the terrains
-    /// (DeformableTerrainsCargoManager) with its load buttons (DumperLoadInput: Cargo_Weight0..100 set the bucket's load,
-    /// as the bucket areas would fill it digging), the shovels' sounds (ContactSandAudioManager on the excavator;
-    /// AGXWheelLoaderShovelAudioManager, added to the loader once it is spawned) and the excavator's detectors
-    /// of the infractions prefab.
-    /// </summary>
     public static class ToolCargo
     {
-        /// <summary>The bucket's place on the excavator: at rest, 3 m up and 8 m ahead of the machine.</summary>
         public static readonly Vector3 BucketAtRest = new Vector3(0f, 3f, 8f);
 
         public static void Register()
@@ -43,8 +33,6 @@ namespace Host
                 Infractions.Filter(InfractionId.BadCabPositioningDuringOperation, InfractionId.ExcavatorUnloadingFromTooHigh));
         }
 
-        /// <summary>The bucket, at its place on the machine's chassis (the host's arms have no bodies: the bucket rides on
-        /// the chassis body, whose contacts stand for the bucket's); returns the chassis body's game object.</summary>
         static GameObject Bucket(GameObject physics, Vector3 place)
         {
             var chassis = physics.transform.Find("FakeVehicle/Chassis").gameObject;
@@ -57,13 +45,11 @@ namespace Host
             return chassis;
         }
 
-        /// <summary>The scene's part: the loader's shovel sound, added to the loader once it is spawned.</summary>
         public static void Install()
         {
             new GameObject("ShovelSounds").AddComponent<ShovelSounds>();
         }
 
-        /// <summary>Adds the loader's shovel sound (its audio source of the shovel on the floor) once the loader is ready.</summary>
         public class ShovelSounds : MonoBehaviour
         {
             void Update()

@@ -44,13 +44,11 @@ namespace Host
             editor.AddComponent<OpenExercise>();
         }
 
-        /// <summary>The boot scene's part: the prefabs that the training manager's steps copy.</summary>
         public class SceneInstaller : MonoInstaller
         {
             public override void InstallBindings() => Container.BindInstance(tmPrefabs);
         }
 
-        /// <summary>The editor's menu that opens the exercise once the scene is loaded, and the log of what the steps built.</summary>
         public class OpenExercise : MonoBehaviour
         {
             [Inject] IOrchestrator orchestrator;

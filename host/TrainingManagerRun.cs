@@ -19,7 +19,6 @@ namespace Host
     {
         static GameObject prefabs;
 
-        /// <summary>The scene's mode when the host runs another mode than the configuration's; null otherwise.</summary>
         public static ISimulatorModes Mode { get; private set; }
 
         public static void Start(string configurationFile)
@@ -34,14 +33,12 @@ namespace Host
             Boot.Start(exercise);
         }
 
-        /// <summary>Back to the configuration's mode and the exercise of the menus.</summary>
         public static void Stop()
         {
             Mode = null;
             Boot.Project.Resolve<IContextService>().CurrentExerciseConfiguration = null;
         }
 
-        /// <summary>The boot scene's part of the run: the mode and the training manager's audio source.</summary>
         public class SceneInstaller : MonoInstaller
         {
             public override void InstallBindings()

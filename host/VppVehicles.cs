@@ -13,12 +13,6 @@ using VehiclePhysics;
 
 namespace Host
 {
-    /// <summary>
-    /// The vehicles of the database built on Vehicle Physics Pro, as the prefabs that the repo does not hold: the root
-    /// (the user vehicle with the vehicle's dynamics, its sensors, breakdowns and input rig), the physics (the VPP
-    /// controller with its wheels, gearbox controller and the program's integration) and the 3D model, which the
-    /// vehicle's own factory makes (UserVehicleFactory), and its lights.
-    /// </summary>
     public static partial class Vehicles
     {
         public const string Truck = "Truck_Scania_R440";
@@ -113,7 +107,6 @@ namespace Host
             new DumperVPPGearComponentInput(),
         }.Concat(more).ToArray());
 
-        /// <summary>Registers a VPP vehicle's pieces and gives its entry of the vehicle database.</summary>
         static MotorVehiclePieceCollection VppPieces(System.Func<string, GameObject> prefab, string vehicle, int id,
             System.Action<GameObject> physics, System.Action<GameObject> rootParts)
         {
@@ -276,10 +269,6 @@ namespace Host
             }
         }
 
-        /// <summary>
-        /// Logs the state of the trainee's VPP vehicle once a simulated second, read through the program's interfaces:
-        /// engine, throttle, speed, gear and brake, and the work tools of those that have them.
-        /// </summary>
         public class VppStateLog : MonoBehaviour
         {
             int second;

@@ -5,10 +5,6 @@ using UnityEngine;
 
 namespace Host
 {
-    /// <summary>
-    /// Logs what the vegetation service set on the scenery's vegetation when it changes: the cameras it is drawn for,
-    /// the sun and wind zone, the baked vegetation, the snow on it.
-    /// </summary>
     public class VegetationLog : MonoBehaviour
     {
         string last;

@@ -11,7 +11,6 @@ public class CargoTests
 {
     static IUserVehicle Machine() => Host.Boot.Context.Container.Resolve<IVehicleService>().MainVehicle;
 
-    /// <summary>Starts the exercise with the machine and waits for it.</summary>
     static void Start(string machine)
     {
         Host.Boot.Start(MachineTests.ExerciseWith(machine));

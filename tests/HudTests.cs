@@ -15,7 +15,6 @@ public class HudTests
 
     static T Panel<T>(string name) where T : Component => GameObject.Find(name).GetComponent<T>();
 
-    /// <summary>Runs the frames for the seconds, feeding the input lines (seconds from now, action, value).</summary>
     internal static void Drive(float seconds, params string[] lines)
     {
         float start = Time.time;

@@ -9,7 +9,6 @@ using static MachineTests;
 // detectors only, which read what the machine has and raise the rule that its drive breaks.
 public class InfractionJoinTests
 {
-    /// <summary>A detector threw (the exception's text holds its stack).</summary>
     static bool Threw(LogCapture log) => log.Lines.Exists(l => l.StartsWith("Exception") && l.Contains("Services.Infraction."));
 
     [Fact]
@@ -99,7 +98,6 @@ public class InfractionJoinTests
         }
     }
 
-    /// <summary>The simulator mode of the installer's context.</summary>
     sealed class Modes : ISimulatorModes
     {
         public Modes(Mode mode) { Mode = InstallationMode = mode; }

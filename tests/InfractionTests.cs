@@ -10,7 +10,6 @@ public class InfractionTests
 {
     static IInfractionService Service() => Host.Boot.Context.Container.Resolve<IInfractionService>();
 
-    /// <summary>Runs the frames for the seconds, feeding a data file's input lines from now on.</summary>
     static void Drive(string file, float seconds) => HudTests.Drive(seconds, File.ReadAllLines(Path.Combine(Application.dataPath, file))
         .Select(l => string.Join(" ", l.Split((char[])null, System.StringSplitOptions.RemoveEmptyEntries)))
         .Where(l => l.Length > 0 && !l.StartsWith("#")).ToArray());

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 
-/// <summary>Collects what the program logs while a test runs.</summary>
 public sealed class LogCapture : IDisposable
 {
     public readonly List<string> Lines = new List<string>();

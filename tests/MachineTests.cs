@@ -12,13 +12,10 @@ public class MachineTests
 {
     internal static IVehicle Machine() => Host.Boot.Context.Container.Resolve<IVehicleService>().MainVehicle.Dynamics;
 
-    /// <summary>The trainee at the cockpit: feeds input lines (seconds from now, action, value); let go when disposed,
-    /// so that the next test starts from rest.</summary>
     internal sealed class Cockpit : IDisposable
     {
         readonly HashSet<string> used = new HashSet<string>();
 
-        /// <summary>Starts the exercise from a cockpit at rest and waits for the trainee's machine.</summary>
         public Cockpit(Dictionary<string, string> exercise = null)
         {
             foreach (var action in typeof(RewiredActions).GetFields().Where(f => f.IsLiteral && f.FieldType == typeof(int)))

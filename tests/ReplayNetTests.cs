@@ -18,7 +18,6 @@ public class ReplayNetTests
 {
     static string ReplayMode => Path.Combine(Application.dataPath, "Replay.xml");
 
-    /// <summary>What the session and its replay showed, read while each ran.</summary>
     sealed class Session
     {
         public readonly List<string> RecordLog = new List<string>(), ReplayLog = new List<string>();

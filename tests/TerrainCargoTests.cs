@@ -13,7 +13,6 @@ using Xunit;
 // a deformable surface (data/Exercise_CAT_374_Terrain.xml).
 public class TerrainCargoTests
 {
-    /// <summary>Starts the excavator's exercise on the deformable terrain, with the engine started, and waits for it.</summary>
     static void Start()
     {
         Host.Boot.Start(Host.Boot.LoadExercise(Path.Combine(Application.dataPath, "Exercise_CAT_374_Terrain.xml")));
@@ -23,8 +22,6 @@ public class TerrainCargoTests
         HudTests.Drive(1f, "0.1 Vehicle_Key1 1", "0.2 Vehicle_Key2 1", "0.5 Vehicle_Key2 0");
     }
 
-    /// <summary>Loads half the bucket after swinging one way, swings back the other over the dumper's body, tips the
-    /// bucket and waits for the load to pour and the bucket's subcycle to close; lets the controls go.</summary>
     static void LoadSwingAndUnload(int firstSwing)
     {
         HudTests.Drive(17f, "0 Machinery_Swing " + firstSwing, "4 Machinery_Swing 0", "4.1 Cargo_Weight50 1", "4.2 Cargo_Weight50 0",

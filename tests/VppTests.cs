@@ -10,7 +10,6 @@ public class VppTests
 {
     internal static IVehicleService Vehicles() => Host.Boot.Context.Container.Resolve<IVehicleService>();
 
-    /// <summary>Starts the exercise of that file and waits for the trainee's vehicle.</summary>
     internal static void Start(string exercise)
     {
         Host.Boot.Start(Host.Boot.LoadExercise(Path.Combine(Application.dataPath, exercise)));
@@ -18,7 +17,6 @@ public class VppTests
             EngineLoop.Frame(Host.Program.FrameStep);
     }
 
-    /// <summary>Lets the actions go, so that the next test starts from rest.</summary>
     internal static void Release(params string[] actions)
     {
         foreach (var action in actions)

@@ -2,13 +2,8 @@ using AGXUnity.Model;
 using TellaDor.Services;
 using UnityEngine;
 
-/// <summary>
-/// A pipeline buried in deformable terrain, an AGX asset of the training manager: the soil in its box, over the pipe, is
-/// what the trainee digs out to uncover it. It measures the soil that the box holds against what it held at the start.
-/// </summary>
 public class PipelineDepthController : MonoBehaviour, IDitch
 {
-    /// <summary>The soil's density (kg/m3).</summary>
     public float soilDensity = 1600f;
 
     private DeformableTerrain terrain;
@@ -24,7 +19,6 @@ public class PipelineDepthController : MonoBehaviour, IDitch
         initialSubmergedMass = initialSubmergedVolume * soilDensity;
     }
 
-    /// <summary>The soil in the box: the box's volume, as no shovel takes soil out of the terrain here (no contacts).</summary>
     private double SoilVolume()
     {
         BoxCollider box = GetComponent<BoxCollider>();

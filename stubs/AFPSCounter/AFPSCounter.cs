@@ -15,7 +15,6 @@ namespace CodeStage.AdvancedFPSCounter
     {
         public OperationMode OperationMode { get; set; } = OperationMode.Normal;
 
-        /// <summary>The frames counted in the last whole second that the counter ran.</summary>
         public int LastFps { get; private set; }
 
         int frames;

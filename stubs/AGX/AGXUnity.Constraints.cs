@@ -7,19 +7,15 @@ namespace AGXUnity
 
     public class Constraint : ScriptComponent
     {
-        /// <summary>Primary is the first controller of a kind (translation on a cylindrical joint), Angular the rotation.</summary>
         public enum ControllerType { Primary, Angular, RANGE }
 
         agxSDK.Simulation simulation;
 
         [field: SerializeField] public ConstraintType Type { get; private set; }
         public agx.Constraint Native { get; private set; }
-        /// <summary>The objects the constraint joins: the reference (a wheel on its hinge) and the connected one (the chassis).</summary>
         public AttachmentPair AttachmentPair => new AttachmentPair(this);
         [SerializeField] internal GameObject referenceObject, connectedObject;
 
-        /// <summary>Builds a constraint of the given type on a new game object, with a target speed, lock and range
-        /// controller for each degree of freedom (translation first, then rotation), as the editor does.</summary>
         public static Constraint Create(ConstraintType type)
         {
             var go = new GameObject(type.ToString());
@@ -45,7 +41,6 @@ namespace AGXUnity
             return null;
         }
 
-        /// <summary>Angle (rad) or position (m) of the degree of freedom.</summary>
         public float GetCurrentAngle(ControllerType type = ControllerType.Primary)
         {
             int dof = DofOf(type);
@@ -97,7 +92,6 @@ namespace AGXUnity
         public GameObject ConnectedObject { get => constraint.connectedObject; set => constraint.connectedObject = value; }
     }
 
-    /// <summary>A controller of one degree of freedom of the constraint beside it.</summary>
     public abstract class ElementaryConstraint : ScriptComponent
     {
         [SerializeField] internal int Dof;
@@ -111,7 +105,6 @@ namespace AGXUnity
             set { enable = value; NativeElementary.setEnable(value); }
         }
 
-        /// <summary>A copy made by Instantiate takes the settings of its original.</summary>
         protected override void OnAwake() => NativeElementary.setEnable(enable);
     }
 
@@ -159,7 +152,6 @@ namespace AGXUnity
             set { position = value; native.position = value; }
         }
 
-        /// <summary>Time (s) the lock takes to pull the degree of freedom to its position.</summary>
         public float Damping
         {
             get => (float)native.damping;
@@ -169,7 +161,6 @@ namespace AGXUnity
         [field: SerializeField] public float Compliance { get; set; } = 1e-10f;
         [SerializeField] RangeReal forceRange = new RangeReal(float.NegativeInfinity, float.PositiveInfinity);
 
-        /// <summary>The force (torque) the lock holds with: a brake holds a wheel only up to its force.</summary>
         public RangeReal ForceRange
         {
             get => forceRange;

@@ -47,7 +47,6 @@ namespace AGXUnity.Model
 
     public class Track : ScriptComponent
     {
-        /// <summary>Rebuilds the track's nodes in AGX; nodes are not modelled here, so there is nothing to rebuild.</summary>
         public void ReInitialize() { }
     }
 }

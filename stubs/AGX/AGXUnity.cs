@@ -11,7 +11,6 @@ namespace AGXUnity
 
         public States State { get; private set; } = States.CONSTRUCTED;
 
-        /// <summary>Initializes the component the first time it is asked; null if it is destroyed or fails to initialize.</summary>
         public T GetInitialized<T>() where T : ScriptComponent
         {
             if (State == States.DESTROYED) return null;
@@ -50,7 +49,6 @@ namespace AGXUnity
         protected virtual bool Initialize() => true;
     }
 
-    /// <summary>A component that exists once, on a game object named after its type, created when first asked for.</summary>
     public class UniqueGameObject<T> : ScriptComponent where T : ScriptComponent
     {
         static T instance;
@@ -81,7 +79,6 @@ namespace AGXUnity
     public class StepCallbackFunctions
     {
         public delegate void StepCallbackDef();
-        /// <summary>Called after each step, once the rigid bodies' transforms follow their native bodies.</summary>
         public StepCallbackDef PostStepForward;
     }
 
@@ -136,14 +133,12 @@ namespace AGXUnity
         public DefaultAndUserValue<float> Mass { get; } = new DefaultAndUserValue<float> { DefaultValue = 1f };
         public DefaultAndUserValue<Vector3> CenterOfMassOffset { get; } = new DefaultAndUserValue<Vector3>();
 
-        /// <summary>Takes the native body's mass as the default value.</summary>
         public void SetDefaultCalculated(agx.RigidBody native)
         {
             if (native != null) Mass.DefaultValue = (float)native.mass;
         }
     }
 
-    /// <summary>Native is created on initialize from the transform; after each step the transform follows it.</summary>
     public class RigidBody : ScriptComponent
     {
         [SerializeField] agx.RigidBody.MotionControl motionControl = agx.RigidBody.MotionControl.DYNAMICS;

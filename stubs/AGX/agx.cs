@@ -18,7 +18,6 @@ namespace agx
         internal static Vec3 Cross(Vec3 a, Vec3 b) => new Vec3(a.y * b.z - a.z * b.y, a.z * b.x - a.x * b.z, a.x * b.y - a.y * b.x);
     }
 
-    /// <summary>Named by the project's drivetrain aliases only.</summary>
     public struct Vec3i { }
 
     public struct Quat
@@ -26,7 +25,6 @@ namespace agx
         public double x, y, z, w;
         public Quat(double x, double y, double z, double w) { this.x = x; this.y = y; this.z = z; this.w = w; }
 
-        /// <summary>The shortest rotation that turns direction <paramref name="from"/> into <paramref name="to"/>.</summary>
         public Quat(Vec3 from, Vec3 to)
         {
             double lf = from.length(), lt = to.length();
@@ -42,7 +40,6 @@ namespace agx
             this = Normalized(this);
         }
 
-        /// <summary>Rotation about the fixed x, y and z axes, in radians.</summary>
         public Vec3 getAsEulerAngles() => new Vec3(
             Math.Atan2(2 * (w * x + y * z), 1 - 2 * (x * x + y * y)),
             Math.Asin(Math.Max(-1, Math.Min(1, 2 * (w * y - z * x)))),
@@ -65,7 +62,6 @@ namespace agx
             double n = Math.Sqrt(q.x * q.x + q.y * q.y + q.z * q.z + q.w * q.w);
             return n > 0 ? new Quat(q.x / n, q.y / n, q.z / n, q.w / n) : Identity;
         }
-        /// <summary>The rotation reached after turning with world angular velocity <paramref name="omega"/> for <paramref name="dt"/>.</summary>
         internal static Quat Integrate(Quat q, Vec3 omega, double dt)
         {
             double speed = omega.length(), angle = speed * dt;
@@ -73,7 +69,6 @@ namespace agx
             Vec3 axis = Vec3.Times(omega, Math.Sin(angle / 2) / speed);
             return Normalized(Mul(new Quat(axis.x, axis.y, axis.z, Math.Cos(angle / 2)), q));
         }
-        /// <summary>The world angular velocity that turns <paramref name="from"/> into <paramref name="to"/> in <paramref name="dt"/>.</summary>
         internal static Vec3 AngularVelocity(Quat from, Quat to, double dt)
         {
             Quat d = Normalized(Mul(to, Conjugate(from)));
@@ -148,7 +143,6 @@ namespace agx
         public static double degreesToRadians(double degrees) => degrees * Math.PI / 180.0;
     }
 
-    /// <summary>A body with position, rotation and velocities; each step it moves by its velocity (forces change the velocity).</summary>
     public class RigidBody
     {
         public enum MotionControl { STATIC = 1, KINEMATICS = 2, DYNAMICS = 3 }
@@ -178,20 +172,16 @@ namespace agx
         public void setVelocity(Vec3 v) => velocity = v;
         public Vec3 getAngularVelocity() => angularVelocity;
         public void setAngularVelocity(Vec3 w) => angularVelocity = w;
-        /// <summary>The change of velocity over the last step.</summary>
         public Vec3 getAcceleration() => acceleration;
         public void addForce(Vec3 f) => force = Vec3.Plus(force, f);
         public void setEnable(bool enable) => enabled = enable;
         public void setMotionControl(MotionControl mode) => motionControl = mode;
         public void setCmPosition(Vec3 p) => cmPosition = p;
         public Frame getCmFrame() => new Frame { translate = cmPosition, rotate = rotation };
-        /// <summary>Mass comes from shape volumes in AGX; shapes carry no volume here, so the mass set by AGXUnity stays.</summary>
         public void updateMassProperties(uint mode) { }
         public List<agxCollide.Geometry> getGeometries() => new List<agxCollide.Geometry>(geometries);
         public PropertyContainer getPropertyContainer() => properties ??= new PropertyContainer();
-        /// <summary>The body's forward (z) axis in the world.</summary>
         internal Vec3 Forward() => Quat.Rotate(rotation, Vec3.Z_AXIS());
-        /// <summary>The radius it rolls on: its widest round geometry (0 if none).</summary>
         internal double Radius()
         {
             double radius = 0;
@@ -199,7 +189,6 @@ namespace agx
             return radius;
         }
 
-        /// <summary>Kinematic move: sets the velocities that bring the body to the target in <paramref name="dt"/>.</summary>
         public void moveTo(Vec3 targetPosition, Quat targetRotation, double dt)
         {
             if (dt <= 0) return;
@@ -228,7 +217,6 @@ namespace agx
         public void setEnable(bool enable) => enabled = enable;
     }
 
-    /// <summary>Drives the degree of freedom at a target speed.</summary>
     public class Motor1D : ElementaryConstraint
     {
         internal double speed;
@@ -238,8 +226,6 @@ namespace agx
         public void setForceRange(RangeReal range) => forceRange = range;
     }
 
-    /// <summary>Holds the degree of freedom at a position; it gets there within about its damping time. With a finite
-    /// force range it holds only up to that force (a brake on a wheel's axle).</summary>
     public class Lock1D : ElementaryConstraint
     {
         internal double position;
@@ -247,20 +233,17 @@ namespace agx
         internal bool Finite => !double.IsInfinity(forceRange.Lower) || !double.IsInfinity(forceRange.Upper);
     }
 
-    /// <summary>Keeps the degree of freedom inside its range.</summary>
     public class Range1D : ElementaryConstraint
     {
         internal double lower = double.NegativeInfinity, upper = double.PositiveInfinity;
     }
 
-    /// <summary>One degree of freedom: its angle (rad) or position (m), its speed, and the controllers that move it.</summary>
     internal sealed class Dof
     {
         internal double value, speed;
         internal Motor1D motor = new Motor1D();
         internal Lock1D lockController = new Lock1D();
         internal Range1D range = new Range1D();
-        /// <summary>Set for a step by the body on wheels that rolls this wheel's joint at the given speed.</summary>
         internal bool rolls;
         internal double rolling;
 
@@ -284,7 +267,6 @@ namespace agx
     public class Constraint
     {
         internal readonly Dof[] dofs;
-        /// <summary>The reference and the connected body (null is the world).</summary>
         internal RigidBody body1, body2;
         internal Constraint(int dofCount)
         {
@@ -306,15 +288,12 @@ namespace agx
     public class Hinge : Constraint1DOF
     {
         internal readonly Frame frame;
-        /// <summary>Set for a step by a power line: the speed its engine turns this hinge at, and the brakes on its shafts.</summary>
         internal bool driven;
         internal double driveSpeed, lineBrake;
-        /// <summary>The axis it turns about, in the connected body's frame (the z axis of its frame, as in AGX).</summary>
         internal Vec3 axis = new Vec3(0, 0, 1);
         internal Hinge() { }
         public Hinge(RigidBody body, Frame frame) { body1 = body; this.frame = frame; }
 
-        /// <summary>The torque its motor holds the hinge still with (a brake), 0 if it does not.</summary>
         internal double MotorBrake()
         {
             var motor = getMotor1D();
@@ -322,7 +301,6 @@ namespace agx
             return Math.Min(Math.Abs(motor.forceRange.Lower), Math.Abs(motor.forceRange.Upper));
         }
 
-        /// <summary>The torque its lock holds the hinge with when that lock is a brake (a finite force range), else 0.</summary>
         internal double LockBrake()
         {
             var brake = dofs[0].lockController;
@@ -330,7 +308,6 @@ namespace agx
             return Math.Min(Math.Abs(brake.forceRange.Lower), Math.Abs(brake.forceRange.Upper));
         }
 
-        /// <summary>Its motor turns it at its speed, with some force that way (a wheel driven by its own motor).</summary>
         internal bool MotorDrives()
         {
             var motor = getMotor1D();
@@ -348,7 +325,6 @@ namespace agx
         internal LockJoint() : base(0) { }
     }
 
-    /// <summary>Translation (dof 0) and rotation (dof 1) along one axis.</summary>
     internal sealed class CylindricalJoint : Constraint
     {
         internal CylindricalJoint() : base(2) { }

@@ -12,9 +12,7 @@ namespace agxCollide
         internal string name = "";
         internal bool sensor;
         internal RigidBody body;
-        /// <summary>The radius of a round shape (a wheel's cylinder), 0 for others.</summary>
         internal double radius;
-        /// <summary>The half extents of a box, none for other shapes.</summary>
         internal Vec3? halfExtents;
         internal AffineMatrix4x4 localTransform = new AffineMatrix4x4(Quat.Identity, new Vec3());
 
@@ -24,7 +22,6 @@ namespace agxCollide
         public string getName() => name;
         public bool isSensor() => sensor;
         public RigidBody getRigidBody() => body;
-        /// <summary>The body the geometry was created on (there is no merging that would move it to another).</summary>
         public RigidBody getOriginalBody() => body;
         public Material getMaterial() => material;
         public void setMaterial(Material m) => material = m;
@@ -36,7 +33,6 @@ namespace agxCollide
         public Geometry first, second;
         public GeometryPair(Geometry first, Geometry second) { this.first = first; this.second = second; }
         public bool contains(Geometry g) => g != null && (first == g || second == g);
-        /// <summary>Pairs are not pooled here.</summary>
         public void ReturnToPool() { }
     }
 
@@ -47,7 +43,6 @@ namespace agxCollide
         public Geometry geometry(uint index) => geometries[index];
         public RigidBody rigidBody(uint index) => geometries[index]?.getRigidBody();
         public GeometryPair getGeometryPair() => new GeometryPair(geometries[0], geometries[1]);
-        /// <summary>Velocity of the first body relative to the second.</summary>
         public Vec3 calculateRelativeVelocity()
         {
             Vec3 a = rigidBody(0)?.getVelocity() ?? new Vec3(), b = rigidBody(1)?.getVelocity() ?? new Vec3();

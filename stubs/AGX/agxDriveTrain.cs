@@ -13,7 +13,6 @@ namespace agxDriveTrain
         public double getGearRatio() => ratio;
     }
 
-    /// <summary>A gear whose ratio is the selected entry of its ratio list.</summary>
     public class GearBox : Gear
     {
         agx.RealVector ratios = new agx.RealVector();
@@ -64,14 +63,10 @@ namespace agxDriveTrain
     public class CombustionEngineParameters
     {
         public double idleRPM { get; set; } = 800;
-        /// <summary>Engine speed reached at full throttle.</summary>
         public double maxPowerRPM { get; set; } = 2200;
-        /// <summary>Swept volume in m3; sets the air the engine draws.</summary>
         public double displacementVolume { get; set; } = 0.012;
     }
 
-    /// <summary>When enabled its speed moves toward idle + throttle * (max power speed - idle) with a 0.5 s time
-    /// constant; when disabled it runs down to rest.</summary>
     public class CombustionEngine : Unit, IDisposable
     {
         const double TimeConstant = 0.5, AirDensity = 1.2, AirFuelRatio = 14.5;
@@ -85,7 +80,6 @@ namespace agxDriveTrain
         public void setEnable(bool value) => enabled = value;
         public bool getEnable() => enabled;
         public double getRPM() => rpm;
-        /// <summary>Air drawn per second (kg/s): a four-stroke fill of the swept volume every two turns, scaled by throttle.</summary>
         public double getCylinderAirMassFlow() => AirDensity * parameters.displacementVolume * rpm / 120.0 * (0.2 + 0.8 * throttle);
         public double getAirFuelRatio() => AirFuelRatio;
         public void Dispose() { enabled = false; rpm = 0; }

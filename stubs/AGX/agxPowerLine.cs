@@ -27,13 +27,11 @@ namespace agxPowerLine
     public class RotationalDimension : PhysicalDimension
     {
         agx.RigidBody body;
-        /// <summary>The body that carries this rotation; created on first request.</summary>
         public agx.RigidBody getOrReserveBody() => body ??= new agx.RigidBody();
         internal agx.RigidBody Body => body;
         public agx.Vec3 getWorldDirection() => agx.Vec3.Z_AXIS();
     }
 
-    /// <summary>Named by the project's drivetrain aliases only.</summary>
     public class TranslationalDimension : PhysicalDimension { }
 
     public class RotationalUnit : Unit
@@ -42,7 +40,6 @@ namespace agxPowerLine
         public RotationalDimension getRotationalDimension() => dimension;
     }
 
-    /// <summary>Couples the power line to a hinge of the mechanical model.</summary>
     public class RotationalActuator : Unit
     {
         internal readonly agx.Hinge hinge;

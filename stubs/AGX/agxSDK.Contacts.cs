@@ -49,7 +49,6 @@ namespace agxSDK
 
         static bool Filtered(ContactEventListener l, Geometry a, Geometry b) => l.filter == null || l.filter.geometry == a || l.filter.geometry == b;
 
-        /// <summary>The half extents of the box along the world's axes (the box that holds it, turned as its body is).</summary>
         static Vec3 Half(Geometry g)
         {
             Vec3 h = g.halfExtents.Value;
@@ -64,7 +63,6 @@ namespace agxSDK
             return Math.Abs(d.x) <= ha.x + hb.x && Math.Abs(d.y) <= ha.y + hb.y && Math.Abs(d.z) <= ha.z + hb.z;
         }
 
-        /// <summary>Whether the point lies above or below the box's top face (within its footprint, in the box's frame).</summary>
         static bool Under(Geometry g, Vec3 point)
         {
             Vec3 local = Quat.Rotate(Quat.Conjugate(g.body.getRotation()), Vec3.Minus(point, g.body.getPosition())), h = g.halfExtents.Value;

@@ -10,14 +10,9 @@ namespace agxSDK
 {
     internal static class Wheels
     {
-        /// <summary>Time (s) the driven wheels take to bring the body to their rim speed.</summary>
         const double DriveTime = 1.5;
-        /// <summary>Deceleration (m/s2) of a body whose wheels roll free on the ground: its rolling resistance.</summary>
         const double RollingResistance = 0.3;
 
-        /// <summary>Driven wheels pull the body's speed toward their rim speed, braked wheels slow it by their torque over
-        /// the body's mass and free wheels by their rolling resistance; every wheel then rolls at that speed, and the
-        /// bodies joined to the chassis go with it.</summary>
         internal static void Roll(List<agx.Constraint> constraints, double dt)
         {
             foreach (var vehicle in constraints.OfType<Hinge>().Where(h => h.body2 != null && h.body1 != null && h.body1.Radius() > 0).GroupBy(h => h.body2))

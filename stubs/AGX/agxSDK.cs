@@ -38,9 +38,6 @@ namespace agxSDK
             return true;
         }
 
-        /// <summary>One step: engines toward their throttle, driving their hinges; bodies on wheels roll by their wheels;
-        /// constraints move by their controllers, hinges pushed by cylinders follow them; bodies move by their velocities;
-        /// then the boxes' contacts.</summary>
         internal void stepForward()
         {
             foreach (var p in powerLines.ToArray()) p.Step(timeStep);
@@ -74,7 +71,6 @@ namespace agxSDK
 
     public static class MergeSplitHandler
     {
-        /// <summary>Splits a body out of its merged group; nothing is ever merged here, so there is nothing to split.</summary>
         public static bool split(agx.RigidBody body) => false;
     }
 }

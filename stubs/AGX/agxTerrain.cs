@@ -40,7 +40,6 @@ namespace agxTerrain
 
     public class Shovel
     {
-        /// <summary>Soil in the shovel (kg); nothing fills it without contacts.</summary>
         internal double soilMass;
         internal double deadLoadFraction;
         public double getDeadLoadFraction() => deadLoadFraction;

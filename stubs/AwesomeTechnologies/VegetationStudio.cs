@@ -64,7 +64,6 @@ namespace AwesomeTechnologies.VegetationSystem
         public EnvironmentSettings EnvironmentSettings = new EnvironmentSettings();
         public VegetationSettings VegetationSettings = new VegetationSettings();
 
-        /// <summary>How many times the vegetation's materials took the settings.</summary>
         public int MaterialsRefreshed { get; private set; }
 
         public void SpawnVegetationCell(VegetationCell cell) => cell.Spawned = true;
@@ -75,7 +74,6 @@ namespace AwesomeTechnologies.VegetationSystem
 
 namespace AwesomeTechnologies.Vegetation.PersistentStorage
 {
-    /// <summary>The baked vegetation of a scene.</summary>
     public class PersistentVegetationStoragePackage : ScriptableObject
     {
     }

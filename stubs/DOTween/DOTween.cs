@@ -5,13 +5,11 @@ using UnityEngine;
 
 namespace DG.Tweening
 {
-    /// <summary>Makes tweens and runs them: a "[DOTween]" object that survives scene loads steps them each Update.</summary>
     public static class DOTween
     {
         static readonly List<Tween> tweens = new List<Tween>();
         static Runner runner;
 
-        /// <summary>Tweens a float from the getter's value now to endValue over duration seconds, through the setter.</summary>
         public static Tweener To(Func<float> getter, Action<float> setter, float endValue, float duration)
         {
             var tween = new Tweener(getter(), endValue, duration, setter);
@@ -38,7 +36,6 @@ namespace DG.Tweening
         }
     }
 
-    /// <summary>A running tween; Kill stops it where it is, without its OnComplete.</summary>
     public abstract class Tween
     {
         internal bool active = true;
@@ -49,7 +46,6 @@ namespace DG.Tweening
         internal abstract void Step(float dt);
     }
 
-    /// <summary>A tween of one float value.</summary>
     public class Tweener : Tween
     {
         readonly float from, to, duration;

@@ -6,10 +6,8 @@ public class EnviroSky : MonoBehaviour
 {
     public static EnviroSky instance;
 
-    /// <summary>The sky's hour of the day (0-24).</summary>
     public float GameTimeHours { get; private set; }
 
-    /// <summary>The name of the weather preset that the sky shows.</summary>
     public string CurrentWeatherPreset { get; private set; }
 
     void Awake()
@@ -28,7 +26,6 @@ public class EnviroSky : MonoBehaviour
     }
 }
 
-/// <summary>The sky's scene components: its sun's light and its wind zone.</summary>
 [System.Serializable]
 public class EnviroComponents
 {
@@ -36,12 +33,10 @@ public class EnviroComponents
     public WindZone windZone;
 }
 
-/// <summary>The manager of the active Enviro sky (the first one awake): what it is asked, the sky does.</summary>
 public class EnviroSkyMgr : MonoBehaviour
 {
     public static EnviroSkyMgr instance;
 
-    /// <summary>The sky's edition: the light (LW) or the full (HD) one; each has its own additional cameras.</summary>
     public enum EnviroSkyVersion { LW, HD }
 
     public EnviroSkyVersion currentEnviroSkyVersion = EnviroSkyVersion.HD;

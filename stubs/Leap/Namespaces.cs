@@ -3,10 +3,8 @@ namespace Leap.Unity
 {
     public static class TransformExtensions
     {
-        /// <summary>A rotation given in the transform's local space, in world space.</summary>
         public static UnityEngine.Quaternion TransformRotation(this UnityEngine.Transform transform, UnityEngine.Quaternion rotation) => transform.rotation * rotation;
 
-        /// <summary>Sets the z of the transform's local position.</summary>
         public static void SetLocalZ(this UnityEngine.Transform transform, float z)
         {
             var position = transform.localPosition;

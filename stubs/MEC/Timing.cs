@@ -5,13 +5,8 @@ using UnityEngine;
 
 namespace MovementEffects
 {
-    /// <summary>The frame loop message in which a coroutine is stepped.</summary>
     public enum Segment { Update, FixedUpdate, LateUpdate }
 
-    /// <summary>
-    /// A component that steps its coroutines in its Update, FixedUpdate or LateUpdate. A coroutine runs its first step at once;
-    /// then it is stepped again once Time.time reaches the float it yielded (0f: next frame); NaN holds it (see WaitUntilDone).
-    /// </summary>
     public class Timing : MonoBehaviour
     {
         sealed class Routine
@@ -27,7 +22,6 @@ namespace MovementEffects
         static Routine current;
         readonly List<Routine> routines = new List<Routine>();
 
-        /// <summary>The shared instance, made on first use on its own GameObject that survives scene loads.</summary>
         public static Timing Instance
         {
             get
@@ -42,7 +36,6 @@ namespace MovementEffects
             }
         }
 
-        /// <summary>Yield this to wait: the time to resume at.</summary>
         public static float WaitForSeconds(float seconds) => Time.time + seconds;
 
         public static IEnumerator<float> RunCoroutine(IEnumerator<float> coroutine, Segment segment = Segment.Update) =>
@@ -56,7 +49,6 @@ namespace MovementEffects
             action();
         }
 
-        /// <summary>Starts the coroutine on this instance; the returned enumerator is its handle.</summary>
         public IEnumerator<float> RunCoroutineOnInstance(IEnumerator<float> coroutine, Segment segment = Segment.Update)
         {
             if (coroutine == null) return null;
@@ -74,10 +66,6 @@ namespace MovementEffects
             return true;
         }
 
-        /// <summary>
-        /// Yielded from a running coroutine: holds it until the other coroutine, running on the given instance, ends or is killed.
-        /// Returns 0f (go on next frame) when the other one is not running.
-        /// </summary>
         public static float WaitUntilDone(IEnumerator<float> otherCoroutine, bool warnOnIssue, Timing instance)
         {
             var target = instance ? instance.routines.Find(r => r.coroutine == otherCoroutine) : null;
@@ -137,9 +125,7 @@ namespace MEC
     internal static class Placeholder { }
 }
 
-/// <summary>MEC's extension methods, outside any namespace as MEC has them.</summary>
 public static class MECExtensionMethods
 {
-    /// <summary>A wait of this many seconds, to yield from a coroutine.</summary>
     public static float WaitForSeconds(this int seconds) => MovementEffects.Timing.WaitForSeconds(seconds);
 }

@@ -3,7 +3,6 @@ using System;
 
 namespace HutongGames.PlayMaker
 {
-    /// <summary>The kind of editor field that a [UIHint] asks for.</summary>
     public enum UIHint { Variable, FsmEvent, FsmBool, FsmObject }
 
     [AttributeUsage(AttributeTargets.Class)]

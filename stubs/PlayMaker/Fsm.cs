@@ -6,7 +6,6 @@ using UnityEngine;
 
 namespace HutongGames.PlayMaker
 {
-    /// <summary>An event, one instance a name. FINISHED is sent when all actions of the active state have finished.</summary>
     public sealed class FsmEvent
     {
         static readonly Dictionary<string, FsmEvent> events = new Dictionary<string, FsmEvent>();
@@ -26,7 +25,6 @@ namespace HutongGames.PlayMaker
         public override string ToString() => Name;
     }
 
-    /// <summary>On FsmEvent, the FSM goes to the state named ToState.</summary>
     public sealed class FsmTransition
     {
         public FsmEvent FsmEvent { get; }
@@ -47,10 +45,6 @@ namespace HutongGames.PlayMaker
         public override string ToString() => Name;
     }
 
-    /// <summary>
-    /// The state machine of a PlayMakerFSM. A host builds the graph with AddState, AddTransition and AddGlobalTransition;
-    /// the FSM enters StartState (default: the first state added) when its component starts, or when it gets its first event.
-    /// </summary>
     public sealed class Fsm
     {
         const int MaxLoops = 1000;
@@ -70,7 +64,6 @@ namespace HutongGames.PlayMaker
         public FsmState ActiveState { get; private set; }
         public string ActiveStateName => ActiveState?.Name ?? "";
         public bool Started { get; private set; }
-        /// <summary>Whether actions get OnLateUpdate; turned on by adding an action that overrides it.</summary>
         public bool HandleLateUpdate { get; set; }
 
         public FsmState GetState(string name) => states.Find(s => s.Name == name);
@@ -97,7 +90,6 @@ namespace HutongGames.PlayMaker
             from.transitions.Add(new FsmTransition(FsmEvent.GetFsmEvent(eventName), toState));
         }
 
-        /// <summary>A transition taken from whatever state is active.</summary>
         public void AddGlobalTransition(string eventName, string toState) =>
             globalTransitions.Add(new FsmTransition(FsmEvent.GetFsmEvent(eventName), toState));
 
@@ -106,7 +98,6 @@ namespace HutongGames.PlayMaker
             if (eventName != null) Event(FsmEvent.GetFsmEvent(eventName));
         }
 
-        /// <summary>Takes the active state's transition for the event, else a global one; ignored if there is none or the component is off.</summary>
         public void Event(FsmEvent fsmEvent)
         {
             if (fsmEvent == null || halted || !Owner || !Owner.isActiveAndEnabled) return;

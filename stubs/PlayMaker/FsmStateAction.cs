@@ -10,18 +10,14 @@ namespace HutongGames.PlayMaker
     {
         public Fsm Fsm { get; private set; }
         public FsmState State { get; private set; }
-        /// <summary>The GameObject of the FSM that runs this action.</summary>
         public GameObject Owner => Fsm?.GameObject;
-        /// <summary>Set by Finish(); cleared when the state is entered. A finished action gets no more updates.</summary>
         public bool Finished { get; internal set; }
 
         public void Finish() => Finished = true;
 
-        /// <summary>Called once when the action is added to an FSM.</summary>
         public virtual void OnPreprocess() { }
         public virtual void OnEnter() { }
         public virtual void OnUpdate() { }
-        /// <summary>Called each frame after the updates, while Fsm.HandleLateUpdate is on.</summary>
         public virtual void OnLateUpdate() { }
         public virtual void OnExit() { }
 

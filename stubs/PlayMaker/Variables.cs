@@ -5,7 +5,6 @@ using UnityEngine;
 
 namespace HutongGames.PlayMaker
 {
-    /// <summary>A variable of an FSM. Actions share a variable by holding the same instance.</summary>
     public abstract class NamedVariable
     {
         public string Name { get; set; } = "";
@@ -49,18 +48,15 @@ namespace HutongGames.PlayMaker
         public static implicit operator FsmObject(UnityEngine.Object value) => new FsmObject { Value = value };
     }
 
-    /// <summary>An action's target: the FSM's own GameObject, unless GameObject holds another one.</summary>
     public class FsmOwnerDefault
     {
         public FsmGameObject GameObject { get; set; } = new FsmGameObject();
     }
 
-    /// <summary>The variables of one FSM, by type and name.</summary>
     public class FsmVariables
     {
         readonly Dictionary<(Type, string), NamedVariable> variables = new Dictionary<(Type, string), NamedVariable>();
 
-        /// <summary>The variable of that type and name, created (default value) if the FSM has none yet.</summary>
         public T GetVariable<T>(string name) where T : NamedVariable, new()
         {
             if (FindVariable<T>(name) is T found) return found;
@@ -69,7 +65,6 @@ namespace HutongGames.PlayMaker
             return created;
         }
 
-        /// <summary>The variable of that type and name, or null.</summary>
         public T FindVariable<T>(string name) where T : NamedVariable =>
             variables.TryGetValue((typeof(T), name ?? ""), out var v) ? (T)v : null;
 

@@ -5,7 +5,6 @@ using UnityEngine;
 
 namespace QP.UI
 {
-    /// <summary>An in-game window whose size and contents the deriving window gives.</summary>
     public abstract class BaseWindow : MonoBehaviour
     {
         protected abstract Vector2 WindowSize();
@@ -16,7 +15,6 @@ namespace QP.UI
 
 namespace QP.PerformanceDebugger.Windows
 {
-    /// <summary>The performance debugger; its window is open while the behaviour is active and enabled.</summary>
     public class PerformanceDebuggerManager : MonoBehaviour
     {
     }

@@ -1,7 +1,6 @@
 // Stand-in for RT-Voice (Crosstales text-to-speech): the models of a voice and of a speech request.
 namespace Crosstales.RTVoice.Model
 {
-    /// <summary>A text-to-speech voice of the system, by name and culture (e.g. "es-ES").</summary>
     public class Voice
     {
         public Voice(string name, string culture)
@@ -16,7 +15,6 @@ namespace Crosstales.RTVoice.Model
         public override string ToString() => $"{Name} ({Culture})";
     }
 
-    /// <summary>A speech: the text, the voice and the rate it is spoken with.</summary>
     public class Wrapper
     {
         static int next;

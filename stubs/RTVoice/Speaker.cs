@@ -29,7 +29,6 @@ namespace Crosstales.RTVoice
         public static List<Voice> VoicesForCulture(string culture, bool isExact = false) =>
             Voices.Where(v => isExact ? v.Culture == culture : v.Culture.ToLowerInvariant().StartsWith(culture.ToLowerInvariant())).ToList();
 
-        /// <summary>Speaks the text with the voice at the rate (0.01 to 3); gives the speech's id.</summary>
         public static string Speak(string text, AudioSource source = null, Voice voice = null, bool speakImmediately = true, float rate = 1f)
         {
             Silence();
@@ -48,7 +47,6 @@ namespace Crosstales.RTVoice
             return wrapper.Uid;
         }
 
-        /// <summary>Stops the speech being spoken, which is then not told as spoken.</summary>
         public static void Silence()
         {
             if (runner != null) runner.current = null;

@@ -3,7 +3,6 @@ using System;
 
 namespace Rewired
 {
-    /// <summary>Marks an int field as holding an action id of the given constants class (an inspector drop-down in Unity).</summary>
     [AttributeUsage(AttributeTargets.Field | AttributeTargets.Property)]
     public sealed class ActionIdPropertyAttribute : UnityEngine.PropertyAttribute
     {
@@ -14,7 +13,6 @@ namespace Rewired
 
 namespace Rewired.Dev
 {
-    /// <summary>Marks a generated action id constant; the stand-in reads these to know the actions and their names.</summary>
     [AttributeUsage(AttributeTargets.Field)]
     public sealed class ActionIdFieldInfo : Attribute
     {

@@ -9,7 +9,6 @@ namespace Rewired
 
     public enum ControllerElementType { Axis, Button }
 
-    /// <summary>One element of a controller; it holds the value last set on it (1 or 0 for a button).</summary>
     public sealed class ControllerElementIdentifier
     {
         internal float value;
@@ -17,7 +16,6 @@ namespace Rewired
 
         public int id { get; }
         public string name { get; }
-        /// <summary>Button until an axis value is set on it.</summary>
         public ControllerElementType elementType { get; internal set; } = ControllerElementType.Button;
     }
 
@@ -45,7 +43,6 @@ namespace Rewired
         public ControllerElementIdentifier GetElementIdentifierById(int elementIdentifierId) =>
             elementIdentifierId >= 0 && elementIdentifierId < elements.Count ? elements[elementIdentifierId] : null;
 
-        /// <summary>The element with this name, made if the controller has none yet.</summary>
         internal ControllerElementIdentifier Element(string elementName)
         {
             if (byName.TryGetValue(elementName, out var e)) return e;
@@ -56,10 +53,6 @@ namespace Rewired
         internal ControllerElementIdentifier Find(string elementName) => byName.TryGetValue(elementName, out var e) ? e : null;
     }
 
-    /// <summary>
-    /// A controller fed by code (cockpit boards, network, on-screen input). It starts with one element per action, named
-    /// after the action; setting a value on an unknown element name makes that element, which feeds no action until mapped.
-    /// </summary>
     public sealed class CustomController : Controller
     {
         internal CustomController(int id, int sourceControllerId, string tag)
@@ -90,10 +83,6 @@ namespace Rewired
         }
     }
 
-    /// <summary>
-    /// A player's map of one controller: which element feeds which action. It starts mapping each element to the action
-    /// of the same name; MapElement (stand-in only) and CreateElementMap add more.
-    /// </summary>
     public sealed class ControllerMap
     {
         readonly List<ActionElementMap> maps = new List<ActionElementMap>();
@@ -108,7 +97,6 @@ namespace Rewired
         public int controllerId => controller.id;
         public ControllerType controllerType => controller.type;
         public bool enabled { get; set; } = true;
-        /// <summary>The map's category and layout (the input editor's; a controller's map made here is Default's).</summary>
         public string categoryName { get; set; } = "Default";
         public string layoutName { get; set; } = "Default";
         public IEnumerable<ActionElementMap> AllMaps => maps;
@@ -124,7 +112,6 @@ namespace Rewired
 
         public bool DeleteElementMapsWithAction(int actionId) => maps.RemoveAll(m => m.actionId == actionId) > 0;
 
-        /// <summary>Stand-in only: maps the element with this name (made if new, e.g. "Claxon") to the action.</summary>
         public void MapElement(string elementName, int actionId) => maps.Add(new ActionElementMap(this, actionId, controller.Element(elementName)));
 
         internal void AddDefault(int actionId, string actionName)

@@ -13,11 +13,6 @@ namespace Rewired
         Update, ButtonPressed, ButtonJustPressed, ButtonJustReleased, ButtonUnpressed, AxisActive, AxisInactive, AxisActiveOrJustInactive
     }
 
-    /// <summary>
-    /// A player's actions. Each frame an action's value is the one of largest magnitude among the value the host set
-    /// (SetActionValue) and the elements mapped to it on the player's enabled custom controllers, clamped to [-1, 1].
-    /// A button is pressed while the value is above 0.5 (a negative button below -0.5); Down/Up compare with the previous frame.
-    /// </summary>
     public sealed class Player
     {
         sealed class ActionState { public float value, prev; public double pressedAt; }
@@ -41,7 +36,6 @@ namespace Rewired
         public string descriptiveName => name;
         public ControllerHelper controllers { get; }
 
-        /// <summary>Whether the player takes part in the game (its input is read by who asks for it).</summary>
         public bool isPlaying { get; set; } = true;
 
         // --- Stand-in only: what the host or a test feeds in place of devices; it is read at the next frame's input update.
@@ -70,16 +64,13 @@ namespace Rewired
         public bool GetNegativeButtonUp(int actionId) { var s = State(actionId); return !Neg(s.value) && Neg(s.prev); }
         public bool GetNegativeButtonUp(string actionName) => GetNegativeButtonUp(Id(actionName));
 
-        /// <summary>Seconds (unscaled) the button has been held, 0 while it is up.</summary>
         public double GetButtonTimePressed(int actionId) { var s = State(actionId); return On(s.value) ? Time.unscaledTime - s.pressedAt : 0d; }
         public double GetButtonTimePressed(string actionName) => GetButtonTimePressed(Id(actionName));
 
-        /// <summary>Calls back during the frame's input update for the action when the event type's condition holds (any update loop runs there).</summary>
         public void AddInputEventDelegate(Action<InputActionEventData> callback, UpdateLoopType updateLoop, InputActionEventType eventType, int actionId) =>
             delegates.Add(new EventDelegate { callback = callback, loop = updateLoop, type = eventType, actionId = actionId });
         public void AddInputEventDelegate(Action<InputActionEventData> callback, UpdateLoopType updateLoop, InputActionEventType eventType, string actionName) =>
             AddInputEventDelegate(callback, updateLoop, eventType, IdOrThrow(actionName));
-        /// <summary>Calls back for every action whose state meets the event type's condition.</summary>
         public void AddInputEventDelegate(Action<InputActionEventData> callback, UpdateLoopType updateLoop, InputActionEventType eventType) =>
             AddInputEventDelegate(callback, updateLoop, eventType, -1);
         public void RemoveInputEventDelegate(Action<InputActionEventData> callback) => delegates.RemoveAll(d => d.callback == callback);
@@ -145,7 +136,6 @@ namespace Rewired
             }
         }
 
-        /// <summary>The custom controllers assigned to this player and their maps.</summary>
         public sealed class ControllerHelper
         {
             readonly Player player;
@@ -156,7 +146,6 @@ namespace Rewired
             public IList<CustomController> CustomControllers => custom.AsReadOnly();
             public int customControllerCount => custom.Count;
 
-            /// <summary>Assigns the controller with a map whose elements feed the actions of the same name (see ControllerMap).</summary>
             public void AddController(Controller controller, bool removeFromOtherPlayers)
             {
                 if (!(controller is CustomController c) || custom.Contains(c)) return;
@@ -179,7 +168,6 @@ namespace Rewired
                 public IEnumerable<ControllerMap> GetAllMaps() => list;
                 public IEnumerable<ControllerMap> GetAllMaps(ControllerType controllerType) => list.Where(m => m.controllerType == controllerType);
 
-                /// <summary>Enables or disables the player's maps of the category.</summary>
                 public void SetMapsEnabled(bool state, string categoryName)
                 {
                     foreach (var map in list.Where(m => m.categoryName == categoryName)) map.enabled = state;
@@ -188,7 +176,6 @@ namespace Rewired
         }
     }
 
-    /// <summary>What an input event delegate receives: the player and action, read as of the frame's input update.</summary>
     public readonly struct InputActionEventData
     {
         internal InputActionEventData(Player player, int actionId, InputActionEventType eventType, UpdateLoopType updateLoop)

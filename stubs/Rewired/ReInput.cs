@@ -7,12 +7,6 @@ using UnityEngine;
 
 namespace Rewired
 {
-    /// <summary>
-    /// Rewired's entry point. There are no devices: actions are the constants marked with [ActionIdFieldInfo] in the loaded
-    /// assemblies (the project's generated RewiredActions); their values come from custom controllers that code sets and from
-    /// values that the host sets on a player (Player.SetActionValue). Once a frame, on the first read or from a hidden
-    /// behaviour's Update, InputSourceUpdateEvent fires, then every player samples its actions for that frame.
-    /// </summary>
     public static class ReInput
     {
         static readonly List<Assembly> pendingAssemblies = new List<Assembly>();
@@ -35,14 +29,12 @@ namespace Rewired
         public static ControllerHelper controllers { get { Touch(); return controllerHelper; } }
         public static MappingHelper mapping { get { Touch(); return mappingHelper; } }
 
-        /// <summary>Fires once a frame before the players sample their actions: the time for custom controllers to set their elements.</summary>
         public static event Action InputSourceUpdateEvent
         {
             add { Touch(); inputSourceUpdate += value; }
             remove { inputSourceUpdate -= value; }
         }
 
-        /// <summary>Runs this frame's input update unless it already ran.</summary>
         internal static void Tick()
         {
             Touch();
@@ -97,7 +89,6 @@ namespace Rewired
             public IList<Player> Players => list.AsReadOnly();
             public int playerCount => list.Count;
 
-            /// <summary>The player with this id; without editor data, a player is made the first time it is asked for.</summary>
             public Player GetPlayer(int playerId) => list.FirstOrDefault(p => p.id == playerId) ?? Add(new Player(playerId, "Player" + playerId));
 
             public Player GetPlayer(string name) =>
@@ -114,7 +105,6 @@ namespace Rewired
             public IList<CustomController> CustomControllers => custom.AsReadOnly();
             public int customControllerCount => custom.Count;
 
-            /// <summary>A new custom controller with one element named after each action (see ControllerMap for how they map).</summary>
             public CustomController CreateCustomController(int sourceId, string tag = null)
             {
                 var c = new CustomController(nextId++, sourceId, tag);
@@ -138,7 +128,6 @@ namespace Rewired
             internal readonly Dictionary<int, string> names = new Dictionary<int, string>();
             readonly Dictionary<string, int> ids = new Dictionary<string, int>();
 
-            /// <summary>The id of the action with this name (or the name of its generated constant), -1 if there is none.</summary>
             public int GetActionId(string actionName) => actionName != null && ids.TryGetValue(actionName, out var id) ? id : -1;
 
             internal void Add(int id, string name, string constantName)

@@ -5,7 +5,6 @@ namespace TextureArrayInspector
 {
     public static class Extensions
     {
-        /// <summary>The rotation of these Euler angles (degrees).</summary>
         public static Quaternion EulerToQuat(this Vector3 euler) => Quaternion.Euler(euler);
     }
 }

@@ -15,7 +15,6 @@ namespace UnityEngine.Networking
         public static bool ready { get; private set; }
         public static NetworkClient localClient { get; private set; }
 
-        /// <summary>Connects the host's local client to the server of this process.</summary>
         public static NetworkClient ConnectLocalServer()
         {
             localClient = new NetworkClient { connection = NetworkServer.ConnectLocalClient() };
@@ -23,7 +22,6 @@ namespace UnityEngine.Networking
             return localClient;
         }
 
-        /// <summary>Tells the server that the client has loaded its scene and is ready for the spawned objects.</summary>
         public static bool Ready(NetworkConnection conn)
         {
             if (ready)
@@ -37,7 +35,6 @@ namespace UnityEngine.Networking
             return true;
         }
 
-        /// <summary>The client leaves its scene: the server sends it nothing until it is ready again.</summary>
         public static void SetNotReady()
         {
             if (localClient?.connection != null) localClient.connection.isReady = false;

@@ -28,7 +28,6 @@ namespace UnityEngine.Networking
         public bool isLocalPlayer { get; private set; }
         public NetworkConnection connectionToClient { get; private set; }
 
-        /// <summary>The server spawns the object: it gets its id, and the host's side of it starts as server and client.</summary>
         internal void StartOnHost(NetworkConnection localConnection)
         {
             if (netId.IsEmpty()) netId = new NetworkInstanceId(++nextId);

@@ -32,7 +32,6 @@ namespace UnityEngine.Networking
             return localConnection;
         }
 
-        /// <summary>Spawns every networked object of the loaded scenes that is not spawned yet.</summary>
         public static bool SpawnObjects()
         {
             if (!active)
@@ -74,7 +73,6 @@ namespace UnityEngine.Networking
 
         internal static void CountMessage() => messagesOut++;
 
-        /// <summary>What the server has sent: the messages (the commands and RPCs that the host runs), none buffered.</summary>
         public static void GetStatsOut(out int numMsgs, out int numBufferedMsgs, out int numBytes, out int lastBufferedPerSecond)
         {
             numMsgs = messagesOut;

@@ -30,7 +30,6 @@ namespace UnityEngine
         static int loading;
         static float accumulator;
 
-        /// <summary>Runs the loop for the given simulated seconds at a fixed frame step.</summary>
         public static void Run(float seconds, float frameStep = 1f / 60f)
         {
             int frames = Mathf.CeilToInt(seconds / frameStep);
@@ -167,7 +166,6 @@ namespace UnityEngine
             return methods[(type, name)] = m;
         }
 
-        /// <summary>Calls a named method of one argument on a behaviour, as StartCoroutine(name, value) does.</summary>
         internal static object Call(MonoBehaviour mb, string name, object value)
         {
             MethodInfo m = null;
@@ -177,7 +175,6 @@ namespace UnityEngine
             return m?.Invoke(mb, new[] { value });
         }
 
-        /// <summary>Calls a message or named method on a behaviour; an exception is logged, as Unity does, and the loop goes on.</summary>
         internal static object Call(MonoBehaviour mb, string name)
         {
             var m = Find(mb.GetType(), name);

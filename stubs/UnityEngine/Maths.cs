@@ -410,7 +410,6 @@ namespace UnityEngine
     {
         public float r, g, b, a;
         public Color(float r, float g, float b, float a = 1f) { this.r = r; this.g = g; this.b = b; this.a = a; }
-        /// <summary>This linear colour in gamma space (sRGB), alpha kept.</summary>
         public Color gamma => new Color(ToGamma(r), ToGamma(g), ToGamma(b), a);
         static float ToGamma(float c) => c <= 0.0031308f ? 12.92f * c : 1.055f * (float)Math.Pow(c, 1 / 2.4) - 0.055f;
         public static Color red => new Color(1, 0, 0);

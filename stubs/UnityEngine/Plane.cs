@@ -14,7 +14,6 @@ namespace UnityEngine
 
         public float GetDistanceToPoint(Vector3 point) => Vector3.Dot(normal, point) + distance;
 
-        /// <summary>Whether the point is on the side that the normal points to.</summary>
         public bool GetSide(Vector3 point) => GetDistanceToPoint(point) > 0f;
     }
 }

@@ -45,7 +45,6 @@ namespace UnityEngine
         public static bool isPlaying => true;
         public static bool isEditor => false;
         public static int targetFrameRate { get; set; } = -1;
-        /// <summary>The game's data folder: UNITY_DATA_PATH, else the "data" folder of the repo that holds the working directory.</summary>
         public static string dataPath
         {
             get
@@ -67,10 +66,8 @@ namespace UnityEngine
     public static class Resources
     {
         static readonly Dictionary<string, Object> registered = new Dictionary<string, Object>();
-        /// <summary>Host API: a prefab or asset built in code, found by Load under this path.</summary>
         public static void Register(string path, Object asset) => registered[path] = asset;
 
-        /// <summary>True for a registered prefab and what it holds: an asset, which Find* does not see, as in Unity.</summary>
         internal static bool IsAsset(GameObject go)
         {
             for (var t = go.transform; t != null; t = t.parent)
@@ -127,7 +124,6 @@ namespace UnityEngine
         public int value;
         public static implicit operator int(LayerMask m) => m.value;
         public static implicit operator LayerMask(int v) => new LayerMask { value = v };
-        /// <summary>Layers past Unity's built-in ones are named as the project asks for them, as its tag manager would list them.</summary>
         public static int NameToLayer(string name)
         {
             int i = layers.IndexOf(name);
@@ -165,7 +161,6 @@ namespace UnityEngine
             keys = list.OrderBy(k => k.time).ToArray();
             return Array.FindIndex(keys, k => k.time == time);
         }
-        /// <summary>Cubic Hermite between keys with their tangents; clamped outside the first and last key.</summary>
         public float Evaluate(float t)
         {
             if (keys.Length == 0) return 0f;
@@ -217,7 +212,6 @@ namespace UnityEngine
         Joystick1Button6, Joystick1Button7, Joystick1Button8, Joystick1Button9, Joystick1Button10, Joystick1Button11
     }
 
-    /// <summary>The legacy input device: keys, buttons and axes are fed by the host (SetKey, SetAxis) and read by the project.</summary>
     public static class Input
     {
         static readonly Dictionary<KeyCode, (bool held, int frame)> keys = new Dictionary<KeyCode, (bool, int)>();

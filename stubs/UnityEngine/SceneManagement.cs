@@ -49,7 +49,6 @@ namespace UnityEngine.SceneManagement
         public static event Action<Scene> sceneUnloaded;
         public static event Action<Scene, Scene> activeSceneChanged;
 
-        /// <summary>Host API: registers the code that builds a scene's objects, in build-settings order.</summary>
         public static void RegisterScene(string name, Action build)
         {
             builders[name] = build;

@@ -10,10 +10,8 @@ namespace Zenject
         public bool Optional { get; set; }
     }
 
-    /// <summary>Marks a field, property, method, parameter or constructor to be filled by the container.</summary>
     public class InjectAttribute : InjectAttributeBase { }
 
-    /// <summary>Like [Inject], but a missing binding leaves the member as it was (or null) instead of failing.</summary>
     public class InjectOptionalAttribute : InjectAttributeBase
     {
         public InjectOptionalAttribute() { Optional = true; }

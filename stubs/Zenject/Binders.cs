@@ -12,14 +12,10 @@ namespace Zenject
 
         public ScopeConditionBinder WithId(object id) { binding.Id = id; return this; }
 
-        /// <summary>One instance per container for this concrete type and source, shared by every binding that asks for it.</summary>
         public ScopeConditionBinder AsSingle() { binding.Scope = BindScope.Single; return this; }
-        /// <summary>One instance for this binding statement.</summary>
         public ScopeConditionBinder AsCached() { binding.Scope = BindScope.Cached; return this; }
-        /// <summary>A new instance at each injection.</summary>
         public ScopeConditionBinder AsTransient() { binding.Scope = BindScope.Transient; return this; }
 
-        /// <summary>The binding is only seen when injecting into an object of (or derived from) one of these types.</summary>
         public ScopeConditionBinder WhenInjectedInto<T>() => WhenInjectedInto(typeof(T));
         public ScopeConditionBinder WhenInjectedInto(params Type[] targets)
         {
@@ -27,10 +23,8 @@ namespace Zenject
             return this;
         }
 
-        /// <summary>New game objects of this binding go under a root object of this name.</summary>
         public ScopeConditionBinder UnderTransformGroup(string group) { binding.Group = group; return this; }
 
-        /// <summary>The object is made when the context starts rather than when first needed.</summary>
         public void NonLazy() { binding.NonLazy = true; }
     }
 
@@ -41,7 +35,6 @@ namespace Zenject
         public new FromBinder WithId(object id) { binding.Id = id; return this; }
 
         public ScopeConditionBinder FromNew() { binding.Kind = BindKind.New; return this; }
-        /// <summary>Looks the concrete type up again in the container.</summary>
         public ScopeConditionBinder FromResolve() { binding.Kind = BindKind.Resolve; return this; }
 
         public ScopeConditionBinder FromComponentInNewPrefab(Object prefab)
@@ -73,7 +66,6 @@ namespace Zenject
             return this;
         }
 
-        /// <summary>The object is what the method gives, called when first resolved (lazily).</summary>
         public ScopeConditionBinder FromMethod(Func<InjectContext, TContract> method)
         {
             binding.Kind = BindKind.Method;
@@ -82,7 +74,6 @@ namespace Zenject
         }
     }
 
-    /// <summary>What a FromMethod binding's method is told: the container resolving it.</summary>
     public class InjectContext
     {
         public DiContainer Container { get; internal set; }
@@ -92,7 +83,6 @@ namespace Zenject
     {
         internal FactoryToChoiceBinder(Binding binding) : base(binding) { }
 
-        /// <summary>The factory interface is answered by an instance of this class, made and injected by the container.</summary>
         public ScopeConditionBinder FromFactory<TFactory>() where TFactory : TFactoryContract
         {
             binding.Concrete = typeof(TFactory);

@@ -61,10 +61,6 @@ namespace Zenject
         }
     }
 
-    /// <summary>
-    /// The container of the whole program, parent of every scene context. A host adds a ProjectContext component with its
-    /// installers (it keeps across scene loads); it runs at the first SceneContext run, or when Run is called.
-    /// </summary>
     [DefaultExecutionOrder(-10000)]
     public class ProjectContext : Context
     {
@@ -72,7 +68,6 @@ namespace Zenject
 
         public static bool HasInstance => instance;
 
-        /// <summary>The running project context; one with no installers is made if the host made none.</summary>
         public static ProjectContext Instance
         {
             get
@@ -105,10 +100,6 @@ namespace Zenject
         }
     }
 
-    /// <summary>
-    /// The container of one scene, child of the project's. It runs in its Awake (before the scene's other Awakes when the
-    /// scene is being built), or when Run is called: installers, then every MonoBehaviour of its scene is injected.
-    /// </summary>
     [DefaultExecutionOrder(-9999)]
     public class SceneContext : Context
     {

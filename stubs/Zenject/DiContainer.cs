@@ -21,7 +21,6 @@ namespace Zenject
         public DiContainer() { }
         public DiContainer(DiContainer parentContainer) { parent = parentContainer; }
 
-        /// <summary>Where new game objects of this container go when no group is named (the project context keeps them across scenes).</summary>
         internal Transform DefaultParent { get; set; }
 
         // ---- bindings ----
@@ -63,10 +62,8 @@ namespace Zenject
             return new FromBinder(b);
         }
 
-        /// <summary>Binds the factory interface to a placeholder factory; From* says how it makes its product.</summary>
         public FromBinder BindIFactory<TContract>() => FactoryBinding(typeof(PlaceholderFactory<TContract>), typeof(TContract), typeof(IFactory<TContract>));
 
-        /// <summary>Binds the factory interface; FromFactory names the class that implements it.</summary>
         public FactoryToChoiceBinder<IFactory<P1, P2, TContract>> BindIFactory<P1, P2, TContract>()
         {
             var b = AddBinding(new[] { typeof(IFactory<P1, P2, TContract>) });

@@ -14,7 +14,6 @@ namespace Zenject
         TValue Create(TParam1 param1, TParam2 param2);
     }
 
-    /// <summary>Base of the placeholder factories: BindFactory gives it the way to make its product.</summary>
     public abstract class PlaceholderFactoryBase
     {
         internal Func<List<ExtraArg>, object> creator;
@@ -44,6 +43,5 @@ namespace Zenject
             (TValue)CreateWith((typeof(TParam1), param1), (typeof(TParam2), param2), (typeof(TParam3), param3));
     }
 
-    /// <summary>The older name of PlaceholderFactory.</summary>
     public class Factory<TValue> : PlaceholderFactory<TValue> { }
 }

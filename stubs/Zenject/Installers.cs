@@ -8,7 +8,6 @@ namespace Zenject
         void InstallBindings();
     }
 
-    /// <summary>An installer that is a component; a context injects it, then calls InstallBindings.</summary>
     public class MonoInstaller : MonoBehaviour, IInstaller
     {
         [Inject] protected DiContainer Container;
@@ -17,7 +16,6 @@ namespace Zenject
         public virtual void Start() { }
     }
 
-    /// <summary>An installer that is an asset (a ScriptableObject holding settings).</summary>
     public class ScriptableObjectInstaller : ScriptableObject, IInstaller
     {
         [Inject] protected DiContainer Container;

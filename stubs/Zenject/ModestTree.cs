@@ -12,7 +12,6 @@ namespace ModestTree
 
 namespace ModestTree
 {
-    /// <summary>Zenject's asserts: a failed one throws.</summary>
     public static class Assert
     {
         public static void IsNotNull(object val)

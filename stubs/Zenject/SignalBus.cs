@@ -5,7 +5,6 @@ using System.Linq;
 
 namespace Zenject
 {
-    /// <summary>Bound by the host (Container.Bind&lt;SignalBus&gt;().AsSingle()); signals need no declaration here.</summary>
     public class SignalBus
     {
         readonly List<(Type type, Delegate handler, Action<object> call)> subscriptions = new List<(Type, Delegate, Action<object>)>();
@@ -22,7 +21,6 @@ namespace Zenject
             if (i >= 0) subscriptions.RemoveAt(i);
         }
 
-        /// <summary>Calls, in subscription order, every subscriber of the signal's type or of a type it derives from.</summary>
         public void Fire<TSignal>(TSignal signal)
         {
             var type = signal?.GetType() ?? typeof(TSignal);

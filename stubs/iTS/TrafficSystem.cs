@@ -4,7 +4,6 @@
 using System;
 using UnityEngine;
 
-/// <summary>The road network of the scene: its lanes.</summary>
 public class TSMainManager : MonoBehaviour
 {
     public TSLaneInfo[] lanes = new TSLaneInfo[0];
@@ -26,7 +25,6 @@ public class TSLaneInfo
     public TSLaneConnector[] connectors = new TSLaneConnector[0];
     public VehicleType vehicleType = VehicleType.Light;
 
-    /// <summary>The lane's ends and the points between them.</summary>
     public Vector3 StartingPoint => points.Length > 0 ? points[0].point : Vector3.zero;
     public Vector3 EndPoint => points.Length > 0 ? points[points.Length - 1].point : Vector3.zero;
     public System.Collections.Generic.List<Vector3> middlePoints => MiddlePoints(points);
@@ -39,32 +37,26 @@ public class TSLaneInfo
         return middle;
     }
 
-    /// <summary>The lane's speed limit, in km/h.</summary>
     public float maxSpeed;
 
-    /// <summary>The speed limit that the country's signs show, in km/h.</summary>
     public int localizedMaxSpeed;
 }
 
-/// <summary>A point of a lane.</summary>
 [Serializable]
 public class TSPoints
 {
     public Vector3 point;
 }
 
-/// <summary>A way from the end of one lane to the start of another.</summary>
 [Serializable]
 public class TSLaneConnector
 {
     public int nextLane;
     public TSPoints[] points = new TSPoints[0];
 
-    /// <summary>The connector's points between its ends.</summary>
     public System.Collections.Generic.List<Vector3> middlePoints => TSLaneInfo.MiddlePoints(points);
 }
 
-/// <summary>A traffic light over some lanes.</summary>
 public class TSTrafficLight : MonoBehaviour
 {
     public enum LightType { Red, Yellow, Green }
@@ -72,13 +64,11 @@ public class TSTrafficLight : MonoBehaviour
     public int[] lanes = new int[0];
 }
 
-/// <summary>A traffic car's AI: the lane and point where it is.</summary>
 public class TSTrafficAI : MonoBehaviour
 {
     public int currentLane = -1;
     public int currentWaypoint;
 
-    /// <summary>Places the car on a point of a lane of the network.</summary>
     public void SetOnLane(TSMainManager manager, int lane, int waypoint)
     {
         currentLane = lane;
@@ -99,14 +89,12 @@ namespace TrafficSystem.Terrain { internal static class Placeholder { } }
 
 namespace TrafficSystemExtended
 {
-    /// <summary>The lane and node that a vehicle is on.</summary>
     public class LaneInfo
     {
         public int lane;
         public int node;
     }
 
-    /// <summary>A vehicle around the trainee's.</summary>
     public class VehicleAroundEventsArg : EventArgs
     {
         public TSTrafficAI vehicle;

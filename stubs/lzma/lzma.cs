@@ -6,7 +6,6 @@ using SharpCompress.Compressors.LZMA;
 
 public static class lzma
 {
-    /// <summary>Codes the file inPath into outPath; 1 when done, else an error code.</summary>
     public static int LzmaUtilEncode(string inPath, string outPath)
     {
         try
@@ -32,7 +31,6 @@ public static class lzma
         }
     }
 
-    /// <summary>Decodes the .lzma file inPath into outPath; 1 when done, else an error code.</summary>
     public static int LzmaUtilDecode(string inPath, string outPath)
     {
         try

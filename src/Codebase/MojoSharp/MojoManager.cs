@@ -5,10 +5,6 @@ using UnityEngine;
 using Zenject;
 
 namespace MojoSharp {
-	/// <summary>
-	/// The scripts of the scene: the context of its smart objects, the main-thread helper that their scripts act
-	/// through, and a virtual machine for each object.
-	/// </summary>
 	public class MojoManager {
 
 		private readonly DiContainer container;
@@ -26,14 +22,12 @@ namespace MojoSharp {
 			Context.Add(smartObject);
 		}
 
-		/// <summary>Runs that method of every smart object that has it.</summary>
 		public void Execute(string method) {
 			foreach (SmartObject smartObject in Context.getSceneObjects.Values) {
 				smartObject.ExecuteMethod(method);
 			}
 		}
 
-		/// <summary>Stops every object's scripts and gives it a new machine, for its methods to run anew.</summary>
 		public void Reboot() {
 			foreach (SmartObject smartObject in Context.getSceneObjects.Values) {
 				smartObject.FinishThread();

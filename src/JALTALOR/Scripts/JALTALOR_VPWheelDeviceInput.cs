@@ -1,10 +1,6 @@
 using UnityEngine;
 using VehiclePhysics;
 
-/// <summary>
-/// The steering-wheel device (by its DirectInput index) that steers a Vehicle Physics Pro vehicle: the wheel's
-/// position (-1 left to 1 right) goes to the vehicle's steer input.
-/// </summary>
 public class JALTALOR_VPWheelDeviceInput : VehicleBehaviour
 {
     public int deviceIndex;

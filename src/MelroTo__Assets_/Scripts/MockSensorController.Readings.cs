@@ -2,10 +2,6 @@ using UnityEngine;
 
 namespace Mock
 {
-    /// <summary>
-    /// The rest of the mock's sensor readings: speed, distance and time come from its vehicle as it runs; the engine,
-    /// brake and body sensors that the mock does not have read nothing, as its own temperatures do.
-    /// </summary>
     public partial class MockSensorController
     {
         private float distanceInMeters;

@@ -2,10 +2,6 @@ using System;
 
 namespace TellaDor.Services.Infraction
 {
-    /// <summary>
-    /// Collects the infractions of the exercise and scores them: each one takes its points off the security or the
-    /// efficiency points, which start at their maximum.
-    /// </summary>
     public interface IInfractionService : ISceneService
     {
         int SecurityMaxPoints { get; set; }

@@ -1,10 +1,5 @@
 namespace TellaDor.Services.Infraction
 {
-    /// <summary>
-    /// The infractions by their code: the exercise lists its infractions by this code written with three digits
-    /// ("032"), and the results describe each by it. Collision (032) and ForbiddenContact (428) are the generic
-    /// infractions that the exercise's variants of a collision or of a forbidden contact take with them.
-    /// </summary>
     public enum InfractionId
     {
         DrivingWithHandbrake = 1,

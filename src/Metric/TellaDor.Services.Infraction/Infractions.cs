@@ -3,10 +3,6 @@ using UnityEngine;
 
 namespace TellaDor.Services.Infraction
 {
-    /// <summary>
-    /// The root of the exercise's infraction detectors: its children hold one InfractionMonobehaviour each. The
-    /// infraction service creates it and counts here the kinds of infraction that it enabled.
-    /// </summary>
     public class Infractions : MonoBehaviour
     {
         private readonly List<InfractionId> enabledInfractions = new List<InfractionId>();

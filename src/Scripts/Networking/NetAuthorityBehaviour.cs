@@ -3,13 +3,6 @@ using UnityEngine;
 using UnityEngine.Networking;
 using Zenject;
 
-/// <summary>
-/// The base of the sync behaviours: a networked behaviour that keeps a part of its object in step between the stations
-/// of the session. It is set up on an object (AddTo, as the prefabs are prepared) when ShouldAddBehaviour finds its part
-/// there: it adds what it syncs (AddBehaviourToGameObject) and takes its default settings (DefaultConfiguration). It
-/// starts once its object is on the network and the network permissions are set (NetStart); then, on the side that has
-/// authority over the object, NetUpdate runs sendRate times a second and sends the part's state by command and RPC.
-/// </summary>
 public abstract class NetAuthorityBehaviour : NetworkBehaviour
 {
     [Inject] protected INetworkService netService;
@@ -27,7 +20,6 @@ public abstract class NetAuthorityBehaviour : NetworkBehaviour
 
     private float nextSendTime;
 
-    /// <summary>Sets the behaviour up on the object when its part is there; an object without the part is left as it is.</summary>
     public static NetAuthorityBehaviour AddTo(GameObject go, System.Type type)
     {
         NetAuthorityBehaviour behaviour = (NetAuthorityBehaviour)go.AddComponent(type);
@@ -56,7 +48,6 @@ public abstract class NetAuthorityBehaviour : NetworkBehaviour
     {
     }
 
-    /// <summary>Starts the behaviour once its object is on the network; the network step that sets the permissions calls it again.</summary>
     public void Start()
     {
         if (authorized || (!isServer && !isClient))

@@ -2,10 +2,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.Networking;
 
-/// <summary>
-/// Configures the physics of the networked objects that another station drives: an object on the network whose
-/// authority is elsewhere follows the poses that the network sends, so its physics pieces stop simulating here.
-/// </summary>
 public class NetworkPhysicsManager : MonoBehaviour
 {
     private readonly HashSet<NetworkIdentity> configured = new HashSet<NetworkIdentity>();

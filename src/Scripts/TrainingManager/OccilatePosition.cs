@@ -1,6 +1,5 @@
 using UnityEngine;
 
-/// <summary>Moves an indication up and down about where it stands.</summary>
 public class OccilatePosition : MonoBehaviour
 {
     public float amplitude = 0.25f;

@@ -3,7 +3,6 @@ using UnityEngine;
 
 namespace TrainingManager
 {
-    /// <summary>An item that the author placed in the exercise: its id in its list, its name and where it stands.</summary>
     [System.Serializable]
     public class TMItem
     {

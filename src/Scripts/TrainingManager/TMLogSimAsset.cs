@@ -3,7 +3,6 @@ using UnityEngine;
 
 namespace TrainingManager
 {
-    /// <summary>An asset of the logistics product (racks, shelves, ...), placed in the exercise.</summary>
     [System.Serializable]
     public class TMLogSimAsset : TMItem
     {

@@ -2,7 +2,6 @@ using System.Xml.Serialization;
 
 namespace TrainingManager
 {
-    /// <summary>A script of an item of the exercise: the method of its smart object that the script's file holds.</summary>
     [System.Serializable]
     public class TMScript
     {

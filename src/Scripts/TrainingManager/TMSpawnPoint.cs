@@ -3,7 +3,6 @@ using UnityEngine;
 
 namespace TrainingManager
 {
-    /// <summary>A place where the trainee's machine may start.</summary>
     [System.Serializable]
     public class TMSpawnPoint : TMItem
     {

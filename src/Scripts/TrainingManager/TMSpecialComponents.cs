@@ -1,9 +1,5 @@
 using UnityEngine;
 
-/// <summary>
-/// The components that a training-manager asset takes only when the exercise runs, not while it is authored: the
-/// classes named here, added to this object by AddComponents.
-/// </summary>
 public class TMSpecialComponents : MonoBehaviour
 {
     public string[] components = new string[0];

@@ -3,7 +3,6 @@ using UnityEngine;
 
 namespace TrainingManager
 {
-    /// <summary>A trigger zone of the exercise: a box whose scripts run when the trainee's machine comes in or leaves.</summary>
     [System.Serializable]
     public class TMTrigger : TMItem
     {

@@ -19,7 +19,6 @@ namespace TrainingManager
         public List<TMPallet> Pallets { get; set; } = new List<TMPallet>();
         [XmlArrayItem("logSimAsset")]
         public List<TMLogSimAsset> LogSimAssets { get; set; } = new List<TMLogSimAsset>();
-        /// <summary>The route of the trainee's machine and those of the traffic.</summary>
         public Routes Routes { get; set; } = new Routes();
         [XmlArrayItem("circuitLine")]
         public List<CircuitLineController> CircuitLines { get; set; } = new List<CircuitLineController>();

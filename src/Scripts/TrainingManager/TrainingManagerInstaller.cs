@@ -1,11 +1,6 @@
 using TellaDor.Services;
 using TellaDor.Services.TrainingManager;
 
-/// <summary>
-/// Binds, for the exercise scene's context, the training manager's run of the exercise: its scene service, the steps
-/// that build the exercise's items (in the Training manager mode its AGX assets, mounds and circuit lines too, and
-/// the editor of the exercise with its routes), and the check of the trainee's machine inside the trigger zones.
-/// </summary>
 public class TrainingManagerInstaller : SMKMonoInstaller
 {
     public override void InstallBindings()

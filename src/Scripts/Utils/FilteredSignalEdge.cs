@@ -1,11 +1,6 @@
 using System;
 using UnityEngine;
 
-/// <summary>
-/// A boolean signal filtered against bounces: it turns high only once the raw signal has stayed high for the high
-/// filter time (seconds), and low once it has stayed low for the low filter time; OnHigh is raised on each rising edge
-/// of the filtered signal. The raw signal is given to Update, or read from a function by Update().
-/// </summary>
 public class FilteredSignalEdge
 {
     private readonly Func<bool> _signal;
@@ -16,10 +11,8 @@ public class FilteredSignalEdge
 
     public event Action OnHigh;
 
-    /// <summary>Whether the filtered signal rose in the last Update.</summary>
     public bool HighPulse { get; private set; }
 
-    /// <summary>The last raw value given.</summary>
     public bool RawSignal { get; private set; }
 
     public FilteredSignalEdge(float highFilterTime, float lowFilterTime)
@@ -33,7 +26,6 @@ public class FilteredSignalEdge
         _signal = signal;
     }
 
-    /// <summary>Reads the raw signal from the function given at construction.</summary>
     public void Update()
     {
         Update(_signal());

@@ -1,9 +1,7 @@
 using UnityEngine;
 
-/// <summary>Game object helpers.</summary>
 public static class GameObjectExtensions
 {
-    /// <summary>The game object's component of type T, added when it has none.</summary>
     public static T GetOrAddComponent<T>(this GameObject gameObject) where T : Component
     {
         var component = gameObject.GetComponent<T>();

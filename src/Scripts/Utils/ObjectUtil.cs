@@ -1,4 +1,3 @@
-/// <summary>Null checks that see a destroyed Unity object as null, as Unity's own == does.</summary>
 public static class ObjectUtil
 {
     public static bool IsNull(this object obj)

@@ -1,7 +1,5 @@
-/// <summary>Times as the HUD shows them.</summary>
 public static class TimeUtils
 {
-    /// <summary>The seconds as minutes and seconds, "mm:ss".</summary>
     public static string GetTimeAsMMSString(float seconds)
     {
         int total = UnityEngine.Mathf.Max(0, UnityEngine.Mathf.FloorToInt(seconds));

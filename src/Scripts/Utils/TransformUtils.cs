@@ -1,10 +1,8 @@
 using System.Collections.Generic;
 using UnityEngine;
 
-/// <summary>Hierarchy helpers: hanging a child under a parent, resetting and copying poses, finding children by name.</summary>
 public static class TransformUtils
 {
-    /// <summary>Hangs the child under the parent, at the parent's position and rotation.</summary>
     public static void AddChildAndResetItsLocalPositionAndRotation(this Transform parent, Transform child)
     {
         child.SetParent(parent, false);
@@ -12,7 +10,6 @@ public static class TransformUtils
         child.localRotation = Quaternion.identity;
     }
 
-    /// <summary>Hangs the child under the parent, keeping where it is in the world.</summary>
     public static void AddChild(this Transform parent, Transform child)
     {
         child.SetParent(parent, true);
@@ -25,13 +22,11 @@ public static class TransformUtils
         transform.localScale = Vector3.one;
     }
 
-    /// <summary>Puts the transform where the source is, with its rotation.</summary>
     public static void CopyTransform(Transform transform, Transform source)
     {
         transform.SetPositionAndRotation(source.position, source.rotation);
     }
 
-    /// <summary>The first child of that name under the transform, at any depth; null when there is none.</summary>
     public static Transform FindChildByName(this Transform transform, string name)
     {
         foreach (Transform child in transform)
@@ -51,7 +46,6 @@ public static class TransformUtils
         return null;
     }
 
-    /// <summary>Every child under the transform, at any depth, whose name holds the given part.</summary>
     public static List<Transform> FindAllChildsByPartialName(Transform transform, string partialName)
     {
         var found = new List<Transform>();

@@ -1,10 +1,5 @@
 using UnityEngine;
 
-/// <summary>
-/// A pedestrian or an animal that crosses the road: it walks ahead at its speed, its animation playing, until something
-/// stops it (StopAnimation): then it stays where it is. Once it has crossed (crossingDistance metres), it goes, unless
-/// it is not to destroy itself (autoDestroy).
-/// </summary>
 public class CrossingEntityMovement : MonoBehaviour
 {
     public float kmhSpeed = 5f;

@@ -3,7 +3,6 @@ namespace VehicleDynamics.Input
 	using System;
 	using Rewired;
 
-	/// <summary>The switches of the driving aids: each press toggles the ABS, the ASR, the ESP or the differential lock.</summary>
 	[Serializable]
 	public class AidsInput : VehicleComponentInput<IAids>
 	{

@@ -4,7 +4,6 @@ namespace VehicleDynamics.Input
 	using Rewired;
 	using VehiclePhysics;
 
-	/// <summary>An axis action that sets an entry of the input channel of the vehicle's physics (-1..1 as -10000..10000).</summary>
 	[Serializable]
 	public class AxisInput : BaseInputModule
 	{

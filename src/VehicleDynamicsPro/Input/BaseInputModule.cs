@@ -6,12 +6,6 @@ namespace VehicleDynamics.Input
 	using TellaDor.Services;
 	using VehiclePhysics;
 
-	/// <summary>
-	/// One input module of a vehicle's input rig (BaseInput): it reads the actions it names (RewiredActions ids) through
-	/// the input service and sets one part of the vehicle. The rig injects it, hands it the vehicle and the input service
-	/// (Init), calls its Update and FixedUpdate every frame and Dispose when the rig is destroyed. The rig leaves out the
-	/// modules that are not enabled.
-	/// </summary>
 	[Serializable]
 	public abstract class BaseInputModule
 	{
@@ -54,13 +48,11 @@ namespace VehicleDynamics.Input
 			return inputService.GetButtonDown( actionId );
 		}
 
-		/// <summary>Sets an entry of the input channel of the vehicle's physics (VehiclePhysics.InputData).</summary>
 		protected virtual void SetValue( int idValue, int value )
 		{
 			vehicle.VehicleBase.data.Set( Channel.Input, idValue, value );
 		}
 
-		/// <summary>Hands the value of the first input of the list whose button has just been pressed.</summary>
 		protected void SetListValue( List<InputToValue> inputs, Action<int> setValue )
 		{
 			foreach( InputToValue input in inputs )
@@ -73,7 +65,6 @@ namespace VehicleDynamics.Input
 			}
 		}
 
-		/// <summary>An action and the value that its button stands for.</summary>
 		[Serializable]
 		public class InputToValue
 		{
@@ -82,7 +73,6 @@ namespace VehicleDynamics.Input
 			public int value;
 		}
 
-		/// <summary>Actions whose buttons, all held together, stand for a value (e.g. a gear of the gear stick).</summary>
 		[Serializable]
 		public class SeveralInputToValue
 		{
@@ -91,7 +81,6 @@ namespace VehicleDynamics.Input
 			public int value;
 		}
 
-		/// <summary>A named input with the action it takes unless another one is set.</summary>
 		[Serializable]
 		public class InputToDefaultValue
 		{

@@ -4,7 +4,6 @@ namespace VehicleDynamics.Input
 	using Rewired;
 	using VehiclePhysics;
 
-	/// <summary>The brake pedal of a vehicle driven by its physics' input channel: the pedal's axis sets the brake entry.</summary>
 	[Serializable]
 	public class BrakesInput : BaseInputModule
 	{

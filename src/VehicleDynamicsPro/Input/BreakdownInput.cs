@@ -5,7 +5,6 @@ namespace VehicleDynamics.Input
 	using Rewired;
 	using VehicleDynamics.Breakdown;
 
-	/// <summary>The instructor's breakdown buttons: each press toggles the breakdown that its action stands for (a Breakdown.Id value); the fix-all button repairs them all.</summary>
 	[Serializable]
 	public class BreakdownInput : VehicleComponentInput<IBreakdownController>
 	{

@@ -4,7 +4,6 @@ namespace VehicleDynamics.Input
 	using Rewired;
 	using VehiclePhysics;
 
-	/// <summary>A button action that sets an entry of the input channel of the vehicle's physics: the pressed value while held, 0 otherwise.</summary>
 	[Serializable]
 	public class ButtonInput : BaseInputModule
 	{

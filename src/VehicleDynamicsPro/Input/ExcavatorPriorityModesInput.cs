@@ -4,10 +4,6 @@ namespace VehicleDynamics.Input
 	using System.Collections.Generic;
 	using Rewired;
 
-	/// <summary>
-	/// The excavator's hydraulic priority: the mode of the button held (an ExcavatorPriorityModes.Mode value), or the
-	/// current one, shares the flow among the swing, boom and arm that the sticks ask for.
-	/// </summary>
 	[Serializable]
 	public class ExcavatorPriorityModesInput : VehicleComponentInput<IExcavatorPriorityModes>
 	{

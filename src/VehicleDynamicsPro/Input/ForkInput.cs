@@ -3,7 +3,6 @@ namespace VehicleDynamics.Input
 	using System;
 	using Rewired;
 
-	/// <summary>The forklift's levers: lift, tilt, side shift and forward shift of the fork, and the tines' points.</summary>
 	[Serializable]
 	public class ForkInput : VehicleComponentInput<IFork>
 	{

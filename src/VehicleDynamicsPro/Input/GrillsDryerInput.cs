@@ -3,7 +3,6 @@ namespace VehicleDynamics.Input
 	using System;
 	using Rewired;
 
-	/// <summary>The grills dryer switch: the machine's grills dry while it is on.</summary>
 	[Serializable]
 	public class GrillsDryerInput : VehicleComponentInput<IGrillDryControl>
 	{

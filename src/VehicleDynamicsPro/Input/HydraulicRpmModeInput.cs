@@ -4,10 +4,6 @@ namespace VehicleDynamics.Input
 	using System.Collections.Generic;
 	using Rewired;
 
-	/// <summary>
-	/// The hydraulics' engine speed controls: the rpm handler sets the accelerator, the idle switch the idling mode, and
-	/// each mode button (a HydraulicRPMControl.Mode value) selects its power mode when pressed.
-	/// </summary>
 	[Serializable]
 	public class HydraulicRpmModeInput : VehicleComponentInput<IHydraulicRPMControl>
 	{

@@ -3,7 +3,6 @@ namespace VehicleDynamics.Input
 	using System;
 	using Rewired;
 
-	/// <summary>The AGX forklift's levers: lift, tilt, side shift and forward shift of its forks (ILifter).</summary>
 	[Serializable]
 	public class LifterComponentInput : VehicleComponentInput<ILifter>
 	{

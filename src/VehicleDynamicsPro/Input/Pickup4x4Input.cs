@@ -3,7 +3,6 @@ namespace VehicleDynamics.Input
 	using System;
 	using Rewired;
 
-	/// <summary>The pickup's transfer lever (2H, 4H with the first position, 4L with the second) and its chains button.</summary>
 	[Serializable]
 	public class Pickup4x4Input : VehicleComponentInput<ITransfer>
 	{

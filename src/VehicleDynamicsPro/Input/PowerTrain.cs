@@ -3,13 +3,6 @@ namespace VehicleDynamics.Input
 	using System;
 	using UnityEngine;
 
-	/// <summary>
-	/// The simple power train that PowerTrainAGX steps each frame: an engine that the ignition starts (the starter cranks
-	/// while commanded) and stops (ignition off or fuel cut), whose revolutions follow the throttle between idle and
-	/// maximum, and a clutch and gearbox that turn its torque into the torque on the driven axles by the ratio of the
-	/// gear (reverse gears, neutral, then forward gears); it burns fuel with the throttle and revolutions, and its
-	/// fluids warm up while it runs and cool down when it stops.
-	/// </summary>
 	[Serializable]
 	public class PowerTrain
 	{
@@ -70,12 +63,10 @@ namespace VehicleDynamics.Input
 
 		public float GearRatio => GearRatios.Length == 0 ? 0f : GearRatios[Mathf.Clamp(gear, 0, GearRatios.Length - 1)];
 
-		/// <summary>1 while the clutch carries the engine to the axles through a gear, 0 otherwise.</summary>
 		public int isEngaged => PowerTrainEnabled && ClutchEngaged > 0.5f && GearRatio != 0f ? 1 : 0;
 
 		public float normalizedVibration => IsRunning ? EngineRpm / MaxRPM : 0f;
 
-		/// <summary>The engine's coolant is at the engine's temperature.</summary>
 		public float refrigerantTemperature => engineTemperature;
 
 		public void OnUpdate()
@@ -113,13 +104,11 @@ namespace VehicleDynamics.Input
 			return temperature + (target - temperature) * Mathf.Min(1f, WarmUpTime > 0f ? dt / WarmUpTime : 1f);
 		}
 
-		/// <summary>Fuel burnt now, in l/h.</summary>
 		public float getFuelRate()
 		{
 			return IsRunning ? MaxFuelRate * Mathf.Clamp01(Throttle) * EngineRpm / MaxRPM : 0f;
 		}
 
-		/// <summary>Cuts the fuel (the engine stops) or lets it flow again.</summary>
 		public void BlockFuelFlow(bool isBlocked)
 		{
 			fuelBlocked = isBlocked;

@@ -5,7 +5,6 @@ namespace VehicleDynamics.Input.Utilities
 
 	public static class ReflectionUtils
 	{
-		/// <summary>The values of the object's fields (its own and its base classes', of any access) that hold a T; empty fields are left out.</summary>
 		public static IEnumerable<T> GetAllFields<T>( object obj ) where T : class
 		{
 			for( var type = obj.GetType(); type != null; type = type.BaseType )

@@ -1,10 +1,5 @@
 namespace VehicleDynamics.Input
 {
-	/// <summary>
-	/// Tells a short press of a button from a long one, fed every frame with the time the button has been held
-	/// (0 while it is up): a short pulse when the button is released before the long time, a long time once, when the
-	/// button has been held for the long time.
-	/// </summary>
 	public class SignalTime
 	{
 		private readonly float longTime;
@@ -15,10 +10,8 @@ namespace VehicleDynamics.Input
 			this.longTime = longTime;
 		}
 
-		/// <summary>True in the frame the button is released after a press shorter than the long time.</summary>
 		public bool IsShortTimePulse { get; private set; }
 
-		/// <summary>True in the frame the button has been held for the long time.</summary>
 		public bool IsLongTime { get; private set; }
 
 		public void SetSignalTime( double time )

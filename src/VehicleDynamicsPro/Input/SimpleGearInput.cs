@@ -3,7 +3,6 @@ namespace VehicleDynamics.Input
 	using System;
 	using Rewired;
 
-	/// <summary>A sequential gear lever (motorcycles, scooters): each press shifts the gearbox one gear up or down.</summary>
 	[Serializable]
 	public class SimpleGearInput : VehicleComponentInput<IGearbox>
 	{

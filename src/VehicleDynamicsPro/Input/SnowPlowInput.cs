@@ -3,10 +3,6 @@ namespace VehicleDynamics.Input
 	using System;
 	using Rewired;
 
-	/// <summary>
-	/// The snow plow's controls: the blade goes up or down while its buttons are held, each blade half turns left or
-	/// right while its buttons are held, and the blade control and floating mode switch on and off with each press.
-	/// </summary>
 	[Serializable]
 	public class SnowPlowInput : VehicleComponentInput<ISnowPlow>
 	{

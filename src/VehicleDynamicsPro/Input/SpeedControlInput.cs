@@ -3,11 +3,6 @@ namespace VehicleDynamics.Input
 	using System;
 	using Rewired;
 
-	/// <summary>
-	/// The multifunction lever of the speed control device (cruise control or speed limiter): its button preselects the
-	/// device or switches it off; up activates it at the current speed or raises the target speed; front lowers it; back
-	/// activates it at the memorized speed.
-	/// </summary>
 	[Serializable]
 	public class SpeedControlInput : VehicleComponentInput<ISpeedControlDevice>
 	{

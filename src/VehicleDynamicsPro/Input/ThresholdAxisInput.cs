@@ -3,7 +3,6 @@ namespace VehicleDynamics.Input
 	using System;
 	using UnityEngine;
 
-	/// <summary>An axis input that reads as zero until the axis goes past the threshold (a dead zone for loose pedals and grips).</summary>
 	[Serializable]
 	public class ThresholdAxisInput : AxisInput
 	{

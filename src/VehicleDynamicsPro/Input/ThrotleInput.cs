@@ -3,7 +3,6 @@ namespace VehicleDynamics.Input
 	using System;
 	using Rewired;
 
-	/// <summary>The throttle pedal of a vehicle: sets the input of its throttle.</summary>
 	[Serializable]
 	public class ThrotleInput : VehicleComponentInput<IVehicleThrotle>
 	{

@@ -3,7 +3,6 @@ namespace VehicleDynamics.Input
 	using System;
 	using Rewired;
 
-	/// <summary>The trailer's brake lever: sets the trailer brake of the vehicle's input.</summary>
 	[Serializable]
 	public class TrailerBrakesInput : VehicleComponentInput<IVehicleInput>
 	{

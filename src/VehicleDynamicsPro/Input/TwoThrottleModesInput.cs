@@ -4,7 +4,6 @@ namespace VehicleDynamics.Input
 	using Rewired;
 	using UnityEngine;
 
-	/// <summary>A throttle worked by the foot pedal or by the hand accelerator: the vehicle's throttle takes the larger of the two.</summary>
 	[Serializable]
 	public class TwoThrottleModesInput : VehicleComponentInput<IVehicleThrotle>
 	{

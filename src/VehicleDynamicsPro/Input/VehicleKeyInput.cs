@@ -4,10 +4,6 @@ namespace VehicleDynamics.Input
 	using Rewired;
 	using TellaDor.Services;
 
-	/// <summary>
-	/// The ignition key of a vehicle: the first key position turns it on (Drive), both positions ignite it. It sets the
-	/// key status of the vehicle's ignition controller every physics step.
-	/// </summary>
 	[Serializable]
 	public class VehicleKeyInput : BaseInputModule
 	{

@@ -1,10 +1,6 @@
 using agxDriveTrain;
 using UnityEngine;
 
-/// <summary>
-/// The parameters of a machine's combustion engine as an asset: idle speed, speed of greatest power and swept
-/// volume. The AGX drivetrains build their engine from the parameters that it gives.
-/// </summary>
 [CreateAssetMenu(fileName = "CombustionParameters", menuName = "Vehicle/Combustion Parameters")]
 public class CombustionParametersScriptableObject : ScriptableObject
 {

@@ -3,12 +3,6 @@ using Rewired;
 using UnityEngine;
 using Zenject;
 
-/// <summary>
-/// The base of the controllers that feed into Rewired a source that is not a Rewired device (a cockpit's I/O board, the
-/// network, on-screen input). Initialize makes a Rewired custom controller named after the source and assigns it to the
-/// player; then, at every input update (ReInput.InputSourceUpdateEvent), GetInputsFromHardware reads the source and sets
-/// the controller's elements, which the player's map turns into actions. Dispose stops the updates and destroys it.
-/// </summary>
 public abstract class CustomControllerForRewired : IInitializable, IDisposable
 {
     // The custom controller definition of the input manager that the source controllers are made from
@@ -42,10 +36,8 @@ public abstract class CustomControllerForRewired : IInitializable, IDisposable
         }
     }
 
-    /// <summary>Reads the source and sets the elements of the Rewired controller; called at every input update.</summary>
     public abstract void GetInputsFromHardware();
 
-    /// <summary>The name of the source, which names its Rewired controller.</summary>
     public abstract string GetControllerName();
 
     protected string GetPlayerName()

@@ -1,7 +1,5 @@
-/// <summary>An input action of the simulator; TYPE names the actions by their Rewired action id (RewiredActions).</summary>
 public class InputAction
 {
-    /// <summary>The dump body's lever.</summary>
     public const int ControlDump = RewiredActions.Machinery_Dump;
 
     public enum TYPE

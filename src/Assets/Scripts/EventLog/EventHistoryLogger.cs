@@ -3,7 +3,6 @@ using TellaDor.Serialization;
 
 namespace TellaDor.EventLog
 {
-    /// <summary>What happened in the exercise, kept for its results: the infractions, the events and the breakdowns.</summary>
     public class EventHistoryLogger
     {
         public List<HistoryLog> infractionHistoryLog = new List<HistoryLog>();

@@ -2,7 +2,6 @@ using System;
 
 namespace TellaDor.Exceptions
 {
-    /// <summary>The simulator's own error: a group code (an Errors value or a number), a code within the group, and the message.</summary>
     public class SMKException : Exception
     {
         public enum Errors

@@ -5,10 +5,6 @@ using Zenject;
 
 namespace RouteCreator
 {
-    /// <summary>
-    /// A circuit line of the exercise, a line painted on the floor that the trainee follows: it draws the line through
-    /// its points, a little above the floor.
-    /// </summary>
     [System.Serializable]
     public class CircuitLineController
     {
@@ -19,7 +15,6 @@ namespace RouteCreator
 
         public LineData lineData = new LineData();
 
-        /// <summary>The points of the line as it is drawn, above the floor.</summary>
         [XmlIgnore] public Vector3[] _floorPath = new Vector3[0];
 
         public CircuitLineController() { }

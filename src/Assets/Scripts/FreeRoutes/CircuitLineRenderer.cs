@@ -3,7 +3,6 @@ using Zenject;
 
 namespace RouteCreator
 {
-    /// <summary>The object that draws a circuit line.</summary>
     public class CircuitLineRenderer : MonoBehaviour
     {
         public class CircuitLineRendererFactory : PlaceholderFactory<CircuitLineRenderer> { }

@@ -1,6 +1,5 @@
 namespace RouteCreator
 {
-    /// <summary>What the route's options panel edits of a route, and its edit and delete buttons.</summary>
     public interface IRouteEditor
     {
         string Name { get; set; }

@@ -1,6 +1,5 @@
 namespace RouteCreator
 {
-    /// <summary>The blinkers that a free route's vehicle has on.</summary>
     public enum LightsOption
     {
         off,

@@ -3,7 +3,6 @@ using UnityEngine;
 
 namespace RouteCreator
 {
-    /// <summary>A circuit line as the author drew it: its points on the floor, its width and its colour.</summary>
     [System.Serializable]
     public class LineData
     {

@@ -3,7 +3,6 @@ using UnityEngine;
 
 namespace RouteCreator
 {
-    /// <summary>A route of the exercise: its settings and the points that it goes through, in order.</summary>
     [System.Serializable]
     public class Route
     {

@@ -3,10 +3,6 @@ using UnityEngine;
 
 namespace RouteCreator
 {
-    /// <summary>
-    /// Builds one route in the training manager's editor: the route's view (a line through its points) or its editable
-    /// lanes (an object a point), under a root object that it removes when the route goes.
-    /// </summary>
     public class RouteCreatorManager : IDisposable
     {
         private GameObject root;
@@ -22,7 +18,6 @@ namespace RouteCreator
             Editor = routeEditor;
         }
 
-        /// <summary>Starts a new route with the settings of the one it had.</summary>
         public void CreateRoute()
         {
             Route = new Route { info = Route?.info ?? new RouteInfo() };

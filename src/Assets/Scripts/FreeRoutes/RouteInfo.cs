@@ -1,6 +1,5 @@
 namespace RouteCreator
 {
-    /// <summary>What the author set for a route: its name, the vehicles that run it, how it loops and their speed and numbers.</summary>
     [System.Serializable]
     public class RouteInfo
     {

@@ -2,7 +2,6 @@ using TellaDor.Graphics;
 using TellaDor.SimulatorModes;
 using UnityEngine;
 
-/// <summary>Runs, for the graphics descriptors on a game object, the creator of each in the simulator's mode.</summary>
 public static class CreatorTemplates
 {
     public static void Instantiate(GameObject go, Mode mode)

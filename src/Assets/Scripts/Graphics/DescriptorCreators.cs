@@ -1,7 +1,6 @@
 using System.Linq;
 using UnityEngine;
 
-/// <summary>Creates the creators of the descriptors of a type on a game object, or under it.</summary>
 public static class DescriptorCreators<TDescriptor, TCreator>
     where TDescriptor : Component
     where TCreator : DescriptorCreator<TDescriptor>, new()

@@ -1,7 +1,6 @@
 using TellaDor.Graphics;
 using UnityEngine;
 
-/// <summary>Puts the chosen element of a MaterialDescriptor's block of colours on its renderers.</summary>
 public class MaterialCreator : DescriptorCreator<MaterialDescriptor>
 {
     protected override void Choose()

@@ -2,7 +2,6 @@ using UnityEngine;
 
 namespace TellaDor.Graphics
 {
-    /// <summary>Moves the texture of an OffsetTextureDescriptor's renderers to the offset of its chosen tile.</summary>
     public class OffsetTextureCreator : DescriptorCreator<OffsetTextureDescriptor>
     {
         protected override void Choose()

@@ -1,4 +1,3 @@
-/// <summary>Shows on every plate pivot the same variant of plate, one chosen at random in the simulation.</summary>
 public class PlateCreator : DescriptorCreator<PlateDescriptor>
 {
     protected override void Choose()

@@ -2,10 +2,6 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 
-/// <summary>
-/// Pieces of a vehicle's model that come in variants (plates, wheels...): each pivot holds its variants as children,
-/// and ObjectPositionY is the position of the one that shows; the creator of the descriptor chooses and shows it.
-/// </summary>
 public abstract class VehicleTextureDescriptor : MonoBehaviour
 {
     [Serializable]
@@ -17,7 +13,6 @@ public abstract class VehicleTextureDescriptor : MonoBehaviour
 
     public List<MyList> TransformPivots = new List<MyList>();
 
-    /// <summary>Chooses at random one variant for every pivot, among the variants of the first.</summary>
     public void ChooseVariant()
     {
         int variants = TransformPivots.Count > 0 && TransformPivots[0].TransformPivot != null ? TransformPivots[0].TransformPivot.childCount : 0;
@@ -28,7 +23,6 @@ public abstract class VehicleTextureDescriptor : MonoBehaviour
         }
     }
 
-    /// <summary>Shows on each pivot its chosen variant and hides the others.</summary>
     public void ShowVariants()
     {
         foreach (MyList pivot in TransformPivots)

@@ -4,16 +4,10 @@ using UnityEngine;
 
 namespace minimap
 {
-    /// <summary>
-    /// The minimap's logic, on the minimap prefab: its camera looks down on the scenery from the map's centre (the
-    /// object's place), and each item (bl_MMItemInfo) is an icon on the map's UI root that follows its target: the
-    /// icon's place is the target's place from the centre, on the ground, scaled from the camera's view to the root's size.
-    /// </summary>
     public class LogicMinimap : MonoBehaviour
     {
         public Camera MinimapCamera;
 
-        /// <summary>The half width, in metres, of the ground that the map shows.</summary>
         public float MapHalfSize = 100f;
 
         public RectTransform MMUIRoot { get; set; }
@@ -26,7 +20,6 @@ namespace minimap
 
         public IEnumerable<KeyValuePair<bl_MMItemInfo, RectTransform>> Items => items;
 
-        /// <summary>Points the camera down from the map's centre and fits its view to the map.</summary>
         public void Init()
         {
             if (MinimapCamera == null)
@@ -39,7 +32,6 @@ namespace minimap
             MinimapCamera.transform.rotation = Quaternion.Euler(90f, 0f, 0f);
         }
 
-        /// <summary>An icon on the map for the item's target.</summary>
         public RectTransform CreateNewItem(bl_MMItemInfo info)
         {
             var icon = new GameObject(info.Target != null ? info.Target.name + "Icon" : "MinimapIcon").AddComponent<RectTransform>();

@@ -5,11 +5,6 @@ using Zenject;
 
 namespace TellaDor.Services
 {
-    /// <summary>
-    /// The HUD's screens on the simulator's monitors, one shown over the other: a screen is a list of screen prefabs
-    /// (<see cref="ScreenReference"/>), created through the container, so that their components are injected, and
-    /// placed on the monitor that each names. Showing a screen puts the one shown before behind it.
-    /// </summary>
     public abstract class AbstractStateMachineGUIService : MonoService
     {
         [SerializeField]
@@ -44,7 +39,6 @@ namespace TellaDor.Services
             return screen;
         }
 
-        /// <summary>Shows the screen of that id over the one shown, creating it the first time; false when no screen has that id.</summary>
         public bool ShowScreen(string id, object screenData)
         {
             ScreenReference reference = screens.Find(screen => screen.id == id);
@@ -73,7 +67,6 @@ namespace TellaDor.Services
             return true;
         }
 
-        /// <summary>Hides the screen shown last and brings the one behind it to the front.</summary>
         public void HideScreen()
         {
             if (shownScreens.Count == 0)

@@ -6,7 +6,6 @@ using UnityEngine;
 
 namespace TellaDor.Services
 {
-    /// <summary>The context of the session, kept in memory for the whole run.</summary>
     public class ContextService : IContextService
     {
         private const string LogTag = "[ContextService]";

@@ -3,11 +3,6 @@ using VehicleDynamics;
 
 namespace TellaDor.Services
 {
-    /// <summary>
-    /// The cargo that a machine moves on the deformable terrains: it follows the cargo containers of its tool and tells
-    /// whether the machine is unloading (their cargo falls) and whether it unloads at a safe height: the tool no higher
-    /// than maxSafeUnloadHeight meters above the ground on which the machine stands.
-    /// </summary>
     public class DeformableTerrainsCargoManager : MonoBehaviour
     {
         [SerializeField] private float maxSafeUnloadHeight = 5f;
@@ -36,7 +31,6 @@ namespace TellaDor.Services
             }
         }
 
-        /// <summary>Whether the container that unloads is no higher than the safe height above the machine's ground.</summary>
         public bool IsUnloadingAtSafeHeight()
         {
             if (_unloadingContainer == null)

@@ -5,10 +5,6 @@ using Zenject;
 
 namespace TellaDor.Services
 {
-    /// <summary>
-    /// Loads the prefabs of the entities by their name, from the game's resources, keeps them, and makes instances of
-    /// them injected by the container, named as their entity.
-    /// </summary>
     public class EntityFactory
     {
         private readonly DiContainer container;
@@ -19,7 +15,6 @@ namespace TellaDor.Services
             this.container = container;
         }
 
-        /// <summary>The entities' scenes come from the bundle service; their prefabs are in the resources.</summary>
         public static EntityFactory Create(IBundleService bundleService, DiContainer container)
         {
             return new EntityFactory(container);
@@ -30,20 +25,17 @@ namespace TellaDor.Services
             return assets.ContainsKey(entityName);
         }
 
-        /// <summary>Hands the entity's prefab to onLoad, loading it first if needed.</summary>
         public void GetAsset(string entityName, Action<GameObject> onLoad)
         {
             onLoad(LoadAsset(entityName));
         }
 
-        /// <summary>Loads the entity's prefab and hands a new instance of it to onLoad.</summary>
         public void LoadAsset(string entityName, Action<GameObject> onLoad)
         {
             LoadAsset(entityName);
             onLoad(CreateInstance(entityName));
         }
 
-        /// <summary>A new instance of a loaded entity.</summary>
         public GameObject CreateInstance(string entityName)
         {
             if (!assets.TryGetValue(entityName, out GameObject prefab))

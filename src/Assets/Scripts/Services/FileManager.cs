@@ -2,7 +2,6 @@ using System.IO;
 
 namespace TellaDor.Services
 {
-    /// <summary>Reads plain text files; a path may be written with Windows separators.</summary>
     public static class FileManager
     {
         public static bool existFile(string path)

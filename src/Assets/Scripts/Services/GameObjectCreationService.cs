@@ -7,10 +7,6 @@ using Zenject;
 
 namespace TellaDor.Services
 {
-    /// <summary>
-    /// Creates game objects injected by the container of the active scene (the container of the service when that
-    /// scene has no context); entities are the prefabs of the game's resources.
-    /// </summary>
     public class GameObjectCreationService : IGameObjectCreationService
     {
         private const string LogTag = "[GameObjectCreationService]";

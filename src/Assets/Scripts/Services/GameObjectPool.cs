@@ -3,9 +3,6 @@ using UnityEngine;
 
 namespace TellaDor.Services
 {
-    /// <summary>
-    /// Game objects kept by name for reuse: a released object is deactivated and waits to be handed out again, active.
-    /// </summary>
     public class GameObjectPool
     {
         private readonly Dictionary<string, List<GameObject>> available = new Dictionary<string, List<GameObject>>();
@@ -21,7 +18,6 @@ namespace TellaDor.Services
             return available.TryGetValue(name, out List<GameObject> objects) && objects.Count > 0;
         }
 
-        /// <summary>Adds an object to the pool, available under that name.</summary>
         public void Add(string name, GameObject obj)
         {
             if (!available.TryGetValue(name, out List<GameObject> objects))
@@ -34,7 +30,6 @@ namespace TellaDor.Services
             objects.Add(obj);
         }
 
-        /// <summary>Hands out, active, an available object of that name; null when there is none.</summary>
         public GameObject Get(string name)
         {
             if (!IsAnyAvaliable(name))
@@ -50,7 +45,6 @@ namespace TellaDor.Services
             return obj;
         }
 
-        /// <summary>Takes back an object handed out by the pool.</summary>
         public void Release(GameObject obj)
         {
             if (inUse.TryGetValue(obj, out string name))
@@ -60,7 +54,6 @@ namespace TellaDor.Services
             }
         }
 
-        /// <summary>Destroys every object of the pool, handed out or not.</summary>
         public void Destroy()
         {
             foreach (List<GameObject> objects in available.Values)

@@ -4,7 +4,6 @@ using UnityEngine.SceneManagement;
 
 namespace TellaDor.Services
 {
-    /// <summary>Loads the scenes of the sceneries from the build (the scenes registered by name), added to the open ones.</summary>
     public class GlobalSceneryService : IGlobalSceneryService
     {
         private const string LOG_CAT = "GlobalSceneryService";

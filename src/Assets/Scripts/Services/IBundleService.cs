@@ -2,7 +2,6 @@ using System.Collections.Generic;
 
 namespace TellaDor.Services
 {
-    /// <summary>The asset bundles of the exercise's scenes: which scenes a scenery has, and their loading and unloading.</summary>
     public interface IBundleService
     {
         void InitBundlesForScene();

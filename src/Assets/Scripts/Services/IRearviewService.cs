@@ -3,7 +3,6 @@ using UnityEngine;
 
 namespace TellaDor.Services
 {
-    /// <summary>The rearview mirrors of the trainee's vehicle: their cameras, and switching the left or right ones on and off.</summary>
     public interface IRearviewService
     {
         IEnumerable<Camera> GetRearviewCameras();

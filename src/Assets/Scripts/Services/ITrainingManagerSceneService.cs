@@ -11,13 +11,10 @@ namespace TellaDor.Services
 
         string ParsingErrors { get; set; }
 
-        /// <summary>The ditches and pipelines that the exercise's assets hold.</summary>
         List<IDitch> Ditches { get; }
 
-        /// <summary>The assets that the steps copy for the exercise's items.</summary>
         TrainingManagerPrefabs Prefabs { get; }
 
-        /// <summary>Registers an object whose scripts run in the exercise.</summary>
         void AddSmartObject(MojoSharp.SmartObjects.SmartObject smartObject);
 
         string GetExerciseFolder();
@@ -31,7 +28,6 @@ namespace TellaDor.Services
 
         Dictionary<string, string> GetReportVariables();
 
-        /// <summary>How far the trainee got with that goal of the exercise.</summary>
         Objective GetObjective(TMGoal goal);
 
         void Reboot();

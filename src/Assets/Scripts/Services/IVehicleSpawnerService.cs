@@ -2,9 +2,6 @@ using UnityEngine;
 
 namespace TellaDor.Services
 {
-    /// <summary>
-    /// Places the trainee's machine: at the current, an indexed or the nearest spawn point, or where the network asks.
-    /// </summary>
     public interface IVehicleSpawnerService : ISceneService
     {
         void RequestSpawn();

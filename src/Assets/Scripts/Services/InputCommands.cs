@@ -1,6 +1,5 @@
 namespace TellaDor.Services
 {
-    /// <summary>The menus' keys that the input service's subscribers ask for by id (the ids of RewiredActions): the digits and the erase key.</summary>
     public static class InputCommands
     {
         public const int BTN_ALPHA_KEY0 = RewiredActions.Menu_Num0;

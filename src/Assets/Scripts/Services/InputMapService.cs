@@ -3,11 +3,6 @@ using Rewired;
 
 namespace TellaDor.Services
 {
-    /// <summary>
-    /// The input's players, maps and layouts over Rewired: whether a player of that name takes part, the maps of a
-    /// category turned on or off for every player (the instructor's while the minimap is shown), and the keyboard's
-    /// maps of a layout the ones on.
-    /// </summary>
     public class InputMapService : IInputMapService
     {
         public bool IsPlayerEnabled(string playerName)

@@ -4,11 +4,6 @@ using Rewired;
 
 namespace TellaDor.Services
 {
-    /// <summary>
-    /// The simulator's input over Rewired: the actions of the player that drives (Rewired player 0), read by action id
-    /// (RewiredActions), and Rewired input events handed to the subscribed handlers as InputEventData. It reads input
-    /// from the start; the global orchestrator initializes it (GlobalInitialization) once Rewired is ready.
-    /// </summary>
     public class InputService : AbstractService, IInputService, IGlobalService
     {
         private const int PLAYER_ID = 0;

@@ -1,6 +1,5 @@
 namespace TellaDor.Services
 {
-    /// <summary>The program's texts by their keys, as the localization service of the program gives them (a key as it is before the service is made).</summary>
     public static class Localization
     {
         internal static ILocalizationService Service;

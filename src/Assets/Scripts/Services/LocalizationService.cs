@@ -5,12 +5,6 @@ using UnityEngine;
 
 namespace TellaDor.Services
 {
-    /// <summary>
-    /// The program's texts and language settings. The language starts as the installation's country
-    /// (Configuration_Country). Its texts are read from Localization_&lt;language&gt;.xml in the data folder, in the
-    /// configuration's &lt;parameter key value/&gt; form (a text that it does not hold is its key); its settings are
-    /// the assets registered as Localization/&lt;language&gt;/&lt;type name&gt;.
-    /// </summary>
     public class LocalizationService : ILocalizationService
     {
         private const string LogTag = "LocalizationService";

@@ -5,8 +5,6 @@ namespace TellaDor.Services
 {
     public static class NetworkManagerUtils
     {
-        /// <summary>The prefab of that name that the network spawns (a prefab of the resources with its network identity);
-        /// null without a network, or where there is none.</summary>
         public static GameObject GetPrefabByName(SimNetworkManager networkManager, string prefabName)
         {
             if (networkManager == null || string.IsNullOrEmpty(prefabName))

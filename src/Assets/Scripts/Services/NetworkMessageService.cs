@@ -7,11 +7,6 @@ using UnityEngine.Networking;
 
 namespace TellaDor.Services
 {
-    /// <summary>
-    /// The network messages of a host process, which is server and client at once: a message that the client sends
-    /// goes to the server's handler of its id, and what the server sends goes to the handlers of the id registered in
-    /// this process.
-    /// </summary>
     public class NetworkMessageService : INetworkMessageService
     {
         private readonly Dictionary<NetMessageType, Action<BaseNetMessage>> serverHandlers = new Dictionary<NetMessageType, Action<BaseNetMessage>>();
@@ -89,7 +84,6 @@ namespace TellaDor.Services
             }
         }
 
-        /// <summary>The host's only client is its own: the message goes to the handlers of the id registered here.</summary>
         public void ServerSendMessageToClient(NetworkConnection connection, NetMessageType messageType, BaseNetMessage message)
         {
             ServerSendMessageToOthers(messageType, message);

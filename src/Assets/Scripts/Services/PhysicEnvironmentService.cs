@@ -4,11 +4,6 @@ using Zenject;
 
 namespace TellaDor.Services
 {
-    /// <summary>
-    /// The physics of the scenery's surfaces under the environment: the ground materials' manager, made by its factory,
-    /// takes every configuration of the environment and sets the grip that it leaves on the grounds. What comes from a
-    /// bundle collides as the scenery does: its colliders are solid unless they are trigger zones.
-    /// </summary>
     public class PhysicEnvironmentService : MonoService, IPhysicEnvironmentService
     {
         public class GroundFactory : PlaceholderFactory<VehicleDynamics.ExtendedGroundMaterialManager>

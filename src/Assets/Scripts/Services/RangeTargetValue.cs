@@ -1,6 +1,5 @@
 namespace TellaDor.Services
 {
-    /// <summary>A target between two values, as the pedals' targets are given.</summary>
     public class RangeTargetValue : ITargetValue
     {
         public float MinValue;

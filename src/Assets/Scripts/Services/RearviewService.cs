@@ -7,11 +7,6 @@ using Zenject;
 
 namespace TellaDor.Services
 {
-    /// <summary>
-    /// The rearview mirrors of the trainee's vehicle: the cameras under the rearviews of its interior
-    /// (InteriorDescriptor), those left of the interior being the left mirrors and the others the right ones.
-    /// A switched-off mirror shows nothing: its cameras are disabled.
-    /// </summary>
     public class RearviewService : IRearviewService
     {
         [Inject] private IVehicleService _vehicleService;

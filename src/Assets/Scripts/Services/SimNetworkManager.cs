@@ -6,11 +6,6 @@ using Zenject;
 
 namespace TellaDor.Services
 {
-    /// <summary>
-    /// The simulator's network session. The simulator runs as host, server and client at once: when it starts, the
-    /// server listens and the local client connects to it. The server takes the players that say they are ready, spawns
-    /// the scene's networked objects, and tells when the client has loaded the exercise (OnServerDetectsFullLoadedClient).
-    /// </summary>
     public class SimNetworkManager : INetworkService, IInitializable, IDisposable
     {
         private const string LOG_CAT = "[SimNetworkManager]";

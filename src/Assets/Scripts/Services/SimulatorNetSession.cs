@@ -1,9 +1,5 @@
 namespace TellaDor.Services
 {
-    /// <summary>
-    /// A simulator that the instructor's station found on the network (SimNetworkDiscovery): its address, its trainee
-    /// and the other fields of its broadcast, in their order.
-    /// </summary>
     public class SimulatorNetSession
     {
         public string Ip { get; private set; }

@@ -3,7 +3,6 @@ using UnityEngine;
 
 namespace TellaDor.Services
 {
-    /// <summary>The spawn points of the exercise's scene, the <see cref="SpawnPointDescriptor"/>s that it holds, the first of them current at start.</summary>
     public class SpawnPointService : ISpawnPointService
     {
         private SpawnPointDescriptor[] spawnPoints;

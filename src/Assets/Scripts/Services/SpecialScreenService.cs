@@ -4,10 +4,6 @@ using Zenject;
 
 namespace TellaDor.Services
 {
-    /// <summary>
-    /// The special screens through the SpecialScreenManager beside it (its canvas and its database): on the display
-    /// that the product's SpecialScreenConfigurableSetting names, one logic screen a display.
-    /// </summary>
     [RequireComponent(typeof(SpecialScreenManager))]
     public class SpecialScreenService : MonoBehaviour, ISpecialScreenService
     {

@@ -1,6 +1,5 @@
 namespace TellaDor.Services
 {
-    /// <summary>How full the scenery's unload zones are, as the network sends it: each zone's id and cargo ratio.</summary>
     public class UnloadZonesStatusData
     {
         public struct ZoneData

@@ -10,14 +10,6 @@ using Zenject;
 
 namespace TellaDor.Services
 {
-    /// <summary>
-    /// The trainee's machine. At InitializeInScene it looks the exercise's VEHICLE_TYPE up in the vehicle database (the
-    /// machine's static info), has the user vehicle factory build the machine of that user vehicle id and starts it: the
-    /// machine is then the MainVehicle, whoever called SubscribeVehicleReady is called and the service is ready. It fails
-    /// when the exercise names no vehicle type, when the database has no vehicle of that menu key or when the machine
-    /// cannot be built. The spawn signals (spawn points, the instructor's requests) place the machine, between
-    /// OnStartSpawn and OnCompletedSpawn, with its physics stopped; its physics runs from its first placement on.
-    /// </summary>
     public class VehicleService : IVehicleService
     {
         private const string VehicleTypeParam = "VEHICLE_TYPE";
@@ -57,24 +49,20 @@ namespace TellaDor.Services
 
         public UserVehicleHelper StaticInfo { get; private set; }
 
-        /// <summary>The static info of the exercise's machine, which both stations of the exercise run.</summary>
         public UserVehicleHelper RemoteStaticInfo { get; private set; }
 
         public bool IsSpawning { get; private set; }
 
         public IUserVehicle MainVehicle { get; private set; }
 
-        /// <summary>The user vehicle factory builds the machine alone: it has no trailers.</summary>
         public IUserVehicle[] Trailers { get; private set; } = new IUserVehicle[0];
 
         public bool HasTrailers => Trailers.Length > 0;
 
         public IUserVehicle LastVehicle => HasTrailers ? Trailers[Trailers.Length - 1] : MainVehicle;
 
-        /// <summary>The machine of the other station; this station gets none from the network.</summary>
         public IRemoteVehicleHelper RemoteMotorVehicle { get; private set; }
 
-        /// <summary>Calls back when the machine is ready: at once when it is ready already.</summary>
         public void SubscribeVehicleReady(Action callback)
         {
             if (_isVehicleReady)
@@ -117,7 +105,6 @@ namespace TellaDor.Services
             return RemoteMotorVehicle != null && t != null && t.IsChildOf(RemoteMotorVehicle.Transform);
         }
 
-        /// <summary>Places the machine at once; the network moves it there with no interpolation.</summary>
         public void RespawnNoInterpolation(Vector3 position, Quaternion rotation)
         {
             Spawn(position, rotation);

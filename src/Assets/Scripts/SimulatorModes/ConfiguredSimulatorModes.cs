@@ -3,7 +3,6 @@ using UnityEngine;
 
 namespace TellaDor.SimulatorModes
 {
-    /// <summary>The mode written in the configuration under Configuration_SimulatorMode (a Mode name).</summary>
     public class ConfiguredSimulatorModes : ISimulatorModes
     {
         public const string ModeKey = "Configuration_SimulatorMode";

@@ -1,6 +1,5 @@
 namespace TellaDor.SimulatorModes
 {
-    /// <summary>The mode the simulator runs in.</summary>
     public interface ISimulatorModes
     {
         Mode Mode { get; }

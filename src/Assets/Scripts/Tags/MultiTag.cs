@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 
-/// <summary>Gives a game object several tags, where Unity gives it one.</summary>
 public class MultiTag : MonoBehaviour
 {
     public List<Tags> Tags = new List<Tags>();

@@ -1,4 +1,3 @@
-/// <summary>The tags that a MultiTag gives a game object.</summary>
 public enum Tags
 {
     AGXBucketProp,

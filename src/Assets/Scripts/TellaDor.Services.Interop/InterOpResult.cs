@@ -2,10 +2,6 @@ using System;
 
 namespace TellaDor.Services.Interop
 {
-    /// <summary>
-    /// Clase base de los resultados devueltos
-    /// por una operación de interoperabilidad.
-    /// </summary>
     public class InterOpResult
     {
         public int ReturnCode { get; }

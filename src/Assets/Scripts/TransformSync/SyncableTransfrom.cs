@@ -1,7 +1,6 @@
 using System;
 using UnityEngine;
 
-/// <summary>A transform that a TransformSync keeps in step over the network.</summary>
 [Serializable]
 public class SyncableTransfrom
 {

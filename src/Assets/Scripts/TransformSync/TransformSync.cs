@@ -2,13 +2,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.Networking;
 
-/// <summary>
-/// Synchronizes the transforms of an object over the network. The vehicle service keeps the ones of the objects that
-/// move apart from the machine (IVehicleService.AddTransformSync).
-/// The side with authority sends, sendRate times a second, the pose of each transform to sync (the first in the world,
-/// the others in the object's space) and closes the stream with its time; the other stations put them there.
-/// On its own it syncs the object's transform (a pallet's).
-/// </summary>
 public class TransformSync : NetAuthorityBehaviour
 {
     protected override bool ShouldAddBehaviour() => true;
@@ -80,7 +73,6 @@ public class TransformSync : NetAuthorityBehaviour
         received[i] = (position, rotation);
     }
 
-    /// <summary>The stream of a moment is complete: each transform goes where it was (the first in the world, the others in the object's space).</summary>
     [ClientRpc(channel = 4)]
     private void RpcFinishStream(float timeStamp, bool spawn)
     {

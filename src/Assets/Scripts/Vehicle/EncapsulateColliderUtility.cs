@@ -1,6 +1,5 @@
 using UnityEngine;
 
-/// <summary>The box, in the machine's own axes, that holds all the box colliders of the machine.</summary>
 public class EncapsulateColliderUtility : MonoBehaviour
 {
     public Bounds localBounds;

@@ -5,7 +5,6 @@ using VehicleDynamics.AGX;
 
 namespace VehicleDynamics
 {
-    /// <summary>The contact of a machine's tool (its rigid body) with the height field (AGXUnity.Collide.HeightField): in contact from the impact to the separation.</summary>
     public class AGXCollisionWithHeightField : BaseAlgoryxImpactListener
     {
         public bool inContact;

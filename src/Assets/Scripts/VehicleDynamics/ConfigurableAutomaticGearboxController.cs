@@ -3,10 +3,6 @@ using UnityEngine;
 
 namespace VehicleDynamics
 {
-    /// <summary>
-    /// An automatic gearbox whose lever has the positions that the machine's settings list (a backhoe loader's shuttle:
-    /// forward, neutral, reverse...): shifting the lever moves through that list only.
-    /// </summary>
     public class ConfigurableAutomaticGearboxController : GearboxController
     {
         [SerializeField]

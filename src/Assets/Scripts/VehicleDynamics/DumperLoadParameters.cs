@@ -2,7 +2,6 @@ using UnityEngine;
 
 namespace VehicleDynamics
 {
-    /// <summary>The load parameters of a dumper model.</summary>
     [CreateAssetMenu(menuName = "VehicleDynamics/DumperLoadParameters")]
     public class DumperLoadParameters : ScriptableObject
     {

@@ -4,13 +4,6 @@ using VehiclePhysics.Specialized;
 
 namespace VehicleDynamics
 {
-    /// <summary>
-    /// The excavator arm of a backhoe loader on Vehicle Physics Pro: the excavator control under the vehicle (sideshift,
-    /// swing, boom, stick and bucket) moved by the levers. A lever inside the settings' dead zone moves nothing; no part
-    /// moves while the arm is disabled, blocked by any part or with the engine stopped (unless the settings say so);
-    /// the bucket and the swing can be locked on their own. The inputs are scaled by the least overall speed rate that
-    /// any part sets. Boom mode (aguilón) moves the boom only.
-    /// </summary>
     public class ExcavatorSideshiftBackhoe : IExcavator, IExcavatorSideshiftBackhoe, IVehicleReliant
     {
         private readonly ExcavatorBackhoeSettings settings;

@@ -4,13 +4,6 @@ using VehiclePhysics;
 
 namespace VehicleDynamics
 {
-    /// <summary>
-    /// The brakes of a Vehicle Physics Pro machine with more than a pedal and a handbrake (a backhoe loader): the pedal
-    /// and the handbrake go to the vehicle's input channel, the front brakes may be switched off (the pedal then
-    /// brakes the rear wheels only), the emergency brake applies both in full, and an additional torque brakes every
-    /// wheel on each physics step. The retarder's level is set by hand or, in the automatic mode, kept on while the
-    /// pedal is pressed. A blocked brake holds the vehicle braked.
-    /// </summary>
     public class ExtendedBrakes : IExtendedBrakes, IVehiclePhysicsReliant
     {
         private const int MaxRetarderLevel = 5;

@@ -3,10 +3,6 @@ using UnityEngine;
 
 namespace VehicleDynamics
 {
-    /// <summary>
-    /// The scene's ground materials under the environment: the grip that each modifier leaves (its prefab's values);
-    /// the grip of a configuration is the lowest of its modifiers'.
-    /// </summary>
     public class ExtendedGroundMaterialManager : MonoBehaviour
     {
         public float rainyGrip = 0.8f;

@@ -3,12 +3,6 @@ using VehiclePhysics;
 
 namespace VehicleDynamics
 {
-    /// <summary>
-    /// The gearbox of a Vehicle Physics Pro vehicle as the program's IGearbox: the lever's position (the automatic mode:
-    /// M, P, R, N, D...) and the manual gear go to the vehicle's input channel, and the gear engaged is the one that the
-    /// vehicle's gearbox reports on its vehicle channel. In manual mode the gear moves one at a time between the
-    /// reverse gears and the forward ones; a blocked gearbox takes no shift.
-    /// </summary>
     public class GearboxController : MonoBehaviour, IGearbox, IVehiclePhysicsReliant, IInternalObjectReliant
     {
         private const int GearData = 12;
@@ -36,11 +30,9 @@ namespace VehicleDynamics
         public int PreselectedGear => manualGear;
         public float XEGear => Gear();
 
-        /// <summary>The mean gear engaged while moving, and the share of that time in reverse.</summary>
         public float AVGGear { get; private set; }
         public float RGearTimePerc => gearTime > 0f ? reverseTime / gearTime : 0f;
 
-        /// <summary>A manual gearbox (a motorcycle's sequential one) has no automatic positions: it starts in manual mode.</summary>
         private void Awake()
         {
             if (type == GearboxType.Manual)
@@ -64,7 +56,6 @@ namespace VehicleDynamics
         public GearboxType Type() => type;
         public GearboxAutomaticGear GetAutomaticMode() => automaticMode;
 
-        /// <summary>The gear engaged: negative in reverse, 0 in neutral.</summary>
         public int Gear() => vehicle != null ? vehicle.data.Get(Channel.Vehicle, GearData) : 0;
 
         public bool IsShifting() => vehicle != null && IsAutomatic() && automaticMode >= GearboxAutomaticGear.D
@@ -92,14 +83,12 @@ namespace VehicleDynamics
             Write();
         }
 
-        /// <summary>The lever one position on (1) or back (-1) through P, R, N, D.</summary>
         public virtual void ShiftAutomaticMode(int shift)
         {
             int mode = Mathf.Clamp((int)automaticMode + shift, (int)GearboxAutomaticGear.P, (int)GearboxAutomaticGear.D);
             SetAutomaticMode(mode);
         }
 
-        /// <summary>A sequential lever: the manual gear in manual mode, the automatic positions otherwise.</summary>
         public void ShiftSecuencialGear(int shift)
         {
             if (IsManual())
@@ -120,7 +109,6 @@ namespace VehicleDynamics
             IsBlocked = isBlocked;
         }
 
-        /// <summary>Switches between the manual mode and drive.</summary>
         public void SetAutoManualButton()
         {
             SetAutomaticMode((int)(IsManual() ? GearboxAutomaticGear.D : GearboxAutomaticGear.M));

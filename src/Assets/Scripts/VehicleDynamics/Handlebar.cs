@@ -3,11 +3,6 @@ using VehiclePhysics;
 
 namespace VehicleDynamics
 {
-    /// <summary>
-    /// The handlebar of a two-wheeler on its Vehicle Physics Pro controller, where the vehicle's dynamics find it: the
-    /// rider's steer (-1 full left ... 1 full right) is the steering input of the physics vehicle, which turns its front
-    /// wheel.
-    /// </summary>
     public class Handlebar : MonoBehaviour, IHandlebarController, IVehiclePhysicsReliant
     {
         private VehicleBase vehicle;

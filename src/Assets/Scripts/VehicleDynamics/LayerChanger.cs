@@ -3,10 +3,6 @@ using UnityEngine;
 
 namespace VehicleDynamics
 {
-    /// <summary>
-    /// The layer that a vehicle's colliders are put on (its name, as the tag manager lists it): the vehicle's own
-    /// queries (its size) take the colliders of that layer through its mask.
-    /// </summary>
     [Serializable]
     public class LayerChanger
     {
@@ -14,7 +10,6 @@ namespace VehicleDynamics
 
         public LayerMask LayerMask => LayerMask.GetMask(layerName);
 
-        /// <summary>Puts the object and everything under it on the layer.</summary>
         public void Apply(GameObject root)
         {
             int layer = LayerMask.NameToLayer(layerName);

@@ -3,10 +3,6 @@ using VehiclePhysics.Specialized;
 
 namespace VehicleDynamics
 {
-    /// <summary>
-    /// The blade of a machine on Vehicle Physics Pro (a bulldozer): the wheel loader control at its front, whose boom
-    /// lifts the blade and whose bucket tilts it; the ripper is the one at its back.
-    /// </summary>
     public class MachineryBlade : WheelLoaderWrapperBase, IMachineryBlade
     {
         private readonly WheelLoaderControl wheelLoaderControl;

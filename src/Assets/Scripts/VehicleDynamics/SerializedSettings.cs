@@ -2,7 +2,6 @@ using System;
 
 namespace VehicleDynamics
 {
-    /// <summary>The settings of a vehicle as the vehicle database holds them: its cargo, the speed limit set for it and how its distances are counted.</summary>
     [Serializable]
     public class SerializedSettings
     {

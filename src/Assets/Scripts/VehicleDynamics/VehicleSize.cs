@@ -3,11 +3,6 @@ using VehiclePhysics;
 
 namespace VehicleDynamics
 {
-    /// <summary>
-    /// The size of a Vehicle Physics Pro vehicle: the box, in the vehicle's own axes, that holds its colliders on the
-    /// layers of the mask (a vehicle without such colliders is a point at its origin). The box is taken again at each
-    /// query, as the vehicle's parts move.
-    /// </summary>
     public class VehicleSize : IVehicleSizeQuery
     {
         private readonly VehicleBase vehicle;
@@ -19,7 +14,6 @@ namespace VehicleDynamics
             this.layerMask = layerMask;
         }
 
-        /// <summary>The box in the vehicle's local space.</summary>
         public Bounds Bounds
         {
             get

@@ -3,10 +3,6 @@ using VehiclePhysics;
 
 namespace VehicleDynamics
 {
-    /// <summary>
-    /// The throttle of a Vehicle Physics Pro vehicle: the pedal's ratio goes to the throttle entry of the vehicle's
-    /// input channel; while any part blocks it, the throttle stays released.
-    /// </summary>
     public class VehicleThrotle : IVehicleThrotle, IVehiclePhysicsReliant
     {
         private readonly HashSet<object> blockers = new HashSet<object>();

@@ -5,11 +5,6 @@ using UnityEngine;
 
 namespace TellaDor.Services
 {
-    /// <summary>
-    /// The scenery's traffic: the share of each traffic vehicle type in the traffic (percent), the loadable vehicles
-    /// that the exercise can choose (LOADABLE_VEHICLE), the most cars that the scenery takes and the pieces of its
-    /// traffic vehicles.
-    /// </summary>
     [CreateAssetMenu(fileName = "TrafficSetting.asset", menuName = "ScenerySetting/Traffic Setting", order = 2000)]
     public class TrafficSetting : ScenerySetting
     {

@@ -4,7 +4,6 @@ using UnityEngine;
 
 namespace TellaDor.Services
 {
-    /// <summary>The speed limit that the country's signs show for each of the road network's speed limits.</summary>
     [CreateAssetMenu(fileName = "TrafficSpeedsSetting.asset", menuName = "ScenerySetting/Traffic Speeds Setting", order = 2000)]
     public class TrafficSpeedsSetting : ScriptableObject
     {

@@ -6,10 +6,6 @@ using UnityEngine;
 
 namespace TellaDor.Services.SceneryService
 {
-    /// <summary>
-    /// The scenery's vegetation: its density and distances in the simulation and in VR (and when the sight is short),
-    /// the snow on the plants for each snow intensity, and the baked vegetation of each country's vegetation.
-    /// </summary>
     [CreateAssetMenu(fileName = "VegetationSetting.asset", menuName = "ScenerySetting/Vegetation Setting", order = 2000)]
     public class VegetationSetting : ScenerySetting
     {
@@ -81,10 +77,8 @@ namespace TellaDor.Services.SceneryService
         [Tooltip("The baked vegetation of each country's vegetation")]
         public List<VegetationPackage> Packages = new List<VegetationPackage>();
 
-        /// <summary>The snow on the plants for each snow intensity (0-1).</summary>
         public SerializeDictionary<VegetationKey, float> Setting => _setting;
 
-        /// <summary>The baked vegetation of that vegetation; null when the scenery has none.</summary>
         public PersistentVegetationStoragePackage GetPersistentVegetationStoragePackage(TVegetation vegetation)
         {
             return Packages.Find(p => p.Vegetation == vegetation)?.Package;

@@ -1,6 +1,5 @@
 namespace TellaDor.Services.AWSCamera
 {
-    /// <summary>How a logic camera moves; each value is the event, and the state, of the logic camera's FSM that runs it.</summary>
     public enum CAMERA_BEHAVIOUR
     {
         PARENT,

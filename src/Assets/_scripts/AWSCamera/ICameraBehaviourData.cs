@@ -2,7 +2,6 @@ using UnityEngine;
 
 namespace TellaDor.Services.AWSCamera
 {
-    /// <summary>The data of a camera behaviour: what it follows (Target), where it sits (Pivot) and for which pivot type.</summary>
     public interface ICameraBehaviourData
     {
         PIVOT_TYPE PivotType { get; set; }

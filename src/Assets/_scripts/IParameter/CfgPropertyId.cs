@@ -1,6 +1,5 @@
 namespace TellaDor.Configuration
 {
-    /// <summary>Keys of the configuration.</summary>
     public static class CfgPropertyId
     {
         public const string Product_InfractionsNotification = "Product_InfractionsNotification";

@@ -2,10 +2,6 @@ using System.Collections.Generic;
 
 namespace TellaDor.Configuration
 {
-    /// <summary>
-    /// The configuration as a class: its values read as numbers by the services that hold it as such. A key that is
-    /// missing, or whose value is not such a number, throws.
-    /// </summary>
     public abstract class Configuration
     {
         public float GetFloatValue(string key)

@@ -8,11 +8,6 @@ using UnityEngine;
 
 namespace TellaDor.Configuration
 {
-    /// <summary>
-    /// The configuration read from Configuration.xml in the data folder: a &lt;configuration&gt; element holding
-    /// &lt;parameter key="..." value="..."/&gt; elements. Values are converted to what the caller asks for (string, bool,
-    /// numbers, enums, and arrays written as comma-separated values). A key that the file does not hold is missing.
-    /// </summary>
     public class ConfigurationFromFile : Configuration, IConfiguration, IConfigurationWritable
     {
         private const string LogTag = "[Configuration]";
@@ -31,7 +26,6 @@ namespace TellaDor.Configuration
             values = Read(path);
         }
 
-        /// <summary>The parameters of a file of &lt;parameter key="..." value="..."/&gt; elements; none when the file is missing.</summary>
         public static Dictionary<string, string> Read(string path)
         {
             var read = new Dictionary<string, string>();
@@ -101,7 +95,6 @@ namespace TellaDor.Configuration
 
         private ParamDB simParametersDB;
 
-        /// <summary>The exercise parameters of SimParameters.xml in the data folder, read when first asked for.</summary>
         public ParamDB OriginalSimParametersDB
         {
             get { return simParametersDB ?? (simParametersDB = ParamDB.Read(Path.Combine(Application.dataPath, "SimParameters.xml"))); }
@@ -109,7 +102,6 @@ namespace TellaDor.Configuration
 
         private ConfigurationParamDB configurationParametersDB;
 
-        /// <summary>The parameters of ConfigurationParameters.xml in the data folder, read when first asked for.</summary>
         public ConfigurationParamDB ConfigurationParametersDB
         {
             get { return configurationParametersDB ?? (configurationParametersDB = ConfigurationParamDB.Read(Path.Combine(Application.dataPath, ConfigurationParamDB.FileName))); }

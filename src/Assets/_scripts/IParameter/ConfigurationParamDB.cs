@@ -6,17 +6,12 @@ using UnityEngine;
 
 namespace TellaDor.Configuration
 {
-    /// <summary>
-    /// The configuration's parameters that the configuration screens show and change, read from a file of
-    /// &lt;param key="..." Title="..." Argument="..." ButtonAction="..."&gt;&lt;value value="..." ShowValueAs="..."/&gt;&lt;/param&gt; elements.
-    /// </summary>
     public class ConfigurationParamDB
     {
         public const string FileName = "ConfigurationParameters.xml";
 
         public List<ConfigurationParam> Parameters { get; } = new List<ConfigurationParam>();
 
-        /// <summary>The parameter of that key; a KeyNotFoundException when the database has none.</summary>
         public ConfigurationParam GetParamByID(string id)
         {
             ConfigurationParam param = Parameters.Find(p => p.key == id);

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 
 namespace TellaDor.Configuration
 {
-    /// <summary>The settings that a service gathers before it writes them in the configuration.</summary>
     public class ConfigurationSettings : IConfigurationSettings
     {
         private readonly Dictionary<Type, object> settings = new Dictionary<Type, object>();
@@ -13,7 +12,6 @@ namespace TellaDor.Configuration
             get { return settings; }
         }
 
-        /// <summary>Sets the setting under its type T; a setting set before under T is replaced.</summary>
         public void SetSetting<T>(T setting)
         {
             settings[typeof(T)] = setting;

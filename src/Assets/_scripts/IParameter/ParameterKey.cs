@@ -1,6 +1,5 @@
 namespace TellaDor.Configuration
 {
-    /// <summary>The keys of the results' parameters (ResultDB).</summary>
     public static class ParameterKey
     {
         public const string RESULTS_SECURITY_ERROR = "RESULTS_SECURITY_ERROR";

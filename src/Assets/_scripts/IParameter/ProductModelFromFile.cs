@@ -4,10 +4,6 @@ using UnityEngine;
 
 namespace TellaDor.Configuration
 {
-    /// <summary>
-    /// The parameters (Product_* keys) of a product for a country, read from Products/&lt;product&gt;_&lt;country&gt;.xml in
-    /// the data folder, a file laid out as Configuration.xml.
-    /// </summary>
     public class ProductModelFromFile
     {
         public const string ProductsFolder = "Products";

@@ -5,10 +5,6 @@ using UnityEngine;
 
 namespace TellaDor.Configuration
 {
-    /// <summary>
-    /// The parameters of the exercise's results, read from ResultsParameters.xml in the data folder: a &lt;results&gt;
-    /// element holding &lt;param key="..."&gt; elements, each with its &lt;value id="..." description="..."/&gt;.
-    /// </summary>
     [XmlRoot("results")]
     public class ResultDB
     {
@@ -17,7 +13,6 @@ namespace TellaDor.Configuration
         [XmlElement("param")]
         public List<ResultsParam> Parameters = new List<ResultsParam>();
 
-        /// <summary>The results' parameters of the file; none, with an error in the log, when the file is missing.</summary>
         public static ResultDB Read(string path)
         {
             if (!File.Exists(path))

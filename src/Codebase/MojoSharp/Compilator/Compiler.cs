@@ -3,11 +3,6 @@ using System.Linq;
 using Sprache;
 
 namespace MojoSharp.Compilator {
-	/// <summary>
-	/// Compiles a script: one call of a library method a statement, with literal arguments (strings in double quotes,
-	/// numbers, true and false), e.g. <c>Environment.ChangeWeather("RAINY");</c>. A syntax error throws Sprache's
-	/// ParseException.
-	/// </summary>
 	public class Compiler {
 
 		private static readonly Parser<string> Identifier =

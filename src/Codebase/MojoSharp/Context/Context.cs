@@ -3,7 +3,6 @@ using MojoSharp.SmartObjects;
 using UnityEngine;
 
 namespace MojoSharp.Context {
-	/// <summary>The smart objects of the scene by name (their parent object's name), as the scripts name them.</summary>
 	public class Context {
 
 		public Dictionary<string, SmartObject> getSceneObjects { get; } = new Dictionary<string, SmartObject>();

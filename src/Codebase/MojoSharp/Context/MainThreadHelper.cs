@@ -4,10 +4,6 @@ using System.Collections.Generic;
 using UnityEngine;
 
 namespace MojoSharp.Context {
-	/// <summary>
-	/// Runs on the frame loop what the scripts' threads ask of the scene (Execute), and hands them the values of the
-	/// main thread (GetValue("DeltaTime")).
-	/// </summary>
 	public class MainThreadHelper : MonoBehaviour {
 
 		private readonly ConcurrentQueue<Action> actions = new ConcurrentQueue<Action>();

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Globalization;
 
 namespace MojoSharp.Machine {
-	/// <summary>The values of a virtual machine: a call's arguments, pushed in order, and a method's result.</summary>
 	public class Stack {
 
 		private readonly Stack<object> values = new Stack<object>();

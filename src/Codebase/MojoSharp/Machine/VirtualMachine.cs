@@ -5,11 +5,6 @@ using UnityEngine;
 using Zenject;
 
 namespace MojoSharp.Machine {
-	/// <summary>
-	/// Runs compiled scripts: pushes the arguments on its stack and calls the library's class methods by name, each of
-	/// them an instance of this machine. Scripts run on their own thread; the library hands the main thread what acts
-	/// on the scene.
-	/// </summary>
 	public class VirtualMachine {
 
 		private readonly Stack stack = new Stack();
@@ -41,7 +36,6 @@ namespace MojoSharp.Machine {
 			stack.Clear();
 		}
 
-		/// <summary>Stops the script that runs, before its next instruction, and any later one.</summary>
 		public void Finish() => finished = true;
 
 		public void Destroy() {

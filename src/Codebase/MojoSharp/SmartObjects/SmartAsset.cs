@@ -1,5 +1,4 @@
 namespace MojoSharp.SmartObjects {
-	/// <summary>The smart object of an asset of the exercise.</summary>
 	public class SmartAsset : SmartObject {
 	}
 }

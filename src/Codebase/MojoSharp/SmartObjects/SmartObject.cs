@@ -5,13 +5,8 @@ using MojoSharp.Machine;
 using UnityEngine;
 
 namespace MojoSharp.SmartObjects {
-	/// <summary>
-	/// An object of the exercise that carries scripts: its methods by name, each a compiled script that runs on the
-	/// object's thread in the object's virtual machine.
-	/// </summary>
 	public class SmartObject : MonoBehaviour {
 
-		/// <summary>The scene object that the scripts act on and name: the object itself unless it is set.</summary>
 		public GameObject ParentObject;
 
 		private readonly Dictionary<string, ByteCode> methods = new Dictionary<string, ByteCode>();
@@ -32,7 +27,6 @@ namespace MojoSharp.SmartObjects {
 
 		public void SetMachine(VirtualMachine vm) => machine = vm;
 
-		/// <summary>Runs the method on the object's thread, after the one that runs, if any.</summary>
 		public void ExecuteMethod(string name) {
 			if (machine == null || !methods.TryGetValue(name, out ByteCode code)) {
 				return;
@@ -45,7 +39,6 @@ namespace MojoSharp.SmartObjects {
 			thread.Start();
 		}
 
-		/// <summary>Stops the object's scripts.</summary>
 		public void FinishThread() => machine?.Finish();
 
 		protected virtual void OnDestroy() => machine?.Destroy();

@@ -1,8 +1,4 @@
 namespace MojoSharp.SmartObjects {
-	/// <summary>
-	/// A trigger zone of the exercise: its OnEnter method runs when the trainee's machine comes inside its box, its
-	/// OnExit method when the machine leaves it.
-	/// </summary>
 	public class SmartTrigger : SmartObject {
 
 		public const string OnEnter = "OnEnter";

@@ -6,7 +6,6 @@ using UnityEngine;
 using Zenject;
 
 namespace MojoSharp.Utils {
-	/// <summary>An instance of a library class and its class methods by name.</summary>
 	public class ExecutableMethodHolder {
 
 		private object instance;

@@ -5,7 +5,6 @@ using System.Reflection;
 
 namespace MojoSharp.Utils {
 	public static class ReflectionUtils {
-		/// <summary>The concrete classes of the type's assembly that derive from it.</summary>
 		public static IEnumerable<Type> GetSubTypesOfType(Type type) =>
 			type.Assembly.GetTypes().Where(t => t.IsClass && !t.IsAbstract && t.IsSubclassOf(type));
 

@@ -4,7 +4,6 @@ namespace MojoSharp.Utils {
 	public static class ThreadUtils {
 		public static void Sleep(int milliseconds) => Thread.Sleep(milliseconds);
 
-		/// <summary>Waits, a step of the given milliseconds at a time, until the main thread sets the flag.</summary>
 		public static void WaitUntilTrue(ref bool flag, int stepMilliseconds) {
 			while (!Volatile.Read(ref flag)) {
 				Thread.Sleep(stepMilliseconds);

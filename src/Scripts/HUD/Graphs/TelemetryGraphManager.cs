@@ -7,11 +7,6 @@ using Zenject;
 
 namespace TellaDor.HUD
 {
-    /// <summary>
-    /// A graph of the instructor's telemetry: channels of telemetry values (a colour each, on the main or the second
-    /// axis) sampled once a second, each shown or hidden by its toggle, and texts that show a value as it is now.
-    /// Each graph says its channels (CreateChannels), which are made when the graph first runs.
-    /// </summary>
     public abstract class TelemetryGraphManager : MonoBehaviour
     {
         public class Channel
@@ -23,7 +18,6 @@ namespace TellaDor.HUD
             public readonly List<float> Samples = new List<float>();
         }
 
-        /// <summary>The samples that a channel keeps: the last ten minutes.</summary>
         public const int MaxSamples = 600;
 
         [Inject]

@@ -3,10 +3,6 @@ using System.Linq;
 using UnityEngine;
 using UnityEngine.Networking;
 
-/// <summary>
-/// Keeps in step the optional pieces of a vehicle that carries a cargo (its plates and wheels, not the cargo itself):
-/// the side with authority sends the variant that each shows, the other stations show the same.
-/// </summary>
 public class OptionalCargoSync : NetAuthorityBehaviour
 {
     public List<VehicleTextureDescriptor> _descriptors = new List<VehicleTextureDescriptor>();

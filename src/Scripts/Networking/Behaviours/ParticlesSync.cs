@@ -1,10 +1,6 @@
 using UnityEngine;
 using UnityEngine.Networking;
 
-/// <summary>
-/// Keeps in step whether the particle systems of an object emit and play: the side with authority sends them, the
-/// other stations emit and play the same.
-/// </summary>
 public class ParticlesSync : NetAuthorityBehaviour
 {
     public ParticleSystem[] particles;

@@ -3,10 +3,6 @@ using UnityEngine;
 
 namespace TellaDor.HUD
 {
-    /// <summary>
-    /// A pedal of the pedal indication panel: shows the range that the driver has to keep the pedal in (its objective),
-    /// the range's mark spanning those values of the pedal's bar (0 to 1).
-    /// </summary>
     public class HCOM_PedalHandler : MonoBehaviour
     {
         public RectTransform ObjectiveRange;

@@ -2,7 +2,6 @@ using UnityEngine;
 
 namespace TellaDor.Services.EnvironmentService
 {
-    /// <summary>The debug environment places nothing in the scene.</summary>
     public class DebugEnvironmentComponents : IEnvironmentComponents
     {
         public GameObject EnvironmentEvents => null;

@@ -3,7 +3,6 @@ using UnityEngine;
 
 namespace TellaDor.Services.EnvironmentService
 {
-    /// <summary>The bridge to the Enviro sky: the sky takes the hour of the time of day and the weather's preset.</summary>
     public class EnviroSkyManager : EnvironmentBridgeManager
     {
         private readonly EnviroSkyMgr _enviroSkyMgr;

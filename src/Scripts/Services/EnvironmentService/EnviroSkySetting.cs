@@ -3,7 +3,6 @@ using UnityEngine;
 
 namespace TellaDor.Services.EnvironmentService
 {
-    /// <summary>The scenery's sky: the Enviro weather preset that shows each weather.</summary>
     [CreateAssetMenu(fileName = "EnviroSkySetting.asset", menuName = "ScenerySetting/EnviroSky Setting", order = 2000)]
     public class EnviroSkySetting : ScenerySetting
     {

@@ -6,10 +6,6 @@ using Zenject;
 
 namespace TellaDor.Services.EnvironmentService
 {
-    /// <summary>
-    /// The base of the bridges between the environment and the scene. A bridge reads its scenery setting once the
-    /// scenery service is ready (OnSceneryServiceReady) and tells when it is ready (SendBridgeReady).
-    /// </summary>
     public abstract class EnvironmentBridgeManager : IEnvironmentBridgeManager
     {
         protected IConfiguration _configuration;

@@ -3,10 +3,6 @@ using Zenject;
 
 namespace TellaDor.Services.EnvironmentService
 {
-    /// <summary>
-    /// Places the environment's objects that the installer's settings give: the environment's events and, when the
-    /// product has one (Product_Has_DeformableSurface), the deformable surface.
-    /// </summary>
     public class EnvironmentComponents : IEnvironmentComponents
     {
         public GameObject EnvironmentEvents { get; }

@@ -3,7 +3,6 @@ using static TellaDor.Services.EnvironmentService.EnvironmentParams;
 
 namespace TellaDor.Services.EnvironmentService
 {
-    /// <summary>The intensities that each weather can take.</summary>
     public static class EnvironmentConditions
     {
         private static readonly List<TIntensity> None = new List<TIntensity> { TIntensity.NONE };

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 
 namespace TellaDor.Services.EnvironmentService
 {
-    /// <summary>The environment's configuration, as the exercise sets it and the environment service applies it.</summary>
     public class EnvironmentConfigurationParams : IEnvironmentConfiguration
     {
         public EnvironmentParams.TDaytime CurrentDaytime { get; set; }
@@ -13,7 +12,6 @@ namespace TellaDor.Services.EnvironmentService
         public float CurrentDaytimeHour { get; set; }
         public int CurrentDegrees { get; set; }
 
-        /// <summary>The events set on top of the weather (oil, aquaplaning, fog...).</summary>
         public HashSet<EnvironmentParams.TModifier> CurrentModifierEvents { get; } = new HashSet<EnvironmentParams.TModifier>();
 
         public List<IModifierEnvironment> ModifiersApplied { get; } = new List<IModifierEnvironment>();

@@ -3,10 +3,6 @@ using UnityEngine;
 
 namespace TellaDor.Services.EnvironmentService
 {
-    /// <summary>
-    /// The bridge that sets the environment's hour and temperature: the hour of the time of day and the degrees of the
-    /// weather, as the scenery's EnvironmentSetting gives them.
-    /// </summary>
     public class EnvironmentManager : EnvironmentBridgeManager
     {
         private EnvironmentSetting _setting;

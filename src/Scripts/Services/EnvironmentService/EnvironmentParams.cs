@@ -1,10 +1,5 @@
 namespace TellaDor.Services.EnvironmentService
 {
-    /// <summary>
-    /// The values that the exercise's environment takes: time of day, weather and its intensity, wind, the asphalt's and
-    /// the ambient's modifiers (the events set on top of the weather) and the modifiers that the environment applies.
-    /// The exercise parameters (DAYTIME, WEATHER_TYPE, WEATHER_INTENSITY, WIND_INTENSITY, WIND_DIRECTION) name them.
-    /// </summary>
     public static class EnvironmentParams
     {
         public enum TDaytime
@@ -45,7 +40,6 @@ namespace TellaDor.Services.EnvironmentService
             WEST
         }
 
-        /// <summary>The events that the instructor or the exercise sets on top of the weather.</summary>
         public enum TModifier
         {
             AQUAPLANING,
@@ -55,7 +49,6 @@ namespace TellaDor.Services.EnvironmentService
             FOG
         }
 
-        /// <summary>The modifiers that the environment applies (one a modifiers manager).</summary>
         public enum TModifiers
         {
             NONE,

@@ -6,13 +6,6 @@ using Zenject;
 
 namespace TellaDor.Services.EnvironmentService
 {
-    /// <summary>
-    /// The exercise's environment. At InitializeInScene it takes the exercise's parameters (DAYTIME, WEATHER_TYPE,
-    /// WEATHER_INTENSITY, WIND_INTENSITY, WIND_DIRECTION; a parameter that is missing or unknown keeps its default, with a
-    /// warning), starts the bridges to the scene (sky, light, post-processing, shadows) and, once they are all ready,
-    /// applies the configuration: the bridges take the time of day, the modifiers managers say which modifiers of the
-    /// scenery's EnvironmentSetting apply, and the listeners are told. Every change made later is applied the same way.
-    /// </summary>
     public class EnvironmentService : MonoService, IEnvironmentService
     {
         private const string LogTag = "EnvironmentService";
@@ -63,7 +56,6 @@ namespace TellaDor.Services.EnvironmentService
             OnServiceReady?.Invoke(this);
         }
 
-        /// <summary>Takes the environment that the exercise sets.</summary>
         protected virtual void SetContextVariables()
         {
             _environmentConfigurationOverride.CurrentDaytime = Parameter("DAYTIME", EnvironmentParams.TDaytime.DAY);

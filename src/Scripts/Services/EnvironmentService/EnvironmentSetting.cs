@@ -4,10 +4,6 @@ using UnityEngine;
 
 namespace TellaDor.Services.EnvironmentService
 {
-    /// <summary>
-    /// The scenery's environment: the modifiers' assets (rain, hail, snow on the glass...), the hour that each time of
-    /// day stands for and the air's temperature under each weather.
-    /// </summary>
     [CreateAssetMenu(fileName = "EnvironmentSetting.asset", menuName = "ScenerySetting/Environment Setting", order = 2000)]
     public class EnvironmentSetting : ScenerySetting
     {
@@ -19,7 +15,6 @@ namespace TellaDor.Services.EnvironmentService
         [Tooltip("The temperature in degrees of each weather, by EnvironmentParams.TWeather")]
         public int[] WeatherDegrees = { 24, 17, 12, -4, 8, -2, 22, 10, -2, 15 };
 
-        /// <summary>The setting's modifier of that type; false when the setting has none.</summary>
         public bool GetModifier(EnvironmentParams.TModifiers type, out IModifierEnvironment modifier)
         {
             modifier = Modifiers.Find(m => m != null && m.ModifierType == type);

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 
 namespace TellaDor.Services.EnvironmentService
 {
-    /// <summary>The environment as it stands: time of day, weather, wind, temperature and the modifiers applied.</summary>
     public interface IEnvironmentConfiguration
     {
         EnvironmentParams.TDaytime CurrentDaytime { get; }
@@ -11,10 +10,8 @@ namespace TellaDor.Services.EnvironmentService
         EnvironmentParams.TIntensity CurrentIntensityWind { get; }
         EnvironmentParams.TDirection CurrentDirectionWind { get; }
 
-        /// <summary>The hour of the day (0-24).</summary>
         float CurrentDaytimeHour { get; }
 
-        /// <summary>The air's temperature, in degrees Celsius.</summary>
         int CurrentDegrees { get; }
 
         List<IModifierEnvironment> ModifiersApplied { get; }

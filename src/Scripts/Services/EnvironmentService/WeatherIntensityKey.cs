@@ -3,7 +3,6 @@ using System.Collections.Generic;
 
 namespace TellaDor.Services.EnvironmentService
 {
-    /// <summary>A weather with one of its intensities: the key of the settings that change with both.</summary>
     [Serializable]
     public class WeatherIntensityKey
     {

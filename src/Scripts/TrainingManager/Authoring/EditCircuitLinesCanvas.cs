@@ -3,7 +3,6 @@ using Zenject;
 
 namespace TellaDor.Services.TrainingManager
 {
-    /// <summary>The menu that edits the circuit lines.</summary>
     public class EditCircuitLinesCanvas : MonoBehaviour
     {
         public class EditCircuitLinesCanvasFactory : PlaceholderFactory<EditCircuitLinesCanvas> { }

@@ -1,6 +1,5 @@
 namespace TellaDor.Services.TrainingManager
 {
-    /// <summary>The training manager's editor: the exercise that it edits and the keepers of its items.</summary>
     public interface ITrainingManagerEditorGlobalService
     {
         ExerciseTemplate Exercise { get; }

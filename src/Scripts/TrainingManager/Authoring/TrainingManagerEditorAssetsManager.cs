@@ -4,7 +4,6 @@ using UnityEngine;
 
 namespace TellaDor.Services.TrainingManager
 {
-    /// <summary>The assets of the exercise in the training manager's editor (and its indications, ditches, pipes and mounds).</summary>
     public class TrainingManagerEditorAssetsManager : TrainingManagerEditorItemsManager<TMAsset>, IAssetManagerContainer
     {
         public TrainingManagerEditorAssetsManager(List<TMAsset> assets) : base(assets) { }
@@ -17,7 +16,6 @@ namespace TellaDor.Services.TrainingManager
             return asset.Id;
         }
 
-        /// <summary>Whether the asset is built as an AGX body when the exercise runs.</summary>
         public void SetAgxPhysicsAttribute(TMAsset asset, bool agxPhysics)
         {
             asset.AgxPhysics = agxPhysics;

@@ -2,10 +2,6 @@ using Zenject;
 
 namespace TellaDor.Services.TrainingManager
 {
-    /// <summary>
-    /// The training manager's editor of the exercise that the session opens (the context's exercise): the keepers of its
-    /// items work on the exercise's lists, so that what the editor places is what the exercise holds.
-    /// </summary>
     public class TrainingManagerEditorGlobalService : ITrainingManagerEditorGlobalService
     {
         [Inject] private IContextService context;

@@ -5,10 +5,6 @@ using UnityEngine;
 
 namespace TellaDor.Services.TrainingManager
 {
-    /// <summary>
-    /// Keeps a kind of item of the exercise in the training manager's editor: the items of the exercise's list, each
-    /// with its id, and the objects that stand for them in the scene.
-    /// </summary>
     public abstract class TrainingManagerEditorItemsManager<T> where T : TMItem, new()
     {
         private readonly List<T> items;
@@ -27,7 +23,6 @@ namespace TellaDor.Services.TrainingManager
             Debug.Log($"[TrainingManager] Editor: {item.name} placed at {item.transform.position} ({objects.Count} {typeof(T).Name})");
         }
 
-        /// <summary>The item of that name at that place, or a new one with the next id; its angle set.</summary>
         protected T AddOrModify(string name, Vector3 position, Vector3 angle)
         {
             T item = items.Find(i => i.Name == name && i.Position == position);

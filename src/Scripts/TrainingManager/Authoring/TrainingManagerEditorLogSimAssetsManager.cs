@@ -4,7 +4,6 @@ using UnityEngine;
 
 namespace TellaDor.Services.TrainingManager
 {
-    /// <summary>The logistics product's assets of the exercise in the training manager's editor.</summary>
     public class TrainingManagerEditorLogSimAssetsManager : TrainingManagerEditorItemsManager<TMLogSimAsset>, IAssetManagerContainer
     {
         public TrainingManagerEditorLogSimAssetsManager(List<TMLogSimAsset> assets) : base(assets) { }

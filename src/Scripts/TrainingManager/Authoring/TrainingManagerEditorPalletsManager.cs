@@ -4,7 +4,6 @@ using UnityEngine;
 
 namespace TellaDor.Services.TrainingManager
 {
-    /// <summary>The pallets of the exercise in the training manager's editor.</summary>
     public class TrainingManagerEditorPalletsManager : TrainingManagerEditorItemsManager<TMPallet>
     {
         public TrainingManagerEditorPalletsManager(List<TMPallet> pallets) : base(pallets) { }

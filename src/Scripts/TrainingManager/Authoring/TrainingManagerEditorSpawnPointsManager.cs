@@ -4,7 +4,6 @@ using UnityEngine;
 
 namespace TellaDor.Services.TrainingManager
 {
-    /// <summary>The spawn points of the exercise in the training manager's editor.</summary>
     public class TrainingManagerEditorSpawnPointsManager : TrainingManagerEditorItemsManager<TMSpawnPoint>
     {
         public TrainingManagerEditorSpawnPointsManager(List<TMSpawnPoint> spawnPoints) : base(spawnPoints) { }

@@ -4,7 +4,6 @@ using UnityEngine;
 
 namespace TellaDor.Services.TrainingManager
 {
-    /// <summary>The trigger zones of the exercise in the training manager's editor.</summary>
     public class TrainingManagerEditorTriggersManager : TrainingManagerEditorItemsManager<TMTrigger>
     {
         public TrainingManagerEditorTriggersManager(List<TMTrigger> triggers) : base(triggers) { }

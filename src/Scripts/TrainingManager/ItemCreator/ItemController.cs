@@ -3,15 +3,10 @@ using UnityEngine;
 
 namespace TellaDor.Services.TrainingManager
 {
-    /// <summary>
-    /// An item in the training manager's editor (on the item, or on the options panel under it): it knows the item's id,
-    /// which the item creator puts at the end of the names that it gives.
-    /// </summary>
     public class ItemController : MonoBehaviour
     {
         public int Id { get; private set; }
 
-        /// <summary>The item that the controller stands for: its object, or the one that holds its options panel.</summary>
         protected Transform Item => transform.root;
 
         public void InitItem()

@@ -10,12 +10,6 @@ using Zenject;
 
 namespace TellaDor.Services.TrainingManager
 {
-    /// <summary>
-    /// Runs the training-manager exercise in the scene: its steps build the exercise's items (assets with their
-    /// scripts, ...), then, once the scene is loaded, the scripts' Start methods run, and a trigger's OnEnter and OnExit
-    /// methods run when the trainee's machine comes inside it or leaves it. The exercise's scripts and media are in
-    /// the folder of the exercise under TrainingManager in the data folder.
-    /// </summary>
     public class TrainingManagerSceneService : ITrainingManagerSceneService, ITickable
     {
         private const string LogTag = "[TrainingManager]";
@@ -127,7 +121,6 @@ namespace TellaDor.Services.TrainingManager
             return objective;
         }
 
-        /// <summary>Stops the scripts of the exercise and runs them again from their Start methods.</summary>
         public void Reboot()
         {
             Debug.Log(LogTag + " Rebooting the exercise's scripts");

@@ -1,6 +1,5 @@
 namespace TellaDor.Services
 {
-    /// <summary>Which of the instructor's views a camera change applies to: the instructor's (PI), the observer's (PO), or both.</summary>
     public enum APPLY_ON_CAMERA
     {
         PI_CAMERA,

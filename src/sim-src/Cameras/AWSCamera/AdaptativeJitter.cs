@@ -4,10 +4,6 @@ using VehicleDynamics;
 
 namespace TellaDor.Services
 {
-    /// <summary>
-    /// Adapts the temporal anti-aliasing of its camera to the trainee's machine: the faster it goes, the less the
-    /// jitter spreads (down to half of the camera's own spread at maxSpeed km/h), so that a moving view stays sharp.
-    /// </summary>
     public class AdaptativeJitter : MonoBehaviour
     {
         public float maxSpeed = 100f;

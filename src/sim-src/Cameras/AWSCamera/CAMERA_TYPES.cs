@@ -1,6 +1,5 @@
 namespace TellaDor.Services
 {
-    /// <summary>The views that the instructor chooses among.</summary>
     public enum CAMERA_TYPES
     {
         DRIVING_CAMERA,

@@ -2,10 +2,6 @@ using System.Linq;
 
 namespace TellaDor.Services
 {
-    /// <summary>
-    /// What the exercise asks of the logic cameras: userBehavior, whether the trainee's view shows the effects of a
-    /// driver's state (the exercise sets a breathalyzer or tiredness level).
-    /// </summary>
     public class CamParams
     {
         private const string BreathalyzerLevel = "BREATHALYZER_LEVEL";

@@ -3,7 +3,6 @@ using UnityEngine;
 
 namespace TellaDor.Services
 {
-    /// <summary>Creates the logic cameras and applies the registered camera behaviours, pivots and settings to them.</summary>
     public interface IAWSCameraSystem
     {
         ILogicCamera CreateCamera(LogicCameraSetting setting, CamParams camParams);

@@ -4,10 +4,6 @@ using UnityEngine;
 
 namespace TellaDor.Services
 {
-    /// <summary>
-    /// A view of the simulator: a rig of cameras (one a screen and layer) placed at a pivot and moved by a camera
-    /// behaviour.
-    /// </summary>
     public interface ILogicCamera
     {
         LogicCameraSetting Setting { get; }

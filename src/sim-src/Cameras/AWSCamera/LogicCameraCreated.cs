@@ -1,5 +1,4 @@
 namespace TellaDor.Services
 {
-    /// <summary>The camera service has created its logic cameras.</summary>
     public delegate void LogicCameraCreated();
 }

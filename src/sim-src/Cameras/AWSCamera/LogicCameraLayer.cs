@@ -2,7 +2,6 @@ using UnityEngine;
 
 namespace TellaDor.Services
 {
-    /// <summary>A layer of a logic camera: its cameras draw the given layers of the scene, cleared and rendered this way.</summary>
     [CreateAssetMenu(fileName = "LogicCameraLayer.asset", menuName = "Camera/Logic Camera Layer")]
     public class LogicCameraLayer : ScriptableObject
     {

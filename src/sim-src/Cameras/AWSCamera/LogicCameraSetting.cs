@@ -5,10 +5,6 @@ using UnityEngine.Rendering.PostProcessing;
 
 namespace TellaDor.Services
 {
-    /// <summary>
-    /// How a logic camera renders: its kind, its layers with their number of cameras (one a screen), the screens'
-    /// places and overrides, the horizontal field of view they share, where the listener sits and the anti-aliasing.
-    /// </summary>
     [CreateAssetMenu(fileName = "LogicCameraSetting.asset", menuName = "Camera/Logic Camera Setting")]
     public class LogicCameraSetting : ScriptableObject
     {
@@ -56,7 +52,6 @@ namespace TellaDor.Services
         public ScreenConfiguration.ScreenPosition AudioSourcePosition = ScreenConfiguration.ScreenPosition.Main;
         public AntialiasingConfiguration AntialiasingConfig = new AntialiasingConfiguration();
 
-        /// <summary>The cameras of the environment layer: one a screen.</summary>
         public int NumberOfCameras
         {
             get

@@ -3,11 +3,6 @@ using UnityEngine;
 
 namespace TellaDor.Services
 {
-    /// <summary>
-    /// The effects of the driver's state on an environment camera of the trainee's view: the breathalyzer and
-    /// tiredness levels that it shows. They start at the levels that the exercise sets (BREATHALYZER_LEVEL,
-    /// TIREDNESS_LEVEL) and go up or down a level at a time, between none and the highest.
-    /// </summary>
     public class UserBehavior : MonoBehaviour
     {
         private const string BreathalyzerParam = "BREATHALYZER_LEVEL";

@@ -2,9 +2,6 @@ using UnityEngine;
 
 namespace TellaDor.Services.DeformableTerrains
 {
-    /// <summary>The deformable terrain's soil particles at one moment: where each is and its radius, as the replay keeps them;
-    /// sent compressed, as each particle's small moves since the last correction and, now and then, the corrections
-    /// of their whole positions, at the moment timeStamp.</summary>
     public class ParticlesData
     {
         public Vector3[] positions = new Vector3[0];

@@ -3,7 +3,6 @@ using Zenject;
 
 namespace TellaDor.Services.DeformableTerrains
 {
-    /// <summary>A tool that digs or pushes the deformable terrain (a bucket, a blade): it registers with the deformable terrains' service while it lives.</summary>
     public class TerrainModifier : MonoBehaviour
     {
         [InjectOptional] private IDeformableTerrainsOperationsService _service;

@@ -2,10 +2,6 @@ using UnityEngine;
 
 namespace TellaDor.Services.DeformableTerrains
 {
-    /// <summary>
-    /// The compressed forms of the particles' transforms: a particle's move since its last whole position, its rotation
-    /// and its scale each in a byte an axis; and the correction that gives a particle its whole position again.
-    /// </summary>
     public static class TransformDataCompressor
     {
         public struct ByteVector3

@@ -2,10 +2,8 @@ using UnityEngine;
 
 namespace TellaDor.Services.DeformableTerrains
 {
-    /// <summary>A Unity terrain that a deformable terrain stands in for: its native terrain stays hidden unless it is asked to show.</summary>
     public class UnityTerrainWrapper : MonoBehaviour
     {
-        /// <summary>Shows or hides the Unity terrain on this object.</summary>
         public bool ShowNativeTerrain
         {
             get

@@ -3,10 +3,6 @@ using UnityEngine;
 
 namespace TellaDor.Services
 {
-    /// <summary>
-    /// A zone of the scenery where cargo is loaded or unloaded: it tells when the trainee's machine (tagged "Player")
-    /// enters and leaves it.
-    /// </summary>
     public class UnloadZoneChecker : MonoBehaviour
     {
         public enum LoadZone
@@ -21,9 +17,6 @@ namespace TellaDor.Services
         public event Action<UnloadZoneChecker> OnUnloadZoneEnter;
         public event Action<UnloadZoneChecker> OnUnloadZoneExit;
 
-        /// <summary>
-        /// Whether the collider's box lies wholly inside the zone's trigger (the zone's own collider).
-        /// </summary>
         public bool IsColliderCompletelyInsideTrigger(Collider other)
         {
             var trigger = GetComponent<Collider>();

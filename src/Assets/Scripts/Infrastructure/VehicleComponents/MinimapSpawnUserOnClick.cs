@@ -1,10 +1,6 @@
 using TellaDor.Services;
 using UnityEngine;
 
-/// <summary>
-/// The free spawn of the minimap (Configuration_Minimap_FreeSpawn): a click on the map with Left Control and Left Shift
-/// held spawns the trainee's machine at the place of the scenery clicked (on the last monitor, the instructor's), facing north.
-/// </summary>
 public class MinimapSpawnUserOnClick : MonoBehaviour
 {
     public LayerMask layerMask;

@@ -5,10 +5,6 @@ using Zenject;
 
 namespace TellaDor.PlayMaker.Actions
 {
-    /// <summary>
-    /// At the end of the exercise: the errors of the exercise by kind, the infractions that the infraction service
-    /// counted, into the results' parameters that the results screen shows (RESULTS_SECURITY_ERROR, RESULTS_EFFICIENCY_ERROR).
-    /// </summary>
     public class ConsolidateResultsErrorsAction : HutongGames.PlayMaker.FsmStateAction
     {
         [Inject] private IInfractionService _infractionService;

@@ -1,9 +1,5 @@
 namespace TellaDor.Services.Audio
 {
-    /// <summary>
-    /// The names of the audio project's sound events, game parameters, switches (group_value) and states (group_value)
-    /// that the program uses.
-    /// </summary>
     public static class AudioConstants
     {
         public static class Event

@@ -1,6 +1,5 @@
 namespace TellaDor.Services.Audio
 {
-    /// <summary>A sound event or a game parameter of the audio project, by its name.</summary>
     public class AudioID
     {
         public AudioID(string name)

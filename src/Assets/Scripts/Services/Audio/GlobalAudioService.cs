@@ -5,16 +5,6 @@ using UnityEngine;
 
 namespace TellaDor.Services.Audio
 {
-    /// <summary>
-    /// Plays the sound events through audio sources. The sounds are the clips of the Audio folder of the streaming
-    /// assets, loaded at the global initialization, each named after its event; a clip named "event_value" is the
-    /// event's sound while a switch of the game object, or a state, has that value. An event plays on an audio source
-    /// of the game object it is posted on (this service's object when there is none), which plays for the clip's length.
-    /// An event without a loaded clip plays nothing, with a warning the first time. Game parameter values are kept per
-    /// game object (or for all of them) as they are set. The audio project's shapes (Audio/Shapes.txt) say which events loop
-    /// until they are stopped, and how a game parameter (0 to 1) sets the volume or pitch of the events that play on
-    /// its game object (or of one event), between a value at 0 and one at 1.
-    /// </summary>
     public class GlobalAudioService : MonoBehaviour, IGlobalAudioService
     {
         private const string LogTag = "GlobalAudioService ";

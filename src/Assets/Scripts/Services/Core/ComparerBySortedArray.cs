@@ -2,7 +2,6 @@ using System.Collections.Generic;
 
 namespace TellaDor.Services
 {
-    /// <summary>Orders elements as they stand in a given list; an element that is not in it goes last.</summary>
     public class ComparerBySortedArray<T> : IComparer<T>
     {
         private readonly IList<T> sortedArray;

@@ -4,7 +4,6 @@ namespace TellaDor.Services
 
     public delegate void ServiceInitializationFailed(IService service, int groupCode, int errorCode, string reason);
 
-    /// <summary>A service that reports when it is ready or that its initialization failed.</summary>
     public interface IService
     {
         event ServiceReady OnServiceReady;

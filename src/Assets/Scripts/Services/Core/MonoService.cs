@@ -2,10 +2,6 @@ using UnityEngine;
 
 namespace TellaDor.Services
 {
-    /// <summary>
-    /// The base of the services that are components of the scene: a subclass declares its events
-    /// (<c>public override event ServiceReady OnServiceReady;</c>) and sets IsServiceReady when it is ready.
-    /// </summary>
     public abstract class MonoService : MonoBehaviour, IService
     {
         public abstract event ServiceReady OnServiceReady;
@@ -18,7 +14,6 @@ namespace TellaDor.Services
 
         public bool IsServiceReady { get; protected set; }
 
-        /// <summary>True when another component of this service's type lives already: the service is instanced twice.</summary>
         protected bool CheckInstance()
         {
             foreach (Object other in FindObjectsOfType(GetType(), true))

@@ -6,10 +6,6 @@ using Zenject;
 
 namespace TellaDor.Services
 {
-    /// <summary>
-    /// Initializes the global services, one after another, in the order of the bound list of IGlobalService, and
-    /// reports when all of them are ready (OnInitializationComplete) or that one failed (OnLoadFailed).
-    /// </summary>
     public class GlobalOrchestratorFromList
     {
         private const string LOG_CAT = "GlobalOrchestrator";

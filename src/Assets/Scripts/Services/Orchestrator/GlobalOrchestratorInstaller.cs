@@ -1,9 +1,5 @@
 namespace TellaDor.Services.Orchestrator
 {
-    /// <summary>
-    /// Binds, for the project context, the global orchestrator and the global services that the scene orchestrator's
-    /// plugins load the scenes with.
-    /// </summary>
     public class GlobalOrchestratorInstaller : SMKMonoInstaller
     {
         public override void InstallBindings()

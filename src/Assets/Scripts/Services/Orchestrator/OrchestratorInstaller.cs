@@ -8,11 +8,6 @@ using VehicleDynamics;
 
 namespace TellaDor.Services.Orchestrator
 {
-    /// <summary>
-    /// Binds the scene orchestrator and its plugins, for the scene context. The plugins are the classes of the program
-    /// that implement a plugin interface; each one is bound by its plugin interface, and as an IOrchestratorPlugin with
-    /// that interface as id, which is how the orchestrator resolves the plugins of its list.
-    /// </summary>
     public class OrchestratorInstaller : SMKMonoInstaller
     {
         public override void InstallBindings()
@@ -27,8 +22,6 @@ namespace TellaDor.Services.Orchestrator
             BindPlugins();
         }
 
-        /// <summary>The data bus is a scene service where the machine writes it (DataBusInstaller); the telemetry is one
-        /// outside the training manager (TelemetryInstaller).</summary>
         private List<Type> InitializationOrder()
         {
             var order = new List<Type> { typeof(SceneryService.ISceneryService), typeof(TellaDor.Services.Algoryx.IAlgoryxCollisionsService), typeof(IVehicleService),

@@ -8,12 +8,6 @@ using Zenject;
 
 namespace TellaDor.Services.Orchestrator
 {
-    /// <summary>
-    /// Loads the exercise in the scene: once the global services are initialized, it runs one after another the plugins
-    /// that OrchestratorPluginsConfigurations lists for the simulator mode, each resolved by its plugin interface. When
-    /// the last one is initialized the orchestrator is ready (OnLoadComplete); a plugin that fails stops the load
-    /// (OnLoadFailed).
-    /// </summary>
     public class SceneOrchestrator : IOrchestrator, IInitializable, IDisposable
     {
         private const string LOG_CAT = "SceneOrchestrator";

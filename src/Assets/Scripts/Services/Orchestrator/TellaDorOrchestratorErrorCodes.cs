@@ -1,6 +1,5 @@
 namespace TellaDor.Services
 {
-    /// <summary>The error codes with which the orchestrators and their plugins fail.</summary>
     public enum TellaDorOrchestratorErrorCodes
     {
         ErrorInServiceInitialization = 1,

@@ -2,10 +2,6 @@ using UnityEngine;
 
 namespace TellaDor.Services.Passengers
 {
-    /// <summary>
-    /// Plays a passenger's animations on its Animator: the state it is in (by its full path hash), and the wheelchair's
-    /// animations of a handicapped passenger.
-    /// </summary>
     public class PassengerAnimationController : MonoBehaviour
     {
         private static readonly int HandicappedId = Animator.StringToHash("Handicapped");

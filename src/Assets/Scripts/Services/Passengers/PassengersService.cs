@@ -8,12 +8,6 @@ using Zenject;
 
 namespace TellaDor.Services.Passengers
 {
-    /// <summary>
-    /// The passengers of the trainee's bus and of the scenery's bus stops. A passenger aboard asks for a stop
-    /// (RequestBusStop), one at a stop waits for the bus (UploadRequested), from an exercise's script or the passengers'
-    /// buttons. When the bus stands at a stop, the requests for it are released and the waiting passengers get on; when
-    /// it leaves, the passengers that asked have got off.
-    /// </summary>
     public class PassengersService : AbstractService, IPassengersService, ITickable
     {
         private const string LogTag = "PassengersService";
@@ -143,7 +137,6 @@ namespace TellaDor.Services.Passengers
             if (inputService.GetButtonDown(RewiredActions.Passenger_ReleasePassengersRequests)) ResetAll();
         }
 
-        /// <summary>The stop whose area holds the trainee's bus while it stands still, if any.</summary>
         private BusStopPassengersDescriptor StopWhereTheBusStands()
         {
             ISensorController sensor = vehicleService.MainVehicle?.GetInteriorComponent<ISensorController>();
@@ -154,7 +147,6 @@ namespace TellaDor.Services.Passengers
             return busStops.FirstOrDefault(stop => stop != null && stop.IsBusInside);
         }
 
-        /// <summary>The doors open: the requests are released and the passengers waiting at the stop get on.</summary>
         private void StandAtStop(BusStopPassengersDescriptor stop)
         {
             unboarding.AddRange(unboardRequests);
@@ -172,7 +164,6 @@ namespace TellaDor.Services.Passengers
             }
         }
 
-        /// <summary>The doors close: the passengers that asked for the stop have got off.</summary>
         private void LeaveStop()
         {
             Debug.Log(LogTag + " The bus leaves " + currentStop.name);

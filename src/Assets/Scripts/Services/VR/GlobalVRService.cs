@@ -4,11 +4,6 @@ using UnityEngine;
 
 namespace TellaDor.Services.VR
 {
-    /// <summary>
-    /// Virtual reality is on when the player is started in a VR mode, as a Unity player is, with the -vrmode
-    /// command-line argument naming the device (not "None"). The cockpit's pieces are where the last VR calibration
-    /// saved them (Temp/calibration.vrc beside the data folder).
-    /// </summary>
     public class GlobalVRService : IGlobalVRService
     {
         private const string VRModeArgument = "-vrmode";
@@ -43,9 +38,6 @@ namespace TellaDor.Services.VR
             return isVR;
         }
 
-        /// <summary>
-        /// The tracking base stations are shown while asked for with the headset on; the log tells each change.
-        /// </summary>
         public void DebugBaseStations(bool show)
         {
             show &= isVR;

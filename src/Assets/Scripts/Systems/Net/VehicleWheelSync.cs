@@ -3,11 +3,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.Networking;
 
-/// <summary>
-/// Keeps a Vehicle Physics Pro vehicle's wheels in step over the network: the side with authority sends, sendRate
-/// times a second, each wheel's turn (SendWheels, by the vehicle's kind) and closes the stream with its time; the
-/// other stations turn the graphic wheels so.
-/// </summary>
 public abstract class VehicleWheelSync : NetAuthorityBehaviour
 {
     [Serializable]
@@ -23,7 +18,6 @@ public abstract class VehicleWheelSync : NetAuthorityBehaviour
 
     protected abstract void SendWheels(float timeStamp);
 
-    /// <summary>The wheels of the vehicle's wheels descriptor, each with the physics wheel on it.</summary>
     protected override void AddBehaviourToGameObject()
     {
         foreach (Transform wheel in GetComponent<WheelsDescriptor>().GetAllTransformWheels())
@@ -75,7 +69,6 @@ public abstract class VehicleWheelSync : NetAuthorityBehaviour
         received[i] = Quaternion.Euler(angularPosition * Mathf.Rad2Deg, steerAngle, 0f);
     }
 
-    /// <summary>The wheels of a moment are all there: each graphic wheel takes its turn.</summary>
     [ClientRpc(channel = 4)]
     private void RpcFinishStream(float timeStamp)
     {

@@ -3,12 +3,6 @@ using VehiclePhysics;
 
 namespace VehicleDynamics
 {
-    /// <summary>
-    /// The driver's controls of a machine whose input modules set its components directly: it reads them back from
-    /// those components (throttle, brakes, parking brake, retarder, steering, key), and keeps the pedals that the input
-    /// modules hand to it (clutch, trailer brake, hidden brake) and the bus channel of the brake pedal. On a Vehicle
-    /// Physics Pro vehicle, a control that no component gives is read from the vehicle's input channel.
-    /// </summary>
     public class VehicleInput : MonoBehaviour, IVehicleInput, IVehicleReliant, IVehiclePhysicsReliant
     {
         private Vehicle vehicle;
@@ -49,7 +43,6 @@ namespace VehicleDynamics
             return ignition != null ? (int)ignition.KeyStatus : 0;
         }
 
-        /// <summary>The parking brake is on: the dumper's parking brake, or the handbrake of other machines.</summary>
         public bool IsHandbrake()
         {
             var brakes = Get<IVehicleBrakes>();
@@ -68,7 +61,6 @@ namespace VehicleDynamics
             return brakes != null ? brakes.RearBrake : 0f;
         }
 
-        /// <summary>The brake pedal: the dumper's service brake, or the brake torque of other machines.</summary>
         public float Brake()
         {
             var brakes = Get<IVehicleBrakes>();

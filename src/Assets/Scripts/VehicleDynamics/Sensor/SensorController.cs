@@ -3,12 +3,6 @@ using VehiclePhysics;
 
 namespace VehicleDynamics.Sensor
 {
-    /// <summary>
-    /// The sensors of a machine on the physics vehicle. Each physics step it reads the speed, the engine, the pedals on
-    /// the physics vehicle's data bus and the motion of the body; it adds up the distance and the time driven, and
-    /// warms or cools the engine coolant, the engine, hydraulic and transmission oils toward the temperature that the
-    /// engine's state and load ask for (a first-order lag), and lowers the exhaust fluid with the fuel that the engine burns.
-    /// </summary>
     public class SensorController : MonoBehaviour, ISensorController, IVehicleReliant
     {
         [Header("Odometer")]

@@ -1,8 +1,5 @@
 namespace VehicleDynamics.Components
 {
-    /// <summary>
-    /// The state of one wheel of the machine, whatever its physics (Vehicle Physics Pro or AGX).
-    /// </summary>
     public interface IWheelState
     {
         string wheelColName { get; }

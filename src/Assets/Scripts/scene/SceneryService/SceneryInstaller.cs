@@ -4,13 +4,6 @@ using Zenject;
 
 namespace TellaDor.Services.SceneryService
 {
-    /// <summary>
-    /// Binds, for the exercise scene's context, the scenery: the scenery service with the scenes' data (the settings of
-    /// each scenery) that it writes in the configuration, and the scenery's traffic: the traffic service (from its
-    /// prefab), the traffic vehicles' factory and the factory of the collider that the traffic sees the trainee by; and
-    /// the scenery's vegetation service (from its prefab) and, for a product without a deformable surface, the
-    /// fake deformable terrains' service (with one, the AGX deformable terrains' service).
-    /// </summary>
     public class SceneryInstaller : SMKMonoInstaller
     {
         public ScenesDataSetting scenesDataSetting;

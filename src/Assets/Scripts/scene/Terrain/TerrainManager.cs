@@ -2,7 +2,6 @@ using UnityEngine;
 
 namespace TellaDor.Services.scene.Terrain
 {
-    /// <summary>The scenery's terrains: each terrain's collider takes the terrain's data, as a scenery loaded from a bundle needs.</summary>
     public class TerrainManager
     {
         public TerrainManager(ILocalizationService localizationService, string scenery)

@@ -3,10 +3,6 @@ using System.Collections.Generic;
 
 namespace TellaDor.Services
 {
-    /// <summary>
-    /// The values of the data bus and their subscribers: a write stores the value and calls the key's OnWrite
-    /// subscribers, and its OnChange subscribers when the value differs from the last one (or is the first).
-    /// </summary>
     public class DataBus : IDataBusService
     {
         private static readonly DataBusKeyComparer comparer = new DataBusKeyComparer();

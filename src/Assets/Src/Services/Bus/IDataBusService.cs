@@ -2,10 +2,6 @@ using System;
 
 namespace TellaDor.Services
 {
-    /// <summary>
-    /// The simulator's data bus: the machine's and the world's values by DataBusKey. Writers write them, readers read the
-    /// last value or are called when a value is written (OnWrite) or changes (OnChange).
-    /// </summary>
     public interface IDataBusService
     {
         void Write(DataBusKey key, object value);

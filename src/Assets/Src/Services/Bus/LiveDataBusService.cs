@@ -8,11 +8,6 @@ using Zenject;
 
 namespace TellaDor.Services
 {
-    /// <summary>
-    /// The data bus of the simulation: once the trainee's machine is ready it creates the bus writers, one for each
-    /// component of the machine that a writer publishes (ComponentWriter.CreateWithFirstFound) and the writers of the
-    /// machine's input and the session's time, and has them write the bus every frame.
-    /// </summary>
     public class LiveDataBusService : MonoService, IDataBusService, ISceneService
     {
         private readonly DataBus bus = new DataBus();
@@ -96,7 +91,6 @@ namespace TellaDor.Services
             }
         }
 
-        /// <summary>Each writer writes its values; one whose component cannot give them is logged and stops writing.</summary>
         private void Update()
         {
             foreach (IBusWriter writer in writers.ToArray())

@@ -1,6 +1,5 @@
 using UnityEngine;
 
-/// <summary>Widgets of the in-game (OnGUI) tuning windows: sizes by share of the screen, a value with - and + steps, a colour.</summary>
 public static class RuntimeOnGUIUtils
 {
     public static float ScreenWidthPixelsByPercentage(float percentage)
@@ -8,7 +7,6 @@ public static class RuntimeOnGUIUtils
         return Screen.width * percentage;
     }
 
-    /// <summary>The value with its label, and buttons that take it down or up by the increment.</summary>
     public static void PrintIncrementalSlider(string label, float value, float increment, out float result)
     {
         result = value;
@@ -22,7 +20,6 @@ public static class RuntimeOnGUIUtils
         GUILayout.EndHorizontal();
     }
 
-    /// <summary>The colour with its label, a slider a channel.</summary>
     public static void PrintColor(string label, Color color, out Color result)
     {
         GUILayout.BeginHorizontal();

@@ -2,10 +2,8 @@ using System.Collections.Generic;
 using System.IO;
 using UnityEngine;
 
-/// <summary>Files that the tuning tools write and read, relative to the application's persistent data folder.</summary>
 public static class WriteTempFileUtils
 {
-    /// <summary>Writes the lines to the file, making its folder if it is not there.</summary>
     public static void WriteFile(string fileName, List<string> lines)
     {
         string path = Path.Combine(Application.persistentDataPath, fileName);
@@ -19,7 +17,6 @@ public static class WriteTempFileUtils
             Directory.CreateDirectory(directory);
     }
 
-    /// <summary>The folder part of a file's path.</summary>
     public static string ExtractDirectory(string fileName)
     {
         return Path.GetDirectoryName(fileName);

@@ -1,10 +1,5 @@
 using UnityEngine;
 
-/// <summary>
-/// The brakes of the XE loaders and the AGX machines: the brake pedal (0 to 1) and the parking brake that the input
-/// sets, read by the machine's drivetrain. The pedal brakes as much as the brakes' effectiveness (1 when sound, less
-/// when a breakdown weakens them) lets it.
-/// </summary>
 public class XEBrakes : VehicleDynamics.ComponentBasedModel.BaseVehicleComponent, VehicleDynamics.IXEBrakes
 {
 	private float _brake;

@@ -7,10 +7,6 @@ using UnityEngine;
 
 namespace VehicleFactory
 {
-    /// <summary>
-    /// Base of every piece collection: its VehiclePiece fields are the pieces. Setup loads them all through the
-    /// creation service and calls back once every piece is loaded; a piece can then be made by its field name.
-    /// </summary>
     [Serializable]
     public abstract class GlobalPieceCollection
     {

@@ -3,7 +3,6 @@ using UnityEngine;
 
 namespace VehicleFactory
 {
-    /// <summary>The pieces of a traffic vehicle: its root, its physics and its 3D model.</summary>
     [Serializable]
     public class TrafficVehiclePieceCollection : BaseVehiclePieceCollection
     {

@@ -4,12 +4,6 @@ using Zenject;
 
 namespace DynamicWind.RegionWind
 {
-    /// <summary>
-    /// The wind's drag on the machine that it sits on: the air's speed relative to the machine (the environment's wind,
-    /// blowing from its direction at its intensity's speed, less the machine's own velocity) pushes on the machine's
-    /// frontal area: F = 1/2 · air density · drag coefficient · area · v². A roof over the machine (its perception's)
-    /// shelters it from the wind.
-    /// </summary>
     public class DragForce : MonoBehaviour, IDragForce
     {
         private const float AirDensity = 1.225f;
@@ -28,7 +22,6 @@ namespace DynamicWind.RegionWind
 
         public float ForceMagnitude { get; private set; }
 
-        /// <summary>The air's velocity relative to the machine, in the machine's axes.</summary>
         public Vector3 LocalVelocity { get; private set; }
 
         public bool HasOcclusion { get; private set; }

@@ -4,11 +4,6 @@ using Zenject;
 
 namespace TellaDor.Services
 {
-    /// <summary>
-    /// Spawns the traffic cars onto the road network's lanes: of the cars that it is given, Amount go on the lanes
-    /// (spread over the lanes and their points, each car's AI placed on its lane) and the rest wait, inactive, at the
-    /// unused cars' position. The most cars that the scenery takes come from its traffic setting.
-    /// </summary>
     public class SMKTrafficSpawner : MonoBehaviour
     {
         private const string LogTag = "SMKTrafficSpawner";
@@ -22,7 +17,6 @@ namespace TellaDor.Services
 
         private int _amount;
 
-        /// <summary>The cars to have on the lanes.</summary>
         public int Amount
         {
             get => _amount;

@@ -6,26 +6,12 @@ using VehicleDatabase.DataModel;
 
 namespace VehicleDatabase
 {
-    /// <summary>
-    /// The static info of a user vehicle of the database: its database entry and the data that its HUD panels read.
-    /// </summary>
     public class UserVehicleHelper
     {
-        /// <summary>
-        /// Resources folder of the HUD data of the vehicles, one asset a vehicle named after its menu key.
-        /// </summary>
         public const string HudDataFolder = "HUDVehicleData/";
 
-        /// <summary>
-        /// Resources folder of the telemetry settings: the ids sent to the Babel board (TelemetryToBabel) and the
-        /// filter of the ids that a vehicle's telemetry holds, named after its menu key (none: all of them).
-        /// </summary>
         public const string TelemetryFolder = "Telemetry/";
 
-        /// <summary>
-        /// Resources folder of the infraction filters: the infractions that apply to a vehicle, named after its menu
-        /// key (none: the scenery's or the product's filter).
-        /// </summary>
         public const string InfractionsFolder = "Infractions/";
 
         public UserVehicle UserVehicle { get; private set; }
@@ -38,19 +24,13 @@ namespace VehicleDatabase
 
         public TelemetryToBabel TelemetryToBabel { get; private set; }
 
-        /// <summary>Resources folder of the vehicles' driving camera data, one asset a vehicle named after its menu key (none: the camera setting's own).</summary>
         public const string CameraDataFolder = "CameraVehicleData/";
 
         public TellaDor.CameraVehicleData CameraData { get; private set; }
         public InfractionFilter InfractionFilter { get; private set; }
 
-        /// <summary>What the HUD shows of the vehicle, and its weight class (Resources, in the HUD data folder).</summary>
         public HUDConfigurationParametersData HudConfigurationParameters { get; private set; }
 
-        /// <summary>
-        /// Takes the user vehicle of that id from the user's data and the HUD data of its menu key (default HUD data
-        /// when the vehicle has none of its own).
-        /// </summary>
         public void Init(UserData userData, int id)
         {
             UserVehicle = userData.userVehicles.GetById(id);

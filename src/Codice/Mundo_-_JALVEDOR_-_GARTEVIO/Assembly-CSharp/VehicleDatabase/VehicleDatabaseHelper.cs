@@ -6,9 +6,6 @@ namespace VehicleDatabase
 {
     public static class VehicleDatabaseHelper
     {
-        /// <summary>
-        /// The menu keys of the product's user vehicles: the names of the UserVehicleId constants, but Error.
-        /// </summary>
         public static IEnumerable<string> GetAllMenuKeys()
         {
             return typeof(UserVehicleId).GetFields(BindingFlags.Public | BindingFlags.Static)

@@ -1,6 +1,5 @@
 namespace TellaDor.Services.Bus
 {
-    /// <summary>The input actions that the bus writers read from the input service, by their Rewired action ids.</summary>
     public static class Input
     {
         public const int SteerInput = RewiredActions.Vehicle_Wheel;

@@ -1,4 +1,3 @@
-/// <summary>The instructional screens of the special-screen database.</summary>
 public enum SpecialScreenID
 {
     RolloverPrevention,

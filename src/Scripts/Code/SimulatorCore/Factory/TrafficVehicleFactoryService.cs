@@ -7,10 +7,6 @@ using Zenject;
 
 namespace VehicleFactory
 {
-    /// <summary>
-    /// Makes the traffic vehicles from the pieces that the scenery's traffic setting gives for each id: the root, with
-    /// the physics and the graphics under it.
-    /// </summary>
     public class TrafficVehicleFactoryService : ITrafficVehicleFactoryService
     {
         private readonly IConfiguration _configuration;
@@ -24,7 +20,6 @@ namespace VehicleFactory
             _container = container;
         }
 
-        /// <summary>The traffic vehicles that the scenery's traffic setting gives pieces for.</summary>
         public List<TrafficVehiclePieceCollection> trafficVehicles =>
             _configuration.GetSetting<TrafficSetting>()?.Vehicles ?? new List<TrafficVehiclePieceCollection>();
 

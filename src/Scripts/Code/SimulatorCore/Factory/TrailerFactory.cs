@@ -4,7 +4,6 @@ using Zenject;
 
 namespace TellaDor.Vehicles.VehicleFactory
 {
-    /// <summary>The factory of a trailer: besides the pieces of every vehicle, its front joint and its cargo.</summary>
     public class TrailerFactory : VehicleFactory
     {
         private readonly TrailerPieceCollection _pieces;
@@ -15,7 +14,6 @@ namespace TellaDor.Vehicles.VehicleFactory
             _pieces = pieces;
         }
 
-        /// <summary>The joint at the front of the trailer, that hitches to the vehicle in front.</summary>
         public JointDescriptor InstantiateFrontJoint()
         {
             return _pieces.frontJointPrefab.Get<JointDescriptor>();

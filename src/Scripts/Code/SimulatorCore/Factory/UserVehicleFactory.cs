@@ -5,11 +5,6 @@ using Zenject;
 
 namespace VehicleFactory
 {
-    /// <summary>
-    /// The user vehicle factory of the exercise: a vehicle whose pieces hold a 3D model apart from its physics (a
-    /// Vehicle Physics Pro vehicle) is built by its own VehicleFactory through the BaseUserVehicle of its root, which
-    /// makes its physics and model; the AGX machines, whose physics piece is their model, by AlgoryxUserVehicleFactory.
-    /// </summary>
     public class UserVehicleFactory : IFactory<int, Action<IUserVehicle>, IUserVehicle>
     {
         private readonly IVehicleDatabaseService _databaseService;

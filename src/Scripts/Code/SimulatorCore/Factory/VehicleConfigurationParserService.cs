@@ -4,7 +4,6 @@ using Zenject;
 
 namespace VehicleFactory
 {
-    /// <summary>The trainee's vehicle's configuration: the database entry that the vehicle service chose, and the parsed settings of its factory.</summary>
     public class VehicleConfigurationParserService : IVehicleConfigurationParserService
     {
         [Inject] private IVehicleService _vehicleService;

@@ -5,11 +5,6 @@ using Zenject;
 
 namespace VehicleFactory
 {
-    /// <summary>
-    /// The factories of the exercise's vehicle: the factory over the vehicle database's piece collection of the
-    /// machine that the vehicle service built (its pieces are loaded by then); the machine is built alone, so it has no
-    /// trailer factories.
-    /// </summary>
     public class VehicleFactoryService : IVehicleFactoryService
     {
         private readonly IVehicleService vehicleService;

@@ -1,6 +1,5 @@
 namespace TellaDor.Services.EnvironmentService
 {
-    /// <summary>Water on the asphalt, an event.</summary>
     public class AquaplaningManager : ModifiersManager
     {
         public AquaplaningManager() : base(EnvironmentParams.TModifiers.AQUAPLANING)

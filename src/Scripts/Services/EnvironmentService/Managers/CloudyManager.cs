@@ -1,6 +1,5 @@
 namespace TellaDor.Services.EnvironmentService
 {
-    /// <summary>Cloudy under a cloudy sky.</summary>
     public class CloudyManager : ModifiersManager
     {
         public CloudyManager() : base(EnvironmentParams.TModifiers.CLOUDY)

@@ -1,6 +1,5 @@
 namespace TellaDor.Services.EnvironmentService
 {
-    /// <summary>The time of day, always applied.</summary>
     public class DaytimeManager : ModifiersManager
     {
         public DaytimeManager() : base(EnvironmentParams.TModifiers.DAYTIME)

@@ -1,6 +1,5 @@
 namespace TellaDor.Services.EnvironmentService
 {
-    /// <summary>Degraded asphalt, an event.</summary>
     public class DegradedAsphaltManager : ModifiersManager
     {
         public DegradedAsphaltManager() : base(EnvironmentParams.TModifiers.DEGRADED_ASPHALT)

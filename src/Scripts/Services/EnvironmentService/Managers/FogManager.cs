@@ -1,6 +1,5 @@
 namespace TellaDor.Services.EnvironmentService
 {
-    /// <summary>Fog, as the weather or as an event on top of it.</summary>
     public class FogManager : ModifiersManager
     {
         public FogManager() : base(EnvironmentParams.TModifiers.FOG)

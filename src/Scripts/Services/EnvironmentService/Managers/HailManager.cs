@@ -1,6 +1,5 @@
 namespace TellaDor.Services.EnvironmentService
 {
-    /// <summary>Hail when it hails.</summary>
     public class HailManager : ModifiersManager
     {
         public HailManager() : base(EnvironmentParams.TModifiers.HAIL)

@@ -1,6 +1,5 @@
 namespace TellaDor.Services.EnvironmentService
 {
-    /// <summary>Ice under icy weather.</summary>
     public class IcyManager : ModifiersManager
     {
         public IcyManager() : base(EnvironmentParams.TModifiers.ICY)

@@ -1,6 +1,5 @@
 namespace TellaDor.Services.EnvironmentService
 {
-    /// <summary>The base of the modifiers managers: each one stands for one modifier of the environment.</summary>
     public abstract class ModifiersManager : IModifiersManager
     {
         protected ModifiersManager(EnvironmentParams.TModifiers modifierType)

@@ -1,6 +1,5 @@
 namespace TellaDor.Services.EnvironmentService
 {
-    /// <summary>Oil on the asphalt, an event.</summary>
     public class OilManager : ModifiersManager
     {
         public OilManager() : base(EnvironmentParams.TModifiers.OIL)

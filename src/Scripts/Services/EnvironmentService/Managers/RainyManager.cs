@@ -1,6 +1,5 @@
 namespace TellaDor.Services.EnvironmentService
 {
-    /// <summary>Rain under rain or a thunderstorm.</summary>
     public class RainyManager : ModifiersManager
     {
         public RainyManager() : base(EnvironmentParams.TModifiers.RAINY)

@@ -1,6 +1,5 @@
 namespace TellaDor.Services.EnvironmentService
 {
-    /// <summary>Snow when it snows.</summary>
     public class SnowManager : ModifiersManager
     {
         public SnowManager() : base(EnvironmentParams.TModifiers.SNOW)

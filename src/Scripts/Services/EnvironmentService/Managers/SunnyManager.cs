@@ -1,6 +1,5 @@
 namespace TellaDor.Services.EnvironmentService
 {
-    /// <summary>Sunny under a sunny or clear sky.</summary>
     public class SunnyManager : ModifiersManager
     {
         public SunnyManager() : base(EnvironmentParams.TModifiers.SUNNY)

@@ -1,6 +1,5 @@
 namespace TellaDor.Services.EnvironmentService
 {
-    /// <summary>Wind when the wind blows.</summary>
     public class WindManager : ModifiersManager
     {
         public WindManager() : base(EnvironmentParams.TModifiers.WIND)

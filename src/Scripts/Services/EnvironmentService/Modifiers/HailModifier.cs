@@ -3,7 +3,6 @@ using UnityEngine;
 
 namespace TellaDor.Services.EnvironmentService
 {
-    /// <summary>The hail on the cab's glass: one set of values for each intensity (EnvironmentParams.TIntensity).</summary>
     [CreateAssetMenu(fileName = "HailModifier.asset", menuName = "Environment/Hail Modifier", order = 2000)]
     public class HailModifier : ModifierEnvironment
     {

@@ -3,7 +3,6 @@ using UnityEngine;
 
 namespace TellaDor.Services.EnvironmentService
 {
-    /// <summary>The rain on the cab's glass: one set of values for each intensity (EnvironmentParams.TIntensity).</summary>
     [CreateAssetMenu(fileName = "RainyModifier.asset", menuName = "Environment/Rainy Modifier", order = 2000)]
     public class RainyModifier : ModifierEnvironment
     {

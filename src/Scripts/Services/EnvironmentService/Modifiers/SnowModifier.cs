@@ -3,7 +3,6 @@ using UnityEngine;
 
 namespace TellaDor.Services.EnvironmentService
 {
-    /// <summary>The snow on the cab's glass: one set of values for each intensity (EnvironmentParams.TIntensity).</summary>
     [CreateAssetMenu(fileName = "SnowModifier.asset", menuName = "Environment/Snow Modifier", order = 2000)]
     public class SnowModifier : ModifierEnvironment
     {

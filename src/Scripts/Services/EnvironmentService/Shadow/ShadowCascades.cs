@@ -1,6 +1,5 @@
 namespace TellaDor.Services.EnvironmentService.Shadow
 {
-    /// <summary>The number of shadow cascades, as QualitySettings.shadowCascades takes it.</summary>
     public enum ShadowCascades
     {
         NoCascades = 1,

@@ -1,6 +1,5 @@
 namespace TellaDor.HUD
 {
-    /// <summary>A HUD component that shows the HUD's messages (<see cref="ICanShowMessages"/>): each component says how.</summary>
     public abstract class AbstractHComponentWithMessagingSupport : AbstractHComponent, ICanShowMessages
     {
         [System.Obsolete("Usar ShowMessage(IHUDMessage)")]

@@ -5,11 +5,6 @@ using UnityEngine;
 
 namespace TellaDor.HUD
 {
-    /// <summary>
-    /// A screen of the HUD, the root of a screen prefab: each descriptor under it is a component's view, and the
-    /// component beside the descriptor is created with it. InitializeScreen initializes every component with its
-    /// descriptor; the screen then shows and hides them together, on the monitor that it names.
-    /// </summary>
     public abstract class AbstractHScreen : MonoBehaviour, IHScreen, IScreenHasSelectableObject, IStackable
     {
         [SerializeField]
@@ -102,7 +97,6 @@ namespace TellaDor.HUD
             FindComponent(id)?.HideComponent();
         }
 
-        /// <summary>The component of that id: the name of its game object.</summary>
         private IHComponent FindComponent(string id)
         {
             return components.FirstOrDefault(c => c is Component behaviour && behaviour != null && behaviour.gameObject.name == id);

@@ -1,6 +1,5 @@
 namespace TellaDor.HUD
 {
-    /// <summary>What a button of the menus describes when it is selected (sent through the HUD's event hub): its title and description keys and its icons.</summary>
     public class ButtonDescriptionInfo
     {
         public string Title;

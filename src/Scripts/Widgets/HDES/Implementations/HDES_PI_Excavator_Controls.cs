@@ -7,7 +7,6 @@ namespace TellaDor.HUD
 {
     public class HDES_PI_Excavator_Controls : AbstractHComponentDescriptor
     {
-        /// <summary>The half width and height of the panel that the servos' knobs move in.</summary>
         [Serializable]
         public struct PanelDimensions
         {

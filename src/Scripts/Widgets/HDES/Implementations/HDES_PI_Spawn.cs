@@ -10,7 +10,6 @@ namespace TellaDor.HUD
 
         public GameObject InstructorSpawnOnDemandCategory;
 
-        /// <summary>A button for each spawn point of the scenery, in the order of their indices (from 1).</summary>
         public List<Selectable> SpawnButtons;
 
         public Selectable SpawnFrontSelectable;

@@ -5,7 +5,6 @@ using UnityEngine.UI;
 
 namespace TellaDor.HUD
 {
-    /// <summary>A slider of the HUD over the uGUI slider beside it: its value changes and its clicks are told to the component.</summary>
     public class HSlider : MonoBehaviour, IPointerClickHandler
     {
         public event Action OnChangeValue;

@@ -1,6 +1,5 @@
 namespace TellaDor.HUD
 {
-    /// <summary>A screen that shows the HUD's messages, such as the progress of the exercise's loading.</summary>
     public interface ICanShowMessages
     {
         [System.Obsolete("Usar ShowMessage(IHUDMessage)")]

@@ -1,6 +1,5 @@
 namespace TellaDor.HUD
 {
-    /// <summary>A component of a HUD screen: the logic that fills in its descriptor's widgets.</summary>
     public interface IHComponent
     {
         void InitializeComponent(IHScreen screen, IHComponentDescriptor descriptor);

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 
 namespace TellaDor.HUD
 {
-    /// <summary>A screen of the HUD: its components, shown and hidden together on one monitor.</summary>
     public interface IHScreen
     {
         bool DebugMode { get; set; }
@@ -11,7 +10,6 @@ namespace TellaDor.HUD
 
         bool StaticScreen { get; set; }
 
-        /// <summary>The widget that the screen selects first.</summary>
         UnityEngine.GameObject firstSelectableObject { get; set; }
 
         void InitializeScreen();

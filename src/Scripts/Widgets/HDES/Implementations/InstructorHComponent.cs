@@ -3,17 +3,12 @@ using UnityEngine.UI;
 
 namespace TellaDor.HUD
 {
-    /// <summary>
-    /// A component of the instructor's panels, shown under a category of the instructor's menu: the category's button
-    /// opens and closes its options; each component says when its category is available.
-    /// </summary>
     public abstract class InstructorHComponent : AbstractHComponent
     {
         protected AbstractHComponentDescriptor.InstructorCategoryComponent category;
 
         protected bool categoryOpened;
 
-        /// <summary>Whether the exercise has what the component acts on (CheckCategoryAvailability).</summary>
         protected bool Available;
 
         public override void InitializeComponent(IHScreen screen, IHComponentDescriptor descriptor)
@@ -34,12 +29,10 @@ namespace TellaDor.HUD
             CheckCategoryAvailability();
         }
 
-        /// <summary>Makes the category's button available when the exercise has what the component acts on.</summary>
         protected virtual void CheckCategoryAvailability()
         {
         }
 
-        /// <summary>Shows the option as the active one (a toggle's check) or not.</summary>
         protected void ToggleVisualActivation(Selectable option, bool active)
         {
             if (option is Toggle toggle)

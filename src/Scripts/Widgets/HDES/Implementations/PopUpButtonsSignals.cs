@@ -1,6 +1,5 @@
 namespace TellaDor.HUD
 {
-    /// <summary>The signals of a popup's buttons as its callback receives them (the names of DIALOG_SIGNAL).</summary>
     public static class PopUpButtonsSignals
     {
         public const string ACCEPT = nameof(DIALOG_SIGNAL.ACCEPT);

@@ -4,10 +4,6 @@ using UnityEngine.UI;
 
 namespace TellaDor.HUD
 {
-    /// <summary>
-    /// A button of a parameters' list that shows a parameter's title and the value chosen of those it can take; each
-    /// click chooses the next value, round again after the last.
-    /// </summary>
     public abstract class HSelectionButton : HButton
     {
         public Text ValueText;
@@ -21,7 +17,6 @@ namespace TellaDor.HUD
             get { return values.Length > 0 ? values[selected] : null; }
         }
 
-        /// <summary>The values to choose from, the one chosen kept when it is among them (else the first).</summary>
         protected void SetValues(string title, ExerciseParamValue[] newValues, string chosen)
         {
             values = newValues ?? new ExerciseParamValue[0];
@@ -55,7 +50,6 @@ namespace TellaDor.HUD
             }
         }
 
-        /// <summary>The button's sprite for its place in the list, from the atlas.</summary>
         public static void ChangeSprite(Button button, BUTTON_POSITION_SPRITE position, SpriteAtlas atlas)
         {
             Image image = button.GetComponent<Image>();

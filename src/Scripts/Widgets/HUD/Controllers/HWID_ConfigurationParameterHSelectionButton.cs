@@ -4,10 +4,6 @@ using Zenject;
 
 namespace TellaDor.HUD
 {
-    /// <summary>
-    /// The selection button of a configuration parameter: it starts at the configuration's value of the parameter's key
-    /// and the trainer's clicks choose another among those the parameter offers.
-    /// </summary>
     public class HWID_ConfigurationParameterHSelectionButton : HSelectionButton
     {
         [Inject]

@@ -2,10 +2,6 @@ using UnityEngine;
 
 namespace TellaDor.HUD
 {
-    /// <summary>
-    /// The selection button of an exercise parameter in the free-practice menu: it keeps the value chosen among those the
-    /// parameter offers in its menu's parameters, and tells the menu (through the event hub) when the trainee chooses another.
-    /// </summary>
     public class HWID_ExerciseParameterHSelectionButton : HSelectionButton
     {
         public ExerciseParam CurrentParameter { get; private set; }
@@ -20,7 +16,6 @@ namespace TellaDor.HUD
             ApplyData(data);
         }
 
-        /// <summary>The parameter with the values it offers now; the value chosen stays if it is still offered.</summary>
         public void SetExerciseParam(ExerciseParam param)
         {
             string chosen = SelectedValue != null ? SelectedValue.Value : null;
@@ -32,7 +27,6 @@ namespace TellaDor.HUD
             }
         }
 
-        /// <summary>The parameter's value in the menu's parameters (that of a parameter the menu hides).</summary>
         public void SetParamValue(string key, string value)
         {
             var parameters = ParentComponent as ICanStoreParameters;
@@ -42,7 +36,6 @@ namespace TellaDor.HUD
             }
         }
 
-        /// <summary>Tells the menu the value chosen of the parameter, as a choice of the trainee would.</summary>
         public void ForceParamPublication(ExerciseParam param)
         {
             if (SelectedValue != null)

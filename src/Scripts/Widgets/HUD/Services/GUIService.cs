@@ -10,12 +10,6 @@ using Object = UnityEngine.Object;
 
 namespace TellaDor.HUD.Services
 {
-    /// <summary>
-    /// The GUI service of the exercise's scene: once the trainee's machine is ready it shows the HUD screen of that
-    /// machine (the screen whose id is the machine's key: its instrument panels), creates the HUD's widgets from their
-    /// prefabs (<see cref="ResourceReference"/>) and shows popups over the screens, one over the other, each closing by
-    /// itself after its time or by its buttons' signals.
-    /// </summary>
     public class GUIService : AbstractStateMachineGUIService, IGUIService, ISceneService
     {
         private class Popup

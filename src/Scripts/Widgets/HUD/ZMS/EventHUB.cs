@@ -4,7 +4,6 @@ using System.Linq;
 
 namespace TellaDor.ZMS
 {
-    /// <summary>The event hub: keeps the subscriptions by message type and hands each published message to them.</summary>
     public class EventHUB : IEventHUB
     {
         private readonly Dictionary<Type, List<object>> subscriptions = new Dictionary<Type, List<object>>();

@@ -2,7 +2,6 @@ using System;
 
 namespace TellaDor.ZMS
 {
-    /// <summary>The HUD's message hub: widgets and modules publish messages by their type, subscribers receive them.</summary>
     public interface IEventHUB
     {
         Subscription<T> Subscribe<T>(Action<T> action);

@@ -2,7 +2,6 @@ using System;
 
 namespace TellaDor.Services.Locutions
 {
-    /// <summary>Speaks the exercise's locutions by text-to-speech: by their id in the localization, or as given.</summary>
     public interface IGlobalLocutionService : IGlobalService
     {
         event Action OnSpeakStarted;

@@ -5,11 +5,6 @@ using VehiclePhysics;
 
 namespace VehicleDynamics.AGX
 {
-	/// <summary>
-	/// The wheels of an AGX machine: its axles' wheels (WheelsAgx), each on its angular constraint and, if it steers,
-	/// on its steer constraint. Its wheels are counted left then right on each axle; their tyres, states and brakes are
-	/// the AGX bodies' and the brake system's, not the wheels'.
-	/// </summary>
 	public class BasicWheelsAGX : BaseVehicleComponent, IWheels
 	{
 		public WheelsAGX WheelsAgx;

@@ -4,13 +4,6 @@ using VehicleDynamics.ComponentBasedModel;
 
 namespace VehicleDynamics.AGX
 {
-	/// <summary>
-	/// The forks of an AGX forklift (ILifter): the mast lifts the carriage on its cylinder, the mast tilts on its hinge,
-	/// and the carriage shifts sideways and forwards, each joint moved by its target speed at the lever's command while
-	/// the engine turns the hydraulic pump (faster with its revolutions, by the hydraulics' effectiveness) and held by its
-	/// lock otherwise; the side shift can be locked (a joystick failure) and every movement at once. No contacts put a
-	/// load on the forks here, so the mass loaded stays 0.
-	/// </summary>
 	public class ForkliftController : BaseVehicleComponent, ILifter
 	{
 		public Constraint LiftPrismatic;
@@ -77,7 +70,6 @@ namespace VehicleDynamics.AGX
 			Move(OpenForkPrismatic, NormalizedOpenForkSpeedCmd, ShiftSpeed, true);
 		}
 
-		/// <summary>Opens or closes the forks to the separation of that index, where they hold.</summary>
 		public void SetForkSeparation(int _index)
 		{
 			if (OpenForkPrismatic == null || ForkSeparations.Length == 0) return;

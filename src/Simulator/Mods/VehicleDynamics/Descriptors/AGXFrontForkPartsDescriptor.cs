@@ -3,10 +3,6 @@ using UnityEngine;
 
 namespace VehicleDynamics.Descriptors.Algoryx
 {
-    /// <summary>
-    /// The parts of an AGX forklift's front: the back and chassis, the three columns of the mast, the fork nails (and the
-    /// outer ones of a forklift with side selectors) and the wheels, which the replay and the network follow.
-    /// </summary>
     [DisallowMultipleComponent]
     public class AGXFrontForkPartsDescriptor : BaseVehicleDescriptor
     {

@@ -1,17 +1,10 @@
 using System;
 using UnityEngine;
 
-/// <summary>
-/// The motion platform of the cockpit (SMK 3DOF): it starts in a mode, is moved by the vehicle's pitch, roll and
-/// accelerations (ranges of the OutputService, -1 to 1), plays rumble effects, changes state (stopped, engaged,
-/// inhibited) and motion speed.
-/// </summary>
 public interface IPlatformService
 {
-    /// <summary>Starts the platform; startedAction receives whether it answered.</summary>
     void StartPlatform(Action<bool> startedAction, int mode);
 
-    /// <summary>The code the platform's start returned (an error code when it failed).</summary>
     int InitStatusCode { get; }
 
     void SetPlatformState(int value);

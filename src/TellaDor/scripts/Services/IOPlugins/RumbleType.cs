@@ -1,4 +1,3 @@
-/// <summary>The rumble effects that the motion platform plays; Value is the effect's number on the platform.</summary>
 public class RumbleType
 {
     public int Value { get; private set; }

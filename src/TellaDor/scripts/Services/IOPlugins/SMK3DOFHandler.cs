@@ -1,13 +1,7 @@
-/// <summary>
-/// The SDK of the SMK 3DOF motion platform: start, status and commands, motion (pitch, roll and accelerations in the
-/// platform's 0 to 1 ranges), motion speed and rumble effects. No platform is connected to this machine: starting fails
-/// with the code NoPlatform (Init3DOFCode), the status stays 0 (not engaged), and commands and motion reach no device.
-/// </summary>
 public static class SMK3DOFHandler
 {
     private const int NoPlatform = -1;
 
-    /// <summary>The code of the last start.</summary>
     public static int Init3DOFCode { get; private set; }
 
     public static bool Initialize3DOF()

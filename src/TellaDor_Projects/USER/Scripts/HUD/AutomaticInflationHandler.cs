@@ -3,11 +3,6 @@ using UnityEngine.UI;
 
 namespace TellaDor.HUD
 {
-    /// <summary>
-    /// The lights of the LMV's automatic tyre inflation panel: all of them lit while the key checks them, the pressure
-    /// selected (road, trail, sand, critical) blinking while it is chosen, the load (loaded or empty), stand-by (short or
-    /// long) and the speed and burst warnings.
-    /// </summary>
     public class AutomaticInflationHandler
     {
         private readonly HDES_LMVAutomaticInflation _descriptor;
@@ -42,7 +37,6 @@ namespace TellaDor.HUD
             }
         }
 
-        /// <summary>The inflation is on: its light on, the empty load and the long stand-by, no pressure selected.</summary>
         public void SetInitialValues()
         {
             LightsOffIgnition();

@@ -6,10 +6,6 @@ using Object = UnityEngine.Object;
 
 namespace TellaDor.HUD
 {
-    /// <summary>
-    /// The observer's basic dashboard: the automatic gear's letter, the gear engaged, rpm, speed and retarder as texts;
-    /// all of them blank while the engine is off.
-    /// </summary>
     public class BasicDashboardHandler
     {
         private const int NO_GEAR = -99;
@@ -23,7 +19,6 @@ namespace TellaDor.HUD
             _descriptor = descriptor;
         }
 
-        /// <summary>Takes the dashboard out of the screen: its game object goes, at once or at the end of the frame.</summary>
         public void RemoveController(bool immediate, GameObject gameObject)
         {
             if (immediate)
@@ -36,7 +31,6 @@ namespace TellaDor.HUD
             }
         }
 
-        /// <summary>The letter of the automatic gearbox's position (P, R, N, D, ...); blank for a gearbox that is not automatic.</summary>
         public void SetAutomaticGear(Text gears, int gearValue)
         {
             SetText(gears, gearValue != NO_GEAR && Enum.IsDefined(typeof(GearboxAutomaticGear), gearValue)
@@ -44,7 +38,6 @@ namespace TellaDor.HUD
                 : string.Empty);
         }
 
-        /// <summary>The gear engaged: R below zero, N at zero, else its number times the multiplier, or L for the lowest gear (or the one before it) when the vehicle's HUD data says so.</summary>
         public void SetGear(Text littleGear, int gear, bool useHudData = false, int multiplier = 1, bool logear = false, bool loPreviousGear = false)
         {
             string text;

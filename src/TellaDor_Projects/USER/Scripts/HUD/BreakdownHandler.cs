@@ -3,7 +3,6 @@ using UnityEngine.UI;
 
 namespace TellaDor.HUD
 {
-    /// <summary>The breakdown lights of a panel: the light of each breakdown, and whether it shows as broken.</summary>
     public class BreakdownHandler
     {
         public class BreakdownSettings
@@ -21,7 +20,6 @@ namespace TellaDor.HUD
 
         public Dictionary<VehicleDynamics.Breakdown.Id, BreakdownSettings> Breakdowns { get; } = new Dictionary<VehicleDynamics.Breakdown.Id, BreakdownSettings>();
 
-        /// <summary>Turns every breakdown light off: no breakdown shows.</summary>
         public void ShutoffBreakdowns()
         {
             foreach (BreakdownSettings breakdown in Breakdowns.Values)

@@ -7,10 +7,6 @@ using Zenject;
 
 namespace TellaDor.HUD
 {
-    /// <summary>
-    /// A button of the instructor's panels that carries a value of an exercise parameter: a click sets the running
-    /// session's parameter (IContextService.ModifiedExerciseParameteres) to it and tells the panel which button it was.
-    /// </summary>
     public class HCOM_PI_Value : MonoBehaviour, IPointerClickHandler
     {
         public string ParamName;

@@ -1,9 +1,5 @@
 using UnityEngine;
 
-/// <summary>
-/// The bucket's floor after each step of the simulation: tipped past the angle at which its material slides, the
-/// bucket's load pours out over the lip, a particle a step, through the bucket's emptying generator.
-/// </summary>
 public partial class BucketBase
 {
     [Tooltip("Tilt of the floor from level (degrees) past which the load slides out")]

@@ -1,12 +1,6 @@
 using UnityEngine;
 using VehicleDynamics;
 
-/// <summary>
-/// The load of an AGX dumper's bucket, kept on a grid of cells over the bucket floor (3 x 3 by default): the bucket
-/// areas add the particles of material that fall on each cell and take away those that leave the bucket; a cell
-/// is full with maxParticlesPerCell particles. Over the network the cells' fillings come as percentages. As a load
-/// (ILoad) it gives how full the bucket is and the mass that it carries, each particle weighing particleMass kilograms.
-/// </summary>
 public class BucketManager : MonoBehaviour, ILoad
 {
     [SerializeField] private int cellsX = 3;
@@ -33,9 +27,6 @@ public class BucketManager : MonoBehaviour, ILoad
 
     private int Capacity => bucketCells != null ? bucketCells.Length * maxParticlesPerCell : 0;
 
-    /// <summary>
-    /// Lays the grid of empty cells.
-    /// </summary>
     public void InitBucket()
     {
         bucketCells = new BucketCell[Mathf.Max(1, cellsX) * Mathf.Max(1, cellsZ)];
@@ -45,18 +36,11 @@ public class BucketManager : MonoBehaviour, ILoad
         BucketCellsInstantiated = true;
     }
 
-    /// <summary>
-    /// The deformable terrain whose particles fall in the bucket, in the simulator's mode: the bucket starts empty.
-    /// </summary>
     public void InitializedByService(AGXUnity.Model.DeformableTerrain deformableTerrain, TellaDor.SimulatorModes.Mode simMode)
     {
         InitBucket();
     }
 
-    /// <summary>
-    /// The same, the bucket starting as full as the exercise says (a percentage). Whether it is the instructor's copy
-    /// or the trainee's own bucket changes nothing of its load.
-    /// </summary>
     public void InitializedByService(AGXUnity.Model.DeformableTerrain deformableTerrain, TellaDor.SimulatorModes.Mode simMode,
         float initLoadPercentage, bool isInstructorCopy, bool isUserVehicle)
     {
@@ -65,9 +49,6 @@ public class BucketManager : MonoBehaviour, ILoad
             SetLoadPercentage(initLoadPercentage / 100f, 0);
     }
 
-    /// <summary>
-    /// A particle has fallen on the cell (cellX, cellZ) of the grid.
-    /// </summary>
     public void AddParticle(int cellX, int cellZ)
     {
         if (!BucketCellsInstantiated)
@@ -77,9 +58,6 @@ public class BucketManager : MonoBehaviour, ILoad
         SetCellParticles(bucketCells[z * cellsX + x], bucketCells[z * cellsX + x].particles + 1);
     }
 
-    /// <summary>
-    /// A particle has left the bucket: it was on the fullest cell.
-    /// </summary>
     public void ParticleLeftTheBucket()
     {
         if (IsEmpty())
@@ -96,9 +74,6 @@ public class BucketManager : MonoBehaviour, ILoad
         return particles <= 0;
     }
 
-    /// <summary>
-    /// Sets how full a cell is, in percent (the filling of the same bucket on another machine of the session).
-    /// </summary>
     public void UpdateBucketCell(int cellId, float cellFill)
     {
         if (!BucketCellsInstantiated)
@@ -109,9 +84,6 @@ public class BucketManager : MonoBehaviour, ILoad
     }
 
     #region ILoad
-    /// <summary>
-    /// Fills the bucket evenly to a ratio of its capacity (0 to 1).
-    /// </summary>
     public void SetLoadPercentage(float percentage, int currShovelID)
     {
         if (!BucketCellsInstantiated)
@@ -121,9 +93,6 @@ public class BucketManager : MonoBehaviour, ILoad
             SetCellParticles(bucketCells[i], total / bucketCells.Length + (i < total % bucketCells.Length ? 1 : 0));
     }
 
-    /// <summary>
-    /// Mass of the material in the bucket, in kilograms.
-    /// </summary>
     public float GetCurrentLoad()
     {
         return particles * particleMass;

@@ -1,10 +1,5 @@
 using UnityEngine;
 
-/// <summary>
-/// Lets a bucket's load out at its place (the bucket's lip) as particles of material: each particle starts hidden, as
-/// the material inside the bucket is, falls from there and is gone after its lifetime; the bucket's exit trigger
-/// (BuckektAreaExit) shows it and takes it off the bucket's load as it passes.
-/// </summary>
 public class EmptyingParticleGenerator : MonoBehaviour
 {
     [Tooltip("Seconds a particle lasts once out of the bucket")]

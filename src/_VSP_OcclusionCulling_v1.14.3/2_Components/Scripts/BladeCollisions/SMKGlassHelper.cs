@@ -1,11 +1,6 @@
 using TellaDor.Services.EnvironmentService;
 using UnityEngine;
 
-/// <summary>
-/// The cab's glass of the SMK glass shader (CustomShaders/Vehicles/SMKGlass): the drops of rain, hail or snow on it, and
-/// the particles that fall on it, as the weather's modifier gives them for its intensity; the shader draws the drops
-/// itself, with no render texture.
-/// </summary>
 public class SMKGlassHelper : CustomGlassHelper
 {
     public const string RAIN_INTENSITY = "_RainIntensity";

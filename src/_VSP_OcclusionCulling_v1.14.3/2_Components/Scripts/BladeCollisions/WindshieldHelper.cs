@@ -2,11 +2,6 @@ using TellaDor.Services.EnvironmentService;
 using TellaDor.Vehicles;
 using UnityEngine;
 
-/// <summary>
-/// The cab's glass of the rainy-glass shader (CustomShaders/Vehicles/Windshield): the windshield's configuration gives
-/// the drops, blur, mist and wipers' range of each weather and intensity; a weather that it has none for leaves the
-/// glass dry.
-/// </summary>
 public class WindshieldHelper : GlassHelper
 {
     private readonly WindshieldConfig _windshieldConfig;

@@ -13,13 +13,6 @@ using Zenject;
 
 namespace TellaDor.Services
 {
-    /// <summary>
-    /// The trainee's cameras. Once the machine is ready, its pivots (the Pivot children of its CameraPivotDescritor)
-    /// are handed to the pivot handler, the main logic camera is created through the camera system with the driving
-    /// setting, and placed at the machine's first driving pivot, parented to it. A camera that moves to another pivot,
-    /// or follows a target, takes the registered behaviour of that kind, and the pivot change is told to the listeners;
-    /// so is the view going under a roof, which the logic camera signals.
-    /// </summary>
     public class AWSCameraService : MonoBehaviour, IAWSCameraService, ISceneService, IDisposable
     {
         private const string LogTag = "AWSCameraService ";
@@ -82,7 +75,6 @@ namespace TellaDor.Services
             _serviceHelper = serviceHelper;
         }
 
-        /// <summary>What the instructor's and the replay's camera services are injected with, handed on to the trainee's part.</summary>
         public void ResolveDependencies(IProductService productService, IVehicleFactoryService vehicleFactoryService,
             IVehicleService vehicleService, IConfiguration configuration, IAWSCameraSystem cameraSystem, PivotHandler pivotHandler,
             IEnvironmentService environmentService, LogicCameraSetting[] drivingCameraSettings,
@@ -93,7 +85,6 @@ namespace TellaDor.Services
             // What the cameras use is injected into the trainee's part already (Resolve)
         }
 
-        /// <summary>The trainee's machine reaches the instructor's station through the network: its pivots are the remote ones.</summary>
         protected void NetInitialize()
         {
             if (_vehicleService != null)
@@ -116,7 +107,6 @@ namespace TellaDor.Services
             externalCamerasRegistered = true;
         }
 
-        /// <summary>The external views: the pivots of the local machine, once it is ready; the remote machine's come through the network.</summary>
         protected void CreateExternalCameras()
         {
             _vehicleService.SubscribeVehicleReady(() => AddPivots(_vehicleService.MainVehicle.Model3D));
@@ -176,7 +166,6 @@ namespace TellaDor.Services
             }
         }
 
-        /// <summary>Creates the main logic camera with the setting, starts its transparency manager and places it at the next driving pivot.</summary>
         public void CreateDrivingCamera(LogicCameraSetting setting, CamParams camParams)
         {
             mainCamera = (LogicCamera)_cameraSystem.CreateCamera(setting, camParams);
@@ -190,7 +179,6 @@ namespace TellaDor.Services
             OnCameraCreated?.Invoke();
         }
 
-        /// <summary>Adds the pivots of the game object and its children.</summary>
         protected void AddPivots(GameObject root)
         {
             _pivotHandler.AddPivots(root, PIVOT_SOURCE.LOCAL);
@@ -220,7 +208,6 @@ namespace TellaDor.Services
             ChangeBehaviour(mainCamera, behaviour, target);
         }
 
-        /// <summary>The camera takes the registered behaviour of the kind, with its target, and sits at the pivot when one is given.</summary>
         protected void ChangeBehaviour(ILogicCamera camera, CAMERA_BEHAVIOUR behaviour, GameObject target, Pivot pivot = null, PIVOT_TYPE type = PIVOT_TYPE.EXTERNAL)
         {
             if (!behaviourByType.TryGetValue(behaviour, out var data))

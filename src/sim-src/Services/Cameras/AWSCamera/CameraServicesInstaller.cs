@@ -4,11 +4,6 @@ using Zenject;
 
 namespace TellaDor.Services
 {
-    /// <summary>
-    /// Binds, for the exercise scene's context, the trainee's cameras: the logic camera factory with its template, the
-    /// camera templates of its layers, the camera system with the behaviours and the settings of the vehicle camera
-    /// settings, the pivot handler, and the camera service that the scene orchestrator initializes.
-    /// </summary>
     public class CameraServicesInstaller : SMKMonoInstaller
     {
         public GameObject LogicCameraTemplate;

@@ -3,11 +3,6 @@ using UnityEngine;
 
 namespace TellaDor.Services
 {
-    /// <summary>
-    /// The screens of the simulator, each of the player's screen size: a screen position gets the next display the
-    /// first time a camera is set on it. The screens of a logic camera stand side by side: their full width is the sum
-    /// of theirs, and a global viewport gives each camera its slice of one display, in the order of the positions.
-    /// </summary>
     public class GlobalCameraService : IGlobalCameraService
     {
         private readonly Dictionary<ScreenConfiguration.ScreenPosition, int> displays = new Dictionary<ScreenConfiguration.ScreenPosition, int>();

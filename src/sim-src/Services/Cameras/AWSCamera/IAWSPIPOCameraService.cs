@@ -2,7 +2,6 @@ using UnityEngine;
 
 namespace TellaDor.Services
 {
-    /// <summary>The instructor's station cameras: the instructor's view (PI) and the observer's (PO).</summary>
     public interface IAWSPIPOCameraService : IAWSCameraService
     {
         ILogicCamera POLogicCamera { get; }

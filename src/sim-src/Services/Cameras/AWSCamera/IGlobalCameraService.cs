@@ -3,10 +3,6 @@ using UnityEngine;
 
 namespace TellaDor.Services
 {
-    /// <summary>
-    /// The simulator's screens as the cameras see them: the size of the screens that a logic camera spans, and the
-    /// display and viewport of the camera that draws one of them.
-    /// </summary>
     public interface IGlobalCameraService : IGlobalService
     {
         float FullWidth(List<ScreenConfiguration.ScreenPosition> screenPositions);

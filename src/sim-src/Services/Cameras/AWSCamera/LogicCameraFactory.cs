@@ -4,11 +4,6 @@ using Zenject;
 
 namespace TellaDor.Services
 {
-    /// <summary>
-    /// Creates a logic camera from the logic camera template of the scene's context, injected with the setting it
-    /// renders with, the exercise's camera parameters and whether the simulator runs in virtual reality; its camera
-    /// FSM's actions are injected too.
-    /// </summary>
     public class LogicCameraFactory : IFactory<LogicCameraSetting, CamParams, ILogicCamera>
     {
         private readonly DiContainer _container;

@@ -4,11 +4,6 @@ using UnityEngine;
 
 namespace TellaDor.Services
 {
-    /// <summary>
-    /// The camera pivots of the exercise, by source (this simulator's machine and scenery, or the remote trainee's
-    /// machine), and the pivot that the instructor's camera (PI) and the observer's (PO) are at for each pivot type.
-    /// Asking for the next pivot of a type goes round that type's pivots in the order they were added.
-    /// </summary>
     public class PivotHandler
     {
         private const int PI = 0;
@@ -22,7 +17,6 @@ namespace TellaDor.Services
 
         private readonly Dictionary<(PIVOT_SOURCE, PIVOT_TYPE, int), Pivot> current = new Dictionary<(PIVOT_SOURCE, PIVOT_TYPE, int), Pivot>();
 
-        /// <summary>Adds the pivots under the game object (its own included).</summary>
         public void AddPivots(GameObject root, PIVOT_SOURCE source)
         {
             foreach (var pivot in root.GetComponentsInChildren<Pivot>(true))
@@ -34,13 +28,11 @@ namespace TellaDor.Services
             }
         }
 
-        /// <summary>The next pivot of the type for the instructor's (or the only) camera; null when the source has none of that type.</summary>
         public Pivot NextPivot(PIVOT_SOURCE source, PIVOT_TYPE type)
         {
             return Next(source, type, PI);
         }
 
-        /// <summary>The next pivots of the type for the cameras that the change applies to: [PI, PO], null for a camera left as it is.</summary>
         public void NextPivot(PIVOT_SOURCE source, PIVOT_TYPE type, APPLY_ON_CAMERA applyOnCamera, out List<Pivot> nextPivots)
         {
             nextPivots = new List<Pivot>

@@ -11,11 +11,6 @@ using TellaDor.Services.WorkFlow;
 using TellaDor.SimulatorModes;
 using Zenject;
 
-/// <summary>
-/// Binds the services that live for the whole run, in the project context: the configuration read from the data folder,
-/// the simulator mode it names, the session's context, the creation of game objects, the session's flow, and the global
-/// services that the global orchestrator initializes, in this order.
-/// </summary>
 public class GlobalServicesInstaller : MonoInstaller
 {
     public override void InstallBindings()

@@ -2,12 +2,6 @@ using TellaDor.HUD.Services;
 using TellaDor.Services;
 using TellaDor.ZMS;
 
-/// <summary>
-/// Binds, for the exercise scene's context, the HUD: the GUI service, from its prefab that holds the screens, the HUD
-/// elements, the popups' names and the monitors, the event hub that the HUD's widgets publish on, and the special screens'
-/// service, from its prefab with the special screens' manager and database, and the minimap's service, from its prefab
-/// with the minimap's prefab and icons.
-/// </summary>
 public class HUDInstaller : SMKMonoInstaller
 {
     public const string GUIServicePrefab = "GUIService";

@@ -6,11 +6,6 @@ using TellaDor.Vehicles;
 using VehicleFactory;
 using Zenject;
 
-/// <summary>
-/// Binds, for the exercise scene's context, the trainee's machine: the user vehicle factory that builds it from the
-/// vehicle database's piece collections, and the vehicle service that has it built, starts it and places it; the
-/// factories of its pieces made after the spawn, its configuration (the parsed settings of its entry), the controller of its lights, the hub its breakdowns are given and its rearview mirrors.
-/// </summary>
 public class VehicleServicesInstaller : SMKMonoInstaller
 {
     public override void InstallBindings()

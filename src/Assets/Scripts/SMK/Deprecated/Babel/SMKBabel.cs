@@ -1,11 +1,5 @@
 using System.IO;
 
-/// <summary>
-/// The SDK of the Babel I/O board of the cockpits (signals read and written by name, the board's module parameters and
-/// the steering wheel's force feedback). No Babel board is connected to this machine: starting reports the status code
-/// of the failure (-1 when the configuration .ini file is missing, -3 when no module answers), the status stays 0 (not
-/// running), every signal reads 0 and what is written reaches no device.
-/// </summary>
 public static class SMKBabel
 {
     private const string DefaultConfigFile = "SMKBabel.ini";

@@ -1,8 +1,3 @@
-/// <summary>
-/// The Babel board of the SIMES truck cockpit: the dashboard and pedals of the base controller, plus the truck's brakes,
-/// keys, belt, wipers, fog lights, driving aids and doors, the steering wheel, the gear lever (H pattern with splitter and
-/// range, or the automatic and sequential modes), the retarder lever and the camera buttons.
-/// </summary>
 public class SimesTruckBabelControllerForRewired : AbstractBabelControllerForRewiredBase
 {
     public override void GetInputsFromHardware()
@@ -42,7 +37,6 @@ public class SimesTruckBabelControllerForRewired : AbstractBabelControllerForRew
         return "BabelSimesTruck";
     }
 
-    /// <summary>The retarder lever: one signal for each position 1 to 5, none at position 0.</summary>
     protected virtual void SetRetarder()
     {
         bool ret1 = BabelInput.GetButtonValue(BabelSignal.Retarder1);

@@ -3,14 +3,8 @@ using Zenject;
 
 namespace TellaDor.Services.Audio.Managers
 {
-    /// <summary>
-    /// Base of the audio managers: behaviours of the exercise scene that play the sounds of a part of the machine or of
-    /// its surroundings through the global audio service. A manager is initialized (InitManager) once the exercise is
-    /// loaded, updated every frame from then on (UpdateManager) and finalized (FinalizeManager) when it is destroyed.
-    /// </summary>
     public abstract class BaseAudioManager : MonoBehaviour, IInitializeInScene
     {
-        /// <summary>The values of the Collision_Material switch: what a collision sounds like.</summary>
         public enum CollisionMaterial
         {
             Box,
@@ -72,7 +66,6 @@ namespace TellaDor.Services.Audio.Managers
             globalAudioService.StopEvent(playingId, fadeOut);
         }
 
-        /// <summary>Stops the event and forgets it.</summary>
         protected void StopEvent(ref PlayingAudioId playingId, bool fadeOut = false)
         {
             globalAudioService.StopEvent(playingId, fadeOut);

@@ -6,10 +6,6 @@ using Zenject;
 
 namespace TellaDor.Services.Orchestrator.Plugins
 {
-    /// <summary>
-    /// The base of the orchestrator's plugins: it keeps the progress message that the plugin writes in, and raises the
-    /// plugin's events when the plugin says it is initialized, failed or disposed.
-    /// </summary>
     public abstract class BaseOrchestratorPlugin : IOrchestratorPlugin
     {
         [Inject] protected ICoroutineService coroutineService;
@@ -40,7 +36,6 @@ namespace TellaDor.Services.Orchestrator.Plugins
             OnPluginError?.Invoke(this, code, msg);
         }
 
-        /// <summary>The plugin is disposed: its coroutines stop with it.</summary>
         protected void Disposed()
         {
             coroutineService.StopAllCoroutines(this);

@@ -3,10 +3,6 @@ using Zenject;
 
 namespace TellaDor.Services.Orchestrator.Plugins
 {
-    /// <summary>
-    /// Loads the configuration of the exercise to run from the context: the exercise parameters, and the exercise
-    /// configuration chosen in the menus. An exercise needs at least one of them to say its scenery.
-    /// </summary>
     public class ExerciseConfigurationPlugin : BaseOrchestratorPlugin, IExerciseConfigurationPlugin
     {
         private const string ScenarioParam = "SCENARIO";

@@ -4,10 +4,6 @@ using Zenject;
 
 namespace TellaDor.Services.Orchestrator.Plugins
 {
-    /// <summary>
-    /// Instantiates the exercise's items into the scene once it is loaded and its services are initialized: the prefab
-    /// of the exercise under Exercises/ in the resources, made and injected by the container.
-    /// </summary>
     public class ExerciseInstantiatorPlugin : BaseOrchestratorPlugin, IExerciseInstantiatorPlugin
     {
         private const string ExerciseIdParam = "EXERCISE_ID";

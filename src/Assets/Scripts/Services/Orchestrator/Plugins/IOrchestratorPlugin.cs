@@ -4,10 +4,6 @@ namespace TellaDor.Services.Orchestrator.Plugins
 
     public delegate void OrchestratorPluginErrorEvent(IOrchestratorPlugin plugin, int errorCode, string message);
 
-    /// <summary>
-    /// One step of the scene orchestrator's start: it is initialized in turn and reports when it is done
-    /// (OnPluginInitialized) or that it failed (OnPluginError); Dispose undoes it and reports OnPluginDisposed.
-    /// </summary>
     public interface IOrchestratorPlugin
     {
         event OrchestratorPluginEvent OnPluginInitialized;

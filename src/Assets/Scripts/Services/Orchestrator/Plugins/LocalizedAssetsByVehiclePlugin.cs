@@ -4,11 +4,6 @@ using Zenject;
 
 namespace TellaDor.Services.Orchestrator.Plugins
 {
-    /// <summary>
-    /// Loads into the scene the game objects of the exercise's vehicle type: the prefab of the vehicle type, and the one
-    /// of the vehicle type for the configured country, under LocalizedAssets/ in the resources. It runs before the scene
-    /// is injected, so their components are injected with the scene's.
-    /// </summary>
     public class LocalizedAssetsByVehiclePlugin : BaseOrchestratorPlugin, ILocalizedAssetsByVehiclePlugin
     {
         private const string VehicleTypeParam = "VEHICLE_TYPE";

@@ -5,14 +5,12 @@ using UnityEngine;
 
 namespace TellaDor.Services.ProductService
 {
-    /// <summary>The settings of a product for each number of screens (screen number, logic cameras, special screens...).</summary>
     [Serializable]
     public class ScreenData
     {
         public SerializableDictionary<ProductParams.TScreenNumber, List<ScriptableObject>> settingsByScreenNumber =
             new SerializableDictionary<ProductParams.TScreenNumber, List<ScriptableObject>>();
 
-        /// <summary>The setting of type T for that number of screens; null when there is none.</summary>
         public T GetSetting<T>(ProductParams.TScreenNumber screenNumber) where T : ScriptableObject
         {
             List<ScriptableObject> settings;

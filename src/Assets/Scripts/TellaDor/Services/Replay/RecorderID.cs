@@ -1,6 +1,5 @@
 namespace TellaDor.Services.Replay
 {
-    /// <summary>What a recorder records: written before its data in the recording, it names the player that plays it back.</summary>
     public enum RecorderID : short
     {
         TRANSFORM,

@@ -4,10 +4,6 @@ using UnityEngine;
 
 namespace TellaDor.Services.Replay
 {
-    /// <summary>
-    /// Plays back what a recorder of its game object recorded: its default data, then the recorded frames, which
-    /// RecordData holds for every frame of the recording.
-    /// </summary>
     public abstract class ReplayBasePlayer<T> : MonoBehaviour, IReplayPlayer where T : ReplayBaseData
     {
         protected ReplayTimeline<T> RecordData = new ReplayTimeline<T>();
@@ -31,7 +27,6 @@ namespace TellaDor.Services.Replay
             RecordData.FinishTimeline(lastIndex);
         }
 
-        /// <summary>Once every object of the recording is loaded.</summary>
         public virtual void FinishInitialization()
         {
         }

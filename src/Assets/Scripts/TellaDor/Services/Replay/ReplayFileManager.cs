@@ -4,11 +4,6 @@ using System.Text;
 
 namespace TellaDor.Services.Replay
 {
-    /// <summary>
-    /// A recording as RecordService writes it, opened for the replay: its version, header (date, time, trainee,
-    /// scenario, machine), exercise (template, id, title, description, parameters), fixed step and last frame; then
-    /// its objects, read one by one, up to the end tag. A compressed recording (.smkrz) is decompressed first.
-    /// </summary>
     public class ReplayFileManager
     {
         public const string ZippedExtension = ".smkrz";
@@ -32,17 +27,14 @@ namespace TellaDor.Services.Replay
         public float DeltaTime { get; private set; }
         public int LastIndex { get; private set; }
 
-        /// <summary>The recorded session (null until the header is read), and the event that tells it is read.</summary>
         public ReplaySessionInfo Session { get; private set; }
         public event System.Action OnSessionInfoLoaded;
 
-        /// <summary>True when the file is there (a recording, or the telemetry that goes with it).</summary>
         public static bool Exists(string path)
         {
             return !string.IsNullOrEmpty(path) && File.Exists(path);
         }
 
-        /// <summary>Opens the recording and reads all but its objects; throws when it is not one or is cut short.</summary>
         public ReplayFileManager(string path)
         {
             Path = path;
@@ -86,7 +78,6 @@ namespace TellaDor.Services.Replay
             OnSessionInfoLoaded?.Invoke();
         }
 
-        /// <summary>The reader at the next object of the recording; false at the end tag.</summary>
         public bool NextObject(out BinaryReader objectReader)
         {
             string tag = reader.ReadString();

@@ -8,11 +8,6 @@ using Zenject;
 
 namespace TellaDor.Services.Replay
 {
-    /// <summary>
-    /// The players of one recorded game object: for each recorder that ReplayRecordController wrote for it, the player
-    /// of the same kind (the recorder's class named with Player), added to the object, injected and loaded with the
-    /// recorded data; it has them play each frame.
-    /// </summary>
     public class ReplayPlayController
     {
         private const string logTag = "ReplayPlayController";
@@ -23,7 +18,6 @@ namespace TellaDor.Services.Replay
         public List<IReplayPlayer> Players { get; } = new List<IReplayPlayer>();
         public List<RecorderID> Recorders { get; } = new List<RecorderID>();
 
-        /// <summary>The player class of each recorder ID: the recorder's class name with Player for Recorder.</summary>
         private static Dictionary<RecorderID, Type> PlayerTypes
         {
             get
@@ -47,7 +41,6 @@ namespace TellaDor.Services.Replay
             }
         }
 
-        /// <summary>Reads the object's recorders from the recording and loads the players of go with them.</summary>
         public ReplayPlayController(GameObject go, BinaryReader reader, DiContainer container, int lastIndex)
         {
             GameObject = go;

@@ -8,10 +8,6 @@ using Zenject;
 
 namespace TellaDor.Services.Replay
 {
-    /// <summary>
-    /// The recorders of one game object: every recorder of the program that ShouldAddRecorder takes for it, injected
-    /// and started; it has them record each frame and writes them to the recording with the object's identity.
-    /// </summary>
     public class ReplayRecordController
     {
         public const string ObjectTag = "@GO";
@@ -23,7 +19,6 @@ namespace TellaDor.Services.Replay
         private readonly bool pi;
         private readonly List<ReplayBaseRecorder> recorders = new List<ReplayBaseRecorder>();
 
-        /// <summary>Every recorder class of the program.</summary>
         public static List<Type> RecorderTypes
         {
             get
@@ -80,7 +75,6 @@ namespace TellaDor.Services.Replay
             }
         }
 
-        /// <summary>Writes the object's identity (prefab, id, name, PI) and its recorders; stopRecorders frees them.</summary>
         public void ToFile(BinaryWriter writer, bool stopRecorders)
         {
             List<ReplayBaseRecorder> live = recorders.Where(ObjectUtil.IsNotNull).ToList();

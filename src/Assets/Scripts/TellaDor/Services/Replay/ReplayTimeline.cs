@@ -3,10 +3,6 @@ using TellaDor.Services.Replay.DataTypes;
 
 namespace TellaDor.Services.Replay
 {
-    /// <summary>
-    /// The frames of one player: a recorder writes a frame only when its value changes, so a frame that was not
-    /// recorded holds the last one before it, up to the recording's last frame.
-    /// </summary>
     public class ReplayTimeline<T> where T : ReplayBaseData
     {
         private readonly SortedList<int, T> recorded = new SortedList<int, T>();
@@ -19,7 +15,6 @@ namespace TellaDor.Services.Replay
             recorded[index] = data;
         }
 
-        /// <summary>Fills every frame up to lastIndex with the last recorded data at or before it.</summary>
         public void FinishTimeline(int lastIndex)
         {
             frames = new T[lastIndex + 1];

@@ -11,14 +11,6 @@ using Zenject;
 
 namespace TellaDor.Services.Replay
 {
-    /// <summary>
-    /// Plays a recording back on the exercise's scene (the Replay mode). At InitializeInScene it opens the recording
-    /// that the replay list names (the context's ReplayFilePath), else the one of the session (Temp/replay_SessionID),
-    /// and gives each recorded object its players: an object of the scene is found by its id, a created one is the
-    /// object of its prefab that the exercise created (the trainee's machine) or is created again. Once the load is
-    /// complete it plays the recording frame by frame, on the fixed step, up to its last frame. A recording that is
-    /// missing or cut short fails the service.
-    /// </summary>
     public class SceneReplayService : MonoService, ISceneReplayService
     {
         private const string logTag = "SceneReplayService";

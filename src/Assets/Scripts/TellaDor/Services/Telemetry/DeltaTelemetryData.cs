@@ -2,7 +2,6 @@ using UnityEngine;
 
 namespace TellaDor.Services.Telemetry
 {
-    /// <summary>How fast a bus value changes: its change per second since the last time it was read.</summary>
     public class DeltaTelemetryData : TelemetryData
     {
         private float lastValue = NoValue;

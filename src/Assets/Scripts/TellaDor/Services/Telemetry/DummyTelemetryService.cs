@@ -1,6 +1,5 @@
 namespace TellaDor.Services.Telemetry
 {
-    /// <summary>The telemetry when the installation has none (TelemetryInstaller.installTelemetry off): it has no values.</summary>
     public class DummyTelemetryService : ITelemetryService
     {
         public string ServiceName => GetType().ToString();

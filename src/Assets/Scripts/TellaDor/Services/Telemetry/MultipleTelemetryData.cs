@@ -3,10 +3,6 @@ using System.Linq;
 
 namespace TellaDor.Services.Telemetry
 {
-    /// <summary>
-    /// One telemetry value made of several bus values: an evaluator makes the float of the values (absent ones are -1),
-    /// another its text in the telemetry file.
-    /// </summary>
     public class MultipleTelemetryData : TelemetryData
     {
         private readonly DataBusKey[] keys;
@@ -29,12 +25,10 @@ namespace TellaDor.Services.Telemetry
 
         public override string ToValueString() => toText(ToValueFloat());
 
-        /// <summary>The value as a position number: 0 none, 1 the first key, 2 the second, ...</summary>
         public static string EvaluatePositionString(float value) => ((int)value).ToString();
 
         public static string EvaluateSimpleFloatToString(float value) => ToText(value);
 
-        /// <summary>Each key that is on adds its position (1, 2, 4, ...): the first, the second or both (3).</summary>
         public static float EvaluatAsIncrementalValueDependingOnPosition(float[] values)
         {
             float result = 0;
@@ -48,7 +42,6 @@ namespace TellaDor.Services.Telemetry
             return result;
         }
 
-        /// <summary>The position (1, 2, ...) of the last key that is on: a later key has priority over an earlier one.</summary>
         public static float EvaluatAsIncrementalValueDependingOnPositionPriority(float[] values)
         {
             for (int i = values.Length - 1; i >= 0; i--)

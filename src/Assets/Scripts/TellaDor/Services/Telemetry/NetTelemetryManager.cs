@@ -4,7 +4,6 @@ using TellaDor.Services.Network.Messages;
 
 namespace TellaDor.Services.Telemetry
 {
-    /// <summary>Sends the simulator's telemetry over the network, a message a second, to the instructor's telemetry.</summary>
     public class NetTelemetryManager
     {
         public const float SendInterval = 1f;

@@ -4,7 +4,6 @@ using Zenject;
 
 namespace TellaDor.Services.Telemetry
 {
-    /// <summary>The instructor's telemetry: the values of the last telemetry message that the simulator sent.</summary>
     public class PITelemetryService : MonoService, ITelemetryService
     {
         [Inject] private INetworkMessageService netMessageService;

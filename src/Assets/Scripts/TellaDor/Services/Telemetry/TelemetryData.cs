@@ -5,15 +5,10 @@ using UnityEngine;
 
 namespace TellaDor.Services.Telemetry
 {
-    /// <summary>
-    /// A telemetry value read from the data bus: its header in the telemetry file, its value as a float (-1 when no one
-    /// has written its key) and as the file's text, and the Babel board's outputs that it is sent to.
-    /// </summary>
     public class TelemetryData
     {
         public const float NoValue = -1.0f;
 
-        /// <summary>The telemetry files' culture, which ReplayTelemetryService reads them back with.</summary>
         protected static readonly CultureInfo FileCulture = new CultureInfo("es-ES");
 
         protected readonly IDataBusService bus;
@@ -53,7 +48,6 @@ namespace TellaDor.Services.Telemetry
 
         protected static string ToText(float value) => value.ToString(FileCulture);
 
-        /// <summary>A bus value as a float: true is 1, false 0, an enum its number, a vector its length.</summary>
         protected static float ToFloat(object value)
         {
             switch (value)

@@ -1,9 +1,5 @@
 namespace TellaDor.Services.Telemetry
 {
-    /// <summary>
-    /// A value of the telemetry: its id (the ids of TelemetryFilter and TelemetryToBabel) and its header, the column of
-    /// the telemetry file that TelemetryConfig writes it under.
-    /// </summary>
     public class TelemetryId
     {
         public int Id { get; private set; }

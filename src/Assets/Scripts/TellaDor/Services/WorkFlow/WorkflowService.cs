@@ -3,7 +3,6 @@ using UnityEngine;
 
 namespace TellaDor.Services.WorkFlow
 {
-    /// <summary>The step of the session, changed by the session's flow (ChangeFlowStatus), which raises the step's event.</summary>
     public class WorkflowService : IWorkflowService
     {
         public WorkflowStatus CurrentFlowStatus { get; private set; }

@@ -2,13 +2,6 @@ using UnityEngine;
 
 namespace VehicleDynamics
 {
-    /// <summary>
-    /// A cargo of solid load (a box or a bucket of material, particles, a vehicle on a platform): a mass up to the
-    /// payload, placed at a point of the load's room in the vehicle's local space. The fill level moves to a new value
-    /// in LOAD_CHANGING_TIME seconds, the mass following it; the load's position on each axis is the low end, the
-    /// middle or the high end of the room on that axis. Each kind of solid cargo carries the mass and the position on
-    /// the physics vehicle in its own way.
-    /// </summary>
     public abstract class BaseSolidCargo : Cargo
     {
         [Header("Cargo Settings")]
@@ -26,19 +19,10 @@ namespace VehicleDynamics
 
         public override float SetPayload { set { payload = value; } }
 
-        /// <summary>
-        /// Where the load lies, in the vehicle's local space.
-        /// </summary>
         public abstract Vector3 LocalPosition { get; }
 
-        /// <summary>
-        /// Sets the mass of the load, in kilograms.
-        /// </summary>
         public abstract void SetMass(float m);
 
-        /// <summary>
-        /// Places the load at a point of the vehicle's local space.
-        /// </summary>
         public abstract void SetLocalPosition(Vector3 localPosition);
 
         public override void ApplySettings(Settings settings)
@@ -115,9 +99,6 @@ namespace VehicleDynamics
             }
         }
 
-        /// <summary>
-        /// The point of the load's room where the load lies, from its position on each axis.
-        /// </summary>
         private Vector3 LoadLocalPosition()
         {
             return new Vector3(

@@ -1,7 +1,4 @@
 namespace VehicleDynamics {
-    /// <summary>
-    /// The brake assistant of a vehicle (see IBrakeAssistantDevice): its status and the colour of its warning.
-    /// </summary>
     public class BrakeAssistantDevice
     {
         public enum Status

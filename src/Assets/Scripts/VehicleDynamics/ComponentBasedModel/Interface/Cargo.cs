@@ -4,11 +4,6 @@ using VehiclePhysics;
 
 namespace VehicleDynamics
 {
-    /// <summary>
-    /// The load that a vehicle carries (a liquid in a tank, a solid in a box or a bucket, particles, a vehicle on a
-    /// platform). The vehicle's cargo manager adds the kind of cargo that its settings ask for, starts it with the
-    /// physics vehicle and applies the settings to it; then it fills it, empties it and moves the load inside it.
-    /// </summary>
     public abstract class Cargo : MonoBehaviour
     {
         public enum Type
@@ -19,9 +14,6 @@ namespace VehicleDynamics
             PhysicParticles,
         }
 
-        /// <summary>
-        /// Where the load lies inside the cargo along one axis: low end, middle or high end of the axis.
-        /// </summary>
         public enum LoadPosition
         {
             Inferior,
@@ -36,10 +28,6 @@ namespace VehicleDynamics
             High,
         }
 
-        /// <summary>
-        /// The cargo of a vehicle as its data describes it: whether it has one, its kind, its payload in kilograms
-        /// and the room of the load in the vehicle's local space (the middle, and the lower and upper bounds on each axis).
-        /// </summary>
         [Serializable]
         public class Settings
         {
@@ -52,9 +40,6 @@ namespace VehicleDynamics
             public Vector2 length;
         }
 
-        /// <summary>
-        /// Seconds that a change of load takes.
-        /// </summary>
         public float LOAD_CHANGING_TIME = 2f;
 
         private ViscosityMode viscosity = ViscosityMode.Medium;
@@ -63,16 +48,10 @@ namespace VehicleDynamics
 
         public abstract Type CargoType { get; }
 
-        /// <summary>
-        /// Greatest mass of load, in kilograms.
-        /// </summary>
         public abstract float Payload { get; }
 
         public abstract float SetPayload { set; }
 
-        /// <summary>
-        /// Mass of the load, in kilograms.
-        /// </summary>
         public abstract float Mass { get; }
 
         public abstract Rigidbody CargoBody { get; }
@@ -91,9 +70,6 @@ namespace VehicleDynamics
 
         public abstract void ApplySettings(Settings settings);
 
-        /// <summary>
-        /// Fills the cargo to a level (0 to 1) with the load at the given positions.
-        /// </summary>
         public abstract void SetLoad(float fillLevel, LoadPosition lateral, LoadPosition vertical, LoadPosition longitudinal);
 
         public abstract void SetFillLevel(float newFillLevel);

@@ -2,10 +2,6 @@ using UnityEngine;
 
 namespace VehicleDynamics
 {
-    /// <summary>
-    /// The parameters of a dumper's brakes: the oil temperatures of each level (low, normal, critical, super critical),
-    /// how the brakes heat and cool, and the automatic retarder control.
-    /// </summary>
     public class DumperBrakesParametersScriptableObject : ScriptableObject
     {
         public float atmosphereTemperature;

@@ -2,11 +2,6 @@ using UnityEngine;
 
 namespace VehicleDynamics
 {
-    /// <summary>
-    /// The force feedback that the steering wheel and the seat give the operator: the wheel's feel (its stiffness,
-    /// damping and friction, 0 to 1) and the road's (its vibration's strength and frequency, 0 to 1). A breakdown
-    /// changes them and sets the default feeling back when repaired.
-    /// </summary>
     public class ForcefeedbackHardwareConnection : BaseForcefeedbackHardwareConnection
     {
         [SerializeField] private float defaultWheelStiffness = 0.5f;
@@ -26,7 +21,6 @@ namespace VehicleDynamics
             SetDefaultFeeling();
         }
 
-        /// <summary>No force on the wheel and no vibration, as before the feeling is set again.</summary>
         public void ResetForceFeedback()
         {
             UpdateFBBWheel(0f, 0f, 0f);

@@ -3,12 +3,6 @@ using UnityEngine;
 
 namespace VehicleDynamics
 {
-    /// <summary>
-    /// The fuel tank of a machine with a combustion engine. Each frame it takes from the tank the fuel that the engine
-    /// burns (the engine's fuel rate, in grams per second), keeps the consumption instant and accumulated, per hour and
-    /// per distance, and the CO2 that burning it emits. An empty tank cuts the engine's fuel flow; filling it again
-    /// gives it back. Entering the reserve is told through OnReserve.
-    /// </summary>
     public class FuelTank : MonoBehaviour, IFuelTank, IVehicleReliant
     {
         [SerializeField] private float capacityInLiters = 300f;
@@ -43,34 +37,28 @@ namespace VehicleDynamics
         }
 
         #region IFuelTank
-        /// <summary>Fuel that the engine burns, in grams per second.</summary>
         public float FuelRate => Engine != null ? Mathf.Max(0f, Engine.GetEngineFuelRate()) : 0f;
 
         public bool SufficientSpeed => speedInKmPerHour >= minSpeedInKmPerHour;
 
         public bool SufficientMeanSpeed => timeInHours > 0f && distanceInKm / timeInHours >= minSpeedInKmPerHour;
 
-        /// <summary>Instant consumption, in litres per 100 km.</summary>
         public float Consumption => SufficientSpeed ? litersPerHour / speedInKmPerHour * 100f : 0f;
 
         public float ConsumptionInKmPerLiter => SufficientSpeed && litersPerHour > 0f ? speedInKmPerHour / litersPerHour : 0f;
 
         public float ConsumptionInLitersPerHour => litersPerHour;
 
-        /// <summary>Mean consumption, in litres per 100 km.</summary>
         public float MeanConsumption => SufficientMeanSpeed ? consumedInLiters / distanceInKm * 100f : 0f;
 
         public float MeanConsumptionLitersPerHour => timeInHours > 0f ? consumedInLiters / timeInHours : 0f;
 
         public float MeanConsumptionInKmPerLiter => SufficientMeanSpeed && consumedInLiters > 0f ? distanceInKm / consumedInLiters : 0f;
 
-        /// <summary>Litres burnt in the last frame.</summary>
         public float DeltaConsumption => deltaInLiters;
 
-        /// <summary>Litres burnt since the start.</summary>
         public float AccumulatedConsumption => consumedInLiters;
 
-        /// <summary>CO2 emitted, in grams per second.</summary>
         public float EmissionsCo2 => litersPerHour / 3600f * co2InGramsPerLiter;
 
         public float AccumulateEmissionsCo2InKg => consumedInLiters * co2InGramsPerLiter / 1000f;
@@ -85,7 +73,6 @@ namespace VehicleDynamics
 
         public float FillRate => fillRate;
 
-        /// <summary>Kilometres that the fuel left gives at the mean consumption (at the instant one before there is a mean).</summary>
         public float Range
         {
             get
@@ -140,9 +127,6 @@ namespace VehicleDynamics
                 SetFillRate(fillRate - deltaInLiters / capacityInLiters);
         }
 
-        /// <summary>
-        /// The engine gets fuel while the tank has some.
-        /// </summary>
         private void UpdateFuelFlow()
         {
             bool block = IsEmpty();

@@ -3,10 +3,6 @@ using VehiclePhysics;
 
 namespace VehicleDynamics
 {
-    /// <summary>
-    /// Translates the automatic gear of the machine's gearbox to the one of the physics vehicle and back, gear by name
-    /// (M, P, R, N, D, D1...); a drive gear that the other side lacks is D.
-    /// </summary>
     public static class GearboxEnumUtils
     {
         public static GearboxAutomaticGear ToAutomaticGear(Gearbox.AutomaticGear gear)

@@ -1,9 +1,5 @@
 using VehicleDynamics;
 
-/// <summary>
-/// The controls of a crane: the operator's inputs move the boom (lift and telescopic beams), the rotation and the hook;
-/// it tells what the crane does and the state of its load (weight, radius, heights, overload and limits).
-/// </summary>
 public interface ICraneControlComponent
 {
     EngineCraneComponent Engine { get; }

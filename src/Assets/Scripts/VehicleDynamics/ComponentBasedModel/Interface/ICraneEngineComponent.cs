@@ -1,7 +1,4 @@
 namespace VehicleDynamics {
-    /// <summary>
-    /// The engine of a crane: the operator sets its throttle and its rabbit (fast) mode.
-    /// </summary>
     public interface ICraneEngineComponent : IEngine
     {
         void UpdateThrottle(float inputValue);

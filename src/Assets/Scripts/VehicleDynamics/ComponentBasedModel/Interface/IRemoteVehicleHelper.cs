@@ -2,7 +2,6 @@ using UnityEngine;
 
 namespace VehicleDynamics
 {
-    /// <summary>The machine of the other station of the exercise, as this station sees it: its graphic vehicle.</summary>
     public interface IRemoteVehicleHelper
     {
         GameObject GraphicVehicle { get; }

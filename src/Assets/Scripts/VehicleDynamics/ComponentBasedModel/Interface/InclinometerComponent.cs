@@ -3,11 +3,6 @@ using VehicleDynamics.ComponentBasedModel;
 
 namespace VehicleDynamics
 {
-    /// <summary>
-    /// The inclinometer of a machine on the physics vehicle: each physics step it reads the roll and the pitch of the
-    /// vehicle's body (degrees, positive nose up and left side up), keeps the greatest ones seen, and gives the slope
-    /// under the machine in degrees and as a grade in percent. The machine's settings say whether its cab shows it.
-    /// </summary>
     public class InclinometerComponent : BaseVehicleComponent, IInclinometer
     {
         private IVehicleTransform _vehicleTransform;

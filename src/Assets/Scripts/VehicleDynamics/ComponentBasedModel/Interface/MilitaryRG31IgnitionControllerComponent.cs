@@ -3,12 +3,6 @@ using VehicleDynamics.ComponentBasedModel;
 
 namespace VehicleDynamics
 {
-    /// <summary>
-    /// The ignition panel of the military RG31. Either battery switch gives power; the dashboard switch (key) with
-    /// power on lights the panel, which starts with the lamp test (engine red and yellow lamps, transmission module
-    /// lamp) and the pre-heating lamp; the battery charge and low oil pressure lamps stay lit while the engine is not
-    /// working. The cockpit sets the battery switches, the key and the ignition button; the lamps go to the data bus.
-    /// </summary>
     public class MilitaryRG31IgnitionControllerComponent : BaseVehicleComponent
     {
         [Tooltip("Seconds of the lamp test after the dashboard switches on")]
@@ -23,10 +17,8 @@ namespace VehicleDynamics
 
         public bool Battery2Enabled { get; set; }
 
-        /// <summary>The dashboard switch (key) is on.</summary>
         public bool KeyActive { get; set; }
 
-        /// <summary>The ignition button is pressed.</summary>
         public bool Ignition { get; set; }
 
         public bool BatteryChargeLight => DashboardOn && !EngineWorking;

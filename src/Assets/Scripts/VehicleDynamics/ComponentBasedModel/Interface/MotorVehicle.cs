@@ -4,10 +4,6 @@ using VehicleDynamics.Sensor;
 
 namespace VehicleDynamics
 {
-    /// <summary>
-    /// A road vehicle with a combustion engine on the physics vehicle: besides the parts of every vehicle, its engine,
-    /// its breakdowns, its fuel tank and its sensors. Its top speed is the one that its physics vehicle can reach.
-    /// </summary>
     public class MotorVehicle : Vehicle
     {
         private float maxSpeedInKmPerHour;

@@ -3,12 +3,6 @@ using System.Collections.Generic;
 
 namespace VehicleDynamics
 {
-    /// <summary>
-    /// The ignition of a machine, which several parts can block at once (the seat belt, the parking brake...): each
-    /// blocker sets its own block, and the ignition is blocked while any of them, or the block set with no blocker,
-    /// holds. The key status is the key's position; the ignition status follows the key, except that a blocked ignition
-    /// does not ignite (it stays in Drive). Whoever listens hears the first status that the key gives and every change.
-    /// </summary>
     public class MultiBlockableIgnitionController : IIgnitionControllerWithBlocker
     {
         private readonly HashSet<object> blockers = new HashSet<object>();

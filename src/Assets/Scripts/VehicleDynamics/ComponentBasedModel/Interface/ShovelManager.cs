@@ -4,11 +4,6 @@ using UnityEngine;
 
 namespace VehicleDynamics
 {
-    /// <summary>
-    /// The content of the machine's active shovel: each physics step it counts the soil particles that the shovel
-    /// carries in the deformable terrain, each particle weighing particleMass kilograms. The deformable terrain
-    /// service gives it the terrain and the first shovel; a backhoe loader switches it to the shovel in use.
-    /// </summary>
     public class ShovelManager : MonoBehaviour
     {
         [Tooltip("Kilograms of material of each particle")]

@@ -1,7 +1,4 @@
 namespace VehicleDynamics {
-    /// <summary>
-    /// The speed control device of a vehicle (cruise control and speed limiter, see ISpeedControlDevice).
-    /// </summary>
     public class SpeedControlDevice
     {
         public enum Mode

@@ -2,10 +2,6 @@ using UnityEngine;
 
 namespace VehicleDynamics
 {
-    /// <summary>
-    /// A trailer: a vehicle without engine, towed by the vehicle in front of it, which is told of it through
-    /// SetVehicleBehind. Its top speed is the one that it is rated for.
-    /// </summary>
     public class Trailer : Vehicle
     {
         [SerializeField]

@@ -2,32 +2,18 @@ using UnityEngine;
 using VehiclePhysics;
 
 namespace VehicleDynamics {
-    /// <summary>
-    /// Reading and writing the data bus of the physics vehicle, whose channels hold ints: ratios and physical values
-    /// scaled (inputs by 10000, the vehicle's values by 1000).
-    /// </summary>
     public static class Utils
     {
-        /// <summary>
-        /// A value for the data bus: the value scaled to an int.
-        /// </summary>
         public static int Float2ODBII(float value, float scale = 10000f)
         {
             return Mathf.RoundToInt(value * scale);
         }
 
-        /// <summary>
-        /// A value of the data bus as a float: the int unscaled.
-        /// </summary>
         public static float ODBII2Float(int value, float scale = 1000f)
         {
             return value / scale;
         }
 
-        /// <summary>
-        /// The distance in which the vehicle stops from its speed when it brakes at the grip of its tires: v^2 / (2 mu g),
-        /// mu the mean adherent friction of its tires.
-        /// </summary>
         public static float TheoricalBrakingDistanceInMeters(VehicleBase vehicle)
         {
             float friction = 0f;
@@ -38,15 +24,8 @@ namespace VehicleDynamics {
             return deceleration > 0f ? vehicle.speed * vehicle.speed / (2f * deceleration) : 0f;
         }
 
-        /// <summary>
-        /// Rolling resistance coefficient of truck tires on a road.
-        /// </summary>
         private const float RollingResistance = 0.015f;
 
-        /// <summary>
-        /// The top speed of the vehicle: its speed limit when the speed limiter is on; otherwise the speed at which the
-        /// engine's (or electric motor's) greatest power equals the rolling resistance of the vehicle's weight.
-        /// </summary>
         public static float MaxSpeedInKmPerHour(VehicleBase vehicle)
         {
             if (vehicle is VPVehicleController controller && controller.speedControl.speedLimiter && controller.speedControl.speedLimit > 0f)

@@ -5,16 +5,6 @@ using VehicleDynamics.ComponentBasedModel;
 using VehiclePhysics;
 
 namespace VehicleDynamics {
-    /// <summary>
-    /// The machine's dynamics: holds its interior components (engine, wheels, transform, rigidbody, brakes...) and hands
-    /// them to whoever asks through GetInteriorComponent.
-    /// Interior components are the ones that the vehicle (or its subclass) registers with AddInteriorComponent, the
-    /// machine components (IVehicleComponent) under its GameObject and the parts found under its GameObject.
-    /// It starts when its physics vehicle is ready (SetVehiclePhysics, called by VehicleSolver) or when Init is called:
-    /// components without dependencies, components that need the physics vehicle, components that need the vehicle,
-    /// its ignition, then the machine components (Init, InjectDependencies with the vehicle as container, InitWithDependencies), whose
-    /// OnUpdate and OnFixedUpdate it calls every frame from then on.
-    /// </summary>
     public abstract class Vehicle : MonoBehaviour, IVehicle, IContainer {
 
         protected VehicleBase vehicleBase;
@@ -53,10 +43,6 @@ namespace VehicleDynamics {
         }
 
         #region IVehiclePhysicsReliant implementation
-        /// <summary>
-        /// The physics vehicle is enabled: the first time the vehicle starts; after that, the parts that keep its
-        /// internal objects get them again.
-        /// </summary>
         public void SetVehiclePhysics(VehicleBase vehiclebase)
         {
             vehicleBase = vehiclebase;
@@ -70,9 +56,6 @@ namespace VehicleDynamics {
         }
         #endregion
 
-        /// <summary>
-        /// Registers the interior components, injects them and starts the machine components.
-        /// </summary>
         public void Init()
         {
             if (isReady)
@@ -97,18 +80,12 @@ namespace VehicleDynamics {
             isReady = true;
         }
 
-        /// <summary>
-        /// Components that need nothing else: the machine components get Init here.
-        /// </summary>
         protected virtual void InitComponentsWithoutDependencies()
         {
             foreach (var component in vehicleComponents)
                 component.Init();
         }
 
-        /// <summary>
-        /// Components that need the physics vehicle: transform, rigidbody, wheels and cargo of the physics vehicle.
-        /// </summary>
         protected virtual void InitVehiclePhysicsDependencyComponents()
         {
             vehicleTransform = new VehicleTransform();
@@ -129,17 +106,10 @@ namespace VehicleDynamics {
             InjectVehiclePhysics(cargoManager, true);
         }
 
-        /// <summary>
-        /// Components that need the vehicle and the interior components registered before them.
-        /// </summary>
         protected virtual void InitVehicleDependencyComponents()
         {
         }
 
-        /// <summary>
-        /// The vehicle's ignition, which its key turns: the one that its subclass or its parts give, or else one of its
-        /// own. On the physics vehicle its status (off -1, drive 0, ignite 1) is the key of the vehicle's engine.
-        /// </summary>
         private void InitIgnition()
         {
             var ignition = GetInteriorComponent<IIgnitionController>();
@@ -154,9 +124,6 @@ namespace VehicleDynamics {
                 ignition.OnStatusChanged += status => vehicleBase.data.Set(Channel.Input, InputData.Key, Mathf.Clamp((int)status, -1, 1));
         }
 
-        /// <summary>
-        /// The parts under the vehicle that rely on it or on its physics vehicle and that no step injected.
-        /// </summary>
         private void InjectRemainingParts()
         {
             foreach (var part in GetComponentsInChildren<MonoBehaviour>(true))
@@ -186,9 +153,6 @@ namespace VehicleDynamics {
                 internalDependencies.Add(reliant);
         }
 
-        /// <summary>
-        /// Gives the physics vehicle to a component that relies on it. An optional component may be missing.
-        /// </summary>
         protected void InjectVehiclePhysics(object component, bool optional = false)
         {
             if (IsMissing(component))
@@ -201,9 +165,6 @@ namespace VehicleDynamics {
                 reliant.SetVehiclePhysics(vehicleBase);
         }
 
-        /// <summary>
-        /// Gives this vehicle to a component that relies on it. An optional component may be missing.
-        /// </summary>
         protected void InjectVehicle(object component, bool optional = false)
         {
             if (IsMissing(component))
@@ -294,17 +255,10 @@ namespace VehicleDynamics {
         }
         #endregion
 
-        /// <summary>
-        /// The vehicle that goes behind this one (a trailer) has been coupled: a vehicle whose suspension carries the
-        /// trailer's load adapts to it; the base vehicle has nothing to adapt.
-        /// </summary>
         public virtual void SetVehicleBehind(Vehicle v)
         {
         }
 
-        /// <summary>
-        /// Places the vehicle at a new position and rotation, at rest, with its cargo settled.
-        /// </summary>
         public virtual void Reposition(Vector3 position, Quaternion rot)
         {
             Transform body = vehicleBase != null ? vehicleBase.transform : transform;

@@ -6,12 +6,6 @@ using Zenject;
 
 namespace VehicleDynamics.Breakdown
 {
-    /// <summary>
-    /// The breakdowns of a machine: a component under the machine that holds the breakdowns it can suffer.
-    /// The vehicle registers it as its IBreakdownController and calls Init; the user vehicle gives itself (SetUserVehicle)
-    /// and each breakdown is set up against it. Breaking, repairing and toggling act on the breakdowns with that id, and
-    /// whatever breaks or repairs a breakdown (the controller or the breakdown itself) is told through the events.
-    /// </summary>
     public class BaseBreakdownController : MonoBehaviour, IBreakdownController, IUserVehicleReliant
     {
         public event Action<Breakdown> OnBrokendown;
@@ -19,17 +13,10 @@ namespace VehicleDynamics.Breakdown
         public event Action<Breakdown> OnToggled;
         public event Action OnRepairedAll;
 
-        /// <summary>
-        /// The breakdowns that this machine can suffer.
-        /// </summary>
         public List<Breakdown> breakdowns = new List<Breakdown>();
 
         private bool initialized;
 
-        /// <summary>
-        /// The breakdowns are plain objects: they get their dependencies from the container that injects the controller.
-        /// A breakdown whose dependencies are not there is disabled.
-        /// </summary>
         [Inject]
         private void Inject(DiContainer container)
         {
@@ -47,9 +34,6 @@ namespace VehicleDynamics.Breakdown
             }
         }
 
-        /// <summary>
-        /// Relays what happens to every breakdown through the controller's events.
-        /// </summary>
         public void Init()
         {
             if (initialized)
@@ -64,9 +48,6 @@ namespace VehicleDynamics.Breakdown
             }
         }
 
-        /// <summary>
-        /// Sets up every breakdown against the user vehicle. A breakdown that cannot be set up on it is disabled.
-        /// </summary>
         public void SetUserVehicle(IUserVehicle userVehicle)
         {
             Init();

@@ -3,7 +3,6 @@ using UnityEngine;
 
 namespace TellaDor.Services.SceneryService.DynamicWater
 {
-    /// <summary>The scenery's water: the water shaders draw the lake only when the scenery's basic setting has one.</summary>
     public class DynamicWaterManager
     {
         public const string SceneryHasLakeProperty = "_SceneryHasLake";

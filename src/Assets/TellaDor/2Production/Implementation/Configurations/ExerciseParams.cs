@@ -1,6 +1,5 @@
 namespace TellaDor
 {
-    /// <summary>The keys of the exercise parameters (SimParameters.xml) that the menus handle by name.</summary>
     public static class ExerciseParams
     {
         public const string SCENARIO = "SCENARIO";

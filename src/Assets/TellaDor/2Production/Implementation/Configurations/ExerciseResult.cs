@@ -4,10 +4,6 @@ using UnityEngine;
 
 namespace TellaDor
 {
-    /// <summary>
-    /// The results of an exercise as it ends, gathered for the results screen: what happened, the statistics, the goals,
-    /// the points, the training manager's variables and the work cycles of the machine.
-    /// </summary>
     public class ExerciseResult : ScriptableObject
     {
         public List<HistoryLog> Infractions;

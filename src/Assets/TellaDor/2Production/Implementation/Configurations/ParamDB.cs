@@ -5,16 +5,10 @@ using UnityEngine;
 
 namespace TellaDor
 {
-    /// <summary>
-    /// The simulator's exercise parameters and the values that each can take, read from a file of
-    /// &lt;param key="..."&gt;&lt;value id="..." value="..." .../&gt;&lt;/param&gt; elements (a parameter's Title and Category;
-    /// a value's Title, ShowValueAs (its value by default), Icon, DebugEnvironment, HasTraffic, HasIntensity, AllowsChains, HasLoadableDumpers and a spawn point's Reference).
-    /// </summary>
     public class ParamDB
     {
         public ExerciseParam[] Parameters { get; set; } = new ExerciseParam[0];
 
-        /// <summary>The parameter of that key; null, with an error in the log, when the database has none.</summary>
         public ExerciseParam GetParamByID(string id)
         {
             ExerciseParam param = System.Array.Find(Parameters, p => p.key == id);
@@ -26,7 +20,6 @@ namespace TellaDor
             return param;
         }
 
-        /// <summary>A copy of the parameter of that key, with copies of its values, that the menus filter as they need.</summary>
         public ExerciseParam GetClonedParamByID(string id)
         {
             ExerciseParam param = GetParamByID(id);

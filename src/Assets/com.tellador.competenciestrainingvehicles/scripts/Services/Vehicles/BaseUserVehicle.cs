@@ -10,13 +10,6 @@ using VehiclePhysics;
 
 namespace TellaDor.Vehicles
 {
-    /// <summary>
-    /// The user vehicle built on Vehicle Physics Pro: the root of the trainee's vehicle (a motor vehicle or one of its
-    /// trailers), with its dynamics (the Vehicle on the root) under which hang its physics and its 3D model.
-    /// Its factory makes the pieces: Initialize hangs the root under its parent, makes the physics and the model, starts
-    /// the behaviours of the vehicle and applies the settings of the exercise. Its dynamics (the machine components) start
-    /// when the vehicle service starts it (Initialize with its ready callback), once the service knows it as its vehicle.
-    /// </summary>
     public abstract class BaseUserVehicle : MonoBehaviour, IUserVehicle
     {
         private UserVehicleBehaviourManager _userVehicleBehaviourManager;
@@ -49,13 +42,8 @@ namespace TellaDor.Vehicles
 
         public bool PhysicsEnabled { get; set; }
 
-        /// <summary>The root of the vehicle.</summary>
         public Transform Transform => transform;
 
-        /// <summary>
-        /// Builds the vehicle from its factory under the parent. The vehicle in front, its factory and the motor vehicle
-        /// are those of the vehicle that tows this one (none for a motor vehicle).
-        /// </summary>
         public virtual void Initialize(Transform t, VehicleFactory.VehicleFactory myFactory, BaseUserVehicle frontUserVehicle, VehicleFactory.VehicleFactory frontFactory, BaseUserVehicle motorVehicle)
         {
             Id = myFactory.Id;
@@ -176,7 +164,6 @@ namespace TellaDor.Vehicles
             _vehicleFactory = vehicleFactory;
         }
 
-        /// <summary>Makes the pieces of the vehicle, active, so that its dynamics start on a running physics vehicle.</summary>
         protected virtual void Instantiate()
         {
             SetRootAndCacheComponents(parent);
@@ -184,7 +171,6 @@ namespace TellaDor.Vehicles
             InstantiateModel(vehiclePhysics.transform);
         }
 
-        /// <summary>Hangs the root of the vehicle under the parent and keeps its dynamics.</summary>
         protected virtual void SetRootAndCacheComponents(Transform p)
         {
             if (p != null)
@@ -227,13 +213,11 @@ namespace TellaDor.Vehicles
             }
         }
 
-        /// <summary>The dynamics of the vehicle are driven by its Vehicle Physics Pro controller.</summary>
         protected void ResolvePropulsion()
         {
             dynamics.SetVehiclePhysics(vehiclePhysics);
         }
 
-        /// <summary>The parts of the 3D model that follow the physics get the Vehicle Physics Pro controller.</summary>
         protected void ResolveOtherDescriptors()
         {
             foreach (IVehiclePhysicsReliant reliant in model3D.GetComponentsInChildren<IVehiclePhysicsReliant>(true))
@@ -242,13 +226,11 @@ namespace TellaDor.Vehicles
             }
         }
 
-        /// <summary>The 3D model wears the colours that its graphics descriptors choose.</summary>
         protected void SetSkin()
         {
             CreatorTemplates.Instantiate(model3D, Mode.Simulation);
         }
 
-        /// <summary>The cargo starts as full as the exercise says.</summary>
         protected void SetLoad()
         {
             ICargo cargo = dynamics.GetInteriorComponent<ICargo>();
@@ -256,7 +238,6 @@ namespace TellaDor.Vehicles
                 VehicleDynamics.Cargo.LoadPosition.Middle, VehicleDynamics.Cargo.LoadPosition.Middle, VehicleDynamics.Cargo.LoadPosition.Middle);
         }
 
-        /// <summary>Enables or disables the driving aids (ABS, ESP, ASR) of the vehicle.</summary>
         protected void SetAids(bool abs, bool esp, bool asr)
         {
             _absEnabled = abs;

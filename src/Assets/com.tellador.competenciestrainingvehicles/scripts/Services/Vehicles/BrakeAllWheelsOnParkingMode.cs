@@ -3,10 +3,6 @@ using VehiclePhysics;
 
 namespace TellaDor.Vehicles
 {
-    /// <summary>
-    /// While the vehicle in front is parked (its handbrake engaged), the vehicle that it tows brakes all its wheels with
-    /// its handbrake torque.
-    /// </summary>
     public class BrakeAllWheelsOnParkingMode : IUserVehicleBehaviour
     {
         private readonly Vehicle _vehicle;

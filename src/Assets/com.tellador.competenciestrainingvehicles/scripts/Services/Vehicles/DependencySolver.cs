@@ -5,15 +5,10 @@ using UnityEngine;
 
 namespace TellaDor.Vehicles
 {
-    /// <summary>
-    /// Hands values to the components of a game object: each dependency names a type, the method of that type that takes
-    /// the value, and the value; Inject calls that method on every component of that type where it injects.
-    /// </summary>
     public class DependencySolver
     {
         public enum WhereToInject
         {
-            /// <summary>The components of the game object and of its children, active or not.</summary>
             Childrens
         }
 

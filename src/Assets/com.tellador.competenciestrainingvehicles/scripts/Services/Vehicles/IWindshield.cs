@@ -1,8 +1,5 @@
 namespace TellaDor.Vehicles
 {
-    /// <summary>
-    /// The state that the interior glass of the vehicle shows.
-    /// </summary>
     public enum GLASS_STATE
     {
         BROKEN,
@@ -13,9 +10,6 @@ namespace TellaDor.Vehicles
         REPAIRED
     }
 
-    /// <summary>
-    /// The windshield of the vehicle.
-    /// </summary>
     public interface IWindshield
     {
         void SetInteriorGlassState(GLASS_STATE glassState);

@@ -3,7 +3,6 @@ using UnityEngine;
 
 namespace TellaDor.Vehicles
 {
-    /// <summary>The number plates of a vehicle's 3D model: Create gives the vehicle a plate number and shows it on each plate.</summary>
     public class PlateController
     {
         private const string PlateName = "Plate";

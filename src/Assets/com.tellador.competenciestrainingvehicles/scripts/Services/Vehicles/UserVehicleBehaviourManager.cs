@@ -3,10 +3,6 @@ using UnityEngine;
 
 namespace TellaDor.Vehicles
 {
-    /// <summary>
-    /// Runs the behaviours of a user vehicle, the IUserVehicleBehaviour components under it: the user vehicle starts them
-    /// (InitMyself, then InitWithDependencies), calls them every frame and physics step, and disposes of them.
-    /// </summary>
     public class UserVehicleBehaviourManager : MonoBehaviour
     {
         private readonly List<IUserVehicleBehaviour> _behaviours = new List<IUserVehicleBehaviour>();

@@ -4,11 +4,6 @@ using VehiclePhysics;
 
 namespace TellaDor.Vehicles
 {
-    /// <summary>
-    /// The part of a pickup (a 4x4 with a transfer box) that its dynamics, breakdowns and infractions look for: whether
-    /// it runs with snow chains on, and its transmission, which a breakdown can break: while broken no gear engages,
-    /// the gearbox of the physics vehicle stays in neutral whatever the driver selects.
-    /// </summary>
     public class UserVehiclePickup : MonoBehaviour
     {
         public bool activeChains;

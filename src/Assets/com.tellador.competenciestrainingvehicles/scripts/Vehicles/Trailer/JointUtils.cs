@@ -3,10 +3,6 @@ using VehiclePhysics;
 
 namespace TellaDor.Vehicles
 {
-    /// <summary>
-    /// The joint between a vehicle and the one towed behind it: the front joint of the vehicle behind hitches to the
-    /// behind joint of the vehicle in front. Connected, a joint holds the two bodies at the hitch.
-    /// </summary>
     public class JointUtils
     {
         private readonly VehicleBase _front;
@@ -28,13 +24,11 @@ namespace TellaDor.Vehicles
             return new JointUtils(front, behind);
         }
 
-        /// <summary>The joint at the back of the vehicle, where the vehicle behind it hitches.</summary>
         public static JointDescriptor GetBehindJointDescritor(VehicleBase vehicle)
         {
             return GetJointDescriptor(vehicle, JointDescriptor.Position.Behind);
         }
 
-        /// <summary>Places the vehicle behind at the hitch of the vehicle in front, facing as it does.</summary>
         public void Reposition()
         {
             if (!HasJoints())
@@ -72,7 +66,6 @@ namespace TellaDor.Vehicles
             _joint = null;
         }
 
-        /// <summary>Disconnects the vehicles and takes the hitch off the vehicle in front.</summary>
         public void Dispose()
         {
             Disconnect();

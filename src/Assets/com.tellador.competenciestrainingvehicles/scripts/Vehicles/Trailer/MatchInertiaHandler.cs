@@ -3,10 +3,6 @@ using VehiclePhysics;
 
 namespace TellaDor.Vehicles
 {
-    /// <summary>
-    /// Matches the inertia of a towed vehicle's body to that of the vehicle that tows it, in proportion to their masses,
-    /// so that the joint between them holds two bodies of like inertia.
-    /// </summary>
     public static class MatchInertiaHandler
     {
         public static void Setup(VehicleBase vehicle, VehicleBase frontVehicle)

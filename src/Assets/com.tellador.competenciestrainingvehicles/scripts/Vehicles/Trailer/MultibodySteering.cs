@@ -2,7 +2,6 @@ using UnityEngine;
 
 namespace TellaDor.Vehicles
 {
-    /// <summary>The steering of a towed body: each frame it turns about its vertical axis to point at its target.</summary>
     public class MultibodySteering : MonoBehaviour
     {
         public Transform target;

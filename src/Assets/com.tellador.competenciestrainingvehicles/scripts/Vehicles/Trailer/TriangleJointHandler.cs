@@ -3,7 +3,6 @@ using VehiclePhysics;
 
 namespace TellaDor.Vehicles
 {
-    /// <summary>The drawbar triangle of a trailer's 3D model hangs from the front joint of its physics and moves with it.</summary>
     public static class TriangleJointHandler
     {
         public static void Setup(VehicleBase vehicle, GameObject model3D)

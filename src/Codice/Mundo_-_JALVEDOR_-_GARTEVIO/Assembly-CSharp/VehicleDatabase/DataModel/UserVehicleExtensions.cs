@@ -5,7 +5,6 @@ namespace VehicleDatabase.DataModel
 {
     public static class UserVehicleExtensions
     {
-        /// <summary>The user vehicle of that id; null when there is none.</summary>
         public static UserVehicle GetById(this IEnumerable<UserVehicle> userVehicles, int id)
         {
             return userVehicles.FirstOrDefault(userVehicle => userVehicle.id == id);

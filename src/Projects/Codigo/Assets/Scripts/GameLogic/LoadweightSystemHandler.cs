@@ -1,4 +1,3 @@
-/// <summary>The load-weight system of a loader: the light that it shows for the weight in its bucket.</summary>
 public class LoadweightSystemHandler
 {
     public enum Lights

@@ -2,10 +2,6 @@ using UnityEngine;
 
 namespace Core.CullingSystem
 {
-    /// <summary>
-    /// The culling of a logic camera's camera: with the Scriptable override, the camera culls each layer past the
-    /// distance that its culling distances give, which it sets on its Camera when it starts.
-    /// </summary>
     public class CullingCamera : MonoBehaviour
     {
         public enum OverrideDistance

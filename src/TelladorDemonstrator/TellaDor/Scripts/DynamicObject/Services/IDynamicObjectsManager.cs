@@ -4,7 +4,6 @@ using UnityEngine;
 
 namespace Tellador.DynamicObject.Services
 {
-    /// <summary>Creates the movable objects (cargo) of the exercise, by their prefab's name or descriptor, where they go.</summary>
     public interface IDynamicObjectsManager
     {
         void CreateObject(string prefabName, Vector3 position, Quaternion rotation);

@@ -4,8 +4,6 @@ using Zenject;
 
 namespace Tellador.DynamicObject.Services
 {
-    /// <summary>The dynamic objects of the scene: a pallet that has been unloaded is published on the event hub, where
-    /// the cargo modules (ICargoModule) that count the moved cargo hear it.</summary>
     public class SceneObjectsService : ISceneObjectsService
     {
         private IEventHUB _eventHub;

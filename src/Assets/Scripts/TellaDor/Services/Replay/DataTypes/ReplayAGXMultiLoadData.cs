@@ -2,7 +2,6 @@ using System.IO;
 
 namespace TellaDor.Services.Replay.DataTypes
 {
-    /// <summary>The load of a machine with two shovels (a backhoe loader): its normalized value and the shovel in use.</summary>
     public class ReplayAGXMultiLoadData : ReplayBaseData
     {
         public float LoadValue;

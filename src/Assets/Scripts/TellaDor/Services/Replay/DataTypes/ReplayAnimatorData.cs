@@ -2,7 +2,6 @@ using System.IO;
 
 namespace TellaDor.Services.Replay.DataTypes
 {
-    /// <summary>An animator's speed and whether its animation plays.</summary>
     public class ReplayAnimatorData : ReplayBaseData
     {
         public float Velocity;

@@ -2,7 +2,6 @@ using System.IO;
 
 namespace TellaDor.Services.Replay.DataTypes
 {
-    /// <summary>The value of an enumeration, kept as a short.</summary>
     public class ReplayEnumData : ReplayBaseData
     {
         public short Value;

@@ -6,10 +6,6 @@ using TellaDor.Services.EnvironmentService;
 
 namespace TellaDor.Services.Replay.DataTypes
 {
-    /// <summary>
-    /// The environment at a frame: time of day, weather and its intensity, the wind's intensity and direction, and
-    /// which modifier events (aquaplaning, oil, degraded asphalt, icy adherence, fog) are on.
-    /// </summary>
     public class ReplayEnvironmentData : ReplayBaseData
     {
         public EnvironmentParams.TDaytime Daytime;
@@ -23,7 +19,6 @@ namespace TellaDor.Services.Replay.DataTypes
         {
         }
 
-        /// <summary>A frame that starts as the one before it.</summary>
         public ReplayEnvironmentData(ReplayEnvironmentData previous)
         {
             Daytime = previous.Daytime;
@@ -34,7 +29,6 @@ namespace TellaDor.Services.Replay.DataTypes
             CurrentModifierEventsState = new Dictionary<EnvironmentParams.TModifier, bool>(previous.CurrentModifierEventsState);
         }
 
-        /// <summary>The environment as the configuration stands; an event is on when its modifier is applied.</summary>
         public ReplayEnvironmentData(IEnvironmentConfiguration configuration)
         {
             Daytime = configuration.CurrentDaytime;

@@ -3,7 +3,6 @@ using TellaDor.Services.Infraction;
 
 namespace TellaDor.Services.Replay.DataTypes
 {
-    /// <summary>An infraction that the trainee committed at a frame (its id, category, count, locution, time and points); none at the recording's start.</summary>
     public class ReplayInfractionData : ReplayBaseData
     {
         public InfractionEventData Infraction;

@@ -4,7 +4,6 @@ using System.Linq;
 
 namespace TellaDor.Services.Replay.DataTypes
 {
-    /// <summary>Several flags in one frame; their count is the recorder's default data.</summary>
     public class ReplayMultipleBoolData : ReplayBaseData
     {
         public List<bool> Status;

@@ -3,7 +3,6 @@ using UnityEngine;
 
 namespace TellaDor.Services.Replay.DataTypes
 {
-    /// <summary>Several colours (red, green, blue, alpha) in one frame.</summary>
     public class ReplayMultipleColorData : ReplayMultipleValueData<Color>
     {
         public ReplayMultipleColorData(int length) : base(length)

@@ -4,7 +4,6 @@ using System.Linq;
 
 namespace TellaDor.Services.Replay.DataTypes
 {
-    /// <summary>The data of several parts of one kind in one frame; their count is the recorder's default data.</summary>
     public abstract class ReplayMultipleData<T> : ReplayBaseData where T : ReplayBaseData, new()
     {
         protected readonly List<T> Items;
@@ -19,7 +18,6 @@ namespace TellaDor.Services.Replay.DataTypes
             Items = Enumerable.Range(0, length).Select(i => new T()).ToList();
         }
 
-        /// <summary>The parts' data; copy takes a copy of the list rather than the list itself.</summary>
         protected ReplayMultipleData(List<T> items, bool copy)
         {
             Items = copy ? new List<T>(items) : items;

@@ -4,7 +4,6 @@ namespace TellaDor.Services.Replay.DataTypes
 {
     public class ReplayMultipleFloatData : ReplayMultipleValueData<float>
     {
-        /// <summary>A frame of no values (a player that loads its frames as they come, with no length first).</summary>
         public ReplayMultipleFloatData() : base(0)
         {
         }

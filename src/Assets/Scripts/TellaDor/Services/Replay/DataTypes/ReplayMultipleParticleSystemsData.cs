@@ -2,7 +2,6 @@ using System.Collections.Generic;
 
 namespace TellaDor.Services.Replay.DataTypes
 {
-    /// <summary>The states of an object's particle systems in one frame.</summary>
     public class ReplayMultipleParticleSystemsData : ReplayMultipleData<ReplayParticleSystemData>
     {
         public ReplayMultipleParticleSystemsData()

@@ -4,7 +4,6 @@ using UnityEngine;
 
 namespace TellaDor.Services.Replay.DataTypes
 {
-    /// <summary>The transforms of several parts in one frame; their count is the recorder's default data.</summary>
     public class ReplayMultipleTransformData : ReplayBaseData
     {
         public List<ReplayTransformData> Transforms = new List<ReplayTransformData>();

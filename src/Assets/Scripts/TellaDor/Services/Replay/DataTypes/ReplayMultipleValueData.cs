@@ -3,7 +3,6 @@ using System.Linq;
 
 namespace TellaDor.Services.Replay.DataTypes
 {
-    /// <summary>Several values of one kind in one frame; their count is the recorder's default data.</summary>
     public abstract class ReplayMultipleValueData<T> : ReplayBaseData
     {
         public T[] Status;

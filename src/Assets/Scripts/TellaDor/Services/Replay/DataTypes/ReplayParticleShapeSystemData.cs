@@ -4,7 +4,6 @@ using UnityEngine;
 
 namespace TellaDor.Services.Replay.DataTypes
 {
-    /// <summary>A particle system's emission, whether it emits, and the position and scale of its shape.</summary>
     public class ReplayParticleShapeSystemData : ReplayBaseData
     {
         public bool EmissionEnabled;
@@ -60,7 +59,6 @@ namespace TellaDor.Services.Replay.DataTypes
             return (EmissionEnabled ? "emission on" : "emission off") + (IsEmitting ? ", playing" : "");
         }
 
-        /// <summary>The shapes of an object's particle systems in one frame.</summary>
         public class ReplayMultipleParticleShapeSystemsData : ReplayMultipleData<ReplayParticleShapeSystemData>
         {
             public ReplayMultipleParticleShapeSystemsData()

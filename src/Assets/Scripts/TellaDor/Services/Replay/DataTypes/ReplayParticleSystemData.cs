@@ -2,7 +2,6 @@ using System.IO;
 
 namespace TellaDor.Services.Replay.DataTypes
 {
-    /// <summary>A particle system's state: emission on, start lifetime, its object active, emitting, and paused.</summary>
     public class ReplayParticleSystemData : ReplayBaseData
     {
         public bool EmissionEnabled;

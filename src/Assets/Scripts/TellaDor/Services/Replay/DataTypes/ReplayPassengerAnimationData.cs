@@ -2,7 +2,6 @@ using System.IO;
 
 namespace TellaDor.Services.Replay.DataTypes
 {
-    /// <summary>The animation state that a passenger plays (its full path hash) and the time in it.</summary>
     public class ReplayPassengerAnimationData : ReplayBaseData
     {
         public int fullPathHash;

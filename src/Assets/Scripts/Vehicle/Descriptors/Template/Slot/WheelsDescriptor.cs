@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
 
-/// <summary>The visual wheels of a vehicle prefab, axle by axle (left and right).</summary>
 [DisallowMultipleComponent]
 public class WheelsDescriptor : BaseVehicleDescriptor
 {

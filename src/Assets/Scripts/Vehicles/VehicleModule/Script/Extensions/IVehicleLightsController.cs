@@ -1,6 +1,5 @@
 using System;
 
-/// <summary>The lights of the trainee's vehicle: their status, and whether a light may light at all (a breakdown turns it off).</summary>
 public interface IVehicleLightsController
 {
     bool IsReady { get; }

@@ -3,10 +3,6 @@ using System.Collections.Generic;
 using MovementEffects;
 using UnityEngine;
 
-/// <summary>
-/// One light of the vehicle: the lights and the emissive shader property that show it, the condition that turns it on
-/// and the method that applies a change. A disabled light (broken) stays off whatever its condition.
-/// </summary>
 public class VehicleLight
 {
     private readonly VehicleLightsController.LightID id;
@@ -31,7 +27,6 @@ public class VehicleLight
         this.lights = lights;
     }
 
-    /// <summary>Takes the light's status from its condition and applies it when it changed (or always, when forced).</summary>
     public void DoSetMethod(bool force)
     {
         bool status = enabled && turnOnCondition();
@@ -46,13 +41,11 @@ public class VehicleLight
         enabled = isEnabled;
     }
 
-    /// <summary>The lights show the light's status.</summary>
     public void SetLights()
     {
         Show(CurrentStatus);
     }
 
-    /// <summary>The emissive property of the vehicle's materials shows the light's status.</summary>
     public void SetShader()
     {
         if (string.IsNullOrEmpty(shaderProperty))
@@ -62,7 +55,6 @@ public class VehicleLight
                 renderer.material.SetFloat(shaderProperty, lit ? 1f : 0f);
     }
 
-    /// <summary>Turns the lights on and off every <paramref name="blinkTime"/> seconds until it is stopped.</summary>
     public IEnumerator<float> Blink(float blinkTime)
     {
         while (true)
@@ -73,7 +65,6 @@ public class VehicleLight
         }
     }
 
-    /// <summary>A flash: the lights change over at each press and release of the flash.</summary>
     public void Burst()
     {
         Show(!lit);

@@ -4,7 +4,6 @@ using UnityEngine;
 
 namespace TellaDor.Services.Algoryx.Plugins
 {
-    /// <summary>Tells when a cargo breaks in a collision.</summary>
     public interface ICargoCollisionPlugin : IAlgoryxCollisionPlugin
     {
         event Action<GameObject> OnCargoBroken;

@@ -2,7 +2,6 @@ using UnityEngine;
 
 namespace TellaDor.Services.Network.Messages
 {
-    /// <summary>A circuit line as the simulator sends it to the instructor: the points of its path, its width and colour.</summary>
     public class CircuitLineData
     {
         public Vector3[] pathPoints;

@@ -1,6 +1,5 @@
 namespace TellaDor.Services.Network.Messages
 {
-    /// <summary>An infraction that the trainee's simulator scored, as the server sends it on to the instructor.</summary>
     public class InfractionNetMessage : BaseNetMessage
     {
         public class InfractionNetData

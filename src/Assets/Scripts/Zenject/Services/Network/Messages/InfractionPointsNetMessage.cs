@@ -1,6 +1,5 @@
 namespace TellaDor.Services.Network.Messages
 {
-    /// <summary>The security and efficiency points of the trainee: what remains of them, or their maximum.</summary>
     public class InfractionPointsNetMessage : BaseNetMessage
     {
         public int SecurityPoints { get; private set; }

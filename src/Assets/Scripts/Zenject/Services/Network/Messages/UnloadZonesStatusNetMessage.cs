@@ -2,7 +2,6 @@ using UnityEngine.Networking;
 
 namespace TellaDor.Services.Network.Messages
 {
-    /// <summary>The status of the scenery's unload zones: how many, then each zone's id and cargo ratio.</summary>
     public class UnloadZonesStatusNetMessage : BaseNetMessage
     {
         public UnloadZonesStatusData Data { set; get; }

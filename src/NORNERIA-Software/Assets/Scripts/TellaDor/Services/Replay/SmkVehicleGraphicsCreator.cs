@@ -1,6 +1,5 @@
 using UnityEngine;
 
-/// <summary>Makes a traffic vehicle's graphics: the clone of its dust particles, under the vehicle and not emitting until told.</summary>
 public class SmkVehicleGraphicsCreator : DescriptorCreator<SMKTrafficVehicleGraphicsDescriptor>
 {
     protected override void Choose()

@@ -1,9 +1,6 @@
 using System;
 using UnityEngine;
 
-/// <summary>
-/// Relays the collisions of a crane cargo, so that others (the infractions) listen to them.
-/// </summary>
 public class CargoColliderRelay : MonoBehaviour
 {
     public event Action<Collision> OnCargoCollisionEnter;

@@ -1,4 +1,3 @@
-/// <summary>The cargoes of the scene that a crane moves, and the zones where they are downloaded.</summary>
 public interface ICraneCargoManager
 {
     CraneCargoDescriptor[] CraneCargoDescriptors { get; }

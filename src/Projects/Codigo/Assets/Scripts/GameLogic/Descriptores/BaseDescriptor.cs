@@ -1,6 +1,5 @@
 using UnityEngine;
 
-/// <summary>Base of the descriptors of the scenery's entities (not vehicle parts): code finds them on a prefab and checks that their [NotNull] fields are set.</summary>
 public abstract class BaseDescriptor : MonoBehaviour
 {
     private string validateMsg = string.Empty;

@@ -1,6 +1,5 @@
 using UnityEngine;
 
-/// <summary>Turns this transform halfway between the rotations of two targets (the middle of bellows between a front vehicle and its trailer).</summary>
 public class InterpolatedRotationTracking : MonoBehaviour
 {
     public Transform target1;

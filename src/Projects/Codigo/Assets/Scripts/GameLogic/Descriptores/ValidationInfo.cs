@@ -1,6 +1,5 @@
 using UnityEngine;
 
-/// <summary>The result of a validation: whether it passed, the message that says what is missing, and the GameObject checked.</summary>
 public class ValidationInfo
 {
     public bool IsValid { get; }

@@ -2,12 +2,10 @@ using System;
 using System.Reflection;
 using System.Text;
 
-/// <summary>Checks the fields marked [NotNull] of a descriptor (or of one of its serializable parts).</summary>
 public static class ValidationUtils
 {
     private const BindingFlags FieldFlags = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
 
-    /// <summary>True when o is null or any of its [NotNull] fields or properties is null (a destroyed Unity object counts as null); message lists them, one a line.</summary>
     public static bool AreThereNullFields(object o, out string message)
     {
         if (ObjectUtil.IsNull(o))

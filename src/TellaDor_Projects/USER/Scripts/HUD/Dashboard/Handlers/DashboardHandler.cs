@@ -7,11 +7,6 @@ using VehicleDynamics;
 
 namespace TellaDor.HUD
 {
-    /// <summary>
-    /// A dial of a dashboard (speedometer, ...): its needle turns over the range of the vehicle's settings while the key
-    /// is on, rests at its lowest value while it is off, and its labels take the night colour while any light is on.
-    /// The simulator's dashboard reads the data bus, the instructor's the telemetry.
-    /// </summary>
     public abstract class DashboardHandler
     {
         protected HDES_Dashboard _dashboardDescriptor;
@@ -27,7 +22,6 @@ namespace TellaDor.HUD
         private AbstractHComponentDescriptor.Needle _needle;
         private bool _needleRegistered;
 
-        /// <summary>The simulator's dial, on the data bus.</summary>
         public virtual void InitializeComponent(IDataBusService dataBusService, ICoroutineService coroutineService, IDriverTargetService driverTargetService)
         {
             _needleHandler = new NeedleHandler(5.0f, dataBusService, coroutineService);
@@ -37,7 +31,6 @@ namespace TellaDor.HUD
             GetSerializedSetting();
         }
 
-        /// <summary>The instructor's dial, on the telemetry.</summary>
         public virtual void InitializeComponent(ITelemetryService telemetryService, ICoroutineService coroutineService)
         {
             _needleHandler = new NeedleHandler(5.0f, telemetryService, coroutineService);
@@ -46,16 +39,13 @@ namespace TellaDor.HUD
             GetSerializedSetting();
         }
 
-        /// <summary>Takes the dial's range from the vehicle's settings.</summary>
         public virtual void GetSerializedSetting()
         {
             _valueMax = _dashboardSettings.ValueMax;
         }
 
-        /// <summary>Registers the needle that follows the dial's value.</summary>
         protected abstract void OverwriteAndRegisterNeedle(AbstractHComponentDescriptor.Needle needle, Mode simMode);
 
-        /// <summary>The needle moves while the key is on or the engine runs, and rests otherwise; the labels follow the lights.</summary>
         public void CheckState(bool isEngineRunning, int keyState, bool isAnyLight)
         {
             if (isEngineRunning || keyState >= 0)

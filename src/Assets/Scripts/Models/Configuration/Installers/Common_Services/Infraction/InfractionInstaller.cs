@@ -2,11 +2,6 @@ using TellaDor.Services.Infraction;
 using UnityEngine;
 using Zenject;
 
-/// <summary>
-/// Binds the infraction service of the mode: the trainee's simulator detects and scores the infractions with the
-/// detectors of the infractions prefab (InfractionService); the instructor receives them from it over the network; the other modes score
-/// none; the replay's infraction service plays back the infractions that the session recorded.
-/// </summary>
 public class InfractionInstaller : JALTALORMonoInstaller
 {
     public GameObject infractions;

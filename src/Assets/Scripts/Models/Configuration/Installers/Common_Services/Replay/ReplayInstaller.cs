@@ -7,12 +7,6 @@ using TellaDor.SimulatorModes;
 using VehicleDynamics;
 using Zenject;
 
-/// <summary>
-/// Binds the replay for the exercise scene's context, by the scene's simulator mode: in the simulation mode the record
-/// service (a test scene records as it does), in the replay mode the scene replay service (each from its prefab) and the
-/// recording's file, each service initialized by the
-/// services loader right after the vehicle service; in every mode the handler of the replay's errors.
-/// </summary>
 public class ReplayInstaller : SMKMonoInstaller
 {
     public const string RecordServicePrefab = "RecordService";

@@ -6,7 +6,6 @@ using TellaDor.Services.Replay.DataTypes;
 
 namespace TellaDor.Services.Replay
 {
-    /// <summary>Plays back the session's infractions: the list of them all, and each told (OnAnyInfraction) when the replay reaches its frame.</summary>
     public class ReplayInfractionPlayer : ReplayBasePlayer<ReplayInfractionData>
     {
         private ReplayInfractionData played;

@@ -5,7 +5,6 @@ using TellaDor.Services.Replay.DataTypes;
 
 namespace TellaDor.Services.Replay
 {
-    /// <summary>Plays back the security and efficiency points left: told (OnInfractionPoints) each time the replay reaches a change of them.</summary>
     public class ReplayInfractionPointsPlayer : ReplayBasePlayer<ReplayMultipleIntData>
     {
         private ReplayMultipleIntData played;

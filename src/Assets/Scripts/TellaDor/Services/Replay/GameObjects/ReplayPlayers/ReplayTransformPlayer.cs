@@ -3,7 +3,6 @@ using TellaDor.Services.Replay.DataTypes;
 
 namespace TellaDor.Services.Replay
 {
-    /// <summary>Puts its game object where the recording says it was.</summary>
     public class ReplayTransformPlayer : ReplayBasePlayer<ReplayTransformData>
     {
         public override void InitPlayer()

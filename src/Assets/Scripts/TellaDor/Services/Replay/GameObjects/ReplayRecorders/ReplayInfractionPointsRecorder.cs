@@ -4,7 +4,6 @@ using Zenject;
 
 namespace TellaDor.Services.Replay
 {
-    /// <summary>Records, on the object of the scene's recorders, the security and efficiency points left, from the start and after each infraction.</summary>
     public class ReplayInfractionPointsRecorder : ReplayBaseRecorder
     {
         [Inject]

@@ -5,7 +5,6 @@ using Zenject;
 
 namespace TellaDor.Services.Replay
 {
-    /// <summary>Records, on the object of the scene's recorders, each infraction that the infraction service scores, at its frame.</summary>
     public class ReplayInfractionRecorder : ReplayBaseRecorder
     {
         [Inject]

@@ -3,7 +3,6 @@ using UnityEngine;
 
 namespace TellaDor.Services.Replay
 {
-    /// <summary>Records where its game object is: its position and rotation, on the frames that it moved.</summary>
     public class ReplayTransformRecorder : ReplayBaseRecorder
     {
         private ReplayTransformData data;

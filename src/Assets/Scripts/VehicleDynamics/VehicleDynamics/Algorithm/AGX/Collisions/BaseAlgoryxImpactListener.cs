@@ -7,10 +7,6 @@ using Zenject;
 
 namespace VehicleDynamics.AGX
 {
-    /// <summary>
-    /// A collisionable whose rigid body registers with the collisions service: the impacts and separations of the body
-    /// with the scene bodies tagged as it collides with reach DoEnterPolicy and DoExitPolicy.
-    /// </summary>
     public abstract class BaseAlgoryxImpactListener : Collisionable
     {
         [Inject]
@@ -30,7 +26,6 @@ namespace VehicleDynamics.AGX
             return true;
         }
 
-        /// <summary>Registers the impact and separation callbacks of the rigid body with the collisions service, once.</summary>
         protected void RegisterListeners()
         {
             if (_listenersRegistered || CollisionsService == null)

@@ -2,10 +2,6 @@ using UnityEngine;
 
 namespace VehicleDynamics.ComponentBasedModel
 {
-    /// <summary>
-    /// Base of the machine components that sit on the machine's GameObject tree. The Vehicle above them calls their
-    /// hooks (see IVehicleComponent); as a container a component offers itself.
-    /// </summary>
     public class BaseVehicleComponent : MonoBehaviour, IVehicleComponent, IContainer
     {
         public virtual void Init() { }

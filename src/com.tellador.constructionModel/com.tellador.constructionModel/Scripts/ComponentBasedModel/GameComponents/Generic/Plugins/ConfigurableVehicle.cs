@@ -1,11 +1,5 @@
 namespace VehicleDynamics.ComponentBasedModel
 {
-    /// <summary>
-    /// A machine made of machine components, without a physics vehicle of Vehicle Physics Pro (its bodies are AGX
-    /// rigid bodies held by its components). Whoever builds it calls Init once it is in place. Its top speed is the
-    /// one of the component that gives the machine's static info. It has an ignition, which its key turns and its
-    /// engine follows, and the basic perception (no sensors).
-    /// </summary>
     public class ConfigurableVehicle : Vehicle
     {
         protected override void InitVehicleDependencyComponents()
@@ -25,9 +19,6 @@ namespace VehicleDynamics.ComponentBasedModel
             return staticInfo != null ? staticInfo.MaxSpeed : 0f;
         }
 
-        /// <summary>
-        /// A machine of components has no braking model to work it out from.
-        /// </summary>
         public override float TheoricalBrakingDistanceInMeters()
         {
             return 0f;

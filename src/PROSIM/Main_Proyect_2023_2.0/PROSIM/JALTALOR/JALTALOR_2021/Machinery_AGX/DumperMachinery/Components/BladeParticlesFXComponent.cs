@@ -2,11 +2,6 @@ using TellaDor.SimulatorModes;
 using UnityEngine;
 using Zenject;
 
-/// <summary>
-/// The dust and soil that a blade throws while it moves: the particle systems under the component emit while the
-/// blade (the component's own transform unless set) moves faster than minSpeed (m/s), and stop emitting when it stands.
-/// In the replay and on the instructor's station the particles follow the recording or the network instead.
-/// </summary>
 public class BladeParticlesFXComponent : MonoBehaviour
 {
     public float minSpeed = 0.2f;
