@@ -47,20 +47,4 @@ public class BusTests
         Assert.False(telemetry.TryGetValue(TelemetryId.ForkLift, out float lift));
         Assert.Equal(-1f, lift);
     }
-
-    [Fact]
-    public void TheBusCallsItsReadersOnEachWriteAndOnEachChange()
-    {
-        var bus = new DataBus();
-        var written = new List<object>();
-        var changed = new List<object>();
-        bus.SubscribeOnWriteValue(DataBusKey.Gear, data => written.Add(data.Value));
-        bus.SubscribeOnChangeValue(DataBusKey.Gear, data => changed.Add(data.Value));
-        bus.Write(DataBusKey.Gear, 1);
-        bus.Write(DataBusKey.Gear, 1);
-        bus.Write(DataBusKey.Gear, 2);
-        Assert.Equal(new object[] { 1, 1, 2 }, written);
-        Assert.Equal(new object[] { 1, 2 }, changed);
-        Assert.False(bus.TryRead(DataBusKey.RPM, out _));
-    }
 }

@@ -21,17 +21,7 @@ public class CameraAudioTests
         var orchestrator = Host.Boot.Context.Container.Resolve<IOrchestrator>();
         for (int i = 0; i < 300 && !orchestrator.OrchestratorReady; i++)
             EngineLoop.Frame(Host.Program.FrameStep);
-        float start = Time.time;
-        var input = new Host.InputFile(lines.Select(l =>
-        {
-            var p = l.Split(' ');
-            return (float.Parse(p[0], CultureInfo.InvariantCulture) + start).ToString(CultureInfo.InvariantCulture) + " " + p[1] + " " + p[2];
-        }));
-        while (Time.time < start + seconds)
-        {
-            input.Apply();
-            EngineLoop.Frame(Host.Program.FrameStep);
-        }
+        HudTests.Drive(seconds, lines);
     }
 
     [Fact]

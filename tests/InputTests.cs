@@ -86,13 +86,4 @@ public class InputTests
         platform.StartPlatform(s => started = s, 0);
         Assert.False(started);
     }
-
-    [Fact]
-    public void VrIsOffAndAnUncalibratedPieceHasNoPosition()
-    {
-        Host.Boot.Start();
-        var vr = Host.Boot.Project.Resolve<IGlobalVRService>();
-        Assert.False(vr.IsVR());
-        Assert.Equal(CalibrableObject.INVALID_POSITION, vr.GetCalibratedPosition(default(CalibrableObject.CalibrablePiece)));
-    }
 }

@@ -600,11 +600,11 @@ namespace TellaDor.Services
             string current;
             if (_contextService.ModifiedExerciseParameteres.TryGetValue("LOADABLE_VEHICLE", out current))
             {
-            _spawnedEntitiesContainer = new GameObject("SpawnedEntitiesContainer");
-            _spawnedEntitiesContainer.transform.position = new Vector3(5000f, 5000f, 5000f);
-            _entitiesPool = new GameObject("SpecialEntitiesPool");
-            _entitiesPool.transform.position = new Vector3(5000f, 5000f, 5000f);
-            _entitiesPool.SetActive(false);
+                _spawnedEntitiesContainer = new GameObject("SpawnedEntitiesContainer");
+                _spawnedEntitiesContainer.transform.position = new Vector3(5000f, 5000f, 5000f);
+                _entitiesPool = new GameObject("SpecialEntitiesPool");
+                _entitiesPool.transform.position = new Vector3(5000f, 5000f, 5000f);
+                _entitiesPool.SetActive(false);
                 foreach (var vehiclesIds in _trafficSetting.LoadableVehicle)
                 {
                     if (current == vehiclesIds.LoadableVehicleName)

@@ -16,7 +16,7 @@ namespace VehicleDynamics
     public class AlgoryxUserVehicle : MonoBehaviour, IUserVehicle
     {
         //////////////////////////////////////// UNITY BEHAVIOUR MANAGERS ////////////////////////////////////////////
-        // TellaDor.Vehicles.Container container;
+        TellaDor.Vehicles.Container container;
 
         /// <summary>
         /// PhysicStepsToSteady

@@ -1,0 +1,6 @@
+namespace TellaDor.Vehicles
+{
+    public class Container
+    {
+    }
+}
