@@ -29,7 +29,6 @@ namespace agxDriveTrain
             ratio = ratios[index];
             return true;
         }
-        public int getGear() => gear;
     }
 
     public class Differential : Connector

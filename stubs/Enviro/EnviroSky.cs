@@ -52,8 +52,6 @@ public class EnviroSkyMgr : MonoBehaviour
 
     public void SetTimeOfDay(float hours) => Sky.SetTime(hours);
 
-    public float GetTimeOfDay() => Sky.GameTimeHours;
-
     public void ChangeWeather(string weatherPreset) => Sky.ChangeWeather(weatherPreset);
 
     public string GetCurrentWeatherPreset() => Sky.CurrentWeatherPreset;

@@ -40,7 +40,6 @@ namespace HutongGames.PlayMaker
         public Fsm Fsm { get; }
         public string Name { get; }
         public FsmStateAction[] Actions => actions.ToArray();
-        public FsmTransition[] Transitions => transitions.ToArray();
         internal FsmState(Fsm fsm, string name) { Fsm = fsm; Name = name; }
         public override string ToString() => Name;
     }

@@ -64,7 +64,6 @@ namespace Rewired
         public int sourceControllerId { get; }
 
         public void SetAxisValue(string name, float value) => Set(Element(name), value, ControllerElementType.Axis);
-        public void SetAxisValueById(int elementIdentifierId, float value) => Set(ById(elementIdentifierId), value, ControllerElementType.Axis);
         public void SetButtonValue(string name, bool value) => Set(Element(name), value ? 1f : 0f, ControllerElementType.Button);
         public void SetButtonValueById(int elementIdentifierId, bool value) => Set(ById(elementIdentifierId), value ? 1f : 0f, ControllerElementType.Button);
 
@@ -101,18 +100,6 @@ namespace Rewired
         public string layoutName { get; set; } = "Default";
         public IEnumerable<ActionElementMap> AllMaps => maps;
         public IEnumerable<ActionElementMap> ButtonMaps => maps.Where(m => m.elementType == ControllerElementType.Button);
-        public IEnumerable<ActionElementMap> AxisMaps => maps.Where(m => m.elementType == ControllerElementType.Axis);
-
-        public bool CreateElementMap(int actionId, int elementIdentifierId)
-        {
-            var e = controller.GetElementIdentifierById(elementIdentifierId);
-            if (e != null) maps.Add(new ActionElementMap(this, actionId, e));
-            return e != null;
-        }
-
-        public bool DeleteElementMapsWithAction(int actionId) => maps.RemoveAll(m => m.actionId == actionId) > 0;
-
-        public void MapElement(string elementName, int actionId) => maps.Add(new ActionElementMap(this, actionId, controller.Element(elementName)));
 
         internal void AddDefault(int actionId, string actionName)
         {
@@ -135,7 +122,6 @@ namespace Rewired
         public ControllerMap controllerMap { get; }
         public int actionId { get; }
         public int elementIdentifierId => element.id;
-        public string elementIdentifierName => element.name;
         public ControllerElementType elementType => element.elementType;
         internal float value => element.value;
     }

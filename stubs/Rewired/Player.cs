@@ -33,7 +33,6 @@ namespace Rewired
 
         public int id { get; }
         public string name { get; }
-        public string descriptiveName => name;
         public ControllerHelper controllers { get; }
 
         public bool isPlaying { get; set; } = true;
@@ -76,7 +75,6 @@ namespace Rewired
         public void RemoveInputEventDelegate(Action<InputActionEventData> callback) => delegates.RemoveAll(d => d.callback == callback);
         public void RemoveInputEventDelegate(Action<InputActionEventData> callback, UpdateLoopType updateLoop, InputActionEventType eventType, int actionId) =>
             delegates.RemoveAll(d => d.callback == callback && d.loop == updateLoop && d.type == eventType && d.actionId == actionId);
-        public void RemoveAllInputEventDelegates() => delegates.Clear();
 
         static bool On(float v) => v > ButtonDeadZone;
         static bool Neg(float v) => v < -ButtonDeadZone;
@@ -143,8 +141,6 @@ namespace Rewired
             internal ControllerHelper(Player player) { this.player = player; }
 
             public MapHelper maps { get; } = new MapHelper();
-            public IList<CustomController> CustomControllers => custom.AsReadOnly();
-            public int customControllerCount => custom.Count;
 
             public void AddController(Controller controller, bool removeFromOtherPlayers)
             {
@@ -159,8 +155,6 @@ namespace Rewired
             {
                 if (custom.Remove(controller as CustomController)) maps.list.RemoveAll(m => m.controller == controller);
             }
-
-            public CustomController GetFirstCustomControllerWithTag(string tag) => custom.FirstOrDefault(c => c.tag == tag);
 
             public sealed class MapHelper
             {

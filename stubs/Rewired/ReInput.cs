@@ -87,7 +87,6 @@ namespace Rewired
             internal readonly List<Player> list = new List<Player> { new Player(0, "Player0") };
 
             public IList<Player> Players => list.AsReadOnly();
-            public int playerCount => list.Count;
 
             public Player GetPlayer(int playerId) => list.FirstOrDefault(p => p.id == playerId) ?? Add(new Player(playerId, "Player" + playerId));
 
@@ -101,9 +100,6 @@ namespace Rewired
         {
             internal readonly List<CustomController> custom = new List<CustomController>();
             int nextId;
-
-            public IList<CustomController> CustomControllers => custom.AsReadOnly();
-            public int customControllerCount => custom.Count;
 
             public CustomController CreateCustomController(int sourceId, string tag = null)
             {

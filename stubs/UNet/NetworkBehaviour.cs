@@ -29,7 +29,6 @@ namespace UnityEngine.Networking
         public bool hasAuthority => Identity && Identity.hasAuthority;
         public bool localPlayerAuthority => Identity && Identity.localPlayerAuthority;
         public NetworkInstanceId netId => Identity ? Identity.netId : default;
-        public NetworkIdentity netIdentity => Identity;
         public NetworkConnection connectionToClient => Identity ? Identity.connectionToClient : null;
 
         public virtual void OnStartServer() { }

@@ -13,7 +13,6 @@ namespace UnityEngine.Networking
 
         public static bool active { get; private set; }
         public static int listenPort { get; private set; }
-        public static bool localClientActive => localConnection != null;
         public static NetworkConnection localConnection { get; private set; }
         public static IList<NetworkConnection> connections => connectionList.AsReadOnly();
         public static Dictionary<NetworkInstanceId, NetworkIdentity> objects => spawned;

@@ -42,8 +42,6 @@ namespace UnityEngine.Networking
         public float ReadSingle() => reader.ReadSingle();
         public string ReadString() => reader.ReadString();
         public NetworkInstanceId ReadNetworkId() => new NetworkInstanceId(reader.ReadUInt32());
-        public Vector3 ReadVector3() => new Vector3(reader.ReadSingle(), reader.ReadSingle(), reader.ReadSingle());
-        public Quaternion ReadQuaternion() => new Quaternion(reader.ReadSingle(), reader.ReadSingle(), reader.ReadSingle(), reader.ReadSingle());
         public uint ReadPackedUInt32() => reader.ReadUInt32();
     }
 }

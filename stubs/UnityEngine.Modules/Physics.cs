@@ -47,7 +47,6 @@ namespace UnityEngine
             set { if (gameObject != null) transform.rotation = value; else ownRotation = value; }
         }
 
-        public void WakeUp() => sleeping = false;
         public void Sleep() { sleeping = true; velocity = Vector3.zero; angularVelocity = Vector3.zero; }
         public void ResetInertiaTensor() { inertiaTensor = Vector3.one * mass; inertiaTensorRotation = Quaternion.identity; }
 
@@ -199,7 +198,6 @@ namespace UnityEngine
             if (ignore) { ignored.Add((a, b)); ignored.Add((b, a)); }
             else { ignored.Remove((a, b)); ignored.Remove((b, a)); }
         }
-        public static bool GetIgnoreCollision(Collider a, Collider b) => ignored.Contains((a, b));
 
         // Moves every non-kinematic rigidbody on an active object by its velocity; the frame loop calls it after each FixedUpdate pass.
         public static void Simulate(float step)

@@ -3,7 +3,5 @@ namespace UnityEngine
 {
     public class WindZone : Component
     {
-        public float windMain;
-        public float windTurbulence;
     }
 }

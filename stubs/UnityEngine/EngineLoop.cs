@@ -254,7 +254,6 @@ namespace UnityEngine
     {
         internal static float frameDeltaTime;
         public static float deltaTime => inFixedTimeStep ? fixedDeltaTime : frameDeltaTime;
-        public static float smoothDeltaTime => deltaTime;
         public static float fixedDeltaTime { get; set; } = 0.02f;
         public static float maximumDeltaTime { get; set; } = 1f / 3f;
         public static float timeScale { get; set; } = 1f;

@@ -133,7 +133,6 @@ namespace UnityEngine
             return all.FirstOrDefault(g => g && g.activeInHierarchy && g.name == name);
         }
         public static GameObject FindWithTag(string tag) => FindGameObjectsWithTag(tag).FirstOrDefault();
-        public static GameObject FindGameObjectWithTag(string tag) => FindWithTag(tag);
         public static GameObject[] FindGameObjectsWithTag(string tag) => all.Where(g => g && g.activeInHierarchy && g.tag == tag).ToArray();
 
         internal void MoveToScene(SceneData target)

@@ -14,13 +14,10 @@ namespace UnityEngine
     {
         public static void Log(object message) => Write(LogType.Log, message, null);
         public static void Log(object message, Object context) => Write(LogType.Log, message, context);
-        public static void LogFormat(string format, params object[] args) => Log(string.Format(format, args));
         public static void LogWarning(object message) => Write(LogType.Warning, message, null);
         public static void LogWarning(object message, Object context) => Write(LogType.Warning, message, context);
-        public static void LogWarningFormat(string format, params object[] args) => LogWarning(string.Format(format, args));
         public static void LogError(object message) => Write(LogType.Error, message, null);
         public static void LogError(object message, Object context) => Write(LogType.Error, message, context);
-        public static void LogErrorFormat(string format, params object[] args) => LogError(string.Format(format, args));
         public static void LogException(Exception e) => LogException(e, null);
         public static void LogException(Exception e, Object context) => Write(LogType.Exception, e, context);
         public static void DrawLine(Vector3 start, Vector3 end, Color color = default, float duration = 0f) { }
@@ -102,7 +99,6 @@ namespace UnityEngine
     {
         static readonly JsonSerializerOptions options = new JsonSerializerOptions { IncludeFields = true };
         public static T FromJson<T>(string json) => JsonSerializer.Deserialize<T>(json, options);
-        public static string ToJson(object obj) => JsonSerializer.Serialize(obj, obj.GetType(), options);
     }
 
     public class ScriptableObject : Object
@@ -153,13 +149,6 @@ namespace UnityEngine
         {
             float slope = t1 != t0 ? (v1 - v0) / (t1 - t0) : 0f;
             return new AnimationCurve(new Keyframe(t0, v0, 0f, slope), new Keyframe(t1, v1, slope, 0f));
-        }
-        public int AddKey(float time, float value)
-        {
-            var list = keys.ToList();
-            list.Add(new Keyframe(time, value));
-            keys = list.OrderBy(k => k.time).ToArray();
-            return Array.FindIndex(keys, k => k.time == time);
         }
         public float Evaluate(float t)
         {
@@ -224,7 +213,6 @@ namespace UnityEngine
 
         public static bool GetKey(KeyCode key) => keys.TryGetValue(key, out var k) && k.held;
         public static bool GetKeyDown(KeyCode key) => keys.TryGetValue(key, out var k) && k.held && k.frame == Time.frameCount;
-        public static bool GetKeyUp(KeyCode key) => keys.TryGetValue(key, out var k) && !k.held && k.frame == Time.frameCount;
         public static bool GetButton(string name) => buttons.TryGetValue(name, out var b) && b.held;
         public static bool GetButtonDown(string name) => buttons.TryGetValue(name, out var b) && b.held && b.frame == Time.frameCount;
         public static float GetAxis(string name) => axes.TryGetValue(name, out var v) ? v : 0f;

@@ -25,7 +25,6 @@ namespace UnityEngine.SceneManagement
         public int buildIndex => data?.buildIndex ?? -1;
         public int handle => data?.handle ?? 0;
         public bool isLoaded => data != null && data.isLoaded;
-        public int rootCount => data?.roots.Count ?? 0;
         public bool IsValid() => data != null;
         public GameObject[] GetRootGameObjects() => data?.roots.Where(g => g).ToArray() ?? new GameObject[0];
         public void GetRootGameObjects(List<GameObject> roots) { roots.Clear(); roots.AddRange(GetRootGameObjects()); }
@@ -47,7 +46,6 @@ namespace UnityEngine.SceneManagement
 
         public static event Action<Scene, LoadSceneMode> sceneLoaded;
         public static event Action<Scene> sceneUnloaded;
-        public static event Action<Scene, Scene> activeSceneChanged;
 
         public static void RegisterScene(string name, Action build)
         {
@@ -64,21 +62,8 @@ namespace UnityEngine.SceneManagement
             return s;
         }
 
-        public static int sceneCount => loaded.Count;
-        public static int sceneCountInBuildSettings => buildOrder.Count;
         public static Scene GetActiveScene() => ActiveSceneData.Scene;
-        public static Scene GetSceneAt(int index) => loaded[index].Scene;
         public static Scene GetSceneByName(string name) => loaded.FirstOrDefault(s => s.name == name)?.Scene ?? default;
-        public static Scene GetSceneByBuildIndex(int index) => loaded.FirstOrDefault(s => s.buildIndex == index)?.Scene ?? default;
-        public static bool SetActiveScene(Scene scene)
-        {
-            var data = loaded.FirstOrDefault(s => s.Scene == scene);
-            if (data == null) return false;
-            var old = active;
-            active = data;
-            activeSceneChanged?.Invoke(old?.Scene ?? default, scene);
-            return true;
-        }
 
         public static void LoadScene(string name) => LoadScene(name, LoadSceneMode.Single);
         public static void LoadScene(int buildIndex) => LoadScene(buildOrder[buildIndex]);

@@ -14,7 +14,6 @@ namespace Zenject
 
         public ScopeConditionBinder AsSingle() { binding.Scope = BindScope.Single; return this; }
         public ScopeConditionBinder AsCached() { binding.Scope = BindScope.Cached; return this; }
-        public ScopeConditionBinder AsTransient() { binding.Scope = BindScope.Transient; return this; }
 
         public ScopeConditionBinder WhenInjectedInto<T>() => WhenInjectedInto(typeof(T));
         public ScopeConditionBinder WhenInjectedInto(params Type[] targets)

@@ -66,8 +66,6 @@ namespace Zenject
     {
         static ProjectContext instance;
 
-        public static bool HasInstance => instance;
-
         public static ProjectContext Instance
         {
             get

@@ -51,7 +51,6 @@ public class TSPoints
 [Serializable]
 public class TSLaneConnector
 {
-    public int nextLane;
     public TSPoints[] points = new TSPoints[0];
 
     public System.Collections.Generic.List<Vector3> middlePoints => TSLaneInfo.MiddlePoints(points);
