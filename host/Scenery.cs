@@ -160,6 +160,7 @@ namespace Host
             mesh.sharedMaterials = new[] { new Material(new Shader { name = "CustomShaders/Vehicles/SMKGlass" }) { name = "Glass" } };
             var descriptor = physics.GetComponent<VehicleMeshDescriptor>();
             (descriptor != null ? descriptor : physics.AddComponent<VehicleMeshDescriptor>()).mainSkinnedMesh = mesh;
+            Vehicles.SetField(physics.GetComponent("PiecesParentDescriptor"), "body", body);
             physics.AddComponent<DynamicWind.RegionWind.DragForce>();
             var windshield = new GameObject("Windshield");
             windshield.transform.SetParent(physics.transform, false);

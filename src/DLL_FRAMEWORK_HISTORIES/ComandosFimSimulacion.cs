@@ -135,7 +135,7 @@ namespace TellaDor.Services.Replay
 
             PositionHandlebarLights(parent);
 
-            PositionMultipleHandlebarLights(piecesParentDescriptorGO ?? parent);
+            PositionMultipleHandlebarLights(piecesParentDescriptorGO);
         }
 
 
