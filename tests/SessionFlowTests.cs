@@ -17,4 +17,18 @@ public class SessionFlowTests
             Assert.True(log.Has("CAT_374"));
         }
     }
+
+    [Fact]
+    public void TheExerciseLoadsOnceTheMenusChoiceIsConfirmedWithThatChoice()
+    {
+        using (var log = new LogCapture())
+        {
+            Host.Screens.Start(new[] { "1.5 CIP 12345678901", "1.6 Accept", "1.7 CPF 98765432100", "1.8 AcceptCPF", "1.9 Choose DAYTIME", "2.0 Click AcceptFreePractice", "2.1 Click AcceptExercise" });
+            try { EngineLoop.Run(4f, Host.Program.FrameStep); }
+            finally { Host.Screens.Stop(); }
+            int confirmed = log.Lines.FindIndex(l => l.Contains("Login: Click AcceptExercise"));
+            Assert.InRange(log.Lines.FindIndex(l => l.Contains("SceneOrchestrator Load complete")), confirmed, int.MaxValue);
+            Assert.True(log.Has("Environment: daytime NIGHT"));
+        }
+    }
 }

@@ -19,12 +19,14 @@ namespace TellaDor
         private bool _running;
 
         public event Action OnSessionTimeCompleted;
+        public event Action OnSessionStarted;
 
         public void InitializeSession()
         {
             _sessionTime = 0f;
             _duration = GetSessionDuration();
             _running = true;
+            OnSessionStarted?.Invoke();
         }
 
         public void FinalizeSession()

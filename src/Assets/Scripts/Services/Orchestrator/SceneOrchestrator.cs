@@ -20,6 +20,10 @@ namespace TellaDor.Services.Orchestrator
         private readonly List<IOrchestratorPlugin> loadedPlugins = new List<IOrchestratorPlugin>();
         private readonly List<IInitializeInScene> initializeInSceneSubscribers = new List<IInitializeInScene>();
 
+        private SessionTimeManager sessionTimeManager;
+        private bool initialized;
+        private bool sessionStarted;
+
         private List<Type> pluginsConfiguration;
         private int currentPluginIndex = -1;
         private IOrchestratorPlugin currentPlugin;
@@ -29,8 +33,17 @@ namespace TellaDor.Services.Orchestrator
         public event Action OnLoadComplete;
         public event OrchestratorPluginErrorEvent OnLoadFailed;
 
+        // The exercise loads once the trainee's session starts (the simulator FSM's Session), from its confirmed exercise
+        [Inject]
+        private void WaitForSession(SessionTimeManager sessionTime)
+        {
+            sessionTimeManager = sessionTime;
+            sessionTimeManager.OnSessionStarted += HandleSessionStarted;
+        }
+
         public void Initialize()
         {
+            initialized = true;
             if (globalOrchestrator != null && !globalOrchestrator.AreServiceInitialized)
             {
                 globalOrchestrator.OnInitializationComplete += HandleGlobalInitializationComplete;
@@ -46,8 +59,21 @@ namespace TellaDor.Services.Orchestrator
             StartLoad();
         }
 
+        private void HandleSessionStarted()
+        {
+            sessionTimeManager.OnSessionStarted -= HandleSessionStarted;
+            sessionStarted = true;
+            StartLoad();
+        }
+
         private void StartLoad()
         {
+            if (!initialized || !sessionStarted || pluginsConfiguration != null ||
+                (globalOrchestrator != null && !globalOrchestrator.AreServiceInitialized))
+            {
+                return;
+            }
+
             pluginsConfiguration = GetPluginsConfiguration();
             currentPluginIndex = -1;
             LoadNextPlugin();
@@ -166,6 +192,8 @@ namespace TellaDor.Services.Orchestrator
             {
                 globalOrchestrator.OnInitializationComplete -= HandleGlobalInitializationComplete;
             }
+
+            sessionTimeManager.OnSessionStarted -= HandleSessionStarted;
 
             // The scene's services end with the scene, before the plugins that loaded them
             foreach (IServicesLoaderPlugin servicesLoader in loadedPlugins.OfType<IServicesLoaderPlugin>())
