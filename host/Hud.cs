@@ -22,23 +22,26 @@ namespace Host
         public static void Register(Func<string, GameObject> prefab)
         {
             newPrefab = prefab;
-            RegisterScreen(DumperScreen, DumperPanels);
-            // The forklift's screen: the Jungheinrich forklifts' indicators (parking brake, turtle mode, dead man, ...)
-            // (an internal class of the program's assembly, that a prefab names as any other script)
-            RegisterScreen(ForkliftScreen, go => Panel<HDES_JungLSP_Indicators>(go, "Indicators", typeof(AbstractHComponent).Assembly.GetType("TellaDor.HUD.HCOM_JungLSP_Indicators")));
+            var screens = new List<ScreenReference>();
+            foreach (var machine in HudScreens.Panels)
+            {
+                RegisterScreen(Screen(machine.Key), machine.Value);
+                screens.Add(new ScreenReference { id = machine.Key, prefabPath = new[] { Screen(machine.Key) } });
+            }
             foreach (var popup in Enum.GetNames(typeof(EDefaultPopupPrefabs)))
                 Resources.Register(popup, Popup(prefab(popup)));
 
             var service = prefab(HUDInstaller.GUIServicePrefab);
             var gui = service.AddComponent<GUIService>();
-            Vehicles.SetField(gui, "screens", new List<ScreenReference>
-            {
-                new ScreenReference { id = Vehicles.Machine, prefabPath = new[] { DumperScreen } },
-                new ScreenReference { id = Vehicles.Forklift, prefabPath = new[] { ForkliftScreen } },
-            });
+            Vehicles.SetField(gui, "screens", screens);
             Vehicles.SetField(gui, "monitors", new List<HUDMonitor> { new HUDMonitor() });
             Resources.Register(HUDInstaller.GUIServicePrefab, service);
         }
+
+        public static string Screen(string machine) => "HUD/" + machine + "/Panels";
+
+        // Panels added to a machine's screen by the host part of one of its parts
+        public static void AddPanels(string path, Action<GameObject> panels) => panels(Resources.Load<GameObject>(path));
 
         public static void Install(GameObject go, SceneContext context)
         {
@@ -52,23 +55,6 @@ namespace Host
             go.AddComponent<Log>();
             panels(go);
             Resources.Register(path, go);
-        }
-
-        // The dumper's panels, read from the telemetry (PI) and the data bus. The display screen's clock is left out of
-        // its descriptor: the panel goes without it, as its code allows.
-        static void DumperPanels(GameObject go)
-        {
-            Panel<HDES_PI_RPMSlider, HCOM_PI_RPMSlider>(go, "RPM");
-            Panel<HDES_PI_DP_DisplayScreen, HCOM_PI_DP_DisplayScreen>(go, "DisplayScreen", "hourText");
-            Panel<HDES_PI_DP_DriveTrainGear, HCOM_PI_DP_DriveTrainGear>(go, "DriveTrainGear");
-            Panel<HDES_PI_DP_TransmTemp, HCOM_PI_DP_TransmTemp>(go, "TransmissionTemperature");
-            Panel<HDES_PI_DP_BrakeOilTempNeedle, HCOM_PI_DP_BrakeOilTempNeedle>(go, "BrakeOilTemperature");
-            Panel<HDES_PI_Minesim_Pedals, HCOM_PI_Minesim_Pedals>(go, "Pedals");
-            Panel<HDES_PI_Minesim_FuelDefLiquidSliders, HCOM_PI_Minesim_FuelDefLiquidSliders>(go, "Fuel");
-            Panel<HDES_PI_DP_PerformanceInfo, HCOM_PI_DP_PerformanceInfo>(go, "DumpBody");
-            Panel<HDES_PI_DP_Breakdowns, HCOM_PI_DP_Breakdowns>(go, "Breakdowns");
-            Panel<HDES_DP_Failures, DPFailuresHandler>(go, "Indicators");
-            Cameras.PivotLabel(go);
         }
 
         // A popup: its title and message, over the screens, and its buttons, which answer with their signals.
@@ -90,7 +76,7 @@ namespace Host
             where TDescriptor : AbstractHComponentDescriptor where TComponent : AbstractHComponent =>
             Panel<TDescriptor>(screen, name, typeof(TComponent), lacking);
 
-        static void Panel<TDescriptor>(GameObject screen, string name, Type component, params string[] lacking)
+        public static void Panel<TDescriptor>(GameObject screen, string name, Type component, params string[] lacking)
             where TDescriptor : AbstractHComponentDescriptor
         {
             var go = new GameObject(name);
@@ -126,6 +112,18 @@ namespace Host
                     Pivot = (Transform)Widget(parent, name, typeof(Transform)),
                     MinValue = 0, MaxValue = 1, MinValueRotation = 120f, MaxValueRotation = -120f
                 };
+            if (type == typeof(AbstractHComponentDescriptor.Bar))
+                return new AbstractHComponentDescriptor.Bar { BarComponents = (Image[])Widget(parent, name, typeof(Image[])), MinValue = 0, MaxValue = 1 };
+            // A list's row prefab (the cycles' rows), or a widget's holder
+            if (type == typeof(GameObject))
+            {
+                var holder = new GameObject(name);
+                holder.transform.SetParent(parent.transform, false);
+                if (name.EndsWith("GO"))
+                    foreach (var field in typeof(UICyclesInfo).GetFields())
+                        field.SetValue(holder.GetComponent<UICyclesInfo>() ?? holder.AddComponent<UICyclesInfo>(), Widget(holder, field.Name, field.FieldType));
+                return holder;
+            }
             if (!typeof(Component).IsAssignableFrom(type))
                 return null;
             var go = new GameObject(name);
@@ -160,6 +158,8 @@ namespace Host
                     case Text text: return string.IsNullOrEmpty(text.text) ? null : name + " '" + text.text + "'";
                     case Slider slider: return string.Format(CultureInfo.InvariantCulture, "{0} {1:0.##}", name, slider.value);
                     case Image image: return image.color.a > 0f ? name : null;
+                    case AbstractHComponentDescriptor.Bar bar when bar.BarComponents != null:
+                        return name + " " + bar.BarComponents.Count(i => i.color.a > 0f) + "/" + bar.BarComponents.Length;
                     case AbstractHComponentDescriptor.Needle needle when needle.Pivot != null:
                         return string.Format(CultureInfo.InvariantCulture, "{0} {1:F0} deg", name, Mathf.DeltaAngle(0f, needle.Pivot.localEulerAngles.z));
                     case Array array: return string.Join(" ", array.Cast<object>().Select((w, i) => Read(name + i, w)).Where(s => s != null)).NullIfEmpty();

@@ -26,7 +26,7 @@ namespace Host
             root.AddComponent<RearCameraComponent>();
             Vehicles.AddInputModules(root, new RearCameraInput());
 
-            Hud.RegisterScreen(TruckScreen, screen =>
+            Hud.AddPanels(TruckScreen, screen =>
             {
                 var panel = new GameObject("RearCamera");
                 panel.transform.SetParent(screen.transform, false);
@@ -41,9 +41,6 @@ namespace Host
                 panel.AddComponent<HCOM_AuxCameraController>();
                 panel.AddComponent<FrameLog>().frame = frame.gameObject;
             });
-            var gui = Resources.Load<GameObject>(HUDInstaller.GUIServicePrefab).GetComponent<GUIService>();
-            var screens = (List<ScreenReference>)typeof(GUIService).GetField("screens", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(gui);
-            screens.Add(new ScreenReference { id = Vehicles.Truck, prefabPath = new[] { TruckScreen } });
         }
 
         public class FrameLog : MonoBehaviour
