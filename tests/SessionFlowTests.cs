@@ -1,0 +1,34 @@
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+// Groups 31, 33, 34, 39 and 50: the session's flow from the login to the results, and the modes of the configuration.
+public class SessionFlowTests
+{
+    static string Data(string file) => Path.Combine(Application.dataPath, file);
+
+    [Fact]
+    public void AnExerciseFileIsToldFromAConfigurationFileBeforeItsModeIsAsked()
+    {
+        using (var log = new LogCapture())
+        {
+            Host.Program.Main(new[] { "0.5", "", Data("Exercise_CAT_374.xml") });
+            Assert.False(log.Has("[SimulatorModes]"));
+            Assert.True(log.Has("CAT_374"));
+        }
+    }
+
+    [Fact]
+    public void TheExerciseLoadsOnceTheMenusChoiceIsConfirmedWithThatChoice()
+    {
+        using (var log = new LogCapture())
+        {
+            Host.Screens.Start(new[] { "1.5 CIP 12345678901", "1.6 Accept", "1.7 CPF 98765432100", "1.8 AcceptCPF", "1.9 Choose DAYTIME", "2.0 Click AcceptFreePractice", "2.1 Click AcceptExercise" });
+            try { EngineLoop.Run(4f, Host.Program.FrameStep); }
+            finally { Host.Screens.Stop(); }
+            int confirmed = log.Lines.FindIndex(l => l.Contains("Login: Click AcceptExercise"));
+            Assert.InRange(log.Lines.FindIndex(l => l.Contains("SceneOrchestrator Load complete")), confirmed, int.MaxValue);
+            Assert.True(log.Has("Environment: daytime NIGHT"));
+        }
+    }
+}
