@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using HutongGames.PlayMaker;
 using TellaDor;
 using TellaDor.PlayMaker.Actions;
@@ -44,7 +45,10 @@ namespace Host
                 RegisterTelemetry();
             }
             Vehicles.NewSimulation();
-            if (exercise.TryGetValue("SCENARIO", out var scenario))
+            // The exercise's scenario, and every scenario that the menus offer
+            var scenarios = Boot.Project.Resolve<TellaDor.Configuration.IConfiguration>().OriginalSimParametersDB.GetParamByID("SCENARIO").Values.Select(v => v.Value).ToList();
+            if (exercise.TryGetValue("SCENARIO", out var chosen)) scenarios.Add(chosen);
+            foreach (var scenario in scenarios)
                 SceneManager.RegisterScene(scenario, () => { Scenery.Terrain(scenario); ReplayNet.Scenery(); });
         }
 

@@ -300,7 +300,9 @@ namespace Host
         {
             fsm.AddState("Login", new SendToFsm { Login = true, EventName = ShowCIPLogin });
             fsm.AddGlobalTransition(StartLogin, "Login");
-            fsm.AddTransition("Login", ExerciseConfirmed, "Session");
+            fsm.AddState("Exercise Chosen", new ApplyChoice());
+            fsm.AddTransition("Login", ExerciseConfirmed, "Exercise Chosen");
+            fsm.AddTransition("Exercise Chosen", FsmEvent.Finished.Name, "Session");
             fsm.AddState("Results", new ConsolidateResultsErrorsAction(), new ShowScreen { ScreenId = ResultsScreen });
             fsm.AddTransition("Exercise", ExerciseEnd, "Results");
         }
@@ -354,6 +356,19 @@ namespace Host
                     data.Params[parameter.Key] = parameter.Value;
                 Debug.Log("Login FSM: " + State.Name + " shows the screen " + ExerciseConfirmScreen + " with " + string.Join(", ", data.Params.Select(p => p.Key + " " + p.Value)));
                 container.Resolve<GUIService>().ShowScreen(ExerciseConfirmScreen, data);
+            }
+        }
+
+        // What the menus give with the confirmed exercise: the infractions that it scores, or its machine's filter
+        public class ApplyChoice : FsmStateAction
+        {
+            [Inject]
+            IContextService context;
+
+            public override void OnEnter()
+            {
+                Infractions.Start(context, context.OriginalExerciseParameteres);
+                Finish();
             }
         }
 

@@ -31,4 +31,19 @@ public class SessionFlowTests
             Assert.True(log.Has("Environment: daytime NIGHT"));
         }
     }
+
+    [Fact]
+    public void TheForkliftInTheMineChosenInTheMenuRunsWithItsFilter()
+    {
+        using (var log = new LogCapture())
+        {
+            Host.Screens.Start(File.ReadAllLines(Data("LoginChoice.txt")));
+            try { EngineLoop.Run(4f, Host.Program.FrameStep); }
+            finally { Host.Screens.Stop(); }
+            Assert.True(log.Has("SceneOrchestrator Load complete"));
+            Assert.True(log.Has("GlobalSceneryService Loading scene Mine"));
+            Assert.True(log.Has("[Infractions] DrivingWithLifterRaised enabled"));
+            Assert.False(log.Has("Exception"));
+        }
+    }
 }
