@@ -60,7 +60,7 @@ namespace Host
         }
 
         // The vegetation's service, the sky's sun and wind zone that it gives the vegetation, and the country's
-        // vegetation (the configuration's ES: Mediterranean).
+        // vegetation (ES: Mediterranean, EN: Continental).
         static void Vegetation(Func<string, GameObject> prefab)
         {
             vegetationService = prefab("VegetationService");
@@ -73,9 +73,13 @@ namespace Host
             var wind = new GameObject("WindZone");
             wind.transform.SetParent(sky.transform, false);
             sky.Components.windZone = wind.AddComponent<WindZone>();
-            var localization = ScriptableObject.CreateInstance<VegetationLocalizationSetting>();
-            localization.VegetationType = VegetationSetting.TVegetation.MEDITERRANEAN;
-            Resources.Register("Localization/ES/" + nameof(VegetationLocalizationSetting), localization);
+            // Each language of the configuration screen (data/ConfigurationParameters.xml) has its country's vegetation
+            foreach (var (language, vegetation) in new[] { ("ES", VegetationSetting.TVegetation.MEDITERRANEAN), ("EN", VegetationSetting.TVegetation.CONTINENTAL) })
+            {
+                var localization = ScriptableObject.CreateInstance<VegetationLocalizationSetting>();
+                localization.VegetationType = vegetation;
+                Resources.Register("Localization/" + language + "/" + nameof(VegetationLocalizationSetting), localization);
+            }
         }
 
         // Half the grass, the quarry's baked Mediterranean vegetation, and more snow on the plants the harder it snows.
@@ -86,6 +90,9 @@ namespace Host
             var package = ScriptableObject.CreateInstance<AwesomeTechnologies.Vegetation.PersistentStorage.PersistentVegetationStoragePackage>();
             package.name = "QuarryMediterranean";
             setting.Packages.Add(new VegetationSetting.VegetationPackage { Vegetation = VegetationSetting.TVegetation.MEDITERRANEAN, Package = package });
+            var continental = ScriptableObject.CreateInstance<AwesomeTechnologies.Vegetation.PersistentStorage.PersistentVegetationStoragePackage>();
+            continental.name = "QuarryContinental";
+            setting.Packages.Add(new VegetationSetting.VegetationPackage { Vegetation = VegetationSetting.TVegetation.CONTINENTAL, Package = continental });
             foreach (EnvironmentParams.TIntensity intensity in Enum.GetValues(typeof(EnvironmentParams.TIntensity)))
                 setting.Setting[new VegetationSetting.VegetationKey(intensity)] = (int)intensity / 3f;
             return setting;

@@ -1,4 +1,7 @@
+using System.Collections.Generic;
 using System.IO;
+using TellaDor.Configuration;
+using TellaDor.Services;
 using UnityEngine;
 using Xunit;
 
@@ -33,13 +36,22 @@ public class SessionFlowTests
     }
 
     [Fact]
-    public void TheForkliftInTheMineChosenInTheMenuRunsWithItsFilter()
+    public void TheForkliftInTheMineInEnglishChosenInTheMenusRunsWithItsFilterAndVegetation()
     {
         using (var log = new LogCapture())
         {
             Host.Screens.Start(File.ReadAllLines(Data("LoginChoice.txt")));
             try { EngineLoop.Run(4f, Host.Program.FrameStep); }
-            finally { Host.Screens.Stop(); }
+            finally
+            {
+                Host.Screens.Stop();
+                Host.Boot.Project.Resolve<ILocalizationService>().SetCurrentLanguage("ES");
+                Host.Boot.Project.Resolve<IConfiguration>().LoadConfigurationParams(new Dictionary<string, Param>
+                {
+                    ["Configuration_Language"] = new Param("Configuration_Language", "ES", Param.ParamAccesibleType.PUBLIC)
+                });
+            }
+            Assert.True(log.Has("baked QuarryContinental"));
             Assert.True(log.Has("SceneOrchestrator Load complete"));
             Assert.True(log.Has("GlobalSceneryService Loading scene Mine"));
             Assert.True(log.Has("[Infractions] DrivingWithLifterRaised enabled"));
