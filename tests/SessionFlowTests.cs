@@ -1,4 +1,7 @@
+using System.Collections.Generic;
 using System.IO;
+using TellaDor.Configuration;
+using TellaDor.Services;
 using UnityEngine;
 using Xunit;
 
@@ -29,6 +32,30 @@ public class SessionFlowTests
             int confirmed = log.Lines.FindIndex(l => l.Contains("Login: Click AcceptExercise"));
             Assert.InRange(log.Lines.FindIndex(l => l.Contains("SceneOrchestrator Load complete")), confirmed, int.MaxValue);
             Assert.True(log.Has("Environment: daytime NIGHT"));
+        }
+    }
+
+    [Fact]
+    public void TheForkliftInTheMineInEnglishChosenInTheMenusRunsWithItsFilterAndVegetation()
+    {
+        using (var log = new LogCapture())
+        {
+            Host.Screens.Start(File.ReadAllLines(Data("LoginChoice.txt")));
+            try { EngineLoop.Run(4f, Host.Program.FrameStep); }
+            finally
+            {
+                Host.Screens.Stop();
+                Host.Boot.Project.Resolve<ILocalizationService>().SetCurrentLanguage("ES");
+                Host.Boot.Project.Resolve<IConfiguration>().LoadConfigurationParams(new Dictionary<string, Param>
+                {
+                    ["Configuration_Language"] = new Param("Configuration_Language", "ES", Param.ParamAccesibleType.PUBLIC)
+                });
+            }
+            Assert.True(log.Has("baked QuarryContinental"));
+            Assert.True(log.Has("SceneOrchestrator Load complete"));
+            Assert.True(log.Has("GlobalSceneryService Loading scene Mine"));
+            Assert.True(log.Has("[Infractions] DrivingWithLifterRaised enabled"));
+            Assert.False(log.Has("Exception"));
         }
     }
 }
