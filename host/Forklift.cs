@@ -20,13 +20,16 @@ namespace Host
         static GameObject ForkliftPhysics(GameObject go)
         {
             var fake = Frame(go, out var chassis, 3600f);
-            var frontLeft = Axle(fake, "FrontLeftAxle", Wheel(fake, "FrontLeftWheel", 0.35f), chassis);
-            var frontRight = Axle(fake, "FrontRightAxle", Wheel(fake, "FrontRightWheel", 0.35f), chassis);
-            Axle(fake, "RearLeftAxle", Wheel(fake, "RearLeftWheel", 0.3f), chassis);
-            Axle(fake, "RearRightAxle", Wheel(fake, "RearRightWheel", 0.3f), chassis);
+            // The wheels 1.7 m apart, 1 m across
+            var frontLeft = Axle(fake, "FrontLeftAxle", Wheel(fake, "FrontLeftWheel", 0.35f, -0.5f, 0.8f), chassis);
+            var frontRight = Axle(fake, "FrontRightAxle", Wheel(fake, "FrontRightWheel", 0.35f, 0.5f, 0.8f), chassis);
+            var rearLeft = Wheel(fake, "RearLeftWheel", 0.3f, -0.45f, -0.9f);
+            var rearRight = Wheel(fake, "RearRightWheel", 0.3f, 0.45f, -0.9f);
+            Axle(fake, "RearLeftAxle", rearLeft, chassis);
+            Axle(fake, "RearRightAxle", rearRight, chassis);
             // The rear wheels steer, each held at its angle by its lock
-            var rearLeftSteer = Limited(fake, "RearLeftSteer", -1.1f, 1.1f);
-            var rearRightSteer = Limited(fake, "RearRightSteer", -1.1f, 1.1f);
+            var rearLeftSteer = Steer(Limited(fake, "RearLeftSteer", -1.1f, 1.1f), rearLeft, chassis, -90f);
+            var rearRightSteer = Steer(Limited(fake, "RearRightSteer", -1.1f, 1.1f), rearRight, chassis, -90f);
             foreach (var steerJoint in new[] { rearLeftSteer, rearRightSteer })
                 steerJoint.GetController<LockController>().Enable = true;
 

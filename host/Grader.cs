@@ -33,14 +33,17 @@ namespace Host
             var drivetrain = machine.AddComponent<GraderDriveTrain>();
             // Cat C7.1: idles at 800 rpm, rated at 1900 rpm
             DriveTrain(drivetrain, 800, 1900, 0.0071, 44f, chassis);
-            foreach (var (field, wheel) in new[] { ("_frontLeftHingeGO", "FrontLeft"), ("_frontRightHingeGO", "FrontRight"),
-                ("_backLeftHinge1GO", "BackLeft1"), ("_backRightHinge1GO", "BackRight1"), ("_backLeftHinge2GO", "BackLeft2"), ("_backRightHinge2GO", "BackRight2") })
-                SetField(drivetrain, field, Axle(fake, wheel + "Axle", Wheel(fake, wheel + "Wheel", 0.7f), chassis));
+            // The front wheels 6.3 m ahead of the tandem's middle, 2 m across; the articulation 1 m ahead of the tandem
+            foreach (var (field, wheel, x, z) in new[] { ("_frontLeftHingeGO", "FrontLeft", -1f, 5.5f), ("_frontRightHingeGO", "FrontRight", 1f, 5.5f),
+                ("_backLeftHinge1GO", "BackLeft1", -1f, 0f), ("_backRightHinge1GO", "BackRight1", 1f, 0f), ("_backLeftHinge2GO", "BackLeft2", -1f, -1.6f), ("_backRightHinge2GO", "BackRight2", 1f, -1.6f) })
+                SetField(drivetrain, field, Axle(fake, wheel + "Axle", Wheel(fake, wheel + "Wheel", 0.7f, x, z), chassis));
 
             var blade = machine.AddComponent<GraderController>();
-            SetField(blade, "ArticulationHinge", Limited(fake, "Articulation", -0.35f, 0.35f));
-            SetField(blade, "LeftWheelSteerHinge", Limited(fake, "FrontLeftSteer", -0.8f, 0.8f));
-            SetField(blade, "RightWheelSteerHinge", Limited(fake, "FrontRightSteer", -0.8f, 0.8f));
+            var frontFrame = Body(fake, "FrontFrame");
+            frontFrame.transform.localPosition = new Vector3(0f, 1f, 0.2f);
+            SetField(blade, "ArticulationHinge", Steer(Limited(fake, "Articulation", -0.35f, 0.35f), frontFrame, chassis, 90f));
+            SetField(blade, "LeftWheelSteerHinge", Steer(Limited(fake, "FrontLeftSteer", -0.8f, 0.8f), fake.transform.Find("FrontLeftWheel"), chassis, 90f));
+            SetField(blade, "RightWheelSteerHinge", Steer(Limited(fake, "FrontRightSteer", -0.8f, 0.8f), fake.transform.Find("FrontRightWheel"), chassis, 90f));
             SetField(blade, "LeftWheelLeanHinge", Limited(fake, "FrontLeftLean", -0.3f, 0.3f));
             SetField(blade, "RightWheelLeanHinge", Limited(fake, "FrontRightLean", -0.3f, 0.3f));
             // The drawbar: its back lowered by the two lift cylinders about its hinge at the front

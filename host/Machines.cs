@@ -67,8 +67,9 @@ namespace Host
         static GameObject ExcavatorPhysics(GameObject go)
         {
             var fake = Frame(go, out var chassis, 75000f);
-            var leftSprocket = Axle(fake, "LeftSprocket", Wheel(fake, "LeftTrackSprocket", 0.45f), chassis);
-            var rightSprocket = Axle(fake, "RightSprocket", Wheel(fake, "RightTrackSprocket", 0.45f), chassis);
+            // The tracks 3.4 m apart
+            var leftSprocket = Axle(fake, "LeftSprocket", Wheel(fake, "LeftTrackSprocket", 0.45f, -1.7f), chassis);
+            var rightSprocket = Axle(fake, "RightSprocket", Wheel(fake, "RightTrackSprocket", 0.45f, 1.7f), chassis);
             var swing = Joint(fake, ConstraintType.Hinge, "Swing");
             var boom = Cylinder(fake, "BoomCylinder", 0f, 1.8f);
             var stick = Cylinder(fake, "StickCylinder", 0f, 2.0f);
@@ -115,14 +116,15 @@ namespace Host
             // Three forward and three reverse speeds, gear and final drive together, on 0.4 m road wheels
             SetField(gearbox, "fGearRatios", new[] { 60f, 35f, 22f });
             SetField(gearbox, "rGearRatios", new[] { 50f, 30f, 20f });
-            SetField(gearbox, "gears", new[] { 60f, 35f, 22f });
+            // The gears' numbers, which the gearbox logs and averages
+            SetField(gearbox, "gears", new[] { 1f, 2f, 3f });
             var steering = machine.AddComponent<ExcavatorWheelsSteering>();
             steering.leftFrontCylindricalJoint = steering.leftbackCylindricalJoint = new Constraint[0];
             steering.rightFrontCylindricalJoint = steering.rightbackCylindricalJoint = new Constraint[0];
             var drivetrain = machine.AddComponent<DozerDriveTrain>();
             DriveTrain(drivetrain, 800, 1750, 0.0093, 11f, chassis);
-            SetField(drivetrain, "leftWheels", Side(fake, chassis, "LeftRoadWheel", 0.4f));
-            SetField(drivetrain, "rightWheels", Side(fake, chassis, "RightRoadWheel", 0.4f));
+            SetField(drivetrain, "leftWheels", Side(fake, chassis, "LeftRoadWheel", 0.4f, -1f));
+            SetField(drivetrain, "rightWheels", Side(fake, chassis, "RightRoadWheel", 0.4f, 1f));
             drivetrain.leftTrackAnim = new GameObject("LeftTrack").AddComponent<Animator>();
             drivetrain.leftTrackAnim.transform.SetParent(fake.transform, false);
             drivetrain.rightTrackAnim = new GameObject("RightTrack").AddComponent<Animator>();
@@ -146,9 +148,10 @@ namespace Host
             return go;
         }
 
-        // Six wheels on one side, each on its axle joined to the chassis (a drivetrain's side, gear by gear)
-        static Constraint[] Side(GameObject fake, RigidBody chassis, string side, float radius) => Enumerable.Range(0, 6)
-            .Select(i => Axle(fake, side + "Axle" + i, Wheel(fake, side + i, radius), chassis)).ToArray();
+        // Six wheels on one side (x across the chassis), 0.5 m apart, each on its axle joined to the chassis (a
+        // drivetrain's side, gear by gear)
+        static Constraint[] Side(GameObject fake, RigidBody chassis, string side, float radius, float x) => Enumerable.Range(0, 6)
+            .Select(i => Axle(fake, side + "Axle" + i, Wheel(fake, side + i, radius, x, 1.25f - 0.5f * i), chassis)).ToArray();
 
         // The CAT 246 skid-steer loader: its wheels, six a side as its drivetrain drives them, each side through its own
         // clutch and gear; the loader arm by the wheel loader's controller.
@@ -169,8 +172,8 @@ namespace Host
             SetField(gearbox, "gearChangeSpeed", 1f);
             var drivetrain = machine.AddComponent<SkidSteerLoaderDriveTrain>();
             DriveTrain(drivetrain, 1000, 2500, 0.0033, 12f, chassis);
-            SetField(drivetrain, "leftWheels", Side(fake, chassis, "LeftWheel", 0.4f));
-            SetField(drivetrain, "rightWheels", Side(fake, chassis, "RightWheel", 0.4f));
+            SetField(drivetrain, "leftWheels", Side(fake, chassis, "LeftWheel", 0.4f, -0.8f));
+            SetField(drivetrain, "rightWheels", Side(fake, chassis, "RightWheel", 0.4f, 0.8f));
 
             var arm = machine.AddComponent<SkidSteerLoaderController>();
             // The boom on its cylinder; the bucket tilts on its hinge
@@ -194,7 +197,8 @@ namespace Host
         static GameObject WheelLoaderPhysics(GameObject go)
         {
             var fake = Frame(go, out var chassis, 45000f);
-            var articulation = Limited(fake, "Steer", -0.7f, 0.7f);
+            // The front frame turns on the articulation, halfway between the axles
+            var articulation = Steer(Limited(fake, "Steer", -0.7f, 0.7f), Body(fake, "FrontFrame"), chassis, 90f);
             var boom = Cylinder(fake, "BoomCylinder", 0f, 1.6f);
             var bucket = Cylinder(fake, "BucketCylinder", 0f, 1.2f);
 
@@ -211,8 +215,10 @@ namespace Host
             var drivetrain = machine.AddComponent<WheelLoaderDriveTrain>();
             SetField(drivetrain, "allowExternalInput", true);
             DriveTrain(drivetrain, 700, 1800, 0.013, 40f, chassis);
+            // The axles 3.8 m apart, the wheels 2.4 m across
             foreach (var wheel in new[] { "FrontLeft", "FrontRight", "BackLeft", "BackRight" })
-                SetField(drivetrain, "_" + char.ToLower(wheel[0]) + wheel.Substring(1) + "HingeGO", Axle(fake, wheel + "Axle", Wheel(fake, wheel + "Wheel", 0.95f), chassis));
+                SetField(drivetrain, "_" + char.ToLower(wheel[0]) + wheel.Substring(1) + "HingeGO", Axle(fake, wheel + "Axle",
+                    Wheel(fake, wheel + "Wheel", 0.95f, wheel.EndsWith("Left") ? -1.2f : 1.2f, wheel.StartsWith("Front") ? 1.9f : -1.9f), chassis));
 
             var steer = machine.AddComponent<SteerSingleHingeAGX>();
             steer.SteerHinge = articulation;

@@ -35,22 +35,23 @@ namespace Host
             gearbox.maxGearRatio = 18f;
             var steering = machine.AddComponent<ExcavatorWheelsSteering>();
             steering.wheelSteerMod = 0.3f;
-            Constraint[] Steer(string name)
-            {
-                var joint = Joint(fake, ConstraintType.CylindricalJoint, name);
-                joint.GetController<LockController>(Constraint.ControllerType.Angular).Enable = true;
-                return new[] { joint };
-            }
-            steering.leftFrontCylindricalJoint = Steer("LeftFrontSteer");
-            steering.leftbackCylindricalJoint = Steer("LeftBackSteer");
-            steering.rightFrontCylindricalJoint = Steer("RightFrontSteer");
-            steering.rightbackCylindricalJoint = Steer("RightBackSteer");
             var drivetrain = machine.AddComponent<ExcavatorDriveTrainWheels>();
             // JCB Ecomax: idles at 800 rpm, rated at 1800 rpm
             DriveTrain(drivetrain, 800, 1800, 0.0048, 5.5f, chassis);
+            // Nine road wheels a side, 2.4 m across, from 2 m ahead to 2 m behind; the first and last of each side steer
             foreach (var side in new[] { "left", "right" })
                 SetField(drivetrain, side + "Wheels", Enumerable.Range(0, 9).Select(i => Axle(fake, side + "RoadWheelAxle" + i,
-                    Wheel(fake, side + "RoadWheel" + i, 0.2f), chassis)).ToArray());
+                    Wheel(fake, side + "RoadWheel" + i, 0.2f, side == "left" ? -1.2f : 1.2f, 2f - 0.5f * i), chassis)).ToArray());
+            Constraint[] Steer(string name, string wheel)
+            {
+                var joint = Vehicles.Steer(Joint(fake, ConstraintType.CylindricalJoint, name), fake.transform.Find(wheel).GetComponent<RigidBody>(), chassis, -90f);
+                joint.GetController<LockController>(Constraint.ControllerType.Angular).Enable = true;
+                return new[] { joint };
+            }
+            steering.leftFrontCylindricalJoint = Steer("LeftFrontSteer", "leftRoadWheel0");
+            steering.leftbackCylindricalJoint = Steer("LeftBackSteer", "leftRoadWheel8");
+            steering.rightFrontCylindricalJoint = Steer("RightFrontSteer", "rightRoadWheel0");
+            steering.rightbackCylindricalJoint = Steer("RightBackSteer", "rightRoadWheel8");
             drivetrain.minThrottleReference = 0.5f;
             drivetrain.maxThrottleReference = 1f;
             drivetrain.leftTrackAnim = Part(fake.transform, "LeftTrack", Vector3.zero).AddComponent<Animator>();

@@ -66,9 +66,9 @@ namespace AGXUnity
                 if (controller.Dof < Native.dofs.Length) controller.Bind(Native.dofs[controller.Dof]);
             Native.body1 = NativeBody(AttachmentPair.ReferenceObject);
             Native.body2 = NativeBody(AttachmentPair.ConnectedObject);
-            // A hinge turns about the z axis of its frame (its transform), kept in the connected body's frame
-            if (Native is agx.Hinge hinge && hinge.body2 != null)
-                hinge.axis = agx.Quat.Rotate(agx.Quat.Conjugate(hinge.body2.getRotation()), AGXUnity.Utils.Extensions.ToHandedVec3(transform.forward));
+            // A hinge (a cylindrical joint) turns about the z axis of its frame (its transform), kept in the connected body's frame
+            if (!(Native is agx.Prismatic) && Native.body2 != null)
+                Native.axis = agx.Quat.Rotate(agx.Quat.Conjugate(Native.body2.getRotation()), AGXUnity.Utils.Extensions.ToHandedVec3(transform.forward));
             simulation = GetSimulation();
             simulation.add(Native);
             return true;

@@ -268,6 +268,7 @@ namespace agx
     {
         internal readonly Dof[] dofs;
         internal RigidBody body1, body2;
+        internal Vec3 axis = new Vec3(0, 0, 1);
         internal Constraint(int dofCount)
         {
             dofs = new Dof[dofCount];
@@ -290,7 +291,6 @@ namespace agx
         internal readonly Frame frame;
         internal bool driven;
         internal double driveSpeed, lineBrake;
-        internal Vec3 axis = new Vec3(0, 0, 1);
         internal Hinge() { }
         public Hinge(RigidBody body, Frame frame) { body1 = body; this.frame = frame; }
 
