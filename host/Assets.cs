@@ -38,6 +38,7 @@ namespace Host
                 ToolCargo.Register();
                 DeformableSurface.Register(Prefab);
                 AudioManagers.Register();
+                GenericParts.Register(Prefab);
                 Replay.Register(Prefab);
                 ReplayNet.Register();
                 Resources.Register("ProductService", ProductService());

@@ -22,7 +22,7 @@ namespace VehicleDynamics.Breakdown
         public override void Setup(IUserVehicle usrVehicle)
         {
             base.Setup(usrVehicle);
-            vehicleBase = ((Vehicle)vehicle).VehicleBase;
+            vehicleBase = vehicle.VehicleBase;
             wheels = vehicle.GetInteriorComponent<IWheels>();
         }
 

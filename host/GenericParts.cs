@@ -1,0 +1,116 @@
+using System.Collections.Generic;
+using System.Globalization;
+using System.Linq;
+using TellaDor.Vehicles;
+using UnityEngine;
+using UnityEngine.Networking;
+using VehicleDynamics;
+using VehicleDynamics.Breakdown;
+using VehicleDynamics.Input;
+using VehiclePhysics;
+
+namespace Host
+{
+    // The parts that fit any machine, on the machines of the database that they fit
+    public static class GenericParts
+    {
+        public static void Register(System.Func<string, GameObject> prefab)
+        {
+            foreach (var machine in new[] { Vehicles.Truck, Vehicles.CraneTruck, Vehicles.Mixer, Vehicles.Pickup, Vehicles.Backhoe, Vehicles.MiningTruck })
+                Breakdowns(prefab, machine, new Breakdown[] { new Puncture(), new LeftTireBlast(), new SuspensionFailure(), new WheelMisalignment() });
+            foreach (var machine in new[] { Vehicles.Truck, Vehicles.CraneTruck, Vehicles.Mixer, Vehicles.Pickup, Vehicles.Backhoe, Vehicles.MiningTruck, Vehicles.Bulldozer, Vehicles.Motorcycle })
+                Breakdowns(prefab, machine, new Breakdown[] { new Overheating(), new LowBatteryFailure(), new RotaryLightFailure() });
+            Breakdowns(prefab, Vehicles.Pickup, new Breakdown[] { new TransmissionBroken() });
+            Breakdowns(prefab, Vehicles.Motorcycle, new Breakdown[] { new Puncture(), new RearBrakeFailure() });
+        }
+
+        // The instructor's buttons of the breakdowns that have one
+        static readonly Dictionary<Id, int> Buttons = new Dictionary<Id, int>
+        {
+            { Id.Puncture, RewiredActions.Breakdown_Wheel_Puncture }, { Id.BlowoutLeftTire, RewiredActions.Breakdown_Blowout_Left_Tire },
+            { Id.SuspensionFailure, RewiredActions.Breakdown_Break_Suspension }, { Id.WheelMisalignment, RewiredActions.Breakdown_Wheel_Misalignment },
+            { Id.Overheating, RewiredActions.Breakdown_Overheating }, { Id.LowBatteryFailure, RewiredActions.Breakdown_Low_Battery },
+            { Id.RotaryLightFailure, RewiredActions.Breakdown_Break_RotaryLight }, { Id.TransmissionBroken, RewiredActions.Breakdown_Break_Transmission },
+            { Id.RearBrakeFailure, RewiredActions.Breakdown_Break_RearBrake },
+        };
+
+        // The breakdowns in the machine's breakdown controller, their buttons in its rig, its battery, the force feedback
+        // that a blown tyre shakes, the smoke of its overheated engine and the log of each
+        static void Breakdowns(System.Func<string, GameObject> prefab, string machine, Breakdown[] breakdowns)
+        {
+            string pieces = "Vehicles/" + machine + "/";
+            var root = Resources.Load<GameObject>(pieces + "Root");
+            root.GetComponent<BaseBreakdownController>().breakdowns.AddRange(breakdowns);
+            var modules = (BaseInputModule[])typeof(ConfigurableInput).GetField("inputModules", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
+                .GetValue(root.GetComponent<ConfigurableInput>());
+            var input = modules.OfType<BreakdownInput>().FirstOrDefault();
+            if (input == null)
+                Vehicles.AddInputModules(root, input = new BreakdownInput());
+            foreach (var breakdown in breakdowns.Where(b => Buttons.ContainsKey(b.Id)))
+                input.breakdowns.Add(new BaseInputModule.InputToValue { actionId = Buttons[breakdown.Id], value = (int)breakdown.Id });
+            if (root.GetComponent<BreakdownLog>() != null)
+                return;
+            root.AddComponent<BreakdownLog>();
+            root.AddComponent<Battery>();
+            if (root.GetComponent<ForcefeedbackHardwareConnection>() == null)
+                root.AddComponent<ForcefeedbackHardwareConnection>();
+            var smoke = prefab(pieces + "OverheatSmoke");
+            smoke.AddComponent<NetworkIdentity>();
+            smoke.AddComponent<ParticleSystem>();
+            var model = Resources.Load<GameObject>(pieces + "Model");
+            var descriptor = model.AddComponent<OverHeatSmokeDescriptor>();
+            descriptor.smokePrefab = smoke;
+            descriptor.smokePosition = new Vector3(0f, 1.5f, 2f);
+        }
+
+        public class BreakdownLog : MonoBehaviour
+        {
+            BaseBreakdownController controller;
+            bool smoke, rotary;
+
+            void Update()
+            {
+                var userVehicle = GetComponent<BaseUserVehicle>();
+                if (userVehicle == null || !userVehicle.IsReady)
+                    return;
+                if (controller == null)
+                {
+                    controller = GetComponent<BaseBreakdownController>();
+                    controller.OnBrokendown += b => Log(userVehicle, b, "broken down");
+                    controller.OnRepaired += b => Log(userVehicle, b, "repaired");
+                }
+                var lights = FindObjectOfType<VehicleLightsController>();
+                bool smoking = Smoke(userVehicle), rotating = lights != null && lights.GetLightStatus(VehicleLightsController.LightID.Rotary);
+                if (smoking != smoke || rotating != rotary)
+                    Debug.Log(string.Format(CultureInfo.InvariantCulture, "Breakdowns of {0} at {1:F1} s: {2}, rotary light {3}", name, Time.time,
+                        smoking ? "smoke rising" : "no smoke", rotating ? "on" : "off"));
+                smoke = smoking;
+                rotary = rotating;
+            }
+
+            static bool Smoke(BaseUserVehicle userVehicle) => userVehicle.Model3D.GetComponentsInChildren<ParticleSystem>().Any(p => p.isPlaying && p.name.Contains("OverheatSmoke"));
+
+            // What the breakdowns change: the first wheel (its radius, grip, spring and toe), the battery and the
+            // motorcycle's rear brake; the engine's smoke and the rotary light are logged as they change
+            void Log(BaseUserVehicle userVehicle, Breakdown breakdown, string what)
+            {
+                var vehicle = userVehicle.VehicleBase;
+                var parts = new List<string>();
+                if (vehicle.wheelCount > 0)
+                {
+                    var wheel = vehicle.wheelState[0].wheelCol;
+                    var friction = vehicle.GetWheelTireFriction(0);
+                    parts.Add(string.Format(CultureInfo.InvariantCulture, "{0} {1:F2} m, grip {2:F2}, spring {3:F0} N/m, toe {4:F0} deg",
+                        wheel.name, vehicle.GetWheelRadius(0), friction != null ? friction.settings.adherentFriction : 1f, wheel.springRate,
+                        Mathf.DeltaAngle(0f, wheel.transform.localEulerAngles.y)));
+                }
+                var battery = userVehicle.GetInteriorComponent<IBattery>();
+                if (battery != null)
+                    parts.Add(string.Format(CultureInfo.InvariantCulture, "battery {0:F2}", battery.FillRate));
+                if (vehicle is VPTwoWheelController motorcycle)
+                    parts.Add(string.Format(CultureInfo.InvariantCulture, "rear brake {0:F0} Nm", motorcycle.brakes.handbrakeTorque));
+                Debug.Log(string.Format(CultureInfo.InvariantCulture, "Breakdown {0} of {1} at {2:F1} s: {3}; ", breakdown.Id, name, Time.time, what) + string.Join(", ", parts));
+            }
+        }
+    }
+}

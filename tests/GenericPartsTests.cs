@@ -1,0 +1,57 @@
+using TellaDor.Vehicles;
+using VehicleDynamics;
+using VehicleDynamics.Breakdown;
+using VehiclePhysics;
+using Xunit;
+using static VppTests;
+
+// Issue 28: the parts that fit any machine, on the VPP machines of the database.
+public class GenericPartsTests
+{
+    [Fact]
+    public void TheInstructorsButtonsBreakTheTrucksTyreSuspensionBatteryAndRotaryLightAndRepairThemAll()
+    {
+        Start("Exercise_Truck_Scania_R440.xml");
+        try
+        {
+            var truck = Vehicles().MainVehicle;
+            var physics = truck.VehicleBase;
+            HudTests.Drive(1f, "0 Vehicle_Key1 1");
+            HudTests.Drive(0.5f, "0 Breakdown_Wheel_Puncture 1", "0 Breakdown_Break_Suspension 1", "0 Breakdown_Low_Battery 1",
+                "0 Breakdown_Break_RotaryLight 1", "0 Breakdown_Overheating 1");
+            Assert.Equal(0.39f, physics.GetWheelRadius(0), 2);
+            Assert.Equal(0f, physics.wheelState[0].wheelCol.springRate);
+            Assert.True(truck.GetInteriorComponent<IBattery>().IsEmpty());
+            Assert.Contains(truck.Model3D.GetComponentsInChildren<UnityEngine.ParticleSystem>(), p => p.isPlaying && p.name.Contains("OverheatSmoke"));
+            HudTests.Drive(0.5f, "0 Lights_RotaryLights 1");
+            Assert.False(UnityEngine.Object.FindObjectOfType<VehicleLightsController>().GetLightStatus(VehicleLightsController.LightID.Rotary));
+            HudTests.Drive(0.5f, "0 Breakdown_FixAll 1");
+            Assert.Empty(truck.BreakdownController.GetBrokendowns());
+            Assert.Equal(0.52f, physics.GetWheelRadius(0), 2);
+            Assert.True(UnityEngine.Object.FindObjectOfType<VehicleLightsController>().GetLightStatus(VehicleLightsController.LightID.Rotary));
+        }
+        finally
+        {
+            Release("Vehicle_Key1", "Breakdown_Wheel_Puncture", "Breakdown_Break_Suspension", "Breakdown_Low_Battery", "Breakdown_Break_RotaryLight",
+                "Breakdown_Overheating", "Lights_RotaryLights", "Breakdown_FixAll");
+        }
+    }
+
+    [Fact]
+    public void TheMotorcyclesRearBrakeAndThePickupsTransmissionBreak()
+    {
+        Start("Exercise_Yamaha_YBR_125.xml");
+        var bike = (VPTwoWheelController)Vehicles().MainVehicle.VehicleBase;
+        float rear = bike.brakes.handbrakeTorque;
+        Vehicles().MainVehicle.BreakdownController.Break(Id.RearBrakeFailure);
+        Assert.Equal(0f, bike.brakes.handbrakeTorque);
+        Vehicles().MainVehicle.BreakdownController.Repair(Id.RearBrakeFailure);
+        Assert.Equal(rear, bike.brakes.handbrakeTorque);
+
+        Start("Exercise_Pickup_4x4.xml");
+        var pickup = Vehicles().MainVehicle;
+        pickup.BreakdownController.Break(Id.TransmissionBroken);
+        HudTests.Drive(0.3f);
+        Assert.Equal((int)Gearbox.AutomaticGear.N, pickup.VehicleBase.data.Get(Channel.Input, InputData.AutomaticGear));
+    }
+}
