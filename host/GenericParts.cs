@@ -8,6 +8,11 @@ using VehicleDynamics;
 using VehicleDynamics.Breakdown;
 using VehicleDynamics.Input;
 using VehiclePhysics;
+using TellaDor.Configuration;
+using TellaDor.Services;
+using TellaDor.Services.Infraction;
+using TellaDor.Services.SceneryService;
+using Zenject;
 
 namespace Host
 {
@@ -22,6 +27,69 @@ namespace Host
                 Breakdowns(prefab, machine, new Breakdown[] { new Overheating(), new LowBatteryFailure(), new RotaryLightFailure() });
             Breakdowns(prefab, Vehicles.Pickup, new Breakdown[] { new TransmissionBroken() });
             Breakdowns(prefab, Vehicles.Motorcycle, new Breakdown[] { new Puncture(), new RearBrakeFailure() });
+
+            // The pickup's off-road counter, on the ground under its wheels, and its infraction
+            var pickup = Resources.Load<GameObject>("Vehicles/" + Vehicles.Pickup + "/Root");
+            pickup.AddComponent<OffroadController>();
+            pickup.AddComponent<OffroadLog>();
+            var infractions = Resources.Load<GameObject>(Infractions.Prefab);
+            Infractions.Detector<OffroadInfraction>(infractions, InfractionId.Offroad, Category.Security);
+        }
+
+        // The scene's track: a road 6 m wide of the scenery's allowed ground, 100 m ahead of the start, and the dirt
+        // around it, on the pickup's exercise (the other machines drive on no ground)
+        public static void Install()
+        {
+            var exercise = Boot.Project.Resolve<IContextService>().OriginalExerciseParameteres;
+            if (!exercise.TryGetValue("VEHICLE_TYPE", out var machine) || machine != Vehicles.Pickup)
+                return;
+            var track = new GameObject("Track");
+            track.AddComponent<Track>();
+            Box(track, "Road", new Vector3(0f, -0.5f, 45f), new Vector3(6f, 1f, 110f));
+            Box(track, "Dirt", new Vector3(0f, -0.51f, 100f), new Vector3(200f, 1f, 400f)).sharedMaterial = new PhysicMaterial();
+        }
+
+        static BoxCollider Box(GameObject track, string name, Vector3 center, Vector3 size)
+        {
+            var go = new GameObject(name);
+            go.transform.SetParent(track.transform, false);
+            go.transform.localPosition = center;
+            var box = go.AddComponent<BoxCollider>();
+            box.size = size;
+            return box;
+        }
+
+        public class Track : MonoBehaviour
+        {
+            [Inject] IConfiguration configuration;
+            [Inject] IVehicleService vehicles;
+
+            // Once the scenery's settings are loaded: by the time the machine is ready
+            void Update()
+            {
+                if (!vehicles.IsServiceReady)
+                    return;
+                transform.Find("Road").GetComponent<Collider>().sharedMaterial = configuration.GetSetting<BasicScenerySetting>().allowedGrounds[0];
+                enabled = false;
+            }
+        }
+
+        public class OffroadLog : MonoBehaviour
+        {
+            IOffroad offroad;
+
+            void Update()
+            {
+                var userVehicle = GetComponent<BaseUserVehicle>();
+                if (offroad != null || userVehicle == null || !userVehicle.IsReady)
+                    return;
+                offroad = userVehicle.GetInteriorComponent<IOffroad>();
+                offroad.OnOffroad += wheels => Log(userVehicle, wheels + " of " + userVehicle.VehicleBase.wheelCount + " wheels off the road");
+                offroad.OnOnroad += () => Log(userVehicle, "on the road");
+            }
+
+            void Log(BaseUserVehicle userVehicle, string state) => Debug.Log(string.Format(CultureInfo.InvariantCulture, "Offroad of {0} at {1:F1} s: {2} ({3:F0} m ahead)",
+                name, Time.time, state, userVehicle.VehicleBase.transform.position.z));
         }
 
         // The instructor's buttons of the breakdowns that have one

@@ -61,7 +61,7 @@ namespace Host
                 root.AddComponent<PickupInput>().pickup4x4Input = new Pickup4x4Input();
             });
             pickup.lightsPrefab = Lights(prefab, Pickup);
-            Resources.Register(UserVehicleHelper.InfractionsFolder + Pickup, Infractions.Filter(TellaDor.Services.Infraction.InfractionId.NoLightsWhileDriving));
+            Resources.Register(UserVehicleHelper.InfractionsFolder + Pickup, Infractions.Filter(TellaDor.Services.Infraction.InfractionId.NoLightsWhileDriving, TellaDor.Services.Infraction.InfractionId.Offroad));
             return pickup;
         }
 

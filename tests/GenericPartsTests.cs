@@ -54,4 +54,27 @@ public class GenericPartsTests
         HudTests.Drive(0.3f);
         Assert.Equal((int)Gearbox.AutomaticGear.N, pickup.VehicleBase.data.Get(Channel.Input, InputData.AutomaticGear));
     }
+
+    [Fact]
+    public void ThePickupsOffroadCounterSeesTheDirtPastTheRoadsEndAndScoresIt()
+    {
+        Start("Exercise_Pickup_4x4.xml");
+        try
+        {
+            var offroad = Vehicles().MainVehicle.GetInteriorComponent<IOffroad>();
+            using (var log = new LogCapture())
+            {
+                HudTests.Drive(4f, "0 Vehicle_Key1 1", "0.2 Vehicle_Key2 1", "0.5 Vehicle_Key2 0", "0.6 Lights_Dipped_Beam_Headlights 1",
+                    "0.8 Gearbox_Drive 1", "1 Gearbox_Drive 0", "1.2 Vehicle_Throttle 1");
+                Assert.False(offroad.IsOffroad);
+                HudTests.Drive(5f);
+                Assert.True(offroad.IsOffroad);
+                Assert.True(log.Has("Infraction Offroad (60, Security)"));
+            }
+        }
+        finally
+        {
+            Release("Vehicle_Key1", "Vehicle_Throttle", "Lights_Dipped_Beam_Headlights");
+        }
+    }
 }

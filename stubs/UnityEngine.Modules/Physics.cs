@@ -99,6 +99,7 @@ namespace UnityEngine
     {
         public bool enabled = true;
         public bool isTrigger;
+        public PhysicMaterial sharedMaterial;
         // The world box that the collider takes (axis-aligned; rotation is left out)
         public virtual Bounds bounds => new Bounds(transform.position, Vector3.zero);
     }

@@ -15,6 +15,7 @@ namespace VehiclePhysics
             public bool steerable;
             public float suspensionCompression;
             public float suspensionLoad;   // newtons
+            public GroundMaterial groundMaterial;   // the ground under the wheel: the material of the collider below it
         }
 
         public Transform centerOfMass;
@@ -182,6 +183,7 @@ namespace VehiclePhysics
                 ws.suspensionLoad = touching && grounded > 0 ? weight / grounded : 0f;
                 if (ws.wheelCol != null)
                 {
+                    ws.groundMaterial = Ground(ws.wheelCol, ws.groundMaterial);
                     ws.wheelCol.angularVelocity = w.angularVelocity;
                     ws.wheelCol.angularPosition += w.angularVelocity * dt;
                 }
@@ -193,6 +195,14 @@ namespace VehiclePhysics
             else
                 cachedRigidbody.velocity = cachedRigidbody.useGravity ? velocity - Physics.gravity * dt : velocity;
             movedVelocity = velocity;
+        }
+
+        // The material of the nearest collider below the wheel's centre (none without a material)
+        static GroundMaterial Ground(VPWheelCollider wheel, GroundMaterial last)
+        {
+            if (!Physics.Raycast(wheel.transform.position, Vector3.down, out RaycastHit hit, wheel.radius * 2f) || hit.collider.sharedMaterial == null)
+                return null;
+            return last != null && last.physicMaterial == hit.collider.sharedMaterial ? last : new GroundMaterial { physicMaterial = hit.collider.sharedMaterial };
         }
 
         Vector3 movedVelocity;   // the body's velocity once the physics' step has moved it by this step's speed

@@ -19,7 +19,7 @@ namespace VehicleDynamics.Components
 
         public float angularVelocity { get { return _wheelState.wheelCol != null ? _wheelState.wheelCol.angularVelocity : 0f; } }
 
-        public GroundMaterial groundMaterial { get { return null; } }
+        public GroundMaterial groundMaterial { get { return _wheelState.groundMaterial; } }
 
         public float combinedTireSlip { get { return 0f; } }
 
