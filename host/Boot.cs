@@ -79,6 +79,7 @@ namespace Host
             Passengers.Install();
             ToolCargo.Install();
             Pallets.Install(go, Context);
+            Crane.Install(go, Context);
             Hud.Install(go, Context);
             DebugTools.Install();
             Screens.Configure(new GameObject("FsmConfigurator").AddComponent<FsmConfigurator>());

@@ -95,6 +95,7 @@ namespace Host
             yield return MotorcyclePieces(prefab);
             yield return MixerPieces(prefab);
             yield return PickupPieces(prefab);
+            yield return CranePieces(prefab);
         }
 
         // The truck's cockpit: key, throttle, brake, steering wheel and automatic gear lever

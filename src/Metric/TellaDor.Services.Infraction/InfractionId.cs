@@ -32,6 +32,10 @@ namespace TellaDor.Services.Infraction
         CollisionWithWheelLoaderAGX = 418,
         CollisionWithCrusherAGX = 419,
         CollisionWithConeAGX = 420,
-        ForbiddenContact = 428
+        ForbiddenContact = 428,
+        CraneOverload = 60,
+        CraneDragsCargo = 61,
+        IncorrectLoadPositionCrane = 62,
+        SharpMovementWithLoad = 63
     }
 }
