@@ -80,6 +80,7 @@ namespace Host
             ToolCargo.Install();
             Pallets.Install(go, Context);
             GenericParts.Install();
+            Crane.Install(go, Context);
             Hud.Install(go, Context);
             DebugTools.Install();
             Screens.Configure(new GameObject("FsmConfigurator").AddComponent<FsmConfigurator>());

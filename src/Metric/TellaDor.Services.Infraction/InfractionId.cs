@@ -33,6 +33,10 @@ namespace TellaDor.Services.Infraction
         CollisionWithWheelLoaderAGX = 418,
         CollisionWithCrusherAGX = 419,
         CollisionWithConeAGX = 420,
-        ForbiddenContact = 428
+        ForbiddenContact = 428,
+        CraneOverload = 70,
+        CraneDragsCargo = 71,
+        IncorrectLoadPositionCrane = 72,
+        SharpMovementWithLoad = 73
     }
 }
