@@ -202,7 +202,8 @@ namespace Host
                     return false;
                 var shovel = vehicles.MainVehicle.GetComponentInVehicle<ShovelDescriptor>();
                 arm = vehicles.MainVehicle.GetComponentInVehicle<IExcavatorAGX>();
-                if (shovel == null || arm == null)
+                // the excavator's bucket (a backhoe's shovels are on its physics, without the bucket's load)
+                if (shovel == null || arm == null || shovel.GetComponent<BucketManager>() == null)
                 {
                     enabled = false;
                     return false;

@@ -47,6 +47,7 @@ namespace Host
             yield return Pieces(prefab, Grader, UserVehicleId.CAT_120_Motograder, GraderPhysics, GraderRig());
             yield return LowProfilePieces(prefab);
             yield return RoadWheelsExcavatorPieces(prefab);
+            yield return Backhoe428Pieces(prefab);
         }
 
         // The machine's root: its input rig (the key, then the machine's own modules), the log of its state and its size
@@ -202,17 +203,8 @@ namespace Host
             machine.transform.SetParent(go.transform, false);
             machine.AddComponent<HydraulicLock>();
             machine.AddComponent<InclinometerAGX>();
-            var gearbox = machine.AddComponent<XEGearBox>();
             // Gear and final drive together, forward and reverse: about 40 km/h at the top at 1800 rpm on 0.95 m tyres.
-            SetField(gearbox, "fGearRatios", new[] { 60f, 35f, 22f, 16f });
-            SetField(gearbox, "rGearRatios", new[] { 60f, 35f });
-            machine.AddComponent<XEThrottle>();
-            machine.AddComponent<XEBrakes>();
-            var drivetrain = machine.AddComponent<WheelLoaderDriveTrain>();
-            SetField(drivetrain, "allowExternalInput", true);
-            DriveTrain(drivetrain, 700, 1800, 0.013, 40f, chassis);
-            foreach (var wheel in new[] { "FrontLeft", "FrontRight", "BackLeft", "BackRight" })
-                SetField(drivetrain, "_" + char.ToLower(wheel[0]) + wheel.Substring(1) + "HingeGO", Axle(fake, wheel + "Axle", Wheel(fake, wheel + "Wheel", 0.95f), chassis));
+            XEWheels<WheelLoaderDriveTrain>(fake, machine, chassis, new[] { 60f, 35f, 22f, 16f }, new[] { 60f, 35f }, Engine(700, 1800, 0.013), 0.95f);
 
             var steer = machine.AddComponent<SteerSingleHingeAGX>();
             steer.SteerHinge = articulation;
@@ -226,6 +218,23 @@ namespace Host
             SetField(arm, "bucketMinValueCurve", AnimationCurve.Linear(-90f, 0f, 90f, 0f));
             SetField(arm, "bucketMaxValueCurve", AnimationCurve.Linear(-90f, 1.2f, 90f, 1.2f));
             return go;
+        }
+
+        // The XE gearbox (its forward and reverse ratios), throttle and brakes, and the drive train that turns four wheels of
+        // this radius, up to 40 km/h
+        static void XEWheels<T>(GameObject fake, GameObject machine, RigidBody chassis, float[] forward, float[] reverse,
+            CombustionParametersScriptableObject engine, float radius) where T : WheelLoaderDriveTrain
+        {
+            var gearbox = machine.AddComponent<XEGearBox>();
+            SetField(gearbox, "fGearRatios", forward);
+            SetField(gearbox, "rGearRatios", reverse);
+            machine.AddComponent<XEThrottle>();
+            machine.AddComponent<XEBrakes>();
+            var drivetrain = machine.AddComponent<T>();
+            SetField(drivetrain, "allowExternalInput", true);
+            DriveTrain(drivetrain, engine.idleRPM, engine.maxPowerRPM, engine.displacementVolume, 40f, chassis);
+            foreach (var wheel in new[] { "FrontLeft", "FrontRight", "BackLeft", "BackRight" })
+                SetField(drivetrain, "_" + char.ToLower(wheel[0]) + wheel.Substring(1) + "HingeGO", Axle(fake, wheel + "Axle", Wheel(fake, wheel + "Wheel", radius), chassis));
         }
 
         // A machine of components: under its FakeVehicle the chassis (of this mass) that gives its rigidbody, its

@@ -1,0 +1,134 @@
+using System.Globalization;
+using AGXUnity;
+using UnityEngine;
+using VehicleDatabase;
+using VehicleDynamics;
+using VehicleDynamics.AGX;
+using VehicleDynamics.ComponentBasedModel;
+using VehicleDynamics.Input;
+using VehicleFactory;
+
+namespace Host
+{
+    public static partial class Vehicles
+    {
+        // The CAT 428 AGX backhoe loader; the product has no id of its own for it (see README)
+        public const string Backhoe428 = "JCB_409B";
+
+        static MotorVehiclePieceCollection Backhoe428Pieces(System.Func<string, GameObject> prefab)
+        {
+            // Its free practice scores the wheel loaders' infraction (driving with the loader's boom raised)
+            Resources.Register(UserVehicleHelper.InfractionsFolder + Backhoe428, Infractions.Filter(TellaDor.Services.Infraction.InfractionId.DrivingWithShovelRaisedAGX));
+            return Pieces(prefab, Backhoe428, UserVehicleId.JCB_409B, Backhoe428Physics, root =>
+            {
+                Rig(new XEThrottleComponentInput { ThrottleAxis = RewiredActions.Vehicle_Throttle }, XEBrakesInput(),
+                    new XEGearComponentInput(), new SteerComponentInput { WheelAxis = RewiredActions.Vehicle_Wheel },
+                    new WheelLoaderComponentInput(), new ExcavatorComponentInput(), new BackhoeLoaderModeInput(),
+                    new StabilizersComponentInput(), new ExcavatorLoaderInput())(root);
+                Object.DestroyImmediate(root.GetComponent<StateLog>());
+                root.AddComponent<Backhoe428Log>();
+            });
+        }
+
+        // Four wheels on the power line through the XE gearbox; the front axle steers; the loader's arm at the front and
+        // its bucket that opens, the excavator's arm at the back, two stabiliser legs; the operator's seat turns
+        // between them.
+        static GameObject Backhoe428Physics(GameObject go)
+        {
+            var fake = Frame(go, out var chassis, 8000f);
+            var machine = new GameObject("BackhoeLoader");
+            machine.transform.SetParent(go.transform, false);
+            machine.AddComponent<HydraulicLock>();
+            // Gear and final drive together on 0.6 m tyres; Cat C3.6: idles at 800 rpm, rated at 2200 rpm
+            XEWheels<BackhoeLoaderDriveTrain>(fake, machine, chassis, new[] { 70f, 40f, 24f, 13f }, new[] { 70f, 40f }, Engine(800, 2200, 0.0036), 0.6f);
+            machine.AddComponent<InclinometerAGX>();
+            var steer = machine.AddComponent<DumperSteerAGX>();
+            steer.MaxTurnDegrees = 35f;
+            foreach (var side in new[] { "Left", "Right" })
+            {
+                var joint = Joint(fake, ConstraintType.CylindricalJoint, "Front" + side + "Steer");
+                joint.GetController<LockController>(Constraint.ControllerType.Angular).Enable = true;
+                SetField(steer, "consAngle" + side + "Wheel", joint);
+            }
+
+            var loader = machine.AddComponent<WheelLoaderController>();
+            var loaderBoom = Cylinder(fake, "LoaderBoomCylinder", 0f, 1.0f);
+            SetField(loader, "BoomPrismatic", loaderBoom);
+            SetField(loader, "_boomHinge", ArmHinge(fake, chassis, loaderBoom, "LoaderBoomHinge", -1.2f));
+            SetField(loader, "_bucketHinge", Limited(fake, "LoaderBucketTilt", -0.8f, 0.8f));
+            foreach (var curve in new[] { "bucketMinRangeCurve", "bucketMinValueCurve" })
+                SetField(loader, curve, AnimationCurve.Linear(-90f, -0.8f, 90f, -0.8f));
+            foreach (var curve in new[] { "bucketMaxRangeCurve", "bucketMaxValueCurve" })
+                SetField(loader, curve, AnimationCurve.Linear(-90f, 0.8f, 90f, 0.8f));
+            var clam = Body(fake, "Clam");
+            var clamHinge = Limited(fake, "ClamHinge", 0f, 0.9f);
+            clamHinge.AttachmentPair.ReferenceObject = clam.gameObject;
+            clamHinge.AttachmentPair.ConnectedObject = chassis.gameObject;
+            var openable = machine.AddComponent<ExcavatorOpenableBucket>();
+            SetField(openable, "OpeningHinge", clamHinge);
+            SetField(openable, "frontBucket", clam.transform);
+
+            var excavator = machine.AddComponent<ExcavatorController>();
+            SetField(excavator, "_isBackhoeLoader", true);
+            SetField(excavator, "SwingHinge", Limited(fake, "Swing", -1.6f, 1.6f));
+            var boom = Cylinder(fake, "BoomCylinder", 0f, 1.2f);
+            var stick = Cylinder(fake, "StickCylinder", 0f, 1.3f);
+            SetField(excavator, "BoomPrismatic", boom);
+            SetField(excavator, "StickPrismatic", stick);
+            SetField(excavator, "BucketPrismatic", Cylinder(fake, "BucketCylinder", 0f, 0.9f));
+            SetField(excavator, "_boomHinge", ArmHinge(fake, chassis, boom, "BoomHinge", -1.0f));
+            SetField(excavator, "_stickHinge", ArmHinge(fake, chassis, stick, "StickHinge", -1.2f));
+            SetField(excavator, "_bucketHinge", Joint(fake, ConstraintType.Hinge, "BucketHinge"));
+
+            var stabilizers = machine.AddComponent<StabilizersComponent>();
+            SetField(stabilizers, "LeftPrismatic", Cylinder(fake, "LeftStabilizer", 0f, 0.6f));
+            SetField(stabilizers, "RightPrismatic", Cylinder(fake, "RightStabilizer", 0f, 0.6f));
+            SetField(stabilizers, "contactMatWithDeformable", ScriptableObject.CreateInstance<ContactMaterial>());
+            SetField(stabilizers, "contactMatWithNonDeformable", ScriptableObject.CreateInstance<ContactMaterial>());
+
+            // The seat turns to the back: the front shovel's stabiliser (its bucket set on the ground) comes on
+            var mode = machine.AddComponent<BackhoeLoaderModeComponent>();
+            var frontStabilizer = Part(fake.transform, "FrontShovelStabilizer", Vector3.zero);
+            frontStabilizer.SetActive(false);
+            SetField(mode, "_frontShovelStabilizer", frontStabilizer);
+            machine.AddComponent<ShovelManager>();
+            machine.AddComponent<BackhoeCycleComponent>();
+            go.AddComponent<ForcefeedbackHardwareConnection>();
+            // Its two shovels: the loader's bucket (0) and the excavator's (1), each with its detector
+            ShovelParameters Shovel(string name)
+            {
+                var bucket = Body(fake, name);
+                return new ShovelParameters { deformableTerrainShovel = bucket.gameObject.AddComponent<AGXUnity.Model.DeformableTerrainShovel>(),
+                    detector = bucket.gameObject.AddComponent<AGXParticlesDetector>(), SandAmountGO = Part(bucket.transform, "SandAmount", Vector3.zero), sandMounds = new GameObject[0] };
+            }
+            go.AddComponent<ShovelDescriptor>().shovels = new[] { Shovel("LoaderBucket"), Shovel("ExcavatorBucket") };
+            return go;
+        }
+
+        public class Backhoe428Log : MonoBehaviour
+        {
+            int second;
+
+            void Update()
+            {
+                var userVehicle = GetComponent<AlgoryxUserVehicle>();
+                if (userVehicle == null || !userVehicle.IsReady || Mathf.FloorToInt(Time.time) <= second)
+                    return;
+                second = Mathf.FloorToInt(Time.time);
+                var vehicle = userVehicle.Dynamics;
+                var engine = vehicle.GetInteriorComponent<IEngine>();
+                var gearbox = vehicle.GetInteriorComponent<IGearbox>();
+                var mode = vehicle.GetInteriorComponent<IBackhoeLoaderMode>();
+                var clam = vehicle.GetInteriorComponent<IExcavatorOpenableBucket>();
+                var legs = vehicle.GetInteriorComponent<IStabilizersAGX>();
+                string Joint(string name, string format, float scale) => StateLog.Angle(vehicle, name, Constraint.ControllerType.Primary, format, scale);
+                Debug.Log(string.Format(CultureInfo.InvariantCulture,
+                    "Backhoe at {0:F0} s: seat {1}, engine {2} {3:F0} rpm, speed {4:F1} km/h, gear {5}, loader boom{6}, bucket{7}, clam {8:F2}, excavator swing{9}, boom{10}, stick{11}, bucket{12}, stabilizers left {13:F2} right {14:F2}",
+                    Time.time, mode.BackhoeMode, engine.IsWorking() ? "on" : "off", engine.Rpm(), vehicle.GetInteriorComponent<IVehicleRigidbody>().SpeedInKilometersPerHour(), gearbox.Gear(),
+                    Joint("LoaderBoomCylinder", " {0:F2} m", 1f), Joint("LoaderBucketTilt", " {0:F0} deg", Mathf.Rad2Deg), clam.FrontBucketPosition,
+                    Joint("Swing", " {0:F0} deg", Mathf.Rad2Deg), Joint("BoomCylinder", " {0:F2} m", 1f), Joint("StickCylinder", " {0:F2} m", 1f), Joint("BucketCylinder", " {0:F2} m", 1f),
+                    legs.LeftPositionRatio, legs.RightPositionRatio));
+            }
+        }
+    }
+}
