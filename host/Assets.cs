@@ -39,6 +39,7 @@ namespace Host
                 DeformableSurface.Register(Prefab);
                 AudioManagers.Register();
                 Replay.Register(Prefab);
+                Kinds.Register();
                 ReplayNet.Register();
                 Resources.Register("ProductService", ProductService());
                 RegisterTelemetry();

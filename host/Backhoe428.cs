@@ -39,6 +39,7 @@ namespace Host
             var machine = new GameObject("BackhoeLoader");
             machine.transform.SetParent(go.transform, false);
             machine.AddComponent<HydraulicLock>();
+            machine.AddComponent<RabbitTurtleComponent>();
             // Gear and final drive together on 0.6 m tyres; Cat C3.6: idles at 800 rpm, rated at 2200 rpm
             XEWheels<BackhoeLoaderDriveTrain>(fake, machine, chassis, new[] { 70f, 40f, 24f, 13f }, new[] { 70f, 40f }, Engine(800, 2200, 0.0036), 0.6f);
             machine.AddComponent<InclinometerAGX>();
@@ -76,8 +77,8 @@ namespace Host
             SetField(excavator, "BoomPrismatic", boom);
             SetField(excavator, "StickPrismatic", stick);
             SetField(excavator, "BucketPrismatic", Cylinder(fake, "BucketCylinder", 0f, 0.9f));
-            SetField(excavator, "_boomHinge", ArmHinge(fake, chassis, boom, "BoomHinge", -1.0f));
-            SetField(excavator, "_stickHinge", ArmHinge(fake, chassis, stick, "StickHinge", -1.2f));
+            SetField(excavator, "_boomHinge", ArmHinge(fake, chassis, boom, "ExcavatorBoomHinge", -1.0f));
+            SetField(excavator, "_stickHinge", ArmHinge(fake, chassis, stick, "ExcavatorStickHinge", -1.2f));
             SetField(excavator, "_bucketHinge", Joint(fake, ConstraintType.Hinge, "BucketHinge"));
 
             var stabilizers = machine.AddComponent<StabilizersComponent>();
@@ -102,7 +103,71 @@ namespace Host
                     detector = bucket.gameObject.AddComponent<AGXParticlesDetector>(), SandAmountGO = Part(bucket.transform, "SandAmount", Vector3.zero), sandMounds = new GameObject[0] };
             }
             go.AddComponent<ShovelDescriptor>().shovels = new[] { Shovel("LoaderBucket"), Shovel("ExcavatorBucket") };
+            Backhoe428Descriptors(go, fake);
             return go;
+        }
+
+        // The arms' parts as its model names them: the backhoe's descriptor, whose parts its sync behaviour puts on the
+        // network and its recorder records, and the excavator-loader's, whose recorder and player the replay's are
+        static void Backhoe428Descriptors(GameObject go, GameObject fake)
+        {
+            // An arm's part: its body where the host moves one, else a pivot of its own
+            Transform T(string name) => (fake.transform.Find(name.Replace("Axis", "")) ?? Part(fake.transform, name, Vector3.zero).transform);
+            MachineryDescriptor.Cylinder Cyl(string name) => new MachineryDescriptor.Cylinder { axis = T(name + "Axis"), piston = T(name + "Piston"), link = T(name + "Link") };
+            MachineryDescriptor.Bellcrank Crank(string name) => new MachineryDescriptor.Bellcrank { axis = T(name + "Axis"), front = T(name + "Front"), bucketAxis = T(name + "BucketAxis"), bucketLink = T(name + "BucketLink") };
+            var backhoe = go.AddComponent<BackhoeLoaderDescriptor>();
+            backhoe.ExcavatorSideshiftAxis = T("ExcavatorSideshiftAxis");
+            backhoe.ExcavatorSwingAxis = T("ExcavatorSwingAxis");
+            backhoe.ExcavatorBoomAxis = T("ExcavatorBoomAxis");
+            backhoe.ExcavatorStickAxis = T("ExcavatorStickAxis");
+            backhoe.ExcavatorBucketAxis = T("ExcavatorBucketAxis");
+            backhoe.LoaderBoomAxis = T("LoaderBoomAxis");
+            backhoe.LoaderBucketAxis = T("ClamAxis");
+            backhoe.LeftStabilizerAxis = T("LeftStabilizerAxis");
+            backhoe.RightStabilizerAxis = T("RightStabilizerAxis");
+            backhoe.ExcavatorSwingCylinder = Cyl("ExcavatorSwingCylinder");
+            backhoe.ExcavatorBucketCylinder = Cyl("ExcavatorBucketCylinder");
+            backhoe.ExcavatorStickCylinder = Cyl("ExcavatorStickCylinder");
+            backhoe.ExcavatorBellcrank = Crank("ExcavatorBellcrank");
+            backhoe.LoaderBoomCylinder = Cyl("LoaderBoomCylinder");
+            backhoe.LoaderBucketCylinder = Cyl("LoaderBucketCylinder");
+            backhoe.LoaderBoomBellcrank = Crank("LoaderBoomBellcrank");
+            backhoe.LoaderShovelBellcrank = Crank("LoaderShovelBellcrank");
+            backhoe.RotatingSeat = T("RotatingSeat");
+            var loader = go.AddComponent<ExcavatorLoaderDescriptor>();
+            loader.swingAxis = backhoe.ExcavatorSwingAxis;
+            loader.boomAxis = backhoe.ExcavatorBoomAxis;
+            loader.armAxis = backhoe.ExcavatorStickAxis;
+            loader.frontBucketAxis = backhoe.LoaderBucketAxis;
+            loader.rearBucketAxis = backhoe.ExcavatorBucketAxis;
+            loader.boomToArmUpCylinder = backhoe.ExcavatorStickCylinder;
+            loader.boomToArmDownCylinder = Cyl("BoomToArmDownCylinder");
+            loader.boomToSwingCylinder = backhoe.ExcavatorSwingCylinder;
+            loader.bucketToBoomCylinder = backhoe.ExcavatorBucketCylinder;
+            go.AddComponent<UnityEngine.Networking.NetworkIdentity>().localPlayerAuthority = true;
+            NetAuthorityBehaviour.AddTo(go, typeof(BackhoeLoaderTransformSync));
+            go.AddComponent<Network.NetLog>();
+        }
+
+        // What the HUD, the sounds and the replay add to the pieces (after the vehicles)
+        internal static void Backhoe428Parts()
+        {
+            var root = Resources.Load<GameObject>("Vehicles/" + Backhoe428 + "/Root");
+            root.AddComponent<TellaDor.Services.Audio.Managers.ExcavatorLoaderShovelAudioManager>();
+            root.AddComponent<Audio.SoundLog>();
+            // Not its root, whose input rig would fail every frame of the replay without the physics that it starts on
+            foreach (var piece in new[] { "Physics", "CameraPivot", "Lights" })
+                Kinds.MarkForReplay("Vehicles/" + Backhoe428 + "/" + piece);
+            Kinds.Screen(Backhoe428, screen =>
+            {
+                var mode = Kinds.Panel<TellaDor.HUD.HDES_PI_428_BackhoeMode, TellaDor.HUD.HCOM_PI_428_BackhoeMode>(screen, "BackhoeMode");
+                mode.shovelCyclesPanel = Part(mode.transform, "ShovelCycles", Vector3.zero);
+                mode.excavatorCyclesPanel = Part(mode.transform, "ExcavatorCycles", Vector3.zero);
+                Kinds.Panel<TellaDor.HUD.HDES_PI_428_Controls, TellaDor.HUD.HCOM_PI_428_Controls>(screen, "Controls");
+                Kinds.Panel<TellaDor.HUD.HDES_PI_428_DriveTrainGear, TellaDor.HUD.HCOM_PI_428_DriveTrainGear>(screen, "DriveTrainGear");
+                var cycles = Kinds.Panel<TellaDor.HUD.HDES_PI_428_Cycles, TellaDor.HUD.HCOM_PI_428_Cycles>(screen, "Cycles");
+                cycles.cyclesParam = new[] { Kinds.Cycles(cycles.transform, "Loader"), Kinds.Cycles(cycles.transform, "Excavator") };
+            });
         }
 
         public class Backhoe428Log : MonoBehaviour

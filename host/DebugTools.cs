@@ -22,7 +22,7 @@ namespace Host
             (typeof(WheelLoaderXEController), new[] { typeof(XEGearsInfo) }),
             (typeof(DozerDriveTrain), new[] { typeof(BulldozerDebugInfo) }),
             (typeof(SkidSteerLoaderDriveTrain), new[] { typeof(SkidSteerLoaderDebugInfo) }),
-            (typeof(BackhoeLoaderDriveTrain), new[] { typeof(GearsInfo) }),
+            (typeof(BackhoeLoaderDriveTrain), new[] { typeof(GearsInfo), typeof(BackhoeModeDebugInfo) }),
             (typeof(GraderDriveTrain), new[] { typeof(GraderModeDebugInfo) }),
         };
 

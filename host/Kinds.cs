@@ -1,0 +1,75 @@
+using System.Collections.Generic;
+using System.Reflection;
+using TellaDor.HUD;
+using TellaDor.HUD.Services;
+using TellaDor.Services.Registry;
+using TellaDor.Services.Replay;
+using TMPro;
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace Host
+{
+    // The machine kinds' parts that the HUD, the sounds and the replay hold, added once those are registered
+    public static class Kinds
+    {
+        public static void Register()
+        {
+            Vehicles.Backhoe428Parts();
+        }
+
+        // A prefab whose instances the replay records, and creates again by its resource name
+        internal static void MarkForReplay(string resource)
+        {
+            var go = Resources.Load<GameObject>(resource);
+            go.AddComponent<ReplayIdentity>().prefabName = resource;
+            go.AddComponent<RegistrableIdentity>().registryTypes.Add(RegistryType.Replay);
+        }
+
+        // The machine's HUD screen, which the GUI service shows for its key
+        internal static void Screen(string machine, System.Action<GameObject> panels)
+        {
+            string path = "HUD/" + machine + "/Panels";
+            Hud.RegisterScreen(path, panels);
+            var gui = Resources.Load<GameObject>(HUDInstaller.GUIServicePrefab).GetComponent<GUIService>();
+            var screens = (List<ScreenReference>)typeof(GUIService).GetField("screens", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(gui);
+            screens.Add(new ScreenReference { id = machine, prefabPath = new[] { path } });
+        }
+
+        internal static TDescriptor Panel<TDescriptor, TComponent>(GameObject screen, string name)
+            where TDescriptor : AbstractHComponentDescriptor where TComponent : AbstractHComponent
+        {
+            Hud.Panel<TDescriptor, TComponent>(screen, name);
+            return screen.transform.Find(name).GetComponent<TDescriptor>();
+        }
+
+        // A cycles panel's widgets for one tool: its texts, its image, and the rows (with their pools) of its cycles
+        internal static CyclesParam Cycles(Transform panel, string name)
+        {
+            GameObject Go(string part)
+            {
+                var go = new GameObject(name + part);
+                go.transform.SetParent(panel, false);
+                return go;
+            }
+            TextMeshProUGUI Text(string part) => Go(part).AddComponent<TextMeshProUGUI>();
+            GameObject Row(string part)
+            {
+                var row = Go(part);
+                var info = row.AddComponent<UICyclesInfo>();
+                info.cycleNum = Text(part + "Num");
+                info.cycleTons = Text(part + "Tons");
+                info.cycleTime = Text(part + "Time");
+                return row;
+            }
+            return new CyclesParam
+            {
+                actualSubcycleNum = Text("SubcycleNum"), actualSubcycleTime = Text("SubcycleTime"), actualSubcyclePercentage = Text("SubcyclePercentage"),
+                actualSubcycleTons = Text("SubcycleTons"), actualSubcycleImage = Go("SubcycleImage").AddComponent<Image>(), actualDumperNum = Text("DumperNum"),
+                actualCycleTime = Text("CycleTime"), actualCycleTons = Text("CycleTons"), actualCycleKM = Text("CycleKM"), actualCycleKMH = Text("CycleKMH"),
+                subcycleGO = Row("Subcycle"), cycleGO = Row("Cycle"), subcycleGOPool = Go("SubcyclePool"), cycleGOPool = Go("CyclePool"),
+                subcycleGOContent = Go("SubcycleContent"), cycleGOContent = Go("CycleContent"),
+            };
+        }
+    }
+}
