@@ -170,17 +170,10 @@ namespace Host
             });
         }
 
-        public class Backhoe428Log : MonoBehaviour
+        public class Backhoe428Log : Kinds.Log
         {
-            int second;
-
-            void Update()
+            protected override void Describe(IVehicle vehicle)
             {
-                var userVehicle = GetComponent<AlgoryxUserVehicle>();
-                if (userVehicle == null || !userVehicle.IsReady || Mathf.FloorToInt(Time.time) <= second)
-                    return;
-                second = Mathf.FloorToInt(Time.time);
-                var vehicle = userVehicle.Dynamics;
                 var engine = vehicle.GetInteriorComponent<IEngine>();
                 var gearbox = vehicle.GetInteriorComponent<IGearbox>();
                 var mode = vehicle.GetInteriorComponent<IBackhoeLoaderMode>();

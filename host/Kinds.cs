@@ -16,6 +16,24 @@ namespace Host
         public static void Register()
         {
             Vehicles.Backhoe428Parts();
+            Vehicles.MiningShovelParts();
+        }
+
+        // The machine's log, once a second while it is ready
+        public abstract class Log : MonoBehaviour
+        {
+            int second;
+
+            void Update()
+            {
+                var userVehicle = GetComponent<VehicleDynamics.AlgoryxUserVehicle>();
+                if (userVehicle == null || !userVehicle.IsReady || Mathf.FloorToInt(Time.time) <= second)
+                    return;
+                second = Mathf.FloorToInt(Time.time);
+                Describe(userVehicle.Dynamics);
+            }
+
+            protected abstract void Describe(VehicleDynamics.IVehicle vehicle);
         }
 
         // A prefab whose instances the replay records, and creates again by its resource name

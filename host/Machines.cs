@@ -48,6 +48,7 @@ namespace Host
             yield return LowProfilePieces(prefab);
             yield return RoadWheelsExcavatorPieces(prefab);
             yield return Backhoe428Pieces(prefab);
+            yield return MiningShovelPieces(prefab);
         }
 
         // The machine's root: its input rig (the key, then the machine's own modules), the log of its state and its size

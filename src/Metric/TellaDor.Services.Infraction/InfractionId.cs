@@ -26,6 +26,7 @@ namespace TellaDor.Services.Infraction
         ForbiddenEntry = 40,
         DamagedLoad = 41,
         HighBrakeTemperatureDriving = 50,
+        ExcavatorWrongIgnition = 60,
         CollisionWithTruckAGX = 415,
         CollisionWithDumperAGX = 416,
         CollisionWithExcavatorAGX = 417,

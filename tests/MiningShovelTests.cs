@@ -1,0 +1,25 @@
+using VehicleDynamics;
+using Xunit;
+using static MachineTests;
+
+// Issue 30: the Hitachi EX5500 mining shovel: its emergency stop, prelubrication and wrong start.
+public class MiningShovelTests
+{
+    [Fact]
+    public void TheEmergencyStopBlocksTheKeyAndAStartWithTheAcceleratorUpIsWrong()
+    {
+        using (var log = new LogCapture())
+        using (var cockpit = new Cockpit(ExerciseWith(Host.Vehicles.MiningShovel)))
+        {
+            var engine = Machine().GetInteriorComponent<IEngine>();
+            cockpit.Drive(2f, "0 Vehicle_EmergencyStop 1", "0.1 Vehicle_Key1 1", "0.3 Vehicle_Key2 1");
+            Assert.False(engine.IsWorking());
+            Assert.True(Machine().GetInteriorComponent<IHydraulicsPrelubrication>().IsPrelubricating);
+            cockpit.Drive(2f, "0 Vehicle_Key2 0", "0 Vehicle_EmergencyStop 0", "0.1 Vehicle_Key1 0", "0.2 Machinery_RpmHandler 0.5",
+                "0.3 Vehicle_Key1 1", "0.5 Vehicle_Key2 1", "0.8 Vehicle_Key2 0");
+            Assert.True(engine.IsWorking());
+            Assert.True(Machine().GetInteriorComponent<IExcavatorIgnitionFailure>().IsFailing);
+            Assert.True(log.Has("Infraction ExcavatorWrongIgnition"));
+        }
+    }
+}
