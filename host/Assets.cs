@@ -41,6 +41,7 @@ namespace Host
                 AudioManagers.Register();
                 GenericParts.Register(Prefab);
                 Replay.Register(Prefab);
+                Kinds.Register();
                 ReplayNet.Register();
                 Resources.Register("ProductService", ProductService());
                 RegisterTelemetry();

@@ -27,6 +27,7 @@ namespace TellaDor.Services.Infraction
         DamagedLoad = 41,
         HighBrakeTemperatureDriving = 50,
         Offroad = 60,
+        ExcavatorWrongIgnition = 80,
         CollisionWithTruckAGX = 415,
         CollisionWithDumperAGX = 416,
         CollisionWithExcavatorAGX = 417,
