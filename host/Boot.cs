@@ -80,6 +80,7 @@ namespace Host
             ToolCargo.Install();
             Pallets.Install(go, Context);
             Hud.Install(go, Context);
+            Cockpit.Install(go, Context, machine);
             DebugTools.Install();
             Screens.Configure(new GameObject("FsmConfigurator").AddComponent<FsmConfigurator>());
         }

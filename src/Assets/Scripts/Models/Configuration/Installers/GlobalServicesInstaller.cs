@@ -39,9 +39,17 @@ public class GlobalServicesInstaller : MonoInstaller
         Container.BindInterfacesTo<ProductService>().FromComponentInNewPrefabResource("ProductService").AsSingle();
         Container.BindInterfacesTo<CoroutineService>().AsSingle();
         Container.BindInterfacesTo<InputService>().AsSingle();
-        // The simulator's hardware: its configuration, and the outputs, which no board or platform answers here
+        // The simulator's hardware: its configuration, and the outputs. A station whose configuration gives the platform's
+        // mode has the output service, which drives the platform and the board's force feedback; one without, the fake outputs
         Container.BindInterfacesTo<HardwareService>().AsSingle();
-        Container.BindInterfacesTo<FakeOutputService>().AsSingle();
+        if (Container.Resolve<IConfiguration>().TryGetValue("Configuration_PlatformMode", out int platformMode))
+        {
+            Container.Bind<IPlatformService>().To<PlatformService>().AsSingle();
+            Container.Bind<IForceFeedbackService>().To<ForceFeedbackService>().AsSingle();
+            Container.BindInterfacesAndSelfTo<OutputService>().FromComponentInNewPrefabResource("OutputService").AsSingle();
+        }
+        else
+            Container.BindInterfacesTo<FakeOutputService>().AsSingle();
         Container.BindInterfacesTo<GlobalVRService>().AsSingle();
         Container.BindInterfacesTo<PerformanceService>().AsSingle();
         Container.BindInterfacesTo<GlobalAudioService>().AsSingle();

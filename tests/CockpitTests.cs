@@ -1,0 +1,71 @@
+using Rewired;
+using TellaDor.Services;
+using UnityEngine;
+using Xunit;
+using Zenject;
+
+// Groups 15 and 17: the cockpit's devices, present and absent.
+public class CockpitTests
+{
+    [Fact]
+    public void APluggedPlatformEngagesAndKeepsThePoseThatItIsSent()
+    {
+        Host.Boot.Start();
+        SMK3DOFHandler.Plugged = true;
+        try
+        {
+            var platform = new PlatformService();
+            Host.Boot.Project.Inject(platform);
+            bool? started = null;
+            platform.StartPlatform(s => started = s, 0);
+            EngineLoop.Run(0.2f, Host.Program.FrameStep);
+            platform.UpdatePitch(0.2f, -0.4f);
+            Assert.True(started);
+            Assert.Equal(1, SMK3DOFHandler.Command);
+            Assert.Equal(0.6f, SMK3DOFHandler.Roll, 3);
+            Assert.Equal(0.3f, SMK3DOFHandler.Pitch, 3);
+        }
+        finally { SMK3DOFHandler.Plugged = false; }
+    }
+
+    [Fact]
+    public void AnAbsentPlatformFailsTheOutputService()
+    {
+        Host.Boot.Start();
+        SMKBabel.Plugged = true;
+        var go = new GameObject("OutputService");
+        try
+        {
+            var container = new DiContainer(Host.Boot.Project);
+            container.Bind<IPlatformService>().To<PlatformService>().AsSingle();
+            container.Bind<IForceFeedbackService>().To<ForceFeedbackService>().AsSingle();
+            var output = go.AddComponent<OutputService>();
+            container.Inject(output);
+            string failure = null;
+            output.OnServiceFailed += (service, group, code, reason) => failure = group + " " + reason;
+            output.GlobalInitialization();
+            EngineLoop.Run(0.2f, Host.Program.FrameStep);
+            Assert.Equal("45 Platform Failed", failure);
+            Assert.False(output.IsServiceReady);
+        }
+        finally { SMKBabel.Plugged = false; Object.DestroyImmediate(go); }
+    }
+
+    [Theory]
+    [InlineData(true, 0.8f)]
+    [InlineData(false, 0f)]
+    public void ABoardSignalFeedsTheTraineesActionsThroughTheMachinesBabelController(bool plugged, float throttle)
+    {
+        Host.Boot.Start();
+        SMKBabel.Plugged = plugged;
+        var board = new MachinarySimBabelControllerForRewired();
+        try
+        {
+            board.Initialize();
+            Host.Cockpit.SetSignal("Babel:GAS", 0.8f);
+            EngineLoop.Frame(Host.Program.FrameStep);
+            Assert.Equal(throttle, Host.Boot.Project.Resolve<IInputService>().GetAxis(RewiredActions.Vehicle_Throttle), 3);
+        }
+        finally { board.Dispose(); SMKBabel.Plugged = false; }
+    }
+}
