@@ -4,11 +4,17 @@
 // files lie beside it), plugs in the devices that its hardware configuration names (the Babel board, the SMK 3DOF
 // platform), adds the platform's connection to the machine's physics, binds the machine's Babel controller in the scene
 // and logs the devices once a second. An input file line `time Babel:SIGNAL value` sets a board signal, as a lever would.
+// Every simulation scene has the instructor's net controller: a line `time PI:Action 1` is the instructor's PI button,
+// sent as a PI event to the server. A test scene (the Debug mode) has the on-screen board, whose elements the input
+// file's actions press, as a touch would.
 using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Linq;
 using AGXUnity;
+using Rewired;
+using TellaDor.Services;
+using TellaDor.Services.Network.Messages;
 using TellaDor.Configuration;
 using TellaDor.Services.HardwareService;
 using UnityEngine;
@@ -21,6 +27,7 @@ namespace Host
     public static class Cockpit
     {
         const string SignalPrefix = "Babel:";
+        const string PIPrefix = "PI:";
         static GameObject prefabs;
 
         public static bool IsStation(string configurationFile) => File.Exists(Path.Combine(Path.ChangeExtension(configurationFile, null), "HardwareConfig.xml"));
@@ -87,13 +94,53 @@ namespace Host
             physics.AddComponent<PlatformHardwareConnection>();
         }
 
-        // The scene's Babel controller of the machine, when the station has a board
+        // The scene's custom controllers: the Babel controller of the machine when the station has a board, the
+        // instructor's net controller in the Simulation mode, the on-screen board in the Debug mode
         public static void Install(GameObject go, SceneContext context, string machine)
         {
+            if (Replay.Mode != null && !Replay.Mode.IsReplayMode()) context.Installers.Add(go.AddComponent<OnScreenBoardInstaller>());
+            if (Replay.Mode == null && TrainingManagerRun.Mode == null) context.Installers.Add(go.AddComponent<NetInstaller>());
             if (!SMKBabel.Plugged) return;
             var installer = go.AddComponent<Installer>();
             installer.machine = machine;
             context.Installers.Add(installer);
+        }
+
+        public class NetInstaller : MonoInstaller
+        {
+            public override void InstallBindings() => Container.BindInterfacesAndSelfTo<NetControllerForRewired>().AsSingle();
+        }
+
+        public class OnScreenBoardInstaller : MonoInstaller
+        {
+            public override void InstallBindings()
+            {
+                Container.BindInterfacesAndSelfTo<OnGUIControllerForRewired>().AsSingle();
+                Container.BindInterfacesTo<OnScreenBoard>().AsSingle();
+            }
+        }
+
+        // The on-screen board's panel: it gives the board its controller of the trainee's player and turns it on
+        public class OnScreenBoard : IInitializable, System.IDisposable
+        {
+            [Inject] OnGUIControllerForRewired board;
+            CustomController controller;
+
+            public void Initialize()
+            {
+                controller = ReInput.controllers.CreateCustomController(0, board.GetControllerName());
+                ReInput.players.GetPlayer(0).controllers.AddController(controller, true);
+                board.UpdateController(controller);
+                board.EnableGetInputs(true);
+                Debug.Log("Cockpit: the on-screen board feeds the trainee's actions");
+            }
+
+            public void Dispose()
+            {
+                board.EnableGetInputs(false);
+                ReInput.controllers.DestroyCustomController(controller);
+                board.UpdateController(null);
+            }
         }
 
         public class Installer : MonoInstaller
@@ -109,12 +156,33 @@ namespace Host
             }
         }
 
-        public static bool SetSignal(string action, float value)
+        // An input file's line that a device of the cockpit takes: a board signal, an instructor's PI event or a touch
+        // of the on-screen board
+        public static bool Apply(string action, float value)
         {
-            if (!action.StartsWith(SignalPrefix)) return false;
-            string signal = action.Substring(SignalPrefix.Length);
-            Debug.Log($"Input: board signal {signal} = {value.ToString(CultureInfo.InvariantCulture)}" + (SMKBabel.Plugged ? "" : " (no board)"));
-            SMKBabel.setValue_SMKBabel(signal, value);
+            string text = value.ToString(CultureInfo.InvariantCulture);
+            if (action.StartsWith(SignalPrefix))
+            {
+                string signal = action.Substring(SignalPrefix.Length);
+                Debug.Log($"Input: board signal {signal} = {text}" + (SMKBabel.Plugged ? "" : " (no board)"));
+                SMKBabel.setValue_SMKBabel(signal, value);
+                return true;
+            }
+            if (action.StartsWith(PIPrefix) && ReInput.mapping.GetActionId(action.Substring(PIPrefix.Length)) >= 0)
+            {
+                Debug.Log($"Input: the instructor's PI sends {action.Substring(PIPrefix.Length)}");
+                Boot.Project.Resolve<INetworkMessageService>().ClientSendMessageToServer(NetMessageType.PI_EVENT,
+                    new PIEventNetMessage { actionId = ReInput.mapping.GetActionId(action.Substring(PIPrefix.Length)) });
+                return true;
+            }
+            var controller = OnGUIControllerForRewired.Instance?.GetCurrentController();
+            int id = ReInput.mapping.GetActionId(action);
+            if (controller == null || id < 0) return false;
+            var element = controller.GetElementIdentifierById(ReInput.players.GetPlayer(0).controllers.maps.GetAllMaps(ControllerType.Custom)
+                .First(m => m.controllerId == controller.id).AllMaps.First(m => m.actionId == id).elementIdentifierId);
+            Debug.Log($"Input: on-screen board {element.name} = {text}");
+            if (value == 0f || value == 1f) OnGUIControllerForRewired.Instance.SetButton(element, value == 1f);
+            else OnGUIControllerForRewired.Instance.SetAxis(element, value);
             return true;
         }
 

@@ -28,7 +28,7 @@ namespace Host
             while (lines.Count > 0 && lines.Peek().time <= Time.time)
             {
                 var (time, action, value) = lines.Dequeue();
-                if (Cockpit.SetSignal(action, value)) continue;
+                if (Cockpit.Apply(action, value)) continue;
                 if (ReInput.mapping.GetActionId(action) < 0 && System.Enum.TryParse(action, out KeyCode key))
                 {
                     Debug.Log($"Input: key {key} {(value != 0f ? "down" : "up")}");

@@ -62,10 +62,37 @@ public class CockpitTests
         try
         {
             board.Initialize();
-            Host.Cockpit.SetSignal("Babel:GAS", 0.8f);
+            Host.Cockpit.Apply("Babel:GAS", 0.8f);
             EngineLoop.Frame(Host.Program.FrameStep);
             Assert.Equal(throttle, Host.Boot.Project.Resolve<IInputService>().GetAxis(RewiredActions.Vehicle_Throttle), 3);
         }
         finally { board.Dispose(); SMKBabel.Plugged = false; }
+    }
+
+    [Fact]
+    public void TheInstructorsPIEventPressesItsActionForAFrame()
+    {
+        Host.Boot.Start();
+        EngineLoop.Run(1.5f, Host.Program.FrameStep);
+        var player = ReInput.players.GetPlayer(0);
+        Host.Cockpit.Apply("PI:Vehicle_Horn", 1f);
+        EngineLoop.Frame(Host.Program.FrameStep);
+        Assert.True(player.GetButton(RewiredActions.Vehicle_Horn));
+        EngineLoop.Frame(Host.Program.FrameStep);
+        Assert.False(player.GetButton(RewiredActions.Vehicle_Horn));
+    }
+
+    [Fact]
+    public void InTheDebugModeTheOnScreenBoardFeedsTheTraineesActions()
+    {
+        try
+        {
+            Host.Replay.Play(System.IO.Path.Combine(Application.dataPath, "Debug.xml"));
+            EngineLoop.Frame(Host.Program.FrameStep);
+            Assert.True(Host.Cockpit.Apply("Vehicle_Throttle", 0.6f));
+            EngineLoop.Frame(Host.Program.FrameStep);
+            Assert.Equal(0.6f, Host.Boot.Project.Resolve<IInputService>().GetAxis(RewiredActions.Vehicle_Throttle), 3);
+        }
+        finally { Host.Replay.Stop(); Host.Boot.Quit(); }
     }
 }
