@@ -82,6 +82,7 @@ namespace Host
             GenericParts.Install();
             Crane.Install(go, Context);
             Hud.Install(go, Context);
+            Cockpit.Install(go, Context, machine);
             DebugTools.Install();
             Screens.Configure(new GameObject("FsmConfigurator").AddComponent<FsmConfigurator>());
         }
