@@ -3,6 +3,7 @@ using System.Linq;
 using System.Reflection;
 using TellaDor.Services;
 using TellaDor.Services.EnvironmentService;
+using TellaDor.Services.EnvironmentService.PostProcessing;
 using TellaDor.Services.EnvironmentService.Shadow;
 using TellaDor.Services.SceneryService;
 using UnityEngine;
@@ -36,6 +37,7 @@ namespace Host
             shared.CameraScenerySetting = Cameras.ScenerySetting();
             shared.MinimapSetting = ScriptableObject.CreateInstance<MinimapSetting>();
             shared.SpawnPointSetting = ScriptableObject.CreateInstance<SpawnPointSetting>();
+            shared.PostProcessingSetting = PostProcessing(prefab);
 
             environment = new EnvironmentInstaller.Settings
             {
@@ -79,6 +81,23 @@ namespace Host
         }
 
         // Half the grass, the quarry's baked Mediterranean vegetation, and more snow on the plants the harder it snows.
+        // The scenery's post-processing: a profile for each daytime, which the environment puts in the scene
+        static PostProcessingSetting PostProcessing(Func<string, GameObject> prefab)
+        {
+            var setting = ScriptableObject.CreateInstance<PostProcessingSetting>();
+            foreach (var key in setting.Setting.Keys)
+            {
+                setting.Setting[key].MainPostProcessingProfile = prefab("PostProcessing_" + key.Daytime);
+                setting.Setting[key].MainPostProcessingProfile.AddComponent<ProfileLog>();
+            }
+            return setting;
+        }
+
+        public class ProfileLog : MonoBehaviour
+        {
+            void Start() => Debug.Log("Post-processing profile " + name + " in the scene");
+        }
+
         static VegetationSetting Vegetations()
         {
             var setting = ScriptableObject.CreateInstance<VegetationSetting>();
