@@ -208,6 +208,11 @@ namespace Host
             settings.BehaviourData.Add(Behaviour<ParentTransformBehaviourData>("Parent"));
             settings.BehaviourData.Add(Behaviour<SmoothFollowCameraBehaviourData>("SmoothFollow"));
             settings.BehaviourData.Add(Behaviour<SimpleCameraBehaviourData>("Clone"));
+            // the instructor's views and the machines' own
+            settings.BehaviourData.AddRange(new AbstractCameraBehaviourData[] { Behaviour<FollowTransformBehaviourData>("Follow"),
+                Behaviour<BlockTransformBehaviourData>("Block"), Behaviour<OrbitBehaviourData>("Orbit"), Behaviour<FreeBehaviourData>("Free"),
+                Behaviour<HeadOutBehaviourData>("HeadOut"), Behaviour<VRBehaviourData>("VR"), Behaviour<SimDriverParentTransformBehaviourData>("SimDriver"),
+                Behaviour<MachineryDriverBehaviourData>("MachineryDriver") });
             return settings;
         }
 
