@@ -35,6 +35,7 @@ namespace Host
                     Input.SetKey(key, value != 0f);
                     continue;
                 }
+                if (ReInput.mapping.GetActionId(action) < 0 && Screens.Widget(action, value)) continue;
                 if (ReInput.mapping.GetActionId(action) < 0)
                 {
                     Debug.LogError($"Input: no action '{action}'; the line at {time.ToString(CultureInfo.InvariantCulture)} s is skipped");

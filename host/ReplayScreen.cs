@@ -33,6 +33,9 @@ namespace Host
                 go.transform.SetParent(screen.transform, false);
                 go.AddComponent<HDES_PI_Telemetry>().CanvasGroup = Screens.Child<CanvasGroup>(go, "CanvasGroup");
                 go.AddComponent<HCOM_PI_Telemetry_Dashboard>();
+                // The replay's controls: its slider rewinds, its buttons play and pause
+                Hud.Panel<HDES_Replay, HCOM_Replay>(screen, "ReplayControls");
+                screen.transform.Find("ReplayControls/slider").gameObject.AddComponent<UnityEngine.UI.Slider>();
             });
             var dashboard = prefab(DumperDashboard);
             Hud.Panel<HDES_PI_RPMSlider, HCOM_PI_RPMSlider>(dashboard, "RPM");

@@ -99,7 +99,12 @@ namespace Host
 
         public class ProfileLog : MonoBehaviour
         {
-            void Start() => Debug.Log("Post-processing profile " + name + " in the scene");
+            static string shown;
+
+            void Start()
+            {
+                if (name != shown) Debug.Log("Post-processing profile " + (shown = name) + " in the scene");
+            }
         }
 
         static VegetationSetting Vegetations()

@@ -23,6 +23,19 @@ namespace Host
 {
     public static class Screens
     {
+        // A screen's widget of that name, as the user works it: a slider takes the value, anything else is clicked
+        public static bool Widget(string name, float value)
+        {
+            var widget = GameObject.Find(name);
+            if (widget == null) return false;
+            Debug.Log("Input: " + name + " " + value.ToString(System.Globalization.CultureInfo.InvariantCulture));
+            var slider = widget.GetComponent<TellaDor.HUD.HSlider>();
+            if (slider != null) slider.value = value;
+            else foreach (var handler in widget.GetComponents<UnityEngine.EventSystems.IPointerClickHandler>())
+                handler.OnPointerClick(new UnityEngine.EventSystems.PointerEventData(UnityEngine.EventSystems.EventSystem.current));
+            return true;
+        }
+
         public const string StartLogin = "StartLogin";
         public const string ShowCIPLogin = "SHOW CIP LOGIN";
         public const string CIPAccepted = "CIP ACCEPTED";

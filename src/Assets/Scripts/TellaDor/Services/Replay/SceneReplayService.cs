@@ -253,8 +253,6 @@ namespace TellaDor.Services.Replay
         public void StopReplay()
         {
             IsPlaying = false;
-            CurrentReplayIndex = 0;
-            Play(CurrentReplayIndex);
         }
 
         public void RewindToIndex(float normalizedPosition)
