@@ -34,6 +34,27 @@ public class ReplayTests
     }
 
     [Fact]
+    public void TheReplayScreensSliderRewindsAndPausesWhereItIsSet()
+    {
+        var (id, recorded) = RecordADrive();
+        try
+        {
+            Host.Replay.Play(ReplayMode);
+            EngineLoop.Run(2f, Host.Program.FrameStep);
+            var replay = Host.Boot.Context.Container.Resolve<ISceneReplayService>();
+            Transform machine = replay.GetReplayObjectById(id).transform;
+            Assert.True(Host.Screens.Widget("slider", 1f));
+            Assert.False(replay.IsPlaying);
+            Assert.True(Vector3.Distance(recorded, machine.position) < 0.1f, recorded + " " + machine.position);
+            Host.Screens.Widget("slider", 0f);
+            EngineLoop.Run(0.5f, Host.Program.FrameStep);
+            Assert.Equal(0, replay.CurrentReplayIndex);
+            Assert.True(machine.position.z < 0.1f, machine.position.ToString());
+        }
+        finally { Host.Replay.Stop(); }
+    }
+
+    [Fact]
     public void TheMachinesDriveIsRecordedAndPlayedBackFrameByFrameToTheRecordingsEnd()
     {
         var (id, recorded) = RecordADrive();
