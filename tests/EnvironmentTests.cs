@@ -64,6 +64,10 @@ public class EnvironmentTests
         Scene<IEnvironmentService>().SetModifier(EnvironmentParams.TDaytime.NIGHT);
         Assert.Equal(0f, Scene<IEnvironmentService>().EnvironmentConfig.CurrentDaytimeHour);
         Assert.Equal(60f, QualitySettings.shadowDistance);
+        // the night's post-processing profile takes the day's place
+        EngineLoop.Run(0.1f, Host.Program.FrameStep);
+        Assert.NotNull(GameObject.Find("PostProcessing_NIGHT(Clone)"));
+        Assert.Null(GameObject.Find("PostProcessing_DAY(Clone)"));
     }
 
     [Fact]
