@@ -58,4 +58,19 @@ public class SessionFlowTests
             Assert.False(log.Has("Exception"));
         }
     }
+
+    [Fact]
+    public void AScreenShownAgainAfterACancelWorksAsTheFirstTime()
+    {
+        using (var log = new LogCapture())
+        {
+            Host.Screens.Start(File.ReadAllLines(Data("LoginCancel.txt")));
+            try { EngineLoop.Run(3f, Host.Program.FrameStep); }
+            finally { Host.Screens.Stop(); }
+            Assert.Equal("10987654321", Host.Boot.Project.Resolve<IContextService>().CurrentStudent.CIP);
+            var menu = log.Lines.FindLast(l => l.Contains("FreePracticeMenu Session time"));
+            Assert.Single(System.Text.RegularExpressions.Regex.Matches(menu, "Machine"));
+            Assert.True(log.Has("GlobalSceneryService Loading scene Quarry"));
+        }
+    }
 }

@@ -48,7 +48,23 @@ namespace TellaDor.Services
                 return false;
             }
 
-            if (!loadedScreens.TryGetValue(id, out ProxyScreen screen))
+            // A screen shown again after another is loaded again, so that it works as the first time
+            if (loadedScreens.TryGetValue(id, out ProxyScreen screen) && CurrentScreen != screen)
+            {
+                foreach (AbstractHScreen loaded in screen.screens)
+                {
+                    Destroy(loaded.gameObject);
+                }
+
+                List<ProxyScreen> others = new List<ProxyScreen>(shownScreens);
+                others.Remove(screen);
+                others.Reverse();
+                shownScreens.Clear();
+                others.ForEach(shownScreens.Push);
+                loadedScreens.Remove(id);
+            }
+
+            if (!loadedScreens.TryGetValue(id, out screen))
             {
                 screen = new ProxyScreen((IGUIService) this, reference.prefabPath);
                 screen.InitializeScreen();
