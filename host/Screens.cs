@@ -303,7 +303,9 @@ namespace Host
             fsm.AddState("Exercise Chosen", new ApplyChoice());
             fsm.AddTransition("Login", ExerciseConfirmed, "Exercise Chosen");
             fsm.AddTransition("Exercise Chosen", FsmEvent.Finished.Name, "Session");
-            fsm.AddState("Results", new ConsolidateResultsErrorsAction(), new ShowScreen { ScreenId = ResultsScreen });
+            var result = fsm.Variables.GetVariable<FsmObject>("ExerciseResult");
+            fsm.AddState("Results", new ConsolidateExerciseResultAction { ResultObject = result }, new ConsolidateResultsErrorsAction(), new ResultsLog { Result = result },
+                new ShowScreen { ScreenId = ResultsScreen });
             fsm.AddTransition("Exercise", ExerciseEnd, "Results");
         }
 
@@ -356,6 +358,22 @@ namespace Host
                     data.Params[parameter.Key] = parameter.Value;
                 Debug.Log("Login FSM: " + State.Name + " shows the screen " + ExerciseConfirmScreen + " with " + string.Join(", ", data.Params.Select(p => p.Key + " " + p.Value)));
                 container.Resolve<GUIService>().ShowScreen(ExerciseConfirmScreen, data);
+            }
+        }
+
+        // What the exercise's result consolidated (ConsolidateExerciseResultAction)
+        public class ResultsLog : FsmStateAction
+        {
+            public FsmObject Result;
+
+            public override void OnEnter()
+            {
+                var result = (ExerciseResult)Result.Value;
+                Debug.Log(string.Format(CultureInfo.InvariantCulture, "Results: ExerciseResult with {0} infractions, {1} events, goals {2}, points {3} to {4}, " +
+                    "TM variables {5}, average cycle {6:F0} s, shovel cycles {7}, dumper cycles {8}, backhoe cycles {9}",
+                    result.Infractions.Count, result.Events.Count, result.Goals?.Count ?? 0, result.StartingPoints, result.EndPoints, result.TMVariables?.Count ?? 0,
+                    result.AVGCycleTime, result.ShovelCycles?.Count ?? 0, result.DumperCycles?.Count ?? 0, result.BackhoeCycles?.Count ?? 0));
+                Finish();
             }
         }
 

@@ -73,4 +73,17 @@ public class SessionFlowTests
             Assert.True(log.Has("GlobalSceneryService Loading scene Quarry"));
         }
     }
+
+    [Fact]
+    public void TheResultsStateConsolidatesTheExercisesResult()
+    {
+        Host.Boot.Start();
+        using (var log = new LogCapture())
+        {
+            HudTests.Drive(2.5f, "2.0 Exercise_EscapePressed 1", "2.2 Exercise_EscapePressed 0");
+            var result = Host.Boot.Project.Resolve<IContextService>().GetVariableValue<TellaDor.ExerciseResult>("ExerciseResults");
+            Assert.NotNull(result.DumperCycles);
+            Assert.True(log.Has("Results: ExerciseResult with 0 infractions"));
+        }
+    }
 }

@@ -49,6 +49,7 @@ namespace TellaDor.Services.Orchestrator
             // The HUD shows the machine's panels from the telemetry
             if (!SimMode.IsTrainingManagerMode())
             {
+                order.Add(typeof(IDriverTargetService));
                 order.Add(typeof(IGUIService));
             }
             order.Add(typeof(IAWSCameraService));

@@ -34,6 +34,8 @@ public class GlobalServicesInstaller : MonoInstaller
         Container.BindInterfacesAndSelfTo<SessionTimeManager>().AsSingle();
         Container.BindInterfacesAndSelfTo<ExerciseTimeManager>().AsSingle();
         Container.Bind<IFingerprintService>().To<FingerprintService>().AsSingle();
+        // The session's history of infractions, events and breakdowns, which the results consolidate
+        Container.Bind<TellaDor.EventLog.EventHistoryLogger>().AsSingle();
 
         // Global services (IGlobalService), initialized in this order
         Container.BindInterfacesTo<ProductService>().FromComponentInNewPrefabResource("ProductService").AsSingle();
@@ -47,6 +49,7 @@ public class GlobalServicesInstaller : MonoInstaller
         Container.BindInterfacesTo<GlobalAudioService>().AsSingle();
         Container.BindInterfacesTo<GlobalCameraService>().AsSingle();
         Container.BindInterfacesTo<TellaDor.Services.Locutions.GlobalLocutionService>().AsSingle();
+        Container.BindInterfacesTo<TellaDor.Services.TrainingManager.TrainingManagerGlobalService>().AsSingle();
         Container.BindInterfacesTo<VehicleDatabaseService>().FromComponentInNewPrefabResource("VehicleDatabase").AsSingle();
     }
 }

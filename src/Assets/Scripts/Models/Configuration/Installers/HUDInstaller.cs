@@ -12,6 +12,8 @@ public class HUDInstaller : SMKMonoInstaller
     {
         Container.BindInterfacesAndSelfTo<GUIService>().FromComponentInNewPrefabResource(GUIServicePrefab).AsSingle();
         Container.Bind<IEventHUB>().To<EventHUB>().AsSingle();
+        // The driver's targets, which the dashboards, the pedal indication and the results read
+        Container.BindInterfacesAndSelfTo<DriverTargetService>().AsSingle();
         Container.BindInterfacesAndSelfTo<MiniMapService>().FromComponentInNewPrefabResource(MiniMapServicePrefab).AsSingle();
         Container.Bind<ISpecialScreenService>().To<SpecialScreenService>().FromComponentInNewPrefabResource(SpecialScreenServicePrefab).AsSingle();
     }
