@@ -86,4 +86,16 @@ public class SessionFlowTests
             Assert.True(log.Has("Results: ExerciseResult with 0 infractions"));
         }
     }
+
+    [Fact]
+    public void AnExerciseWithASessionTimeThatTheParametersLackTakesTheFailurePath()
+    {
+        using (var log = new LogCapture())
+        {
+            Host.Boot.Start(Host.Boot.LoadExercise(Data("Exercise_SessionTime.xml")));
+            EngineLoop.Run(2f, Host.Program.FrameStep);
+            Assert.True(log.Has("[ContextService] SESSION_TIME 9 is not a value of the parameters' database"));
+            Assert.True(log.Has("The load stopped at IExerciseConfigurationPlugin"));
+        }
+    }
 }

@@ -1,14 +1,17 @@
 using System;
 using System.Collections.Generic;
 using System.Globalization;
+using TellaDor.Configuration;
 using TellaDor.Services.Infraction;
 using UnityEngine;
+using Zenject;
 
 namespace TellaDor.Services
 {
     public class ContextService : IContextService
     {
         private const string LogTag = "[ContextService]";
+        private const string PracticeCategory = "PracticeCategory";
 
         private readonly Dictionary<string, object> variables = new Dictionary<string, object>();
 
@@ -22,10 +25,26 @@ namespace TellaDor.Services
         public ExercisePoints ExercisePoints { get; set; }
         public Dictionary<BabelSignal, object> VariablesToBabel { get; } = new Dictionary<BabelSignal, object>();
 
-        public void ValidateParameters(Dictionary<string, string> parameters)
+        [Inject] private IConfiguration configuration;
+
+        // The practice's parameters (scenery, spawn point, session time) take a value of the parameters' database; the
+        // ambient's have their neutral values (NONE, 0.00) and the machine is the vehicle database's
+        public bool ValidateParameters(Dictionary<string, string> parameters)
         {
             OriginalExerciseParameteres = new Dictionary<string, string>(parameters);
             ModifiedExerciseParameteres = new Dictionary<string, string>(parameters);
+            bool valid = true;
+            foreach (KeyValuePair<string, string> parameter in parameters)
+            {
+                ExerciseParam param = Array.Find(configuration.OriginalSimParametersDB.Parameters, p => p.key == parameter.Key);
+                if (param != null && param.Category == PracticeCategory && param.GetValue(parameter.Value) == null)
+                {
+                    Debug.LogError(LogTag + " " + parameter.Key + " " + parameter.Value + " is not a value of the parameters' database");
+                    valid = false;
+                }
+            }
+
+            return valid;
         }
 
         public T GetVariableValue<T>(string name)

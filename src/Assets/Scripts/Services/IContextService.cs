@@ -21,7 +21,7 @@ namespace TellaDor.Services
 
         Dictionary<BabelSignal, object> VariablesToBabel { get; }
 
-        void ValidateParameters(Dictionary<string, string> parameters);
+        bool ValidateParameters(Dictionary<string, string> parameters);
 
         T GetVariableValue<T>(string name);
         void SetVariableValue(string name, object value);

@@ -26,6 +26,13 @@ namespace TellaDor.Services.Orchestrator.Plugins
                 return;
             }
 
+            if (!contextService.ValidateParameters(ExerciseParams))
+            {
+                Failed((int)TellaDorOrchestratorErrorCodes.ErrorInExerciseConfiguration,
+                    "The exercise's parameters are not in the parameters' database");
+                return;
+            }
+
             PrintProgress(ExerciseConfiguration != null ? "Exercise: " + ExerciseConfiguration.Title : "Exercise parameters: " + ExerciseParams.Count);
             Initialized();
         }
