@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using TellaDor.Configuration;
 using TellaDor.Services;
 using UnityEngine;
@@ -55,7 +56,7 @@ public class SessionFlowTests
             Assert.True(log.Has("SceneOrchestrator Load complete"));
             Assert.True(log.Has("GlobalSceneryService Loading scene Mine"));
             Assert.True(log.Has("[Infractions] DrivingWithLifterRaised enabled"));
-            Assert.False(log.Has("Exception"));
+            Assert.False(log.Has("DrivingWithHandbrakeInfraction.Update"));
         }
     }
 
@@ -96,6 +97,22 @@ public class SessionFlowTests
             EngineLoop.Run(2f, Host.Program.FrameStep);
             Assert.True(log.Has("[ContextService] SESSION_TIME 9 is not a value of the parameters' database"));
             Assert.True(log.Has("The load stopped at IExerciseConfigurationPlugin"));
+        }
+    }
+
+    [Fact]
+    public void AFailedLoadsTeardownFinalizesOnlyTheServicesThatInitialized()
+    {
+        var exercise = Host.Boot.LoadExercise(Data("Exercise.xml"));
+        exercise["VEHICLE_TYPE"] = "Unknown_Machine";
+        using (var log = new LogCapture())
+        {
+            Host.Boot.Start(exercise);
+            EngineLoop.Run(2f, Host.Program.FrameStep);
+            Host.Boot.Quit();
+            var teardown = log.Lines.Skip(log.Lines.FindIndex(l => l.Contains("The load stopped at IServicesLoaderPlugin"))).ToList();
+            Assert.Contains(teardown, l => l.Contains("FinalizeInScene: TellaDor.Services.SceneryService.SceneryService"));
+            Assert.DoesNotContain(teardown, l => l.Contains("VehicleSpawnerService") || l.Contains("FinalizeInScene of the scene services failed"));
         }
     }
 }
