@@ -106,12 +106,13 @@ namespace Host
             fsm.AddState("Idle");
             fsm.AddState("Session", new SessionTimeAction());
             fsm.AddState("Load Exercise", new StartExerciseAction { startExerciseEvent = FsmEvent.GetFsmEvent(ExerciseStarted) });
-            fsm.AddState("Exercise", new ExerciseTimeAction(), new EnableCamerasAction { enableCamera = true }, new WorkflowStatusAction { status = TellaDor.Services.WorkFlow.WorkflowStatus.Simulation }, new ReplayScreen.Show(),
+            fsm.AddState("Exercise", new ExerciseTimeAction(), new SetKeyboardModeAction { KeyboadMode = KeyboarMode.Default }, new EnableCamerasAction { enableCamera = true }, new WorkflowStatusAction { status = TellaDor.Services.WorkFlow.WorkflowStatus.Simulation }, new ReplayScreen.Show(),
                 new WaitForFSMToEndAction { TimeEndEvent = FsmEvent.GetFsmEvent(Screens.ExerciseEnd), EscapeEndEvent = FsmEvent.GetFsmEvent(Screens.ExerciseEnd) });
             fsm.AddGlobalTransition("StartSimulator", "Session");
             fsm.AddTransition("Session", FsmEvent.Finished.Name, "Load Exercise");
             fsm.AddTransition("Load Exercise", ExerciseStarted, "Exercise");
             Screens.AddSimulatorStates(fsm);
+            go.AddComponent<PIError>();
             go.AddComponent<FsmInjector>();
             return go;
         }

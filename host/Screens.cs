@@ -34,6 +34,8 @@ namespace Host
         public const string CancelExercise = "CANCEL EXERCISE";
         public const string ExerciseEnd = "EXERCISE END";
         public const string ResultsScreen = "HUD/Results";
+        public const string ResultsClosed = "RESULTS CLOSED";
+        public const string PIErrorEvent = "gPIError";
 
         static Queue<(float time, string step, string value)> steps;
 
@@ -305,8 +307,15 @@ namespace Host
             fsm.AddTransition("Exercise Chosen", FsmEvent.Finished.Name, "Session");
             var result = fsm.Variables.GetVariable<FsmObject>("ExerciseResult");
             fsm.AddState("Results", new ConsolidateExerciseResultAction { ResultObject = result }, new ConsolidateResultsErrorsAction(), new ResultsLog { Result = result },
-                new ShowScreen { ScreenId = ResultsScreen });
+                new ShowScreen { ScreenId = ResultsScreen }, new WaitForEscapePressedAction { EscapeEndEvent = FsmEvent.GetFsmEvent(ResultsClosed) },
+                new WaitForExitButtonAction { ButtonEvent = FsmEvent.GetFsmEvent(ResultsClosed) });
             fsm.AddTransition("Exercise", ExerciseEnd, "Results");
+            // The trainee leaves the results (escape, or the GUI's exit button): the session's end
+            fsm.AddState("Session End");
+            fsm.AddTransition("Results", ResultsClosed, "Session End");
+            // An error that the GUI reports to the instructor's station (PIError, on the FSM's object)
+            fsm.AddState("PI Error");
+            fsm.AddGlobalTransition(PIErrorEvent, "PI Error");
         }
 
         public static void AddLoginStates(Fsm fsm)

@@ -115,4 +115,18 @@ public class SessionFlowTests
             Assert.DoesNotContain(teardown, l => l.Contains("VehicleSpawnerService") || l.Contains("FinalizeInScene of the scene services failed"));
         }
     }
+
+    [Fact]
+    public void TheResultsExitButtonEndsTheSessionAndTheGUIsErrorGoesToThePIErrorState()
+    {
+        Host.Boot.Start();
+        HudTests.Drive(2.5f, "2.0 Exercise_EscapePressed 1", "2.2 Exercise_EscapePressed 0");
+        var fsm = Object.FindObjectsOfType<PlayMakerFSM>().First(f => f.FsmName == "Simulator");
+        Assert.Equal("Results", fsm.ActiveStateName);
+        var signals = Host.Boot.Project.Resolve<Zenject.SignalBus>();
+        signals.Fire(new ExitGUIControlSignal());
+        Assert.Equal("Session End", fsm.ActiveStateName);
+        signals.Fire(new ErrorGUIControlSignal());
+        Assert.Equal("PI Error", fsm.ActiveStateName);
+    }
 }
