@@ -86,7 +86,7 @@ namespace Host
             modifier.ScreenData.settingsByScreenNumber[one] = new List<ScriptableObject>
             {
                 screenNumber,
-                ScriptableObject.CreateInstance<LogicCamerasConfigurableSetting>(),
+                LogicCameras(),
                 ScriptableObject.CreateInstance<SpecialScreenConfigurableSetting>()
             };
             var setting = ScriptableObject.CreateInstance<ProductDataSetting>();
@@ -94,6 +94,14 @@ namespace Host
             var go = Prefab("ProductService");
             go.AddComponent<ProductService>()._productDataSetting = setting;
             return go;
+        }
+
+        static LogicCamerasConfigurableSetting LogicCameras()
+        {
+            var setting = ScriptableObject.CreateInstance<LogicCamerasConfigurableSetting>();
+            setting.PICameraSetting = Cameras.Instructor[0];
+            setting.POCameraSetting = Cameras.Instructor[1];
+            return setting;
         }
 
         // The session: the trainee's session starts, the exercise loads, then runs on its clock.

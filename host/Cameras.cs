@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using System.Globalization;
 using HutongGames.PlayMaker;
 using HutongGames.PlayMaker.Actions;
@@ -177,6 +178,8 @@ namespace Host
 
         // The driving camera: two environment cameras, the front one on the main screen and the rear one on the dashboard;
         // and the behaviours that the camera FSM runs.
+        public static LogicCameraSetting[] Instructor { get; private set; }
+
         static VehicleCameraSettings Settings()
         {
             var environment = ScriptableObject.CreateInstance<LogicCameraLayer>();
@@ -205,6 +208,13 @@ namespace Host
                 setting.CameraType = replay;
                 settings.CameraSettings.Add(setting);
             }
+            // The instructor's station's external views (the product's logic cameras' setting) render as the driver's
+            Instructor = new[] { LOGIC_CAMERAS.PI_EXTERNAL, LOGIC_CAMERAS.PO_EXTERNAL }.Select(type =>
+            {
+                var setting = Object.Instantiate(driving);
+                setting.CameraType = type;
+                return setting;
+            }).ToArray();
             settings.BehaviourData.Add(Behaviour<ParentTransformBehaviourData>("Parent"));
             settings.BehaviourData.Add(Behaviour<SmoothFollowCameraBehaviourData>("SmoothFollow"));
             settings.BehaviourData.Add(Behaviour<SimpleCameraBehaviourData>("Clone"));

@@ -39,6 +39,9 @@ namespace Host
             var context = Boot.Project.Resolve<IContextService>();
             if (exercise.TryGetValue("SESSION_ID", out var session))
                 context.SetVariableValue("SessionID", session);
+            // The instructor's selected exercises, "\0"-separated, the first its scenario (EnvironmentInstaller)
+            if (exercise.TryGetValue("SCENARIO", out var scene))
+                context.SetVariableValue("Scene", scene);
             if (context.CurrentExerciseConfiguration != null && context.CurrentExerciseConfiguration != chosen)
                 return;
             chosen = exercise.TryGetValue("EXERCISE_ID", out var id) && exercise.TryGetValue("SCENARIO", out var scenario)

@@ -129,4 +129,22 @@ public class SessionFlowTests
         signals.Fire(new ErrorGUIControlSignal());
         Assert.Equal("PI Error", fsm.ActiveStateName);
     }
+
+    [Fact]
+    public void TheInstructorsModeLoadsItsServicesAndTheMachinesPanels()
+    {
+        using (var log = new LogCapture())
+        {
+            try
+            {
+                Host.Replay.Play(Data("Instructor.xml"));
+                EngineLoop.Run(2f, Host.Program.FrameStep);
+            }
+            finally { Host.Replay.Stop(); }
+            Assert.True(log.Has("-> [TellaDor.Services.Infraction.PIInfractionService]"));
+            Assert.True(log.Has("GUIService Screen CAT_775G loaded"));
+            Assert.True(log.Has("[ServicesLoaderPlugin] TellaDor.Services.AWSPIPOCameraService"));
+            Assert.False(log.Has("Exception"));
+        }
+    }
 }
