@@ -88,7 +88,7 @@ namespace Host
             modifier.ScreenData.settingsByScreenNumber[one] = new List<ScriptableObject>
             {
                 screenNumber,
-                ScriptableObject.CreateInstance<LogicCamerasConfigurableSetting>(),
+                LogicCameras(),
                 ScriptableObject.CreateInstance<SpecialScreenConfigurableSetting>()
             };
             var setting = ScriptableObject.CreateInstance<ProductDataSetting>();
@@ -96,6 +96,14 @@ namespace Host
             var go = Prefab("ProductService");
             go.AddComponent<ProductService>()._productDataSetting = setting;
             return go;
+        }
+
+        static LogicCamerasConfigurableSetting LogicCameras()
+        {
+            var setting = ScriptableObject.CreateInstance<LogicCamerasConfigurableSetting>();
+            setting.PICameraSetting = Cameras.Instructor[0];
+            setting.POCameraSetting = Cameras.Instructor[1];
+            return setting;
         }
 
         // The session: the trainee's session starts, the exercise loads, then runs on its clock.
@@ -108,12 +116,13 @@ namespace Host
             fsm.AddState("Idle");
             fsm.AddState("Session", new SessionTimeAction());
             fsm.AddState("Load Exercise", new StartExerciseAction { startExerciseEvent = FsmEvent.GetFsmEvent(ExerciseStarted) });
-            fsm.AddState("Exercise", new ExerciseTimeAction(), new EnableCamerasAction { enableCamera = true }, new WorkflowStatusAction { status = TellaDor.Services.WorkFlow.WorkflowStatus.Simulation }, new ReplayScreen.Show(),
+            fsm.AddState("Exercise", new ExerciseTimeAction(), new SetKeyboardModeAction { KeyboadMode = KeyboarMode.Default }, new EnableCamerasAction { enableCamera = true }, new WorkflowStatusAction { status = TellaDor.Services.WorkFlow.WorkflowStatus.Simulation }, new ReplayScreen.Show(),
                 new WaitForFSMToEndAction { TimeEndEvent = FsmEvent.GetFsmEvent(Screens.ExerciseEnd), EscapeEndEvent = FsmEvent.GetFsmEvent(Screens.ExerciseEnd) });
             fsm.AddGlobalTransition("StartSimulator", "Session");
             fsm.AddTransition("Session", FsmEvent.Finished.Name, "Load Exercise");
             fsm.AddTransition("Load Exercise", ExerciseStarted, "Exercise");
             Screens.AddSimulatorStates(fsm);
+            go.AddComponent<PIError>();
             go.AddComponent<FsmInjector>();
             return go;
         }

@@ -47,6 +47,8 @@ namespace Host
         public const string CancelExercise = "CANCEL EXERCISE";
         public const string ExerciseEnd = "EXERCISE END";
         public const string ResultsScreen = "HUD/Results";
+        public const string ResultsClosed = "RESULTS CLOSED";
+        public const string PIErrorEvent = "gPIError";
 
         static Queue<(float time, string step, string value)> steps;
 
@@ -316,8 +318,17 @@ namespace Host
             fsm.AddState("Exercise Chosen", new ApplyChoice());
             fsm.AddTransition("Login", ExerciseConfirmed, "Exercise Chosen");
             fsm.AddTransition("Exercise Chosen", FsmEvent.Finished.Name, "Session");
-            fsm.AddState("Results", new ConsolidateResultsErrorsAction(), new ShowScreen { ScreenId = ResultsScreen });
+            var result = fsm.Variables.GetVariable<FsmObject>("ExerciseResult");
+            fsm.AddState("Results", new ConsolidateExerciseResultAction { ResultObject = result }, new ConsolidateResultsErrorsAction(), new ResultsLog { Result = result },
+                new ShowScreen { ScreenId = ResultsScreen }, new WaitForEscapePressedAction { EscapeEndEvent = FsmEvent.GetFsmEvent(ResultsClosed) },
+                new WaitForExitButtonAction { ButtonEvent = FsmEvent.GetFsmEvent(ResultsClosed) });
             fsm.AddTransition("Exercise", ExerciseEnd, "Results");
+            // The trainee leaves the results (escape, or the GUI's exit button): the session's end
+            fsm.AddState("Session End");
+            fsm.AddTransition("Results", ResultsClosed, "Session End");
+            // An error that the GUI reports to the instructor's station (PIError, on the FSM's object)
+            fsm.AddState("PI Error");
+            fsm.AddGlobalTransition(PIErrorEvent, "PI Error");
         }
 
         public static void AddLoginStates(Fsm fsm)
@@ -369,6 +380,22 @@ namespace Host
                     data.Params[parameter.Key] = parameter.Value;
                 Debug.Log("Login FSM: " + State.Name + " shows the screen " + ExerciseConfirmScreen + " with " + string.Join(", ", data.Params.Select(p => p.Key + " " + p.Value)));
                 container.Resolve<GUIService>().ShowScreen(ExerciseConfirmScreen, data);
+            }
+        }
+
+        // What the exercise's result consolidated (ConsolidateExerciseResultAction)
+        public class ResultsLog : FsmStateAction
+        {
+            public FsmObject Result;
+
+            public override void OnEnter()
+            {
+                var result = (ExerciseResult)Result.Value;
+                Debug.Log(string.Format(CultureInfo.InvariantCulture, "Results: ExerciseResult with {0} infractions, {1} events, goals {2}, points {3} to {4}, " +
+                    "TM variables {5}, average cycle {6:F0} s, shovel cycles {7}, dumper cycles {8}, backhoe cycles {9}",
+                    result.Infractions.Count, result.Events.Count, result.Goals?.Count ?? 0, result.StartingPoints, result.EndPoints, result.TMVariables?.Count ?? 0,
+                    result.AVGCycleTime, result.ShovelCycles?.Count ?? 0, result.DumperCycles?.Count ?? 0, result.BackhoeCycles?.Count ?? 0));
+                Finish();
             }
         }
 

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using TellaDor.Configuration;
 using TellaDor.Services;
 using UnityEngine;
@@ -55,6 +56,94 @@ public class SessionFlowTests
             Assert.True(log.Has("SceneOrchestrator Load complete"));
             Assert.True(log.Has("GlobalSceneryService Loading scene Mine"));
             Assert.True(log.Has("[Infractions] DrivingWithLifterRaised enabled"));
+            Assert.False(log.Has("DrivingWithHandbrakeInfraction.Update"));
+        }
+    }
+
+    [Fact]
+    public void AScreenShownAgainAfterACancelWorksAsTheFirstTime()
+    {
+        using (var log = new LogCapture())
+        {
+            Host.Screens.Start(File.ReadAllLines(Data("LoginCancel.txt")));
+            try { EngineLoop.Run(3f, Host.Program.FrameStep); }
+            finally { Host.Screens.Stop(); }
+            Assert.Equal("10987654321", Host.Boot.Project.Resolve<IContextService>().CurrentStudent.CIP);
+            var menu = log.Lines.FindLast(l => l.Contains("FreePracticeMenu Session time"));
+            Assert.Single(System.Text.RegularExpressions.Regex.Matches(menu, "Machine"));
+            Assert.True(log.Has("GlobalSceneryService Loading scene Quarry"));
+        }
+    }
+
+    [Fact]
+    public void TheResultsStateConsolidatesTheExercisesResult()
+    {
+        Host.Boot.Start();
+        using (var log = new LogCapture())
+        {
+            HudTests.Drive(2.5f, "2.0 Exercise_EscapePressed 1", "2.2 Exercise_EscapePressed 0");
+            var result = Host.Boot.Project.Resolve<IContextService>().GetVariableValue<TellaDor.ExerciseResult>("ExerciseResults");
+            Assert.NotNull(result.DumperCycles);
+            Assert.True(log.Has("Results: ExerciseResult with 0 infractions"));
+        }
+    }
+
+    [Fact]
+    public void AnExerciseWithASessionTimeThatTheParametersLackTakesTheFailurePath()
+    {
+        using (var log = new LogCapture())
+        {
+            Host.Boot.Start(Host.Boot.LoadExercise(Data("Exercise_SessionTime.xml")));
+            EngineLoop.Run(2f, Host.Program.FrameStep);
+            Assert.True(log.Has("[ContextService] SESSION_TIME 9 is not a value of the parameters' database"));
+            Assert.True(log.Has("The load stopped at IExerciseConfigurationPlugin"));
+        }
+    }
+
+    [Fact]
+    public void AFailedLoadsTeardownFinalizesOnlyTheServicesThatInitialized()
+    {
+        var exercise = Host.Boot.LoadExercise(Data("Exercise.xml"));
+        exercise["VEHICLE_TYPE"] = "Unknown_Machine";
+        using (var log = new LogCapture())
+        {
+            Host.Boot.Start(exercise);
+            EngineLoop.Run(2f, Host.Program.FrameStep);
+            Host.Boot.Quit();
+            var teardown = log.Lines.Skip(log.Lines.FindIndex(l => l.Contains("The load stopped at IServicesLoaderPlugin"))).ToList();
+            Assert.Contains(teardown, l => l.Contains("FinalizeInScene: TellaDor.Services.SceneryService.SceneryService"));
+            Assert.DoesNotContain(teardown, l => l.Contains("VehicleSpawnerService") || l.Contains("FinalizeInScene of the scene services failed"));
+        }
+    }
+
+    [Fact]
+    public void TheResultsExitButtonEndsTheSessionAndTheGUIsErrorGoesToThePIErrorState()
+    {
+        Host.Boot.Start();
+        HudTests.Drive(2.5f, "2.0 Exercise_EscapePressed 1", "2.2 Exercise_EscapePressed 0");
+        var fsm = Object.FindObjectsOfType<PlayMakerFSM>().First(f => f.FsmName == "Simulator");
+        Assert.Equal("Results", fsm.ActiveStateName);
+        var signals = Host.Boot.Project.Resolve<Zenject.SignalBus>();
+        signals.Fire(new ExitGUIControlSignal());
+        Assert.Equal("Session End", fsm.ActiveStateName);
+        signals.Fire(new ErrorGUIControlSignal());
+        Assert.Equal("PI Error", fsm.ActiveStateName);
+    }
+
+    [Fact]
+    public void TheInstructorsModeLoadsItsServicesAndTheMachinesPanels()
+    {
+        using (var log = new LogCapture())
+        {
+            try
+            {
+                Host.Replay.Play(Data("Instructor.xml"));
+                EngineLoop.Run(2f, Host.Program.FrameStep);
+            }
+            finally { Host.Replay.Stop(); }
+            Assert.True(log.Has("-> [TellaDor.Services.Infraction.PIInfractionService]"));
+            Assert.True(log.Has("GUIService Screen CAT_775G loaded"));
+            Assert.True(log.Has("[ServicesLoaderPlugin] TellaDor.Services.AWSPIPOCameraService"));
             Assert.False(log.Has("Exception"));
         }
     }
