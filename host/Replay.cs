@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using TellaDor;
 using TellaDor.Configuration;
 using TellaDor.Services;
@@ -7,6 +8,8 @@ using TellaDor.SimulatorModes;
 using TellaDor.Services.Registry;
 using TellaDor.Services.Replay;
 using UnityEngine;
+using VehicleDynamics;
+using VehicleFactory;
 using Zenject;
 
 namespace Host
@@ -24,7 +27,23 @@ namespace Host
         public static void Play(string configurationFile)
         {
             Mode = Modes(configurationFile);
-            Boot.Start();
+            Boot.Start(Mode.IsReplayMode() ? Recorded(Boot.LoadExercise()) : Boot.LoadExercise());
+        }
+
+        // The exercise of the session's recording, as the replay list opens it: the machine that the replay creates
+        // again is the recorded one (a missing or cut-short recording is left to the replay's failure path)
+        static Dictionary<string, string> Recorded(Dictionary<string, string> exercise)
+        {
+            try
+            {
+                var file = new ReplayFileManager("Temp/replay_" + exercise["SESSION_ID"] + ReplayFileManager.ZippedExtension);
+                file.Close();
+                foreach (var parameter in file.Parameters)
+                    exercise[parameter.Key] = parameter.Value;
+            }
+            catch (IOException) { }
+            catch (InvalidDataException) { }
+            return exercise;
         }
 
         public static void Stop() => Mode = null;
@@ -62,22 +81,35 @@ namespace Host
             replayService.AddComponent<SceneReplayService>();
             Resources.Register(ReplayInstaller.SceneReplayServicePrefab, replayService);
 
-            foreach (string machine in new[] { Vehicles.Machine, Vehicles.Forklift })
-                foreach (string piece in new[] { "Root", "Physics", "CameraPivot", "Lights" })
-                    MarkForReplay("Vehicles/" + machine + "/" + piece);
-            // The Vehicle Physics Pro vehicles' physics and 3D model; not their root, whose dynamics and input rig,
-            // created again without the physics that they start on, would fail every frame of the replay, nor their
-            // lights, whose player looks for them on a piece that is the vehicle and has its meshes (none of theirs)
-            foreach (string vehicle in new[] { Vehicles.Truck, Vehicles.CraneTruck, Vehicles.Backhoe, Vehicles.Bulldozer, Vehicles.MiningTruck, Vehicles.Motorcycle, Vehicles.Mixer, Vehicles.Pickup })
-                foreach (string piece in new[] { "Physics", "Model" })
-                    MarkForReplay("Vehicles/" + vehicle + "/" + piece);
+            // Every piece of every machine of the vehicle database, as the product's prefabs are marked, and the AGX
+            // machines' bodies, which the replay puts back where they were
+            foreach (var machine in Resources.Load<GameObject>("VehicleDatabase").GetComponent<VehiclePiecesCollection>().MotorVehicles)
+            {
+                foreach (var piece in new[] { machine.rootPrefab, machine.physicsPrefab, machine.cameraPivotPrefab, machine.model3DPrefab, machine.lightsPrefab })
+                    if (piece != null)
+                        MarkForReplay(piece.assetNameInBundle);
+                // and the dust that its root creates
+                var root = Resources.Load<GameObject>(machine.rootPrefab.assetNameInBundle);
+                foreach (var dust in new[] { root.GetComponent<DustParticleComponent>()?._particleSystem.gameObject, root.GetComponent<MultiDustParticleComponent>()?._particleGO })
+                    if (dust != null)
+                    {
+                        Resources.Register(dust.name, dust);
+                        MarkForReplay(dust.name);
+                    }
+                var go = Resources.Load<GameObject>(machine.physicsPrefab.assetNameInBundle);
+                var bodies = go.GetComponentsInChildren<AGXUnity.RigidBody>(true).Select(body => body.transform).ToList();
+                if (bodies.Count > 0)
+                    go.AddComponent<AGXMultipleRigidbodiesDescriptor>().Transforms = bodies;
+            }
+            // The trucks that the traffic parks to be loaded, and the minimap that its service creates
+            MarkForReplay("LoadableTruck");
+            var map = (GameObject)typeof(MiniMapService).GetField("_miniMapPrefab", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+                .GetValue(Resources.Load<GameObject>(HUDInstaller.MiniMapServicePrefab).GetComponent<MiniMapService>());
+            Resources.Register(map.name, map);
+            MarkForReplay(map.name);
 
             var physics = Resources.Load<GameObject>("Vehicles/" + Vehicles.Machine + "/Physics");
-            var bodies = new List<Transform>();
-            foreach (var body in physics.GetComponentsInChildren<AGXUnity.RigidBody>(true))
-                bodies.Add(body.transform);
-            physics.AddComponent<AGXMultipleRigidbodiesDescriptor>().Transforms = bodies;
-            physics.AddComponent<DumperVPPDescriptor>().BucketTransform = bodies.Find(body => body.name == "DumpBody");
+            physics.AddComponent<DumperVPPDescriptor>().BucketTransform = physics.GetComponent<AGXMultipleRigidbodiesDescriptor>().Transforms.Find(body => body.name == "DumpBody");
         }
 
         // A prefab whose instances the replay records, and creates again by its resource name

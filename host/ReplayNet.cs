@@ -19,17 +19,8 @@ namespace Host
             lights.AddComponent<NetworkIdentity>();
             NetAuthorityBehaviour.AddTo(lights, typeof(VehicleLightsSync));
             Forklift(Resources.Load<GameObject>("Vehicles/" + Vehicles.Forklift + "/Physics"));
-            Dozer(Recorded("Vehicles/" + Vehicles.Dozer + "/Physics"));
-            WheelLoader(Recorded("Vehicles/" + Vehicles.WheelLoader + "/Physics"));
-        }
-
-        // A machine's piece that the replay records and creates again by its resource name
-        static GameObject Recorded(string resource)
-        {
-            var go = Resources.Load<GameObject>(resource);
-            go.AddComponent<TellaDor.Services.Replay.ReplayIdentity>().prefabName = resource;
-            go.AddComponent<RegistrableIdentity>().registryTypes.Add(RegistryType.Replay);
-            return go;
+            Dozer(Resources.Load<GameObject>("Vehicles/" + Vehicles.Dozer + "/Physics"));
+            WheelLoader(Resources.Load<GameObject>("Vehicles/" + Vehicles.WheelLoader + "/Physics"));
         }
 
         // The forklift's front: back, mast columns, fork nails and wheels under its chassis; on the network, its

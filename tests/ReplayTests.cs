@@ -58,6 +58,30 @@ public class ReplayTests
         }
     }
 
+    // Every machine's pieces are marked for the replay: the excavator's session is recorded whole, and the replay
+    // creates the recorded machine again and puts its bodies back
+    [Fact]
+    public void AnExcavatorsSessionIsRecordedWithAllItsPiecesAndPlayedBackOnTheExcavator()
+    {
+        using (var log = new LogCapture())
+        {
+            Host.Boot.Start(Host.Boot.LoadExercise(Path.Combine(Application.dataPath, "Exercise_CAT_374.xml")));
+            EngineLoop.Run(2f, Host.Program.FrameStep);
+            Host.Boot.Quit();
+            Assert.True(log.Has("ReplayRecordController Vehicles/CAT_374/Root(Clone): TRANSFORM"));
+            Assert.False(log.Has("doesn't contains a ReplayIdentity"));
+            try
+            {
+                Host.Replay.Play(ReplayMode);
+                EngineLoop.Run(1f, Host.Program.FrameStep);
+                Assert.True(log.Has("SceneReplayService Vehicles/CAT_374/Physics(Clone): AGX_RIGIDBODIES"));
+                Assert.Equal("CAT_374", Host.Boot.Project.Resolve<IContextService>().OriginalExerciseParameteres["VEHICLE_TYPE"]);
+                Assert.DoesNotContain(log.Lines, l => l.StartsWith("Exception"));
+            }
+            finally { Host.Replay.Stop(); }
+        }
+    }
+
     // Group 43: the Replay mode's camera service puts the instructor's and the observer's views at the replayed machine's seat
     [Fact]
     public void TheReplaysInstructorAndObserverViewsSitAtTheReplayedMachinesDriverSeat()

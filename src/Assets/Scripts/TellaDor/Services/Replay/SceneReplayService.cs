@@ -84,7 +84,7 @@ namespace TellaDor.Services.Replay
                 file?.Close();
             }
 
-            GraphicVehicles = controllers.Select(c => c.GameObject).Where(go => ObjectUtil.IsNotNull(go) && ObjectUtil.IsNotNull(go.GetComponent<IVehicle>())).ToList();
+            GraphicVehicles = controllers.Select(c => c.GameObject).Where(go => ObjectUtil.IsNotNull(go) && ObjectUtil.IsNotNull(go.GetComponent<VehicleMeshDescriptor>())).ToList();
             IsServiceReady = true;
             OnServiceReady?.Invoke(this);
             OnGraphicVehicleReplay?.Invoke();
