@@ -10,7 +10,7 @@ namespace Host
         static readonly TelemetryId[] Ids =
         {
             TelemetryId.IgnitionKey, TelemetryId.EngineRunning, TelemetryId.MotorRotation, TelemetryId.GasPedal, TelemetryId.BrakePedal,
-            TelemetryId.HandBrake, TelemetryId.SteerPosition, TelemetryId.GearShift, TelemetryId.DumpPosition, TelemetryId.Velocity
+            TelemetryId.HandBrake, TelemetryId.SteerPosition, TelemetryId.GearShift, TelemetryId.DumpPosition, TelemetryId.Velocity, TelemetryId.TrafficIntensity
         };
 
         int second;

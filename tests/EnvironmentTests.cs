@@ -100,20 +100,23 @@ public class EnvironmentTests
     }
 
     [Fact]
-    public void TheTrafficServiceSpawnsTheSceneriesTrafficOntoTheLanesAndClearsIt()
+    public void TheTrafficServiceSpawnsTheSceneriesTrafficOntoTheLanesAsTheIntensitySaysAndClearsIt()
     {
         using (var log = new LogCapture())
         {
-            Host.Boot.Start();
+            Host.Boot.Start(Host.Boot.LoadExercise(System.IO.Path.Combine(Application.dataPath, "Exercise_Traffic.xml")));
             EngineLoop.Run(2f, Host.Program.FrameStep);
             var traffic = (AlgoryxTrafficService)Scene<ITrafficService>();
             var cars = traffic.TrafficSpawner.Cars;
             Assert.Equal(10, cars.Count);
             Assert.Equal(6, cars.Count(c => c.GetComponent<VehicleFactory.TrafficVehicleType>().VehicleInfo == VehicleFactory.TrafficVehicleInfo.Id.Golf));
-            Assert.All(cars, car => Assert.True(car.activeSelf));
+            // The exercise's intensity 0.2: two cars on the lanes, the others parked
+            Assert.Equal(2, traffic.TrafficSpawner.Amount);
+            var driving = cars.Where(car => car.activeSelf).ToList();
+            Assert.Equal(2, driving.Count);
             var lanes = Object.FindObjectOfType<TSMainManager>().lanes;
-            Assert.All(cars, car => Assert.Contains(lanes, lane => lane.points.Any(p => p.point == car.transform.position)));
-            Assert.Equal(5, traffic.TrafficSpawner.Amount);
+            Assert.All(driving, car => Assert.Contains(lanes, lane => lane.points.Any(p => p.point == car.transform.position)));
+            Assert.Equal(0.2f, Scene<TellaDor.Services.Telemetry.ITelemetryService>().GetValue(TellaDor.Services.Telemetry.TelemetryId.TrafficIntensity), 3);
             Assert.Equal(50, lanes[0].localizedMaxSpeed);
 
             traffic.TrafficIntensity = 0f;

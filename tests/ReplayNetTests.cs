@@ -48,9 +48,9 @@ public class ReplayNetTests
         }
     }
 
-    // The plates' and wheels' variants that the traffic cars show, sorted
-    static List<string> TrafficVariants() => Object.FindObjectsOfType<VehicleTextureDescriptor>()
-        .Where(d => d.name.StartsWith("Traffic"))
+    // The plates' and wheels' variants that the traffic cars show (on the lanes or parked), sorted
+    static List<string> TrafficVariants() => Object.FindObjectsOfType<VehicleTextureDescriptor>(true)
+        .Where(d => d.name.StartsWith("Traffic") && d.name.EndsWith("(Clone)"))
         .Select(d => d.GetType().Name + " " + d.TransformPivots[0].ObjectPositionY).OrderBy(v => v).ToList();
 
     static GameObject Scene(string name) => GameObject.Find(name);

@@ -12,12 +12,14 @@ namespace VehicleFactory
         private readonly IConfiguration _configuration;
         private readonly IGameObjectCreationService _gameObjectCreationService;
         private readonly DiContainer _container;
+        private readonly ICoroutineService _coroutineService;
 
-        public TrafficVehicleFactoryService(IConfiguration configuration, IGameObjectCreationService gameObjectCreationService, DiContainer container)
+        public TrafficVehicleFactoryService(IConfiguration configuration, IGameObjectCreationService gameObjectCreationService, DiContainer container, ICoroutineService coroutineService)
         {
             _configuration = configuration;
             _gameObjectCreationService = gameObjectCreationService;
             _container = container;
+            _coroutineService = coroutineService;
         }
 
         public List<TrafficVehiclePieceCollection> trafficVehicles =>
@@ -40,8 +42,15 @@ namespace VehicleFactory
                 loaded.InstantiatePhysics().transform.SetParent(root.transform, false);
                 loaded.InstantiateGraphics().transform.SetParent(root.transform, false);
                 root.name = pieces.name;
-                onCreated(root);
+                _coroutineService.StartCoroutine(this, HandOver(root, onCreated));
             }));
+        }
+
+        // The car is handed over the next frame, as a networked object once the network has spawned it
+        private IEnumerator<float> HandOver(GameObject root, Action<GameObject> onCreated)
+        {
+            yield return CoroutineUtils.WaitForTheNextFrame();
+            onCreated(root);
         }
     }
 }
