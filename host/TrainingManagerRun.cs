@@ -70,6 +70,8 @@ namespace Host
             var go = new GameObject(name);
             go.transform.SetParent(prefabs.transform, false);
             go.AddComponent<TMSpecialComponents>().components = new[] { smartObject };
+            // the asset step creates it over the network
+            go.AddComponent<UnityEngine.Networking.NetworkIdentity>();
             Resources.Register(name, go);
             return go;
         }
