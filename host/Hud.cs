@@ -124,6 +124,14 @@ namespace Host
                         field.SetValue(holder.GetComponent<UICyclesInfo>() ?? holder.AddComponent<UICyclesInfo>(), Widget(holder, field.Name, field.FieldType));
                 return holder;
             }
+            // A group of widgets (the backhoe's cycles' parameters)
+            if (type.IsClass && type.Assembly == typeof(AbstractHComponent).Assembly && !typeof(Component).IsAssignableFrom(type))
+            {
+                var group = Activator.CreateInstance(type);
+                foreach (var field in type.GetFields())
+                    field.SetValue(group, Widget(parent, name + field.Name, field.FieldType));
+                return group;
+            }
             if (!typeof(Component).IsAssignableFrom(type))
                 return null;
             var go = new GameObject(name);
@@ -157,16 +165,23 @@ namespace Host
                     case TMP_Text text: return string.IsNullOrEmpty(text.text) ? null : name + " '" + text.text.Replace("<mspace=0.47em>", "").Replace("</mspace>", "") + "'";
                     case Text text: return string.IsNullOrEmpty(text.text) ? null : name + " '" + text.text + "'";
                     case Slider slider: return string.Format(CultureInfo.InvariantCulture, "{0} {1:0.##}", name, slider.value);
-                    case Image image: return image.color.a > 0f ? name : null;
+                    case Image image: return image.color.a > 0f ? name + Moved(image.rectTransform) : null;
                     case AbstractHComponentDescriptor.Bar bar when bar.BarComponents != null:
                         return name + " " + bar.BarComponents.Count(i => i.color.a > 0f) + "/" + bar.BarComponents.Length;
                     case AbstractHComponentDescriptor.Needle needle when needle.Pivot != null:
                         return string.Format(CultureInfo.InvariantCulture, "{0} {1:F0} deg", name, Mathf.DeltaAngle(0f, needle.Pivot.localEulerAngles.z));
+                    case Transform pivot when name.IndexOf("needle", StringComparison.OrdinalIgnoreCase) >= 0:
+                        return string.Format(CultureInfo.InvariantCulture, "{0} {1:F0} deg", name, Mathf.DeltaAngle(0f, pivot.localEulerAngles.z));
                     case Array array: return string.Join(" ", array.Cast<object>().Select((w, i) => Read(name + i, w)).Where(s => s != null)).NullIfEmpty();
                     default: return null;
                 }
             }
         }
+
+        // An image that a panel moves (a servo's lever) or turns (a machine's arm)
+        static string Moved(RectTransform rect) =>
+            (rect.anchoredPosition == Vector2.zero ? "" : string.Format(CultureInfo.InvariantCulture, " ({0:F0}, {1:F0})", rect.anchoredPosition.x, rect.anchoredPosition.y)) +
+            (Mathf.Abs(Mathf.DeltaAngle(0f, rect.localEulerAngles.z)) < 0.5f ? "" : string.Format(CultureInfo.InvariantCulture, " {0:F0} deg", Mathf.DeltaAngle(0f, rect.localEulerAngles.z)));
 
         static string NullIfEmpty(this string s) => s.Length == 0 ? null : s;
     }

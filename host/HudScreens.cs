@@ -14,6 +14,20 @@ namespace Host
             { Vehicles.Machine, Dumper },
             { Vehicles.Forklift, Forklift },
             { Vehicles.Truck, Truck },
+            { Vehicles.CraneTruck, Truck },
+            { Vehicles.Mixer, Truck },
+            { Vehicles.Pickup, Truck },
+            { Vehicles.Motorcycle, Motorcycle },
+            { Vehicles.Excavator, Excavator },
+            { Vehicles.RoadWheelsExcavator, Excavator },
+            { Vehicles.WheelLoader, WheelLoader },
+            { Vehicles.Dozer, Dozer },
+            { Vehicles.Bulldozer, Dozer },
+            { Vehicles.SkidSteer, SkidSteer },
+            { Vehicles.Grader, Grader },
+            { Vehicles.LowProfile, LowProfile },
+            { Vehicles.MiningTruck, MiningTruck },
+            { Vehicles.Backhoe, Backhoe },
         };
 
         // The dumper's panels, read from the telemetry (PI) and the data bus. The display screen's clock is left out of
@@ -47,9 +61,92 @@ namespace Host
             Hud.Panel<HDES_JungLSP_ForkInfo, HCOM_JungLSP_ForkInfo>(go, "ForkInfo");
         }
 
-        // The truck's screen: its rear camera's panel (host/RearCamera.cs)
+        // The road vehicles' dashboard: speedometer, speed and gear figures, the lights' indicators (the Scania's rear
+        // camera's panel joins its screen in host/RearCamera.cs)
         static void Truck(GameObject go)
         {
+            Hud.Panel<HDES_Speedometer, HCOM_PI_SpeedometerHandler>(go, "Speedometer");
+            Hud.Panel<HDES_IG_BasicDashboard, HCOM_PI_BasicDashboard>(go, "Dashboard");
+            Hud.Panel<HDES_TP_Lights, HCOM_LightsHandler>(go, "Lights");
+        }
+
+        static void Motorcycle(GameObject go)
+        {
+            Hud.Panel<HDES_Speedometer, HCOM_PI_SpeedometerHandler>(go, "Speedometer");
+            Hud.Panel<HDES_GP_SpeedNumbers, HCOM_PI_SpeedNumbers>(go, "SpeedNumbers");
+        }
+
+        // The machinery's failures and hand accelerator, read from the data bus
+        static void Machinery(GameObject go)
+        {
+            Hud.Panel<HDES_MachineryFailures, HCOM_MachineryFailuresHandler>(go, "Failures");
+            Hud.Panel<HDES_MachineryHandAccelerator, HCOM_MachineryHandAcceleratorHandler>(go, "HandAccelerator");
+        }
+
+        static void Excavator(GameObject go)
+        {
+            Hud.Panel<HDES_PI_Excavator_CabShovelRot, HCOM_PI_Excavator_CabShovelRot>(go, "CabShovelRotation");
+            Hud.Panel<HDES_PI_Excavator_Controls, HCOM_PI_Excavator_Controls>(go, "Controls");
+            Hud.Panel<HDES_PI_Excavator_EngineTemp, HCOM_PI_Excavator_EngineTemp>(go, "EngineTemperature");
+            Hud.Panel<HDES_PI_Excavator_VehiclePanel, HCOM_PI_Excavator_VehiclePanel>(go, "VehiclePanel");
+            Machinery(go);
+        }
+
+        static void WheelLoader(GameObject go)
+        {
+            Hud.Panel<HDES_PI_Shovel_DriveTrainGear, HCOM_PI_Shovel_DriveTrainGear>(go, "DriveTrainGear");
+            Hud.Panel<HDES_PI_Shovel_SteeringServos, HCOM_PI_Shovel_SteeringServos>(go, "SteeringServos");
+            Hud.Panel<HDES_PI_Shovel_HydraulicOilTemp, HCOM_PI_Shovel_HydraulicOilTemp>(go, "HydraulicOilTemperature");
+            Hud.Panel<HDES_PI_Shovel_DefLiquidLevel, HCOM_PI_Shovel_DefLiquidLevel>(go, "DefLiquidLevel");
+            Hud.Panel<HDES_PI_Shovel_DisplayPanelIcons, HCOM_PI_Shovel_DisplayPanelIcons>(go, "DisplayPanelIcons");
+            Machinery(go);
+        }
+
+        static void Dozer(GameObject go)
+        {
+            Hud.Panel<HDES_PI_CATD6_DisplayPanel, HCOM_PI_CATD6_DisplayPanel>(go, "DisplayPanel");
+            Hud.Panel<HDES_PI_CATD6_MachineImage, HCOM_PI_CATD6_MachineImage>(go, "MachineImage");
+            Hud.Panel<HDES_PI_CATD6_Servos, HCOM_PI_CATD6_Servos>(go, "Servos");
+            Machinery(go);
+        }
+
+        static void SkidSteer(GameObject go)
+        {
+            Hud.Panel<HDES_PI_246_FunctionalInfo, HCOM_PI_246_FunctionalInfo>(go, "FunctionalInfo");
+            Hud.Panel<HDES_PI_246_ServosAccelerator, HCOM_PI_246_ServosAccelerator>(go, "ServosAccelerator");
+            Hud.Panel<HDES_PI_246_VehiclePanel, HCOM_PI_246_VehiclePanel>(go, "VehiclePanel");
+        }
+
+        static void Grader(GameObject go)
+        {
+            Hud.Panel<HDES_PI_140_Icons, HCOM_PI_140_Icons>(go, "Icons");
+            Hud.Panel<HDES_PI_140_MachineImage, HCOM_PI_140_MachineImage>(go, "MachineImage");
+            Hud.Panel<HDES_PI_140_Servos, HCOM_PI_140_Servos>(go, "Servos");
+            Hud.Panel<HDES_PI_140_ArticulationPositionNorm, HCOM_PI_140_ArticulationPositionNorm>(go, "Articulation");
+            Machinery(go);
+        }
+
+        static void LowProfile(GameObject go)
+        {
+            Hud.Panel<HDES_PI_2900_Servos, HCOM_PI_2900_Servos>(go, "Servos");
+            Machinery(go);
+        }
+
+        static void MiningTruck(GameObject go)
+        {
+            Hud.Panel<HDES_PI_798_DisplayScreen, HCOM_PI_798_DisplayScreen>(go, "DisplayScreen");
+            Hud.Panel<HDES_PI_RPMSlider, HCOM_PI_RPMSlider>(go, "RPM");
+            Hud.Panel<HDES_PI_Minesim_Pedals, HCOM_PI_Minesim_Pedals>(go, "Pedals");
+            Hud.Panel<HDES_PI_Minesim_FuelDefLiquidSliders, HCOM_PI_Minesim_FuelDefLiquidSliders>(go, "Fuel");
+        }
+
+        static void Backhoe(GameObject go)
+        {
+            Hud.Panel<HDES_PI_428_DriveTrainGear, HCOM_PI_428_DriveTrainGear>(go, "DriveTrainGear");
+            Hud.Panel<HDES_PI_428_BackhoeMode, HCOM_PI_428_BackhoeMode>(go, "BackhoeMode");
+            Hud.Panel<HDES_PI_428_Controls, HCOM_PI_428_Controls>(go, "Controls");
+            Hud.Panel<HDES_PI_428_Cycles, HCOM_PI_428_Cycles>(go, "Cycles");
+            Machinery(go);
         }
     }
 }

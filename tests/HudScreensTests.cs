@@ -1,25 +1,41 @@
+using System.IO;
 using System.Linq;
+using UnityEngine;
 using Xunit;
 
 // Group 37: each machine of the database shows its own screen, whose panels follow the machine's drive.
 public class HudScreensTests
 {
     const string Start = "0 Vehicle_Key1 1;0.3 Vehicle_Key2 1;0.6 Vehicle_Key2 0;";
+    const string Drive = "0.8 Gearbox_Drive 1;0.9 Gearbox_Drive 0;1 Vehicle_Throttle 1;";
+    // The speedometer's needle off its 0 km/h (135 degrees)
+    const string Speed = @"_needleTransform [1-9]\d deg";
 
     [Theory]
     [InlineData("CAT_775G", Start + "0.8 Gearbox_Neutral 1;0.9 Gearbox_Neutral 0;1 Gearbox_Drive 1;1.1 Gearbox_Drive 0;1.3 Vehicle_Throttle 1", @"MainValues sessionTime '[^']+' speed '[1-9]\d*kmh'")]
     [InlineData("Toyota8FG_AGX", Start + "1 LogSim_Lift 1", @"ForkInfo LiftText '[1-9]")]
+    [InlineData("CAT_374", Start + "1 Machinery_Swing 0.5;2 Machinery_Swing 0", @"CabShovelRotation degreesValue '[1-9]")]
+    [InlineData("JCB_220X", Start + "1 Machinery_Swing 0.5;2 Machinery_Swing 0", @"CabShovelRotation degreesValue '[1-9]")]
+    [InlineData("CAT_982XE", Start + Drive + "1.5 Vehicle_Wheel 1", @"steeringDegreesText '-?[1-9]")]
+    [InlineData("CAT_246", Start + "1 Vehicle_Throttle 1", @"gasPercentageText '[1-9]")]
+    [InlineData("CAT_120_Motograder", Start, "ArticulationPositionNormNeedle 0 deg")]
+    [InlineData("Caterpillar_798AC", Start + Drive, @"rpmValue '1\d{3}'")]
+    [InlineData("JCB_3CX", Start + Drive, "gear2Text 'F'")]
+    [InlineData("Truck_Scania_R440", Start + Drive, Speed)]
+    [InlineData("MercedesBenz_Axor_3344_forestal", Start + Drive, Speed)]
+    [InlineData("Kenworth_T800_mixer", Start + Drive, Speed)]
+    [InlineData("Pickup_4x4", Start + Drive, Speed)]
+    [InlineData("Yamaha_YBR_125", "0 Motorcycle_KickStand 1;0.1 Gearbox_GearShiftUp 1;0.2 Gearbox_GearShiftUp 0;" + Start + "0.8 Gearbox_GearShiftDown 1;0.9 Gearbox_GearShiftDown 0;1 Motorcycle_KickStand 0;1.2 Vehicle_Key2 1;1.5 Vehicle_Key2 0;1.6 Vehicle_Clutch 1;1.7 Gearbox_GearShiftUp 1;1.8 Gearbox_GearShiftUp 0;1.9 Vehicle_Throttle 1;2 Vehicle_Clutch 0", Speed)]
     public void EachMachinesScreenFollowsItsDrive(string machine, string input, string shown)
     {
-        var exercise = Host.Boot.LoadExercise();
-        exercise["VEHICLE_TYPE"] = machine;
+        var file = Path.Combine(Application.dataPath, "Exercise_" + machine + ".xml");
         using (var log = new LogCapture())
         {
-            Host.Boot.Start(exercise);
+            Host.Boot.Start(Host.Boot.LoadExercise(File.Exists(file) ? file : null));
             HudTests.Drive(2f);
             Assert.True(log.Has("HUD Screen " + Host.Hud.Screen(machine)));
             Assert.DoesNotMatch(shown, log.Lines.Last(l => l.StartsWith("HUD at")));
-            HudTests.Drive(4f, input.Split(';'));
+            HudTests.Drive(4f, input.Split(';', System.StringSplitOptions.RemoveEmptyEntries));
             Assert.Matches(shown, log.Lines.Last(l => l.StartsWith("HUD at")));
         }
     }

@@ -7,7 +7,7 @@ namespace TellaDor.Services.Bus
         public void Write()
         {
             bus.Write(DataBusKey.IgnitionKey, component.Status);
-            bus.Write(DataBusKey.Key1On, component.Status == IgnitionState.Off || component.Status == IgnitionState.Ignite);
+            bus.Write(DataBusKey.Key1On, component.Status != IgnitionState.Off);
         }
 
         public void Dispose()
