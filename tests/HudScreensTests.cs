@@ -39,4 +39,22 @@ public class HudScreensTests
             Assert.Matches(shown, log.Lines.Last(l => l.StartsWith("HUD at")));
         }
     }
+
+    // The dumper's fuel slider shows its tank with the key in, 0 with it out
+    [Fact]
+    public void TheDumpersFuelSliderFollowsItsTank()
+    {
+        Host.Boot.Start();
+        HudTests.Drive(2f);
+        var slider = GameObject.Find("Fuel").GetComponent<TellaDor.HUD.HDES_PI_Minesim_FuelDefLiquidSliders>().fuelSlider;
+        Assert.Equal(0f, slider.value);
+        HudTests.Drive(3f, (Start + Drive).Split(';', System.StringSplitOptions.RemoveEmptyEntries));
+        var tank = Host.Boot.Context.Container.Resolve<VehicleDynamics.IVehicleService>().MainVehicle.Dynamics.GetInteriorComponent<VehicleDynamics.IFuelTank>();
+        Assert.True(tank.AccumulatedConsumption > 0f);
+        tank.SetFillRate(0.4f);
+        HudTests.Drive(0.5f);
+        Assert.Equal(0.4f, slider.value, 2);
+        HudTests.Drive(0.5f, "0 Vehicle_Key1 0");
+        Assert.Equal(0f, slider.value);
+    }
 }
