@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using System.Xml.Serialization;
 using TellaDor;
@@ -34,6 +35,7 @@ namespace Host
             Detector<NoLightsWhileDrivingInfraction>(root, InfractionId.NoLightsWhileDriving, Category.Security);
             Detector<KickstandInfracction>(root, InfractionId.Kickstand, Category.Security);
             Vehicles.GraderDetectors(root);
+            Vehicles.DumperDetectors(root);
             Resources.Register(Prefab, root);
 
             // The sensors and the driver's controls that the detectors read on the machines
@@ -44,7 +46,7 @@ namespace Host
                 physics.AddComponent<VehicleInput>();
             }
 
-            Resources.Register(VehicleDatabase.UserVehicleHelper.InfractionsFolder + Vehicles.Machine, Filter(InfractionId.DrivingWithHandbrake, InfractionId.DrivingWithRaisedBox, InfractionId.AccelerateInNeutralGear, InfractionId.SettedSpeedLimit));
+            Resources.Register(VehicleDatabase.UserVehicleHelper.InfractionsFolder + Vehicles.Machine, Filter(new[] { InfractionId.DrivingWithHandbrake, InfractionId.DrivingWithRaisedBox, InfractionId.AccelerateInNeutralGear, InfractionId.SettedSpeedLimit }.Concat(Vehicles.DumperInfractions).ToArray()));
             SpeedLimit(Vehicles.Machine, MachineSpeedLimit);
             // The Vehicle Physics Pro vehicles' speed limits (km/h)
             SpeedLimit(Vehicles.Truck, 80);
@@ -109,6 +111,10 @@ namespace Host
         {
             parameters.TryGetValue("VEHICLE_TYPE", out string machine);
             string path = Path.Combine(Application.dataPath, machine == null || machine == Vehicles.Machine ? ExerciseFile : "ExerciseInfractions_" + machine + ".xml");
+            // An exercise of its own list: the machine's and the exercise's numbers
+            parameters.TryGetValue("EXERCISE_ID", out string number);
+            if (File.Exists(Path.Combine(Application.dataPath, "ExerciseInfractions_" + machine + "_" + number + ".xml")))
+                path = Path.Combine(Application.dataPath, "ExerciseInfractions_" + machine + "_" + number + ".xml");
             path = DeformableSurface.ExerciseInfractions(path);
             context.ExerciseInfractions = null;
             context.ExercisePoints = null;

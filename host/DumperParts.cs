@@ -1,0 +1,77 @@
+using System.Collections.Generic;
+using System.Linq;
+using TellaDor.Services.Infraction;
+using UnityEngine;
+using VehicleDynamics;
+using VehicleDynamics.Breakdown;
+using VehicleDynamics.Input;
+
+namespace Host
+{
+    public static partial class Vehicles
+    {
+        // The dumper's breakdowns with the instructor's buttons that inject them: the lights' and brakes' (the run of
+        // data/Drive.txt), the brakes' temperatures, the engine's and transmission's, the battery's, the oil pressures'
+        // and the unknown fault, which its panel shows
+        static readonly (Breakdown breakdown, int button)[] DumperFailures =
+        {
+            (new LightsFailure(), RewiredActions.Breakdown_Break_Lights),
+            (new LowBrakeOilPressureDumper(), RewiredActions.Breakdown_Break_Brakes),
+            (new HighBrakeTemperatureDumper(), RewiredActions.Breakdown_HighBrakeTempDumper),
+            (new MediumBrakeTemperatureDumper(), RewiredActions.Breakdown_MidBrakeTempDumper),
+            (new LowBrakeTemperatureDumper(), RewiredActions.Breakdown_LowBrakeTempDumper),
+            (new HighEngineTemperatureDumper(), RewiredActions.Breakdown_HighEngineTemperatureDumper),
+            (new HighTransmissionTemperatureDumper(), RewiredActions.Breakdown_HighTransmissionTemperatureDumper),
+            (new LowBatteryDumper(), RewiredActions.Breakdown_LowBatteryDumper),
+            (new LowSteeringOilPressureDumper(), RewiredActions.Breakdown_LowSteeringOilPressureDumper),
+            (new LowTransmissionOilPressureDumper(), RewiredActions.Breakdown_LowTransmissionOilPressureDumper),
+            (new LowEngineOilPressureDumper(), RewiredActions.Breakdown_LowEngineOilPressureDumper),
+            (new UnknownFaultDumper(), RewiredActions.Breakdown_UnknownFaultDumper),
+        };
+
+        static void DumperBreakdowns(GameObject go, GameObject dumper, DumperBrakesParametersScriptableObject brakesParameters)
+        {
+            foreach (var (breakdown, _) in DumperFailures)
+                if (breakdown is HighBrakeTemperatureDumper || breakdown is MediumBrakeTemperatureDumper || breakdown is LowBrakeTemperatureDumper)
+                    SetField(breakdown, "brakesParameters", brakesParameters);
+            dumper.AddComponent<BaseBreakdownController>().breakdowns = DumperFailures.Select(f => f.breakdown).ToList();
+            // The engine's smoke, which its overheating lets out: a prefab beside the machine's pieces
+            var smoke = new GameObject("OverheatSmoke");
+            smoke.transform.SetParent(go.transform.parent, false);
+            smoke.AddComponent<ParticleSystem>();
+            go.AddComponent<OverHeatSmokeDescriptor>().smokePrefab = smoke;
+        }
+
+        static BreakdownInput DumperBreakdownInput() => new BreakdownInput
+        {
+            breakdowns = DumperFailures.Select(f => new BaseInputModule.InputToValue { actionId = f.button, value = (int)f.breakdown.Id }).ToList()
+        };
+
+        // The dumper's detectors, by their codes: its brakes' temperatures, its dump body and its brakes downhill
+        internal static void DumperDetectors(GameObject root)
+        {
+            Infractions.Detector<HighBrakeTemperatureDrivingInfraction>(root, InfractionId.HighBrakeTemperatureDriving, Category.Security);
+            var high = root.GetComponentInChildren<HighBrakeTemperatureDrivingInfraction>(true);
+            high.secondsToFireInfraction = 2;
+            high.speedInMetersPerSec = 1f;
+            Infractions.Detector<BrakesTemperatureT1ExceedDumperInfraction>(root, (InfractionId)60, Category.Efficiency);
+            Infractions.Detector<BrakesTemperatureT2ExceedDumperInfraction>(root, (InfractionId)61, Category.Security);
+            Infractions.Detector<DownhillWithoutArcAndRetarderDumperInfraction>(root, (InfractionId)62, Category.Security);
+            Infractions.Detector<DrivingWithHopperInBlockingModeDumperInfraction>(root, (InfractionId)63, Category.Security);
+            Infractions.Detector<DrivingWithHopperNotFullyLoweredDumperInfraction>(root, (InfractionId)64, Category.Security);
+            Infractions.Detector<DrivingWithLoadBrakeOnDumperInfraction>(root, (InfractionId)65, Category.Efficiency);
+            Infractions.Detector<FrontBrakesActiveInDownhillDumperInfraction>(root, (InfractionId)66, Category.Efficiency);
+            Infractions.Detector<HavingGearHigherInDownhillDumperInfraction>(root, (InfractionId)67, Category.Security);
+            Infractions.Detector<MovingDumpWithHighRpmInfraction>(root, (InfractionId)68, Category.Efficiency);
+            Infractions.Detector<ParkWithBucketRaisedInfraction>(root, (InfractionId)69, Category.Security);
+            Infractions.Detector<PressingServiceBrakeAboveDumperInfraction>(root, (InfractionId)70, Category.Efficiency);
+            Infractions.Detector<RetarderInfraction>(root, (InfractionId)71, Category.Efficiency);
+            Infractions.Detector<ServiceBrakeActiveInDownhillDumperInfraction>(root, (InfractionId)72, Category.Efficiency);
+            Infractions.Detector<SpeedHigherInDownhillDumperInfraction>(root, (InfractionId)73, Category.Security);
+            Infractions.Detector<SpeedHigherThan40KMHInDownhillInfraction>(root, (InfractionId)74, Category.Security);
+        }
+
+        internal static readonly InfractionId[] DumperInfractions =
+            new[] { InfractionId.HighBrakeTemperatureDriving }.Concat(Enumerable.Range(60, 15).Select(i => (InfractionId)i)).ToArray();
+    }
+}
