@@ -42,6 +42,16 @@ namespace Host
             go.AddComponent<OverHeatSmokeDescriptor>().smokePrefab = smoke;
         }
 
+        // The sand mounds that show the dump body's load, one a load step (LoadHandler): the load's sync sets them on a
+        // station that does not drive the dumper, the replay records which one shows
+        static void DumperSandMounds(GameObject go, Transform dumpBody) => go.AddComponent<LoadHandler>().sandMounds = Enumerable.Range(0, 13).Select(i =>
+        {
+            var mound = new GameObject("SandMound" + i);
+            mound.transform.SetParent(dumpBody, false);
+            mound.SetActive(false);
+            return mound;
+        }).ToArray();
+
         static BreakdownInput DumperBreakdownInput() => new BreakdownInput
         {
             breakdowns = DumperFailures.Select(f => new BaseInputModule.InputToValue { actionId = f.button, value = (int)f.breakdown.Id }).ToList()
