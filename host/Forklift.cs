@@ -46,6 +46,7 @@ namespace Host
             steer.angleLeftWheels = rearLeftSteer;
             steer.angleRightWheels = rearRightSteer;
             ForkliftWheels(machine, fake);
+            ForkliftVisualMap(machine, fake);
 
             // The mast: the carriage lifts 3 m on its cylinder, the mast tilts back and forth, the carriage shifts sideways
             var forks = machine.AddComponent<ForkliftController>();

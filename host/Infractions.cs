@@ -36,6 +36,7 @@ namespace Host
             Detector<KickstandInfracction>(root, InfractionId.Kickstand, Category.Security);
             Vehicles.GraderDetectors(root);
             Vehicles.DumperDetectors(root);
+            Vehicles.ForkliftDetectors(root);
             Resources.Register(Prefab, root);
 
             // The sensors and the driver's controls that the detectors read on the machines
@@ -53,7 +54,7 @@ namespace Host
             SpeedLimit(Vehicles.CraneTruck, 80);
             SpeedLimit(Vehicles.Backhoe, 40);
             SpeedLimit(Vehicles.Bulldozer, 15);
-            Resources.Register(VehicleDatabase.UserVehicleHelper.InfractionsFolder + Vehicles.Forklift, Filter(InfractionId.DirectionChangeWithElevatedForks, InfractionId.DrivingWithLifterRaised));
+            Resources.Register(VehicleDatabase.UserVehicleHelper.InfractionsFolder + Vehicles.Forklift, Filter(new[] { InfractionId.DirectionChangeWithElevatedForks, InfractionId.DrivingWithLifterRaised }.Concat(Vehicles.ForkliftInfractions).ToArray()));
             // The AGX machines' filters: without one the service enables every detector, also those of other machines
             Resources.Register(VehicleDatabase.UserVehicleHelper.InfractionsFolder + Vehicles.Excavator, Filter(InfractionId.DrivingWithArmOrBoomDeployedAGX));
             Resources.Register(VehicleDatabase.UserVehicleHelper.InfractionsFolder + Vehicles.WheelLoader, Filter(InfractionId.DrivingWithShovelRaisedAGX));

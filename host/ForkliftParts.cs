@@ -1,0 +1,35 @@
+using System.Linq;
+using TellaDor.Services.Infraction;
+using UnityEngine;
+using VehicleDynamics.AGX;
+
+namespace Host
+{
+    public static partial class Vehicles
+    {
+        // The forklift's detectors, by their codes: its ramps, its forks shifted, raised with the engine stopped or
+        // moving under a load, and its overturn
+        internal static void ForkliftDetectors(GameObject root)
+        {
+            Infractions.Detector<ClimbRampBackwardsInfraction>(root, (InfractionId)80, Category.Security);
+            Infractions.Detector<DownRampForwardsInfraction>(root, (InfractionId)81, Category.Security);
+            Infractions.Detector<DriveWithLifterShifted>(root, (InfractionId)82, Category.Security);
+            Infractions.Detector<DrivingWithOverturnRiskInfraction>(root, (InfractionId)83, Category.Security);
+            Infractions.Detector<EngineStopedWithElevatedForkInfraction>(root, (InfractionId)84, Category.Security);
+            Infractions.Detector<ForkliftOperationWithCargoInfraction>(root, (InfractionId)85, Category.Security);
+            Infractions.Detector<OverturnInfraction>(root, (InfractionId)86, Category.Security);
+            // Tipped over past 30 degrees
+            SetField(root.GetComponentInChildren<OverturnInfraction>(true), "inclinationForInfraction", 30f);
+        }
+
+        internal static readonly InfractionId[] ForkliftInfractions = Enumerable.Range(80, 7).Select(i => (InfractionId)i).ToArray();
+
+        // The map of the forklift's physics to its model's parts: the chassis, the carriage and the wheels
+        static void ForkliftVisualMap(GameObject machine, GameObject fake)
+        {
+            var map = machine.AddComponent<ForkliftPhysics2VisualMap>();
+            map.ChasisParent = fake.transform.Find("Chassis");
+            map.Wheels = new[] { "FrontLeftWheel", "FrontRightWheel", "RearLeftWheel", "RearRightWheel" }.Select(w => fake.transform.Find(w)).ToList();
+        }
+    }
+}
