@@ -85,6 +85,15 @@ namespace Host
             SetField(blade, "rightCabinPivot", Part(chassis, "RightCab", new Vector3(1.3f, 1f, -3f)).transform);
             SetField(blade, "leftFrontWheel", Part(chassis, "LeftFrontWheel", new Vector3(-1f, 0.7f, 5.5f)).transform);
             SetField(blade, "rightFrontWheel", Part(chassis, "RightFrontWheel", new Vector3(1f, 0.7f, 5.5f)).transform);
+            // The grader as one machine (IMotograder, which the bus's MotograderWriter publishes)
+            var motograder = machine.AddComponent<Motograder>();
+            SetField(motograder, "grader", blade);
+            foreach (var (field, joint) in new[] { ("articulation", "Articulation"), ("drawbarShift", "DrawbarShiftHinge"), ("circle", "CircleRotation"),
+                ("moldboardTip", "MoldboardTipCylinder"), ("moldboardSideShift", "MoldboardSideShift"), ("steer", "FrontLeftSteer") })
+                SetField(motograder, field, fake.transform.Find(joint).GetComponent<Constraint>());
+            foreach (var (field, part) in new[] { ("frontRightWheel", "FrontRightWheel"), ("frontLeftWheel", "FrontLeftWheel"), ("frontChassis", "FrontFrame"),
+                ("bodyWheelsLeft", "BackLeft1Wheel"), ("bodyWheelsRight", "BackRight1Wheel"), ("structure", "Chassis") })
+                SetField(motograder, field, fake.transform.Find(part));
             return go;
         }
 
@@ -108,6 +117,10 @@ namespace Host
                 + StateLog.Angle(vehicle, "MoldboardSideShift", Constraint.ControllerType.Primary, ", side shift {0:F2} m", 1f);
             yield return string.Format(CultureInfo.InvariantCulture, "circle {0:F0} deg, drawbar {1:F0} deg, articulation {2:F0} deg, lean {3:F0} deg",
                 grader.CircleRotationValue + 0f, grader.DrawbarShiftValue + 0f, grader.ArticulationValue + 0f, grader.LeanValue + 0f);
+            // What the bus's MotograderWriter publishes: the joints along their ranges
+            var motograder = vehicle.GetInteriorComponent<IMotograder>();
+            yield return string.Format(CultureInfo.InvariantCulture, "motograder articulation {0:F2}, circle {1:F2}, tip {2:F2}",
+                motograder.ArticulationNormalizedPosition, motograder.CircleNormalizedPosition, motograder.MolboardTipNormalizedPosition);
         }
     }
 }
