@@ -40,7 +40,7 @@ namespace Host
             yield return Pieces(prefab, Dozer, UserVehicleId.CAT_D6XE, DozerPhysics,
                 Rig(new ThrotleComponentInput { ThrotleAxis = RewiredActions.Vehicle_Throttle }, XEBrakesInput(),
                     new XEGearComponentInput(), new DozerSidewaysComponentInput(), new DozerBladeComponentInput(),
-                    new RipperComponentInput()));
+                    new RipperComponentInput(), new FrontCameraInput()));
             yield return Pieces(prefab, SkidSteer, UserVehicleId.CAT_246, SkidSteerPhysics,
                 Rig(new ThrotleComponentInput { ThrotleAxis = RewiredActions.Vehicle_Throttle }, XEBrakesInput(),
                     new TracksComponentInput(), new WheelLoaderComponentInput()));
@@ -110,8 +110,14 @@ namespace Host
             machine.transform.SetParent(go.transform, false);
             machine.AddComponent<HydraulicLock>();
             machine.AddComponent<RabbitTurtleComponent>();
+            machine.AddComponent<RabbitTurtleController>();
             machine.AddComponent<XEBrakes>();
             machine.AddComponent<XEThrottle>();
+            // The front view's camera, off until the cab's button shows it
+            var frontCamera = new GameObject("FrontCamera").AddComponent<Camera>();
+            frontCamera.transform.SetParent(machine.transform, false);
+            frontCamera.gameObject.SetActive(false);
+            SetField(machine.AddComponent<FrontCameraComponent>(), "frontCamera", frontCamera);
             var gearbox = machine.AddComponent<DozerGearBox>();
             // Three forward and three reverse speeds, gear and final drive together, on 0.4 m road wheels
             SetField(gearbox, "fGearRatios", new[] { 60f, 35f, 22f });
@@ -162,6 +168,7 @@ namespace Host
             machine.transform.SetParent(go.transform, false);
             machine.AddComponent<HydraulicLock>();
             machine.AddComponent<RabbitTurtleComponent>();
+            machine.AddComponent<RabbitTurtleController>();
             machine.AddComponent<XEBrakes>();
             var gearbox = machine.AddComponent<SkidSteerGearBox>();
             // Gear and final drive together on 0.4 m wheels: about 12 km/h in hare and 8 km/h in turtle at 2500 rpm
