@@ -34,7 +34,7 @@ namespace Host
             var loader = Pieces(prefab, WheelLoader, UserVehicleId.CAT_982XE, WheelLoaderPhysics,
                 Rig(new XEThrottleComponentInput { ThrottleAxis = RewiredActions.Vehicle_Throttle }, XEBrakesInput(),
                     new XEGearComponentInput(), new SteerComponentInput { WheelAxis = RewiredActions.Vehicle_Wheel },
-                    new WheelLoaderComponentInput(), new DumperLoadInput()));
+                    new WheelLoaderComponentInput(), new DumperLoadInput(), new WheelLoaderXEComponentInput()));
             Cameras.FollowBucket(Resources.Load<GameObject>("Vehicles/" + WheelLoader + "/Physics"));
             yield return loader;
             yield return Pieces(prefab, Dozer, UserVehicleId.CAT_D6XE, DozerPhysics,
@@ -233,6 +233,9 @@ namespace Host
             SetField(arm, "BoomPrismatic", boom);
             SetField(arm, "BucketPrismatic", bucket);
             SetField(arm, "_boomHinge", ArmHinge(fake, chassis, boom, "BoomHinge", -0.8f));
+            // The boom's angles (deg) at the ends of its cylinder, which its kick-out's saved places scale
+            SetField(arm, "_boomMinValue", 0f);
+            SetField(arm, "_boomMaxValue", 0.8f * Mathf.Rad2Deg);
             SetField(arm, "_bucketHinge", Bucket(fake, chassis, bucket, machine));
             // The bucket's reach does not change with the boom here: its limit is the cylinder's travel.
             SetField(arm, "bucketMaxRangeCurve", AnimationCurve.Linear(-90f, 1.2f, 90f, 1.2f));
