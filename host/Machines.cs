@@ -34,13 +34,13 @@ namespace Host
             var loader = Pieces(prefab, WheelLoader, UserVehicleId.CAT_982XE, WheelLoaderPhysics,
                 Rig(new XEThrottleComponentInput { ThrottleAxis = RewiredActions.Vehicle_Throttle }, XEBrakesInput(),
                     new XEGearComponentInput(), new SteerComponentInput { WheelAxis = RewiredActions.Vehicle_Wheel },
-                    new WheelLoaderComponentInput(), new DumperLoadInput()));
+                    new WheelLoaderComponentInput(), new DumperLoadInput(), new WheelLoaderXEComponentInput()));
             Cameras.FollowBucket(Resources.Load<GameObject>("Vehicles/" + WheelLoader + "/Physics"));
             yield return loader;
             yield return Pieces(prefab, Dozer, UserVehicleId.CAT_D6XE, DozerPhysics,
                 Rig(new ThrotleComponentInput { ThrotleAxis = RewiredActions.Vehicle_Throttle }, XEBrakesInput(),
                     new XEGearComponentInput(), new DozerSidewaysComponentInput(), new DozerBladeComponentInput(),
-                    new RipperComponentInput()));
+                    new RipperComponentInput(), new FrontCameraInput()));
             yield return Pieces(prefab, SkidSteer, UserVehicleId.CAT_246, SkidSteerPhysics,
                 Rig(new ThrotleComponentInput { ThrotleAxis = RewiredActions.Vehicle_Throttle }, XEBrakesInput(),
                     new TracksComponentInput(), new WheelLoaderComponentInput()));
@@ -112,8 +112,14 @@ namespace Host
             machine.transform.SetParent(go.transform, false);
             machine.AddComponent<HydraulicLock>();
             machine.AddComponent<RabbitTurtleComponent>();
+            machine.AddComponent<RabbitTurtleController>();
             machine.AddComponent<XEBrakes>();
             machine.AddComponent<XEThrottle>();
+            // The front view's camera, off until the cab's button shows it
+            var frontCamera = new GameObject("FrontCamera").AddComponent<Camera>();
+            frontCamera.transform.SetParent(machine.transform, false);
+            frontCamera.gameObject.SetActive(false);
+            SetField(machine.AddComponent<FrontCameraComponent>(), "frontCamera", frontCamera);
             var gearbox = machine.AddComponent<DozerGearBox>();
             // Three forward and three reverse speeds, gear and final drive together, on 0.4 m road wheels
             SetField(gearbox, "fGearRatios", new[] { 60f, 35f, 22f });
@@ -164,6 +170,7 @@ namespace Host
             machine.transform.SetParent(go.transform, false);
             machine.AddComponent<HydraulicLock>();
             machine.AddComponent<RabbitTurtleComponent>();
+            machine.AddComponent<RabbitTurtleController>();
             machine.AddComponent<XEBrakes>();
             var gearbox = machine.AddComponent<SkidSteerGearBox>();
             // Gear and final drive together on 0.4 m wheels: about 12 km/h in hare and 8 km/h in turtle at 2500 rpm
@@ -217,6 +224,9 @@ namespace Host
             SetField(arm, "BoomPrismatic", boom);
             SetField(arm, "BucketPrismatic", bucket);
             SetField(arm, "_boomHinge", ArmHinge(fake, chassis, boom, "BoomHinge", -0.8f));
+            // The boom's angles (deg) at the ends of its cylinder, which its kick-out's saved places scale
+            SetField(arm, "_boomMinValue", 0f);
+            SetField(arm, "_boomMaxValue", 0.8f * Mathf.Rad2Deg);
             SetField(arm, "_bucketHinge", Bucket(fake, chassis, bucket, machine));
             // The bucket's reach does not change with the boom here: its limit is the cylinder's travel.
             SetField(arm, "bucketMaxRangeCurve", AnimationCurve.Linear(-90f, 1.2f, 90f, 1.2f));
