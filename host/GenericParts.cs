@@ -34,6 +34,10 @@ namespace Host
             pickup.AddComponent<OffroadLog>();
             var infractions = Resources.Load<GameObject>(Infractions.Prefab);
             Infractions.Detector<OffroadInfraction>(infractions, InfractionId.Offroad, Category.Security);
+
+            // The weather's detectors of the brake, on its filter beside its off-road counter and lights
+            Infractions.Detector<ExtremeWeatherBrakeInfraction>(infractions, InfractionId.ExtremeWeatherBrake, Category.Security);
+            Infractions.Detector<BrakeOnIcyTrackInfraction>(infractions, InfractionId.BrakeOnIcyTrack, Category.Security);
         }
 
         // The scene's track: a road 6 m wide of the scenery's allowed ground, 100 m ahead of the start, and the dirt

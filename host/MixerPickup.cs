@@ -55,13 +55,17 @@ namespace Host
                     new VehicleKeyInput { key1Button = RewiredActions.Vehicle_Key1, key2Button = RewiredActions.Vehicle_Key2 },
                     new AxisInput { inputActionId = RewiredActions.Vehicle_Throttle, axisId = InputData.Throttle },
                     new BrakesInput { brakeAxis = RewiredActions.Vehicle_Brake },
+                    // the pedals also on its brakes component, which the driver's controls (VehicleInput) read
+                    new BrakesComponentInput { BrakeAxis = RewiredActions.Vehicle_Brake, HandBrakeAxis = RewiredActions.Vehicle_Handbrake },
                     new SteeringWheelInput { inputActionId = RewiredActions.Vehicle_Wheel },
                     new DumperVPPGearComponentInput(),
                 });
+                root.AddComponent<VehicleInput>();
                 root.AddComponent<PickupInput>().pickup4x4Input = new Pickup4x4Input();
             });
             pickup.lightsPrefab = Lights(prefab, Pickup);
-            Resources.Register(UserVehicleHelper.InfractionsFolder + Pickup, Infractions.Filter(TellaDor.Services.Infraction.InfractionId.NoLightsWhileDriving, TellaDor.Services.Infraction.InfractionId.Offroad));
+            Resources.Register(UserVehicleHelper.InfractionsFolder + Pickup, Infractions.Filter(TellaDor.Services.Infraction.InfractionId.NoLightsWhileDriving, TellaDor.Services.Infraction.InfractionId.Offroad,
+                TellaDor.Services.Infraction.InfractionId.ExtremeWeatherBrake, TellaDor.Services.Infraction.InfractionId.BrakeOnIcyTrack));
             return pickup;
         }
 

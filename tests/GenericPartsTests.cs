@@ -77,4 +77,27 @@ public class GenericPartsTests
             Release("Vehicle_Key1", "Vehicle_Throttle", "Lights_Dipped_Beam_Headlights");
         }
     }
+
+    [Theory]
+    [InlineData("Exercise_Pickup_4x4_Icy.xml", "Infraction BrakeOnIcyTrack (62, Security)")]
+    [InlineData("Exercise_Pickup_4x4_Storm.xml", "Infraction ExtremeWeatherBrake (61, Security)")]
+    public void BrakingHardInBadWeatherIsScoredAndALightTouchIsNot(string exercise, string infraction)
+    {
+        Start(exercise);
+        try
+        {
+            using (var log = new LogCapture())
+            {
+                HudTests.Drive(3.5f, "0 Vehicle_Key1 1", "0.2 Vehicle_Key2 1", "0.5 Vehicle_Key2 0", "0.6 Lights_Dipped_Beam_Headlights 1",
+                    "0.8 Gearbox_Drive 1", "1 Gearbox_Drive 0", "1.2 Vehicle_Throttle 1", "3 Vehicle_Throttle 0", "3 Vehicle_Brake 0.2");
+                Assert.False(log.Has(infraction));
+                HudTests.Drive(0.5f, "0 Vehicle_Brake 1");
+                Assert.True(log.Has(infraction));
+            }
+        }
+        finally
+        {
+            Release("Vehicle_Key1", "Vehicle_Brake", "Lights_Dipped_Beam_Headlights");
+        }
+    }
 }

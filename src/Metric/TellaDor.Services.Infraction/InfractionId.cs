@@ -27,6 +27,8 @@ namespace TellaDor.Services.Infraction
         DamagedLoad = 41,
         HighBrakeTemperatureDriving = 50,
         Offroad = 60,
+        ExtremeWeatherBrake = 61,
+        BrakeOnIcyTrack = 62,
         CollisionWithTruckAGX = 415,
         CollisionWithDumperAGX = 416,
         CollisionWithExcavatorAGX = 417,

@@ -75,6 +75,9 @@ namespace VehicleDynamics
             sensorController = GetComponentInChildren<SensorController>(true);
             AddInteriorComponent(typeof(ISensorController), sensorController);
             InjectVehicle(sensorController);
+
+            // It has no sensors: it perceives nothing around it
+            AddInteriorComponent(typeof(Perception.IVehiclePerceptionController), new BasicPerceptionController());
         }
 
         public override void SetVehicleBehind(Vehicle v)
