@@ -38,6 +38,12 @@ namespace Host
             // The weather's detectors of the brake, on its filter beside its off-road counter and lights
             Infractions.Detector<ExtremeWeatherBrakeInfraction>(infractions, InfractionId.ExtremeWeatherBrake, Category.Security);
             Infractions.Detector<BrakeOnIcyTrackInfraction>(infractions, InfractionId.BrakeOnIcyTrack, Category.Security);
+
+            // The manual gearbox's detectors, on the motorcycle: the key turned in gear, the engine revved in neutral,
+            // rolling in neutral
+            Infractions.Detector<EngineStartWithActivatedTransmissionInfraction>(infractions, InfractionId.EngineStartWithActivatedTransmission, Category.Security);
+            Infractions.Detector<FreeAccelerationInfraction>(infractions, InfractionId.FreeAcceleration, Category.Efficiency);
+            Infractions.Detector<NeutralGearDrivingInfraction>(infractions, InfractionId.NeutralGearDriving, Category.Security);
         }
 
         // The scene's track: a road 6 m wide of the scenery's allowed ground, 100 m ahead of the start, and the dirt

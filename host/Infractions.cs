@@ -67,7 +67,8 @@ namespace Host
             SpeedLimit(Vehicles.MiningTruck, 40);
             Resources.Register(VehicleDatabase.UserVehicleHelper.InfractionsFolder + Vehicles.MiningTruck, Filter(InfractionId.SettedSpeedLimit));
             // The motorcycle: the engine started with the kickstand down
-            Resources.Register(VehicleDatabase.UserVehicleHelper.InfractionsFolder + Vehicles.Motorcycle, Filter(InfractionId.Kickstand));
+            Resources.Register(VehicleDatabase.UserVehicleHelper.InfractionsFolder + Vehicles.Motorcycle, Filter(InfractionId.Kickstand,
+                InfractionId.EngineStartWithActivatedTransmission, InfractionId.FreeAcceleration, InfractionId.NeutralGearDriving));
         }
 
         internal static void Detector<T>(GameObject root, InfractionId id, Category category) where T : InfractionMonobehaviour

@@ -21,6 +21,8 @@ namespace Host
             {
                 root.AddComponent<MotorVehicle>();
                 root.AddComponent<UserVehicleMotorcycle>();
+                // The rider's controls as the detectors read them
+                root.AddComponent<VehicleInput>();
                 // The rig's fall-off lever is left out: nothing of the program is its IFallOff
                 var input = root.AddComponent<MotorcycleInput>();
                 input.steeringWheel = new MotorcycleHandlebarInput { inputActionId = RewiredActions.Vehicle_Wheel, axisId = InputData.Steer };

@@ -100,4 +100,29 @@ public class GenericPartsTests
             Release("Vehicle_Key1", "Vehicle_Brake", "Lights_Dipped_Beam_Headlights");
         }
     }
+
+    [Fact]
+    public void TheRidersStartInGearRevvingInNeutralAndRollingInNeutralAreScored()
+    {
+        Start("Exercise_Yamaha_YBR_125.xml");
+        try
+        {
+            using (var log = new LogCapture())
+            {
+                HudTests.Drive(1f, "0 Vehicle_Clutch 1", "0.1 Gearbox_GearShiftUp 1", "0.2 Gearbox_GearShiftUp 0", "0.3 Vehicle_Key1 1",
+                    "0.5 Vehicle_Key2 1", "0.8 Vehicle_Key2 0");
+                Assert.True(log.Has("Infraction EngineStartWithActivatedTransmission (63, Security)"));
+                Assert.False(log.Has("Infraction FreeAcceleration"));
+                HudTests.Drive(1f, "0 Gearbox_GearShiftDown 1", "0.1 Gearbox_GearShiftDown 0", "0.2 Vehicle_Clutch 0", "0.4 Vehicle_Throttle 0.5");
+                Assert.True(log.Has("Infraction FreeAcceleration (64, Efficiency)"));
+                HudTests.Drive(5f, "0 Vehicle_Clutch 1", "0.1 Gearbox_GearShiftUp 1", "0.2 Gearbox_GearShiftUp 0", "0.4 Vehicle_Clutch 0",
+                    "0.4 Vehicle_Throttle 1", "3 Vehicle_Throttle 0", "3 Vehicle_Clutch 1", "3.1 Gearbox_GearShiftDown 1", "3.2 Gearbox_GearShiftDown 0", "3.3 Vehicle_Clutch 0");
+                Assert.True(log.Has("Infraction NeutralGearDriving (65, Security)"));
+            }
+        }
+        finally
+        {
+            Release("Vehicle_Key1", "Vehicle_Throttle", "Vehicle_Clutch");
+        }
+    }
 }
