@@ -8,11 +8,8 @@ using VehicleDynamics;
 using VehicleDynamics.Breakdown;
 using VehicleDynamics.Input;
 using VehiclePhysics;
-using TellaDor.Configuration;
 using TellaDor.Services;
 using TellaDor.Services.Infraction;
-using TellaDor.Services.SceneryService;
-using Zenject;
 
 namespace Host
 {
@@ -32,6 +29,12 @@ namespace Host
             var pickup = Resources.Load<GameObject>("Vehicles/" + Vehicles.Pickup + "/Root");
             pickup.AddComponent<OffroadController>();
             pickup.AddComponent<OffroadLog>();
+            // and its rolling sound by the ground under its front wheel
+            var skid = pickup.AddComponent<TellaDor.Services.Audio.Managers.VehicleSkidAudioManager>();
+            skid._asphaltMaterial = Scenery.Asphalt;
+            skid._sandMaterial = Dirt;
+            if (pickup.GetComponent<Audio.SoundLog>() == null)
+                pickup.AddComponent<Audio.SoundLog>();
             var infractions = Resources.Load<GameObject>(Infractions.Prefab);
             Infractions.Detector<OffroadInfraction>(infractions, InfractionId.Offroad, Category.Security);
 
@@ -46,6 +49,8 @@ namespace Host
             Infractions.Detector<NeutralGearDrivingInfraction>(infractions, InfractionId.NeutralGearDriving, Category.Security);
         }
 
+        static readonly PhysicMaterial Dirt = new PhysicMaterial();
+
         // The scene's track: a road 6 m wide of the scenery's allowed ground, 100 m ahead of the start, and the dirt
         // around it, on the pickup's exercise (the other machines drive on no ground)
         public static void Install()
@@ -54,9 +59,8 @@ namespace Host
             if (!exercise.TryGetValue("VEHICLE_TYPE", out var machine) || machine != Vehicles.Pickup)
                 return;
             var track = new GameObject("Track");
-            track.AddComponent<Track>();
-            Box(track, "Road", new Vector3(0f, -0.5f, 45f), new Vector3(6f, 1f, 110f));
-            Box(track, "Dirt", new Vector3(0f, -0.51f, 100f), new Vector3(200f, 1f, 400f)).sharedMaterial = new PhysicMaterial();
+            Box(track, "Road", new Vector3(0f, -0.5f, 45f), new Vector3(6f, 1f, 110f)).sharedMaterial = Scenery.Asphalt;
+            Box(track, "Dirt", new Vector3(0f, -0.51f, 100f), new Vector3(200f, 1f, 400f)).sharedMaterial = Dirt;
         }
 
         static BoxCollider Box(GameObject track, string name, Vector3 center, Vector3 size)
@@ -67,21 +71,6 @@ namespace Host
             var box = go.AddComponent<BoxCollider>();
             box.size = size;
             return box;
-        }
-
-        public class Track : MonoBehaviour
-        {
-            [Inject] IConfiguration configuration;
-            [Inject] IVehicleService vehicles;
-
-            // Once the scenery's settings are loaded: by the time the machine is ready
-            void Update()
-            {
-                if (!vehicles.IsServiceReady)
-                    return;
-                transform.Find("Road").GetComponent<Collider>().sharedMaterial = configuration.GetSetting<BasicScenerySetting>().allowedGrounds[0];
-                enabled = false;
-            }
         }
 
         public class OffroadLog : MonoBehaviour

@@ -16,6 +16,8 @@ namespace Host
 {
     public static class Scenery
     {
+        // The scenery's road, its allowed ground
+        public static readonly PhysicMaterial Asphalt = new PhysicMaterial();
         static ScenesDataSetting scenesData;
         static EnvironmentInstaller.Settings environment;
         static GameObject trafficService, encapsulateCollider, vegetationService;
@@ -26,7 +28,7 @@ namespace Host
             ScenesDataModifier shared = scenesData.Setting[new ScenesDataKey(SceneryParams.TScenery.DEFAULT)];
             var basic = ScriptableObject.CreateInstance<BasicScenerySetting>();
             basic.asphaltGround = AsphaltGroundType.DIRT;
-            basic.allowedGrounds = new[] { new PhysicMaterial() };
+            basic.allowedGrounds = new[] { Asphalt };
             shared.BasicScenerySetting = basic;
             shared.EnvSetting = EnvironmentSetting();
             shared.EnviroSkySettings = ScriptableObject.CreateInstance<EnviroSkySetting>();

@@ -70,6 +70,7 @@ public class GenericPartsTests
                 HudTests.Drive(5f);
                 Assert.True(offroad.IsOffroad);
                 Assert.True(log.Has("Infraction Offroad (60, Security)"));
+                Assert.True(log.Has("Sound Rolling_On_Asphalt starts") && log.Has("Sound Rolling_On_Earth starts"));
             }
         }
         finally
