@@ -39,6 +39,8 @@ namespace Host
                 SetField(root.AddComponent<ConfigurableInput>(), "inputModules", new BaseInputModule[] { new ManeuverInput() });
             });
             motorcycle.lightsPrefab = Lights(prefab, Motorcycle);
+            var lights = Resources.Load<GameObject>("Vehicles/" + Motorcycle + "/Lights").transform;
+            lights.gameObject.AddComponent<HandlebarElementsDescriptor>().handlebarElements = new[] { lights.Find("Position"), lights.Find("DippedBeam"), lights.Find("FullBeam") };
             return motorcycle;
         }
 
@@ -65,10 +67,21 @@ namespace Host
                 wheel.AddComponent<VPWheelCollider>().radius = 0.3f;
                 wheels.Add(new WheelsDescriptor.Axle { leftWheel = new WheelsDescriptor.Wheel { wheel = wheel.transform } });
             }
-            // On the network, its wheels' turn is sent to the other stations
+            // The handlebar turns with the front wheel; the lights piece's headlights ride on it
+            var handlebar = new GameObject("Handlebar");
+            handlebar.transform.SetParent(go.transform.Find("FrontWheel"), false);
+            handlebar.transform.localPosition = new Vector3(0f, 0.7f, -0.2f);
+            go.AddComponent<HandlebarDescriptor>().handlebar = handlebar.transform;
+            var suspension = go.AddComponent<AnimationSuspensionDescriptor>();
+            suspension.bodyTransform = go.transform;
+            suspension.animator = go.AddComponent<Animator>();
+            // On the network, its wheels' turn and its handlebar's pose are sent to the other stations, which switch
+            // off the suspension's animation
             go.AddComponent<MotorbikeWheelDescriptor>().axles = wheels.ToArray();
             go.AddComponent<UnityEngine.Networking.NetworkIdentity>().localPlayerAuthority = true;
             NetAuthorityBehaviour.AddTo(go, typeof(MotorBikeWheelSync));
+            NetAuthorityBehaviour.AddTo(go, typeof(MotorBikeHandlebarSync));
+            NetAuthorityBehaviour.AddTo(go, typeof(MotorBikeSuspensionSync));
             go.AddComponent<Network.NetLog>();
             MotorcycleFileSettingsUtils.LoadFromJSON(Path.Combine(Application.dataPath, "Motorcycle.json"), controller,
                 go.AddComponent<LeanController>(), go.AddComponent<HandlebarController>(), go.AddComponent<FallOffGenerator>(), go.AddComponent<CamberForceController>());
@@ -81,8 +94,10 @@ namespace Host
         {
             float Input(int id) => bike.data.Get(Channel.Input, id) / 10000f;
             Transform body = bike.transform;
-            return string.Format(CultureInfo.InvariantCulture, "throttle {0:F2}, clutch {1:F2}, rear brake {2:F2}, kickstand {3}, handlebar {4:F2}, heading {5:F0} deg, lean {6:F0} deg",
+            var handlebar = bike.GetComponent<HandlebarDescriptor>().handlebar;
+            return string.Format(CultureInfo.InvariantCulture, "throttle {0:F2}, clutch {1:F2}, rear brake {2:F2}, kickstand {3}, handlebar {4:F2} ({5:F0} deg, {6} lights on it), heading {7:F0} deg, lean {8:F0} deg",
                 Input(InputData.Throttle), Input(InputData.Clutch), Input(InputData.Handbrake), kickstand.IsMounted ? "down" : "up", Input(InputData.Steer),
+                Mathf.DeltaAngle(0f, handlebar.localEulerAngles.y + handlebar.parent.localEulerAngles.y), handlebar.GetComponentsInChildren<Light>(true).Length,
                 Mathf.Atan2(body.forward.x, body.forward.z) * Mathf.Rad2Deg, Mathf.Asin(-body.right.y) * Mathf.Rad2Deg + 0f);
         }
     }
