@@ -39,6 +39,10 @@ namespace Host
             drum.transform.SetParent(go.transform, false);
             drum.transform.localPosition = new Vector3(0f, 2.6f, -1.5f);
             go.AddComponent<MixerDescriptor>().mixerObj = drum;
+            // On the network, the drum's turn is sent to the other stations
+            go.AddComponent<UnityEngine.Networking.NetworkIdentity>().localPlayerAuthority = true;
+            ((MixerSync)NetAuthorityBehaviour.AddTo(go, typeof(MixerSync))).mixerGO = drum;
+            go.AddComponent<Network.NetLog>();
         }
 
         static MotorVehiclePieceCollection PickupPieces(System.Func<string, GameObject> prefab)
