@@ -192,7 +192,9 @@ namespace Host
             excavator.boomJoint = VehicleJoint(excavator.swingJoint.gameObject, "ExcavatorBoom", new Vector3(0f, 0.3f, -0.3f));
             excavator.stickJoint = VehicleJoint(excavator.boomJoint.gameObject, "Stick", new Vector3(0f, 0f, -2.5f));
             excavator.bucketJoint = VehicleJoint(excavator.stickJoint.gameObject, "ExcavatorBucket", new Vector3(0f, 0f, -1.8f));
+            // its swing between its stops, 90 deg either way: it starts in the middle, straight back
             excavator.swingLimit = true;
+            excavator.startSwingPosition = 0.5f;
             Stabilizers(go);
             var cargo = go.AddComponent<CargoManager>();
             cargo.createWhenVehicleReady = true;

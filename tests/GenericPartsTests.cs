@@ -126,4 +126,22 @@ public class GenericPartsTests
             Release("Vehicle_Key1", "Vehicle_Throttle", "Vehicle_Clutch");
         }
     }
+
+    [Fact]
+    public void TheBackhoesExcavatorStartsStraightBackAndSwingsEitherWay()
+    {
+        Start("Exercise_JCB_3CX.xml");
+        try
+        {
+            var excavator = Vehicles().MainVehicle.GetInteriorComponent<IExcavator>();
+            HudTests.Drive(1.5f, "0 Vehicle_Key1 1", "0.2 Vehicle_Key2 1", "0.5 Vehicle_Key2 0", "0.6 Machinery_BackhoeMode 1");
+            Assert.Equal(0.5f, excavator.SwingPosition, 2);
+            HudTests.Drive(1f, "0 Machinery_Swing -1");
+            Assert.True(excavator.SwingPosition < 0.5f);
+        }
+        finally
+        {
+            Release("Vehicle_Key1", "Machinery_Swing", "Machinery_BackhoeMode");
+        }
+    }
 }
