@@ -50,6 +50,8 @@ namespace Host
                 SetField(vehicle, "gearboxController", root.AddComponent<ConfigurableAutomaticGearboxController>());
                 SetField(vehicle, "excavatorSettings", new ExcavatorBackhoeSettings());
                 root.AddComponent<InclinometerController>();
+                // Its turtle: held to 25 km/h while the turtle button is held
+                root.AddComponent<RabbitTurtleControl>();
                 // The driver's controls that the infractions read
                 root.AddComponent<VehicleInput>();
                 root.AddComponent<ForcefeedbackHardwareConnection>();
@@ -64,6 +66,7 @@ namespace Host
                     new BackhoeLoaderInput(),
                     new WheelLoaderInput(),
                     new ExcavatorBackhoeInput(), new StabilizersInput(),
+                    new RabbitTurtleInput(),
                 });
             });
             backhoe.lightsPrefab = Lights(prefab, Backhoe);
@@ -307,6 +310,9 @@ namespace Host
                     parts.Add("seat " + backhoe.SeatPosition);
                 if (loader != null)
                     parts.Add(string.Format(CultureInfo.InvariantCulture, "loader boom {0:F2}, bucket {1:F2}", loader.BoomPosition, loader.BucketPosition));
+                var turtle = vehicle.GetInteriorComponent<IRabbitTurtleControl>();
+                if (turtle != null)
+                    parts.Add(turtle.CurrentMode == RabbitTurtleControl.Mode.Turtle ? "turtle" : "rabbit");
                 var blade = vehicle.GetInteriorComponent<IMachineryBlade>();
                 var ripper = vehicle.GetInteriorComponent<IRipper>();
                 if (blade != null)

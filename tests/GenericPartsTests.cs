@@ -144,4 +144,23 @@ public class GenericPartsTests
             Release("Vehicle_Key1", "Machinery_Swing", "Machinery_BackhoeMode");
         }
     }
+
+    [Fact]
+    public void TheBackhoesTurtleHoldsItTo25KilometresPerHour()
+    {
+        Start("Exercise_JCB_3CX.xml");
+        try
+        {
+            var rigidbody = Vehicles().MainVehicle.GetInteriorComponent<IVehicleRigidbody>();
+            HudTests.Drive(8f, "0 Vehicle_Key1 1", "0.2 Vehicle_Key2 1", "0.5 Vehicle_Key2 0", "0.8 Gearbox_Drive 1", "1 Gearbox_Drive 0",
+                "1.2 Vehicle_Throttle 1", "1.2 Machinery_TurtleMode 1");
+            Assert.InRange(rigidbody.SpeedInKilometersPerHour(), 20f, 25.5f);
+            HudTests.Drive(2f, "0 Machinery_TurtleMode 0");
+            Assert.True(rigidbody.SpeedInKilometersPerHour() > 27f);
+        }
+        finally
+        {
+            Release("Vehicle_Key1", "Vehicle_Throttle", "Machinery_TurtleMode");
+        }
+    }
 }
