@@ -39,6 +39,10 @@ namespace Host
             drum.transform.SetParent(go.transform, false);
             drum.transform.localPosition = new Vector3(0f, 2.6f, -1.5f);
             go.AddComponent<MixerDescriptor>().mixerObj = drum;
+            // On the network, the drum's turn is sent to the other stations
+            go.AddComponent<UnityEngine.Networking.NetworkIdentity>().localPlayerAuthority = true;
+            ((MixerSync)NetAuthorityBehaviour.AddTo(go, typeof(MixerSync))).mixerGO = drum;
+            go.AddComponent<Network.NetLog>();
         }
 
         static MotorVehiclePieceCollection PickupPieces(System.Func<string, GameObject> prefab)
@@ -55,13 +59,17 @@ namespace Host
                     new VehicleKeyInput { key1Button = RewiredActions.Vehicle_Key1, key2Button = RewiredActions.Vehicle_Key2 },
                     new AxisInput { inputActionId = RewiredActions.Vehicle_Throttle, axisId = InputData.Throttle },
                     new BrakesInput { brakeAxis = RewiredActions.Vehicle_Brake },
+                    // the pedals also on its brakes component, which the driver's controls (VehicleInput) read
+                    new BrakesComponentInput { BrakeAxis = RewiredActions.Vehicle_Brake, HandBrakeAxis = RewiredActions.Vehicle_Handbrake },
                     new SteeringWheelInput { inputActionId = RewiredActions.Vehicle_Wheel },
                     new DumperVPPGearComponentInput(),
                 });
+                root.AddComponent<VehicleInput>();
                 root.AddComponent<PickupInput>().pickup4x4Input = new Pickup4x4Input();
             });
             pickup.lightsPrefab = Lights(prefab, Pickup);
-            Resources.Register(UserVehicleHelper.InfractionsFolder + Pickup, Infractions.Filter(TellaDor.Services.Infraction.InfractionId.NoLightsWhileDriving, TellaDor.Services.Infraction.InfractionId.Offroad));
+            Resources.Register(UserVehicleHelper.InfractionsFolder + Pickup, Infractions.Filter(TellaDor.Services.Infraction.InfractionId.NoLightsWhileDriving, TellaDor.Services.Infraction.InfractionId.Offroad,
+                TellaDor.Services.Infraction.InfractionId.ExtremeWeatherBrake, TellaDor.Services.Infraction.InfractionId.BrakeOnIcyTrack));
             return pickup;
         }
 

@@ -70,11 +70,97 @@ public class GenericPartsTests
                 HudTests.Drive(5f);
                 Assert.True(offroad.IsOffroad);
                 Assert.True(log.Has("Infraction Offroad (60, Security)"));
+                Assert.True(log.Has("Sound Rolling_On_Asphalt starts") && log.Has("Sound Rolling_On_Earth starts"));
             }
         }
         finally
         {
             Release("Vehicle_Key1", "Vehicle_Throttle", "Lights_Dipped_Beam_Headlights");
+        }
+    }
+
+    [Theory]
+    [InlineData("Exercise_Pickup_4x4_Icy.xml", "Infraction BrakeOnIcyTrack (62, Security)")]
+    [InlineData("Exercise_Pickup_4x4_Storm.xml", "Infraction ExtremeWeatherBrake (61, Security)")]
+    public void BrakingHardInBadWeatherIsScoredAndALightTouchIsNot(string exercise, string infraction)
+    {
+        Start(exercise);
+        try
+        {
+            using (var log = new LogCapture())
+            {
+                HudTests.Drive(3.5f, "0 Vehicle_Key1 1", "0.2 Vehicle_Key2 1", "0.5 Vehicle_Key2 0", "0.6 Lights_Dipped_Beam_Headlights 1",
+                    "0.8 Gearbox_Drive 1", "1 Gearbox_Drive 0", "1.2 Vehicle_Throttle 1", "3 Vehicle_Throttle 0", "3 Vehicle_Brake 0.2");
+                Assert.False(log.Has(infraction));
+                HudTests.Drive(0.5f, "0 Vehicle_Brake 1");
+                Assert.True(log.Has(infraction));
+            }
+        }
+        finally
+        {
+            Release("Vehicle_Key1", "Vehicle_Brake", "Lights_Dipped_Beam_Headlights");
+        }
+    }
+
+    [Fact]
+    public void TheRidersStartInGearRevvingInNeutralAndRollingInNeutralAreScored()
+    {
+        Start("Exercise_Yamaha_YBR_125.xml");
+        try
+        {
+            using (var log = new LogCapture())
+            {
+                HudTests.Drive(1f, "0 Vehicle_Clutch 1", "0.1 Gearbox_GearShiftUp 1", "0.2 Gearbox_GearShiftUp 0", "0.3 Vehicle_Key1 1",
+                    "0.5 Vehicle_Key2 1", "0.8 Vehicle_Key2 0");
+                Assert.True(log.Has("Infraction EngineStartWithActivatedTransmission (63, Security)"));
+                Assert.False(log.Has("Infraction FreeAcceleration"));
+                HudTests.Drive(1f, "0 Gearbox_GearShiftDown 1", "0.1 Gearbox_GearShiftDown 0", "0.2 Vehicle_Clutch 0", "0.4 Vehicle_Throttle 0.5");
+                Assert.True(log.Has("Infraction FreeAcceleration (64, Efficiency)"));
+                HudTests.Drive(5f, "0 Vehicle_Clutch 1", "0.1 Gearbox_GearShiftUp 1", "0.2 Gearbox_GearShiftUp 0", "0.4 Vehicle_Clutch 0",
+                    "0.4 Vehicle_Throttle 1", "3 Vehicle_Throttle 0", "3 Vehicle_Clutch 1", "3.1 Gearbox_GearShiftDown 1", "3.2 Gearbox_GearShiftDown 0", "3.3 Vehicle_Clutch 0");
+                Assert.True(log.Has("Infraction NeutralGearDriving (65, Security)"));
+            }
+        }
+        finally
+        {
+            Release("Vehicle_Key1", "Vehicle_Throttle", "Vehicle_Clutch");
+        }
+    }
+
+    [Fact]
+    public void TheBackhoesExcavatorStartsStraightBackAndSwingsEitherWay()
+    {
+        Start("Exercise_JCB_3CX.xml");
+        try
+        {
+            var excavator = Vehicles().MainVehicle.GetInteriorComponent<IExcavator>();
+            HudTests.Drive(1.5f, "0 Vehicle_Key1 1", "0.2 Vehicle_Key2 1", "0.5 Vehicle_Key2 0", "0.6 Machinery_BackhoeMode 1");
+            Assert.Equal(0.5f, excavator.SwingPosition, 2);
+            HudTests.Drive(1f, "0 Machinery_Swing -1");
+            Assert.True(excavator.SwingPosition < 0.5f);
+        }
+        finally
+        {
+            Release("Vehicle_Key1", "Machinery_Swing", "Machinery_BackhoeMode");
+        }
+    }
+
+    [Fact]
+    public void TheBackhoesTurtleHoldsItTo25KilometresPerHour()
+    {
+        Start("Exercise_JCB_3CX.xml");
+        try
+        {
+            var rigidbody = Vehicles().MainVehicle.GetInteriorComponent<IVehicleRigidbody>();
+            HudTests.Drive(8f, "0 Vehicle_Key1 1", "0.2 Vehicle_Key2 1", "0.5 Vehicle_Key2 0", "0.8 Gearbox_Drive 1", "1 Gearbox_Drive 0",
+                "1.2 Vehicle_Throttle 1", "1.2 Machinery_TurtleMode 1");
+            Assert.InRange(rigidbody.SpeedInKilometersPerHour(), 20f, 25.5f);
+            HudTests.Drive(2f, "0 Machinery_TurtleMode 0");
+            Assert.True(rigidbody.SpeedInKilometersPerHour() > 27f);
+        }
+        finally
+        {
+            Release("Vehicle_Key1", "Vehicle_Throttle", "Machinery_TurtleMode");
         }
     }
 }
