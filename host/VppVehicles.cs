@@ -96,6 +96,7 @@ namespace Host
             yield return MixerPieces(prefab);
             yield return PickupPieces(prefab);
             yield return CranePieces(prefab);
+            yield return SnowPlowPieces(prefab);
         }
 
         // The truck's cockpit: key, throttle, brake, steering wheel and automatic gear lever
