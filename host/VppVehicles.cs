@@ -97,6 +97,7 @@ namespace Host
             yield return PickupPieces(prefab);
             yield return CranePieces(prefab);
             yield return SnowPlowPieces(prefab);
+            yield return BusPieces(prefab);
         }
 
         // The truck's cockpit: key, throttle, brake, steering wheel and automatic gear lever

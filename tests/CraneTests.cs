@@ -7,6 +7,11 @@ using static VppTests;
 // Issue 29: the mobile crane of the vehicle database, its hook, loads, limiter, cycles, infractions and panels.
 public class CraneTests
 {
+    // An input file's lines, as the host reads them
+    internal static string[] Lines(string file) => File.ReadAllLines(Path.Combine(Application.dataPath, file))
+        .Select(l => string.Join(" ", l.Split((char[])null, System.StringSplitOptions.RemoveEmptyEntries)))
+        .Where(l => l.Length > 0 && !l.StartsWith("#")).ToArray();
+
     [Fact]
     public void TheCraneRefusesAnOverloadThenMovesThePipeToADownloadZone()
     {
@@ -15,9 +20,7 @@ public class CraneTests
             Start("Exercise_Liebherr_LTM_1450.xml");
             try
             {
-                HudTests.Drive(36f, File.ReadAllLines(Path.Combine(Application.dataPath, "Crane.txt"))
-                    .Select(l => string.Join(" ", l.Split((char[])null, System.StringSplitOptions.RemoveEmptyEntries)))
-                    .Where(l => l.Length > 0 && !l.StartsWith("#")).ToArray());
+                HudTests.Drive(36f, Lines("Crane.txt"));
                 // The container hooked at 18 m is over the chart: the hoist is refused, the alarm sounds
                 Assert.True(log.Has("radius 18.1 m, hook 2.0 m, load 25.5 t of 16.6 t (154 %), overload, cargo 2 at 0.00 m, cycle 1 (25.5 t"));
                 Assert.True(log.Has("alarm Alarm_100"));

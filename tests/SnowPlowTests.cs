@@ -1,4 +1,3 @@
-using System.IO;
 using System.Linq;
 using TellaDor.Services;
 using UnityEngine;
@@ -17,9 +16,7 @@ public class SnowPlowTests
             Start("Exercise_Snow_Plough.xml");
             try
             {
-                var lines = File.ReadAllLines(Path.Combine(Application.dataPath, "SnowPlough.txt"))
-                    .Select(l => string.Join(" ", l.Split((char[])null, System.StringSplitOptions.RemoveEmptyEntries)))
-                    .Where(l => l.Length > 0 && !l.StartsWith("#")).ToArray();
+                var lines = CraneTests.Lines("SnowPlough.txt");
                 var plough = Vehicles().MainVehicle.Dynamics.GetInteriorComponent<ISnowPlow>();
                 HudTests.Drive(19f, lines);
                 // The lever before the blades' control is on moves nothing
