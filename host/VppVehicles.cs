@@ -99,6 +99,8 @@ namespace Host
             yield return MixerPieces(prefab);
             yield return PickupPieces(prefab);
             yield return CranePieces(prefab);
+            yield return SnowPlowPieces(prefab);
+            yield return BusPieces(prefab);
         }
 
         // The truck's cockpit: key, throttle, brake, steering wheel and automatic gear lever
