@@ -17,6 +17,7 @@ namespace Host
         {
             Vehicles.Backhoe428Parts();
             Vehicles.MiningShovelParts();
+            Vehicles.MilitaryParts();
         }
 
         // The machine's log, once a second while it is ready
@@ -26,7 +27,7 @@ namespace Host
 
             void Update()
             {
-                var userVehicle = GetComponent<VehicleDynamics.AlgoryxUserVehicle>();
+                var userVehicle = GetComponent<TellaDor.Vehicles.IUserVehicle>();
                 if (userVehicle == null || !userVehicle.IsReady || Mathf.FloorToInt(Time.time) <= second)
                     return;
                 second = Mathf.FloorToInt(Time.time);

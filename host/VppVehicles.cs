@@ -95,6 +95,7 @@ namespace Host
             yield return MotorcyclePieces(prefab);
             yield return MixerPieces(prefab);
             yield return PickupPieces(prefab);
+            foreach (var military in MilitaryPieces(prefab)) yield return military;
         }
 
         // The truck's cockpit: key, throttle, brake, steering wheel and automatic gear lever

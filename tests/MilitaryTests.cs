@@ -1,0 +1,29 @@
+using VehicleDynamics;
+using Xunit;
+using static MachineTests;
+
+// Issue 30: the military LMV (and RG31): its dashboard waits for the TGC master; a differential lock asked at speed
+// engages only once the vehicle stops.
+public class MilitaryTests
+{
+    [Fact]
+    public void TheDashboardWaitsForTheMasterAndTheLockForAStop()
+    {
+        var exercise = ExerciseWith(Host.Vehicles.Lmv);
+        exercise["SCENARIO"] = "Mine";
+        using (var cockpit = new Cockpit(exercise))
+        {
+            var ignition = Machine().GetInteriorComponent<MilitaryLMVIgnitionControllerComponent>();
+            var locks = Machine().GetInteriorComponent<IDifferentialLock>();
+            cockpit.Drive(0.5f, "0 Vehicle_DashboardSwitch 1");
+            Assert.False(ignition.KeyActive);
+            cockpit.Drive(4f, "0 Vehicle_PowerSwith 1", "0.5 Vehicle_Key1 1", "0.7 Vehicle_Key2 1", "1 Vehicle_Key2 0",
+                "1.2 Gearbox_Drive 1", "1.3 Gearbox_Drive 0", "1.5 Vehicle_Throttle 0.6", "3.5 Special_Systems_DiffLockForward 1");
+            Assert.True(ignition.KeyActive);
+            Assert.True(locks.ForwardLockInput);
+            Assert.False(locks.FrontLockEngaged);
+            cockpit.Drive(4f, "0 Vehicle_Throttle 0", "0 Vehicle_Brake 1");
+            Assert.True(locks.FrontLockEngaged);
+        }
+    }
+}
