@@ -68,6 +68,8 @@ namespace Host
             var openable = machine.AddComponent<ExcavatorOpenableBucket>();
             SetField(openable, "OpeningHinge", clamHinge);
             SetField(openable, "frontBucket", clam.transform);
+            // The clam's piston, which follows it
+            Part(clam.transform, "ClamPiston", Vector3.zero).AddComponent<global::Assets.tellador.CommonTools.Utils.Bucket.OpenBucketPiston>().bucket = clam.transform;
 
             var excavator = machine.AddComponent<ExcavatorController>();
             SetField(excavator, "_isBackhoeLoader", true);

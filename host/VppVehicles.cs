@@ -96,6 +96,7 @@ namespace Host
             yield return MixerPieces(prefab);
             yield return PickupPieces(prefab);
             foreach (var military in MilitaryPieces(prefab)) yield return military;
+            yield return ElectricVanPieces(prefab);
         }
 
         // The truck's cockpit: key, throttle, brake, steering wheel and automatic gear lever
