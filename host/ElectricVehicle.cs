@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Globalization;
 using TellaDor.Vehicles;
 using UnityEngine;
@@ -23,14 +24,7 @@ namespace Host
                 root.AddComponent<UserVehicleMotor>();
                 root.AddComponent<ElectricEngineComponent>();
                 root.AddComponent<DummyFuelTank>();
-                SetField(root.AddComponent<ConfigurableInput>(), "inputModules", new BaseInputModule[]
-                {
-                    new VehicleKeyInput { key1Button = RewiredActions.Vehicle_Key1, key2Button = RewiredActions.Vehicle_Key2 },
-                    new AxisInput { inputActionId = RewiredActions.Vehicle_Throttle, axisId = InputData.Throttle },
-                    new BrakesInput { brakeAxis = RewiredActions.Vehicle_Brake },
-                    new SteeringWheelInput { inputActionId = RewiredActions.Vehicle_Wheel },
-                    new DumperVPPGearComponentInput(),
-                });
+                SetField(root.AddComponent<ConfigurableInput>(), "inputModules", PickupCockpit().ToArray());
                 root.AddComponent<ElectricVanLog>();
             });
             var root = Resources.Load<GameObject>("Vehicles/" + ElectricVan + "/Root");
@@ -38,6 +32,21 @@ namespace Host
             van.lightsPrefab = Lights(prefab, ElectricVan);
             Resources.Register(UserVehicleHelper.InfractionsFolder + ElectricVan, Infractions.Filter(TellaDor.Services.Infraction.InfractionId.NoLightsWhileDriving));
             return van;
+        }
+
+        // The pickup's cockpit (the throttle on the physics' input), and the vehicle's own modules
+        static List<BaseInputModule> PickupCockpit(params BaseInputModule[] more)
+        {
+            var modules = new List<BaseInputModule>
+            {
+                new VehicleKeyInput { key1Button = RewiredActions.Vehicle_Key1, key2Button = RewiredActions.Vehicle_Key2 },
+                new AxisInput { inputActionId = RewiredActions.Vehicle_Throttle, axisId = InputData.Throttle },
+                new BrakesInput { brakeAxis = RewiredActions.Vehicle_Brake },
+                new SteeringWheelInput { inputActionId = RewiredActions.Vehicle_Wheel },
+                new DumperVPPGearComponentInput(),
+            };
+            modules.AddRange(more);
+            return modules;
         }
 
         // A van of 1.6 t: a 90 kW motor up to 11000 rpm on four wheels of 0.32 m

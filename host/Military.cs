@@ -54,17 +54,7 @@ namespace Host
                 root.AddComponent<MilitaryLog>();
             });
             var root = Resources.Load<GameObject>("Vehicles/" + vehicle + "/Root");
-            var modules = new List<BaseInputModule>
-            {
-                new VehicleKeyInput { key1Button = RewiredActions.Vehicle_Key1, key2Button = RewiredActions.Vehicle_Key2 },
-                new AxisInput { inputActionId = RewiredActions.Vehicle_Throttle, axisId = InputData.Throttle },
-                new BrakesInput { brakeAxis = RewiredActions.Vehicle_Brake },
-                new SteeringWheelInput { inputActionId = RewiredActions.Vehicle_Wheel },
-                new DumperVPPGearComponentInput(),
-                new HeatingInput(),
-                new DifferentialLockInput(),
-                ignition(root),
-            };
+            var modules = PickupCockpit(new HeatingInput(), new DifferentialLockInput(), ignition(root));
             modules.AddRange(more);
             SetField(root.AddComponent<ConfigurableInput>(), "inputModules", modules.ToArray());
             pieces.lightsPrefab = Lights(prefab, vehicle);
