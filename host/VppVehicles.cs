@@ -97,6 +97,7 @@ namespace Host
             yield return PickupPieces(prefab);
             foreach (var military in MilitaryPieces(prefab)) yield return military;
             yield return ElectricVanPieces(prefab);
+            yield return ScooterPieces(prefab);
         }
 
         // The truck's cockpit: key, throttle, brake, steering wheel and automatic gear lever
