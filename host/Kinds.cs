@@ -18,6 +18,7 @@ namespace Host
             Vehicles.Backhoe428Parts();
             Vehicles.MiningShovelParts();
             Vehicles.MilitaryParts();
+            Vehicles.GraderScreen();
         }
 
         // The machine's log, once a second while it is ready
