@@ -98,6 +98,7 @@ namespace Host
             foreach (var military in MilitaryPieces(prefab)) yield return military;
             yield return ElectricVanPieces(prefab);
             yield return ScooterPieces(prefab);
+            foreach (var hauler in HaulerPieces(prefab)) yield return hauler;
         }
 
         // The truck's cockpit: key, throttle, brake, steering wheel and automatic gear lever
