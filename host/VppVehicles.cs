@@ -101,6 +101,10 @@ namespace Host
             yield return CranePieces(prefab);
             yield return SnowPlowPieces(prefab);
             yield return BusPieces(prefab);
+            foreach (var military in MilitaryPieces(prefab)) yield return military;
+            yield return ElectricVanPieces(prefab);
+            yield return ScooterPieces(prefab);
+            foreach (var hauler in HaulerPieces(prefab)) yield return hauler;
         }
 
         // The truck's cockpit: key, throttle, brake, steering wheel and automatic gear lever
