@@ -7,6 +7,10 @@
 // Every simulation scene has the instructor's net controller: a line `time PI:Action 1` is the instructor's PI button,
 // sent as a PI event to the server. A test scene (the Debug mode) has the on-screen board, whose elements the input
 // file's actions press, as a touch would.
+// A station's scene sets up the monitors that its configuration names (the display stand-in holds them). With VR on
+// (the player's `-vrmode` argument, as GlobalVRService reads it), the scene has the headset's stand-in: a rig whose head
+// and hand controller report a pose (a line `time VR:X value` moves the controller, `VR:Trigger` and `VR:Menu` press its
+// buttons), the calibrable steering wheel and its calibration in game; the exercise's state tracks the head.
 using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
@@ -15,6 +19,8 @@ using AGXUnity;
 using Rewired;
 using TellaDor.Services;
 using TellaDor.Services.Network.Messages;
+using TellaDor.Services.VR;
+using TellaDor.PlayMaker.Actions;
 using TellaDor.Configuration;
 using TellaDor.Services.HardwareService;
 using UnityEngine;
@@ -28,7 +34,10 @@ namespace Host
     {
         const string SignalPrefix = "Babel:";
         const string PIPrefix = "PI:";
+        const string VRPrefix = "VR:";
         static GameObject prefabs;
+        static bool station;
+        static Headset headset;
 
         public static bool IsStation(string configurationFile) => File.Exists(Path.Combine(Path.ChangeExtension(configurationFile, null), "HardwareConfig.xml"));
 
@@ -40,9 +49,17 @@ namespace Host
             SMK3DOFHandler.Plugged = Names(hardware, "PlatformType", "SMK3DOF");
             Debug.Log("Cockpit: station " + Path.GetFileNameWithoutExtension(configurationFile) + ", board " + (SMKBabel.Plugged ? "plugged in" : "absent")
                 + ", platform " + (SMK3DOFHandler.Plugged ? "plugged in" : "absent"));
+            int monitors = int.Parse(ConfigurationFromFile.Read(Path.Combine(Application.dataPath, ConfigurationFromFile.FileName))["Configuration_AvailableMonitors"]);
+            Display.displays = Enumerable.Range(0, monitors).Select(i => new Display()).ToArray();
             var exercise = Boot.LoadExercise();
             Assets.Register(exercise);
             RegisterOutputs();
+            station = true;
+            if (Boot.Project.Resolve<IGlobalVRService>().IsVR())
+            {
+                var fsm = Resources.Load<GameObject>("SimulatorFsm").GetComponent<PlayMakerFSM>().Fsm;
+                fsm.AddAction(fsm.GetState("Exercise"), new HeadTrackingAction());
+            }
             Connect(Resources.Load<GameObject>("Vehicles/" + exercise["VEHICLE_TYPE"] + "/Physics"));
             Boot.Start(exercise);
         }
@@ -100,10 +117,67 @@ namespace Host
         {
             if (Replay.Mode != null && !Replay.Mode.IsReplayMode()) context.Installers.Add(go.AddComponent<OnScreenBoardInstaller>());
             if (Replay.Mode == null && TrainingManagerRun.Mode == null) context.Installers.Add(go.AddComponent<NetInstaller>());
+            if (station) Screens();
+            if (station && Boot.Project.Resolve<IGlobalVRService>().IsVR()) headset = VR();
             if (!SMKBabel.Plugged) return;
             var installer = go.AddComponent<Installer>();
             installer.machine = machine;
             context.Installers.Add(installer);
+        }
+
+        // The station's monitors: the multi-display turns on the ones after the first, the display manager (a developer's
+        // window) lists the cameras on them
+        static void Screens()
+        {
+            var screens = new GameObject("Screens");
+            screens.AddComponent<JALTALORMultidisplay>();
+            screens.AddComponent<DisplayManager>();
+            screens.AddComponent<Log>();
+        }
+
+        // The headset's stand-in and the calibration of the steering wheel
+        static Headset VR()
+        {
+            var rig = new GameObject("VRRig");
+            var set = rig.AddComponent<Headset>();
+            set.head = new GameObject("Head").transform;
+            set.head.SetParent(rig.transform, false);
+            set.head.localPosition = new Vector3(0f, 1.2f, 0f);
+            set.controller = new GameObject("Controller (right)").transform;
+            set.controller.SetParent(rig.transform, false);
+            set.controller.localPosition = new Vector3(0.2f, 1f, 0.3f);
+            new GameObject("Model").transform.SetParent(set.controller, false);
+            rig.AddComponent(typeof(CalibrableObject).Assembly.GetType("ControllerFinder"));
+            var wheel = new GameObject("SteeringWheel");
+            wheel.transform.SetParent(rig.transform, false);
+            wheel.transform.localPosition = new Vector3(0f, 0.9f, 0.5f);
+            set.wheel = wheel.AddComponent<CalibrableObject>();
+            set.wheel.piece = CalibrableObject.CalibrablePiece.Wheel;
+            set.wheel.LockTranslateY = true;
+            var model = new GameObject("SteeringWheelModel");
+            model.transform.SetParent(rig.transform, false);
+            model.transform.localPosition = wheel.transform.localPosition;
+            rig.AddComponent<VRCalibrationSettings>().calibrableObjects = new[] { set.wheel };
+            var calibration = rig.AddComponent<CalibrableInGameObject>();
+            calibration._calibrableObject = set.wheel;
+            calibration._prefabForDefaultPosInModel = model;
+            // the performance debugger's window, closed
+            rig.AddComponent<QP.PerformanceDebugger.Windows.PerformanceDebuggerManager>().enabled = false;
+            return set;
+        }
+
+        public class Headset : MonoBehaviour
+        {
+            public Transform head, controller;
+            public CalibrableObject wheel;
+
+            public ControllerChecker Checker => controller.GetComponent<ControllerChecker>();
+
+            // A button's press down lasts a frame
+            void LateUpdate()
+            {
+                if (Checker != null) Checker.appmenuPressedDown = false;
+            }
         }
 
         public class NetInstaller : MonoInstaller
@@ -152,7 +226,6 @@ namespace Host
                 if (machine == "CAT_246") Container.BindInterfacesAndSelfTo<CAT246BabelControllerForRewired>().AsSingle();
                 else if (machine == "CAT_D6XE") Container.BindInterfacesAndSelfTo<CATD6BabelControllerForRewired>().AsSingle();
                 else Container.BindInterfacesAndSelfTo<MachinarySimBabelControllerForRewired>().AsSingle();
-                new GameObject("CockpitLog").AddComponent<Log>();
             }
         }
 
@@ -175,6 +248,18 @@ namespace Host
                     new PIEventNetMessage { actionId = ReInput.mapping.GetActionId(action.Substring(PIPrefix.Length)) });
                 return true;
             }
+            if (action.StartsWith(VRPrefix) && headset != null)
+            {
+                string field = action.Substring(VRPrefix.Length);
+                Debug.Log($"Input: the VR controller's {field} = {text}" + (headset.Checker == null ? " (not tracked yet)" : ""));
+                var position = headset.controller.localPosition;
+                if (field == "X") headset.controller.localPosition = new Vector3(value, position.y, position.z);
+                else if (field == "Y") headset.controller.localPosition = new Vector3(position.x, value, position.z);
+                else if (field == "Z") headset.controller.localPosition = new Vector3(position.x, position.y, value);
+                else if (field == "Trigger" && headset.Checker != null) headset.Checker.triggerPressed = value != 0f;
+                else if (field == "Menu" && headset.Checker != null) headset.Checker.appmenuPressedDown = value != 0f;
+                return true;
+            }
             var controller = OnGUIControllerForRewired.Instance?.GetCurrentController();
             int id = ReInput.mapping.GetActionId(action);
             if (controller == null || id < 0) return false;
@@ -195,6 +280,20 @@ namespace Host
                 if (Mathf.FloorToInt(Time.time) <= second) return;
                 second = Mathf.FloorToInt(Time.time);
                 var c = CultureInfo.InvariantCulture;
+                // The display manager reads the cameras once they are made
+                var displays = GetComponent<DisplayManager>();
+                if (second == 2)
+                {
+                    displays.UpdateCamerasAndSettings();
+                    Debug.Log($"Cockpit: displays [{string.Join(" ", Display.displays.Select((d, i) => i + (i == 0 || d.active ? " on" : " off")))}]; the display manager's cameras: "
+                        + string.Join(", ", displays.displaySettings.Select(d => $"{d.nameCamera} on display {d.displayId}")));
+                }
+                if (headset != null)
+                    Debug.Log(string.Format(c, "VR at {0:F0} s: head {1}, controller {2}{3}; wheel {4}{5}; head tracking {6}", Time.time, headset.head.position.ToString("F2"),
+                        headset.controller.position.ToString("F2"), headset.Checker == null ? " (not tracked)" : headset.Checker.triggerPressed ? " trigger on" : "",
+                        headset.wheel.transform.localPosition.ToString("F2"), headset.wheel.gameObject.activeSelf ? "" : " (off)",
+                        GameObject.Find("SimulatorFsm(Clone)")?.GetComponent<PlayMakerFSM>().Fsm.GetState("Exercise").Actions.OfType<HeadTrackingAction>().FirstOrDefault()?.EnableHT?.Value == true ? "on" : "off"));
+                if (!SMKBabel.Plugged && !SMK3DOFHandler.Plugged) return;
                 Debug.Log(string.Format(c, "Cockpit at {0:F0} s: platform {1}, roll {2:F2} pitch {3:F2}, acceleration ({4}), speed {5:F2}, rumble {6} {7:F2}; ",
                         Time.time, SMK3DOFHandler.GetStatus3DOF(0) == 0 ? "off" : new[] { "parked", "engaged", "", "inhibited" }[SMK3DOFHandler.Command],
                         SMK3DOFHandler.Roll, SMK3DOFHandler.Pitch, string.Join(" ", SMK3DOFHandler.Acceleration.Select(a => a.ToString("F2", c))),

@@ -52,6 +52,8 @@ namespace Host
             environment.tmEnvironmentService.AddComponent<TMEnvironmentService>();
             environment._enviroSky.AddComponent<EnviroSky>();
             environment._enviroSky.AddComponent<EnviroSkyMgr>();
+            // in VR (a VR station) the same sky
+            environment._enviroSkyVR = environment._enviroSky;
             Cab(Resources.Load<GameObject>("Vehicles/" + Vehicles.Machine + "/Physics"));
             trafficService = prefab("TrafficService");
             trafficService.AddComponent<AlgoryxTrafficService>();

@@ -95,4 +95,32 @@ public class CockpitTests
         }
         finally { Host.Replay.Stop(); Host.Boot.Quit(); }
     }
+
+    [Fact]
+    public void WithVROffACalibrablePieceTurnsItselfOffAndTheHeadIsNotTracked()
+    {
+        Host.Boot.Start();
+        EngineLoop.Frame(Host.Program.FrameStep);
+        var wheel = new GameObject("SteeringWheel").AddComponent<CalibrableObject>();
+        Host.Boot.Context.Container.Inject(wheel);
+        var action = new TellaDor.PlayMaker.Actions.HeadTrackingAction();
+        Host.Boot.Context.Container.Inject(action);
+        action.OnEnter();
+        Assert.False(wheel.gameObject.activeSelf);
+        Assert.False(action.EnableHT.Value);
+        Object.DestroyImmediate(wheel.gameObject);
+    }
+
+    [Fact]
+    public void AVRStationCalibratesTheWheelOnTheHeadsetAndTracksTheHead()
+    {
+        var run = System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo("dotnet",
+            typeof(Host.Program).Assembly.Location + " 5 data/CockpitVR.txt data/CockpitVR.xml -vrmode OpenVR")
+            { WorkingDirectory = System.IO.Path.GetDirectoryName(Application.dataPath), RedirectStandardOutput = true });
+        string log = run.StandardOutput.ReadToEnd();
+        run.WaitForExit();
+        Assert.Contains("wheel (0.00, 0.90, 0.45); head tracking on", log);
+        Assert.Contains("trigger on; wheel (0.10, 0.90, 0.45)", log);
+        Assert.Contains("the VR controller's Trigger = 1 (not tracked yet)", log);
+    }
 }

@@ -74,14 +74,17 @@ namespace HutongGames.PlayMaker
             var state = new FsmState(this, name);
             states.Add(state);
             StartState ??= name;
-            foreach (var action in actions)
-            {
-                action.Bind(state);
-                state.actions.Add(action);
-                if (action.Overrides(nameof(FsmStateAction.OnLateUpdate))) HandleLateUpdate = true;
-                action.OnPreprocess();
-            }
+            foreach (var action in actions) AddAction(state, action);
             return state;
+        }
+
+        // A state built in code gets one more action
+        public void AddAction(FsmState state, FsmStateAction action)
+        {
+            action.Bind(state);
+            state.actions.Add(action);
+            if (action.Overrides(nameof(FsmStateAction.OnLateUpdate))) HandleLateUpdate = true;
+            action.OnPreprocess();
         }
 
         public void AddTransition(string fromState, string eventName, string toState)

@@ -258,7 +258,8 @@ namespace UnityEngine
 
     public class Display
     {
-        public static Display[] displays { get; } = { new Display() };
+        // The station's monitors: the host sets them
+        public static Display[] displays { get; set; } = { new Display() };
         public bool active { get; private set; }
         public void Activate() => active = true;
     }

@@ -19,6 +19,8 @@ namespace TellaDor.Services.Orchestrator
             Container.Bind<ServiceHelper>().AsSingle();
             // The scene services that ServicesLoaderPlugin initializes, in this order
             Container.BindInstance(InitializationOrder()).WithId("initializationOrder");
+            // The scene's VR service, which the calibrable pieces wait for in VR
+            Container.BindInterfacesTo<VR.SceneVRService>().AsSingle();
             BindPlugins();
         }
 
@@ -51,6 +53,7 @@ namespace TellaDor.Services.Orchestrator
             {
                 order.Add(typeof(IGUIService));
             }
+            if (Container.Resolve<VR.IGlobalVRService>().IsVR()) order.Add(typeof(VR.ISceneVRService));
             order.Add(typeof(IAWSCameraService));
             // The vegetation is drawn for the cameras that the camera service made
             order.Add(typeof(IVegetationService));

@@ -51,6 +51,7 @@ public class GlobalServicesInstaller : MonoInstaller
         else
             Container.BindInterfacesTo<FakeOutputService>().AsSingle();
         Container.BindInterfacesTo<GlobalVRService>().AsSingle();
+        Container.Bind<IHeadTrackingService>().To<HeadTrackingService>().AsSingle();
         Container.BindInterfacesTo<PerformanceService>().AsSingle();
         Container.BindInterfacesTo<GlobalAudioService>().AsSingle();
         Container.BindInterfacesTo<GlobalCameraService>().AsSingle();
