@@ -41,7 +41,7 @@ namespace Host
 
         public static bool IsStation(string configurationFile) => File.Exists(Path.Combine(Path.ChangeExtension(configurationFile, null), "HardwareConfig.xml"));
 
-        public static void Start(string configurationFile)
+        public static void Start(string configurationFile, string exerciseFile)
         {
             Install(configurationFile);
             var hardware = HardwareConfig.LoadConfigFile(Application.dataPath + "/../HardwareConfig.xml") ?? new HardwareConfig();
@@ -51,7 +51,7 @@ namespace Host
                 + ", platform " + (SMK3DOFHandler.Plugged ? "plugged in" : "absent"));
             int monitors = int.Parse(ConfigurationFromFile.Read(Path.Combine(Application.dataPath, ConfigurationFromFile.FileName))["Configuration_AvailableMonitors"]);
             Display.displays = Enumerable.Range(0, monitors).Select(i => new Display()).ToArray();
-            var exercise = Boot.LoadExercise();
+            var exercise = exerciseFile != null && File.Exists(exerciseFile) ? Boot.LoadExercise(exerciseFile) : Boot.LoadExercise();
             Assets.Register(exercise);
             RegisterOutputs();
             station = true;

@@ -18,7 +18,7 @@ namespace Host
             float seconds = args.Length > 0 ? float.Parse(args[0], CultureInfo.InvariantCulture) : 3f;
             InputFile input = args.Length > 1 && args[1].Length > 0 ? InputFile.Read(args[1]) : null;
             if (args.Length > 2 && Screens.IsLogin(args[2])) Screens.Start(args[2]);
-            else if (args.Length > 2 && Cockpit.IsStation(args[2])) Cockpit.Start(args[2]);
+            else if (args.Length > 2 && Cockpit.IsStation(args[2])) Cockpit.Start(args[2], args.Length > 3 ? args[3] : null);
             else if (args.Length > 2 && Replay.IsReplay(args[2])) Replay.Play(args[2]);
             else if (args.Length > 2 && Boot.IsExercise(args[2])) Boot.Start(Boot.LoadExercise(args[2]));
             else if (args.Length > 2 && DebugMode.IsDebug(args[2])) Replay.Play(args[2]);
