@@ -31,6 +31,9 @@ namespace Host
         // beams, hook) and its hook on the physics
         static MotorVehiclePieceCollection CranePieces(System.Func<string, GameObject> prefab)
         {
+            // the crane's filter, which the vehicle's static info takes with the database
+            Resources.Register(UserVehicleHelper.InfractionsFolder + Crane, Infractions.Filter(InfractionId.CraneOverload,
+                InfractionId.CraneDragsCargo, InfractionId.IncorrectLoadPositionCrane, InfractionId.SharpMovementWithLoad));
             var crane = VppPieces(prefab, Crane, UserVehicleId.Liebherr_LTM_1450, go =>
             {
                 TruckPhysics(go);
@@ -134,8 +137,6 @@ namespace Host
             Infractions.Detector<CraneDragsCargoInfraction>(infractions, InfractionId.CraneDragsCargo, Category.Security);
             Infractions.Detector<IncorrectLoadPositionCraneInfraction>(infractions, InfractionId.IncorrectLoadPositionCrane, Category.Efficiency);
             Infractions.Detector<SharpMovementWithLoadInfraction>(infractions, InfractionId.SharpMovementWithLoad, Category.Security);
-            Resources.Register(UserVehicleHelper.InfractionsFolder + Vehicles.Crane, Infractions.Filter(InfractionId.CraneOverload,
-                InfractionId.CraneDragsCargo, InfractionId.IncorrectLoadPositionCrane, InfractionId.SharpMovementWithLoad));
 
             // The cab's screen
             Hud.RegisterScreen(Screen, screen =>

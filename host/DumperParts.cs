@@ -64,24 +64,24 @@ namespace Host
             var high = root.GetComponentInChildren<HighBrakeTemperatureDrivingInfraction>(true);
             high.secondsToFireInfraction = 2;
             high.speedInMetersPerSec = 1f;
-            Infractions.Detector<BrakesTemperatureT1ExceedDumperInfraction>(root, (InfractionId)60, Category.Efficiency);
-            Infractions.Detector<BrakesTemperatureT2ExceedDumperInfraction>(root, (InfractionId)61, Category.Security);
-            Infractions.Detector<DownhillWithoutArcAndRetarderDumperInfraction>(root, (InfractionId)62, Category.Security);
-            Infractions.Detector<DrivingWithHopperInBlockingModeDumperInfraction>(root, (InfractionId)63, Category.Security);
-            Infractions.Detector<DrivingWithHopperNotFullyLoweredDumperInfraction>(root, (InfractionId)64, Category.Security);
-            Infractions.Detector<DrivingWithLoadBrakeOnDumperInfraction>(root, (InfractionId)65, Category.Efficiency);
-            Infractions.Detector<FrontBrakesActiveInDownhillDumperInfraction>(root, (InfractionId)66, Category.Efficiency);
-            Infractions.Detector<HavingGearHigherInDownhillDumperInfraction>(root, (InfractionId)67, Category.Security);
-            Infractions.Detector<MovingDumpWithHighRpmInfraction>(root, (InfractionId)68, Category.Efficiency);
-            Infractions.Detector<ParkWithBucketRaisedInfraction>(root, (InfractionId)69, Category.Security);
-            Infractions.Detector<PressingServiceBrakeAboveDumperInfraction>(root, (InfractionId)70, Category.Efficiency);
-            Infractions.Detector<RetarderInfraction>(root, (InfractionId)71, Category.Efficiency);
-            Infractions.Detector<ServiceBrakeActiveInDownhillDumperInfraction>(root, (InfractionId)72, Category.Efficiency);
-            Infractions.Detector<SpeedHigherInDownhillDumperInfraction>(root, (InfractionId)73, Category.Security);
-            Infractions.Detector<SpeedHigherThan40KMHInDownhillInfraction>(root, (InfractionId)74, Category.Security);
+            Infractions.Detector<BrakesTemperatureT1ExceedDumperInfraction>(root, (InfractionId)100, Category.Efficiency);
+            Infractions.Detector<BrakesTemperatureT2ExceedDumperInfraction>(root, (InfractionId)101, Category.Security);
+            Infractions.Detector<DownhillWithoutArcAndRetarderDumperInfraction>(root, (InfractionId)102, Category.Security);
+            Infractions.Detector<DrivingWithHopperInBlockingModeDumperInfraction>(root, (InfractionId)103, Category.Security);
+            Infractions.Detector<DrivingWithHopperNotFullyLoweredDumperInfraction>(root, (InfractionId)104, Category.Security);
+            Infractions.Detector<DrivingWithLoadBrakeOnDumperInfraction>(root, (InfractionId)105, Category.Efficiency);
+            Infractions.Detector<FrontBrakesActiveInDownhillDumperInfraction>(root, (InfractionId)106, Category.Efficiency);
+            Infractions.Detector<HavingGearHigherInDownhillDumperInfraction>(root, (InfractionId)107, Category.Security);
+            Infractions.Detector<MovingDumpWithHighRpmInfraction>(root, (InfractionId)108, Category.Efficiency);
+            Infractions.Detector<ParkWithBucketRaisedInfraction>(root, (InfractionId)109, Category.Security);
+            Infractions.Detector<PressingServiceBrakeAboveDumperInfraction>(root, (InfractionId)110, Category.Efficiency);
+            Infractions.Detector<RetarderInfraction>(root, (InfractionId)111, Category.Efficiency);
+            Infractions.Detector<ServiceBrakeActiveInDownhillDumperInfraction>(root, (InfractionId)112, Category.Efficiency);
+            Infractions.Detector<SpeedHigherInDownhillDumperInfraction>(root, (InfractionId)113, Category.Security);
+            Infractions.Detector<SpeedHigherThan40KMHInDownhillInfraction>(root, (InfractionId)114, Category.Security);
         }
 
         internal static readonly InfractionId[] DumperInfractions =
-            new[] { InfractionId.HighBrakeTemperatureDriving }.Concat(Enumerable.Range(60, 15).Select(i => (InfractionId)i)).ToArray();
+            new[] { InfractionId.HighBrakeTemperatureDriving }.Concat(Enumerable.Range(100, 15).Select(i => (InfractionId)i)).ToArray();
     }
 }

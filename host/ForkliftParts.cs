@@ -11,18 +11,18 @@ namespace Host
         // moving under a load, and its overturn
         internal static void ForkliftDetectors(GameObject root)
         {
-            Infractions.Detector<ClimbRampBackwardsInfraction>(root, (InfractionId)80, Category.Security);
-            Infractions.Detector<DownRampForwardsInfraction>(root, (InfractionId)81, Category.Security);
-            Infractions.Detector<DriveWithLifterShifted>(root, (InfractionId)82, Category.Security);
-            Infractions.Detector<DrivingWithOverturnRiskInfraction>(root, (InfractionId)83, Category.Security);
-            Infractions.Detector<EngineStopedWithElevatedForkInfraction>(root, (InfractionId)84, Category.Security);
-            Infractions.Detector<ForkliftOperationWithCargoInfraction>(root, (InfractionId)85, Category.Security);
-            Infractions.Detector<OverturnInfraction>(root, (InfractionId)86, Category.Security);
+            Infractions.Detector<ClimbRampBackwardsInfraction>(root, (InfractionId)120, Category.Security);
+            Infractions.Detector<DownRampForwardsInfraction>(root, (InfractionId)121, Category.Security);
+            Infractions.Detector<DriveWithLifterShifted>(root, (InfractionId)122, Category.Security);
+            Infractions.Detector<DrivingWithOverturnRiskInfraction>(root, (InfractionId)123, Category.Security);
+            Infractions.Detector<EngineStopedWithElevatedForkInfraction>(root, (InfractionId)124, Category.Security);
+            Infractions.Detector<ForkliftOperationWithCargoInfraction>(root, (InfractionId)125, Category.Security);
+            Infractions.Detector<OverturnInfraction>(root, (InfractionId)126, Category.Security);
             // Tipped over past 30 degrees
             SetField(root.GetComponentInChildren<OverturnInfraction>(true), "inclinationForInfraction", 30f);
         }
 
-        internal static readonly InfractionId[] ForkliftInfractions = Enumerable.Range(80, 7).Select(i => (InfractionId)i).ToArray();
+        internal static readonly InfractionId[] ForkliftInfractions = Enumerable.Range(120, 7).Select(i => (InfractionId)i).ToArray();
 
         // The map of the forklift's physics to its model's parts: the chassis, the carriage and the wheels
         static void ForkliftVisualMap(GameObject machine, GameObject fake)

@@ -19,7 +19,7 @@ public class DumperPartsTests
             Assert.True(log.Has("Infraction HighBrakeTemperatureDriving (50, Security)"));
             Assert.True(log.Has("breakdowns [HighBrakeTemperatureDumper LowBatteryDumper]"));
             cockpit.Drive(2f, "0 Vehicle_Throttle 0", "0 Vehicle_Brake 1");
-            Assert.True(log.Has("Infraction 70 (70, Efficiency)"));
+            Assert.True(log.Has("Infraction 110 (110, Efficiency)"));
         }
     }
 }
