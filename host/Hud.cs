@@ -28,6 +28,7 @@ namespace Host
                 RegisterScreen(Screen(machine.Key), machine.Value);
                 screens.Add(new ScreenReference { id = machine.Key, prefabPath = new[] { Screen(machine.Key) } });
             }
+            HudScreens.TelemetryFilters();
             foreach (var popup in Enum.GetNames(typeof(EDefaultPopupPrefabs)))
                 Resources.Register(popup, Popup(prefab(popup)));
 
@@ -181,7 +182,7 @@ namespace Host
         // An image that a panel moves (a servo's lever) or turns (a machine's arm)
         static string Moved(RectTransform rect) =>
             (rect.anchoredPosition == Vector2.zero ? "" : string.Format(CultureInfo.InvariantCulture, " ({0:F0}, {1:F0})", rect.anchoredPosition.x, rect.anchoredPosition.y)) +
-            (Mathf.Abs(Mathf.DeltaAngle(0f, rect.localEulerAngles.z)) < 0.5f ? "" : string.Format(CultureInfo.InvariantCulture, " {0:F0} deg", Mathf.DeltaAngle(0f, rect.localEulerAngles.z)));
+            (Mathf.Abs(Mathf.DeltaAngle(0f, rect.localEulerAngles.z)) < 0.05f ? "" : string.Format(CultureInfo.InvariantCulture, " {0:F1} deg", Mathf.DeltaAngle(0f, rect.localEulerAngles.z)));
 
         static string NullIfEmpty(this string s) => s.Length == 0 ? null : s;
     }

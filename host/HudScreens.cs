@@ -2,7 +2,10 @@
 // with the component that reads it), by the machine's key in the vehicle database. A machine kind adds its line here.
 using System;
 using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
 using TellaDor.HUD;
+using TellaDor.Services.Telemetry;
 using UnityEngine;
 
 namespace Host
@@ -29,6 +32,26 @@ namespace Host
             { Vehicles.MiningTruck, MiningTruck },
             { Vehicles.Backhoe, Backhoe },
         };
+
+        // The machinery's telemetry (the mining and construction machines): their panels read the engine's state from
+        // MotorStatus and the key from Key1On, as their telemetry filter leaves EngineRunning out
+        static readonly string[] MachineryTelemetry =
+        {
+            Vehicles.Machine, Vehicles.Excavator, Vehicles.RoadWheelsExcavator, Vehicles.WheelLoader, Vehicles.Dozer, Vehicles.Bulldozer,
+            Vehicles.SkidSteer, Vehicles.Grader, Vehicles.LowProfile, Vehicles.MiningTruck, Vehicles.Backhoe,
+        };
+
+        public static void TelemetryFilters()
+        {
+            var ids = typeof(TelemetryId).GetFields(BindingFlags.Public | BindingFlags.Static).Where(f => f.FieldType == typeof(TelemetryId))
+                .Select(f => ((TelemetryId)f.GetValue(null)).Id).Where(id => id != TelemetryId.EngineRunning.Id).ToList();
+            foreach (var machine in MachineryTelemetry)
+            {
+                var filter = ScriptableObject.CreateInstance<TelemetryFilter>();
+                filter.idsToAdd = ids;
+                Resources.Register(VehicleDatabase.UserVehicleHelper.TelemetryFolder + machine, filter);
+            }
+        }
 
         // The dumper's panels, read from the telemetry (PI) and the data bus. The display screen's clock is left out of
         // its descriptor: the panel goes without it, as its code allows.

@@ -7,18 +7,21 @@ using Xunit;
 public class HudScreensTests
 {
     const string Start = "0 Vehicle_Key1 1;0.3 Vehicle_Key2 1;0.6 Vehicle_Key2 0;";
+    const string Dumper = Start + "0.8 Gearbox_Neutral 1;0.9 Gearbox_Neutral 0;1 Gearbox_Drive 1;1.1 Gearbox_Drive 0;1.3 Vehicle_Throttle 1";
     const string Drive = "0.8 Gearbox_Drive 1;0.9 Gearbox_Drive 0;1 Vehicle_Throttle 1;";
     // The speedometer's needle off its 0 km/h (135 degrees)
     const string Speed = @"_needleTransform [1-9]\d deg";
 
     [Theory]
-    [InlineData("CAT_775G", Start + "0.8 Gearbox_Neutral 1;0.9 Gearbox_Neutral 0;1 Gearbox_Drive 1;1.1 Gearbox_Drive 0;1.3 Vehicle_Throttle 1", @"MainValues sessionTime '[^']+' speed '[1-9]\d*kmh'")]
+    [InlineData("CAT_775G", Dumper, @"MainValues sessionTime '[^']+' speed '[1-9]\d*kmh'")]
     [InlineData("Toyota8FG_AGX", Start + "1 LogSim_Lift 1", @"ForkInfo LiftText '[1-9]")]
     [InlineData("CAT_374", Start + "1 Machinery_Swing 0.5;2 Machinery_Swing 0", @"CabShovelRotation degreesValue '[1-9]")]
     [InlineData("JCB_220X", Start + "1 Machinery_Swing 0.5;2 Machinery_Swing 0", @"CabShovelRotation degreesValue '[1-9]")]
     [InlineData("CAT_982XE", Start + Drive + "1.5 Vehicle_Wheel 1", @"steeringDegreesText '-?[1-9]")]
     [InlineData("CAT_246", Start + "1 Vehicle_Throttle 1", @"gasPercentageText '[1-9]")]
-    [InlineData("CAT_120_Motograder", Start, "ArticulationPositionNormNeedle 0 deg")]
+    [InlineData("CAT_120_Motograder", Start + "1 Machinery_MotograderArticulation -1", "ArticulationPositionNormNeedle -\\d+ deg")]
+    [InlineData("CAT_D6XE", Start + Drive, "velocityText '[1-9]")]
+    [InlineData("CAT_D11", Start + Drive, "velocityText '[1-9]")]
     [InlineData("Caterpillar_798AC", Start + Drive, @"rpmValue '1\d{3}'")]
     [InlineData("JCB_3CX", Start + Drive, "gear2Text 'F'")]
     [InlineData("Truck_Scania_R440", Start + Drive, Speed)]
@@ -56,5 +59,18 @@ public class HudScreensTests
         Assert.Equal(0.4f, slider.value, 2);
         HudTests.Drive(0.5f, "0 Vehicle_Key1 0");
         Assert.Equal(0f, slider.value);
+    }
+
+    // The rollover screen's dial goes from 0 to 100 as the dumper's speed goes to its top speed, 67 km/h
+    [Fact]
+    public void TheRolloverDialFollowsTheDumpersSpeed()
+    {
+        Host.Boot.Start();
+        HudTests.Drive(2f);
+        Host.Boot.Context.Container.Resolve<TellaDor.Services.ISpecialScreenService>().ShowScreen(SpecialScreenID.RolloverPrevention, 0f, 0f, 300f, 200f);
+        HudTests.Drive(4f, Dumper.Split(';'));
+        var sensor = Host.Boot.Context.Container.Resolve<VehicleDynamics.IVehicleService>().MainVehicle.Dynamics.GetInteriorComponent<VehicleDynamics.Sensor.ISensorController>();
+        Assert.True(sensor.SpeedInKmPerHour > 3f);
+        Assert.Equal(sensor.SpeedInKmPerHour / 67f * 100f, GameObject.Find("RolloverPrevention(Clone)").transform.Find("dial").localPosition.x, 0.5f);
     }
 }

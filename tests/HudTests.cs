@@ -72,7 +72,8 @@ public class HudTests
         Assert.Equal(0f, parkingBrake.color.a);
     }
 
-    // The haul trucks' panels and the generic rpm slider are the dumper's screen, above.
+    // The haul trucks' panels and the generic rpm slider are the dumper's screen, above; the road vehicles' speedometer
+    // is on their screens (HudScreensTests).
     [Fact]
     public void APanelOfEachMachineFamilyShowsTheValuesOfItsMachine()
     {
@@ -83,7 +84,6 @@ public class HudTests
             Host.Hud.Panel<HDES_PI_Excavator_CabShovelRot, HCOM_PI_Excavator_CabShovelRot>(go, "Excavator");
             Host.Hud.Panel<HDES_LMVBreakdowns, HCOM_PI_LMVBreakdowns>(go, "LMV");
             Host.Hud.Panel<HDES_PI_SCrane_MainValues, HCOM_PI_SCrane_MainValues>(go, "SCrane");
-            Host.Hud.Panel<HDES_Speedometer, HCOM_PI_SpeedometerHandler>(go, "Speedometer");
         });
         // The values that those machines' bus writers write
         var bus = Host.Boot.Context.Container.Resolve<IDataBusService>();
@@ -99,8 +99,6 @@ public class HudTests
         Assert.Equal(-35f, Mathf.DeltaAngle(0f, excavator.cabinRotPivot.localEulerAngles.z), 1);
         Assert.Equal(1f, Panel<HDES_LMVBreakdowns>("LMV").FuelFailure.color.a);
         Assert.Equal("2.50t", Panel<HDES_PI_SCrane_MainValues>("SCrane").loadWeight.text);
-        // With the key on, the speedometer's needle turns to the dumper's speed at rest: 135 degrees is 0 km/h
-        Assert.InRange(Panel<HDES_Speedometer>("Speedometer")._needleTransform.localEulerAngles.z, 134f, 135f);
     }
 
     [Fact]

@@ -36,7 +36,7 @@ using agxCollide;
 using ConstraintType = AGXUnity.ConstraintType;
 
 
-public class DriveTrainController : AlgoryxBaseVehicleComponent, IEngineExtended
+public class DriveTrainController : AlgoryxBaseVehicleComponent, IEngineExtended, IStaticInfo
 {
     [SerializeField]
     protected bool allowExternalInput = false;
@@ -249,7 +249,7 @@ public class DriveTrainController : AlgoryxBaseVehicleComponent, IEngineExtended
 
     public Vector3 MaxAccelerationInfractionThreshold => Vector3.zero;
 
-    public float MaxSpeed => 0;
+    public float MaxSpeed => maxSpeed;
 
     public int MaxSpeedInfractionLimit => 0;
 
