@@ -30,6 +30,7 @@ namespace Host
                 MachineTools.Register();
                 Cameras.TransparentCab(Resources.Load<GameObject>("Vehicles/" + Vehicles.Machine + "/Physics"));
                 Hud.Register(Prefab);
+                Locutions.Register();
                 RearCamera.Register();
                 Screens.Register(Prefab);
                 Scenery.Register(Prefab);

@@ -37,6 +37,16 @@ namespace Host
             var gui = Resources.Load<GameObject>(HUDInstaller.GUIServicePrefab).GetComponent<GUIService>();
             gui.GetMonitors.Add(new HUDMonitor { m_localPosition = new Vector3(1920f, 0f, 0f) });
 
+            // Each AGX machine's model (its physics piece, the user vehicle's Model3D, which the map's icon follows)
+            // follows its chassis body
+            foreach (var machine in Resources.Load<GameObject>("VehicleDatabase").GetComponent<VehicleFactory.VehiclePiecesCollection>().MotorVehicles)
+            {
+                var piece = Resources.Load<GameObject>(machine.physicsPrefab.assetNameInBundle);
+                var chassis = piece.GetComponentsInChildren<AGXUnity.RigidBody>(true).FirstOrDefault(b => b.name == "Chassis");
+                if (chassis != null)
+                    piece.AddComponent<FollowChassis>().chassis = chassis.transform;
+            }
+
             // The dumper's body turns around when the instructor clicks it on the map with Left Shift held
             var physics = Resources.Load<GameObject>("Vehicles/" + Vehicles.Machine + "/Physics");
             physics.AddComponent<EventTrigger>();
@@ -63,6 +73,30 @@ namespace Host
             var go = new GameObject(name);
             go.transform.SetParent(parent.transform, false);
             return go;
+        }
+
+        // The model keeps its place on the chassis; its bodies keep theirs, which the physics sets
+        public class FollowChassis : MonoBehaviour
+        {
+            public Transform chassis;
+            Vector3 position;
+            Quaternion rotation;
+
+            void Start()
+            {
+                position = transform.InverseTransformPoint(chassis.position);
+                rotation = Quaternion.Inverse(transform.rotation) * chassis.rotation;
+            }
+
+            void LateUpdate()
+            {
+                var bodies = GetComponentsInChildren<AGXUnity.RigidBody>();
+                var poses = bodies.Select(b => (b.transform.position, b.transform.rotation)).ToArray();
+                transform.rotation = chassis.rotation * Quaternion.Inverse(rotation);
+                transform.position = chassis.position - transform.rotation * Vector3.Scale(transform.lossyScale, position);
+                for (int i = 0; i < bodies.Length; i++)
+                    bodies[i].transform.SetPositionAndRotation(poses[i].position, poses[i].rotation);
+            }
         }
 
         class Log : MonoBehaviour

@@ -212,6 +212,7 @@ namespace Host
             screen.AddComponent<RolloverLog>();
             manager.ddbb = ScriptableObject.CreateInstance<SpecialScreenDatabase>();
             manager.ddbb.specialScreens.Add(new ScreenIdValuePair { id = SpecialScreenID.RolloverPrevention, screenGo = screen });
+            Host.SpecialScreens.Add(manager.ddbb, service);
             Resources.Register(HUDInstaller.SpecialScreenServicePrefab, service);
         }
 

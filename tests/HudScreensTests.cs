@@ -73,4 +73,39 @@ public class HudScreensTests
         Assert.True(sensor.SpeedInKmPerHour > 3f);
         Assert.Equal(sensor.SpeedInKmPerHour / 67f * 100f, GameObject.Find("RolloverPrevention(Clone)").transform.Find("dial").localPosition.x, 0.5f);
     }
+
+    // The minimap's icon of the dumper follows its model, which follows its chassis body
+    [Fact]
+    public void TheMinimapIconFollowsTheDumpersChassis()
+    {
+        Host.Boot.Start();
+        HudTests.Drive(2f);
+        var model = Host.Boot.Context.Container.Resolve<VehicleDynamics.IVehicleService>().MainVehicle.Model3D.transform;
+        var chassis = model.GetComponentsInChildren<AGXUnity.RigidBody>().First(b => b.name == "Chassis").transform;
+        var icon = Object.FindObjectOfType<minimap.LogicMinimap>().Items.Single(i => i.Key.Target == model).Value;
+        float start = model.position.z, onChassis = chassis.position.z - start, iconStart = icon.anchoredPosition.y;
+        HudTests.Drive(4f, Dumper.Split(';'));
+        Assert.True(model.position.z - start > 1f);
+        Assert.Equal(onChassis, chassis.position.z - model.position.z, 0.3f);
+        Assert.True(icon.anchoredPosition.y - iconStart > 1f);
+    }
+
+    // The training manager's exercise plays its GIF's frames (Gif/Warning) on the special screen, which hides itself
+    [Fact]
+    public void TheGifScreenPlaysTheExercisesFramesAndHides()
+    {
+        using (var log = new LogCapture())
+        {
+            try
+            {
+                Host.TrainingManagerRun.Start(Path.Combine(Application.dataPath, "TrainingManager.xml"));
+                EngineLoop.Run(1f, Host.Program.FrameStep);
+                Host.Boot.Context.Container.Resolve<TellaDor.Services.ISpecialScreenService>().ShowScreen(SpecialScreenID.Gif, 0f, 0f, 320f, 240f, "Warning", 10f);
+                EngineLoop.Run(1f, Host.Program.FrameStep);
+                Assert.True(log.Has("Special screen Gif(Clone): 0 frames played at 10 fps"));
+                Assert.True(log.Has("Special screen Gif(Clone) hidden after 3 frames"));
+            }
+            finally { Host.TrainingManagerRun.Stop(); }
+        }
+    }
 }
