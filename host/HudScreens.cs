@@ -99,10 +99,11 @@ namespace Host
             Hud.Panel<HDES_GP_SpeedNumbers, HCOM_PI_SpeedNumbers>(go, "SpeedNumbers");
         }
 
-        // The machinery's failures and hand accelerator, read from the data bus
+        // The machinery's failures and hand accelerator, read from the data bus (the failures' handler reads no caution,
+        // transmission oil pressure nor hydraulic failure lamp: they are left out)
         static void Machinery(GameObject go)
         {
-            Hud.Panel<HDES_MachineryFailures, HCOM_MachineryFailuresHandler>(go, "Failures");
+            Hud.Panel<HDES_MachineryFailures, HCOM_MachineryFailuresHandler>(go, "Failures", "Caution", "TransmissionOilPressure", "HydraulicFailure");
             Hud.Panel<HDES_MachineryHandAccelerator, HCOM_MachineryHandAcceleratorHandler>(go, "HandAccelerator");
         }
 
