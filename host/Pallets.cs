@@ -27,6 +27,9 @@ namespace Host
         public static void Install(GameObject go, SceneContext context)
         {
             Register();
+            // A replay creates again the pallets that the forklift's session recorded, which take the scene's objects service
+            if (Replay.Mode != null)
+                context.Installers.Add(go.AddComponent<Installer>());
             if (!Boot.Project.Resolve<IContextService>().OriginalExerciseParameteres.TryGetValue("VEHICLE_TYPE", out var machine) || machine != Vehicles.Forklift)
                 return;
             context.Installers.Add(go.AddComponent<Installer>());
