@@ -81,6 +81,13 @@ namespace Host
             Infractions.Detector<SpeedHigherThan40KMHInDownhillInfraction>(root, (InfractionId)74, Category.Security);
         }
 
+        // The brakes' exercise (the dumper's number 2) starts on a 10 % downhill: the scene's spawn point pitched 5.7 deg
+        // forward, which the spawner gives the machine
+        public class Ramp : MonoBehaviour
+        {
+            void Start() => GameObject.Find("SpawnPoint").transform.rotation = Quaternion.Euler(Mathf.Atan(0.1f) * Mathf.Rad2Deg, 0f, 0f);
+        }
+
         internal static readonly InfractionId[] DumperInfractions =
             new[] { InfractionId.HighBrakeTemperatureDriving }.Concat(Enumerable.Range(60, 15).Select(i => (InfractionId)i)).ToArray();
     }

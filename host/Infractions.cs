@@ -106,6 +106,9 @@ namespace Host
             installer.infractions = Resources.Load<GameObject>(Prefab);
             context.Installers.Add(installer);
             new GameObject("InfractionLog").AddComponent<Log>();
+            var exercise = Boot.Project.Resolve<IContextService>().OriginalExerciseParameteres;
+            if (exercise.TryGetValue("VEHICLE_TYPE", out var machine) && machine == Vehicles.Machine && exercise.TryGetValue("EXERCISE_ID", out var number) && number == "2")
+                new GameObject("Ramp").AddComponent<Vehicles.Ramp>();
         }
 
         public static void Start(IContextService context, Dictionary<string, string> parameters)

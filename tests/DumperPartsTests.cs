@@ -4,7 +4,7 @@ using UnityEngine;
 using Xunit;
 using static MachineTests;
 
-// Issue 27: the CAT 775G's breakdowns on the instructor's buttons and its brakes' and dump body's detectors.
+// Issue 27: the CAT 775G's breakdowns on the instructor's buttons and its brakes' and dump body's detectors, downhill.
 public class DumperPartsTests
 {
     [Fact]
@@ -20,6 +20,8 @@ public class DumperPartsTests
             Assert.True(log.Has("breakdowns [HighBrakeTemperatureDumper LowBatteryDumper]"));
             cockpit.Drive(2f, "0 Vehicle_Throttle 0", "0 Vehicle_Brake 1");
             Assert.True(log.Has("Infraction 70 (70, Efficiency)"));
+            // on the exercise's downhill, without the retarder
+            Assert.True(log.Has("Infraction 62 (62, Security)"));
         }
     }
 }
