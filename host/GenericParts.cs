@@ -25,6 +25,14 @@ namespace Host
             Breakdowns(prefab, Vehicles.Pickup, new Breakdown[] { new TransmissionBroken() });
             Breakdowns(prefab, Vehicles.Motorcycle, new Breakdown[] { new Puncture(), new RearBrakeFailure() });
 
+            // The AGX dumper's: its drive train's temperatures (an IEngineExtended) and its steering (DumperSteerAGX, an ISteer)
+            var dumper = Resources.Load<GameObject>("Vehicles/" + Vehicles.Machine + "/Physics");
+            var agx = new Breakdown[] { new HighEngineTemperatureAGX(), new HighHydraulicOilTemperatureAGX(), new HighTransmissionOilTemperatureAGX(), new SteeringBrokenGeneric() };
+            var controller = dumper.GetComponentInChildren<BaseBreakdownController>(true);
+            controller.breakdowns.AddRange(agx);
+            AddButtons(Resources.Load<GameObject>("Vehicles/" + Vehicles.Machine + "/Root"), agx);
+            controller.gameObject.AddComponent<AgxBreakdownLog>();
+
             // The pickup's off-road counter, on the ground under its wheels, and its infraction
             var pickup = Resources.Load<GameObject>("Vehicles/" + Vehicles.Pickup + "/Root");
             pickup.AddComponent<OffroadController>();
@@ -73,6 +81,25 @@ namespace Host
             return box;
         }
 
+        // The AGX machine's temperatures and steering as its breakdowns change them
+        public class AgxBreakdownLog : MonoBehaviour
+        {
+            void Start()
+            {
+                var controller = GetComponent<BaseBreakdownController>();
+                controller.OnBrokendown += b => Log(b, "broken down");
+                controller.OnRepaired += b => Log(b, "repaired");
+            }
+
+            void Log(Breakdown breakdown, string what)
+            {
+                var engine = GetComponentInChildren<IEngineExtended>();
+                var steer = GetComponentInChildren<ISteer>();
+                Debug.Log(string.Format(CultureInfo.InvariantCulture, "Breakdown {0} of {1} at {2:F1} s: {3}; engine {4:F0} C, hydraulic oil {5:F0} C, transmission oil {6:F0} C, steering {7:F2}",
+                    breakdown.Id, name, Time.time, what, engine.engineTemperature, engine.hydraulicOilTemperature, engine.transmissionOilTemperature, steer.Effectiveness));
+            }
+        }
+
         public class OffroadLog : MonoBehaviour
         {
             IOffroad offroad;
@@ -98,8 +125,22 @@ namespace Host
             { Id.SuspensionFailure, RewiredActions.Breakdown_Break_Suspension }, { Id.WheelMisalignment, RewiredActions.Breakdown_Wheel_Misalignment },
             { Id.Overheating, RewiredActions.Breakdown_Overheating }, { Id.LowBatteryFailure, RewiredActions.Breakdown_Low_Battery },
             { Id.RotaryLightFailure, RewiredActions.Breakdown_Break_RotaryLight }, { Id.TransmissionBroken, RewiredActions.Breakdown_Break_Transmission },
-            { Id.RearBrakeFailure, RewiredActions.Breakdown_Break_RearBrake },
+            { Id.RearBrakeFailure, RewiredActions.Breakdown_Break_RearBrake }, { Id.SteeringBroken, RewiredActions.Breakdown_Break_Steer },
+            { Id.HighEngineTemperatureAGX, RewiredActions.Breakdown_HighEngineTemperatureAGX },
+            { Id.HighHydraulicOilTemperatureAGX, RewiredActions.Breakdown_HighHydraulicOilTemperatureAGX },
+            { Id.HighTransmissionOilTemperatureAGX, RewiredActions.Breakdown_HighTransmissionOilTemperatureAGX },
         };
+
+        static void AddButtons(GameObject root, Breakdown[] breakdowns)
+        {
+            var modules = (BaseInputModule[])typeof(ConfigurableInput).GetField("inputModules", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
+                .GetValue(root.GetComponent<ConfigurableInput>());
+            var input = modules.OfType<BreakdownInput>().FirstOrDefault();
+            if (input == null)
+                Vehicles.AddInputModules(root, input = new BreakdownInput());
+            foreach (var breakdown in breakdowns.Where(b => Buttons.ContainsKey(b.Id)))
+                input.breakdowns.Add(new BaseInputModule.InputToValue { actionId = Buttons[breakdown.Id], value = (int)breakdown.Id });
+        }
 
         // The breakdowns in the machine's breakdown controller, their buttons in its rig, its battery, the force feedback
         // that a blown tyre shakes, the smoke of its overheated engine and the log of each
@@ -108,13 +149,7 @@ namespace Host
             string pieces = "Vehicles/" + machine + "/";
             var root = Resources.Load<GameObject>(pieces + "Root");
             root.GetComponent<BaseBreakdownController>().breakdowns.AddRange(breakdowns);
-            var modules = (BaseInputModule[])typeof(ConfigurableInput).GetField("inputModules", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
-                .GetValue(root.GetComponent<ConfigurableInput>());
-            var input = modules.OfType<BreakdownInput>().FirstOrDefault();
-            if (input == null)
-                Vehicles.AddInputModules(root, input = new BreakdownInput());
-            foreach (var breakdown in breakdowns.Where(b => Buttons.ContainsKey(b.Id)))
-                input.breakdowns.Add(new BaseInputModule.InputToValue { actionId = Buttons[breakdown.Id], value = (int)breakdown.Id });
+            AddButtons(root, breakdowns);
             if (root.GetComponent<BreakdownLog>() != null)
                 return;
             root.AddComponent<BreakdownLog>();

@@ -163,4 +163,21 @@ public class GenericPartsTests
             Release("Vehicle_Key1", "Vehicle_Throttle", "Machinery_TurtleMode");
         }
     }
+
+    [Fact]
+    public void TheAgxDumpersTemperaturesRiseToTheirMaximumsAndItsSteeringStopsUntilRepaired()
+    {
+        using var cockpit = new MachineTests.Cockpit();
+        var dumper = Vehicles().MainVehicle;
+        var engine = dumper.GetComponentInVehicle<IEngineExtended>();
+        var steer = dumper.GetComponentInVehicle<ISteer>();
+        float normal = engine.engineTemperature;
+        dumper.BreakdownController.Break(Id.HighEngineTemperatureAGX);
+        dumper.BreakdownController.Break(Id.SteeringBroken);
+        Assert.Equal(engine.maxEngineTemperature, engine.engineTemperature);
+        Assert.Equal(0f, steer.Effectiveness);
+        dumper.BreakdownController.RepairAll();
+        Assert.Equal(normal, engine.engineTemperature);
+        Assert.Equal(1f, steer.Effectiveness);
+    }
 }
