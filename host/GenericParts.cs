@@ -55,6 +55,8 @@ namespace Host
             Infractions.Detector<EngineStartWithActivatedTransmissionInfraction>(infractions, InfractionId.EngineStartWithActivatedTransmission, Category.Security);
             Infractions.Detector<FreeAccelerationInfraction>(infractions, InfractionId.FreeAcceleration, Category.Efficiency);
             Infractions.Detector<NeutralGearDrivingInfraction>(infractions, InfractionId.NeutralGearDriving, Category.Security);
+            // The backhoe's rotary beacon while driving
+            Infractions.Detector<RotaryLightsInfraction>(infractions, InfractionId.RotaryLights, Category.Security);
         }
 
         static readonly PhysicMaterial Dirt = new PhysicMaterial();

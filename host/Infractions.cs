@@ -62,6 +62,8 @@ namespace Host
             // vehicles that drive on roads (the trucks and the backhoe loader)
             foreach (var vehicle in new[] { Vehicles.Truck, Vehicles.CraneTruck, Vehicles.Backhoe })
                 Resources.Register(VehicleDatabase.UserVehicleHelper.InfractionsFolder + vehicle, Filter(InfractionId.SettedSpeedLimit, InfractionId.NoLightsWhileDriving));
+            // the backhoe loader also drives with its rotary beacon on
+            Resources.Register(VehicleDatabase.UserVehicleHelper.InfractionsFolder + Vehicles.Backhoe, Filter(InfractionId.SettedSpeedLimit, InfractionId.NoLightsWhileDriving, InfractionId.RotaryLights));
             Resources.Register(VehicleDatabase.UserVehicleHelper.InfractionsFolder + Vehicles.Bulldozer, Filter(InfractionId.SettedSpeedLimit));
             // The mining truck drives in the mine: its speed limit
             SpeedLimit(Vehicles.MiningTruck, 40);

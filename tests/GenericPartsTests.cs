@@ -152,8 +152,13 @@ public class GenericPartsTests
         try
         {
             var rigidbody = Vehicles().MainVehicle.GetInteriorComponent<IVehicleRigidbody>();
-            HudTests.Drive(8f, "0 Vehicle_Key1 1", "0.2 Vehicle_Key2 1", "0.5 Vehicle_Key2 0", "0.8 Gearbox_Drive 1", "1 Gearbox_Drive 0",
-                "1.2 Vehicle_Throttle 1", "1.2 Machinery_TurtleMode 1");
+            using (var log = new LogCapture())
+            {
+                HudTests.Drive(8f, "0 Vehicle_Key1 1", "0.2 Vehicle_Key2 1", "0.5 Vehicle_Key2 0", "0.8 Gearbox_Drive 1", "1 Gearbox_Drive 0",
+                    "1.2 Vehicle_Throttle 1", "1.2 Machinery_TurtleMode 1");
+                // without its rotary beacon
+                Assert.True(log.Has("Infraction RotaryLights (66, Security)"));
+            }
             Assert.InRange(rigidbody.SpeedInKilometersPerHour(), 20f, 25.5f);
             HudTests.Drive(2f, "0 Machinery_TurtleMode 0");
             Assert.True(rigidbody.SpeedInKilometersPerHour() > 27f);

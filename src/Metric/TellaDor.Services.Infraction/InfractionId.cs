@@ -32,6 +32,7 @@ namespace TellaDor.Services.Infraction
         EngineStartWithActivatedTransmission = 63,
         FreeAcceleration = 64,
         NeutralGearDriving = 65,
+        RotaryLights = 66,
         CollisionWithTruckAGX = 415,
         CollisionWithDumperAGX = 416,
         CollisionWithExcavatorAGX = 417,
