@@ -27,7 +27,9 @@ namespace Host
 
             // The AGX dumper's: its drive train's temperatures (an IEngineExtended) and its steering (DumperSteerAGX, an ISteer)
             var dumper = Resources.Load<GameObject>("Vehicles/" + Vehicles.Machine + "/Physics");
-            var agx = new Breakdown[] { new HighEngineTemperatureAGX(), new HighHydraulicOilTemperatureAGX(), new HighTransmissionOilTemperatureAGX(), new SteeringBrokenGeneric() };
+            // and the warning lamps that its bus shows (MotorVehicleBreakdownWriter)
+            var agx = new Breakdown[] { new HighEngineTemperatureAGX(), new HighHydraulicOilTemperatureAGX(), new HighTransmissionOilTemperatureAGX(), new SteeringBrokenGeneric(),
+                new HighHydraulicOilTemperature(), new LowTransmissionOilTemperature(), new HighCoolingLiquidTempDummy() };
             var controller = dumper.GetComponentInChildren<BaseBreakdownController>(true);
             controller.breakdowns.AddRange(agx);
             AddButtons(Resources.Load<GameObject>("Vehicles/" + Vehicles.Machine + "/Root"), agx);
@@ -131,6 +133,8 @@ namespace Host
             { Id.HighEngineTemperatureAGX, RewiredActions.Breakdown_HighEngineTemperatureAGX },
             { Id.HighHydraulicOilTemperatureAGX, RewiredActions.Breakdown_HighHydraulicOilTemperatureAGX },
             { Id.HighTransmissionOilTemperatureAGX, RewiredActions.Breakdown_HighTransmissionOilTemperatureAGX },
+            { Id.HighHydraulicOilTemperature, RewiredActions.Breakdown_HighHydraulicOilTemperature },
+            { Id.LowTransmissionOilTemperature, RewiredActions.Breakdown_LowTransmissionOilTemperature },
         };
 
         static void AddButtons(GameObject root, Breakdown[] breakdowns)
