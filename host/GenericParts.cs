@@ -57,7 +57,8 @@ namespace Host
             Infractions.Detector<EngineStartWithActivatedTransmissionInfraction>(infractions, InfractionId.EngineStartWithActivatedTransmission, Category.Security);
             Infractions.Detector<FreeAccelerationInfraction>(infractions, InfractionId.FreeAcceleration, Category.Efficiency);
             Infractions.Detector<NeutralGearDrivingInfraction>(infractions, InfractionId.NeutralGearDriving, Category.Security);
-            // The backhoe's rotary beacon while driving
+            // The backhoe's rotary beacon while driving; the grader's shift from neutral (its XE gearbox's lever)
+            Infractions.Detector<UnsafeGearShiftInfraction>(infractions, InfractionId.UnsafeGearShift, Category.Security);
             Infractions.Detector<RotaryLightsInfraction>(infractions, InfractionId.RotaryLights, Category.Security);
         }
 

@@ -90,7 +90,7 @@ namespace Host
             Infractions.Detector<BucketCollisionWithLadderInfraction>(infractions, InfractionId.BucketCollisionWithLadder, Category.Security);
             Infractions.Detector<BucketCollisionWithWheelInfraction>(infractions, InfractionId.BucketCollisionWithWheel, Category.Security);
             Resources.Register(VehicleDatabase.UserVehicleHelper.InfractionsFolder + Grader,
-                Infractions.Filter(InfractionId.BucketCollisionWithLadder, InfractionId.BucketCollisionWithWheel));
+                Infractions.Filter(InfractionId.BucketCollisionWithLadder, InfractionId.BucketCollisionWithWheel, InfractionId.UnsafeGearShift));
         }
 
         static IEnumerable<string> GraderState(IVehicle vehicle)

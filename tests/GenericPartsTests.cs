@@ -185,4 +185,25 @@ public class GenericPartsTests
         Assert.Equal(normal, engine.engineTemperature);
         Assert.Equal(1f, steer.Effectiveness);
     }
+
+    [Fact]
+    public void TheGradersLeverOutOfNeutralIsScoredWithoutTheClutchOnly()
+    {
+        Start("Exercise_CAT_120_Motograder.xml");
+        try
+        {
+            using (var log = new LogCapture())
+            {
+                HudTests.Drive(1.5f, "0 Vehicle_Key1 1", "0.2 Vehicle_Key2 1", "0.5 Vehicle_Key2 0", "0.8 Vehicle_Clutch 1",
+                    "1 Gearbox_Drive 1", "1.1 Gearbox_Drive 0", "1.3 Gearbox_Neutral 1", "1.4 Gearbox_Neutral 0");
+                Assert.False(log.Has("Infraction UnsafeGearShift"));
+                HudTests.Drive(0.5f, "0 Vehicle_Clutch 0", "0.2 Gearbox_Drive 1", "0.3 Gearbox_Drive 0");
+                Assert.True(log.Has("Infraction UnsafeGearShift (67, Security)"));
+            }
+        }
+        finally
+        {
+            Release("Vehicle_Key1", "Vehicle_Clutch");
+        }
+    }
 }

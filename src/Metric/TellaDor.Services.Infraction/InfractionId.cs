@@ -33,6 +33,7 @@ namespace TellaDor.Services.Infraction
         FreeAcceleration = 64,
         NeutralGearDriving = 65,
         RotaryLights = 66,
+        UnsafeGearShift = 67,
         CollisionWithTruckAGX = 415,
         CollisionWithDumperAGX = 416,
         CollisionWithExcavatorAGX = 417,
