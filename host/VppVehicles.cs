@@ -299,6 +299,9 @@ namespace Host
                 if (gearbox != null)
                     parts.Add(string.Format(CultureInfo.InvariantCulture, "gear {0} ({1})", gearbox.Gear(), gearbox.GetAutomaticMode()));
                 parts.Add(string.Format(CultureInfo.InvariantCulture, "brake {0:F2}", userVehicle.VehicleBase.data.Get(Channel.Input, InputData.Brake) / 10000f));
+                var speedControl = vehicle.GetInteriorComponent<ISpeedControlDevice>();
+                if (speedControl != null)
+                    parts.Add(string.Format(CultureInfo.InvariantCulture, "{0} {1} at {2:F0} km/h", speedControl.CurrentMode, speedControl.CurrentStatus, speedControl.TargetSpeedInKmH));
                 var kickstand = vehicle.GetInteriorComponent<IKickstand>();
                 if (kickstand != null)
                     parts.Add(MotorcycleState(userVehicle.VehicleBase, kickstand));

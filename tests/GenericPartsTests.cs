@@ -206,4 +206,29 @@ public class GenericPartsTests
             Release("Vehicle_Key1", "Vehicle_Clutch");
         }
     }
+
+    [Fact]
+    public void TheTrucksCruiseControlHoldsItsSpeedOffTheThrottleUntilTheBrake()
+    {
+        Start("Exercise_Truck_Scania_R440.xml");
+        try
+        {
+            var truck = Vehicles().MainVehicle;
+            var cruise = truck.GetInteriorComponent<ISpeedControlDevice>();
+            var rigidbody = truck.GetInteriorComponent<IVehicleRigidbody>();
+            HudTests.Drive(5f, "0 Vehicle_Key1 1", "0.2 Vehicle_Key2 1", "0.5 Vehicle_Key2 0", "0.8 Gearbox_Drive 1", "1 Gearbox_Drive 0",
+                "1.2 Vehicle_Throttle 1", "3 Multifunction_Lever_Lever_Up 1", "3.1 Multifunction_Lever_Lever_Up 0");
+            Assert.False(cruise.IsActive);
+            HudTests.Drive(4f, "0 Multifunction_Lever_Lever_Button 1", "0.1 Multifunction_Lever_Lever_Button 0", "0.5 Multifunction_Lever_Lever_Up 1",
+                "0.6 Multifunction_Lever_Lever_Up 0", "0.7 Vehicle_Throttle 0");
+            Assert.True(cruise.IsCruiseControlActive);
+            Assert.InRange(rigidbody.SpeedInKilometersPerHour(), cruise.TargetSpeedInKmH - 3f, cruise.TargetSpeedInKmH + 1f);
+            HudTests.Drive(0.5f, "0 Vehicle_Brake 0.5");
+            Assert.Equal(SpeedControlDevice.Status.Preselected, cruise.CurrentStatus);
+        }
+        finally
+        {
+            Release("Vehicle_Key1", "Vehicle_Throttle", "Vehicle_Brake");
+        }
+    }
 }
