@@ -67,9 +67,18 @@ namespace Host
                     new WheelLoaderInput(),
                     new ExcavatorBackhoeInput(), new StabilizersInput(),
                     new RabbitTurtleInput(),
+                    // the instructor's weight buttons, which load the bucket that the operator works
+                    new CargoInput(),
                 });
             });
             backhoe.lightsPrefab = Lights(prefab, Backhoe);
+            // Its rotary beacon on the cab's roof, where the lights controller puts the lights piece's rotary light
+            var backhoeModel = Resources.Load<GameObject>("Vehicles/" + Backhoe + "/Model");
+            var beacon = new GameObject("RotaryBeacon");
+            beacon.transform.SetParent(backhoeModel.transform, false);
+            beacon.transform.localPosition = new Vector3(0f, 3f, 0.5f);
+            backhoeModel.AddComponent<SelectionRotatingLightContainerDescriptor>().selectionRotatingLightContainers.Add(beacon.transform);
+            backhoeModel.AddComponent<Animator>();
             Dust(prefab, Backhoe, 1f, -1.1f);
             yield return backhoe;
 
@@ -310,7 +319,7 @@ namespace Host
                 var loader = vehicle.GetInteriorComponent<IWheelLoader>();
                 var excavator = vehicle.GetInteriorComponent<IExcavator>();
                 if (backhoe != null)
-                    parts.Add("seat " + backhoe.SeatPosition);
+                    parts.Add(string.Format(CultureInfo.InvariantCulture, "seat {0}, bucket cargo {1:F0} kg", backhoe.SeatPosition, vehicle.GetInteriorComponent<ICargo>().LoadWeight));
                 if (loader != null)
                     parts.Add(string.Format(CultureInfo.InvariantCulture, "loader boom {0:F2}, bucket {1:F2}", loader.BoomPosition, loader.BucketPosition));
                 var turtle = vehicle.GetInteriorComponent<IRabbitTurtleControl>();

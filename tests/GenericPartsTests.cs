@@ -136,12 +136,15 @@ public class GenericPartsTests
             var excavator = Vehicles().MainVehicle.GetInteriorComponent<IExcavator>();
             HudTests.Drive(1.5f, "0 Vehicle_Key1 1", "0.2 Vehicle_Key2 1", "0.5 Vehicle_Key2 0", "0.6 Machinery_BackhoeMode 1");
             Assert.Equal(0.5f, excavator.SwingPosition, 2);
-            HudTests.Drive(1f, "0 Machinery_Swing -1");
+            HudTests.Drive(1f, "0 Machinery_Swing -1", "0 Cargo_Weight50 1");
             Assert.True(excavator.SwingPosition < 0.5f);
+            // the instructor's weight loads its bucket; its rotary light rides on the cab's beacon
+            Assert.True(Vehicles().MainVehicle.GetInteriorComponent<ICargo>().LoadWeight > 0f);
+            Assert.NotNull(Vehicles().MainVehicle.Model3D.transform.Find("RotaryBeacon").GetComponentInChildren<UnityEngine.Light>(true));
         }
         finally
         {
-            Release("Vehicle_Key1", "Machinery_Swing", "Machinery_BackhoeMode");
+            Release("Vehicle_Key1", "Machinery_Swing", "Machinery_BackhoeMode", "Cargo_Weight50");
         }
     }
 
