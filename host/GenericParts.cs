@@ -64,6 +64,8 @@ namespace Host
             Infractions.Detector<NeutralGearDrivingInfraction>(infractions, InfractionId.NeutralGearDriving, Category.Security);
             // The backhoe's rotary beacon while driving; the grader's shift from neutral (its XE gearbox's lever)
             Infractions.Detector<UnsafeGearShiftInfraction>(infractions, InfractionId.UnsafeGearShift, Category.Security);
+            // The mining truck's headlights, on while its engine runs
+            Infractions.Detector<NoLightsWhileEngineOnInfraction>(infractions, InfractionId.NoLightsWhileEngineOn, Category.Security);
             Infractions.Detector<RotaryLightsInfraction>(infractions, InfractionId.RotaryLights, Category.Security);
         }
 

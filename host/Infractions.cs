@@ -67,7 +67,7 @@ namespace Host
             Resources.Register(VehicleDatabase.UserVehicleHelper.InfractionsFolder + Vehicles.Bulldozer, Filter(InfractionId.SettedSpeedLimit));
             // The mining truck drives in the mine: its speed limit
             SpeedLimit(Vehicles.MiningTruck, 40);
-            Resources.Register(VehicleDatabase.UserVehicleHelper.InfractionsFolder + Vehicles.MiningTruck, Filter(InfractionId.SettedSpeedLimit));
+            Resources.Register(VehicleDatabase.UserVehicleHelper.InfractionsFolder + Vehicles.MiningTruck, Filter(InfractionId.SettedSpeedLimit, InfractionId.NoLightsWhileEngineOn));
             // The motorcycle: the engine started with the kickstand down
             Resources.Register(VehicleDatabase.UserVehicleHelper.InfractionsFolder + Vehicles.Motorcycle, Filter(InfractionId.Kickstand,
                 InfractionId.EngineStartWithActivatedTransmission, InfractionId.FreeAcceleration, InfractionId.NeutralGearDriving));

@@ -234,4 +234,24 @@ public class GenericPartsTests
             Release("Vehicle_Key1", "Vehicle_Throttle", "Vehicle_Brake");
         }
     }
+
+    [Fact]
+    public void TheMiningTrucksEngineRunningWithoutItsHeadlightsIsScored()
+    {
+        Start("Exercise_Caterpillar_798AC.xml");
+        try
+        {
+            using (var log = new LogCapture())
+            {
+                HudTests.Drive(3f, "0 Vehicle_Key1 1", "0 Lights_Dipped_Beam_Headlights 1", "0.3 Vehicle_Key2 1", "0.6 Vehicle_Key2 0");
+                Assert.False(log.Has("Infraction NoLightsWhileEngineOn"));
+                HudTests.Drive(2f, "0 Lights_Dipped_Beam_Headlights 0");
+                Assert.True(log.Has("Infraction NoLightsWhileEngineOn (68, Security)"));
+            }
+        }
+        finally
+        {
+            Release("Vehicle_Key1", "Lights_Dipped_Beam_Headlights");
+        }
+    }
 }

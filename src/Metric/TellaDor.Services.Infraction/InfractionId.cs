@@ -34,6 +34,7 @@ namespace TellaDor.Services.Infraction
         NeutralGearDriving = 65,
         RotaryLights = 66,
         UnsafeGearShift = 67,
+        NoLightsWhileEngineOn = 68,
         CollisionWithTruckAGX = 415,
         CollisionWithDumperAGX = 416,
         CollisionWithExcavatorAGX = 417,
