@@ -48,10 +48,11 @@ namespace Host
             var infractions = Resources.Load<GameObject>(Infractions.Prefab);
             Infractions.Detector<OffroadInfraction>(infractions, InfractionId.Offroad, Category.Security);
 
-            // The truck's cruise control on its multifunction lever
+            // The truck's cruise control on its multifunction lever, and its driving aids' switches
             var truck = Resources.Load<GameObject>("Vehicles/" + Vehicles.Truck + "/Root");
             truck.AddComponent<SpeedControlDevice>();
-            Vehicles.AddInputModules(truck, new SpeedControlInput());
+            truck.AddComponent<Aids>();
+            Vehicles.AddInputModules(truck, new SpeedControlInput(), new AidsInput());
 
             // The weather's detectors of the brake, on its filter beside its off-road counter and lights
             Infractions.Detector<ExtremeWeatherBrakeInfraction>(infractions, InfractionId.ExtremeWeatherBrake, Category.Security);

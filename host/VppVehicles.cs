@@ -308,6 +308,10 @@ namespace Host
                 if (gearbox != null)
                     parts.Add(string.Format(CultureInfo.InvariantCulture, "gear {0} ({1})", gearbox.Gear(), gearbox.GetAutomaticMode()));
                 parts.Add(string.Format(CultureInfo.InvariantCulture, "brake {0:F2}", userVehicle.VehicleBase.data.Get(Channel.Input, InputData.Brake) / 10000f));
+                var aids = vehicle.GetInteriorComponent<IAids>();
+                if (aids != null)
+                    parts.Add(string.Format("ABS {0}, ASR {1}, ESP {2}, differential lock {3}", aids.IsAbsActive ? "on" : "off", aids.IsAsrActive ? "on" : "off",
+                        aids.IsEspActive ? "on" : "off", aids.IsDifferentialLockActive ? "on" : "off"));
                 var speedControl = vehicle.GetInteriorComponent<ISpeedControlDevice>();
                 if (speedControl != null)
                     parts.Add(string.Format(CultureInfo.InvariantCulture, "{0} {1} at {2:F0} km/h", speedControl.CurrentMode, speedControl.CurrentStatus, speedControl.TargetSpeedInKmH));

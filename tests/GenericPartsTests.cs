@@ -226,12 +226,14 @@ public class GenericPartsTests
                 "0.6 Multifunction_Lever_Lever_Up 0", "0.7 Vehicle_Throttle 0");
             Assert.True(cruise.IsCruiseControlActive);
             Assert.InRange(rigidbody.SpeedInKilometersPerHour(), cruise.TargetSpeedInKmH - 3f, cruise.TargetSpeedInKmH + 1f);
-            HudTests.Drive(0.5f, "0 Vehicle_Brake 0.5");
+            HudTests.Drive(0.5f, "0 Vehicle_Brake 0.5", "0 Special_Systems_ABS 1");
             Assert.Equal(SpeedControlDevice.Status.Preselected, cruise.CurrentStatus);
+            // the ABS switched off
+            Assert.False(truck.GetInteriorComponent<IAids>().IsAbsActive);
         }
         finally
         {
-            Release("Vehicle_Key1", "Vehicle_Throttle", "Vehicle_Brake");
+            Release("Vehicle_Key1", "Vehicle_Throttle", "Vehicle_Brake", "Special_Systems_ABS");
         }
     }
 
