@@ -65,10 +65,12 @@ namespace Host
             // vehicles that drive on roads (the trucks and the backhoe loader)
             foreach (var vehicle in new[] { Vehicles.Truck, Vehicles.CraneTruck, Vehicles.Backhoe })
                 Resources.Register(VehicleDatabase.UserVehicleHelper.InfractionsFolder + vehicle, Filter(InfractionId.SettedSpeedLimit, InfractionId.NoLightsWhileDriving));
+            // the backhoe loader also drives with its rotary beacon on
+            Resources.Register(VehicleDatabase.UserVehicleHelper.InfractionsFolder + Vehicles.Backhoe, Filter(InfractionId.SettedSpeedLimit, InfractionId.NoLightsWhileDriving, InfractionId.RotaryLights));
             Resources.Register(VehicleDatabase.UserVehicleHelper.InfractionsFolder + Vehicles.Bulldozer, Filter(InfractionId.SettedSpeedLimit));
             // The mining truck drives in the mine: its speed limit
             SpeedLimit(Vehicles.MiningTruck, 40);
-            Resources.Register(VehicleDatabase.UserVehicleHelper.InfractionsFolder + Vehicles.MiningTruck, Filter(InfractionId.SettedSpeedLimit));
+            Resources.Register(VehicleDatabase.UserVehicleHelper.InfractionsFolder + Vehicles.MiningTruck, Filter(InfractionId.SettedSpeedLimit, InfractionId.NoLightsWhileEngineOn));
             // The motorcycle: the engine started with the kickstand down
             Resources.Register(VehicleDatabase.UserVehicleHelper.InfractionsFolder + Vehicles.Motorcycle, Filter(InfractionId.Kickstand,
                 InfractionId.EngineStartWithActivatedTransmission, InfractionId.FreeAcceleration, InfractionId.NeutralGearDriving));

@@ -136,12 +136,15 @@ public class GenericPartsTests
             var excavator = Vehicles().MainVehicle.GetInteriorComponent<IExcavator>();
             HudTests.Drive(1.5f, "0 Vehicle_Key1 1", "0.2 Vehicle_Key2 1", "0.5 Vehicle_Key2 0", "0.6 Machinery_BackhoeMode 1");
             Assert.Equal(0.5f, excavator.SwingPosition, 2);
-            HudTests.Drive(1f, "0 Machinery_Swing -1");
+            HudTests.Drive(1f, "0 Machinery_Swing -1", "0 Cargo_Weight50 1");
             Assert.True(excavator.SwingPosition < 0.5f);
+            // the instructor's weight loads its bucket; its rotary light rides on the cab's beacon
+            Assert.True(Vehicles().MainVehicle.GetInteriorComponent<ICargo>().LoadWeight > 0f);
+            Assert.NotNull(Vehicles().MainVehicle.Model3D.transform.Find("RotaryBeacon").GetComponentInChildren<UnityEngine.Light>(true));
         }
         finally
         {
-            Release("Vehicle_Key1", "Machinery_Swing", "Machinery_BackhoeMode");
+            Release("Vehicle_Key1", "Machinery_Swing", "Machinery_BackhoeMode", "Cargo_Weight50");
         }
     }
 
@@ -152,8 +155,13 @@ public class GenericPartsTests
         try
         {
             var rigidbody = Vehicles().MainVehicle.GetInteriorComponent<IVehicleRigidbody>();
-            HudTests.Drive(8f, "0 Vehicle_Key1 1", "0.2 Vehicle_Key2 1", "0.5 Vehicle_Key2 0", "0.8 Gearbox_Drive 1", "1 Gearbox_Drive 0",
-                "1.2 Vehicle_Throttle 1", "1.2 Machinery_TurtleMode 1");
+            using (var log = new LogCapture())
+            {
+                HudTests.Drive(8f, "0 Vehicle_Key1 1", "0.2 Vehicle_Key2 1", "0.5 Vehicle_Key2 0", "0.8 Gearbox_Drive 1", "1 Gearbox_Drive 0",
+                    "1.2 Vehicle_Throttle 1", "1.2 Machinery_TurtleMode 1");
+                // without its rotary beacon
+                Assert.True(log.Has("Infraction RotaryLights (66, Security)"));
+            }
             Assert.InRange(rigidbody.SpeedInKilometersPerHour(), 20f, 25.5f);
             HudTests.Drive(2f, "0 Machinery_TurtleMode 0");
             Assert.True(rigidbody.SpeedInKilometersPerHour() > 27f);
@@ -161,6 +169,91 @@ public class GenericPartsTests
         finally
         {
             Release("Vehicle_Key1", "Vehicle_Throttle", "Machinery_TurtleMode");
+        }
+    }
+
+    [Fact]
+    public void TheAgxDumpersTemperaturesRiseToTheirMaximumsAndItsSteeringStopsUntilRepaired()
+    {
+        using var cockpit = new MachineTests.Cockpit();
+        var dumper = Vehicles().MainVehicle;
+        var engine = dumper.GetComponentInVehicle<IEngineExtended>();
+        var steer = dumper.GetComponentInVehicle<ISteer>();
+        float normal = engine.engineTemperature;
+        dumper.BreakdownController.Break(Id.HighEngineTemperatureAGX);
+        dumper.BreakdownController.Break(Id.SteeringBroken);
+        Assert.Equal(engine.maxEngineTemperature, engine.engineTemperature);
+        Assert.Equal(0f, steer.Effectiveness);
+        dumper.BreakdownController.RepairAll();
+        Assert.Equal(normal, engine.engineTemperature);
+        Assert.Equal(1f, steer.Effectiveness);
+    }
+
+    [Fact]
+    public void TheGradersLeverOutOfNeutralIsScoredWithoutTheClutchOnly()
+    {
+        Start("Exercise_CAT_120_Motograder.xml");
+        try
+        {
+            using (var log = new LogCapture())
+            {
+                HudTests.Drive(1.5f, "0 Vehicle_Key1 1", "0.2 Vehicle_Key2 1", "0.5 Vehicle_Key2 0", "0.8 Vehicle_Clutch 1",
+                    "1 Gearbox_Drive 1", "1.1 Gearbox_Drive 0", "1.3 Gearbox_Neutral 1", "1.4 Gearbox_Neutral 0");
+                Assert.False(log.Has("Infraction UnsafeGearShift"));
+                HudTests.Drive(0.5f, "0 Vehicle_Clutch 0", "0.2 Gearbox_Drive 1", "0.3 Gearbox_Drive 0");
+                Assert.True(log.Has("Infraction UnsafeGearShift (67, Security)"));
+            }
+        }
+        finally
+        {
+            Release("Vehicle_Key1", "Vehicle_Clutch");
+        }
+    }
+
+    [Fact]
+    public void TheTrucksCruiseControlHoldsItsSpeedOffTheThrottleUntilTheBrake()
+    {
+        Start("Exercise_Truck_Scania_R440.xml");
+        try
+        {
+            var truck = Vehicles().MainVehicle;
+            var cruise = truck.GetInteriorComponent<ISpeedControlDevice>();
+            var rigidbody = truck.GetInteriorComponent<IVehicleRigidbody>();
+            HudTests.Drive(5f, "0 Vehicle_Key1 1", "0.2 Vehicle_Key2 1", "0.5 Vehicle_Key2 0", "0.8 Gearbox_Drive 1", "1 Gearbox_Drive 0",
+                "1.2 Vehicle_Throttle 1", "3 Multifunction_Lever_Lever_Up 1", "3.1 Multifunction_Lever_Lever_Up 0");
+            Assert.False(cruise.IsActive);
+            HudTests.Drive(4f, "0 Multifunction_Lever_Lever_Button 1", "0.1 Multifunction_Lever_Lever_Button 0", "0.5 Multifunction_Lever_Lever_Up 1",
+                "0.6 Multifunction_Lever_Lever_Up 0", "0.7 Vehicle_Throttle 0");
+            Assert.True(cruise.IsCruiseControlActive);
+            Assert.InRange(rigidbody.SpeedInKilometersPerHour(), cruise.TargetSpeedInKmH - 3f, cruise.TargetSpeedInKmH + 1f);
+            HudTests.Drive(0.5f, "0 Vehicle_Brake 0.5", "0 Special_Systems_ABS 1");
+            Assert.Equal(SpeedControlDevice.Status.Preselected, cruise.CurrentStatus);
+            // the ABS switched off
+            Assert.False(truck.GetInteriorComponent<IAids>().IsAbsActive);
+        }
+        finally
+        {
+            Release("Vehicle_Key1", "Vehicle_Throttle", "Vehicle_Brake", "Special_Systems_ABS");
+        }
+    }
+
+    [Fact]
+    public void TheMiningTrucksEngineRunningWithoutItsHeadlightsIsScored()
+    {
+        Start("Exercise_Caterpillar_798AC.xml");
+        try
+        {
+            using (var log = new LogCapture())
+            {
+                HudTests.Drive(3f, "0 Vehicle_Key1 1", "0 Lights_Dipped_Beam_Headlights 1", "0.3 Vehicle_Key2 1", "0.6 Vehicle_Key2 0");
+                Assert.False(log.Has("Infraction NoLightsWhileEngineOn"));
+                HudTests.Drive(2f, "0 Lights_Dipped_Beam_Headlights 0");
+                Assert.True(log.Has("Infraction NoLightsWhileEngineOn (68, Security)"));
+            }
+        }
+        finally
+        {
+            Release("Vehicle_Key1", "Lights_Dipped_Beam_Headlights");
         }
     }
 }
