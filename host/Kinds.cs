@@ -19,6 +19,7 @@ namespace Host
             Vehicles.MiningShovelParts();
             Vehicles.MilitaryParts();
             Vehicles.GraderScreen();
+            Vehicles.JungheinrichScreen();
         }
 
         // The machine's log, once a second while it is ready

@@ -49,6 +49,7 @@ namespace Host
             yield return RoadWheelsExcavatorPieces(prefab);
             yield return Backhoe428Pieces(prefab);
             yield return MiningShovelPieces(prefab);
+            yield return JungheinrichPieces(prefab);
         }
 
         // The machine's root: its input rig (the key, then the machine's own modules), the log of its state and its size

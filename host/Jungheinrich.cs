@@ -1,0 +1,45 @@
+using TellaDor.HUD;
+using TellaDor.Services.Infraction;
+using UnityEngine;
+using VehicleDatabase;
+using VehicleDynamics;
+using VehicleDynamics.Input;
+using VehicleFactory;
+
+namespace Host
+{
+    public static partial class Vehicles
+    {
+        public const string Jungheinrich = "JungETV216_AGX";
+
+        // The Jungheinrich lift truck: the forklift's AGX drive and mast, with its dead-man pedal (Vehicle_DeadMan)
+        static MotorVehiclePieceCollection JungheinrichPieces(System.Func<string, GameObject> prefab)
+        {
+            Resources.Register(UserVehicleHelper.InfractionsFolder + Jungheinrich, Infractions.Filter(InfractionId.DirectionChangeWithElevatedForks, InfractionId.DrivingWithLifterRaised));
+            var truck = Pieces(prefab, Jungheinrich, UserVehicleId.JungETV216_AGX, go =>
+            {
+                ForkliftPhysics(go).transform.Find("Forklift").gameObject.AddComponent<DeadManPedal>();
+                return go;
+            }, root =>
+            {
+                ForkliftRig()(root);
+                AddInputModules(root, new DeadManComponentInput());
+                root.AddComponent<DeadManLog>();
+            });
+            truck.lightsPrefab = Lights(prefab, Jungheinrich);
+            return truck;
+        }
+
+        public class DeadManLog : Kinds.Log
+        {
+            protected override void Describe(IVehicle vehicle) =>
+                Debug.Log(string.Format("Jungheinrich at {0:F0} s: dead-man pedal {1}", Time.time, vehicle.GetInteriorComponent<IDeadMan>().IsDead ? "held" : "released"));
+        }
+
+        // Its HUD screen: the Jungheinrich forks' info (load, lift, speed)
+        internal static void JungheinrichScreen()
+        {
+            Kinds.Screen(Jungheinrich, screen => Kinds.Panel<HDES_JungLSP_ForkInfo, HCOM_JungLSP_ForkInfo>(screen, "ForkInfo"));
+        }
+    }
+}
