@@ -38,6 +38,7 @@ namespace Host
         static GameObject prefabs;
         static bool station;
         static Headset headset;
+        static ScreensConfiguration screens;
 
         public static bool IsStation(string configurationFile) => File.Exists(Path.Combine(Path.ChangeExtension(configurationFile, null), "HardwareConfig.xml"));
 
@@ -51,6 +52,10 @@ namespace Host
                 + ", platform " + (SMK3DOFHandler.Plugged ? "plugged in" : "absent"));
             int monitors = int.Parse(ConfigurationFromFile.Read(Path.Combine(Application.dataPath, ConfigurationFromFile.FileName))["Configuration_AvailableMonitors"]);
             Display.displays = Enumerable.Range(0, monitors).Select(i => new Display()).ToArray();
+            // and the screens' asset that describes where each stands
+            screens = ScriptableObject.CreateInstance<ScreensConfiguration>();
+            var positions = new[] { ScreenConfiguration.ScreenPosition.Main, ScreenConfiguration.ScreenPosition.Left, ScreenConfiguration.ScreenPosition.Right };
+            screens.screens = Enumerable.Range(0, monitors).Select(i => new ScreenConfiguration { displayIndex = i, screenPosition = positions[i % 3], name = "Display " + i }).ToList();
             var exercise = exerciseFile != null && File.Exists(exerciseFile) ? Boot.LoadExercise(exerciseFile) : Boot.LoadExercise();
             Assets.Register(exercise);
             RegisterOutputs();
@@ -285,7 +290,7 @@ namespace Host
                 if (second == 2)
                 {
                     displays.UpdateCamerasAndSettings();
-                    Debug.Log($"Cockpit: displays [{string.Join(" ", Display.displays.Select((d, i) => i + (i == 0 || d.active ? " on" : " off")))}]; the display manager's cameras: "
+                    Debug.Log($"Cockpit: displays [{string.Join(" ", Display.displays.Select((d, i) => i + " " + screens.screens[i].screenPosition + (i == 0 || d.active ? " on" : " off")))}]; the display manager's cameras: "
                         + string.Join(", ", displays.displaySettings.Select(d => $"{d.nameCamera} on display {d.displayId}")));
                 }
                 if (headset != null)
