@@ -22,7 +22,7 @@ namespace Host
             Vehicles.JungheinrichScreen();
         }
 
-        // The machine's log, once a second while it is ready
+        // The machine's log, once a second while it is ready (the state logs' and the kinds')
         public abstract class Log : MonoBehaviour
         {
             int second;
@@ -33,10 +33,12 @@ namespace Host
                 if (userVehicle == null || !userVehicle.IsReady || Mathf.FloorToInt(Time.time) <= second)
                     return;
                 second = Mathf.FloorToInt(Time.time);
-                Describe(userVehicle.Dynamics);
+                Describe(userVehicle);
             }
 
-            protected abstract void Describe(VehicleDynamics.IVehicle vehicle);
+            protected virtual void Describe(TellaDor.Vehicles.IUserVehicle userVehicle) => Describe(userVehicle.Dynamics);
+
+            protected virtual void Describe(VehicleDynamics.IVehicle vehicle) { }
         }
 
         // A prefab whose instances the replay records, and creates again by its resource name

@@ -81,10 +81,24 @@ namespace Host
             root.AddComponent<ThrottleLockLog>();
         }
 
-        public class StabilityLog : MonoBehaviour
+        // A part's state, logged as it changes and at most once a second
+        public abstract class ChangeLog : MonoBehaviour
         {
             string logged;
             float last = -1f;
+
+            protected void Log(string part, string state)
+            {
+                if (state == logged || Time.time - last < 1f)
+                    return;
+                logged = state;
+                last = Time.time;
+                Debug.Log(string.Format(CultureInfo.InvariantCulture, "{0} of {1} at {2:F1} s: {3}", part, name, Time.time, state));
+            }
+        }
+
+        public class StabilityLog : ChangeLog
+        {
 
             void Update()
             {
@@ -100,19 +114,12 @@ namespace Host
                         System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(retainer);
                     state += material.AdhesiveForce > 0f ? ", bucket holds its particles" : ", bucket lets its particles go";
                 }
-                if (state == logged || Time.time - last < 1f)
-                    return;
-                logged = state;
-                last = Time.time;
-                Debug.Log(string.Format(CultureInfo.InvariantCulture, "Stability of {0} at {1:F1} s: {2}", name, Time.time, state));
+                Log("Stability", state);
             }
         }
 
-        public class BladeWork : MonoBehaviour
+        public class BladeWork : ChangeLog
         {
-            string logged;
-            float last = -1f;
-
             Constraint lift;
             Transform shovel;
             BladeMassDetector blade;
@@ -131,11 +138,7 @@ namespace Host
                 shovel.localPosition = new Vector3(0f, lift.GetCurrentAngle() - 0.1f, shovel.localPosition.z);
                 string state = string.Format(CultureInfo.InvariantCulture, "blade edge {0:F2} m, soil on the blade {1:F0} kg (average {2:F0} kg)",
                     shovel.position.y, blade.GetTotalMass(), blade.GetAVGBladeLoad());
-                if (state == logged || Time.time - last < 1f)
-                    return;
-                logged = state;
-                last = Time.time;
-                Debug.Log(string.Format(CultureInfo.InvariantCulture, "Blade of {0} at {1:F1} s: {2}", name, Time.time, state));
+                Log("Blade", state);
             }
         }
 

@@ -290,16 +290,11 @@ namespace Host
             }
         }
 
-        public class VppStateLog : MonoBehaviour
+        public class VppStateLog : Kinds.Log
         {
-            int second;
-
-            void Update()
+            protected override void Describe(IUserVehicle user)
             {
-                var userVehicle = GetComponent<BaseUserVehicle>();
-                if (userVehicle == null || !userVehicle.IsReady || Mathf.FloorToInt(Time.time) <= second)
-                    return;
-                second = Mathf.FloorToInt(Time.time);
+                var userVehicle = (BaseUserVehicle)user;
                 var vehicle = userVehicle.Dynamics;
                 var engine = vehicle.GetInteriorComponent<IEngine>();
                 var throttle = vehicle.GetInteriorComponent<IVehicleThrotle>();
