@@ -49,13 +49,12 @@ namespace Host
             yield return RoadWheelsExcavatorPieces(prefab);
         }
 
-        // The machine's root: its input rig (the key, then the machine's own modules), the log of its state and its size
+        // The machine's root: its input rig (the key, then the machine's own modules) and the log of its state
         static System.Action<GameObject> Rig(params BaseInputModule[] modules) => root =>
         {
             SetField(root.AddComponent<ConfigurableInput>(), "inputModules", modules.Prepend(
                 new VehicleKeyInput { key1Button = RewiredActions.Vehicle_Key1, key2Button = RewiredActions.Vehicle_Key2 }).ToArray());
             root.AddComponent<StateLog>();
-            root.AddComponent<EncapsulateColliderUtility>();
         };
 
         static XEBrakesComponentInput XEBrakesInput() =>

@@ -17,38 +17,44 @@ namespace Host
 {
     public static class TrainingManagerRun
     {
-        static GameObject prefabs;
+        static GameObject prefabs, audio;
 
         public static ISimulatorModes Mode { get; private set; }
 
         public static void Start(string configurationFile)
         {
-            Mode = new ConfiguredSimulatorModes(new ConfigurationFromFile(configurationFile));
+            // The training manager's mode, or another (the Simulation mode) in which the trainee drives the exercise;
+            // the configuration file may set the exercise's parameters (EXERCISE_ID, VEHICLE_TYPE...)
+            var modes = new ConfiguredSimulatorModes(new ConfigurationFromFile(configurationFile));
+            Mode = modes.IsTrainingManagerMode() ? modes : null;
             var exercise = Boot.LoadExercise();
+            foreach (var parameter in ConfigurationFromFile.Read(configurationFile))
+                if (exercise.ContainsKey(parameter.Key))
+                    exercise[parameter.Key] = parameter.Value;
             string file = Path.Combine(Application.dataPath, "TrainingManager", exercise["EXERCISE_ID"], "Exercise.xml");
             using (var stream = File.OpenRead(file))
                 Boot.Project.Resolve<IContextService>().CurrentExerciseConfiguration =
                     new ExerciseConfiguration((ExerciseTemplate)new XmlSerializer(typeof(ExerciseTemplate)).Deserialize(stream));
             RegisterPrefabs();
+            // The scenes' training-manager audio
+            audio = new GameObject("TrainingManagerAudio");
+            Object.DontDestroyOnLoad(audio);
+            var manager = audio.AddComponent<TrainingManagerAudioManager>();
+            typeof(TrainingManagerAudioManager).GetField("audioSource", BindingFlags.Instance | BindingFlags.NonPublic)
+                .SetValue(manager, audio.AddComponent<AudioSource>());
             Boot.Start(exercise);
         }
 
         public static void Stop()
         {
             Mode = null;
+            Object.Destroy(audio);
             Boot.Project.Resolve<IContextService>().CurrentExerciseConfiguration = null;
         }
 
         public class SceneInstaller : MonoInstaller
         {
-            public override void InstallBindings()
-            {
-                Container.BindInstance(Mode);
-                var audio = new GameObject("TrainingManagerAudio");
-                var manager = audio.AddComponent<TrainingManagerAudioManager>();
-                typeof(TrainingManagerAudioManager).GetField("audioSource", BindingFlags.Instance | BindingFlags.NonPublic)
-                    .SetValue(manager, audio.AddComponent<AudioSource>());
-            }
+            public override void InstallBindings() => Container.BindInstance(Mode);
         }
 
         static void RegisterPrefabs()
@@ -60,6 +66,8 @@ namespace Host
             var cone = Prefab("Cone_PF_TM", typeof(SmartAsset).FullName);
             cone.AddComponent<MultiTag>().Tags.Add(Tags.Cone);
             cone.AddComponent<ConeInteraction>();
+            // its body, which stands until the machine knocks it down and stands again at each spawn
+            cone.AddComponent<Rigidbody>().isKinematic = true;
             cone.AddComponent<BoxCollider>().size = new Vector3(0.4f, 0.7f, 0.4f);
             Prefab("Trigger_PF_TM", typeof(SmartTrigger).FullName).AddComponent<BoxCollider>().isTrigger = true;
             Prefab("InformationPanel_PF_TM", typeof(SmartAsset).FullName);
@@ -70,8 +78,9 @@ namespace Host
             var go = new GameObject(name);
             go.transform.SetParent(prefabs.transform, false);
             go.AddComponent<TMSpecialComponents>().components = new[] { smartObject };
-            // the asset step creates it over the network
+            // the asset step creates it over the network, and the replay records it
             go.AddComponent<UnityEngine.Networking.NetworkIdentity>();
+            go.AddComponent<TellaDor.Services.Replay.ReplayIdentity>().prefabName = name;
             Resources.Register(name, go);
             return go;
         }

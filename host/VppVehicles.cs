@@ -119,11 +119,11 @@ namespace Host
             root.AddComponent<BaseBreakdownController>().breakdowns = new List<Breakdown>();
             root.AddComponent<BrakesComponent>();
             root.AddComponent<VppStateLog>();
-            // The vehicle's size, for the training manager's trigger zones
-            root.AddComponent<EncapsulateColliderUtility>();
             Resources.Register(pieces + "Root", root);
             var body = prefab(pieces + "Physics");
             physics(body);
+            // The vehicle's size around its body's box, for the training manager's trigger zones
+            body.AddComponent<EncapsulateColliderUtility>();
             Resources.Register(pieces + "Physics", body);
             var model = prefab(pieces + "Model");
             Mesh(model);

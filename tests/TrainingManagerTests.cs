@@ -80,6 +80,41 @@ public class TrainingManagerTests
         }
     }
 
+    // Exercise 2 in the Simulation mode: the truck drives through the 12 x 18 m gate 25 m ahead; its OnEnter script
+    // runs as the whole truck is inside, its OnExit as it leaves (after the line whose breakdown has no such id)
+    [Fact]
+    public void AGatesOnEnterAndOnExitScriptsRunAsTheTruckDrivesInAndOutOfIt()
+    {
+        using (var log = new LogCapture())
+        {
+            try
+            {
+                string folder = System.IO.Path.Combine(Application.dataPath, "TrainingManager");
+                Host.TrainingManagerRun.Start(System.IO.Path.Combine(folder, "Triggers.xml"));
+                float start = Time.time;
+                var input = new Host.InputFile(System.IO.File.ReadAllLines(System.IO.Path.Combine(folder, "Triggers.txt"))
+                    .Where(l => l.Length > 0 && !l.StartsWith("#")).Select(l => l.Split(' ', 2))
+                    .Select(p => (float.Parse(p[0], System.Globalization.CultureInfo.InvariantCulture) + start).ToString(System.Globalization.CultureInfo.InvariantCulture) + " " + p[1]));
+                void Drive(System.Func<bool> done)
+                {
+                    for (float end = Time.time + 10f; !done() && Time.time < end; System.Threading.Thread.Sleep(1))
+                    {
+                        input.Apply();
+                        EngineLoop.Frame(Host.Program.FrameStep);
+                    }
+                }
+                Drive(() => log.Has("Playing audio gate"));
+                var gate = (SmartTrigger)Host.Boot.Context.Container.Resolve<TrainingManagerSceneService>().MojoManager.Context.GetSmartObject("Gate");
+                Assert.True(gate.Inside);
+                Assert.False(log.Has("Playing audio out"));
+                Drive(() => log.Has("Playing audio out"));
+                Assert.False(gate.Inside);
+                Assert.True(log.Has("Can't convert 'LightFailure' into Id enum."));
+            }
+            finally { Host.TrainingManagerRun.Stop(); }
+        }
+    }
+
     [Fact]
     public void TheAssetStepPlacesTheExerciseAssetsAndReportsAScriptWithASyntaxError()
     {
