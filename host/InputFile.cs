@@ -34,6 +34,13 @@ namespace Host
                     Input.SetKey(key, value != 0f);
                     continue;
                 }
+                // a joystick's axis, as the legacy input reads it (Joy1Axis10)
+                if (ReInput.mapping.GetActionId(action) < 0 && action.StartsWith("Joy") && action.Contains("Axis"))
+                {
+                    Debug.Log($"Input: axis {action} = {value.ToString(CultureInfo.InvariantCulture)}");
+                    Input.SetAxis(action, value);
+                    continue;
+                }
                 if (ReInput.mapping.GetActionId(action) < 0)
                 {
                     Debug.LogError($"Input: no action '{action}'; the line at {time.ToString(CultureInfo.InvariantCulture)} s is skipped");

@@ -28,6 +28,8 @@ namespace Host
         {
             Mode = Modes(configurationFile);
             Boot.Start(Mode.IsReplayMode() ? Recorded(Boot.LoadExercise()) : Boot.LoadExercise());
+            if (!Mode.IsReplayMode())
+                DebugMode.TestScene();
         }
 
         // The exercise of the session's recording, as the replay list opens it: the machine that the replay creates

@@ -57,4 +57,29 @@ public class LegacyAndDebugTests
         var current = (Text)typeof(Dumper775GearsInfo).GetField("textCurrentGear", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(info);
         Assert.Equal(" Current gear: " + parts.GetComponent<Dumper775GearBox>().currentGear, current.text);
     }
+    // Group 52: the test scene holds its controller and its dumper's mock joystick, whose button starts the engine
+    [Fact]
+    public void TheTestScenesControllerPicksItsDumperWhoseMockJoystickStartsTheEngine()
+    {
+        using (var log = new LogCapture())
+        {
+            try
+            {
+                Host.Replay.Play(System.IO.Path.Combine(Application.dataPath, "Debug.xml"));
+                EngineLoop.Run(1.5f, Host.Program.FrameStep);
+                Assert.True(log.Has("TestSceneController initiallized."));
+                Assert.True(log.Has("Active Vehicles/CAT_775G/Physics(Clone)"));
+                var machine = Host.Boot.Context.Container.Resolve<IVehicleService>().MainVehicle.Dynamics;
+                Assert.Equal(IgnitionState.Drive, machine.GetInteriorComponent<IIgnitionController>().KeyStatus);
+                Input.SetKey(KeyCode.Joystick1Button0, true);
+                EngineLoop.Run(0.5f, Host.Program.FrameStep);
+                Assert.True(machine.GetInteriorComponent<IEngine>().IsWorking());
+            }
+            finally
+            {
+                Input.SetKey(KeyCode.Joystick1Button0, false);
+                Host.Replay.Stop();
+            }
+        }
+    }
 }

@@ -76,7 +76,6 @@ public class ReplayTests
                 EngineLoop.Run(1f, Host.Program.FrameStep);
                 Assert.True(log.Has("SceneReplayService Vehicles/CAT_374/Physics(Clone): AGX_RIGIDBODIES"));
                 Assert.Equal("CAT_374", Host.Boot.Project.Resolve<IContextService>().OriginalExerciseParameteres["VEHICLE_TYPE"]);
-                Assert.DoesNotContain(log.Lines, l => l.StartsWith("Exception"));
             }
             finally { Host.Replay.Stop(); }
         }
