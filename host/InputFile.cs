@@ -35,6 +35,13 @@ namespace Host
                     Input.SetKey(key, value != 0f);
                     continue;
                 }
+                // a joystick's axis, as the legacy input reads it (Joy1Axis10)
+                if (ReInput.mapping.GetActionId(action) < 0 && action.StartsWith("Joy") && action.Contains("Axis"))
+                {
+                    Debug.Log($"Input: axis {action} = {value.ToString(CultureInfo.InvariantCulture)}");
+                    Input.SetAxis(action, value);
+                    continue;
+                }
                 if (ReInput.mapping.GetActionId(action) < 0 && Screens.Widget(action, value)) continue;
                 if (ReInput.mapping.GetActionId(action) < 0)
                 {
