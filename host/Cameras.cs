@@ -222,7 +222,8 @@ namespace Host
             settings.BehaviourData.AddRange(new AbstractCameraBehaviourData[] { Behaviour<FollowTransformBehaviourData>("Follow"),
                 Behaviour<BlockTransformBehaviourData>("Block"), Behaviour<OrbitBehaviourData>("Orbit"), Behaviour<FreeBehaviourData>("Free"),
                 Behaviour<HeadOutBehaviourData>("HeadOut"), Behaviour<VRBehaviourData>("VR"), Behaviour<SimDriverParentTransformBehaviourData>("SimDriver"),
-                Behaviour<MachineryDriverBehaviourData>("MachineryDriver") });
+                Behaviour<MachineryDriverBehaviourData>("MachineryDriver"), Behaviour<LiftDriverBehaviourData>("LiftDriver"),
+                Behaviour<MotorBikeDriverBehaviourData>("MotorBikeDriver") });
             return settings;
         }
 
