@@ -138,7 +138,10 @@ namespace Host
             fsm.AddState("Identify", new ReadFingerprintAction
             {
                 EventSuccess = FsmEvent.GetFsmEvent("IDENTIFIED"),
-                EventError = FsmEvent.GetFsmEvent("IDENTIFICATION FAILED")
+                EventError = FsmEvent.GetFsmEvent("IDENTIFICATION FAILED"),
+                FingerprintFIR = fsm.Variables.GetVariable<FsmString>("FingerprintFIR"),
+                Fingerprint64WSQ = fsm.Variables.GetVariable<FsmString>("Fingerprint64WSQ"),
+                FingerprintBase64JPG = fsm.Variables.GetVariable<FsmString>("FingerprintBase64JPG")
             });
             fsm.AddState("Identified");
             fsm.AddState("Identification Failed");

@@ -117,6 +117,13 @@ namespace Host
             physics.AddComponent<DumperVPPDescriptor>().BucketTransform = physics.GetComponent<AGXMultipleRigidbodiesDescriptor>().Transforms.Find(body => body.name == "DumpBody");
         }
 
+        // A piece that a machine's parts create beside its pieces (the engine's smoke)
+        internal static void MarkForReplay(string resource, GameObject go)
+        {
+            Resources.Register(resource, go);
+            MarkForReplay(resource);
+        }
+
         // A prefab whose instances the replay records, and creates again by its resource name
         static void MarkForReplay(string resource)
         {

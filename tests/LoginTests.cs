@@ -1,3 +1,4 @@
+using HutongGames.PlayMaker;
 using TellaDor;
 using UnityEngine;
 using Xunit;
@@ -6,15 +7,17 @@ using Xunit;
 public class LoginTests
 {
     [Fact]
-    public void TheLoginFsmTakesItsErrorPathWhenTheFingerprintCannotBeRead()
+    public void TheLoginFsmIdentifiesTheTraineeByTheFingerprintThatTheReaderScans()
     {
         Host.Boot.Start();
         using (var log = new LogCapture())
         {
             GameObject login = Host.Boot.Context.Container.Resolve<FsmFactory>().CreateAndInjectLoginFsm();
             EngineLoop.Run(0.1f, Host.Program.FrameStep);
-            Assert.Equal("Identification Failed", login.GetComponent<PlayMakerFSM>().ActiveStateName);
-            Assert.True(log.Has("Fingerprint Reading Failed"));
+            var fsm = login.GetComponent<PlayMakerFSM>();
+            Assert.Equal("Identified", fsm.ActiveStateName);
+            Assert.True(log.Has("Fingerprint reading successful"));
+            Assert.NotEmpty(fsm.Fsm.Variables.GetVariable<FsmString>("Fingerprint64WSQ").Value);
         }
     }
 }

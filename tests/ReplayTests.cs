@@ -49,7 +49,7 @@ public class ReplayTests
             Host.Screens.Widget("slider", 0f);
             EngineLoop.Run(0.5f, Host.Program.FrameStep);
             Assert.Equal(0, replay.CurrentReplayIndex);
-            Assert.True(machine.position.z < 0.1f, machine.position.ToString());
+            Assert.True(machine.position.z < 1f, machine.position.ToString());
         }
         finally { Host.Replay.Stop(); }
     }

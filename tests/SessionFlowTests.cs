@@ -131,7 +131,7 @@ public class SessionFlowTests
     }
 
     [Fact]
-    public void TheInstructorsModeLoadsItsServicesAndTheMachinesPanels()
+    public void TheInstructorsModeLoadsItsServicesAndTheMachinesPanelsAndReceivesTheTraineesMachine()
     {
         using (var log = new LogCapture())
         {
@@ -143,7 +143,9 @@ public class SessionFlowTests
             finally { Host.Replay.Stop(); }
             Assert.True(log.Has("-> [TellaDor.Services.Infraction.PIInfractionService]"));
             Assert.True(log.Has("GUIService Screen CAT_775G loaded"));
-            Assert.True(log.Has("[ServicesLoaderPlugin] TellaDor.Services.AWSPIPOCameraService"));
+            // the trainee's station's machine arrives, and the PI cameras go on to the exercise
+            Assert.True(log.Has("AWSPIPOCameraService] initialization completed"));
+            Assert.True(log.Has("FSM 'Simulator': state 'Exercise'"));
             Assert.False(log.Has("Exception"));
         }
     }

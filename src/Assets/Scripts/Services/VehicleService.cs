@@ -27,6 +27,8 @@ namespace TellaDor.Services
         private bool _isVehicleReady;
         private bool _subscribedToSpawns;
 
+        [InjectOptional] private SimulatorModes.ISimulatorModes _simulatorModes;
+
         public string ServiceName => GetType().ToString();
         public bool IsServiceReady { get; private set; }
 
@@ -199,6 +201,16 @@ namespace TellaDor.Services
 
             IsServiceReady = true;
             OnServiceReady?.Invoke(this);
+
+            // The instructor's station sees the trainee's station's machine, which this process drives, as its remote one
+            if (_simulatorModes != null && _simulatorModes.IsInstructorMode())
+            {
+                MainVehicle.Model3D.AddComponent<RemoteVehicleHelper>().Arrived = remote =>
+                {
+                    RemoteMotorVehicle = remote;
+                    OnRemoteVehicle?.Invoke();
+                };
+            }
         }
 
         private void Fail(int errorCode, string reason)

@@ -13,6 +13,7 @@ namespace TellaDor.Services.Orchestrator.Plugins
 
             // load the configuration act
             typeof (IExerciseConfigurationPlugin),
+            typeof (AlgorixPlugin.IAlgorixEnablerPlugin),
 
             // Load all the scenes (terrain, vehicles and stuff) and the local assets. If this is done, all the
             // game objects will be there and all components get instantiated.
@@ -47,6 +48,7 @@ namespace TellaDor.Services.Orchestrator.Plugins
         {
             // load the configuration act
             typeof (IExerciseConfigurationPlugin),
+            typeof (AlgorixPlugin.IAlgorixEnablerPlugin),
 
             // Load all the scenes (terrain, vehicles and stuff) and the local assets. If this is done, all the
             // game objects will be there and all components get instantiated.
@@ -68,6 +70,7 @@ namespace TellaDor.Services.Orchestrator.Plugins
         {
             // Load the exercise configuration
             typeof (IExerciseConfigurationPlugin),
+            typeof (AlgorixPlugin.IAlgorixEnablerPlugin),
 
             // Load all the scenes (terrain, vehicles and stuff) and the local assets. If this is done, all the
             // game objects will be there and all components get instantiated.
@@ -92,6 +95,7 @@ namespace TellaDor.Services.Orchestrator.Plugins
         {
             // Load the exercise configuration
             typeof (IExerciseConfigurationPlugin),
+            typeof (AlgorixPlugin.IAlgorixEnablerPlugin),
 
             // Load all the scenes (terrain, vehicles and stuff). If this is done, all the
             // game objects will be there and all components get instantiated.
