@@ -55,6 +55,8 @@ namespace Host
                 SceneManager.RegisterScene(scenario, () => { Scenery.Terrain(scenario); ReplayNet.Scenery(); });
         }
 
+        const string StartSession = "START SESSION";
+        const string SessionTimeUp = "SESSION TIME UP";
         public const string DataBusService = "DataBusService";
         public const string TelemetryService = "TelemetryService";
         public const string PITelemetryService = "PITelemetryService";
@@ -115,7 +117,7 @@ namespace Host
             playMaker.FsmName = "Simulator";
             var fsm = playMaker.Fsm;
             fsm.AddState("Idle");
-            fsm.AddState("Session", new SessionTimeAction());
+            fsm.AddState("Session", new Screens.SendToFsm { Target = "Session", EventName = StartSession });
             fsm.AddState("Load Exercise", new StartExerciseAction { startExerciseEvent = FsmEvent.GetFsmEvent(ExerciseStarted) });
             fsm.AddState("Exercise", new ExerciseTimeAction(), new SetKeyboardModeAction { KeyboadMode = KeyboarMode.Default }, new EnableCamerasAction { enableCamera = true }, new WorkflowStatusAction { status = TellaDor.Services.WorkFlow.WorkflowStatus.Simulation }, new ReplayScreen.Show(),
                 new WaitForFSMToEndAction { TimeEndEvent = FsmEvent.GetFsmEvent(Screens.ExerciseEnd), EscapeEndEvent = FsmEvent.GetFsmEvent(Screens.ExerciseEnd) });
@@ -124,8 +126,22 @@ namespace Host
             fsm.AddTransition("Load Exercise", ExerciseStarted, "Exercise");
             Screens.AddSimulatorStates(fsm);
             go.AddComponent<PIError>();
+            SessionFsm(go.AddComponent<PlayMakerFSM>());
             go.AddComponent<FsmInjector>();
             return go;
+        }
+
+        // The trainee's session, beside the simulator's FSM: its time runs over the exercises, and its end ends the one
+        // that runs
+        static void SessionFsm(PlayMakerFSM playMaker)
+        {
+            playMaker.FsmName = "Session";
+            var fsm = playMaker.Fsm;
+            fsm.AddState("Idle");
+            fsm.AddState("Session", new SessionTimeAction(), new WaitForSessionTimeAction { TimeUpEvent = FsmEvent.GetFsmEvent(SessionTimeUp) });
+            fsm.AddState("Session Time Up", new Screens.SendToFsm { EventName = Screens.ExerciseEnd });
+            fsm.AddGlobalTransition(StartSession, "Session");
+            fsm.AddTransition("Session", SessionTimeUp, "Session Time Up");
         }
 
         // The login: the trainee is identified by the fingerprint reader.

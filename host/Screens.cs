@@ -314,7 +314,7 @@ namespace Host
 
         public static void AddSimulatorStates(Fsm fsm)
         {
-            fsm.AddState("Login", new SendToFsm { Login = true, EventName = ShowCIPLogin });
+            fsm.AddState("Login", new SendToFsm { Target = "Login", EventName = ShowCIPLogin });
             fsm.AddGlobalTransition(StartLogin, "Login");
             fsm.AddState("Exercise Chosen", new ApplyChoice());
             fsm.AddTransition("Login", ExerciseConfirmed, "Exercise Chosen");
@@ -415,7 +415,7 @@ namespace Host
 
         public class SendToFsm : FsmStateAction
         {
-            public bool Login;
+            public string Target = "Simulator";
             public string EventName;
 
             [Inject]
@@ -423,9 +423,9 @@ namespace Host
 
             public override void OnEnter()
             {
-                var target = Login ? factory.GetLoginFsm() : factory.GetSimulatorFsm();
-                Debug.Log((Login ? "Login" : "Simulator") + " FSM: " + EventName);
-                target.GetComponent<PlayMakerFSM>().SendEvent(EventName);
+                Debug.Log(Target + " FSM: " + EventName);
+                var target = Target == "Login" ? factory.GetLoginFsm() : factory.GetSimulatorFsm();
+                target.GetComponents<PlayMakerFSM>().First(f => f.FsmName == Target).SendEvent(EventName);
                 Finish();
             }
         }

@@ -42,7 +42,7 @@ public class NetworkMoreTests
             {
                 Host.Replay.Play(file);
                 EngineLoop.Run(2f, Host.Program.FrameStep);
-                Assert.True(log.Has("SceneOrchestrator Plugin INetInitializeThirdStepPlugin (6/6)"));
+                Assert.True(log.Has("SceneOrchestrator Plugin INetInitializeThirdStepPlugin (7/7)"));
                 Assert.False(log.Has("INetInitializeFirstStepPlugin"));
                 Assert.True(Host.Boot.Context.Container.Resolve<IOrchestrator>().OrchestratorReady);
             }

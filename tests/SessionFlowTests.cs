@@ -89,6 +89,23 @@ public class SessionFlowTests
     }
 
     [Fact]
+    public void TheSessionsTimeUpEndsTheRunningExercise()
+    {
+        var configuration = Host.Boot.Project.Resolve<IConfiguration>();
+        Param SessionTime(string seconds) => new Param("Configuration_SessionTime", seconds, Param.ParamAccesibleType.PUBLIC);
+        configuration.LoadConfigurationParams(new Dictionary<string, Param> { ["Configuration_SessionTime"] = SessionTime("4") });
+        try
+        {
+            Host.Boot.Start();
+            EngineLoop.Run(4.5f, Host.Program.FrameStep);
+            var fsms = Host.Boot.Context.Container.Resolve<TellaDor.FsmFactory>().GetSimulatorFsm().GetComponents<PlayMakerFSM>();
+            Assert.Equal("Session Time Up", fsms.Single(f => f.FsmName == "Session").ActiveStateName);
+            Assert.Equal("Results", fsms.Single(f => f.FsmName == "Simulator").ActiveStateName);
+        }
+        finally { configuration.LoadConfigurationParams(new Dictionary<string, Param> { ["Configuration_SessionTime"] = SessionTime("0") }); }
+    }
+
+    [Fact]
     public void AnExerciseWithASessionTimeThatTheParametersLackTakesTheFailurePath()
     {
         using (var log = new LogCapture())

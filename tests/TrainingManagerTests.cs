@@ -65,7 +65,7 @@ public class TrainingManagerTests
                 RunUntil(() => Host.Boot.Context.Container.Resolve<IOrchestrator>().OrchestratorReady &&
                     Host.Boot.Context.Container.Resolve<TrainingManagerSceneService>().MojoManager?.Context.GetSmartObject("WarningZone") is SmartTrigger zone && zone.Inside);
                 RunUntil(() => log.Has("Playing audio warning"));
-                Assert.True(log.Has("Plugin ITMLoaderPlugin (5/6)"));
+                Assert.True(log.Has("Plugin ITMLoaderPlugin (6/7)"));
                 Assert.True(Host.Boot.Context.Container.Resolve<IOrchestrator>().OrchestratorReady);
                 // The training manager's scene has its own camera service (group 43)
                 Assert.IsType<TrainingManagerEditorCameraService>(Host.Boot.Context.Container.Resolve<IAWSCameraService>());
