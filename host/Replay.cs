@@ -88,9 +88,13 @@ namespace Host
 
             // Every piece of every machine of the vehicle database, as the product's prefabs are marked, and the AGX
             // machines' bodies, which the replay puts back where they were
-            foreach (var machine in Resources.Load<GameObject>("VehicleDatabase").GetComponent<VehiclePiecesCollection>().MotorVehicles)
+            var database = Resources.Load<GameObject>("VehicleDatabase").GetComponent<VehiclePiecesCollection>();
+            foreach (var trailer in database.Trailers)
+                foreach (var piece in new[] { trailer.rootPrefab, trailer.physicsPrefab, trailer.model3DPrefab, trailer.frontJointPrefab })
+                    MarkForReplay(piece.assetNameInBundle);
+            foreach (var machine in database.MotorVehicles)
             {
-                foreach (var piece in new[] { machine.rootPrefab, machine.physicsPrefab, machine.cameraPivotPrefab, machine.model3DPrefab, machine.lightsPrefab })
+                foreach (var piece in new[] { machine.rootPrefab, machine.physicsPrefab, machine.cameraPivotPrefab, machine.model3DPrefab, machine.lightsPrefab, machine.behindJointPrefab })
                     if (piece != null)
                         MarkForReplay(piece.assetNameInBundle);
                 // and the dust that its root creates

@@ -110,6 +110,7 @@ namespace Host
             yield return CranePieces(prefab);
             yield return SnowPlowPieces(prefab);
             yield return BusPieces(prefab);
+            yield return ArticulatedTruckPieces(prefab);
             foreach (var military in MilitaryPieces(prefab)) yield return military;
             yield return ElectricVanPieces(prefab);
             yield return ScooterPieces(prefab);

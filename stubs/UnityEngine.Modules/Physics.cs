@@ -147,10 +147,26 @@ namespace UnityEngine
 
     public class FixedJoint : Joint { }
 
+    public enum ConfigurableJointMotion { Locked, Limited, Free }
+
     public class ConfigurableJoint : Joint
     {
         public Vector3 targetPosition;
         public Quaternion targetRotation = Quaternion.identity;
+        public ConfigurableJointMotion xMotion = ConfigurableJointMotion.Free, yMotion = ConfigurableJointMotion.Free, zMotion = ConfigurableJointMotion.Free;
+
+        // Locked, it holds its anchor on the connected body's: the body turns about the anchor to trail behind it (a towed
+        // trailer) and moves at the connected body's velocity.
+        internal void Pull()
+        {
+            var body = GetComponent<Rigidbody>();
+            if (connectedBody == null || body == null || body.isKinematic || xMotion != ConfigurableJointMotion.Locked || yMotion != ConfigurableJointMotion.Locked || zMotion != ConfigurableJointMotion.Locked) return;
+            Vector3 target = connectedBody.transform.TransformPoint(connectedAnchor), heading = target - transform.position;
+            heading.y = 0f;
+            if (heading.sqrMagnitude > 0f) transform.rotation = Quaternion.LookRotation(heading, Vector3.up);
+            transform.position = target - transform.rotation * anchor;
+            body.velocity = connectedBody.velocity;
+        }
     }
 
     public static class Physics
@@ -200,10 +216,11 @@ namespace UnityEngine
             else { ignored.Remove((a, b)); ignored.Remove((b, a)); }
         }
 
-        // Moves every non-kinematic rigidbody on an active object by its velocity; the frame loop calls it after each FixedUpdate pass.
+        // Moves every non-kinematic rigidbody on an active object by its velocity, then the joints pull; the frame loop calls it after each FixedUpdate pass.
         public static void Simulate(float step)
         {
             foreach (var rb in Object.FindObjectsOfType<Rigidbody>()) rb.Step(step);
+            foreach (var joint in Object.FindObjectsOfType<ConfigurableJoint>()) joint.Pull();
             Triggers.Step();
         }
     }

@@ -28,6 +28,7 @@ namespace TellaDor.Services
         private bool _subscribedToSpawns;
 
         [InjectOptional] private SimulatorModes.ISimulatorModes _simulatorModes;
+        [Inject] private DiContainer _container;
 
         public string ServiceName => GetType().ToString();
         public bool IsServiceReady { get; private set; }
@@ -169,6 +170,10 @@ namespace TellaDor.Services
 
             MainVehicle?.Dispose();
             MainVehicle = null;
+            foreach (IUserVehicle trailer in Trailers)
+            {
+                trailer.Dispose();
+            }
             Trailers = new IUserVehicle[0];
             _isVehicleReady = false;
             _vehicleReadyCallbacks.Clear();
@@ -185,7 +190,27 @@ namespace TellaDor.Services
         private void OnVehicleCreated(IUserVehicle userVehicle)
         {
             MainVehicle = userVehicle;
+            CreateTrailers(userVehicle as BaseUserVehicle);
             MainVehicle.Initialize(OnVehicleReady);
+        }
+
+        // Each trailer behind the vehicle in front of it, ready before the vehicle is
+        private void CreateTrailers(BaseUserVehicle front)
+        {
+            var factories = _container.Resolve<VehicleFactory.IVehicleFactoryService>();
+            var trailers = new List<IUserVehicle>();
+            Vehicles.VehicleFactory.VehicleFactory frontFactory = factories.MotorVehicleFactory;
+            foreach (Vehicles.VehicleFactory.TrailerFactory factory in factories.TrailerFactories)
+            {
+                BaseUserVehicle trailer = factory.InstantiateRoot();
+                trailer.Initialize(null, factory, front, frontFactory, (BaseUserVehicle)MainVehicle);
+                trailer.gameObject.SetActive(true);
+                trailer.Initialize((Action)null);
+                trailers.Add(trailer);
+                front = trailer;
+                frontFactory = factory;
+            }
+            Trailers = trailers.ToArray();
         }
 
         private void OnVehicleReady()
@@ -276,6 +301,10 @@ namespace TellaDor.Services
             }
 
             MainVehicle.SetPosition(position, rotation);
+            foreach (IUserVehicle trailer in Trailers)
+            {
+                trailer.SetPosition(position, rotation);
+            }
 
             foreach (IUserVehicle userVehicle in this)
             {

@@ -16,6 +16,11 @@ namespace TellaDor.Vehicles.VehicleFactory
             _pieces = pieces;
         }
 
+        public BaseUserVehicle InstantiateRoot()
+        {
+            return _pieces.rootPrefab.Get<BaseUserVehicle>();
+        }
+
         public VehicleBase InstantiatePhysics()
         {
             return _pieces.physicsPrefab.Get<VehicleBase>();

@@ -16,5 +16,11 @@ namespace VehicleDynamics
         {
             return maxSpeedInKmPerHour;
         }
+
+        // A trailer stays where its joint put it, behind the vehicle in front
+        public override void Reposition(Vector3 position, Quaternion rot)
+        {
+            base.Reposition(vehicleBase.transform.position, vehicleBase.transform.rotation);
+        }
     }
 }
