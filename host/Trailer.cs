@@ -97,10 +97,9 @@ namespace Host
                 var trailer = service.Trailers[0].VehicleBase;
                 var kingpin = JointUtils.GetBehindJointDescritor(userVehicle.VehicleBase).jointPosition.position;
                 Debug.Log(string.Format(CultureInfo.InvariantCulture,
-                    "Trailer at {0:0.0} s: {1}, truck {2:F1} km/h, trailer {3:F1} km/h, {4:F1} m from the fifth wheel, angle {5:F0} deg, bus FifthWheel {6}, IsTrailerBrake {7}",
+                    "Trailer at {0:0.0} s: {1}, truck {2:F1} km/h, trailer {3:F1} km/h, {4:F1} m from the fifth wheel, bus FifthWheel {5}, IsTrailerBrake {6}",
                     Time.time, fifthWheel.IsCoupled ? "coupled" : "uncoupled", userVehicle.VehicleBase.speed * 3.6f, trailer.speed * 3.6f,
                     Vector3.Distance(kingpin, trailer.transform.TransformPoint(joint.anchor)),
-                    Vector3.SignedAngle(userVehicle.VehicleBase.transform.forward, trailer.transform.forward, Vector3.up),
                     bus.TryRead(DataBusKey.FifthWheel, out var coupled) ? coupled.Value : "-", bus.TryRead(DataBusKey.IsTrailerBrake, out var brake) ? brake.Value : "-"));
             }
         }

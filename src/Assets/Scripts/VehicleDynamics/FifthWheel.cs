@@ -9,7 +9,7 @@ namespace VehicleDynamics
     {
         private ConfigurableJoint Joint => FindObjectsOfType<ConfigurableJoint>().FirstOrDefault(joint => joint.connectedBody == GetComponent<Rigidbody>());
 
-        public bool IsCoupled => Joint != null && Joint.xMotion == ConfigurableJointMotion.Locked;
+        public bool IsCoupled => Joint?.xMotion == ConfigurableJointMotion.Locked;
 
         public void SetState(bool isCoupled)
         {
