@@ -33,11 +33,12 @@ namespace Host
                 if (drive == null)
                     return;
                 // The test scene's machine has no cockpit: its mock joystick and its input manager drive it, and its
-                // key is held in Drive
+                // key is held in Drive, its drivetrain's ignition enabled
                 vehicles.MainVehicle.GetComponentInVehicle<ConfigurableInput>().enabled = false;
                 var root = ((Component)vehicles.MainVehicle).gameObject;
                 root.AddComponent<RemoveAllComponents>();
                 physics.AddComponent<KeyInputTest>().keystate = IgnitionState.Drive;
+                drive.IgnitionEnabled = true;
                 var mock = drive.gameObject.AddComponent<MockDumperInput>();
                 drive.gameObject.AddComponent<DumperInputManager>();
 

@@ -163,7 +163,7 @@ public class SessionFlowTests
             // the trainee's station's machine arrives, and the PI cameras go on to the exercise
             Assert.True(log.Has("AWSPIPOCameraService] initialization completed"));
             Assert.True(log.Has("FSM 'Simulator': state 'Exercise'"));
-            Assert.False(log.Has("Exception"));
+            Assert.False(log.Has("Exception"), log.Lines.Find(l => l.Contains("Exception")));
         }
     }
 }
