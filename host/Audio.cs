@@ -33,15 +33,16 @@ namespace Host
                 new ClutchInput(),
                 new GearInput
                 {
-                    hasManualPreselectorShift = false,
                     hasAutoManualButton = true,
                     gearStick = new List<BaseInputModule.SeveralInputToValue>(),
                     gearShift = new BaseInputModule.InputToValue[0],
-                    preselectorShiftUnit = new List<BaseInputModule.InputToValue>(),
+                    preselectorShiftUnit = new List<BaseInputModule.InputToValue> { new BaseInputModule.InputToValue { actionId = RewiredActions.Gearbox_SecuencialGearUp, value = 1 },
+                        new BaseInputModule.InputToValue { actionId = RewiredActions.Gearbox_SecuencialGearDown, value = -1 } },
                     automaticStick = new List<BaseInputModule.InputToValue>(),
                     automaticShiftUnit = new List<BaseInputModule.InputToValue>(),
                     secuencialGearShiftAutomaticMode = new List<BaseInputModule.InputToValue>(),
                 });
+            root.AddComponent<GearPreselector>();
             root.AddComponent<WrongGearAudioManager>();
             root.AddComponent<SoundLog>();
         }

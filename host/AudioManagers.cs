@@ -36,6 +36,10 @@ namespace Host
             // The truck's error panel, and the instructor's button that empties its fuel tank
             var truck = Root(Vehicles.Truck);
             truck.AddComponent<ErrorPanelAudioManager>();
+            // and its brake assistant's warnings
+            var assistant = Part<BrakeAssistantAudioManager>(truck);
+            assistant.audioSourceOrange = Source(truck, nameof(BrakeAssistantAudioManager), "BrakeAssistant_Orange", true);
+            assistant.audioSourceRed = Source(truck, nameof(BrakeAssistantAudioManager), "BrakeAssistant_Red", true);
             truck.GetComponent<BaseBreakdownController>().breakdowns.Add(new NoFuel());
             Vehicles.AddInputModules(truck, new BreakdownInput { breakdowns = new System.Collections.Generic.List<BaseInputModule.InputToValue> {
                 new BaseInputModule.InputToValue { actionId = RewiredActions.Breakdown_No_Fuel, value = (int)Id.NoFuel } } });

@@ -48,10 +48,12 @@ namespace Host
             var infractions = Resources.Load<GameObject>(Infractions.Prefab);
             Infractions.Detector<OffroadInfraction>(infractions, InfractionId.Offroad, Category.Security);
 
-            // The truck's cruise control on its multifunction lever, and its driving aids' switches
+            // The truck's cruise control on its multifunction lever, its driving aids' switches and its brake assistant
             var truck = Resources.Load<GameObject>("Vehicles/" + Vehicles.Truck + "/Root");
             truck.AddComponent<SpeedControlDevice>();
             truck.AddComponent<Aids>();
+            truck.AddComponent<BrakeAssistantDevice>();
+            truck.AddComponent<BrakeAssistantLog>();
             Vehicles.AddInputModules(truck, new SpeedControlInput(), new AidsInput());
 
             // The weather's detectors of the brake, on its filter beside its off-road counter and lights
@@ -73,10 +75,13 @@ namespace Host
         static readonly PhysicMaterial Dirt = new PhysicMaterial();
 
         // The scene's track: a road 6 m wide of the scenery's allowed ground, 100 m ahead of the start, and the dirt
-        // around it, on the pickup's exercise (the other machines drive on no ground)
+        // around it, on the pickup's exercise (the other machines drive on no ground); a truck parked 80 m ahead on an
+        // exercise with the brake assistant
         public static void Install()
         {
             var exercise = Boot.Project.Resolve<IContextService>().OriginalExerciseParameteres;
+            if (exercise.ContainsKey("BRAKE_ASSISTANT"))
+                Box(new GameObject("ParkedTruck"), "Body", new Vector3(0f, 1.6f, 80f), new Vector3(2.5f, 3.2f, 7.5f)).gameObject.layer = LayerMask.NameToLayer("Vehicle");
             if (!exercise.TryGetValue("VEHICLE_TYPE", out var machine) || machine != Vehicles.Pickup)
                 return;
             var track = new GameObject("Track");
@@ -129,6 +134,25 @@ namespace Host
 
             void Log(BaseUserVehicle userVehicle, string state) => Debug.Log(string.Format(CultureInfo.InvariantCulture, "Offroad of {0} at {1:F1} s: {2} ({3:F0} m ahead)",
                 name, Time.time, state, userVehicle.VehicleBase.transform.position.z));
+        }
+
+        // The brake assistant, on as the exercise's BRAKE_ASSISTANT says, and its modes
+        public class BrakeAssistantLog : MonoBehaviour
+        {
+            IBrakeAssistantDevice device;
+
+            void Update()
+            {
+                var userVehicle = GetComponent<BaseUserVehicle>();
+                if (device != null || userVehicle == null || !userVehicle.IsReady)
+                    return;
+                device = userVehicle.GetInteriorComponent<IBrakeAssistantDevice>();
+                device.OnBrakeAssitantMode += mode => Debug.Log(string.Format(CultureInfo.InvariantCulture, "Brake assistant of {0} at {1:F1} s: {2}, speed {3:F1} km/h, {4:F0} m ahead",
+                    name, Time.time, mode, userVehicle.VehicleBase.speed * 3.6f, userVehicle.VehicleBase.transform.position.z));
+                var exercise = Boot.Project.Resolve<IContextService>().OriginalExerciseParameteres;
+                device.Init(exercise.TryGetValue("BRAKE_ASSISTANT", out var on) && on == "ON");
+                Debug.Log("Brake assistant of " + name + ": " + device.CurrentState);
+            }
         }
 
         // The instructor's buttons of the breakdowns that have one

@@ -23,7 +23,6 @@ namespace Host
                 root.AddComponent<UserVehicleMotorcycle>();
                 // The rider's controls as the detectors read them
                 root.AddComponent<VehicleInput>();
-                // The rig's fall-off lever is left out: nothing of the program is its IFallOff
                 var input = root.AddComponent<MotorcycleInput>();
                 input.steeringWheel = new MotorcycleHandlebarInput { inputActionId = RewiredActions.Vehicle_Wheel, axisId = InputData.Steer };
                 input.throttle = new ThresholdAxisInput { inputActionId = RewiredActions.Vehicle_Throttle, axisId = InputData.Throttle };
@@ -32,6 +31,7 @@ namespace Host
                 input.geabox = new SimpleGearInput();
                 input.brakes = new MotorcycleBrakesInput();
                 input.kickstand = new kickstandInput();
+                input.fallOff = new FallOffInput();
                 // The maneuver (the rider walking the motorcycle): up to 300 N with the kickstand up, none from 5 km/h
                 var maneuver = root.AddComponent<ManeuverController>();
                 SetField(maneuver, "maxForce", 300f);
@@ -72,6 +72,12 @@ namespace Host
             handlebar.transform.SetParent(go.transform.Find("FrontWheel"), false);
             handlebar.transform.localPosition = new Vector3(0f, 0.7f, -0.2f);
             go.AddComponent<HandlebarDescriptor>().handlebar = handlebar.transform;
+            // The rider, whose body leans on a rig with seat sensors; the rider's fall
+            var rider = new GameObject("Rider");
+            rider.transform.SetParent(go.transform, false);
+            go.AddComponent<BodyLeanDescriptor>().body = rider.transform;
+            go.AddComponent<MotorcycleLean>();
+            go.AddComponent<FallOffController>();
             var suspension = go.AddComponent<AnimationSuspensionDescriptor>();
             suspension.bodyTransform = go.transform;
             suspension.animator = go.AddComponent<Animator>();
@@ -89,16 +95,18 @@ namespace Host
         }
 
         // The motorcycle's part of the state log: throttle, clutch and rear brake on its physics' input, its kickstand,
-        // the handlebar's steer, and the heading and lean of its body
+        // the handlebar's steer, the heading and lean of its body, the rider's lean and fall
         static string MotorcycleState(VehicleBase bike, IKickstand kickstand)
         {
             float Input(int id) => bike.data.Get(Channel.Input, id) / 10000f;
             Transform body = bike.transform;
             var handlebar = bike.GetComponent<HandlebarDescriptor>().handlebar;
-            return string.Format(CultureInfo.InvariantCulture, "throttle {0:F2}, clutch {1:F2}, rear brake {2:F2}, kickstand {3}, handlebar {4:F2} ({5:F0} deg, {6} lights on it), heading {7:F0} deg, lean {8:F0} deg",
+            var rider = bike.GetComponent<BodyLeanDescriptor>().body;
+            return string.Format(CultureInfo.InvariantCulture, "throttle {0:F2}, clutch {1:F2}, rear brake {2:F2}, kickstand {3}, handlebar {4:F2} ({5:F0} deg, {6} lights on it), heading {7:F0} deg, lean {8:F0} deg, rider {9:F0} deg{10}",
                 Input(InputData.Throttle), Input(InputData.Clutch), Input(InputData.Handbrake), kickstand.IsMounted ? "down" : "up", Input(InputData.Steer),
                 Mathf.DeltaAngle(0f, handlebar.localEulerAngles.y + handlebar.parent.localEulerAngles.y), handlebar.GetComponentsInChildren<Light>(true).Length,
-                Mathf.Atan2(body.forward.x, body.forward.z) * Mathf.Rad2Deg, Mathf.Asin(-body.right.y) * Mathf.Rad2Deg + 0f);
+                Mathf.Atan2(body.forward.x, body.forward.z) * Mathf.Rad2Deg, Mathf.Asin(-body.right.y) * Mathf.Rad2Deg + 0f,
+                Mathf.DeltaAngle(0f, -rider.localEulerAngles.z), bike.GetComponent<IFallOff>().IsFallOff ? ", fallen off" : "");
         }
     }
 }

@@ -22,13 +22,14 @@ namespace Host
                 root.AddComponent<MotorVehicle>();
                 root.AddComponent<UserVehicleMotorcycle>();
                 var input = root.AddComponent<ScooterInput>();
-                input.steeringWheel = new MotorcycleHandlebarInput { inputActionId = RewiredActions.Vehicle_Wheel, axisId = InputData.Steer };
                 input.throttle = new ThresholdAxisInput { inputActionId = RewiredActions.Vehicle_Throttle, axisId = InputData.Throttle };
                 input.geabox = new SimpleGearInput();
                 input.brakes = new MotorcycleBrakesInput();
                 input.kickstand = new kickstandInput();
                 SetField(root.AddComponent<ConfigurableInput>(), "inputModules", new BaseInputModule[]
-                    { new ScooterIgnitionInput { key1Button = RewiredActions.Vehicle_Key1, key2Button = RewiredActions.Vehicle_Key2 } });
+                    { new ScooterIgnitionInput { key1Button = RewiredActions.Vehicle_Key1, key2Button = RewiredActions.Vehicle_Key2 },
+                    // a rig with seat sensors: its handlebar and the rider's lean steer through the lean controller
+                    new MotorBikeHandleBarInput { inputActionId = RewiredActions.Vehicle_Wheel, axisId = InputData.Steer }, new LeanInput() });
                 root.AddComponent<ScooterLog>();
             });
             scooter.lightsPrefab = Lights(prefab, Scooter);

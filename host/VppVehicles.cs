@@ -309,6 +309,9 @@ namespace Host
                     parts.Add(string.Format(CultureInfo.InvariantCulture, "speed {0:F1} km/h", rigidbody.SpeedInKilometersPerHour()));
                 if (gearbox != null)
                     parts.Add(string.Format(CultureInfo.InvariantCulture, "gear {0} ({1})", gearbox.Gear(), gearbox.GetAutomaticMode()));
+                var preselector = vehicle.GetInteriorComponent<IGearPreselector>();
+                if (preselector != null && preselector.HasPreselectedGear)
+                    parts.Add("preselected gear " + preselector.PreselectedGear);
                 parts.Add(string.Format(CultureInfo.InvariantCulture, "brake {0:F2}", userVehicle.VehicleBase.data.Get(Channel.Input, InputData.Brake) / 10000f));
                 var aids = vehicle.GetInteriorComponent<IAids>();
                 if (aids != null)

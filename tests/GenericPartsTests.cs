@@ -238,6 +238,54 @@ public class GenericPartsTests
     }
 
     [Fact]
+    public void TheTrucksBrakeAssistantWarnsOfTheTruckParkedAheadAndBrakesToAStopShortOfIt()
+    {
+        Start("Exercise_Truck_Scania_R440_BrakeAssistant.xml");
+        try
+        {
+            var truck = Vehicles().MainVehicle;
+            HudTests.Drive(0.5f);
+            var assistant = truck.GetInteriorComponent<IBrakeAssistantDevice>();
+            var modes = new System.Collections.Generic.List<BrakeAssistantDevice.Mode>();
+            assistant.OnBrakeAssitantMode += modes.Add;
+            // the throttle held towards it: orange, then red, which brakes
+            HudTests.Drive(10.5f, "0 Vehicle_Key1 1", "0.2 Vehicle_Key2 1", "0.5 Vehicle_Key2 0", "0.8 Gearbox_Drive 1", "1 Gearbox_Drive 0",
+                "1.2 Vehicle_Throttle 1", "7.5 Vehicle_Throttle 0");
+            Assert.Equal(BrakeAssistantDevice.Status.On, assistant.CurrentState);
+            Assert.True(modes.IndexOf(BrakeAssistantDevice.Mode.ORANGE) < modes.IndexOf(BrakeAssistantDevice.Mode.RED));
+            Assert.Equal(0f, truck.GetInteriorComponent<IVehicleRigidbody>().SpeedInKilometersPerHour(), 0);
+            Assert.InRange(truck.VehicleBase.transform.position.z, 60f, 72f);
+        }
+        finally
+        {
+            Release("Vehicle_Key1", "Vehicle_Throttle");
+        }
+    }
+
+    [Fact]
+    public void TheTrucksPreselectedGearGoesInOnlyWithTheClutchDown()
+    {
+        Start("Exercise_Truck_Scania_R440.xml");
+        try
+        {
+            var truck = Vehicles().MainVehicle;
+            var gearbox = truck.GetInteriorComponent<IGearbox>();
+            var preselector = truck.GetInteriorComponent<IGearPreselector>();
+            HudTests.Drive(1.5f, "0 Vehicle_Key1 1", "0.2 Vehicle_Key2 1", "0.5 Vehicle_Key2 0", "0.8 Gearbox_AutoManual 1", "0.9 Gearbox_AutoManual 0",
+                "1.1 Gearbox_SecuencialGearUp 1", "1.2 Gearbox_SecuencialGearUp 0", "1.3 Gearbox_SecuencialGearUp 1", "1.4 Gearbox_SecuencialGearUp 0");
+            Assert.Equal(2, preselector.PreselectedGear);
+            Assert.Equal(0, gearbox.Gear());
+            HudTests.Drive(0.5f, "0 Vehicle_Clutch 1", "0.1 Gearbox_GearEnabled 1", "0.2 Gearbox_GearEnabled 0");
+            Assert.Equal(2, gearbox.Gear());
+            Assert.False(preselector.HasPreselectedGear);
+        }
+        finally
+        {
+            Release("Vehicle_Key1", "Vehicle_Clutch");
+        }
+    }
+
+    [Fact]
     public void TheMiningTrucksEngineRunningWithoutItsHeadlightsIsScored()
     {
         Start("Exercise_Caterpillar_798AC.xml");

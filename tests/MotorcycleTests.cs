@@ -42,4 +42,29 @@ public class MotorcycleTests
             Release("Vehicle_Key1", "Vehicle_Throttle", "Vehicle_Wheel", "Motorcycle_FrontBrake", "Motorcycle_KickStand");
         }
     }
+
+    [Fact]
+    public void TheRiderFallsOffTheMotorcycleWhichSlidesToAStopAndGetsUpOnceItLiesStill()
+    {
+        Start("Exercise_Yamaha_YBR_125.xml");
+        try
+        {
+            var bike = Vehicles().MainVehicle;
+            var fall = bike.GetInteriorComponent<IFallOff>();
+            HudTests.Drive(3f, "0 Vehicle_Key1 1", "0.2 Vehicle_Key2 1", "0.5 Vehicle_Key2 0", "0.7 Vehicle_Clutch 1", "0.8 Gearbox_GearShiftUp 1",
+                "0.9 Gearbox_GearShiftUp 0", "1.1 Vehicle_Clutch 0", "1.2 Vehicle_Throttle 1");
+            // the lever again while it slides: the rider stays down
+            HudTests.Drive(0.5f, "0 Motorcycle_FallOff 1", "0.1 Motorcycle_FallOff 0", "0.3 Motorcycle_FallOff 1", "0.4 Motorcycle_FallOff 0");
+            Assert.True(fall.IsFallOff);
+            Assert.False(bike.GetInteriorComponent<IEngine>().IsWorking());
+            HudTests.Drive(4f);
+            Assert.Equal(0f, bike.GetInteriorComponent<IVehicleRigidbody>().SpeedInKilometersPerHour(), 0);
+            HudTests.Drive(0.2f, "0 Motorcycle_FallOff 1", "0.1 Motorcycle_FallOff 0");
+            Assert.False(fall.IsFallOff);
+        }
+        finally
+        {
+            Release("Vehicle_Key1", "Vehicle_Throttle", "Motorcycle_FallOff");
+        }
+    }
 }
