@@ -20,7 +20,7 @@ namespace Host
         {
             foreach (var machine in new[] { Vehicles.Truck, Vehicles.CraneTruck, Vehicles.Mixer, Vehicles.Pickup, Vehicles.Backhoe, Vehicles.MiningTruck })
                 Breakdowns(prefab, machine, new Breakdown[] { new Puncture(), new LeftTireBlast(), new SuspensionFailure(), new WheelMisalignment() });
-            foreach (var machine in new[] { Vehicles.Truck, Vehicles.CraneTruck, Vehicles.Mixer, Vehicles.Pickup, Vehicles.Backhoe, Vehicles.MiningTruck, Vehicles.Bulldozer, Vehicles.Motorcycle })
+            foreach (var machine in new[] { Vehicles.Truck, Vehicles.CraneTruck, Vehicles.Mixer, Vehicles.Pickup, Vehicles.Backhoe, Vehicles.MiningTruck, Vehicles.Bulldozer, Vehicles.Motorcycle, Vehicles.HaulerEH5000 })
                 Breakdowns(prefab, machine, new Breakdown[] { new Overheating(), new LowBatteryFailure(), new RotaryLightFailure() });
             Breakdowns(prefab, Vehicles.Pickup, new Breakdown[] { new TransmissionBroken() });
             Breakdowns(prefab, Vehicles.Motorcycle, new Breakdown[] { new Puncture(), new RearBrakeFailure() });

@@ -31,6 +31,8 @@ namespace Host
             { Vehicles.LowProfile, LowProfile },
             { Vehicles.MiningTruck, MiningTruck },
             { Vehicles.Backhoe, Backhoe },
+            { Vehicles.MiningShovel, Machinery },
+            { Vehicles.HaulerEH5000, Machinery },
         };
 
         // The machinery's telemetry (the mining and construction machines): their panels read the engine's state from

@@ -26,4 +26,18 @@ public class HaulerTests
             Assert.Equal(PreselectionAutoSpeedMode.CruisePreselected, cruise.ActiveAutoSpeedMode);
         }
     }
+
+    // Its screen's machinery failures panel lights the overheating lamp alone on the instructor's breakdown
+    [Fact]
+    public void TheOverheatingBreakdownLightsItsLampOnTheFailuresPanel()
+    {
+        var exercise = ExerciseWith(Host.Vehicles.HaulerEH5000);
+        exercise["SCENARIO"] = "Mine";
+        using (var log = new LogCapture())
+        using (var cockpit = new Cockpit(exercise))
+        {
+            cockpit.Drive(3f, "0 Vehicle_Handbrake 1", "0.1 Vehicle_Key1 1", "0.2 Vehicle_Key2 1", "0.5 Vehicle_Key2 0", "1 Breakdown_Overheating 1", "1.1 Breakdown_Overheating 0");
+            Assert.True(log.Has("Failures EngineOverHeating;"));
+        }
+    }
 }

@@ -22,4 +22,16 @@ public class MiningShovelTests
             Assert.True(log.Has("Infraction ExcavatorWrongIgnition"));
         }
     }
+
+    // Its screen's machinery failures panel lights the coolant's lamp alone on the instructor's breakdown
+    [Fact]
+    public void TheCoolantBreakdownLightsItsLampOnTheFailuresPanel()
+    {
+        using (var log = new LogCapture())
+        using (var cockpit = new Cockpit(ExerciseWith(Host.Vehicles.MiningShovel)))
+        {
+            cockpit.Drive(5f, "0 Vehicle_Key1 1", "0.2 Vehicle_Key2 1", "2.8 Vehicle_Key2 0", "3.5 Breakdown_HighCoolingLiquidTemperature 1", "3.6 Breakdown_HighCoolingLiquidTemperature 0");
+            Assert.True(log.Has("Failures CoolingLiquidOverheating;"));
+        }
+    }
 }
