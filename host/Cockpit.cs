@@ -57,8 +57,8 @@ namespace Host
             var positions = new[] { ScreenConfiguration.ScreenPosition.Main, ScreenConfiguration.ScreenPosition.Left, ScreenConfiguration.ScreenPosition.Right };
             screens.screens = Enumerable.Range(0, monitors).Select(i => new ScreenConfiguration { displayIndex = i, screenPosition = positions[i % 3], name = "Display " + i }).ToList();
             var exercise = exerciseFile != null && File.Exists(exerciseFile) ? Boot.LoadExercise(exerciseFile) : Boot.LoadExercise();
-            Assets.Register(exercise);
             RegisterOutputs();
+            Assets.Register(exercise);
             station = true;
             if (Boot.Project.Resolve<IGlobalVRService>().IsVR())
             {

@@ -38,7 +38,7 @@ namespace Host
             Cameras.FollowBucket(Resources.Load<GameObject>("Vehicles/" + WheelLoader + "/Physics"));
             yield return loader;
             yield return Pieces(prefab, Dozer, UserVehicleId.CAT_D6XE, DozerPhysics,
-                Rig(new ThrotleComponentInput { ThrotleAxis = RewiredActions.Vehicle_Throttle }, XEBrakesInput(),
+                Rig(new DozerThrottleComponentInput(), XEBrakesInput(),
                     new XEGearComponentInput(), new DozerSidewaysComponentInput(), new DozerBladeComponentInput(),
                     new RipperComponentInput(), new FrontCameraInput()));
             yield return Pieces(prefab, SkidSteer, UserVehicleId.CAT_246, SkidSteerPhysics,

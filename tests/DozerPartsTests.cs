@@ -2,7 +2,7 @@ using VehicleDynamics;
 using Xunit;
 using static MachineTests;
 
-// Issue 27: the D6 XE's front camera on its cab's button, and its hare and turtle as one switch.
+// Issue 27: the D6 XE's front camera on its cab's button, its hare and turtle as one switch, and its throttle.
 public class DozerPartsTests
 {
     [Fact]
@@ -20,6 +20,22 @@ public class DozerPartsTests
             mode.ToggleMode();
             Assert.True(changed);
             Assert.True(mode.IsRabbit);
+        }
+    }
+
+    // Its throttle is its hand accelerator less its decelerator pedal (Vehicle_Throttle)
+    [Fact]
+    public void TheDeceleratorPedalTakesOffTheHandAcceleratorsThrottle()
+    {
+        using (var cockpit = new Cockpit(ExerciseWith(Host.Vehicles.Dozer)))
+        {
+            var throttle = Machine().GetInteriorComponent<IThrotle>();
+            cockpit.Drive(0.5f, "0 Machinery_HandAccelerator 0.8");
+            Assert.Equal(0.8f, throttle.NormalizedThrotle, 2);
+            cockpit.Drive(0.5f, "0 Vehicle_Throttle 0.5");
+            Assert.Equal(0.3f, throttle.NormalizedThrotle, 2);
+            cockpit.Drive(0.5f, "0 Vehicle_Throttle 1");
+            Assert.Equal(0f, throttle.NormalizedThrotle);
         }
     }
 }

@@ -20,7 +20,7 @@ public class HudScreensTests
     [InlineData("CAT_982XE", Start + Drive + "1.5 Vehicle_Wheel 1", @"steeringDegreesText '-?[1-9]")]
     [InlineData("CAT_246", Start + "1 Vehicle_Throttle 1", @"gasPercentageText '[1-9]")]
     [InlineData("CAT_120_Motograder", Start + "1 Machinery_MotograderArticulation -1", "ArticulationPositionNormNeedle -\\d+ deg")]
-    [InlineData("CAT_D6XE", Start + Drive, "velocityText '[1-9]")]
+    [InlineData("CAT_D6XE", Start + "0.8 Gearbox_Drive 1;0.9 Gearbox_Drive 0;1 Machinery_HandAccelerator 1", "velocityText '[1-9]")]
     [InlineData("CAT_D11", Start + Drive, "velocityText '[1-9]")]
     [InlineData("Caterpillar_798AC", Start + Drive, @"rpmValue '1\d{3}'")]
     [InlineData("JCB_3CX", Start + Drive, "gear2Text 'F'")]

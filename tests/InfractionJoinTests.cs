@@ -46,7 +46,7 @@ public class InfractionJoinTests
         {
             cockpit.Drive(6f, "0.1 Vehicle_Key1 1", "0.2 Vehicle_Key2 1", "0.4 Vehicle_Key2 0", "0.5 Gearbox_Drive 1",
                 "0.6 Gearbox_Drive 0", "0.7 Gearbox_GearShiftUp 1", "0.8 Gearbox_GearShiftUp 0", "0.9 Gearbox_GearShiftUp 1",
-                "1 Gearbox_GearShiftUp 0", "1.1 Vehicle_Throttle 1");
+                "1 Gearbox_GearShiftUp 0", "1.1 Machinery_HandAccelerator 1");
             Assert.True(log.Has("[Infractions] SettedSpeedLimit enabled (1 kinds)"));
             Assert.True(log.Has("Infraction SettedSpeedLimit (5, Security)"));
             Assert.False(Threw(log));
@@ -91,7 +91,7 @@ public class InfractionJoinTests
             context.ExerciseInfractions = new[] { new InfractionData { ID = "008", Points = "10" } };
             // The dozer drives with its blade up: it has no excavator's arm, which the detector looks for at its start
             HudTests.Drive(6f, "0.1 Vehicle_Key1 1", "0.2 Vehicle_Key2 1", "0.4 Vehicle_Key2 0", "0.5 Gearbox_Drive 1",
-                "0.6 Gearbox_Drive 0", "0.7 Vehicle_Throttle 1", "0.7 Machinery_BladeLift 1", "5.5 Vehicle_Throttle 0", "5.5 Machinery_BladeLift 0");
+                "0.6 Gearbox_Drive 0", "0.7 Machinery_HandAccelerator 1", "0.7 Machinery_BladeLift 1", "5.5 Machinery_HandAccelerator 0", "5.5 Machinery_BladeLift 0");
             Assert.True(log.Has("[Infractions] DrivingWithArmOrBoomDeployedAGX enabled (1 kinds)"));
             Assert.False(log.Has("Infraction DrivingWithArmOrBoomDeployedAGX"));
             Assert.False(Threw(log));

@@ -170,7 +170,7 @@ public class MachineTests
         using (var cockpit = new Cockpit(ExerciseWith(Host.Vehicles.Dozer)))
         {
             cockpit.Drive(2.5f, "0.1 Vehicle_Key1 1", "0.2 Vehicle_Key2 1", "0.4 Vehicle_Key2 0", "0.5 Gearbox_Drive 1",
-                "0.6 Gearbox_Drive 0", "0.7 Vehicle_Throttle 1");
+                "0.6 Gearbox_Drive 0", "0.7 Machinery_HandAccelerator 1");
             Assert.IsType<VehicleDynamics.AGX.DozerBladeController>(Machine().GetInteriorComponent<VehicleDynamics.IDozerBlade>());
             Assert.True(Machine().GetInteriorComponent<IVehicleRigidbody>().SpeedInKilometersPerHour() > 0.5f);
             cockpit.Drive(1.5f, "0 Gearbox_Neutral 1", "0.1 Gearbox_Neutral 0", "0.2 Machinery_BladeLift 1", "0.2 Machinery_RipperLift 1");

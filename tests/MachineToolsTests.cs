@@ -51,10 +51,10 @@ public class MachineToolsTests
         {
             var blade = ((Component)Machine().GetInteriorComponent<IDozerBlade>()).GetComponent<BladeMassDetector>();
             var edge = blade.transform.parent.GetComponentInChildren<BladeDraggingTrigger>();
-            cockpit.Drive(3.5f, StartInDrive.Append("1.5 Vehicle_Throttle 1").ToArray());
+            cockpit.Drive(3.5f, StartInDrive.Append("1.5 Machinery_HandAccelerator 1").ToArray());
             Assert.True(edge.IsDragging());
             Assert.True(blade.GetTotalMass() > 100f);
-            cockpit.Drive(1.5f, "0 Vehicle_Throttle 0", "0 Machinery_BladeLift 1");
+            cockpit.Drive(1.5f, "0 Machinery_HandAccelerator 0", "0 Machinery_BladeLift 1");
             Assert.False(edge.IsDragging());
             Assert.Equal(0f, blade.GetTotalMass());
         }
