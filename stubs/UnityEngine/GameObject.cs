@@ -145,9 +145,10 @@ namespace UnityEngine
         internal override void DestroyNow()
         {
             if (destroyed) return;
-            foreach (var child in transform.children.ToArray()) child.gameObject.DestroyNow();
+            // OnDestroy runs from the top down, while the children are still there
             bool wasActive = activeInHierarchy;
             foreach (var c in components.ToArray()) EngineLoop.ComponentDestroyed(c, wasActive);
+            foreach (var child in transform.children.ToArray()) child.gameObject.DestroyNow();
             transform.parent?.children.Remove(transform);
             sceneData.roots.Remove(this);
             all.Remove(this);
