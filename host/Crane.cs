@@ -157,7 +157,7 @@ namespace Host
             var go = new GameObject(name);
             go.transform.SetParent(prefabs.transform, false);
             go.AddComponent<NetworkIdentity>();
-            Resources.Register(name, go);
+            Replay.MarkForReplay(name, go);
             return go;
         }
 
@@ -243,7 +243,8 @@ namespace Host
                 if (service == null)
                 {
                     service = container?.TryResolve<ICraneConfigService>();
-                    if (service == null || !service.IsServiceReady)
+                    // the replay's crane has no hook that works
+                    if (service == null || !service.IsServiceReady || service.HookCargoController == null)
                     {
                         service = null;
                         return;

@@ -39,7 +39,6 @@ namespace Host
             var smoke = new GameObject("OverheatSmoke");
             smoke.transform.SetParent(go.transform.parent, false);
             smoke.AddComponent<ParticleSystem>();
-            Replay.MarkForReplay("OverheatSmoke", smoke);
             go.AddComponent<OverHeatSmokeDescriptor>().smokePrefab = smoke;
         }
 

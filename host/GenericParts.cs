@@ -198,7 +198,6 @@ namespace Host
             var smoke = prefab(pieces + "OverheatSmoke");
             smoke.AddComponent<NetworkIdentity>();
             smoke.AddComponent<ParticleSystem>();
-            Replay.MarkForReplay(pieces + "OverheatSmoke", smoke);
             var model = Resources.Load<GameObject>(pieces + "Model");
             var descriptor = model.AddComponent<OverHeatSmokeDescriptor>();
             descriptor.smokePrefab = smoke;

@@ -28,11 +28,11 @@ namespace Host
         {
             Register();
             // A replay creates again the pallets that the forklift's session recorded, which take the scene's objects service
-            if (Replay.Mode != null)
+            bool forklift = Boot.Project.Resolve<IContextService>().OriginalExerciseParameteres.TryGetValue("VEHICLE_TYPE", out var machine) && machine == Vehicles.Forklift;
+            if (forklift || Replay.Mode != null)
                 context.Installers.Add(go.AddComponent<Installer>());
-            if (!Boot.Project.Resolve<IContextService>().OriginalExerciseParameteres.TryGetValue("VEHICLE_TYPE", out var machine) || machine != Vehicles.Forklift)
+            if (!forklift)
                 return;
-            context.Installers.Add(go.AddComponent<Installer>());
             var yard = new GameObject("PalletYard");
             var floor = Box(yard, "Floor", new Vector3(0f, FloorTop - 0.5f, 8f), new Vector3(20f, 0.5f, 20f), false);
             floor.AddComponent<MultiTag>().Tags.Add(Tags.Ground);

@@ -18,7 +18,7 @@ namespace TellaDor.Services
         public GameObject Create(GameObject prefab)
         {
             GameObject created = SceneContainer().InstantiatePrefab(prefab);
-            OnReplayGameObjectSpawn?.Invoke(created);
+            Spawned(created);
             return created;
         }
 
@@ -26,8 +26,15 @@ namespace TellaDor.Services
         {
             GameObject created = SceneContainer().InstantiatePrefab(prefab);
             created.transform.SetParent(parent, false);
-            OnReplayGameObjectSpawn?.Invoke(created);
+            Spawned(created);
             return created;
+        }
+
+        // The recorder and the replay are told of the objects that the replay records
+        private void Spawned(GameObject created)
+        {
+            if (GameObjectUtils.IsReplayObject(created))
+                OnReplayGameObjectSpawn?.Invoke(created);
         }
 
         public void NetCreate(GameObject prefab, Action<GameObject> onSpawned)
