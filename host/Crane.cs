@@ -93,6 +93,8 @@ namespace Host
             if (!Boot.Project.Resolve<IContextService>().OriginalExerciseParameteres.TryGetValue("VEHICLE_TYPE", out var machine) || machine != Vehicles.Crane)
                 return;
             Register();
+            // The cab's overload alarm hears the trainee's hook, which a replay's crane does not have
+            Resources.Load<GameObject>("Vehicles/" + Vehicles.Crane + "/Root").transform.Find("CraneOverloadAudioManager").gameObject.SetActive(Replay.Mode == null || !Replay.Mode.IsReplayMode());
             go.GetComponent<InfractionInstaller>().infractions = prefabs.transform.Find(Infractions.Prefab).gameObject;
             context.Installers.Add(go.AddComponent<Installer>());
             var yard = new GameObject("CraneYard");
