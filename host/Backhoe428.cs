@@ -159,7 +159,7 @@ namespace Host
             root.AddComponent<Audio.SoundLog>();
             // Not its root, whose input rig would fail every frame of the replay without the physics that it starts on
             foreach (var piece in new[] { "Physics", "CameraPivot", "Lights" })
-                Kinds.MarkForReplay("Vehicles/" + Backhoe428 + "/" + piece);
+                Replay.MarkForReplay("Vehicles/" + Backhoe428 + "/" + piece);
             Kinds.Screen(Backhoe428, screen =>
             {
                 var mode = Kinds.Panel<TellaDor.HUD.HDES_PI_428_BackhoeMode, TellaDor.HUD.HCOM_PI_428_BackhoeMode>(screen, "BackhoeMode");

@@ -2,15 +2,13 @@ using System.Collections.Generic;
 using System.Reflection;
 using TellaDor.HUD;
 using TellaDor.HUD.Services;
-using TellaDor.Services.Registry;
-using TellaDor.Services.Replay;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
 
 namespace Host
 {
-    // The machine kinds' parts that the HUD, the sounds and the replay hold, added once those are registered
+    // The machine kinds' parts that the HUD and the sounds hold, added once those are registered
     public static class Kinds
     {
         public static void Register()
@@ -39,14 +37,6 @@ namespace Host
             protected virtual void Describe(TellaDor.Vehicles.IUserVehicle userVehicle) => Describe(userVehicle.Dynamics);
 
             protected virtual void Describe(VehicleDynamics.IVehicle vehicle) { }
-        }
-
-        // A prefab whose instances the replay records, and creates again by its resource name
-        internal static void MarkForReplay(string resource)
-        {
-            var go = Resources.Load<GameObject>(resource);
-            go.AddComponent<ReplayIdentity>().prefabName = resource;
-            go.AddComponent<RegistrableIdentity>().registryTypes.Add(RegistryType.Replay);
         }
 
         // The machine's HUD screen, which the GUI service shows for its key

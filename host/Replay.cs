@@ -102,8 +102,7 @@ namespace Host
                 foreach (var dust in new[] { root.GetComponent<DustParticleComponent>()?._particleSystem.gameObject, root.GetComponent<MultiDustParticleComponent>()?._particleGO })
                     if (dust != null)
                     {
-                        Resources.Register(dust.name, dust);
-                        MarkForReplay(dust.name);
+                        MarkForReplay(dust.name, dust);
                     }
                 var go = Resources.Load<GameObject>(machine.physicsPrefab.assetNameInBundle);
                 var bodies = go.GetComponentsInChildren<AGXUnity.RigidBody>(true).Select(body => body.transform).ToList();
@@ -114,14 +113,13 @@ namespace Host
             MarkForReplay("LoadableTruck");
             var map = (GameObject)typeof(MiniMapService).GetField("_miniMapPrefab", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
                 .GetValue(Resources.Load<GameObject>(HUDInstaller.MiniMapServicePrefab).GetComponent<MiniMapService>());
-            Resources.Register(map.name, map);
-            MarkForReplay(map.name);
+            MarkForReplay(map.name, map);
 
             var physics = Resources.Load<GameObject>("Vehicles/" + Vehicles.Machine + "/Physics");
             physics.AddComponent<DumperVPPDescriptor>().BucketTransform = physics.GetComponent<AGXMultipleRigidbodiesDescriptor>().Transforms.Find(body => body.name == "DumpBody");
         }
 
-        // A piece that a machine's parts create beside its pieces (the engine's smoke)
+        // A prefab that is not yet a resource: the dust, the minimap, the crane's loads
         internal static void MarkForReplay(string resource, GameObject go)
         {
             Resources.Register(resource, go);
@@ -129,7 +127,7 @@ namespace Host
         }
 
         // A prefab whose instances the replay records, and creates again by its resource name
-        static void MarkForReplay(string resource)
+        internal static void MarkForReplay(string resource)
         {
             var go = Resources.Load<GameObject>(resource);
             if (go == null)
