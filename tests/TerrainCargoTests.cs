@@ -50,6 +50,9 @@ public class TerrainCargoTests
             // Unloaded swinging left from where it loaded, 0.5 m above the body: not scored
             Assert.False(log.Has("Infraction TurnedRightOnUnloadAGX"));
             Assert.False(log.Has("Infraction UnloadingCargoFromHighAGX"));
+            // The exercise's end keeps the truck's cycle in its results
+            HudTests.Drive(1f, "0 Exercise_EscapePressed 1", "0.1 Exercise_EscapePressed 0");
+            Assert.True(log.Has("shovel cycles 1"));
         }
     }
 
