@@ -50,21 +50,23 @@ namespace Host
                 icon.transform.SetParent(place.transform, false);
                 Vehicles.SetField(descriptor, "image", icon.AddComponent<Image>());
             }
-            // The exercise of the product's loads (its number 2): a row of the other pallets' descriptors, each made from
-            // its prefab, a Euro pallet under the load's name
+            // The exercise of the product's loads (its number 2): a row of the other pallets' descriptors, a cone and a post,
+            // each made from its prefab, a Euro pallet under the load's name
             if (Boot.Project.Resolve<IContextService>().OriginalExerciseParameteres.TryGetValue("EXERCISE_ID", out var number) && number == "2")
                 for (int i = 0; i < Loads.Length; i++)
                 {
                     var place = new GameObject("Load " + (i + 1));
                     place.transform.SetParent(yard.transform, false);
                     place.transform.localPosition = new Vector3(-7f + i, 0.07f, 16f);
-                    var load = (BasePalletDescriptor)place.AddComponent(Loads[i]);
+                    var load = (BaseDynamicObjectDescriptor)place.AddComponent(Loads[i]);
                     Vehicles.SetField(load, "image", new GameObject("Icon").AddComponent<Image>());
                     if (Resources.Load<GameObject>(load.PrefabName) == null)
                     {
                         var prefab = Object.Instantiate(Resources.Load<GameObject>(BaseDynamicObjectDescriptor.PALLETAGX_NAME), prefabs.transform);
                         prefab.name = load.PrefabName;
                         prefab.GetComponent<TellaDor.Services.Replay.ReplayIdentity>().prefabName = prefab.name;
+                        if (!(load is BasePalletDescriptor))
+                            Object.DestroyImmediate(prefab.GetComponent<PalletSet>());
                         Resources.Register(load.PrefabName, prefab);
                     }
                 }
@@ -78,7 +80,7 @@ namespace Host
             typeof(PalletPackagesMergedHeavyDescriptor), typeof(PalletPackagesMergedHeavyWrappedDescriptor),
             typeof(PalletPackagesMergedNormalDescriptor), typeof(PalletPackagesMergedNormalWrappedDescriptor),
             typeof(PalletReelDescriptor), typeof(PalletTallPackagesDescriptor), typeof(PalletTallPackagesWrappedDescriptor),
-            typeof(PalletTubesDescriptor), typeof(PalletWaterBottlesWrappedDescriptor),
+            typeof(PalletTubesDescriptor), typeof(PalletWaterBottlesWrappedDescriptor), typeof(ConeDescriptor), typeof(PostDescriptor),
         };
 
         static void Register()
