@@ -135,6 +135,18 @@ namespace Host
             var descriptor = zone.AddComponent<DownloadCargoZoneDescriptor>();
             Vehicles.SetField(descriptor, "_downloadZoneCollider", area);
             Vehicles.SetField(descriptor, "_visuals", new GameObject[0]);
+            // The zone's frame on the ground: its tiled background and its border keep their size as the zone scales
+            var frame = new GameObject("Frame");
+            frame.transform.SetParent(zone.transform, false);
+            var background = frame.AddComponent<DLZoneTiledBackground>();
+            background.parent = zone.transform;
+            background.rawImage = frame.AddComponent<UnityEngine.UI.RawImage>();
+            background.tilingMaterial = new Material((Shader)null);
+            var border = new GameObject("Border");
+            border.transform.SetParent(frame.transform, false);
+            var scaler = frame.AddComponent<DLZoneUIScaler>();
+            scaler.parent = zone.transform;
+            scaler.scalables = new[] { border.AddComponent<RectTransform>() };
 
             // The crane's infractions beside the others
             var infractions = Object.Instantiate(Resources.Load<GameObject>(Infractions.Prefab), prefabs.transform);
