@@ -81,6 +81,7 @@ namespace Host
             Pallets.Install(go, Context);
             GenericParts.Install();
             Crane.Install(go, Context);
+            ContainerYard.Install(machine);
             Hud.Install(go, Context);
             Cockpit.Install(go, Context, machine);
             DebugTools.Install();

@@ -115,6 +115,8 @@ namespace Host
             yield return ElectricVanPieces(prefab);
             yield return ScooterPieces(prefab);
             foreach (var hauler in HaulerPieces(prefab)) yield return hauler;
+            yield return AerialPlatformPieces(prefab);
+            yield return ReachStackerPieces(prefab);
         }
 
         // The truck's cockpit: key, throttle, brake, steering wheel and automatic gear lever

@@ -149,11 +149,42 @@ namespace UnityEngine
 
     public enum ConfigurableJointMotion { Locked, Limited, Free }
 
+    public struct JointDrive
+    {
+        public float positionSpring;
+        public float positionDamper;
+    }
+
     public class ConfigurableJoint : Joint
     {
         public Vector3 targetPosition;
         public Quaternion targetRotation = Quaternion.identity;
         public ConfigurableJointMotion xMotion = ConfigurableJointMotion.Free, yMotion = ConfigurableJointMotion.Free, zMotion = ConfigurableJointMotion.Free;
+        // The joint's frame: its x along axis, its y along secondaryAxis (in the body's local space)
+        public Vector3 axis = Vector3.right;
+        public Vector3 secondaryAxis = Vector3.up;
+        // A drive with a spring moves the body from its pose at the first step to the target (position along x and z,
+        // rotation about x), at once with no damper, or that share of the way a step that the spring takes of spring and damper
+        public JointDrive xDrive, zDrive, angularXDrive;
+        Vector3 restPosition;
+        Quaternion restRotation;
+        bool rested;
+
+        internal void Drive(float step)
+        {
+            if (xDrive.positionSpring <= 0f && zDrive.positionSpring <= 0f && angularXDrive.positionSpring <= 0f) return;
+            if (!rested) { restPosition = transform.localPosition; restRotation = transform.localRotation; rested = true; }
+            var frame = Quaternion.LookRotation(Vector3.Cross(axis, secondaryAxis), secondaryAxis);
+            if (xDrive.positionSpring > 0f || zDrive.positionSpring > 0f)
+            {
+                var offset = new Vector3(xDrive.positionSpring > 0f ? targetPosition.x : 0f, 0f, zDrive.positionSpring > 0f ? targetPosition.z : 0f);
+                transform.localPosition = Vector3.Lerp(transform.localPosition, restPosition + frame * offset, Share(xDrive.positionSpring > 0f ? xDrive : zDrive, step));
+            }
+            if (angularXDrive.positionSpring > 0f)
+                transform.localRotation = Quaternion.Slerp(transform.localRotation, restRotation * frame * targetRotation * Quaternion.Inverse(frame), Share(angularXDrive, step));
+        }
+
+        static float Share(JointDrive drive, float step) => drive.positionSpring * step / (drive.positionSpring * step + drive.positionDamper);
 
         // Locked, it holds its anchor on the connected body's: the body turns about the anchor to trail behind it (a towed
         // trailer) and moves at the connected body's velocity.
@@ -216,10 +247,11 @@ namespace UnityEngine
             else { ignored.Remove((a, b)); ignored.Remove((b, a)); }
         }
 
-        // Moves every non-kinematic rigidbody on an active object by its velocity, then the joints pull; the frame loop calls it after each FixedUpdate pass.
+        // Moves every non-kinematic rigidbody on an active object by its velocity, then the joints drive and pull; the frame loop calls it after each FixedUpdate pass.
         public static void Simulate(float step)
         {
             foreach (var rb in Object.FindObjectsOfType<Rigidbody>()) rb.Step(step);
+            foreach (var joint in Object.FindObjectsOfType<ConfigurableJoint>()) joint.Drive(step);
             foreach (var joint in Object.FindObjectsOfType<ConfigurableJoint>()) joint.Pull();
             Triggers.Step();
         }

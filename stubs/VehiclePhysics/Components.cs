@@ -137,7 +137,7 @@ namespace VehiclePhysics
             }
         }
 
-        // Turns at a fixed rate (degrees/s) times the input.
+        // Turns at a fixed rate (degrees/s) times the input; its joint's target turns with it about the joint's axis.
         public class Rotary : ActuatorBase
         {
             public ConfigurableJoint joint;
@@ -145,7 +145,11 @@ namespace VehiclePhysics
 
             const float Rate = 20f;
 
-            internal override void Step(float dt) => angle += Mathf.Clamp(input, -1f, 1f) * Rate * dt;
+            internal override void Step(float dt)
+            {
+                angle += Mathf.Clamp(input, -1f, 1f) * Rate * dt;
+                if (joint != null) joint.targetRotation = Quaternion.Euler(angle, 0f, 0f);
+            }
         }
 
         public static ActuatorBase[] FindActuators(Component owner) => owner.GetComponentsInChildren<ActuatorBase>(true);
