@@ -15,6 +15,7 @@ namespace Host
         {
             Vehicles.Backhoe428Parts();
             Vehicles.MiningShovelParts();
+            Vehicles.TrackedExcavatorParts();
             Vehicles.MilitaryParts();
             Vehicles.GraderScreen();
             Vehicles.JungheinrichScreen();

@@ -300,36 +300,6 @@ namespace VehiclePhysics.Specialized
         public override object GetInternalObject(Type type) => type == typeof(ElectricMotor) ? motor : type == typeof(Gearbox) ? gearbox : null;
     }
 
-    // Tracked vehicle driven by its two track inputs (-1 ... 1): the body's speed follows their mean.
-    public class VPTrackedVehicleController : VehicleBase
-    {
-        public float leftTrackInput;
-        public float rightTrackInput;
-
-        const float TrackResponseTime = 0.5f;   // s to reach the speed asked
-        private protected virtual float TopSpeed => 3f;   // m/s
-
-        protected override void OnInitialize() => SetWheelsFromColliders(GetComponentsInChildren<VPWheelCollider>(true));
-
-        protected override void DoUpdateBlocks()
-        {
-            float target = Mathf.Clamp((leftTrackInput + rightTrackInput) * 0.5f, -1f, 1f) * TopSpeed;
-            float mass = cachedRigidbody != null ? cachedRigidbody.mass : 1f;
-            driveForce = (target - speed) * mass / TrackResponseTime;
-        }
-
-        protected override void DoUpdateData() => data.Set(Channel.Vehicle, VehicleData.Speed, (int)(speed * 1000f));
-    }
-
-    // Tracks turned by hydraulic motors whose top rpm is maxTrackRpm.
-    public class VPHydraulicTrackedVehicleController : VPTrackedVehicleController
-    {
-        public float maxTrackRpm = 60f;
-
-        const float SprocketRadius = 0.4f;   // m
-        private protected override float TopSpeed => maxTrackRpm * Block.RpmToRad * SprocketRadius;
-    }
-
     // Bulldozer: the vehicle controller on the standard Input channel (key, throttle, gear mode, brake).
     public class VPBulldozerController : VPVehicleController { }
 
