@@ -25,6 +25,9 @@ namespace Host
                 new IxberiaBrakesInput { retarderAndServiceBrakeID = RewiredActions.Vehicle_Brake });
         }
 
+        // Its box's lever worked in gear with the box up while the safety speed limiter holds (DrivingWithBucketRaisedInfraction)
+        internal const TellaDor.Services.Infraction.InfractionId DrivingWithBucketRaised = (TellaDor.Services.Infraction.InfractionId)35;
+
         static MotorVehiclePieceCollection HaulerPieces(System.Func<string, GameObject> prefab, string vehicle, int id, BaseInputModule brakes)
         {
             var hauler = VppPieces(prefab, vehicle, id, HaulerPhysics, root =>
@@ -48,7 +51,7 @@ namespace Host
                 root.AddComponent<HaulerLog>();
             });
             hauler.lightsPrefab = Lights(prefab, vehicle);
-            Resources.Register(UserVehicleHelper.InfractionsFolder + vehicle, Infractions.Filter(TellaDor.Services.Infraction.InfractionId.SettedSpeedLimit));
+            Resources.Register(UserVehicleHelper.InfractionsFolder + vehicle, Infractions.Filter(TellaDor.Services.Infraction.InfractionId.SettedSpeedLimit, DrivingWithBucketRaised));
             return hauler;
         }
 

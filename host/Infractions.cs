@@ -34,6 +34,7 @@ namespace Host
             Detector<DrivingWithLifterRaisedInfraction>(root, InfractionId.DrivingWithLifterRaised, Category.Security);
             Detector<NoLightsWhileDrivingInfraction>(root, InfractionId.NoLightsWhileDriving, Category.Security);
             Detector<KickstandInfracction>(root, InfractionId.Kickstand, Category.Security);
+            Detector<DrivingWithBucketRaisedInfraction>(root, Vehicles.DrivingWithBucketRaised, Category.Security);
             Vehicles.GraderDetectors(root);
             Vehicles.DumperDetectors(root);
             Vehicles.ForkliftDetectors(root);

@@ -80,6 +80,13 @@ namespace Host
         {
             root.AddComponent<EngineVPPComponent>();
             root.AddComponent<InclinometerComponent>();
+            SetField(root.AddComponent<ElectricDumperVPPBrakes>(), "brakesParameters", DumperBrakesParameters());
+            root.AddComponent<Dumper798GearboxComponent>();
+        }
+
+        // The dumpers' brake oil: it heats with the brakes, the load and the slope, and cools with the engine's rpm
+        static DumperBrakesParametersScriptableObject DumperBrakesParameters()
+        {
             var brakes = ScriptableObject.CreateInstance<DumperBrakesParametersScriptableObject>();
             brakes.atmosphereTemperature = 20f;
             brakes.tempCritical = 120f;
@@ -90,8 +97,7 @@ namespace Host
             brakes.loadMultiplier = 1f;
             brakes.inclinationMultiplier = 1f;
             brakes.minSlopeToHeatinBrakes = 3f;
-            SetField(root.AddComponent<ElectricDumperVPPBrakes>(), "brakesParameters", brakes);
-            root.AddComponent<Dumper798GearboxComponent>();
+            return brakes;
         }
 
         const float Payload = 300000f;   // kg

@@ -115,6 +115,7 @@ namespace Host
             yield return ElectricVanPieces(prefab);
             yield return ScooterPieces(prefab);
             foreach (var hauler in HaulerPieces(prefab)) yield return hauler;
+            yield return VppDumperPieces(prefab);
         }
 
         // The truck's cockpit: key, throttle, brake, steering wheel and automatic gear lever
