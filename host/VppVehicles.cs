@@ -118,6 +118,7 @@ namespace Host
             foreach (var hauler in HaulerPieces(prefab)) yield return hauler;
             yield return AerialPlatformPieces(prefab);
             yield return ReachStackerPieces(prefab);
+            yield return VppDumperPieces(prefab);
         }
 
         // The truck's cockpit: key, throttle, brake, steering wheel and automatic gear lever
