@@ -230,6 +230,11 @@ namespace Host
             {
                 if (machine == "CAT_246") Container.BindInterfacesAndSelfTo<CAT246BabelControllerForRewired>().AsSingle();
                 else if (machine == "CAT_D6XE") Container.BindInterfacesAndSelfTo<CATD6BabelControllerForRewired>().AsSingle();
+                // the motor grader's cockpit is the CAT 140's
+                else if (machine == Vehicles.Grader) Container.BindInterfacesAndSelfTo<CAT140BabelControllerForRewired>().AsSingle();
+                else if (machine == Vehicles.MiningShovel) Container.BindInterfacesAndSelfTo<MaqSimBabelControllerForRewired>().AsSingle();
+                else if (machine == Vehicles.Crane) Container.BindInterfacesAndSelfTo<SCraneBabelControllerForRewired>().AsSingle();
+                else if (machine == Vehicles.Lmv || machine == Vehicles.Rg31) Container.BindInterfacesAndSelfTo<VALRETRABabelControllerForRewired>().AsSingle();
                 else Container.BindInterfacesAndSelfTo<MachinarySimBabelControllerForRewired>().AsSingle();
             }
         }

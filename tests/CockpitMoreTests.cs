@@ -1,0 +1,27 @@
+using UnityEngine;
+using Xunit;
+
+// The cockpit's boards of more machines, and the instructor's graphs.
+public class CockpitMoreTests
+{
+    static string Run(string arguments)
+    {
+        var run = System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo("dotnet", typeof(Host.Program).Assembly.Location + " " + arguments)
+            { WorkingDirectory = System.IO.Path.GetDirectoryName(Application.dataPath), RedirectStandardOutput = true });
+        string log = run.StandardOutput.ReadToEnd();
+        run.WaitForExit();
+        return log;
+    }
+
+    [Theory]
+    [InlineData("10 data/CockpitGrader.txt data/Cockpit.xml data/Exercise_CAT_120_Motograder.xml", "key Drive, engine on 1891 rpm, speed 3.0 km/h", "articulation -4 deg")]
+    [InlineData("10 data/CockpitMiningShovel.txt data/Cockpit.xml data/Exercise_Hitachi_EX5500.xml", "engine on 1023 rpm, emergency stop off, prelubricating no, wrong start no, accelerator 0.80", "heavy load on")]
+    [InlineData("6 data/CockpitCrane.txt data/Cockpit.xml data/Exercise_Liebherr_LTM_1450.xml", "Crane at 4 s: engine 2000 rpm", "throttle 0.80")]
+    [InlineData("7 data/CockpitRG31.txt data/Cockpit.xml data/Exercise_Military_RG31.xml", "batteries on/off, key on, battery light on, lamp test on", "gear 1 (D)")]
+    public void AMachinesBoardMovesItThroughItsBabelController(string arguments, string moved, string alsoMoved)
+    {
+        string log = Run(arguments);
+        Assert.Contains(moved, log);
+        Assert.Contains(alsoMoved, log);
+    }
+}
