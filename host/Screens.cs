@@ -168,17 +168,28 @@ namespace Host
             go.AddComponent<SpawnLog>().Label = "spawn point";
         }
 
+        // The instructor's telemetry graphs: the pedals', the consumption's and emissions' (in l/100 km, in km/l, and
+        // the logistics simulator's in l/h)
         static void PedalsGraph(GameObject screen)
         {
-            var go = new GameObject("PedalsGraph");
+            Graph(screen, "PedalsGraph", "TellaDor.HUD.CarPedalsGraphManager", "BrakeToggle", "AcceleratorToggle", "ClutchToggle");
+            Graph(screen, "ConsumptionGraph", "TellaDor.HUD.ConsumptionEmissionsGraphManager", "AverageFuelToggle", "FuelToggle", "EmissionToggle");
+            Graph(screen, "ConsumptionKmPerLiterGraph", "TellaDor.HUD.ConsumptionInKmPerLeterEmissionsGraphManager", "AverageFuelToggle", "FuelToggle", "EmissionToggle");
+            Graph(screen, "ConsumptionLiterHourGraph", "TellaDor.HUD.LogSimConsumptionEmissionsGraphManager", "FuelToggle", "EmissionToggle");
+        }
+
+        static void Graph(GameObject screen, string name, string type, params string[] toggles)
+        {
+            var go = new GameObject(name);
             go.transform.SetParent(screen.transform, false);
-            var graph = go.AddComponent(typeof(AbstractHComponent).Assembly.GetType("TellaDor.HUD.CarPedalsGraphManager"));
-            foreach (var field in new[] { "BrakeToggle", "AcceleratorToggle", "ClutchToggle" })
+            var graph = go.AddComponent(typeof(AbstractHComponent).Assembly.GetType(type));
+            foreach (var field in toggles)
             {
                 var toggle = Child<Toggle>(go, field);
                 toggle.isOn = true;
                 graph.GetType().GetField(field).SetValue(graph, toggle);
             }
+            graph.GetType().GetField("AverageFuelText")?.SetValue(graph, Child<Text>(go, "AverageFuelText"));
             go.AddComponent<GraphLog>();
         }
 
@@ -193,7 +204,8 @@ namespace Host
                 var graph = GetComponent<TelemetryGraphManager>();
                 Debug.Log(string.Format(CultureInfo.InvariantCulture, "Graph {0} at {1:F0} s: ", name, Time.time) + string.Join("; ", graph.Channels.Select(c =>
                     string.Format(CultureInfo.InvariantCulture, "{0} {1}, {2} samples{3}", c.Id.Header, c.Visible ? "shown" : "hidden", c.Samples.Count,
-                        c.Samples.Count > 0 ? string.Format(CultureInfo.InvariantCulture, ", last {0:0.##}", c.Samples[c.Samples.Count - 1]) : string.Empty))));
+                        c.Samples.Count > 0 ? string.Format(CultureInfo.InvariantCulture, ", last {0:0.##}", c.Samples[c.Samples.Count - 1]) : string.Empty)))
+                    + (graph.GetType().GetField("AverageFuelText")?.GetValue(graph) is Text average ? "; average '" + average.text + "'" : string.Empty));
             }
         }
 

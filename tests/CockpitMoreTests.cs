@@ -24,4 +24,13 @@ public class CockpitMoreTests
         Assert.Contains(moved, log);
         Assert.Contains(alsoMoved, log);
     }
+
+    [Fact]
+    public void TheInstructorsConsumptionGraphsSampleTheFuelTanksTelemetry()
+    {
+        string log = Run("6 data/Drive.txt");
+        Assert.Contains("Graph ConsumptionGraph at 6 s: AvgFuelConsumption shown, 5 samples, last 0; CurFuelConsumption shown, 5 samples, last 3.88; Emissions shown, 5 samples, last 102.36; average '0.0'", log);
+        Assert.Contains("Graph ConsumptionKmPerLiterGraph at 6 s: AvFuelConsumpInKmPerL shown, 5 samples, last 0; FuelConsumpInKmPerL shown, 5 samples, last 25.79", log);
+        Assert.Contains("Graph ConsumptionLiterHourGraph at 6 s: FuelConsumptionLiterHour shown, 5 samples, last 0.39", log);
+    }
 }
