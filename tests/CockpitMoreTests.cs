@@ -32,5 +32,9 @@ public class CockpitMoreTests
         Assert.Contains("Graph ConsumptionGraph at 6 s: AvgFuelConsumption shown, 5 samples, last 0; CurFuelConsumption shown, 5 samples, last 3.88; Emissions shown, 5 samples, last 102.36; average '0.0'", log);
         Assert.Contains("Graph ConsumptionKmPerLiterGraph at 6 s: AvFuelConsumpInKmPerL shown, 5 samples, last 0; FuelConsumpInKmPerL shown, 5 samples, last 25.79", log);
         Assert.Contains("Graph ConsumptionLiterHourGraph at 6 s: FuelConsumptionLiterHour shown, 5 samples, last 0.39", log);
+        // the instructor's station hears the trainee's telemetry
+        log = Run("4 data/Drive.txt data/Instructor.xml");
+        Assert.Contains("Graph ConsumptionGraph at 3 s: AvgFuelConsumption shown, 2 samples, last 0; CurFuelConsumption shown, 2 samples", log);
+        Assert.Contains("Graph ConsumptionLiterHourGraph at 3 s: FuelConsumptionLiterHour shown, 2 samples", log);
     }
 }
