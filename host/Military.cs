@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Globalization;
+using System.Linq;
 using TellaDor.HUD;
 using UnityEngine;
 using VehicleDatabase;
@@ -55,6 +56,10 @@ namespace Host
             });
             var root = Resources.Load<GameObject>("Vehicles/" + vehicle + "/Root");
             var modules = PickupCockpit(new HeatingInput(), new DifferentialLockInput(), ignition(root));
+            // the key is the dashboard's switch and the start its ignition, as the ignitions' inputs and the cockpit's board name them
+            var key = modules.OfType<VehicleKeyInput>().First();
+            key.key1Button = RewiredActions.Vehicle_DashboardSwitch;
+            key.key2Button = RewiredActions.Vehicle_Ignition;
             modules.AddRange(more);
             SetField(root.AddComponent<ConfigurableInput>(), "inputModules", modules.ToArray());
             pieces.lightsPrefab = Lights(prefab, vehicle);

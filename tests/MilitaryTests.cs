@@ -17,7 +17,7 @@ public class MilitaryTests
             var locks = Machine().GetInteriorComponent<IDifferentialLock>();
             cockpit.Drive(0.5f, "0 Vehicle_DashboardSwitch 1");
             Assert.False(ignition.KeyActive);
-            cockpit.Drive(4f, "0 Vehicle_PowerSwith 1", "0.5 Vehicle_Key1 1", "0.7 Vehicle_Key2 1", "1 Vehicle_Key2 0",
+            cockpit.Drive(4f, "0 Vehicle_PowerSwith 1", "0.7 Vehicle_Ignition 1", "1 Vehicle_Ignition 0",
                 "1.2 Gearbox_Drive 1", "1.3 Gearbox_Drive 0", "1.5 Vehicle_Throttle 0.6", "3.5 Special_Systems_DiffLockForward 1");
             Assert.True(ignition.KeyActive);
             Assert.True(locks.ForwardLockInput);
