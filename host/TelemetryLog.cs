@@ -31,6 +31,8 @@ namespace Host
             Debug.Log("Telemetry: the trainee's station sends its telemetry to the instructor's");
         }
 
+        void OnDestroy() => trainee?.Close();
+
         void Update()
         {
             if (Mathf.FloorToInt(Time.time) <= second || Boot.Context == null || Boot.Context.Container.TryResolve<IOrchestrator>()?.OrchestratorReady != true)
