@@ -79,6 +79,7 @@ namespace Host
             Passengers.Install();
             ToolCargo.Install();
             Pallets.Install(go, Context);
+            Vehicles.ForkTruckYard(machine);
             GenericParts.Install();
             Crane.Install(go, Context);
             Hud.Install(go, Context);

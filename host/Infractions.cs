@@ -38,6 +38,7 @@ namespace Host
             Vehicles.DumperDetectors(root);
             Vehicles.ForkliftDetectors(root);
             Resources.Register(Prefab, root);
+            Vehicles.ForkTruckInfractions(prefab);
 
             // The sensors and the driver's controls that the detectors read on the machines
             foreach (var machine in new[] { Vehicles.Machine, Vehicles.Forklift })
@@ -106,10 +107,10 @@ namespace Host
         public static void Install(GameObject go, SceneContext context)
         {
             var installer = go.AddComponent<InfractionInstaller>();
-            installer.infractions = Resources.Load<GameObject>(Prefab);
+            var exercise = Boot.Project.Resolve<IContextService>().OriginalExerciseParameteres;
+            installer.infractions = Resources.Load<GameObject>(exercise.TryGetValue("VEHICLE_TYPE", out var vehicle) && vehicle == Vehicles.ForkTruck ? Vehicles.ForkTruckInfractionsPrefab : Prefab);
             context.Installers.Add(installer);
             new GameObject("InfractionLog").AddComponent<Log>();
-            var exercise = Boot.Project.Resolve<IContextService>().OriginalExerciseParameteres;
             if (exercise.TryGetValue("VEHICLE_TYPE", out var machine) && machine == Vehicles.Machine && exercise.TryGetValue("EXERCISE_ID", out var number) && number == "2")
                 new GameObject("Ramp").AddComponent<Vehicles.Ramp>();
         }

@@ -114,6 +114,7 @@ namespace Host
             foreach (var military in MilitaryPieces(prefab)) yield return military;
             yield return ElectricVanPieces(prefab);
             yield return ScooterPieces(prefab);
+            yield return ForkTruckPieces(prefab);
             foreach (var hauler in HaulerPieces(prefab)) yield return hauler;
         }
 

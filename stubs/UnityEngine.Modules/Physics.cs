@@ -1,5 +1,5 @@
 // Stand-in for Unity's physics module: rigidbodies, colliders and joints as plain value holders; no collision world:
-// rays hit the colliders' boxes, and no contacts.
+// rays hit the colliders' boxes, and overlapping boxes send trigger and collision messages, without forces.
 using System;
 using System.Collections.Generic;
 
@@ -128,7 +128,7 @@ namespace UnityEngine
         public float separation;
     }
 
-    // What a collision message carries; with no collision world only code that builds one sends it.
+    // What a collision message carries (Collisions.Step sends them)
     public class Collision
     {
         public Collider collider;
@@ -222,6 +222,7 @@ namespace UnityEngine
             foreach (var rb in Object.FindObjectsOfType<Rigidbody>()) rb.Step(step);
             foreach (var joint in Object.FindObjectsOfType<ConfigurableJoint>()) joint.Pull();
             Triggers.Step();
+            Collisions.Step(ignored);
         }
     }
 }
