@@ -14,16 +14,15 @@ namespace UnityEngine
         internal static void Step(ICollection<(Collider, Collider)> ignored)
         {
             var colliders = Object.FindObjectsOfType<Collider>().Where(c => c.enabled && !c.isTrigger && c.gameObject.activeInHierarchy).ToList();
-            var bodies = colliders.ToDictionary(c => c, c => c.GetComponentInParent<Rigidbody>());
+            var bodies = colliders.Select(c => c.GetComponentInParent<Rigidbody>()).ToList();
+            var boxes = colliders.Select(c => c.bounds).ToList();
             var now = new Dictionary<(Collider, Collider), ContactPoint>();
             for (int i = 0; i < colliders.Count; i++)
                 for (int j = i + 1; j < colliders.Count; j++)
                 {
-                    Collider a = colliders[i], b = colliders[j];
-                    Rigidbody ra = bodies[a], rb = bodies[b];
-                    if ((ra == null && rb == null) || ra == rb || ignored.Contains((a, b)) || !a.bounds.Intersects(b.bounds))
+                    if ((bodies[i] == null && bodies[j] == null) || bodies[i] == bodies[j] || !boxes[i].Intersects(boxes[j]) || ignored.Contains((colliders[i], colliders[j])))
                         continue;
-                    now[(a, b)] = Contact(a.bounds, b.bounds);
+                    now[(colliders[i], colliders[j])] = Contact(boxes[i], boxes[j]);
                 }
             foreach (var pair in now.Where(p => !touching.ContainsKey(p.Key)).ToList()) Send(pair.Key, pair.Value, "OnCollisionEnter");
             foreach (var pair in touching.Where(p => !now.ContainsKey(p.Key)).ToList()) Send(pair.Key, pair.Value, "OnCollisionExit");
