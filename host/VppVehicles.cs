@@ -115,6 +115,7 @@ namespace Host
             yield return ElectricVanPieces(prefab);
             yield return ScooterPieces(prefab);
             yield return TrackedExcavatorPieces(prefab);
+            yield return ForkTruckPieces(prefab);
             foreach (var hauler in HaulerPieces(prefab)) yield return hauler;
             yield return AerialPlatformPieces(prefab);
             yield return ReachStackerPieces(prefab);
