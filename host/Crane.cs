@@ -26,6 +26,7 @@ namespace Host
     public static partial class Vehicles
     {
         public const string Crane = "Liebherr_LTM_1450";
+        internal const InfractionId CraneCargoCollision = (InfractionId)38;
 
         // The mobile crane: the truck, its engine the crane's, its crane on the model (body, main beam, two telescopic
         // beams, hook) and its hook on the physics
@@ -33,7 +34,7 @@ namespace Host
         {
             // the crane's filter, which the vehicle's static info takes with the database
             Resources.Register(UserVehicleHelper.InfractionsFolder + Crane, Infractions.Filter(InfractionId.CraneOverload,
-                InfractionId.CraneDragsCargo, InfractionId.IncorrectLoadPositionCrane, InfractionId.SharpMovementWithLoad));
+                InfractionId.CraneDragsCargo, CraneCargoCollision, InfractionId.IncorrectLoadPositionCrane, InfractionId.SharpMovementWithLoad));
             var crane = VppPieces(prefab, Crane, UserVehicleId.Liebherr_LTM_1450, go =>
             {
                 TruckPhysics(go);
@@ -104,8 +105,16 @@ namespace Host
             Load<PalletBricksDescriptor>(yard, new Vector3(-8f, 0f, 14f));
             Load<DownloadZoneDescriptor>(yard, new Vector3(0f, 0f, 16f));
             Load<DownloadZoneDescriptor>(yard, new Vector3(8.7f, 0f, -2f));
+            // A barrier on the way of the dragged pipe
+            var barrier = new GameObject("Barrier");
+            barrier.transform.SetParent(yard.transform, false);
+            barrier.transform.position = new Vector3(4f, 0.5f, 6.9f);
+            barrier.layer = LayerMask.NameToLayer(Obstacles);
+            barrier.AddComponent<BoxCollider>();
             yard.AddComponent<Starter>();
         }
+
+        const string Obstacles = "Obstacles";
 
         static void Load<T>(GameObject yard, Vector3 place) where T : BaseCraneDynamicObjectDescriptor
         {
@@ -155,6 +164,14 @@ namespace Host
             Infractions.Detector<CraneDragsCargoInfraction>(infractions, InfractionId.CraneDragsCargo, Category.Security);
             Infractions.Detector<IncorrectLoadPositionCraneInfraction>(infractions, InfractionId.IncorrectLoadPositionCrane, Category.Efficiency);
             Infractions.Detector<SharpMovementWithLoadInfraction>(infractions, InfractionId.SharpMovementWithLoad, Category.Security);
+            // A load that meets an obstacle
+            Infractions.Detector<CraneCargoCollisionInfraction>(infractions, Vehicles.CraneCargoCollision, Category.Security);
+            var collision = infractions.GetComponentInChildren<CraneCargoCollisionInfraction>(true);
+            Vehicles.SetField(collision, "_whatIsCollisionInfraction", (LayerMask)LayerMask.GetMask(Obstacles));
+            Vehicles.SetField(collision, "TimeToHigh", 0.2f);
+            Vehicles.SetField(collision, "TimeToLowColdDownTime", 1f);
+            // off until the infraction service starts it (its Update reads what its Init makes)
+            collision.gameObject.SetActive(false);
 
             // The cab's screen
             Hud.RegisterScreen(Screen, screen =>

@@ -28,7 +28,7 @@ public class CraneTests
                 Assert.Equal(2, log.Lines.Count(l => l.EndsWith(": released")));
                 Assert.True(log.Has("cargo 0 at 0.00 m, cycle 2 (2.5 t"));
                 Assert.True(log.Has("loadTypeLifted 'CONCRETE PIPE'"));
-                foreach (var infraction in new[] { "CraneOverload", "CraneDragsCargo", "IncorrectLoadPositionCrane", "SharpMovementWithLoad" })
+                foreach (var infraction in new[] { "CraneOverload", "CraneDragsCargo", "IncorrectLoadPositionCrane", "SharpMovementWithLoad", "38" })
                     Assert.True(log.Has("Infraction " + infraction + " ("), infraction);
             }
             finally
