@@ -34,11 +34,25 @@ namespace Host
             return truck;
         }
 
-        // Its semi-trailer on two axles, the kingpin of its front joint 5.5 m ahead of its middle; its root's input is the
-        // trailer's brake, and its air and power lines follow the truck's hitch
-        static TrailerPieceCollection SemiTrailerPieces(System.Func<string, GameObject> prefab)
+        // Its semi-trailer on two axles, the kingpin of its front joint 5.5 m ahead of its middle; its air and power lines
+        // follow the truck's hitch
+        static TrailerPieceCollection SemiTrailerPieces(System.Func<string, GameObject> prefab) =>
+            TrailerPieces(prefab, ArticulatedTruck, UserVehicleId.Scania_440_art_2_axes, new Vector3(0f, 1.2f, 5.5f), body =>
+            {
+                Box(body, new Vector3(0f, 2f, 0f), new Vector3(2.5f, 2.8f, 13f));
+                Wheels(body, 1f, -3.7f, -5f, 0.5f);
+            }, joint =>
+            {
+                var lines = new GameObject("Lines").AddComponent<DirectTransformTracking>();
+                lines.transform.SetParent(joint.transform, false);
+                joint.AddComponent<BackHitchDescriptor>().hitchTracking = lines;
+            });
+
+        // A trailer of the machine, of 7 t: its root's input is the trailer's brake; its front joint at the place given
+        static TrailerPieceCollection TrailerPieces(System.Func<string, GameObject> prefab, string machine, int id, Vector3 frontJoint,
+            System.Action<GameObject> physics, System.Action<GameObject> joint)
         {
-            string pieces = "Vehicles/" + ArticulatedTruck + "/Trailer/";
+            string pieces = "Vehicles/" + machine + "/Trailer/";
             var root = prefab(pieces + "Root");
             root.AddComponent<UserVehicleTrailer>();
             root.AddComponent<VehicleInput>();
@@ -47,18 +61,15 @@ namespace Host
             var body = prefab(pieces + "Physics");
             body.AddComponent<Rigidbody>().mass = 7000f;
             body.AddComponent<VPVehicleController>();
-            Box(body, new Vector3(0f, 2f, 0f), new Vector3(2.5f, 2.8f, 13f));
-            Wheels(body, 1f, -3.7f, -5f, 0.5f);
+            physics(body);
             body.AddComponent<EncapsulateColliderUtility>();
             Resources.Register(pieces + "Physics", body);
             var model = prefab(pieces + "Model");
             Mesh(model);
             Resources.Register(pieces + "Model", model);
-            var (front, joint) = JointPiece(prefab, ArticulatedTruck + "/Trailer/FrontJoint", JointDescriptor.Position.Front, new Vector3(0f, 1.2f, 5.5f));
-            var lines = new GameObject("Lines").AddComponent<DirectTransformTracking>();
-            lines.transform.SetParent(joint.transform, false);
-            joint.AddComponent<BackHitchDescriptor>().hitchTracking = lines;
-            return new TrailerPieceCollection { id = UserVehicleId.Scania_440_art_2_axes, name = ArticulatedTruck + "_trailer", rootPrefab = Piece(pieces + "Root"),
+            var (front, go) = JointPiece(prefab, machine + "/Trailer/FrontJoint", JointDescriptor.Position.Front, frontJoint);
+            joint(go);
+            return new TrailerPieceCollection { id = id, name = machine + "_trailer", rootPrefab = Piece(pieces + "Root"),
                 physicsPrefab = Piece(pieces + "Physics"), model3DPrefab = Piece(pieces + "Model"), frontJointPrefab = front };
         }
 

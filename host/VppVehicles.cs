@@ -111,6 +111,8 @@ namespace Host
             yield return SnowPlowPieces(prefab);
             yield return BusPieces(prefab);
             yield return ArticulatedTruckPieces(prefab);
+            yield return RoadTrainPieces(prefab);
+            yield return ArticulatedBusPieces(prefab);
             foreach (var military in MilitaryPieces(prefab)) yield return military;
             yield return ElectricVanPieces(prefab);
             yield return ScooterPieces(prefab);
