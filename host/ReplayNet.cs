@@ -21,6 +21,7 @@ namespace Host
             Forklift(Resources.Load<GameObject>("Vehicles/" + Vehicles.Forklift + "/Physics"));
             Dozer(Resources.Load<GameObject>("Vehicles/" + Vehicles.Dozer + "/Physics"));
             WheelLoader(Resources.Load<GameObject>("Vehicles/" + Vehicles.WheelLoader + "/Physics"));
+            NetReplayMore.Register();
         }
 
         // The forklift's front: back, mast columns, fork nails and wheels under its chassis; on the network, its
@@ -98,7 +99,7 @@ namespace Host
             return new VehicleTextureDescriptor.MyList { TransformPivot = pivot.transform };
         }
 
-        static GameObject Child(GameObject parent, string name)
+        internal static GameObject Child(GameObject parent, string name)
         {
             var child = new GameObject(name);
             child.transform.SetParent(parent.transform, false);
@@ -140,6 +141,7 @@ namespace Host
             foreach (var sync in new[] { typeof(MultiplePlatesSync), typeof(MultipleWheelsPivotSync), typeof(TrafficVehicleWheelSync),
                 typeof(TellaDor.Services.Replay.SMKTrafficVehicleGraphicsSync), typeof(OptionalCargoSync) })
                 NetAuthorityBehaviour.AddTo(truck, sync);
+            NetReplayMore.Scenery(truck);
 
             var cyclist = SceneObject("Cyclist", CyclistId, new Vector3(-6f, 0f, 30f));
             cyclist.AddComponent<SMKTrafficVehicleGraphicsDescriptor>().VehicleAnimator = cyclist.AddComponent<Animator>();
@@ -165,7 +167,7 @@ namespace Host
         }
 
         // An object of the scene, with its id in the scene, that the replay records and the server spawns
-        static GameObject SceneObject(string name, int id, Vector3 position)
+        internal static GameObject SceneObject(string name, int id, Vector3 position)
         {
             var go = new GameObject(name);
             go.transform.position = position;

@@ -1,0 +1,92 @@
+using System.Globalization;
+using TellaDor.Graphics;
+using UnityEngine;
+using UnityEngine.Networking;
+using UnityEngine.UI;
+
+namespace Host
+{
+    // More of the scene's networked and recorded objects: the quarry's warning light and its gate's panel, whose colours
+    // blink, and what the parked truck's prefab carries besides its variants
+    public static class NetReplayMore
+    {
+        public const int WarningLightId = 9101, GatePanelId = 9102;
+
+        public static void Register()
+        {
+            // The dumper's graphic piece goes to the instructor's layer on a station that does not drive it
+            NetAuthorityBehaviour.AddTo(Resources.Load<GameObject>("Vehicles/" + Vehicles.Machine + "/Physics"), typeof(GraphicLayerNetBehaviour));
+        }
+
+        public static void Scenery(GameObject truck)
+        {
+            // The lamp's body and its bulb: its colour and the bulb's glow
+            var light = ReplayNet.SceneObject("WarningLight", WarningLightId, new Vector3(-14f, 0f, 16f));
+            var bulb = ReplayNet.Child(light, "Bulb");
+            var colors = light.AddComponent<MaterialColorDescriptor>();
+            colors.renderers = new Renderer[] { light.AddComponent<MeshRenderer>(), bulb.AddComponent<MeshRenderer>() };
+            foreach (var renderer in colors.renderers)
+                renderer.sharedMaterials = new[] { new Material((Shader)null) { name = "Lamp" } };
+            NetAuthorityBehaviour.AddTo(light, typeof(ColorMaterialSync));
+            Basic(light);
+
+            var panel = ReplayNet.SceneObject("GatePanel", GatePanelId, new Vector3(-14f, 0f, 12f));
+            var images = panel.AddComponent<ImageColorDescriptor>();
+            images.images = new[] { ReplayNet.Child(panel, "Stop").AddComponent<Image>(), ReplayNet.Child(panel, "Go").AddComponent<Image>() };
+            NetAuthorityBehaviour.AddTo(panel, typeof(ColorImageSync));
+            // The replay's colours are the recording's
+            if (Replay.Mode?.IsReplayMode() != true)
+                panel.AddComponent<Blink>().Set(colors, images);
+
+            // The truck's cargo of sand: its colours, its animation, and its scale and lights
+            var sand = truck.transform.Find("Cargo/SandLow").gameObject;
+            var material = sand.AddComponent<MaterialDescriptor>();
+            material.renderers = new Renderer[] { sand.AddComponent<MeshRenderer>() };
+            material.blockColors = new[] { new Material((Shader)null) { name = "SandDry" }, new Material((Shader)null) { name = "SandWet" } };
+            material.BlockColorElement = 1;
+            truck.AddComponent<Animator>().Play("Cargo", 0, 0.5f);
+            truck.AddComponent<MultiTag>().Tags.Add(Tags.ScaleSync);
+            var graphics = truck.AddComponent<JALTALORTrafficVehicleGraphicsDescriptor>();
+            graphics.ChasisRenderer = truck.AddComponent<MeshRenderer>();
+            graphics.DipLight = ReplayNet.Child(truck, "DipLight");
+            foreach (var sync in new[] { typeof(MaterialSync), typeof(TrafficVehiclesSandCargoAnimationSync), typeof(ScaleSync), typeof(TrafficVehicleLightSync) })
+                NetAuthorityBehaviour.AddTo(truck, sync);
+        }
+
+        // Its transform is never synced: the basic sync only sets its identity up and goes
+        static void Basic(GameObject go)
+        {
+            NetAuthorityBehaviour.AddTo(go, typeof(GameObjectBasicSync));
+            var identity = go.GetComponent<NetworkIdentity>();
+            Debug.Log("[GameObjectBasicSync] " + go.name + ": identity set up (server only " + identity.serverOnly + ", local player authority "
+                + identity.localPlayerAuthority + "), no transform sync");
+        }
+
+        // The warning light and the panel blink: amber and off, the panel's stop and go, each second
+        public class Blink : MonoBehaviour
+        {
+            static readonly Color Amber = new Color(1f, 0.6f, 0f, 1f), Dark = new Color(0f, 0f, 0f, 1f);
+            MaterialColorDescriptor colors;
+            ImageColorDescriptor images;
+            int second = -1;
+
+            public void Set(MaterialColorDescriptor lamp, ImageColorDescriptor panel)
+            {
+                colors = lamp;
+                images = panel;
+            }
+
+            void Update()
+            {
+                if (Mathf.FloorToInt(Time.time) == second)
+                    return;
+                second = Mathf.FloorToInt(Time.time);
+                bool on = second % 2 == 0;
+                colors.renderers[0].material.SetColor("_Color", on ? Amber : Dark);
+                colors.renderers[1].material.SetColor("_EmissionColor", on ? Amber : Dark);
+                images.images[0].color = on ? Color.red : Color.gray;
+                images.images[1].color = on ? Color.gray : Color.green;
+            }
+        }
+    }
+}

@@ -1,0 +1,78 @@
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using TellaDor.Services;
+using UnityEngine;
+using Xunit;
+
+// The scene's blinking warning light and gate panel, and the parked truck's cargo, lights and scale: their syncs send
+// their state in a session, and the replay shows the colours that the session recorded.
+public class NetReplayMoreTests
+{
+    static readonly List<string> RecordLog = new List<string>();
+    static readonly HashSet<string> LampColors = new HashSet<string>(), PanelColors = new HashSet<string>();
+    static bool done;
+
+    static void Run(float seconds, System.Action frame = null)
+    {
+        for (float end = Time.time + seconds; Time.time < end; )
+        {
+            EngineLoop.Frame(Host.Program.FrameStep);
+            frame?.Invoke();
+        }
+    }
+
+    static void RecordAndPlay()
+    {
+        if (done)
+            return;
+        done = true;
+        using (var log = new LogCapture())
+        {
+            Host.Boot.Start();
+            Run(4f);
+            Host.Boot.Quit();
+            RecordLog.AddRange(log.Lines);
+        }
+        try
+        {
+            Host.Replay.Play(Path.Combine(Application.dataPath, "Replay.xml"));
+            var replay = Host.Boot.Context.Container.Resolve<ISceneReplayService>();
+            Run(0.5f);
+            var lamp = replay.GetReplayObjectById(Host.NetReplayMore.WarningLightId).GetComponent<MaterialColorDescriptor>();
+            var panel = replay.GetReplayObjectById(Host.NetReplayMore.GatePanelId).GetComponent<ImageColorDescriptor>();
+            Run(3f, () =>
+            {
+                LampColors.Add(lamp.renderers[0].material.GetColor("_Color") + " " + lamp.renderers[1].material.GetColor("_EmissionColor"));
+                PanelColors.Add(string.Join(" ", panel.images.Select(i => i.color.ToString())));
+            });
+        }
+        finally { Host.Replay.Stop(); }
+    }
+
+    [Fact]
+    public void TheSceneObjectsSyncsSendTheirState()
+    {
+        RecordAndPlay();
+        foreach (var command in new[] { "ColorMaterialSync: command CmdSend(", "ColorImageSync: command CmdSend(Color[2])",
+            "MaterialSync: command CmdBroadcast(0, 1)", "TrafficVehiclesSandCargoAnimationSync: command CmdBroadcastSetSandAnimator(0, 774574791, 0.5)",
+            "TrafficVehicleLightSync: command CmdSendLights(" })
+        {
+            var sync = command.Substring(0, command.IndexOf(':'));
+            Assert.Contains(RecordLog, l => l.StartsWith("[UNet] " + sync + " netId ") && l.Contains(command.Substring(sync.Length)));
+        }
+        Assert.Contains(RecordLog, l => l.StartsWith("[GraphicLayerNetBehaviour] Vehicles/CAT_775G/Physics(Clone)") && l.Contains("starts on the network"));
+        Assert.Contains(RecordLog, l => l.StartsWith("[ScaleSync] ParkedTruck") && l.Contains("starts on the network"));
+        Assert.Contains("[GameObjectBasicSync] WarningLight: identity set up (server only False, local player authority True), no transform sync", RecordLog);
+    }
+
+    // The replay has no blinking of its own: the colours that change are the recording's
+    [Fact]
+    public void TheReplayShowsTheRecordedColours()
+    {
+        RecordAndPlay();
+        Assert.Contains(RecordLog, l => l.StartsWith("ReplayRecordController WarningLight: MATERIAL_COLOR wrote"));
+        Assert.Equal(new HashSet<string> { "RGBA(1.000, 0.600, 0.000, 1.000) RGBA(1.000, 0.600, 0.000, 1.000)", "RGBA(0.000, 0.000, 0.000, 1.000) RGBA(0.000, 0.000, 0.000, 1.000)" }, LampColors);
+        Assert.Equal(new HashSet<string> { "RGBA(1.000, 0.000, 0.000, 1.000) RGBA(0.500, 0.500, 0.500, 1.000)", "RGBA(0.500, 0.500, 0.500, 1.000) RGBA(0.000, 1.000, 0.000, 1.000)" }, PanelColors);
+    }
+}
