@@ -15,7 +15,10 @@ namespace Host
         public static void Register()
         {
             // The dumper's graphic piece goes to the instructor's layer on a station that does not drive it
-            NetAuthorityBehaviour.AddTo(Resources.Load<GameObject>("Vehicles/" + Vehicles.Machine + "/Physics"), typeof(GraphicLayerNetBehaviour));
+            var dumper = Resources.Load<GameObject>("Vehicles/" + Vehicles.Machine + "/Physics");
+            NetAuthorityBehaviour.AddTo(dumper, typeof(GraphicLayerNetBehaviour));
+            // and its load's sand mounds show the percentage that it sends (it finds them when it starts, as the load's syncs)
+            dumper.AddComponent<VPPLoadManagerSync>().sendRate = 6;
         }
 
         public static void Scenery(GameObject truck)

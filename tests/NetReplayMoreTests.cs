@@ -56,7 +56,7 @@ public class NetReplayMoreTests
         RecordAndPlay();
         foreach (var command in new[] { "ColorMaterialSync: command CmdSend(", "ColorImageSync: command CmdSend(Color[2])",
             "MaterialSync: command CmdBroadcast(0, 1)", "TrafficVehiclesSandCargoAnimationSync: command CmdBroadcastSetSandAnimator(0, 774574791, 0.5)",
-            "TrafficVehicleLightSync: command CmdSendLights(" })
+            "TrafficVehicleLightSync: command CmdSendLights(", "VPPLoadManagerSync: command CmdSend(0)" })
         {
             var sync = command.Substring(0, command.IndexOf(':'));
             Assert.Contains(RecordLog, l => l.StartsWith("[UNet] " + sync + " netId ") && l.Contains(command.Substring(sync.Length)));
