@@ -1,4 +1,5 @@
-using System.Globalization;
+using System.Collections.Generic;
+using AGXUnity.Utils;
 using TellaDor.Graphics;
 using UnityEngine;
 using UnityEngine.Networking;
@@ -37,6 +38,11 @@ namespace Host
             var images = panel.AddComponent<ImageColorDescriptor>();
             images.images = new[] { ReplayNet.Child(panel, "Stop").AddComponent<Image>(), ReplayNet.Child(panel, "Go").AddComponent<Image>() };
             NetAuthorityBehaviour.AddTo(panel, typeof(ColorImageSync));
+            // Its barrier, a kinematic body that rises for go: its sync sends the body's pose, the recording holds it
+            var barrier = ReplayNet.Child(panel, "Barrier").AddComponent<AGXUnity.RigidBody>();
+            barrier.MotionControl = agx.RigidBody.MotionControl.KINEMATICS;
+            panel.AddComponent<AGXKinematicRigidbodySync>().agxRigidbodies = new[] { barrier };
+            panel.AddComponent<AGXMultipleTransformsDescriptor>().Transforms = new List<Transform> { barrier.transform };
             // The replay's colours are the recording's
             if (Replay.Mode?.IsReplayMode() != true)
                 panel.AddComponent<Blink>().Set(colors, images);
@@ -71,12 +77,14 @@ namespace Host
             static readonly Color Amber = new Color(1f, 0.6f, 0f, 1f), Dark = new Color(0f, 0f, 0f, 1f);
             MaterialColorDescriptor colors;
             ImageColorDescriptor images;
+            AGXUnity.RigidBody barrier;
             int second = -1;
 
             public void Set(MaterialColorDescriptor lamp, ImageColorDescriptor panel)
             {
                 colors = lamp;
                 images = panel;
+                barrier = panel.GetComponent<AGXKinematicRigidbodySync>().agxRigidbodies[0];
             }
 
             void Update()
@@ -89,6 +97,7 @@ namespace Host
                 colors.renderers[1].material.SetColor("_EmissionColor", on ? Amber : Dark);
                 images.images[0].color = on ? Color.red : Color.gray;
                 images.images[1].color = on ? Color.gray : Color.green;
+                barrier.Native?.setRotation(Quaternion.Euler(0f, 0f, on ? 0f : 80f).ToHandedQuat());
             }
         }
     }

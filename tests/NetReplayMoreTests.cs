@@ -5,12 +5,13 @@ using TellaDor.Services;
 using UnityEngine;
 using Xunit;
 
-// The scene's blinking warning light and gate panel, and the parked truck's cargo, lights and scale: their syncs send
+// The scene's blinking warning light and gate panel (whose barrier rises for go), and the parked truck's cargo, lights and scale: their syncs send
 // their state in a session, and the replay shows the colours that the session recorded.
 public class NetReplayMoreTests
 {
     static readonly List<string> RecordLog = new List<string>();
     static readonly HashSet<string> LampColors = new HashSet<string>(), PanelColors = new HashSet<string>();
+    static readonly HashSet<int> BarrierAngles = new HashSet<int>();
     static bool done;
 
     static void Run(float seconds, System.Action frame = null)
@@ -45,6 +46,7 @@ public class NetReplayMoreTests
             {
                 LampColors.Add(lamp.renderers[0].material.GetColor("_Color") + " " + lamp.renderers[1].material.GetColor("_EmissionColor"));
                 PanelColors.Add(string.Join(" ", panel.images.Select(i => i.color.ToString())));
+                BarrierAngles.Add(Mathf.RoundToInt(panel.transform.Find("Barrier").eulerAngles.z));
             });
         }
         finally { Host.Replay.Stop(); }
@@ -56,7 +58,8 @@ public class NetReplayMoreTests
         RecordAndPlay();
         foreach (var command in new[] { "ColorMaterialSync: command CmdSend(", "ColorImageSync: command CmdSend(Color[2])",
             "MaterialSync: command CmdBroadcast(0, 1)", "TrafficVehiclesSandCargoAnimationSync: command CmdBroadcastSetSandAnimator(0, 774574791, 0.5)",
-            "TrafficVehicleLightSync: command CmdSendLights(", "VPPLoadManagerSync: command CmdSend(0)" })
+            "TrafficVehicleLightSync: command CmdSendLights(", "VPPLoadManagerSync: command CmdSend(0)",
+            "AGXKinematicRigidbodySync: command CmdSendAGXRigidbodyData(Vector3[1], Quaternion[1])" })
         {
             var sync = command.Substring(0, command.IndexOf(':'));
             Assert.Contains(RecordLog, l => l.StartsWith("[UNet] " + sync + " netId ") && l.Contains(command.Substring(sync.Length)));
@@ -74,5 +77,7 @@ public class NetReplayMoreTests
         Assert.Contains(RecordLog, l => l.StartsWith("ReplayRecordController WarningLight: MATERIAL_COLOR wrote"));
         Assert.Equal(new HashSet<string> { "RGBA(1.000, 0.600, 0.000, 1.000) RGBA(1.000, 0.600, 0.000, 1.000)", "RGBA(0.000, 0.000, 0.000, 1.000) RGBA(0.000, 0.000, 0.000, 1.000)" }, LampColors);
         Assert.Equal(new HashSet<string> { "RGBA(1.000, 0.000, 0.000, 1.000) RGBA(0.500, 0.500, 0.500, 1.000)", "RGBA(0.500, 0.500, 0.500, 1.000) RGBA(0.000, 1.000, 0.000, 1.000)" }, PanelColors);
+        // the gate's barrier rises and falls as recorded (AGXTRANSFORMS)
+        Assert.Equal(new HashSet<int> { 0, 80 }, BarrierAngles);
     }
 }
