@@ -32,6 +32,8 @@ namespace Host
             foreach (var renderer in colors.renderers)
                 renderer.sharedMaterials = new[] { new Material((Shader)null) { name = "Lamp" } };
             NetAuthorityBehaviour.AddTo(light, typeof(ColorMaterialSync));
+            // Its reflector turns a quarter each second
+            light.AddComponent<MultipleTransformsDescriptor>().transforms = new List<Transform> { ReplayNet.Child(light, "Reflector").transform };
             Basic(light);
 
             var panel = ReplayNet.SceneObject("GatePanel", GatePanelId, new Vector3(-14f, 0f, 12f));
@@ -71,7 +73,7 @@ namespace Host
                 + identity.localPlayerAuthority + "), no transform sync");
         }
 
-        // The warning light and the panel blink: amber and off, the panel's stop and go, each second
+        // The warning light and the panel blink: amber and off, the panel's stop and go, each second; the light's reflector turns
         public class Blink : MonoBehaviour
         {
             static readonly Color Amber = new Color(1f, 0.6f, 0f, 1f), Dark = new Color(0f, 0f, 0f, 1f);
@@ -97,6 +99,7 @@ namespace Host
                 colors.renderers[1].material.SetColor("_EmissionColor", on ? Amber : Dark);
                 images.images[0].color = on ? Color.red : Color.gray;
                 images.images[1].color = on ? Color.gray : Color.green;
+                colors.GetComponent<MultipleTransformsDescriptor>().transforms[0].localRotation = Quaternion.Euler(0f, 90f * (second % 4), 0f);
                 barrier.Native?.setRotation(Quaternion.Euler(0f, 0f, on ? 0f : 80f).ToHandedQuat());
             }
         }

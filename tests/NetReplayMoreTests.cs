@@ -11,7 +11,7 @@ public class NetReplayMoreTests
 {
     static readonly List<string> RecordLog = new List<string>();
     static readonly HashSet<string> LampColors = new HashSet<string>(), PanelColors = new HashSet<string>();
-    static readonly HashSet<int> BarrierAngles = new HashSet<int>();
+    static readonly HashSet<int> BarrierAngles = new HashSet<int>(), ReflectorAngles = new HashSet<int>();
     static bool done;
 
     static void Run(float seconds, System.Action frame = null)
@@ -46,6 +46,7 @@ public class NetReplayMoreTests
             {
                 LampColors.Add(lamp.renderers[0].material.GetColor("_Color") + " " + lamp.renderers[1].material.GetColor("_EmissionColor"));
                 PanelColors.Add(string.Join(" ", panel.images.Select(i => i.color.ToString())));
+                ReflectorAngles.Add(Mathf.RoundToInt(lamp.transform.Find("Reflector").eulerAngles.y) % 360);
                 BarrierAngles.Add(Mathf.RoundToInt(panel.transform.Find("Barrier").eulerAngles.z));
             });
         }
@@ -79,5 +80,7 @@ public class NetReplayMoreTests
         Assert.Equal(new HashSet<string> { "RGBA(1.000, 0.000, 0.000, 1.000) RGBA(0.500, 0.500, 0.500, 1.000)", "RGBA(0.500, 0.500, 0.500, 1.000) RGBA(0.000, 1.000, 0.000, 1.000)" }, PanelColors);
         // the gate's barrier rises and falls as recorded (AGXTRANSFORMS)
         Assert.Equal(new HashSet<int> { 0, 80 }, BarrierAngles);
+        // and the light's reflector turns its quarters (MULTIPLE_TRANSFORMS)
+        Assert.True(ReflectorAngles.Count >= 3 && ReflectorAngles.All(a => a % 90 == 0), string.Join(", ", ReflectorAngles));
     }
 }
