@@ -11,13 +11,15 @@ namespace Host
     // blink, and what the parked truck's prefab carries besides its variants
     public static class NetReplayMore
     {
-        public const int WarningLightId = 9101, GatePanelId = 9102;
+        public const int WarningLightId = 9101, GatePanelId = 9102, WalkerId = 9103;
 
         public static void Register()
         {
             // The dumper's graphic piece goes to the instructor's layer on a station that does not drive it
             var dumper = Resources.Load<GameObject>("Vehicles/" + Vehicles.Machine + "/Physics");
             NetAuthorityBehaviour.AddTo(dumper, typeof(GraphicLayerNetBehaviour));
+            // and its AGX bodies, whose physics a station that does not drive it turns over to the network
+            NetAuthorityBehaviour.AddTo(dumper, typeof(RigidBodiesNetBehaviour));
             // and its load's sand mounds show the percentage that it sends (it finds them when it starts, as the load's syncs)
             dumper.AddComponent<VPPLoadManagerSync>().sendRate = 6;
         }
@@ -48,6 +50,14 @@ namespace Host
             // The replay's colours are the recording's
             if (Replay.Mode?.IsReplayMode() != true)
                 panel.AddComponent<Blink>().Set(colors, images);
+
+            // A walker of the free routes, whose animator's pace its sync sends
+            var walker = ReplayNet.SceneObject("Walker", WalkerId, new Vector3(-16f, 0f, 30f));
+            walker.AddComponent<CrossingEntityMovement>().crossingDistance = 30f;
+            var animator = ReplayNet.Child(walker, "Body").AddComponent<Animator>();
+            animator.SetFloat("Speed", walker.GetComponent<CrossingEntityMovement>().kmhSpeed / 3.6f);
+            walker.AddComponent<FreeRouteEntityAnimationDescriptor>()._animator = animator;
+            NetAuthorityBehaviour.AddTo(walker, typeof(FreeRouteEntityAnimationSync));
 
             // The truck's cargo of sand: its colours, its animation, and its scale and lights
             var sand = truck.transform.Find("Cargo/SandLow").gameObject;

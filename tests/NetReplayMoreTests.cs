@@ -60,13 +60,15 @@ public class NetReplayMoreTests
         foreach (var command in new[] { "ColorMaterialSync: command CmdSend(", "ColorImageSync: command CmdSend(Color[2])",
             "MaterialSync: command CmdBroadcast(0, 1)", "TrafficVehiclesSandCargoAnimationSync: command CmdBroadcastSetSandAnimator(0, 774574791, 0.5)",
             "TrafficVehicleLightSync: command CmdSendLights(", "VPPLoadManagerSync: command CmdSend(0)",
-            "AGXKinematicRigidbodySync: command CmdSendAGXRigidbodyData(Vector3[1], Quaternion[1])" })
+            "AGXKinematicRigidbodySync: command CmdSendAGXRigidbodyData(Vector3[1], Quaternion[1])",
+            "FreeRouteEntityAnimationSync: command CmdSendIsMoving(True, 1.388889)" })
         {
             var sync = command.Substring(0, command.IndexOf(':'));
             Assert.Contains(RecordLog, l => l.StartsWith("[UNet] " + sync + " netId ") && l.Contains(command.Substring(sync.Length)));
         }
         Assert.Contains(RecordLog, l => l.StartsWith("[GraphicLayerNetBehaviour] Vehicles/CAT_775G/Physics(Clone)") && l.Contains("starts on the network"));
         Assert.Contains(RecordLog, l => l.StartsWith("[ScaleSync] ParkedTruck") && l.Contains("starts on the network"));
+        Assert.Contains(RecordLog, l => l.StartsWith("[RigidBodiesNetBehaviour] Vehicles/CAT_775G/Physics(Clone)") && l.Contains("starts on the network"));
         Assert.Contains("[GameObjectBasicSync] WarningLight: identity set up (server only False, local player authority True), no transform sync", RecordLog);
     }
 
