@@ -22,6 +22,12 @@ namespace Host
             NetAuthorityBehaviour.AddTo(dumper, typeof(RigidBodiesNetBehaviour));
             // and its load's sand mounds show the percentage that it sends (it finds them when it starts, as the load's syncs)
             dumper.AddComponent<VPPLoadManagerSync>().sendRate = 6;
+
+            // The backhoe's rotary light goes to the beacon's place on its model, which the network knows
+            Resources.Load<GameObject>("Vehicles/" + Vehicles.Backhoe + "/Model").AddComponent<NetworkIdentity>();
+            var lights = Resources.Load<GameObject>("Vehicles/" + Vehicles.Backhoe + "/Lights");
+            lights.AddComponent<NetworkIdentity>();
+            NetAuthorityBehaviour.AddTo(lights, typeof(AttachRotaryLightSync));
         }
 
         public static void Scenery(GameObject truck)
