@@ -28,6 +28,12 @@ namespace Host
             var lights = Resources.Load<GameObject>("Vehicles/" + Vehicles.Backhoe + "/Lights");
             lights.AddComponent<NetworkIdentity>();
             NetAuthorityBehaviour.AddTo(lights, typeof(AttachRotaryLightSync));
+            // and its dust, which the root creates on the network, names the model whose pivot carries it
+            var dust = Resources.Load<GameObject>("Vehicles/" + Vehicles.Backhoe + "/Dust");
+            var tags = dust.GetComponent<MultiTag>() ?? dust.AddComponent<MultiTag>();
+            tags.Tags.Add(Tags.SetParentSync);
+            tags.Tags.Add(Tags.DustParticle);
+            NetAuthorityBehaviour.AddTo(dust, typeof(AttachToVehicleGraphicUnsync));
         }
 
         public static void Scenery(GameObject truck)

@@ -70,13 +70,14 @@ public class NetReplayMoreTests
         Assert.Contains(RecordLog, l => l.StartsWith("[ScaleSync] ParkedTruck") && l.Contains("starts on the network"));
         Assert.Contains(RecordLog, l => l.StartsWith("[RigidBodiesNetBehaviour] Vehicles/CAT_775G/Physics(Clone)") && l.Contains("starts on the network"));
         Assert.Contains("[GameObjectBasicSync] WarningLight: identity set up (server only False, local player authority True), no transform sync", RecordLog);
-        // The backhoe's rotary light names the model where it goes
+        // The backhoe's rotary light and dust name the model where they go
         using (var log = new LogCapture())
         using (var cockpit = new MachineTests.Cockpit(MachineTests.ExerciseWith(Host.Vehicles.Backhoe)))
         {
             cockpit.Drive(2f);
             var model = Object.FindObjectsOfType<UnityEngine.Networking.NetworkIdentity>().First(i => i.name == "Vehicles/" + Host.Vehicles.Backhoe + "/Model(Clone)");
             Assert.Contains(log.Lines, l => l.StartsWith("[UNet] AttachRotaryLightSync netId ") && l.Contains(": command CmdSendParent(" + model.netId + ")"));
+            Assert.Contains(log.Lines, l => l.StartsWith("[UNet] AttachToVehicleGraphicUnsync netId ") && l.Contains(": command CmdSendParent(" + model.netId + ")"));
         }
     }
 
