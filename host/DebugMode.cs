@@ -55,6 +55,7 @@ namespace Host
                 Vehicles.SetField(testScene, "zenitCamera", new GameObject("ZenitCamera").AddComponent<RotationLookAt>());
                 Vehicles.SetField(testScene, "cameraController", new GameObject("TestCamera").AddComponent<VPCameraController>());
                 controller.AddComponent<Log>().mock = mock;
+                Contacts.DebugBlock(Boot.Context.Container, chassis.GetComponent<AGXUnity.RigidBody>());
                 controller.SetActive(true);
             }
         }

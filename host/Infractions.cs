@@ -38,6 +38,7 @@ namespace Host
             Vehicles.GraderDetectors(root);
             Vehicles.DumperDetectors(root);
             Vehicles.ForkliftDetectors(root);
+            Contacts.Detector(root);
             Resources.Register(Prefab, root);
 
             // The sensors and the driver's controls that the detectors read on the machines
@@ -48,7 +49,7 @@ namespace Host
                 physics.AddComponent<VehicleInput>();
             }
 
-            Resources.Register(VehicleDatabase.UserVehicleHelper.InfractionsFolder + Vehicles.Machine, Filter(new[] { InfractionId.DrivingWithHandbrake, InfractionId.DrivingWithRaisedBox, InfractionId.AccelerateInNeutralGear, InfractionId.SettedSpeedLimit }.Concat(Vehicles.DumperInfractions).ToArray()));
+            Resources.Register(VehicleDatabase.UserVehicleHelper.InfractionsFolder + Vehicles.Machine, Filter(new[] { InfractionId.DrivingWithHandbrake, InfractionId.DrivingWithRaisedBox, InfractionId.AccelerateInNeutralGear, InfractionId.SettedSpeedLimit, InfractionId.CollisionWithConeAGX }.Concat(Vehicles.DumperInfractions).ToArray()));
             SpeedLimit(Vehicles.Machine, MachineSpeedLimit);
             // The Vehicle Physics Pro vehicles' speed limits (km/h)
             SpeedLimit(Vehicles.Truck, 80);
@@ -111,8 +112,12 @@ namespace Host
             context.Installers.Add(installer);
             new GameObject("InfractionLog").AddComponent<Log>();
             var exercise = Boot.Project.Resolve<IContextService>().OriginalExerciseParameteres;
-            if (exercise.TryGetValue("VEHICLE_TYPE", out var machine) && machine == Vehicles.Machine && exercise.TryGetValue("EXERCISE_ID", out var number) && number == "2")
+            exercise.TryGetValue("EXERCISE_ID", out var number);
+            if (exercise.TryGetValue("VEHICLE_TYPE", out var machine) && machine == Vehicles.Machine && number == "2")
                 new GameObject("Ramp").AddComponent<Vehicles.Ramp>();
+            // the dumper's exercise with a cone in its way
+            if (machine == Vehicles.Machine && number == Contacts.ConeExercise)
+                Contacts.Cone("Cone", Contacts.ConePlace, Tags.Cone, Tags.ConeAGXCollision);
         }
 
         public static void Start(IContextService context, Dictionary<string, string> parameters)

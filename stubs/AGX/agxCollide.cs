@@ -1,4 +1,4 @@
-// Stands in for AGX Dynamics (agxCollide): geometries as value holders; only boxes meet (agxSDK.Contacts): sensor boxes and the boxes that rest on others.
+// Stands in for AGX Dynamics (agxCollide): geometries as value holders; only boxes meet (agxSDK.Contacts): sensor boxes, solid boxes that run into each other and the boxes that rest on others.
 using agx;
 
 namespace agxCollide

@@ -1,7 +1,8 @@
 // Stands in for AGX Dynamics' contacts, in their smallest form (no solver, no contact forces): a sensor box reports the
-// boxes of other bodies that enter and leave it to the contact listeners (impact, then separation), and a free box (a
-// dynamic body that no constraint holds) rests on the highest box under its centre, moving with it (a box that rises
-// under it lifts it); with no box under it, it stays where it is.
+// boxes of other bodies that enter and leave it to the contact listeners (impact, contact while in, then separation), two
+// solid boxes of different bodies report where they run into each other, and a free box (a dynamic body that no
+// constraint holds) rests on the highest box under its centre, moving with it (a box that rises under it lifts it); with
+// no box under it, it stays where it is.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -20,17 +21,22 @@ namespace agxSDK
         {
             time += dt;
             var boxes = bodies.Where(b => b.enabled).SelectMany(b => b.geometries).Where(g => g.halfExtents.HasValue).ToList();
+            // The body's geometry first, the sensor's second, as the zones and merge-split sensors read them
             foreach (var sensor in boxes.Where(g => g.sensor))
                 foreach (var other in boxes.Where(g => !g.sensor && g.body != sensor.body))
+                    Report(other, sensor, Depth(other, sensor) >= 0, listeners);
+            // Two solid boxes of different bodies meet when one enters the other deeper than a resting box sits (a box
+            // resting on another is support, not an impact), and part when they no longer overlap; two static bodies
+            // never meet
+            var solid = boxes.Where(g => !g.sensor).ToList();
+            for (int i = 0; i < solid.Count; i++)
+                for (int j = i + 1; j < solid.Count; j++)
                 {
-                    // The body's geometry first, the sensor's second, as the zones and merge-split sensors read them
-                    bool overlap = Overlap(other, sensor);
-                    if (overlap && touching.Add((other, sensor)))
-                        foreach (var l in listeners.Where(l => (l.mask & (int)ContactEventListener.ActivationMask.IMPACT) != 0 && Filtered(l, other, sensor)).ToArray())
-                            l.impact(time, new GeometryContact(other, sensor));
-                    else if (!overlap && touching.Remove((other, sensor)))
-                        foreach (var l in listeners.Where(l => (l.mask & (int)ContactEventListener.ActivationMask.SEPARATION) != 0 && Filtered(l, other, sensor)).ToArray())
-                            l.separation(time, new GeometryPair(other, sensor));
+                    Geometry a = solid[i], b = solid[j];
+                    if (a.body == b.body || a.body.motionControl == RigidBody.MotionControl.STATIC && b.body.motionControl == RigidBody.MotionControl.STATIC)
+                        continue;
+                    double depth = Depth(a, b);
+                    Report(a, b, touching.Contains((a, b)) ? depth >= 0 : depth > Reach, listeners);
                 }
             var held = new HashSet<RigidBody>(constraints.SelectMany(c => new[] { c.body1, c.body2 }));
             foreach (var box in boxes.Where(g => !g.sensor && g.body.motionControl == RigidBody.MotionControl.DYNAMICS && !held.Contains(g.body)))
@@ -47,6 +53,22 @@ namespace agxSDK
             }
         }
 
+        void Report(Geometry a, Geometry b, bool overlap, List<ContactEventListener> listeners)
+        {
+            if (overlap && touching.Add((a, b)))
+                Tell(listeners, ContactEventListener.ActivationMask.IMPACT, a, b, l => l.impact(time, new GeometryContact(a, b)));
+            else if (overlap)
+                Tell(listeners, ContactEventListener.ActivationMask.CONTACT, a, b, l => l.contact(time, new GeometryContact(a, b)));
+            else if (touching.Remove((a, b)))
+                Tell(listeners, ContactEventListener.ActivationMask.SEPARATION, a, b, l => l.separation(time, new GeometryPair(a, b)));
+        }
+
+        static void Tell(List<ContactEventListener> listeners, ContactEventListener.ActivationMask bit, Geometry a, Geometry b, Action<ContactEventListener> call)
+        {
+            foreach (var l in listeners.Where(l => (l.mask & (int)bit) != 0 && Filtered(l, a, b)).ToArray())
+                call(l);
+        }
+
         static bool Filtered(ContactEventListener l, Geometry a, Geometry b) => l.filter == null || l.filter.geometry == a || l.filter.geometry == b;
 
         static Vec3 Half(Geometry g)
@@ -57,10 +79,11 @@ namespace agxSDK
             return new Vec3(Math.Abs(x.x) + Math.Abs(y.x) + Math.Abs(z.x), Math.Abs(x.y) + Math.Abs(y.y) + Math.Abs(z.y), Math.Abs(x.z) + Math.Abs(y.z) + Math.Abs(z.z));
         }
 
-        static bool Overlap(Geometry a, Geometry b)
+        // How deep the two boxes overlap along their least overlapping axis (negative: apart)
+        static double Depth(Geometry a, Geometry b)
         {
             Vec3 d = Vec3.Minus(a.body.getPosition(), b.body.getPosition()), ha = Half(a), hb = Half(b);
-            return Math.Abs(d.x) <= ha.x + hb.x && Math.Abs(d.y) <= ha.y + hb.y && Math.Abs(d.z) <= ha.z + hb.z;
+            return Math.Min(ha.x + hb.x - Math.Abs(d.x), Math.Min(ha.y + hb.y - Math.Abs(d.y), ha.z + hb.z - Math.Abs(d.z)));
         }
 
         static bool Under(Geometry g, Vec3 point)

@@ -1,4 +1,4 @@
-// Stands in for AGX Dynamics (agxSDK): the simulation stepping bodies, constraints and power lines; the contact listeners hear the sensor boxes' contacts (agxSDK.Contacts).
+// Stands in for AGX Dynamics (agxSDK): the simulation stepping bodies, constraints and power lines; the contact listeners hear the boxes' contacts (agxSDK.Contacts).
 using System.Collections.Generic;
 using System.Linq;
 using agxCollide;
