@@ -9,16 +9,26 @@ using VehicleDynamics.AGX;
 namespace Host
 {
     // The AGX machine's collisions: its chassis' box hears the tagged bodies it runs into (CollisionListenerAGX), which
-    // the machine's collision detector reads; the dumper's exercise 3 puts a cone in its way
+    // the machine's collision detector reads; the dumper's exercise 3 puts mud and then a cone in its way
     public static class Contacts
     {
         public const string ConeExercise = "3";
-        public static readonly Vector3 ConePlace = new Vector3(0f, 0.35f, 30f);
+        public static readonly Vector3 ConePlace = new Vector3(0f, 0.35f, 30f), MudPlace = new Vector3(0f, 1f, 15f);
+        static readonly ShapeMaterial Steel = Material("Steel"), SteelOnMud = Material("SteelOnMud");
 
-        // The dumper's chassis: its body's box (4.6 m across, 2.4 m high, 9 m long) and its listener
+        static ShapeMaterial Material(string name)
+        {
+            var material = ScriptableObject.CreateInstance<ShapeMaterial>();
+            material.name = name;
+            return material;
+        }
+
+        // The dumper's chassis: its body's box (4.6 m across, 2.4 m high, 9 m long, of steel) and its listener
         internal static void Machine(RigidBody chassis)
         {
-            chassis.gameObject.AddComponent<AGXUnity.Collide.Box>().HalfExtents = new Vector3(2.3f, 1.2f, 4.5f);
+            var box = chassis.gameObject.AddComponent<AGXUnity.Collide.Box>();
+            box.HalfExtents = new Vector3(2.3f, 1.2f, 4.5f);
+            box.Material = Steel;
             var listener = chassis.gameObject.AddComponent<CollisionListenerAGX>();
             Vehicles.SetField(listener, "_collisionWith", new List<Tags> { Tags.ConeAGXCollision, Tags.AGXCollision });
         }
@@ -48,21 +58,59 @@ namespace Host
             return cone;
         }
 
-        // The test scene's block that logs what runs into it (DebugImpactListener): the machine's chassis, tagged as a
-        // dumper and registered with the collisions service
-        internal static void DebugBlock(Zenject.DiContainer container, RigidBody chassis)
+        // The machine's chassis as a scene body tagged as a dumper, for the listeners of other bodies that name it
+        static void Tag(IAlgoryxCollisionsService collisions, RigidBody chassis)
         {
-            var collisions = container.Resolve<IAlgoryxCollisionsService>();
             var tags = chassis.gameObject.AddComponent<MultiTag>();
             tags.Tags.Add(Tags.DumperAGXCollision);
             collisions.RegisterDynamicRigidBody(chassis, tags);
-            // a prop that the chassis' own listener does not name, as that listener would hear the contact first
-            var block = Cone("TestBlock", chassis.transform.TransformPoint(new Vector3(0f, 0.35f, 8f)), Tags.StaticAGXProp);
-            var listener = block.AddComponent<DebugImpactListener>();
+        }
+
+        // A listener of the dumper on this body, registered as a scene body with its own tags
+        static T Listener<T>(Zenject.DiContainer container, GameObject body) where T : BaseAlgoryxImpactListener
+        {
+            var listener = body.AddComponent<T>();
             Vehicles.SetField(listener, "_collisionWith", new List<Tags> { Tags.DumperAGXCollision });
             container.Inject(listener);
-            collisions.RegisterDynamicRigidBody(block.GetComponent<RigidBody>(), block.GetComponent<MultiTag>());
+            container.Resolve<IAlgoryxCollisionsService>().RegisterDynamicRigidBody(body.GetComponent<RigidBody>(), body.GetComponent<MultiTag>());
+            return listener;
+        }
+
+        // The test scene's block that logs what runs into it (DebugImpactListener): the machine's chassis
+        internal static void DebugBlock(Zenject.DiContainer container, RigidBody chassis)
+        {
+            Tag(container.Resolve<IAlgoryxCollisionsService>(), chassis);
+            // a prop that the chassis' own listener does not name, as that listener would hear the contact first
+            var block = Cone("TestBlock", chassis.transform.TransformPoint(new Vector3(0f, 0.35f, 8f)), Tags.StaticAGXProp);
+            Listener<DebugImpactListener>(container, block);
             Debug.Log(string.Format(CultureInfo.InvariantCulture, "Test scene block at {0}", block.transform.position));
+        }
+
+        // The cone exercise's mud: a sensor 6 m square on the way to the cone that swaps the steel of the dumper's
+        // chassis for steel on mud while it is in (MaterialSwapListenerAGX), once the machine is there
+        public class Mud : MonoBehaviour
+        {
+            void Update()
+            {
+                var vehicles = Boot.Context != null ? Boot.Context.Container.TryResolve<VehicleDynamics.IVehicleService>() : null;
+                if (vehicles == null || vehicles.MainVehicle == null || !vehicles.MainVehicle.IsReady)
+                    return;
+                enabled = false;
+                var chassis = ((Component)vehicles.MainVehicle.Dynamics).transform.Find("FakeVehicle/Chassis").GetComponent<RigidBody>();
+                Tag(Boot.Context.Container.Resolve<IAlgoryxCollisionsService>(), chassis);
+                // built inactive: the listener reads its material pairs as it starts
+                gameObject.SetActive(false);
+                transform.position = MudPlace;
+                gameObject.AddComponent<RigidBody>().MotionControl = agx.RigidBody.MotionControl.STATIC;
+                var sensor = gameObject.AddComponent<AGXUnity.Collide.Box>();
+                sensor.HalfExtents = new Vector3(3f, 1f, 3f);
+                sensor.IsSensor = true;
+                gameObject.AddComponent<MultiTag>().Tags.Add(Tags.StaticAGXProp);
+                var swap = Listener<MaterialSwapListenerAGX>(Boot.Context.Container, gameObject);
+                swap.materialPairs = new List<MaterialSwapListenerAGX.MaterialPair> { new MaterialSwapListenerAGX.MaterialPair { fromMaterial = Steel, toMaterial = SteelOnMud } };
+                swap.showDetailedDebugLog = true;
+                gameObject.SetActive(true);
+            }
         }
     }
 }

@@ -117,7 +117,10 @@ namespace Host
                 new GameObject("Ramp").AddComponent<Vehicles.Ramp>();
             // the dumper's exercise with a cone in its way
             if (machine == Vehicles.Machine && number == Contacts.ConeExercise)
+            {
                 Contacts.Cone("Cone", Contacts.ConePlace, Tags.Cone, Tags.ConeAGXCollision);
+                new GameObject("Mud").AddComponent<Contacts.Mud>();
+            }
         }
 
         public static void Start(IContextService context, Dictionary<string, string> parameters)

@@ -3,8 +3,9 @@ using TellaDor.Services.Infraction;
 using Xunit;
 using static VppTests;
 
-// The AGX contacts of two solid boxes: the dumper's chassis runs into the cone of its exercise 3, its collision listener
-// tells the machine's body, and the collision detector raises the cone's infraction; a drive that stops short does not.
+// The AGX contacts of two solid boxes: the dumper's chassis crosses the mud of its exercise 3 and runs into its cone, its
+// collision listener tells the machine's body, and the collision detector raises the cone's infraction; a drive that
+// stops short does not.
 public class ContactsTests
 {
     [Fact]
@@ -17,6 +18,9 @@ public class ContactsTests
             {
                 HudTests.Drive(12f, CraneTests.Lines("Cone.txt"));
                 Assert.True(log.Has("Infraction CollisionWithConeAGX (420, Security)"));
+                // the mud on the way swapped the chassis' material and gave it back
+                Assert.True(log.Has("Material change! Chassis[Chassis] -> SteelOnMud"));
+                Assert.True(log.Has("Material change! Chassis[Chassis] -> Steel"));
                 Assert.Equal(1, Host.Boot.Context.Container.Resolve<IInfractionService>().Count(Category.Security));
             }
             finally

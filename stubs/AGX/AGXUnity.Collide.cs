@@ -1,4 +1,4 @@
-// Stands in for AGXUnity.Collide: shapes that create their native geometry on initialize, on the rigid body above them.
+// Stands in for AGXUnity.Collide: shapes that create their native geometry (with their material) on initialize, on the rigid body above them.
 using UnityEngine;
 
 namespace AGXUnity.Collide
@@ -9,6 +9,8 @@ namespace AGXUnity.Collide
 
         public agxCollide.Geometry NativeGeometry { get; private set; }
 
+        [field: SerializeField] public ShapeMaterial Material { get; set; }
+
         public bool IsSensor
         {
             get => isSensor;
@@ -18,6 +20,7 @@ namespace AGXUnity.Collide
         protected override bool Initialize()
         {
             NativeGeometry = new agxCollide.Geometry { name = name, sensor = isSensor };
+            if (Material != null) NativeGeometry.setMaterial(Material.GetInitialized<ShapeMaterial>().Native);
             var body = GetComponentInParent<RigidBody>()?.GetInitialized<RigidBody>();
             if (body != null)
             {
