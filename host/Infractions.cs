@@ -38,6 +38,7 @@ namespace Host
             Vehicles.GraderDetectors(root);
             Vehicles.DumperDetectors(root);
             Vehicles.ForkliftDetectors(root);
+            Contacts.Detector(root);
             Resources.Register(Prefab, root);
             Vehicles.ForkTruckInfractions(prefab);
 
@@ -49,7 +50,7 @@ namespace Host
                 physics.AddComponent<VehicleInput>();
             }
 
-            Resources.Register(VehicleDatabase.UserVehicleHelper.InfractionsFolder + Vehicles.Machine, Filter(new[] { InfractionId.DrivingWithHandbrake, InfractionId.DrivingWithRaisedBox, InfractionId.AccelerateInNeutralGear, InfractionId.SettedSpeedLimit }.Concat(Vehicles.DumperInfractions).ToArray()));
+            Resources.Register(VehicleDatabase.UserVehicleHelper.InfractionsFolder + Vehicles.Machine, Filter(new[] { InfractionId.DrivingWithHandbrake, InfractionId.DrivingWithRaisedBox, InfractionId.AccelerateInNeutralGear, InfractionId.SettedSpeedLimit, InfractionId.CollisionWithConeAGX }.Concat(Vehicles.DumperInfractions).ToArray()));
             SpeedLimit(Vehicles.Machine, MachineSpeedLimit);
             // The Vehicle Physics Pro vehicles' speed limits (km/h)
             SpeedLimit(Vehicles.Truck, 80);
@@ -112,8 +113,15 @@ namespace Host
             installer.infractions = Resources.Load<GameObject>(exercise.TryGetValue("VEHICLE_TYPE", out var vehicle) && vehicle == Vehicles.ForkTruck ? Vehicles.ForkTruckInfractionsPrefab : Prefab);
             context.Installers.Add(installer);
             new GameObject("InfractionLog").AddComponent<Log>();
-            if (exercise.TryGetValue("VEHICLE_TYPE", out var machine) && machine == Vehicles.Machine && exercise.TryGetValue("EXERCISE_ID", out var number) && number == "2")
+            exercise.TryGetValue("EXERCISE_ID", out var number);
+            if (exercise.TryGetValue("VEHICLE_TYPE", out var machine) && machine == Vehicles.Machine && number == "2")
                 new GameObject("Ramp").AddComponent<Vehicles.Ramp>();
+            // the dumper's exercise with a cone in its way
+            if (machine == Vehicles.Machine && number == Contacts.ConeExercise)
+            {
+                Contacts.Cone("Cone", Contacts.ConePlace, Tags.Cone, Tags.ConeAGXCollision);
+                new GameObject("Mud").AddComponent<Contacts.Mud>();
+            }
         }
 
         public static void Start(IContextService context, Dictionary<string, string> parameters)
