@@ -47,6 +47,17 @@ namespace Host
             };
         }
 
+        // The Vehicle Physics Pro vehicles' collisions: what the body hits, heard by its VehicleBase
+        internal static void VppDetector(GameObject root)
+        {
+            Infractions.Detector<CollisionInfraction>(root, InfractionId.Collision, Category.Security);
+            var detector = root.GetComponentInChildren<CollisionInfraction>(true);
+            detector.gameObject.SetActive(false);
+            detector.TagsToCheck = new List<CollisionInfraction.TagInfractionId>();
+            detector.TimeToHigh = 0.1f;
+            detector.TimeToLowColdDownTime = 1f;
+        }
+
         // A cone's size: a static body, 0.4 m square and 0.7 m high, with these tags
         internal static GameObject Cone(string name, Vector3 place, params Tags[] tags)
         {

@@ -39,6 +39,7 @@ namespace Host
             Vehicles.DumperDetectors(root);
             Vehicles.ForkliftDetectors(root);
             Contacts.Detector(root);
+            Contacts.VppDetector(root);
             Resources.Register(Prefab, root);
             Vehicles.ForkTruckInfractions(prefab);
 
@@ -67,7 +68,7 @@ namespace Host
             // The Vehicle Physics Pro vehicles' filters: their speed limit (set above), and the road's lights for the
             // vehicles that drive on roads (the trucks and the backhoe loader)
             foreach (var vehicle in new[] { Vehicles.Truck, Vehicles.CraneTruck, Vehicles.Backhoe })
-                Resources.Register(VehicleDatabase.UserVehicleHelper.InfractionsFolder + vehicle, Filter(InfractionId.SettedSpeedLimit, InfractionId.NoLightsWhileDriving));
+                Resources.Register(VehicleDatabase.UserVehicleHelper.InfractionsFolder + vehicle, Filter(InfractionId.SettedSpeedLimit, InfractionId.NoLightsWhileDriving, InfractionId.Collision));
             // the backhoe loader also drives with its rotary beacon on
             Resources.Register(VehicleDatabase.UserVehicleHelper.InfractionsFolder + Vehicles.Backhoe, Filter(InfractionId.SettedSpeedLimit, InfractionId.NoLightsWhileDriving, InfractionId.RotaryLights));
             Resources.Register(VehicleDatabase.UserVehicleHelper.InfractionsFolder + Vehicles.Bulldozer, Filter(InfractionId.SettedSpeedLimit));

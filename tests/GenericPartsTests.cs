@@ -263,6 +263,27 @@ public class GenericPartsTests
     }
 
     [Fact]
+    public void TheTruckDrivenIntoTheTruckParkedAheadScoresACollision()
+    {
+        using (var log = new LogCapture())
+        {
+            Start("Exercise_Truck_Scania_R440_Collision.xml");
+            try
+            {
+                var lines = CraneTests.Lines("Collision.txt");
+                HudTests.Drive(6f, lines);
+                Assert.False(log.Has("Infraction Collision"));
+                HudTests.Drive(6f);
+                Assert.True(log.Has("Infraction Collision (32, Security)"));
+            }
+            finally
+            {
+                Release("Vehicle_Key1", "Vehicle_Throttle", "Vehicle_Brake");
+            }
+        }
+    }
+
+    [Fact]
     public void TheTrucksPreselectedGearGoesInOnlyWithTheClutchDown()
     {
         Start("Exercise_Truck_Scania_R440.xml");

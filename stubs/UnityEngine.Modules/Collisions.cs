@@ -1,6 +1,6 @@
 // Stands in for the contact part of Unity's physics (PhysX): after each physics step, two non-trigger colliders of
 // different bodies, at least one on a rigidbody, whose boxes (Collider.bounds) begin or cease to overlap get
-// OnCollisionEnter or OnCollisionExit on the behaviours of both objects, each with a Collision about the other: one
+// OnCollisionEnter or OnCollisionExit on the behaviours of both objects (and of their rigidbodies'), each with a Collision about the other: one
 // contact at the overlap, its normal along the axis of least overlap, its separation minus that depth. No forces.
 using System.Collections.Generic;
 using System.Linq;
@@ -55,7 +55,11 @@ namespace UnityEngine
         {
             if (!to || !about) return;
             var collision = new Collision { collider = about, contacts = new[] { contact } };
-            foreach (var mb in to.GetComponents<MonoBehaviour>().Where(b => b.isActiveAndEnabled))
+            // the collider's object, and its rigidbody's where that is another
+            var body = to.GetComponentInParent<Rigidbody>();
+            var behaviours = to.GetComponents<MonoBehaviour>().AsEnumerable();
+            if (body != null && body.gameObject != to.gameObject) behaviours = behaviours.Concat(body.GetComponents<MonoBehaviour>());
+            foreach (var mb in behaviours.Where(b => b.isActiveAndEnabled))
             {
                 try { EngineLoop.Call(mb, message, collision); }
                 catch (System.Reflection.TargetInvocationException e) { Debug.LogException(e.InnerException ?? e, mb); }
