@@ -25,7 +25,8 @@ namespace Host
             {
                 root.AddComponent<ComponentsMotorVehicle>();
                 root.AddComponent<UserVehicleMotor>();
-                TruckInput(root, new ForkInput());
+                TruckInput(root, new ForkInput(), new RearCameraInput());
+                root.AddComponent<RearCameraComponent>();
                 root.AddComponent<ForkAudioManager>();
                 root.AddComponent<Audio.SoundLog>();
                 root.AddComponent<ForkTruckLog>();
@@ -68,6 +69,31 @@ namespace Host
             var tines = Part(fork.tilter.gameObject, "Tines", new Vector3(0f, 0.05f, 0.65f));
             tines.AddComponent<BoxCollider>().size = new Vector3(0.8f, 0.05f, 1.2f);
             fork.palletController = tines.AddComponent<ForkPalletController>();
+            // the fork's camera on the tilting plate, looking along the tines, shown while its button is held
+            var camera = Part(fork.tilter.gameObject, "ForkCamera", new Vector3(0f, 0.3f, 0.2f)).AddComponent<Camera>();
+            go.AddComponent<AuxCamerasDescriptor>().AuxCameras = new System.Collections.Generic.List<AuxCameraInfo> { new AuxCameraInfo { AuxCamera = camera } };
+        }
+
+        // Its HUD screen: the fork camera's frame
+        internal static void ForkTruckScreen()
+        {
+            Kinds.Screen(ForkTruck, screen =>
+            {
+                var panel = new GameObject("ForkCamera");
+                panel.transform.SetParent(screen.transform, false);
+                var image = new GameObject("Image").AddComponent<UnityEngine.UI.RawImage>();
+                image.transform.SetParent(panel.transform, false);
+                var frame = new GameObject("Frame").AddComponent<UnityEngine.UI.Image>();
+                frame.transform.SetParent(panel.transform, false);
+                panel.AddComponent<TellaDor.HUD.HDES_FrontCamera>().FrontCameraFramesImages = new System.Collections.Generic.List<TellaDor.HUD.HDES_AuxCameraInfo.CameraFrameImages>
+                {
+                    new TellaDor.HUD.HDES_AuxCameraInfo.CameraFrameImages { ForkCameraImage = image, ForkFrame = frame },
+                };
+                panel.AddComponent<TellaDor.HUD.HCOM_FrontCamera>();
+                var log = panel.AddComponent<RearCamera.FrameLog>();
+                log.frame = frame.gameObject;
+                log.view = "Fork camera on the lift truck's screen";
+            });
         }
 
         static GameObject Part(GameObject parent, string name, Vector3 position)

@@ -19,6 +19,7 @@ namespace Host
             Vehicles.MilitaryParts();
             Vehicles.GraderScreen();
             Vehicles.JungheinrichScreen();
+            Vehicles.ForkTruckScreen();
         }
 
         // The machine's log, once a second while it is ready (the state logs' and the kinds')

@@ -46,6 +46,7 @@ namespace Host
         public class FrameLog : MonoBehaviour
         {
             public GameObject frame;
+            public string view = "Rear camera on the truck's screen";
             bool shown = true;
 
             void LateUpdate()
@@ -53,7 +54,7 @@ namespace Host
                 if (frame.activeSelf == shown)
                     return;
                 shown = frame.activeSelf;
-                Debug.Log("Rear camera on the truck's screen: " + (shown ? "on" : "off"));
+                Debug.Log(view + ": " + (shown ? "on" : "off"));
             }
         }
     }

@@ -31,7 +31,10 @@ public class ForkTests
             cockpit.Drive(3f, "0 LogSim_Lift -1", "1 LogSim_Lift 0", "1 Machinery_TurtleMode 1");
             Assert.Equal(0f, fork.Lift);
             Assert.Equal(1300f, engine.maxRpm);
-            cockpit.Drive(3f, "0 Machinery_TurtleMode 0", "0 Vehicle_Throttle 0", "0 Vehicle_Brake 1", "1 Vehicle_Brake 0", "1 LogSim_Lift 1", "2 LogSim_Lift 0");
+            cockpit.Drive(3f, "0 Machinery_TurtleMode 0", "0 Vehicle_Throttle 0", "0 Vehicle_Brake 1", "1 Vehicle_Brake 0", "1 LogSim_Lift 1", "2 LogSim_Lift 0",
+                "1 Camera_RearCamera 1", "2 Camera_RearCamera 0");
+            // the fork camera's frame on the screen while its button was held
+            Assert.Contains("Fork camera on the lift truck's screen: on", log.Lines);
             Assert.Equal(2600f, engine.maxRpm);
             Assert.Contains(log.Lines, l => l.StartsWith("Pallet at") && l.Contains("the tines in"));
             Assert.True(pallet.position.y > floor + 0.1f);
