@@ -79,20 +79,9 @@ namespace Host
         {
             Kinds.Screen(ForkTruck, screen =>
             {
-                var panel = new GameObject("ForkCamera");
-                panel.transform.SetParent(screen.transform, false);
-                var image = new GameObject("Image").AddComponent<UnityEngine.UI.RawImage>();
-                image.transform.SetParent(panel.transform, false);
-                var frame = new GameObject("Frame").AddComponent<UnityEngine.UI.Image>();
-                frame.transform.SetParent(panel.transform, false);
-                panel.AddComponent<TellaDor.HUD.HDES_FrontCamera>().FrontCameraFramesImages = new System.Collections.Generic.List<TellaDor.HUD.HDES_AuxCameraInfo.CameraFrameImages>
-                {
-                    new TellaDor.HUD.HDES_AuxCameraInfo.CameraFrameImages { ForkCameraImage = image, ForkFrame = frame },
-                };
+                var (panel, images) = RearCamera.Panel(screen, "ForkCamera", "Fork camera on the lift truck's screen");
+                panel.AddComponent<TellaDor.HUD.HDES_FrontCamera>().FrontCameraFramesImages = new System.Collections.Generic.List<TellaDor.HUD.HDES_AuxCameraInfo.CameraFrameImages> { images };
                 panel.AddComponent<TellaDor.HUD.HCOM_FrontCamera>();
-                var log = panel.AddComponent<RearCamera.FrameLog>();
-                log.frame = frame.gameObject;
-                log.view = "Fork camera on the lift truck's screen";
             });
         }
 

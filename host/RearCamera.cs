@@ -28,25 +28,31 @@ namespace Host
 
             Hud.AddPanels(TruckScreen, screen =>
             {
-                var panel = new GameObject("RearCamera");
-                panel.transform.SetParent(screen.transform, false);
-                var image = new GameObject("Image").AddComponent<RawImage>();
-                image.transform.SetParent(panel.transform, false);
-                var frame = new GameObject("Frame").AddComponent<Image>();
-                frame.transform.SetParent(panel.transform, false);
-                panel.AddComponent<HDES_AuxCameraInfo>().AuxCameraFramesImages = new List<HDES_AuxCameraInfo.CameraFrameImages>
-                {
-                    new HDES_AuxCameraInfo.CameraFrameImages { ForkCameraImage = image, ForkFrame = frame },
-                };
+                var (panel, images) = Panel(screen, "RearCamera", "Rear camera on the truck's screen");
+                panel.AddComponent<HDES_AuxCameraInfo>().AuxCameraFramesImages = new List<HDES_AuxCameraInfo.CameraFrameImages> { images };
                 panel.AddComponent<HCOM_AuxCameraController>();
-                panel.AddComponent<FrameLog>().frame = frame.gameObject;
             });
+        }
+
+        // An aux camera's panel on a screen: its image and its frame, which the log tells shown or hidden
+        internal static (GameObject, HDES_AuxCameraInfo.CameraFrameImages) Panel(GameObject screen, string name, string view)
+        {
+            var panel = new GameObject(name);
+            panel.transform.SetParent(screen.transform, false);
+            var image = new GameObject("Image").AddComponent<RawImage>();
+            image.transform.SetParent(panel.transform, false);
+            var frame = new GameObject("Frame").AddComponent<Image>();
+            frame.transform.SetParent(panel.transform, false);
+            var log = panel.AddComponent<FrameLog>();
+            log.frame = frame.gameObject;
+            log.view = view;
+            return (panel, new HDES_AuxCameraInfo.CameraFrameImages { ForkCameraImage = image, ForkFrame = frame });
         }
 
         public class FrameLog : MonoBehaviour
         {
             public GameObject frame;
-            public string view = "Rear camera on the truck's screen";
+            public string view;
             bool shown = true;
 
             void LateUpdate()
