@@ -24,7 +24,7 @@ namespace Host
                 Rig(new XEThrottleComponentInput { ThrottleAxis = RewiredActions.Vehicle_Throttle }, XEBrakesInput(),
                     new XEGearComponentInput(), new SteerComponentInput { WheelAxis = RewiredActions.Vehicle_Wheel },
                     new WheelLoaderComponentInput(), new ExcavatorComponentInput(), new BackhoeLoaderModeInput(),
-                    new StabilizersComponentInput(), new ExcavatorLoaderInput())(root);
+                    new StabilizersComponentInput(), new ExcavatorLoaderInput(), new DumperLoadInput())(root);
                 Object.DestroyImmediate(root.GetComponent<StateLog>());
                 root.AddComponent<Backhoe428Log>();
             });
@@ -102,9 +102,12 @@ namespace Host
             {
                 var bucket = Body(fake, name);
                 return new ShovelParameters { deformableTerrainShovel = bucket.gameObject.AddComponent<AGXUnity.Model.DeformableTerrainShovel>(),
-                    detector = bucket.gameObject.AddComponent<AGXParticlesDetector>(), SandAmountGO = Part(bucket.transform, "SandAmount", Vector3.zero), sandMounds = new GameObject[0] };
+                    detector = bucket.gameObject.AddComponent<AGXParticlesDetector>(), SandAmountGO = Part(bucket.transform, "SandAmount", Vector3.zero), sandMounds = SandMounds(bucket.transform, 7) };
             }
             go.AddComponent<ShovelDescriptor>().shovels = new[] { Shovel("LoaderBucket"), Shovel("ExcavatorBucket") };
+            // The load of the shovel in use, which the instructor's weight buttons set; the replay shows it in that shovel's mounds
+            machine.AddComponent<BucketManager>();
+            go.AddComponent<MultiLoadHandler>();
             Backhoe428Descriptors(go, fake);
             return go;
         }

@@ -42,12 +42,12 @@ namespace Host
             go.AddComponent<OverHeatSmokeDescriptor>().smokePrefab = smoke;
         }
 
-        // The sand mounds that show the dump body's load, one a load step (LoadHandler): the load's sync sets them on a
-        // station that does not drive the dumper, the replay records which one shows
-        static void DumperSandMounds(GameObject go, Transform dumpBody) => go.AddComponent<LoadHandler>().sandMounds = Enumerable.Range(0, 13).Select(i =>
+        // The sand mounds that show a body's load, one a load step (the dumper's LoadHandler: the load's sync sets them on a
+        // station that does not drive the dumper, the replay records which one shows)
+        internal static GameObject[] SandMounds(Transform body, int steps) => Enumerable.Range(0, steps).Select(i =>
         {
             var mound = new GameObject("SandMound" + i);
-            mound.transform.SetParent(dumpBody, false);
+            mound.transform.SetParent(body, false);
             mound.SetActive(false);
             return mound;
         }).ToArray();

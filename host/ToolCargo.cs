@@ -24,6 +24,10 @@ namespace Host
             var loader = Resources.Load<GameObject>("Vehicles/" + Vehicles.WheelLoader + "/Physics").transform;
             Vehicles.SetField(loader.Find("WheelLoader").gameObject.AddComponent<VehicleCargoContainer>(), "maxCargo", 45000f);
             loader.Find("FakeVehicle/Bucket").gameObject.AddComponent<AGXCollisionWithHeightField>();
+            // and its sand mounds and shovel, by which the replay records the bucket's load and shows its mound
+            var mounds = Vehicles.SandMounds(loader.Find("FakeVehicle/Bucket"), 7);
+            loader.gameObject.AddComponent<LoadHandler>().sandMounds = mounds;
+            loader.gameObject.AddComponent<ShovelDescriptor>().shovels = new[] { new ShovelParameters { sandMounds = mounds } };
 
             var infractions = Resources.Load<GameObject>(Infractions.Prefab);
             Infractions.Detector<BadCabPositioningDuringOperationAGXInfraction>(infractions, InfractionId.BadCabPositioningDuringOperation, Category.Security);

@@ -1,3 +1,7 @@
+using System.IO;
+using System.Linq;
+using TellaDor.Services;
+using UnityEngine;
 using VehicleDynamics;
 using Xunit;
 using static MachineTests;
@@ -25,5 +29,29 @@ public class Backhoe428Tests
             Assert.True(Joint("Swing") > 0.1f);
             Assert.True(Machine().GetInteriorComponent<IStabilizersAGX>().LeftPositionRatio > 0.5f);
         }
+    }
+
+    // The wheel loader's bucket (ReplayAGXLoadPlayer) and the backhoe's two shovels (ReplayMultiAGXLoadPlayer, by its seat)
+    [Theory]
+    [InlineData(Host.Vehicles.WheelLoader, "5")]
+    [InlineData(Host.Vehicles.Backhoe428, "3 5")]
+    public void TheReplayShowsEachShovelsLoadInItsSandMounds(string machine, string mounds)
+    {
+        var exercise = ExerciseWith(machine);
+        if (machine == Host.Vehicles.Backhoe428)
+            exercise[Host.DeformableSurface.Flag] = "true";
+        using (var cockpit = new Cockpit(exercise))
+            cockpit.Drive(2f, "0 Cargo_Weight50 1", "0.1 Cargo_Weight50 0", "0.5 Machinery_BackhoeMode 1", "1 Cargo_Weight100 1", "1.1 Cargo_Weight100 0");
+        Host.Boot.Quit();
+        try
+        {
+            Host.Replay.Play(Path.Combine(Application.dataPath, "Replay.xml"));
+            EngineLoop.Run(1f, Host.Program.FrameStep);
+            EngineLoop.Run(Host.Boot.Context.Container.Resolve<ISceneReplayService>().LastReplayTime, Host.Program.FrameStep);
+            // half full, the fourth mound; full, the sixth
+            var shown = Object.FindObjectOfType<ShovelDescriptor>().shovels.Select(s => Enumerable.Range(0, 7).Single(i => s.sandMounds[i].activeSelf));
+            Assert.Equal(mounds, string.Join(" ", shown));
+        }
+        finally { Host.Replay.Stop(); }
     }
 }

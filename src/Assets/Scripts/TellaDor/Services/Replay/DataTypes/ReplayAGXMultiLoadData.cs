@@ -28,5 +28,10 @@ namespace TellaDor.Services.Replay.DataTypes
             writer.Write(LoadValue);
             writer.Write((int)ModeType);
         }
+
+        public override string ToString()
+        {
+            return ModeType + " " + LoadValue.ToString("F2", System.Globalization.CultureInfo.InvariantCulture);
+        }
     }
 }
