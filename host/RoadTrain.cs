@@ -6,6 +6,7 @@ using UnityEngine;
 using UnityEngine.Networking;
 using VehicleDatabase;
 using VehicleDynamics;
+using VehicleDynamics.Input;
 using VehicleFactory;
 
 namespace Host
@@ -16,8 +17,13 @@ namespace Host
         public const string ArticulatedBus = "Articulated_Urban_Bus";
 
         // The road train: the truck with the hitch behind it that pulls the full trailer's drawbar
-        static MotorVehiclePieceCollection RoadTrainPieces(System.Func<string, GameObject> prefab) =>
-            TowingPieces(prefab, RoadTrain, UserVehicleId.RoadTrain, new Vector3(0f, 1f, -4.2f));
+        static MotorVehiclePieceCollection RoadTrainPieces(System.Func<string, GameObject> prefab)
+        {
+            var truck = TowingPieces(prefab, RoadTrain, UserVehicleId.RoadTrain, new Vector3(0f, 1f, -4.2f));
+            TruckCargo(Resources.Load<GameObject>("Vehicles/" + RoadTrain + "/Physics"), VehicleDynamics.Cargo.Type.PhysicParticles, 15000f);
+            AddInputModules(Resources.Load<GameObject>("Vehicles/" + RoadTrain + "/Root"), new CargoInput());
+            return truck;
+        }
 
         // Its full trailer: the dolly (its front axle on its turntable) under the drawbar's eye 3.5 m ahead of it; the
         // dolly's descriptor names it for the replay

@@ -22,11 +22,15 @@ namespace Host
 
         static IEnumerable<MotorVehiclePieceCollection> VppVehicles(System.Func<string, GameObject> prefab)
         {
-            var truck = VppPieces(prefab, Truck, UserVehicleId.Truck_Scania_R440, TruckPhysics, root =>
+            var truck = VppPieces(prefab, Truck, UserVehicleId.Truck_Scania_R440, go =>
+            {
+                TruckPhysics(go);
+                TruckCargo(go, VehicleDynamics.Cargo.Type.Liquid, 20000f);
+            }, root =>
             {
                 root.AddComponent<ComponentsMotorVehicle>();
                 root.AddComponent<UserVehicleMotor>();
-                TruckInput(root);
+                TruckInput(root, new CargoInput());
                 Audio.ManualShift(root);
             });
             truck.lightsPrefab = Lights(prefab, Truck);
@@ -191,6 +195,15 @@ namespace Host
             Wheels(go, 1f, 2.5f, -2f, 0.52f);
         }
 
+        // The load of a truck's body, which the instructor's buttons set (CargoInput): the Scania's tank, the road train's gravel
+        static void TruckCargo(GameObject go, VehicleDynamics.Cargo.Type type, float payload)
+        {
+            var cargo = go.AddComponent<CargoComponent>();
+            cargo.createWhenVehicleReady = true;
+            cargo.settings = new VehicleDynamics.Cargo.Settings { hasCargo = true, type = type, payload = payload, middle = new Vector3(0f, 2f, -1f),
+                width = new Vector2(-1f, 1f), height = new Vector2(1f, 3f), length = new Vector2(-3.5f, 1.5f) };
+        }
+
         // A backhoe loader of 8 t: its loader arm at the front (a wheel loader control), its excavator arm on the sideshift
         // at the back, the cargo of the bucket that the operator works (the anchors of the front and back buckets).
         static void BackhoePhysics(GameObject go)
@@ -337,6 +350,8 @@ namespace Host
                 var excavator = vehicle.GetInteriorComponent<IExcavator>();
                 if (backhoe != null)
                     parts.Add(string.Format(CultureInfo.InvariantCulture, "seat {0}, bucket cargo {1:F0} kg", backhoe.SeatPosition, vehicle.GetInteriorComponent<ICargo>().LoadWeight));
+                else if (vehicle.GetInteriorComponent<ICargo>() is CargoComponent cargo)
+                    parts.Add(string.Format(CultureInfo.InvariantCulture, "{0} cargo {1:F0} kg", cargo.Type, cargo.LoadWeight));
                 if (loader != null)
                     parts.Add(string.Format(CultureInfo.InvariantCulture, "loader boom {0:F2}, bucket {1:F2}", loader.BoomPosition, loader.BucketPosition));
                 var turtle = vehicle.GetInteriorComponent<IRabbitTurtleControl>();

@@ -61,4 +61,25 @@ public class VppMoreTests
             finally { Host.Replay.Stop(); }
         }
     }
+
+    // The trucks' loads that the instructor's weight buttons set: the Scania's tank (LiquidCargo) fills to 75 % and a
+    // quarter more twice stops at its 20 t; the road train's gravel (ParticlesCargo) to half its 15 t
+    [Theory]
+    [InlineData("Exercise_Truck_Scania_R440.xml", "Tanker.txt", Cargo.Type.Liquid, 20000f)]
+    [InlineData("Exercise_RoadTrain.xml", "RoadTrain.txt", Cargo.Type.PhysicParticles, 7500f)]
+    public void ATrucksCargoTakesTheWeightButtonsUpToItsPayload(string exercise, string input, Cargo.Type type, float kg)
+    {
+        Start(exercise);
+        try
+        {
+            HudTests.Drive(8f, CraneTests.Lines(input));
+            var cargo = (CargoComponent)Vehicles().MainVehicle.Dynamics.GetInteriorComponent<ICargo>();
+            Assert.Equal(type, cargo.Type);
+            Assert.Equal(kg, cargo.LoadWeight, 1f);
+        }
+        finally
+        {
+            Release("Vehicle_Key1", "Vehicle_Throttle", "Vehicle_Wheel");
+        }
+    }
 }
