@@ -23,6 +23,9 @@ namespace Host
             foreach (var machine in new[] { Vehicles.Truck, Vehicles.CraneTruck, Vehicles.Mixer, Vehicles.Pickup, Vehicles.Backhoe, Vehicles.MiningTruck, Vehicles.Bulldozer, Vehicles.Motorcycle, Vehicles.HaulerEH5000 })
                 Breakdowns(prefab, machine, new Breakdown[] { new Overheating(), new LowBatteryFailure(), new RotaryLightFailure() });
             Breakdowns(prefab, Vehicles.Pickup, new Breakdown[] { new TransmissionBroken() });
+            // the trucks' broken steering: its warning lamp, which the bus's MotorVehicleBreakdownWriter publishes
+            foreach (var machine in new[] { Vehicles.Truck, Vehicles.CraneTruck, Vehicles.Mixer })
+                Breakdowns(prefab, machine, new Breakdown[] { new SteeringBroken() });
             Breakdowns(prefab, Vehicles.Motorcycle, new Breakdown[] { new Puncture(), new RearBrakeFailure() });
 
             // The AGX dumper's: its drive train's temperatures (an IEngineExtended) and its steering (DumperSteerAGX, an ISteer)

@@ -99,6 +99,7 @@ namespace Host
         {
             Hud.Panel<HDES_Speedometer, HCOM_PI_SpeedometerHandler>(go, "Speedometer");
             Hud.Panel<HDES_GP_SpeedNumbers, HCOM_PI_SpeedNumbers>(go, "SpeedNumbers");
+            Hud.Panel<HDES_TP_Lights, HCOM_PI_LightsHandler>(go, "Lights");
         }
 
         // The machinery's failures and hand accelerator, read from the data bus (the failures' handler reads no caution,

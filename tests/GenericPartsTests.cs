@@ -18,8 +18,9 @@ public class GenericPartsTests
             var physics = truck.VehicleBase;
             HudTests.Drive(1f, "0 Vehicle_Key1 1");
             HudTests.Drive(0.5f, "0 Breakdown_Wheel_Puncture 1", "0 Breakdown_Break_Suspension 1", "0 Breakdown_Low_Battery 1",
-                "0 Breakdown_Break_RotaryLight 1", "0 Breakdown_Overheating 1");
+                "0 Breakdown_Break_RotaryLight 1", "0 Breakdown_Overheating 1", "0 Breakdown_Break_Steer 1");
             Assert.Equal(0.39f, physics.GetWheelRadius(0), 2);
+            Assert.True(Host.Boot.Context.Container.Resolve<TellaDor.Services.IDataBusService>().TryRead(DataBusKey.SteeringBroken, out var steering) && (bool)steering.Value);
             Assert.Equal(0f, physics.wheelState[0].wheelCol.springRate);
             Assert.True(truck.GetInteriorComponent<IBattery>().IsEmpty());
             Assert.Contains(truck.Model3D.GetComponentsInChildren<UnityEngine.ParticleSystem>(), p => p.isPlaying && p.name.Contains("OverheatSmoke"));
@@ -33,7 +34,7 @@ public class GenericPartsTests
         finally
         {
             Release("Vehicle_Key1", "Breakdown_Wheel_Puncture", "Breakdown_Break_Suspension", "Breakdown_Low_Battery", "Breakdown_Break_RotaryLight",
-                "Breakdown_Overheating", "Lights_RotaryLights", "Breakdown_FixAll");
+                "Breakdown_Overheating", "Breakdown_Break_Steer", "Lights_RotaryLights", "Breakdown_FixAll");
         }
     }
 
