@@ -36,10 +36,7 @@ namespace Host
         // The detector of the machine's collisions, by the tag of what it hits
         internal static void Detector(GameObject root)
         {
-            Infractions.Detector<AlgoryxCollisionInfraction>(root, InfractionId.CollisionWithConeAGX, Category.Security);
-            var detector = root.GetComponentInChildren<AlgoryxCollisionInfraction>(true);
-            // inactive until the service enables it: it reads the machine's body from its Init on
-            detector.gameObject.SetActive(false);
+            var detector = Infractions.Detector<AlgoryxCollisionInfraction>(root, InfractionId.CollisionWithConeAGX, Category.Security, true);
             detector.TagsToCheck = new List<AlgoryxCollisionInfraction.TagInfractionId>
             {
                 new AlgoryxCollisionInfraction.TagInfractionId { Tag = Tags.ConeAGXCollision, InfractionId = InfractionId.CollisionWithConeAGX },
@@ -50,9 +47,7 @@ namespace Host
         // The Vehicle Physics Pro vehicles' collisions: what the body hits, heard by its VehicleBase
         internal static void VppDetector(GameObject root)
         {
-            Infractions.Detector<CollisionInfraction>(root, InfractionId.Collision, Category.Security);
-            var detector = root.GetComponentInChildren<CollisionInfraction>(true);
-            detector.gameObject.SetActive(false);
+            var detector = Infractions.Detector<CollisionInfraction>(root, InfractionId.Collision, Category.Security, true);
             detector.TagsToCheck = new List<CollisionInfraction.TagInfractionId>();
             detector.TimeToHigh = 0.1f;
             detector.TimeToLowColdDownTime = 1f;

@@ -165,13 +165,10 @@ namespace Host
             Infractions.Detector<IncorrectLoadPositionCraneInfraction>(infractions, InfractionId.IncorrectLoadPositionCrane, Category.Efficiency);
             Infractions.Detector<SharpMovementWithLoadInfraction>(infractions, InfractionId.SharpMovementWithLoad, Category.Security);
             // A load that meets an obstacle
-            Infractions.Detector<CraneCargoCollisionInfraction>(infractions, Vehicles.CraneCargoCollision, Category.Security);
-            var collision = infractions.GetComponentInChildren<CraneCargoCollisionInfraction>(true);
+            var collision = Infractions.Detector<CraneCargoCollisionInfraction>(infractions, Vehicles.CraneCargoCollision, Category.Security, true);
             Vehicles.SetField(collision, "_whatIsCollisionInfraction", (LayerMask)LayerMask.GetMask(Obstacles));
             Vehicles.SetField(collision, "TimeToHigh", 0.2f);
             Vehicles.SetField(collision, "TimeToLowColdDownTime", 1f);
-            // off until the infraction service starts it (its Update reads what its Init makes)
-            collision.gameObject.SetActive(false);
 
             // The cab's screen
             Hud.RegisterScreen(Screen, screen =>

@@ -60,8 +60,7 @@ namespace Host
         // The dumper's detectors, by their codes: its brakes' temperatures, its dump body and its brakes downhill
         internal static void DumperDetectors(GameObject root)
         {
-            Infractions.Detector<HighBrakeTemperatureDrivingInfraction>(root, InfractionId.HighBrakeTemperatureDriving, Category.Security);
-            var high = root.GetComponentInChildren<HighBrakeTemperatureDrivingInfraction>(true);
+            var high = Infractions.Detector<HighBrakeTemperatureDrivingInfraction>(root, InfractionId.HighBrakeTemperatureDriving, Category.Security);
             high.secondsToFireInfraction = 2;
             high.speedInMetersPerSec = 1f;
             Infractions.Detector<BrakesTemperatureT1ExceedDumperInfraction>(root, (InfractionId)100, Category.Efficiency);

@@ -17,9 +17,8 @@ namespace Host
             Infractions.Detector<DrivingWithOverturnRiskInfraction>(root, (InfractionId)123, Category.Security);
             Infractions.Detector<EngineStopedWithElevatedForkInfraction>(root, (InfractionId)124, Category.Security);
             Infractions.Detector<ForkliftOperationWithCargoInfraction>(root, (InfractionId)125, Category.Security);
-            Infractions.Detector<OverturnInfraction>(root, (InfractionId)126, Category.Security);
             // Tipped over past 30 degrees
-            SetField(root.GetComponentInChildren<OverturnInfraction>(true), "inclinationForInfraction", 30f);
+            SetField(Infractions.Detector<OverturnInfraction>(root, (InfractionId)126, Category.Security), "inclinationForInfraction", 30f);
         }
 
         internal static readonly InfractionId[] ForkliftInfractions = Enumerable.Range(120, 7).Select(i => (InfractionId)i).ToArray();

@@ -80,13 +80,16 @@ namespace Host
                 InfractionId.EngineStartWithActivatedTransmission, InfractionId.FreeAcceleration, InfractionId.NeutralGearDriving));
         }
 
-        internal static void Detector<T>(GameObject root, InfractionId id, Category category) where T : InfractionMonobehaviour
+        // inactive: off until the infraction service starts it (its Update reads what its Init makes)
+        internal static T Detector<T>(GameObject root, InfractionId id, Category category, bool inactive = false) where T : InfractionMonobehaviour
         {
             var go = new GameObject(typeof(T).Name);
             go.transform.SetParent(root.transform, false);
             var detector = go.AddComponent<T>();
             Vehicles.SetField(detector, "id", id);
             Vehicles.SetField(detector, "category", category);
+            go.SetActive(!inactive);
+            return detector;
         }
 
         public const int MachineSpeedLimit = 12;
