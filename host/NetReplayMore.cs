@@ -78,7 +78,8 @@ namespace Host
             material.blockColors = new[] { new Material((Shader)null) { name = "SandDry" }, new Material((Shader)null) { name = "SandWet" } };
             material.BlockColorElement = 1;
             truck.AddComponent<Animator>().Play("Cargo", 0, 0.5f);
-            truck.AddComponent<MultiTag>().Tags.Add(Tags.ScaleSync);
+            // its scale's sync; the replay shows the pieces that showed (its variants and cargo)
+            truck.AddComponent<MultiTag>().Tags.AddRange(new[] { Tags.ScaleSync, Tags.ReplayMultipleActiveStatus });
             var graphics = truck.AddComponent<JALTALORTrafficVehicleGraphicsDescriptor>();
             graphics.ChasisRenderer = truck.AddComponent<MeshRenderer>();
             graphics.DipLight = ReplayNet.Child(truck, "DipLight");

@@ -26,7 +26,7 @@ public class ReplayNetTests
         public Vector3 PedestrianRecorded, PedestrianReplayed;
         public bool BeaconEarly, BeaconAtEnd;
         public int SkinAtEnd;
-        public bool DustEarly, DustAtEnd;
+        public bool DustEarly, DustAtEnd, DipLightEarly, DipLightAtEnd;
         public Vector2 SignOffsetRecorded, SignOffsetReplayed;
         public List<string> InfractionsRecorded, InfractionsReplayed;
         public int SecurityRecorded, SecurityReplayed;
@@ -66,7 +66,7 @@ public class ReplayNetTests
     }
 
     // The dumper breaks its rules (data/Infractions.txt) for 6 s; at 2.5 s the pedestrian is stopped, the dumper's
-    // beacon goes off, its second skin goes on and the parked truck's dust starts. The trainee quits; then the replay
+    // beacon goes off, its second skin goes on, the parked truck's dust starts and its dipped light goes off. The trainee quits; then the replay
     // plays the recording to its end.
     static Session RecordAndPlay()
     {
@@ -82,6 +82,7 @@ public class ReplayNetTests
             dumper.SetSkinById((VehicleMeshDescriptor.Skin.Id)1);
             var dust = Scene("ParkedTruck").transform.Find("Dust").GetComponent<ParticleSystem>();
             dust.Play();
+            Scene("ParkedTruck").transform.Find("DipLight").gameObject.SetActive(false);
             Run(3.5f, input);
             s.RecordedVariants = TrafficVariants();
             s.PedestrianRecorded = Scene("Pedestrian").transform.position;
@@ -107,12 +108,15 @@ public class ReplayNetTests
                 s.PedestrianStoppedEarly = pedestrian.GetComponent<CrossingEntityMovement>().Stop;
                 s.BeaconEarly = dumper.transform.Find("Beacon").gameObject.activeSelf;
                 s.DustEarly = dust.isPlaying;
+                var dipLight = replay.GetReplayObjectById(Host.ReplayNet.TruckId).transform.Find("DipLight").gameObject;
+                s.DipLightEarly = dipLight.activeSelf;
                 Run(replay.LastReplayTime);
                 s.PedestrianStoppedAtEnd = pedestrian.GetComponent<CrossingEntityMovement>().Stop;
                 s.PedestrianReplayed = pedestrian.transform.position;
                 s.BeaconAtEnd = dumper.transform.Find("Beacon").gameObject.activeSelf;
                 s.SkinAtEnd = (int)dumper.CurrentSkin.id;
                 s.DustAtEnd = dust.isPlaying;
+                s.DipLightAtEnd = dipLight.activeSelf;
                 s.ReplayedVariants = TrafficVariants();
                 s.SignOffsetReplayed = replay.GetReplayObjectById(Host.ReplayNet.SignId).GetComponent<Renderer>().sharedMaterials[0].mainTextureOffset;
                 s.ReplayInfractions = Host.Boot.Context.Container.Resolve<IInfractionService>();
@@ -160,11 +164,14 @@ public class ReplayNetTests
     }
 
     [Fact]
-    public void TheParkedTrucksDustIsRecordedAndPlayedBackWhenItStarts()
+    public void TheParkedTrucksDustAndPiecesArePlayedBackAsTheyChanged()
     {
         var s = Recorded;
         Assert.False(s.DustEarly);
         Assert.True(s.DustAtEnd);
+        // its pieces' active states (ReplayMultipleActiveStatusPlayer)
+        Assert.True(s.DipLightEarly);
+        Assert.False(s.DipLightAtEnd);
     }
 
     // The replay's infraction service (bound in the Replay mode) plays back the infractions and points of the session.
