@@ -41,7 +41,7 @@ namespace Host
             machine.AddComponent<HydraulicLock>();
             machine.AddComponent<RabbitTurtleComponent>();
             // Gear and final drive together on 0.6 m tyres; Cat C3.6: idles at 800 rpm, rated at 2200 rpm
-            XEWheels<BackhoeLoaderDriveTrain>(fake, machine, chassis, new[] { 70f, 40f, 24f, 13f }, new[] { 70f, 40f }, Engine(800, 2200, 0.0036), 0.6f);
+            XEWheels<BackhoeLoaderDriveTrain, XEGearBox>(fake, machine, chassis, new[] { 70f, 40f, 24f, 13f }, new[] { 70f, 40f }, Engine(800, 2200, 0.0036), 0.6f);
             machine.AddComponent<InclinometerAGX>();
             var steer = machine.AddComponent<DumperSteerAGX>();
             steer.MaxTurnDegrees = 35f;

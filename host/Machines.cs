@@ -216,7 +216,8 @@ namespace Host
             machine.AddComponent<HydraulicLock>();
             machine.AddComponent<InclinometerAGX>();
             // Gear and final drive together, forward and reverse: about 40 km/h at the top at 1800 rpm on 0.95 m tyres.
-            XEWheels<WheelLoaderDriveTrain>(fake, machine, chassis, new[] { 60f, 35f, 22f, 16f }, new[] { 60f, 35f }, Engine(700, 1800, 0.013), 0.95f);
+            // its XE gearbox shifts its ratio progressively, the faster the farther the gear
+            XEWheels<WheelLoaderDriveTrain, ProgressiveGearBox>(fake, machine, chassis, new[] { 60f, 35f, 22f, 16f }, new[] { 60f, 35f }, Engine(700, 1800, 0.013), 0.95f);
 
             var steer = machine.AddComponent<SteerSingleHingeAGX>();
             steer.SteerHinge = articulation;
@@ -237,10 +238,10 @@ namespace Host
 
         // The XE gearbox (its forward and reverse ratios), throttle and brakes, and the drive train that turns four wheels of
         // this radius, the axles 3.8 m apart and the wheels 2.4 m across, up to 40 km/h
-        static void XEWheels<T>(GameObject fake, GameObject machine, RigidBody chassis, float[] forward, float[] reverse,
-            CombustionParametersScriptableObject engine, float radius) where T : WheelLoaderDriveTrain
+        static void XEWheels<T, G>(GameObject fake, GameObject machine, RigidBody chassis, float[] forward, float[] reverse,
+            CombustionParametersScriptableObject engine, float radius) where T : WheelLoaderDriveTrain where G : XEGearBox
         {
-            var gearbox = machine.AddComponent<XEGearBox>();
+            var gearbox = machine.AddComponent<G>();
             SetField(gearbox, "fGearRatios", forward);
             SetField(gearbox, "rGearRatios", reverse);
             machine.AddComponent<XEThrottle>();

@@ -164,6 +164,25 @@ public class MachineTests
         }
     }
 
+    // The XE gearbox (ProgressiveGearBox) moves its ratio the slower, the nearer the next gear's: 60 to 35 at full pace,
+    // 35 to 22 at about half of it
+    [Fact]
+    public void TheWheelLoadersGearboxShiftsItsRatioAtAPaceByTheGearsGap()
+    {
+        using (var cockpit = new Cockpit(ExerciseWith(Host.Vehicles.WheelLoader)))
+        {
+            cockpit.Drive(3f, "0.1 Vehicle_Key1 1", "0.2 Vehicle_Key2 1", "0.4 Vehicle_Key2 0", "0.5 Gearbox_Drive 1",
+                "0.6 Gearbox_Drive 0", "1 Gearbox_GearShiftUp 1", "1.1 Gearbox_GearShiftUp 0");
+            var gearbox = Machine().GetInteriorComponent<VehicleDynamics.XEGearBox>();
+            Assert.Equal(35f, gearbox.currentGearRatio, 1);
+            cockpit.Drive(0.3f, "0 Gearbox_GearShiftUp 1", "0.1 Gearbox_GearShiftUp 0");
+            // at a quarter a frame (a plain XE gearbox: half), 15 frames on
+            Assert.InRange(gearbox.currentGearRatio, 29.5f, 32f);
+            cockpit.Drive(2f);
+            Assert.Equal(22f, gearbox.currentGearRatio, 1);
+        }
+    }
+
     [Fact]
     public void TheDozerDrivesOnItsTracksAndLiftsItsBladeAndRipper()
     {
