@@ -43,14 +43,24 @@ namespace Host
             // Gear and final drive together on 0.6 m tyres; Cat C3.6: idles at 800 rpm, rated at 2200 rpm
             XEWheels<BackhoeLoaderDriveTrain, XEGearBox>(fake, machine, chassis, new[] { 70f, 40f, 24f, 13f }, new[] { 70f, 40f }, Engine(800, 2200, 0.0036), 0.6f);
             machine.AddComponent<InclinometerAGX>();
-            var steer = machine.AddComponent<DumperSteerAGX>();
-            steer.MaxTurnDegrees = 35f;
+            // The front wheels' cylindrical joints, their angles by the axle's Ackerman geometry: turning about a point on
+            // the rear axle's line 5.4 m left of its left wheel, the inner wheel turns 35 deg and the outer 26
+            var steer = machine.AddComponent<SteerCilindricalJointAGX>();
             foreach (var side in new[] { "Left", "Right" })
             {
                 var joint = Joint(fake, ConstraintType.CylindricalJoint, "Front" + side + "Steer");
                 joint.GetController<LockController>(Constraint.ControllerType.Angular).Enable = true;
-                SetField(steer, "consAngle" + side + "Wheel", joint);
+                SetField(steer, "angle" + side + "Wheels", joint);
             }
+            var ackerman = steer.ackerman = Part(machine.transform, "Ackerman", Vector3.zero).AddComponent<AckermanAngle>();
+            ackerman.leftAxisWheel = Part(ackerman.transform, "LeftAxisWheel", new Vector3(-1.2f, 0f, -1.9f)).transform;
+            ackerman.leftSteeringAxisWheel = Part(ackerman.transform, "LeftSteeringAxisWheel", new Vector3(-1.2f, 0f, 1.9f)).transform;
+            ackerman.rightAxisWheel = Part(ackerman.transform, "RightAxisWheel", new Vector3(1.2f, 0f, -1.9f)).transform;
+            ackerman.rightSteeringAxisWheel = Part(ackerman.transform, "RightSteeringAxisWheel", new Vector3(1.2f, 0f, 1.9f)).transform;
+            ackerman.turnIntRadius = Part(ackerman.transform, "TurnIntRadius", new Vector3(-6.6f, 0f, -1.9f)).transform;
+            ackerman.turnExtRadius = Part(ackerman.transform, "TurnExtRadius", new Vector3(6.6f, 0f, -1.9f)).transform;
+            // the editor runs it (ExecuteInEditMode): the prefab keeps the angles that its geometry gives
+            typeof(AckermanAngle).GetMethod("Start", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(ackerman, null);
 
             var loader = machine.AddComponent<WheelLoaderController>();
             var loaderBoom = Cylinder(fake, "LoaderBoomCylinder", 0f, 1.0f);
@@ -185,12 +195,13 @@ namespace Host
                 var clam = vehicle.GetInteriorComponent<IExcavatorOpenableBucket>();
                 var legs = vehicle.GetInteriorComponent<IStabilizersAGX>();
                 string Joint(string name, string format, float scale) => StateLog.Angle(vehicle, name, Constraint.ControllerType.Primary, format, scale);
+                string Wheel(string side) => StateLog.Angle(vehicle, "Front" + side + "Steer", Constraint.ControllerType.Angular, " " + side.ToLower() + " {0:F0} deg", Mathf.Rad2Deg);
                 Debug.Log(string.Format(CultureInfo.InvariantCulture,
-                    "Backhoe at {0:F0} s: seat {1}, engine {2} {3:F0} rpm, speed {4:F1} km/h, gear {5}, loader boom{6}, bucket{7}, clam {8:F2}, excavator swing{9}, boom{10}, stick{11}, bucket{12}, stabilizers left {13:F2} right {14:F2}",
+                    "Backhoe at {0:F0} s: seat {1}, engine {2} {3:F0} rpm, speed {4:F1} km/h, gear {5}, front wheels{15}{16}, loader boom{6}, bucket{7}, clam {8:F2}, excavator swing{9}, boom{10}, stick{11}, bucket{12}, stabilizers left {13:F2} right {14:F2}",
                     Time.time, mode.BackhoeMode, engine.IsWorking() ? "on" : "off", engine.Rpm(), vehicle.GetInteriorComponent<IVehicleRigidbody>().SpeedInKilometersPerHour(), gearbox.Gear(),
                     Joint("LoaderBoomCylinder", " {0:F2} m", 1f), Joint("LoaderBucketTilt", " {0:F0} deg", Mathf.Rad2Deg), clam.FrontBucketPosition,
                     Joint("Swing", " {0:F0} deg", Mathf.Rad2Deg), Joint("BoomCylinder", " {0:F2} m", 1f), Joint("StickCylinder", " {0:F2} m", 1f), Joint("BucketCylinder", " {0:F2} m", 1f),
-                    legs.LeftPositionRatio, legs.RightPositionRatio));
+                    legs.LeftPositionRatio, legs.RightPositionRatio, Wheel("Left"), Wheel("Right")));
             }
         }
     }

@@ -2,7 +2,9 @@ using TellaDor.HUD;
 using TellaDor.Services.Infraction;
 using UnityEngine;
 using VehicleDatabase;
+using AGXUnity;
 using VehicleDynamics;
+using VehicleDynamics.AGX;
 using VehicleDynamics.Input;
 using VehicleFactory;
 
@@ -18,7 +20,13 @@ namespace Host
             Resources.Register(UserVehicleHelper.InfractionsFolder + Jungheinrich, Infractions.Filter(InfractionId.DirectionChangeWithElevatedForks, InfractionId.DrivingWithLifterRaised));
             var truck = Pieces(prefab, Jungheinrich, UserVehicleId.JungETV216_AGX, go =>
             {
-                ForkliftPhysics(go).transform.Find("Forklift").gameObject.AddComponent<DeadManPedal>();
+                var machine = ForkliftPhysics(go).transform.Find("Forklift").gameObject;
+                machine.AddComponent<DeadManPedal>();
+                // a reach truck: one rear wheel steers (the Toyota's axle's left joint), the other rolls beside it
+                Object.DestroyImmediate(machine.GetComponent<SteerAxleAGX>());
+                var steer = machine.AddComponent<SteerSingleWheelAGX>();
+                steer.constraintDirection = go.transform.Find("FakeVehicle/RearLeftSteer").GetComponent<Constraint>();
+                steer.MaxTurnDegrees = 60f;
                 return go;
             }, root =>
             {

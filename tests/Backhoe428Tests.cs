@@ -31,6 +31,23 @@ public class Backhoe428Tests
         }
     }
 
+    // Its front wheels (SteerCilindricalJointAGX) turn by the axle's Ackerman geometry (AckermanAngle): the inner 35 deg
+    // at full lock, the outer 26
+    [Fact]
+    public void TheFrontWheelsTurnByTheAxlesAckermanGeometry()
+    {
+        var exercise = ExerciseWith(Host.Vehicles.Backhoe428);
+        exercise[Host.DeformableSurface.Flag] = "true";
+        using (var cockpit = new Cockpit(exercise))
+        {
+            cockpit.Drive(1f, "0.1 Vehicle_Key1 1", "0.5 Vehicle_Wheel 1");
+            var wheels = ((Component)Machine()).GetComponentsInChildren<AGXUnity.Constraint>(true).Where(c => c.name.StartsWith("Front") && c.name.EndsWith("Steer"))
+                .ToDictionary(c => c.name, c => c.GetCurrentAngle(AGXUnity.Constraint.ControllerType.Angular) * Mathf.Rad2Deg);
+            Assert.Equal(35f, wheels["FrontLeftSteer"], 0);
+            Assert.Equal(26f, wheels["FrontRightSteer"], 0);
+        }
+    }
+
     // The wheel loader's bucket (ReplayAGXLoadPlayer) and the backhoe's two shovels (ReplayMultiAGXLoadPlayer, by its seat)
     [Theory]
     [InlineData(Host.Vehicles.WheelLoader, "5")]
