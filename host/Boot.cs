@@ -70,6 +70,7 @@ namespace Host
             Context.Installers.Add(go.AddComponent<ReplayInstaller>());
             Context.Installers.Add(go.AddComponent<TrainingManagerInstaller>());
             if (TrainingManagerRun.Mode != null) TrainingManagerEditor.Install(go, Context);
+            if (Replay.Mode?.IsInstructorMode() == true) CircuitLines.Install(go, Context);
             Context.Installers.Add(Cameras.Installer(go, Project.Resolve<IContextService>().OriginalExerciseParameteres.TryGetValue("VEHICLE_TYPE", out var machine) ? machine : null));
             Context.Installers.Add(Cameras.TrainingManagerInstaller(go));
             Infractions.Install(go, Context);

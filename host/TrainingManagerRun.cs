@@ -31,10 +31,8 @@ namespace Host
             foreach (var parameter in ConfigurationFromFile.Read(configurationFile))
                 if (exercise.ContainsKey(parameter.Key))
                     exercise[parameter.Key] = parameter.Value;
-            string file = Path.Combine(Application.dataPath, "TrainingManager", exercise["EXERCISE_ID"], "Exercise.xml");
-            using (var stream = File.OpenRead(file))
-                Boot.Project.Resolve<IContextService>().CurrentExerciseConfiguration =
-                    new ExerciseConfiguration((ExerciseTemplate)new XmlSerializer(typeof(ExerciseTemplate)).Deserialize(stream));
+            Boot.Project.Resolve<IContextService>().CurrentExerciseConfiguration =
+                new ExerciseConfiguration(Exercise(exercise["EXERCISE_ID"]) ?? throw new FileNotFoundException("No exercise " + exercise["EXERCISE_ID"]));
             RegisterPrefabs();
             // The scenes' training-manager audio
             audio = new GameObject("TrainingManagerAudio");
@@ -43,6 +41,15 @@ namespace Host
             typeof(TrainingManagerAudioManager).GetField("audioSource", BindingFlags.Instance | BindingFlags.NonPublic)
                 .SetValue(manager, audio.AddComponent<AudioSource>());
             Boot.Start(exercise);
+        }
+
+        // The exercise that the training manager made, or null when it made none of that id
+        public static ExerciseTemplate Exercise(string id)
+        {
+            string file = Path.Combine(Application.dataPath, "TrainingManager", id, "Exercise.xml");
+            if (!File.Exists(file)) return null;
+            using (var stream = File.OpenRead(file))
+                return (ExerciseTemplate)new XmlSerializer(typeof(ExerciseTemplate)).Deserialize(stream);
         }
 
         public static void Stop()
