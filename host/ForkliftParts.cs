@@ -19,6 +19,11 @@ namespace Host
             Infractions.Detector<ForkliftOperationWithCargoInfraction>(root, (InfractionId)125, Category.Security);
             // Tipped over past 30 degrees
             SetField(Infractions.Detector<OverturnInfraction>(root, (InfractionId)126, Category.Security), "inclinationForInfraction", 30f);
+            // Its load damaged: a pallet's packages run into a prop (their CargoCollisionListenerAGX, the collisions' cargo plugin)
+            var cargo = Infractions.Detector<AlgoryxCargoBrokenInfraction>(root, InfractionId.DamagedLoad, Category.Security, true);
+            cargo.TagsToCheck = new System.Collections.Generic.List<AlgoryxCargoBrokenInfraction.TagInfractionId>();
+            cargo.TimeToHigh = 0.1f;
+            cargo.TimeToLowColdDownTime = 1f;
         }
 
         internal static readonly InfractionId[] ForkliftInfractions = Enumerable.Range(120, 7).Select(i => (InfractionId)i).ToArray();

@@ -58,7 +58,7 @@ namespace Host
             SpeedLimit(Vehicles.CraneTruck, 80);
             SpeedLimit(Vehicles.Backhoe, 40);
             SpeedLimit(Vehicles.Bulldozer, 15);
-            Resources.Register(VehicleDatabase.UserVehicleHelper.InfractionsFolder + Vehicles.Forklift, Filter(new[] { InfractionId.DirectionChangeWithElevatedForks, InfractionId.DrivingWithLifterRaised }.Concat(Vehicles.ForkliftInfractions).ToArray()));
+            Resources.Register(VehicleDatabase.UserVehicleHelper.InfractionsFolder + Vehicles.Forklift, Filter(new[] { InfractionId.DirectionChangeWithElevatedForks, InfractionId.DrivingWithLifterRaised, InfractionId.DamagedLoad }.Concat(Vehicles.ForkliftInfractions).ToArray()));
             // The AGX machines' filters: without one the service enables every detector, also those of other machines
             Resources.Register(VehicleDatabase.UserVehicleHelper.InfractionsFolder + Vehicles.Excavator, Filter(InfractionId.DrivingWithArmOrBoomDeployedAGX));
             Resources.Register(VehicleDatabase.UserVehicleHelper.InfractionsFolder + Vehicles.WheelLoader, Filter(InfractionId.DrivingWithShovelRaisedAGX));

@@ -66,12 +66,21 @@ namespace Host
                         prefab.name = load.PrefabName;
                         prefab.GetComponent<TellaDor.Services.Replay.ReplayIdentity>().prefabName = prefab.name;
                         if (!(load is BasePalletDescriptor))
+                        {
                             Object.DestroyImmediate(prefab.GetComponent<PalletSet>());
+                            Object.DestroyImmediate(prefab.transform.Find("Packages").gameObject);
+                        }
                         Resources.Register(load.PrefabName, prefab);
                     }
                 }
+            // The exercise of the post: a post (a static prop) in the way from area A to area B
+            if (number == PostExercise)
+                Contacts.Cone("Post", Post, Tags.StaticAGXProp);
             yard.AddComponent<Starter>();
         }
+
+        public const string PostExercise = "3";
+        public static readonly Vector3 Post = new Vector3(0f, 0.5f, 9.5f);
 
         static readonly System.Type[] Loads =
         {
@@ -99,7 +108,14 @@ namespace Host
             pallet.AddComponent<MergeSplitProperties>();
             pallet.AddComponent<TransformSync>();
             pallet.AddComponent<PhysicsOperationBehaviour>();
-            pallet.AddComponent<PalletSet>().Packages = new CargoCollisionListenerAGX[0];
+            // Its packages: a body of their own on it that hears the props it runs into (CargoCollisionListenerAGX), the
+            // pallet's own box left out
+            var packages = Box(pallet, "Packages", new Vector3(0f, 0.27f, 0f), new Vector3(0.35f, 0.2f, 0.55f), false);
+            packages.GetComponent<AGXUnity.RigidBody>().MassProperties.Mass.UserValue = 200f;
+            var cargo = packages.AddComponent<CargoCollisionListenerAGX>();
+            Vehicles.SetField(cargo, "_collisionWith", new System.Collections.Generic.List<Tags> { Tags.StaticAGXProp, Tags.AGXCollision });
+            cargo.ExcludedShapes = new System.Collections.Generic.List<GameObject> { pallet };
+            pallet.AddComponent<PalletSet>().Packages = new[] { cargo };
             Resources.Register(BaseDynamicObjectDescriptor.PALLETAGX_NAME, pallet);
 
             // The tines: a body that the carriage carries, 1.2 m long and 0.8 m across, in the merge-split sensor about them

@@ -1,0 +1,36 @@
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+using Cockpit = MachineTests.Cockpit;
+
+// The forklift's pallet packages: a body of their own that hears the props they run into (CargoCollisionListenerAGX), and
+// the damaged load detector that the collisions' cargo plugin tells (AlgoryxCargoBrokenInfraction).
+public class CargoCollisionTests
+{
+    [Fact]
+    public void ThePackagesCarriedIntoThePostDamageTheLoadAndTakingThePalletDoesNot()
+    {
+        var lines = File.ReadAllLines(Path.Combine(Application.dataPath, "PalletPost.txt")).Where(l => l.Trim().Length > 0 && !l.StartsWith("#"))
+            .Select(l => string.Join(" ", l.Split(new[] { ' ' }, System.StringSplitOptions.RemoveEmptyEntries))).ToArray();
+        var exercise = MachineTests.ExerciseWith(Host.Vehicles.Forklift);
+        exercise["EXERCISE_ID"] = Host.Pallets.PostExercise;
+        using (var log = new LogCapture())
+        using (var cockpit = new Cockpit(exercise))
+        {
+            // Taken on the tines and lifted, the packages ride on the pallet and hit nothing
+            cockpit.Drive(6.4f, lines);
+            var pallet = Object.FindObjectsOfType<Tellador.DynamicObject.AGX.PalletSet>().Single(p => Mathf.Abs(p.transform.position.x) < 1f);
+            Assert.True(pallet.transform.position.y > 0.2f);
+            Assert.Equal(pallet.transform.position.y + 0.27f, pallet.Packages[0].transform.position.y, 1);
+            Assert.False(log.Has("Collision between"));
+            Assert.False(log.Has("Infraction DamagedLoad"));
+            cockpit.Drive(4f, lines.Select(l => (float.Parse(l.Split(' ')[0], CultureInfo.InvariantCulture) - 6.4f).ToString(CultureInfo.InvariantCulture) + " " + l.Split(' ', 2)[1])
+                .Where(l => !l.StartsWith("-")).ToArray());
+            Assert.True(log.Has("CargoCollisionListenerAGX Collision between: Packages"));
+            Assert.Contains(log.Lines, l => l.Contains("and Post with tags: ,StaticAGXProp"));
+            Assert.Single(log.Lines, l => l.StartsWith("Infraction DamagedLoad (41, Security)"));
+        }
+    }
+}
