@@ -12,7 +12,9 @@ namespace Host
     // the machine's collision detector reads; the dumper's exercise 3 puts mud and then a cone in its way
     public static class Contacts
     {
-        public const string ConeExercise = "3";
+        public const string ConeExercise = "3", GateExercise = "4";
+        // The mine's gate of exercise 4: its outside and inside sensors across the way
+        public static readonly Vector3 GateOutside = new Vector3(0f, 1.5f, 20f), GateInside = new Vector3(0f, 1.5f, 26f);
         public static readonly Vector3 ConePlace = new Vector3(0f, 0.35f, 30f), MudPlace = new Vector3(0f, 1f, 15f);
         static readonly ShapeMaterial Steel = Material("Steel"), SteelOnMud = Material("SteelOnMud");
 
@@ -30,7 +32,7 @@ namespace Host
             box.HalfExtents = new Vector3(2.3f, 1.2f, 4.5f);
             box.Material = Steel;
             var listener = chassis.gameObject.AddComponent<CollisionListenerAGX>();
-            Vehicles.SetField(listener, "_collisionWith", new List<Tags> { Tags.ConeAGXCollision, Tags.AGXCollision });
+            Vehicles.SetField(listener, "_collisionWith", new List<Tags> { Tags.ConeAGXCollision, Tags.AGXCollision, Tags.GateOutside, Tags.GateInside });
         }
 
         // The detector of the machine's collisions, by the tag of what it hits
@@ -42,6 +44,27 @@ namespace Host
                 new AlgoryxCollisionInfraction.TagInfractionId { Tag = Tags.ConeAGXCollision, InfractionId = InfractionId.CollisionWithConeAGX },
                 new AlgoryxCollisionInfraction.TagInfractionId { Tag = Tags.AGXCollision, InfractionId = InfractionId.Collision },
             };
+        }
+
+        // The entry to the mine through its gate, outside then inside (the gates' tags that the chassis' listener hears)
+        internal static void GateDetector(GameObject root)
+        {
+            var detector = Infractions.Detector<AlgoryxForbiddenEntry>(root, InfractionId.ForbiddenEntry, Category.Security, true);
+            detector.TagsToCheck = new List<AlgoryxForbiddenEntry.TagInfractionId>();
+            detector.TimeToHigh = 0.1f;
+            detector.TimeToLowColdDownTime = 1f;
+        }
+
+        // A gate's sensor: a static box 6 m wide, 3 m high and 1 m deep across the way, with its tag
+        internal static void Gate(Vector3 place, Tags tag)
+        {
+            var gate = new GameObject(tag.ToString());
+            gate.transform.position = place;
+            gate.AddComponent<RigidBody>().MotionControl = agx.RigidBody.MotionControl.STATIC;
+            var sensor = gate.AddComponent<AGXUnity.Collide.Box>();
+            sensor.HalfExtents = new Vector3(3f, 1.5f, 0.5f);
+            sensor.IsSensor = true;
+            gate.AddComponent<MultiTag>().Tags.Add(tag);
         }
 
         // The Vehicle Physics Pro vehicles' collisions: what the body hits, heard by its VehicleBase

@@ -39,6 +39,7 @@ namespace Host
             Vehicles.DumperDetectors(root);
             Vehicles.ForkliftDetectors(root);
             Contacts.Detector(root);
+            Contacts.GateDetector(root);
             Contacts.VppDetector(root);
             Resources.Register(Prefab, root);
             Vehicles.ForkTruckInfractions(prefab);
@@ -51,7 +52,7 @@ namespace Host
                 physics.AddComponent<VehicleInput>();
             }
 
-            Resources.Register(VehicleDatabase.UserVehicleHelper.InfractionsFolder + Vehicles.Machine, Filter(new[] { InfractionId.DrivingWithHandbrake, InfractionId.DrivingWithRaisedBox, InfractionId.AccelerateInNeutralGear, InfractionId.SettedSpeedLimit, InfractionId.CollisionWithConeAGX }.Concat(Vehicles.DumperInfractions).ToArray()));
+            Resources.Register(VehicleDatabase.UserVehicleHelper.InfractionsFolder + Vehicles.Machine, Filter(new[] { InfractionId.DrivingWithHandbrake, InfractionId.DrivingWithRaisedBox, InfractionId.AccelerateInNeutralGear, InfractionId.SettedSpeedLimit, InfractionId.CollisionWithConeAGX, InfractionId.ForbiddenEntry }.Concat(Vehicles.DumperInfractions).ToArray()));
             SpeedLimit(Vehicles.Machine, MachineSpeedLimit);
             // The Vehicle Physics Pro vehicles' speed limits (km/h)
             SpeedLimit(Vehicles.Truck, 80);
@@ -125,6 +126,12 @@ namespace Host
             {
                 Contacts.Cone("Cone", Contacts.ConePlace, Tags.Cone, Tags.ConeAGXCollision);
                 new GameObject("Mud").AddComponent<Contacts.Mud>();
+            }
+            // the dumper's exercise with the mine's gate in its way
+            if (machine == Vehicles.Machine && number == Contacts.GateExercise)
+            {
+                Contacts.Gate(Contacts.GateOutside, Tags.GateOutside);
+                Contacts.Gate(Contacts.GateInside, Tags.GateInside);
             }
         }
 

@@ -4,9 +4,11 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 using Cockpit = MachineTests.Cockpit;
+using static VppTests;
 
 // The forklift's pallet packages: a body of their own that hears the props they run into (CargoCollisionListenerAGX), and
-// the damaged load detector that the collisions' cargo plugin tells (AlgoryxCargoBrokenInfraction).
+// the damaged load detector that the collisions' cargo plugin tells (AlgoryxCargoBrokenInfraction); the dumper's entry to
+// the mine through its gate, outside then inside, heard by its chassis' listener (AlgoryxForbiddenEntry).
 public class CargoCollisionTests
 {
     [Fact]
@@ -32,5 +34,25 @@ public class CargoCollisionTests
             Assert.Contains(log.Lines, l => l.Contains("and Post with tags: ,StaticAGXProp"));
             Assert.Single(log.Lines, l => l.StartsWith("Infraction DamagedLoad (41, Security)"));
         }
+    }
+
+    [Fact]
+    public void TheDumperThroughTheMineGateOutsideThenInsideEntersForbiddenAndACleanDriveDoesNot()
+    {
+        foreach (var (input, seconds, entered) in new[] { ("Cone.txt", 10f, true), ("Drive.txt", 9f, false) })
+            using (var log = new LogCapture())
+            {
+                Start("Exercise_CAT_775G_Gate.xml");
+                try
+                {
+                    HudTests.Drive(seconds, CraneTests.Lines(input));
+                    Assert.True(log.Has("[Infractions] ForbiddenEntry enabled"));
+                    Assert.Equal(entered ? 1 : 0, log.Lines.Count(l => l.StartsWith("Infraction ForbiddenEntry (40, Security)")));
+                }
+                finally
+                {
+                    Release("Vehicle_Key1", "Vehicle_Throttle", "Vehicle_Brake");
+                }
+            }
     }
 }
