@@ -46,6 +46,24 @@ namespace Host
             };
         }
 
+        // The forklift's chassis: its body's box (1.1 m across, 1.2 m high, 2.4 m long) that must not touch the props
+        // (ForbiddenContactAGX, the machine's IForbiddenContact)
+        internal static void ForkliftChassis(RigidBody chassis)
+        {
+            chassis.gameObject.AddComponent<AGXUnity.Collide.Box>().HalfExtents = new Vector3(0.55f, 0.6f, 1.2f);
+            var listener = chassis.gameObject.AddComponent<VehicleDynamics.ForbiddenContactAGX>();
+            Vehicles.SetField(listener, "_collisionWith", new List<Tags> { Tags.StaticAGXProp });
+        }
+
+        // The detector of the props that the machine touches
+        internal static void ForbiddenDetector(GameObject root)
+        {
+            Infractions.Detector<ForbiddenContactInfraction>(root, InfractionId.ForbiddenContact, Category.Security).TagsToCheck = new List<ForbiddenContactInfraction.TagInfractionId>
+            {
+                new ForbiddenContactInfraction.TagInfractionId { Tag = Tags.StaticAGXProp, category = Category.Security, InfractionId = InfractionId.ForbiddenContact },
+            };
+        }
+
         // The entry to the mine through its gate, outside then inside (the gates' tags that the chassis' listener hears)
         internal static void GateDetector(GameObject root)
         {

@@ -20,6 +20,7 @@ namespace Host
         static GameObject ForkliftPhysics(GameObject go)
         {
             var fake = Frame(go, out var chassis, 3600f);
+            Contacts.ForkliftChassis(chassis);
             // The wheels 1.7 m apart, 1 m across
             var frontLeft = Axle(fake, "FrontLeftAxle", Wheel(fake, "FrontLeftWheel", 0.35f, -0.5f, 0.8f), chassis);
             var frontRight = Axle(fake, "FrontRightAxle", Wheel(fake, "FrontRightWheel", 0.35f, 0.5f, 0.8f), chassis);

@@ -40,6 +40,7 @@ namespace Host
             Vehicles.ForkliftDetectors(root);
             Contacts.Detector(root);
             Contacts.GateDetector(root);
+            Contacts.ForbiddenDetector(root);
             Contacts.VppDetector(root);
             Resources.Register(Prefab, root);
             Vehicles.ForkTruckInfractions(prefab);
@@ -59,7 +60,7 @@ namespace Host
             SpeedLimit(Vehicles.CraneTruck, 80);
             SpeedLimit(Vehicles.Backhoe, 40);
             SpeedLimit(Vehicles.Bulldozer, 15);
-            Resources.Register(VehicleDatabase.UserVehicleHelper.InfractionsFolder + Vehicles.Forklift, Filter(new[] { InfractionId.DirectionChangeWithElevatedForks, InfractionId.DrivingWithLifterRaised, InfractionId.DamagedLoad }.Concat(Vehicles.ForkliftInfractions).ToArray()));
+            Resources.Register(VehicleDatabase.UserVehicleHelper.InfractionsFolder + Vehicles.Forklift, Filter(new[] { InfractionId.DirectionChangeWithElevatedForks, InfractionId.DrivingWithLifterRaised, InfractionId.DamagedLoad, InfractionId.ForbiddenContact }.Concat(Vehicles.ForkliftInfractions).ToArray()));
             // The AGX machines' filters: without one the service enables every detector, also those of other machines
             Resources.Register(VehicleDatabase.UserVehicleHelper.InfractionsFolder + Vehicles.Excavator, Filter(InfractionId.DrivingWithArmOrBoomDeployedAGX));
             Resources.Register(VehicleDatabase.UserVehicleHelper.InfractionsFolder + Vehicles.WheelLoader, Filter(InfractionId.DrivingWithShovelRaisedAGX));

@@ -8,7 +8,8 @@ using static VppTests;
 
 // The forklift's pallet packages: a body of their own that hears the props they run into (CargoCollisionListenerAGX), and
 // the damaged load detector that the collisions' cargo plugin tells (AlgoryxCargoBrokenInfraction); the dumper's entry to
-// the mine through its gate, outside then inside, heard by its chassis' listener (AlgoryxForbiddenEntry).
+// the mine through its gate, outside then inside, heard by its chassis' listener (AlgoryxForbiddenEntry); the forklift's
+// chassis that touches a prop (ForbiddenContactInfraction).
 public class CargoCollisionTests
 {
     [Fact]
@@ -28,11 +29,14 @@ public class CargoCollisionTests
             Assert.Equal(pallet.transform.position.y + 0.27f, pallet.Packages[0].transform.position.y, 1);
             Assert.False(log.Has("Collision between"));
             Assert.False(log.Has("Infraction DamagedLoad"));
+            Assert.False(log.Has("Infraction ForbiddenContact"));
             cockpit.Drive(4f, lines.Select(l => (float.Parse(l.Split(' ')[0], CultureInfo.InvariantCulture) - 6.4f).ToString(CultureInfo.InvariantCulture) + " " + l.Split(' ', 2)[1])
                 .Where(l => !l.StartsWith("-")).ToArray());
             Assert.True(log.Has("CargoCollisionListenerAGX Collision between: Packages"));
             Assert.Contains(log.Lines, l => l.Contains("and Post with tags: ,StaticAGXProp"));
             Assert.Single(log.Lines, l => l.StartsWith("Infraction DamagedLoad (41, Security)"));
+            // the chassis behind them runs into the post too (ForbiddenContactAGX, the machine's IForbiddenContact)
+            Assert.Single(log.Lines, l => l.StartsWith("Infraction ForbiddenContact (428, Security)"));
         }
     }
 
