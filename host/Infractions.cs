@@ -39,6 +39,8 @@ namespace Host
             Vehicles.DumperDetectors(root);
             Vehicles.ForkliftDetectors(root);
             Contacts.Detector(root);
+            Contacts.GateDetector(root);
+            Contacts.ForbiddenDetector(root);
             Contacts.VppDetector(root);
             Resources.Register(Prefab, root);
             Vehicles.ForkTruckInfractions(prefab);
@@ -51,14 +53,14 @@ namespace Host
                 physics.AddComponent<VehicleInput>();
             }
 
-            Resources.Register(VehicleDatabase.UserVehicleHelper.InfractionsFolder + Vehicles.Machine, Filter(new[] { InfractionId.DrivingWithHandbrake, InfractionId.DrivingWithRaisedBox, InfractionId.AccelerateInNeutralGear, InfractionId.SettedSpeedLimit, InfractionId.CollisionWithConeAGX }.Concat(Vehicles.DumperInfractions).ToArray()));
+            Resources.Register(VehicleDatabase.UserVehicleHelper.InfractionsFolder + Vehicles.Machine, Filter(new[] { InfractionId.DrivingWithHandbrake, InfractionId.DrivingWithRaisedBox, InfractionId.AccelerateInNeutralGear, InfractionId.SettedSpeedLimit, InfractionId.CollisionWithConeAGX, InfractionId.ForbiddenEntry }.Concat(Vehicles.DumperInfractions).ToArray()));
             SpeedLimit(Vehicles.Machine, MachineSpeedLimit);
             // The Vehicle Physics Pro vehicles' speed limits (km/h)
             SpeedLimit(Vehicles.Truck, 80);
             SpeedLimit(Vehicles.CraneTruck, 80);
             SpeedLimit(Vehicles.Backhoe, 40);
             SpeedLimit(Vehicles.Bulldozer, 15);
-            Resources.Register(VehicleDatabase.UserVehicleHelper.InfractionsFolder + Vehicles.Forklift, Filter(new[] { InfractionId.DirectionChangeWithElevatedForks, InfractionId.DrivingWithLifterRaised }.Concat(Vehicles.ForkliftInfractions).ToArray()));
+            Resources.Register(VehicleDatabase.UserVehicleHelper.InfractionsFolder + Vehicles.Forklift, Filter(new[] { InfractionId.DirectionChangeWithElevatedForks, InfractionId.DrivingWithLifterRaised, InfractionId.DamagedLoad, InfractionId.ForbiddenContact }.Concat(Vehicles.ForkliftInfractions).ToArray()));
             // The AGX machines' filters: without one the service enables every detector, also those of other machines
             Resources.Register(VehicleDatabase.UserVehicleHelper.InfractionsFolder + Vehicles.Excavator, Filter(InfractionId.DrivingWithArmOrBoomDeployedAGX));
             Resources.Register(VehicleDatabase.UserVehicleHelper.InfractionsFolder + Vehicles.WheelLoader, Filter(InfractionId.DrivingWithShovelRaisedAGX));
@@ -125,6 +127,12 @@ namespace Host
             {
                 Contacts.Cone("Cone", Contacts.ConePlace, Tags.Cone, Tags.ConeAGXCollision);
                 new GameObject("Mud").AddComponent<Contacts.Mud>();
+            }
+            // the dumper's exercise with the mine's gate in its way
+            if (machine == Vehicles.Machine && number == Contacts.GateExercise)
+            {
+                Contacts.Gate(Contacts.GateOutside, Tags.GateOutside);
+                Contacts.Gate(Contacts.GateInside, Tags.GateInside);
             }
         }
 
