@@ -1,5 +1,5 @@
-// The instructor's scene's circuit lines: their settings (a scriptable-object installer with the line renderer's and
-// PICircuitLinesSync's prefabs) and installer. The machine that this process drives stands for the trainee's station's:
+// The circuit lines' settings (a scriptable-object installer with the line renderer's, the nodes' and canvases' and
+// PICircuitLinesSync's prefabs), which the training manager's scene holds too, and the instructor's scene's installer. The machine that this process drives stands for the trainee's station's:
 // its CircuitLineTMStep draws the lines of the exercise that the training manager made and answers the instructor's
 // request for them. The log shows the lines that the instructor's station draws from the answer.
 using System.Globalization;
@@ -19,8 +19,7 @@ namespace Host
 
         public static void Install(GameObject go, SceneContext context)
         {
-            Register();
-            context.ScriptableObjectInstallers.Add(settings);
+            context.ScriptableObjectInstallers.Add(Settings);
             context.Installers.Add(go.AddComponent<CircuitLinesInstaller>());
             go.AddComponent<Trainee>();
         }
@@ -77,9 +76,21 @@ namespace Host
             {
                 circuitLineRenderer = renderer,
                 SimModeMaterial = new Material((Shader)null) { name = "CircuitLineSim" },
+                TMModeMaterial = new Material((Shader)null) { name = "CircuitLineTM" },
+                circuitLineNodePrefab = Prefab("CircuitLineNode", typeof(TmCircuitLineNode)),
+                editCircuitLinesCanvas = Prefab("EditCircuitLinesCanvas", typeof(TellaDor.Services.TrainingManager.EditCircuitLinesCanvas)),
+                distanceToNextNodeCanvas = Prefab("DistanceToNextNodeCanvas", typeof(TellaDor.Services.TrainingManager.DistanceToNextNodeCanvas)),
+                nodeUISettings = new NodeUISettings(),
                 piCircuitLineSyncPrefab = Prefab("PICircuitLinesSync", typeof(PICircuitLinesSync)),
+                defaultLineWidth = 0.3f,
                 lineHeightInSimMode = 0.02f,
             };
+        }
+
+        // The circuit lines' settings of the training manager's scene and of the instructor's
+        internal static CircuitLinesSettingsInstaller Settings
+        {
+            get { Register(); return settings; }
         }
 
         static GameObject Prefab(string name, params System.Type[] components)

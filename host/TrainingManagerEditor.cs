@@ -1,5 +1,5 @@
-// The training manager's scene parts that the Unity project holds as assets: the free routes' and circuit lines'
-// settings (their scriptable-object installers, with the prefabs they name) and installers, the prefabs of the AGX
+// The training manager's scene parts that the Unity project holds as assets: the free routes' settings and the circuit
+// lines' (CircuitLines.Settings: scriptable-object installers, with the prefabs they name) and installers, the prefabs of the AGX
 // items of the exercise (the AGX big cone, the pipeline, the small deformable mound and its terrain), and the editor's
 // item creator and route creator with their prefabs. Once the load completes, the author opens the exercise in the
 // editor (as its menu does): the item creator restores the exercise's items and the route creator its routes; the log
@@ -22,14 +22,13 @@ namespace Host
     {
         static GameObject prefabs;
         static FreeRoutesSettingsInstaller freeRoutes;
-        static CircuitLinesSettingsInstaller circuitLines;
         static TrainingManagerPrefabs tmPrefabs;
 
         public static void Install(GameObject go, SceneContext context)
         {
             Register();
             context.ScriptableObjectInstallers.Add(freeRoutes);
-            context.ScriptableObjectInstallers.Add(circuitLines);
+            context.ScriptableObjectInstallers.Add(CircuitLines.Settings);
             context.Installers.Add(go.AddComponent<SceneInstaller>());
             context.Installers.Add(go.AddComponent<FreeRoutesInstaller>());
             context.Installers.Add(go.AddComponent<CircuitLinesInstaller>());
@@ -110,21 +109,6 @@ namespace Host
                 nodeDefaultSettings = new NodeDefaultSettings(),
                 nodeUISettings = new NodeUISettings(),
                 arrowAnimationSettings = new ArrowAnimationSettings(),
-            };
-            circuitLines = ScriptableObject.CreateInstance<CircuitLinesSettingsInstaller>();
-            var renderer = Prefab("CircuitLineRenderer", typeof(LineRenderer), typeof(CircuitLineRenderer));
-            renderer.GetComponent<CircuitLineRenderer>()._unityEngineLineRender = renderer.GetComponent<LineRenderer>();
-            circuitLines.CircuitLinesInstaller = new CircuitLinesInstaller.CircuitLineSettings
-            {
-                circuitLineRenderer = renderer,
-                SimModeMaterial = new Material((Shader)null) { name = "CircuitLineSim" },
-                TMModeMaterial = new Material((Shader)null) { name = "CircuitLineTM" },
-                circuitLineNodePrefab = Prefab("CircuitLineNode", typeof(TmCircuitLineNode)),
-                editCircuitLinesCanvas = Prefab("EditCircuitLinesCanvas", typeof(EditCircuitLinesCanvas)),
-                distanceToNextNodeCanvas = Prefab("DistanceToNextNodeCanvas", typeof(DistanceToNextNodeCanvas)),
-                nodeUISettings = new NodeUISettings(),
-                defaultLineWidth = 0.3f,
-                lineHeightInSimMode = 0.02f,
             };
         }
 
