@@ -3,10 +3,10 @@ using UnityEngine;
 
 namespace VehicleDynamics
 {
-    // The snow plough: while its control is on and its hydraulics work, the lift input raises and lowers the blades and
-    // the turn inputs turn each blade; in floating mode the blades ride on the ground. On the ground, going forward,
-    // each blade clears the snow of its width.
-    public class SnowPlow : MonoBehaviour, ISnowPlow
+    // The snow plough: while its control is on and its hydraulics work (the engine runs their pump), the lift input
+    // raises and lowers the blades and the turn inputs turn each blade; in floating mode the blades ride on the ground.
+    // On the ground, going forward, each blade clears the snow of its width.
+    public class SnowPlow : MonoBehaviour, ISnowPlow, IVehicleReliant
     {
         [SerializeField] private SnowPlowType type = SnowPlowType.Wedge;
         [SerializeField] private float liftSpeed = 0.25f;
@@ -23,6 +23,7 @@ namespace VehicleDynamics
         private SnowPlowBlade rightBlade;
         private readonly SaltSpreader saltSpreader = new SaltSpreader();
         private Vector3 lastPosition;
+        private Vehicle vehicle;
 
         public SnowPlowType Type => type;
         public Vector3 Position => transform.position;
@@ -51,6 +52,8 @@ namespace VehicleDynamics
             Lift = range;
             lastPosition = transform.position;
         }
+
+        public void SetVehicle(Vehicle vehicle) => this.vehicle = vehicle;
 
         public void SetFloatingMode(bool isInFloatingMode)
         {
@@ -88,7 +91,7 @@ namespace VehicleDynamics
         private void FixedUpdate()
         {
             float dt = Time.fixedDeltaTime;
-            if (BladeControlEnabled && !IsHydraulicFailure)
+            if (BladeControlEnabled && !IsHydraulicFailure && vehicle != null && vehicle.GetInteriorComponent<IEngine>().IsWorking())
             {
                 Lift = IsInFloatingMode ? 0f : Mathf.Clamp(Lift + LiftInput * liftSpeed * dt, 0f, range);
                 foreach (var blade in new[] { leftBlade, rightBlade })
