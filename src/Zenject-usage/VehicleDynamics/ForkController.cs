@@ -38,7 +38,8 @@ namespace VehicleDynamics
         public float SideShift { get; private set; }
         public float ForwardShift { get; private set; }
         public bool IsLifting => Moves(liftInput, Lift, maxLift);
-        public bool IsTitling => Moves(tiltInput, Tilt, maxTilt);
+        // the mast tilts as far forward (negative) as back
+        public bool IsTitling => Moves(tiltInput, Tilt + maxTilt, 2f * maxTilt);
         public bool IsSideShifting => Moves(sideShiftInput, SideShift, maxSideShift);
         public bool IsForwardShifting => Moves(forwardShiftInput, ForwardShift, maxForwardShift);
         public bool TinesLights { get; private set; }
@@ -61,7 +62,7 @@ namespace VehicleDynamics
         {
             float dt = Time.deltaTime;
             if (IsLifting) Lift = Mathf.Clamp(Lift + Mathf.Sign(liftInput) * liftSpeed * dt, 0f, maxLift);
-            if (IsTitling) Tilt = Mathf.Clamp(Tilt + Mathf.Sign(tiltInput) * tiltSpeed * dt, 0f, maxTilt);
+            if (IsTitling) Tilt = Mathf.Clamp(Tilt + Mathf.Sign(tiltInput) * tiltSpeed * dt, -maxTilt, maxTilt);
             if (IsSideShifting) SideShift = Mathf.Clamp(SideShift + Mathf.Sign(sideShiftInput) * shiftSpeed * dt, 0f, maxSideShift);
             if (IsForwardShifting) ForwardShift = Mathf.Clamp(ForwardShift + Mathf.Sign(forwardShiftInput) * shiftSpeed * dt, 0f, maxForwardShift);
             sideShifter.localPosition = sideRest + Vector3.right * (SideShift - maxSideShift / 2f);
