@@ -135,8 +135,8 @@ namespace Host
             Object.DontDestroyOnLoad(prefabs);
             Cargo(BaseCraneDynamicObjectDescriptor.Crane_ConcretePipe, 1, 2000f, new Vector3(1f, 0.6f, 1f), 2f);
             Cargo(BaseCraneDynamicObjectDescriptor.Crane_Container, 2, 25000f, new Vector3(1.2f, 1.3f, 3f), 2.6f);
-            Cargo(BaseCraneDynamicObjectDescriptor.Crane_SteelPlate, 3, 4000f, new Vector3(1.5f, 0.05f, 3f), 1f);
-            Cargo(BaseCraneDynamicObjectDescriptor.Crane_PalletBricks, 4, 1500f, new Vector3(0.6f, 0.5f, 0.6f), 1.5f);
+            Cargo(BaseCraneDynamicObjectDescriptor.Crane_SteelPlate, 4, 4000f, new Vector3(1.5f, 0.05f, 3f), 1f);
+            Cargo(BaseCraneDynamicObjectDescriptor.Crane_PalletBricks, 3, 1500f, new Vector3(0.6f, 0.5f, 0.6f), 1.5f);
             var zone = Prefab(BaseCraneDynamicObjectDescriptor.Crane_DownloadZone);
             var area = zone.AddComponent<BoxCollider>();
             area.isTrigger = true;
