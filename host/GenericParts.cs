@@ -151,11 +151,14 @@ namespace Host
                     return;
                 device = userVehicle.GetInteriorComponent<IBrakeAssistantDevice>();
                 device.OnBrakeAssitantMode += mode => Debug.Log(string.Format(CultureInfo.InvariantCulture, "Brake assistant of {0} at {1:F1} s: {2}, speed {3:F1} km/h, {4:F0} m ahead",
-                    name, Time.time, mode, userVehicle.VehicleBase.speed * 3.6f, userVehicle.VehicleBase.transform.position.z));
+                    name, Time.time, mode, userVehicle.VehicleBase.speed * 3.6f, Ahead(userVehicle.VehicleBase.transform)));
                 var exercise = Boot.Project.Resolve<IContextService>().OriginalExerciseParameteres;
                 device.Init(exercise.TryGetValue("BRAKE_ASSISTANT", out var on) && on == "ON");
                 Debug.Log("Brake assistant of " + name + ": " + device.CurrentState);
             }
+
+            // The distance to the vehicle ahead, as the assistant looks for it (none: infinite)
+            static float Ahead(Transform body) => Physics.Raycast(body.position + body.up, body.forward, out RaycastHit hit, 100f, LayerMask.GetMask("Vehicle")) ? hit.distance : float.PositiveInfinity;
         }
 
         // The instructor's buttons of the breakdowns that have one
