@@ -9,7 +9,6 @@ using TellaDor.Services.SceneryService;
 using UnityEngine;
 using VehicleDynamics;
 using VehicleDynamics.ComponentBasedModel;
-using VehicleDynamics.Sensor;
 using Zenject;
 
 namespace Host
@@ -94,11 +93,8 @@ namespace Host
         {
             go.GetComponent<SceneryInstaller>().deformableTerrainServicePrefab = servicePrefab;
             // The excavator counts its work cycles on a deformable terrain (its cycle counter follows the unloads that
-            // the terrain's service tells, and asks the fake service what it cannot answer), with the sensors that the
-            // counter reads
-            var physics = Resources.Load<GameObject>("Vehicles/" + Vehicles.Excavator + "/Physics");
-            Toggle<SensorController>(physics);
-            Toggle<ExcavatorCycleComponent>(physics);
+            // the terrain's service tells, and asks the fake service what it cannot answer)
+            Toggle<ExcavatorCycleComponent>(Resources.Load<GameObject>("Vehicles/" + Vehicles.Excavator + "/Physics"));
             if (!On)
                 return;
             // The terrain's ground, where the trucks park (the product's layer 21)

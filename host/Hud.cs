@@ -97,7 +97,7 @@ namespace Host
                 .Where(f => f.DeclaringType != typeof(AbstractHComponentDescriptor));
 
         // Images, texts and sliders are widgets of their own; a needle turns a pivot between 120 and -120 degrees for
-        // values 0 to 1; an array holds six widgets. The rpm slider goes up to the engine's 2200 rpm.
+        // values 0 to 1; an array holds six widgets. The rpm panel's slider goes up to the engine's 2200 rpm.
         static object Widget(GameObject parent, string name, Type type)
         {
             if (type.IsArray)
@@ -140,7 +140,7 @@ namespace Host
             if (type == typeof(Transform))
                 return go.transform;
             var widget = go.AddComponent(type);
-            if (widget is Slider slider && name == "rpmSlider")
+            if (widget is Slider slider && parent.GetComponent<HDES_PI_RPMSlider>() != null)
                 slider.maxValue = 2200f;
             return widget;
         }

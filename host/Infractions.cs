@@ -10,7 +10,6 @@ using TellaDor.Services.Infraction;
 using UnityEngine;
 using VehicleDatabase;
 using VehicleDynamics;
-using VehicleDynamics.Sensor;
 using Zenject;
 
 namespace Host
@@ -45,13 +44,9 @@ namespace Host
             Resources.Register(Prefab, root);
             Vehicles.ForkTruckInfractions(prefab);
 
-            // The sensors and the driver's controls that the detectors read on the machines
+            // The driver's controls that the detectors read on the machines
             foreach (var machine in new[] { Vehicles.Machine, Vehicles.Forklift })
-            {
-                var physics = Resources.Load<GameObject>("Vehicles/" + machine + "/Physics");
-                physics.AddComponent<SensorController>();
-                physics.AddComponent<VehicleInput>();
-            }
+                Resources.Load<GameObject>("Vehicles/" + machine + "/Physics").AddComponent<VehicleInput>();
 
             Resources.Register(VehicleDatabase.UserVehicleHelper.InfractionsFolder + Vehicles.Machine, Filter(new[] { InfractionId.DrivingWithHandbrake, InfractionId.DrivingWithRaisedBox, InfractionId.AccelerateInNeutralGear, InfractionId.SettedSpeedLimit, InfractionId.CollisionWithConeAGX, InfractionId.ForbiddenEntry }.Concat(Vehicles.DumperInfractions).ToArray()));
             SpeedLimit(Vehicles.Machine, MachineSpeedLimit);

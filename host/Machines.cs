@@ -7,6 +7,7 @@ using VehicleDynamics;
 using VehicleDynamics.AGX;
 using VehicleDynamics.ComponentBasedModel;
 using VehicleDynamics.Input;
+using VehicleDynamics.Sensor;
 using VehicleFactory;
 
 namespace Host
@@ -255,7 +256,7 @@ namespace Host
         }
 
         // A machine of components: under its FakeVehicle the chassis (of this mass) that gives its rigidbody, its
-        // inclinometer and its body mesh.
+        // inclinometer, its sensors and its body mesh.
         static GameObject Frame(GameObject go, out RigidBody chassis, float mass)
         {
             go.AddComponent<ConfigurableVehicle>();
@@ -266,6 +267,7 @@ namespace Host
             chassis.MassProperties.Mass.UseDefault = false;
             go.AddComponent<AlgoryxInternalInterfaces>().AlgoryxPhysicsRigidbody = chassis.transform;
             go.AddComponent<InclinometerAGX>();
+            go.AddComponent<SensorController>();
             Mesh(go);
             return fake;
         }
