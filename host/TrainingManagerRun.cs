@@ -76,7 +76,10 @@ namespace Host
             // its body, which stands until the machine knocks it down and stands again at each spawn
             cone.AddComponent<Rigidbody>().isKinematic = true;
             cone.AddComponent<BoxCollider>().size = new Vector3(0.4f, 0.7f, 0.4f);
-            Prefab("Trigger_PF_TM", typeof(SmartTrigger).FullName).AddComponent<BoxCollider>().isTrigger = true;
+            // the trigger's box, at its size: the items' helper reads the collider's size
+            var trigger = Prefab("Trigger_PF_TM", typeof(SmartTrigger).FullName).AddComponent<BoxCollider>();
+            trigger.isTrigger = true;
+            trigger.size = new Vector3(12f, 6f, 18f);
             Prefab("InformationPanel_PF_TM", typeof(SmartAsset).FullName);
         }
 

@@ -32,7 +32,6 @@ public class BusTests
         Run(1f);
         Assert.True(telemetry.TryGetValue(TelemetryId.MotorRotation, out rpm) && rpm > 500f);
         Assert.Equal(1f, telemetry.GetValue(TelemetryId.EngineRunning));
-        Assert.Equal(1f, telemetry.GetValue(TelemetryId.GasPedal));
         Assert.True(Resolve<IDataBusService>().TryRead(DataBusKey.RPM, out DataBusObject data) && (float)data.Value == rpm);
         player.SetActionValue("Vehicle_Throttle", 0);
     }

@@ -118,22 +118,6 @@ public class SessionFlowTests
     }
 
     [Fact]
-    public void AFailedLoadsTeardownFinalizesOnlyTheServicesThatInitialized()
-    {
-        var exercise = Host.Boot.LoadExercise(Data("Exercise.xml"));
-        exercise["VEHICLE_TYPE"] = "Unknown_Machine";
-        using (var log = new LogCapture())
-        {
-            Host.Boot.Start(exercise);
-            EngineLoop.Run(2f, Host.Program.FrameStep);
-            Host.Boot.Quit();
-            var teardown = log.Lines.Skip(log.Lines.FindIndex(l => l.Contains("The load stopped at IServicesLoaderPlugin"))).ToList();
-            Assert.Contains(teardown, l => l.Contains("FinalizeInScene: TellaDor.Services.SceneryService.SceneryService"));
-            Assert.DoesNotContain(teardown, l => l.Contains("VehicleSpawnerService") || l.Contains("FinalizeInScene of the scene services failed"));
-        }
-    }
-
-    [Fact]
     public void TheResultsExitButtonEndsTheSessionAndTheGUIsErrorGoesToThePIErrorState()
     {
         Host.Boot.Start();

@@ -1,4 +1,5 @@
 using TellaDor.Configuration;
+using TellaDor.Exercise;
 using TellaDor.Services;
 using TellaDor.Services.VR;
 using System.Collections.Generic;

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Globalization;
 using Demonixis;
 using HutongGames.PlayMaker;
+using MojoSharp.Context;
 using TellaDor.EventLog;
 using TellaDor.Serialization;
 using TellaDor.Services;

@@ -1,4 +1,5 @@
 using UnityEngine;
+using TellaDor.ObjectManagement;
 using Zenject;
 using VehicleDynamics;
 using TellaDor.SimulatorModes;

@@ -1,4 +1,5 @@
 using MojoSharp.Context;
+using TellaDor.Modules;
 using TellaDor.Services;
 using Zenject;
 

@@ -1,4 +1,5 @@
 using TellaDor.HUD.Services;
+using TellaDor.Utils;
 using System.Collections.Generic;
 using UnityEngine;
 using Zenject;

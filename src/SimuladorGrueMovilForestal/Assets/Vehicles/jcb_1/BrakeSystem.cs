@@ -14,11 +14,11 @@ namespace VehicleDynamics.AGX
 		#region interface IVehicleBrakes 
 		public int RetarderLevel()
 		{
-			return 0;
+			throw new NotImplementedException();
 		}
 		public int RetarderTorque()
 		{
-			return 0;
+			throw new NotImplementedException();
 		}
 		public float NormalizedBrakeTorque { get; set; }
 		public float NormalizedHandBrakeTorque { get; set; }

@@ -45,7 +45,7 @@ public class IsInsideTriggerHelper
 
         Plane[] planes = new Plane[4];
 
-        Vector3 boxColliderSize = Vector3.Scale(_sceneTriggers[triggerName].gameObject.GetComponent<BoxCollider>().size, _sceneTriggers[triggerName].transform.lossyScale);
+        Vector3 boxColliderSize = _sceneTriggers[triggerName].gameObject.GetComponent<BoxCollider>().size;
         Abs(ref boxColliderSize);
         Vector3 position = parent.transform.position;
         Vector3 northP = position + parent.transform.forward * boxColliderSize.z / 2;

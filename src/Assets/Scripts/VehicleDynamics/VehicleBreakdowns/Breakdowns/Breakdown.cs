@@ -15,7 +15,6 @@ namespace VehicleDynamics.Breakdown
         public event System.Action onBreakDown;
 	      [field:NonSerialized] 
 		    public event System.Action onRepair;
-        /// <summary>The same events with the breakdown that broke down or was repaired.</summary>
         [field:NonSerialized]
         public event System.Action<Breakdown> OnBreakDown;
         [field:NonSerialized]

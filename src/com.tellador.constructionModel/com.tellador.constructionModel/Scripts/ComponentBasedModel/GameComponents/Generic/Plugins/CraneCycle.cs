@@ -1,5 +1,6 @@
 using AwesomeTechnologies.Common;
 using UnityEngine;
+using VehicleDynamics.Constructionmachine.Base;
 using VehiclePhysics;
 
 namespace VehicleDynamics.ComponentBasedModel

@@ -4,6 +4,7 @@ using TellaDor.Services;
 using TellaDor.Services.Infraction;
 using UnityEngine;
 using VehicleDynamics;
+using VehicleDynamics.Constructionmachine.Base;
 
 namespace VehicleDynamics.ComponentBasedModel
 {

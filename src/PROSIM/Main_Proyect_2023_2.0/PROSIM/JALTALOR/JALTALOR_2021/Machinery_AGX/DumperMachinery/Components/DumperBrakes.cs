@@ -428,7 +428,7 @@ namespace VehicleDynamics.AGX
 
         public int RetarderTorque()
         {
-            return 0;
+            throw new NotImplementedException();
         }
 
         public void SetVehiclePhysics(VehiclePhysics.VehicleBase vehiclebase)
