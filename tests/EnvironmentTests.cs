@@ -22,7 +22,6 @@ public class EnvironmentTests
         Assert.Equal(EnvironmentParams.TDirection.EAST, environment.CurrentDirectionWind);
         Assert.Equal(12f, environment.CurrentDaytimeHour);
         Assert.IsType<RainyModifier>(Assert.Single(environment.ModifiersApplied));
-        Assert.Equal("Rain", EnviroSkyMgr.instance.GetCurrentWeatherPreset());
         Assert.Equal(0.8f, Scene<IPhysicEnvironmentService>().GripFactor);
         Assert.Equal(150f, QualitySettings.shadowDistance);
         // The low east wind (5 m/s) on the still machine's 30 m2

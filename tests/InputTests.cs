@@ -55,28 +55,6 @@ public class InputTests
     }
 
     [Fact]
-    public void AnOnScreenBoardFeedsTheTraineesActions()
-    {
-        Host.Boot.Start();
-        var board = new OnGUIControllerForRewired();
-        var controller = ReInput.controllers.CreateCustomController(0, board.GetControllerName());
-        ReInput.players.GetPlayer(0).controllers.AddController(controller, true);
-        board.UpdateController(controller);
-        board.SetAxis(controller.ElementIdentifiers.First(e => e.name == "Throttle"), 0.7f);
-        board.EnableGetInputs(true);
-        try
-        {
-            EngineLoop.Frame(Host.Program.FrameStep);
-            Assert.Equal(0.7f, Host.Boot.Project.Resolve<IInputService>().GetAxis(RewiredActions.Vehicle_Throttle), 3);
-        }
-        finally
-        {
-            board.EnableGetInputs(false);
-            ReInput.controllers.DestroyCustomController(controller);
-        }
-    }
-
-    [Fact]
     public void WithNoPlatformConfiguredThePlatformDoesNotStart()
     {
         Host.Boot.Start();

@@ -1,14 +1,10 @@
-// Stand-in for Enviro - Sky and Weather (EnviroSky, EnviroSkyMgr): the sky holds its time of day and its weather preset,
-// as the project's code sets them, and its sun's light and wind zone; it draws no sky and moves no sun.
+// Stand-in for Enviro - Sky and Weather (EnviroSky, EnviroSkyMgr): the sky takes the time of day and the weather preset
+// that the project's code sets, and holds its sun's light and wind zone; it draws no sky and moves no sun.
 using UnityEngine;
 
 public class EnviroSky : MonoBehaviour
 {
     public static EnviroSky instance;
-
-    public float GameTimeHours { get; private set; }
-
-    public string CurrentWeatherPreset { get; private set; }
 
     void Awake()
     {
@@ -17,12 +13,10 @@ public class EnviroSky : MonoBehaviour
 
     public void SetTime(float hours)
     {
-        GameTimeHours = Mathf.Repeat(hours, 24f);
     }
 
     public void ChangeWeather(string weatherPreset)
     {
-        CurrentWeatherPreset = weatherPreset;
     }
 }
 
@@ -53,6 +47,4 @@ public class EnviroSkyMgr : MonoBehaviour
     public void SetTimeOfDay(float hours) => Sky.SetTime(hours);
 
     public void ChangeWeather(string weatherPreset) => Sky.ChangeWeather(weatherPreset);
-
-    public string GetCurrentWeatherPreset() => Sky.CurrentWeatherPreset;
 }

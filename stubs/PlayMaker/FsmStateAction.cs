@@ -10,7 +10,6 @@ namespace HutongGames.PlayMaker
     {
         public Fsm Fsm { get; private set; }
         public FsmState State { get; private set; }
-        public GameObject Owner => Fsm?.GameObject;
         public bool Finished { get; internal set; }
 
         public void Finish() => Finished = true;

@@ -7,7 +7,6 @@ namespace HutongGames.PlayMaker
 {
     public abstract class NamedVariable
     {
-        public string Name { get; set; } = "";
         internal abstract object RawValue { get; }
         internal NamedVariable Copy() => (NamedVariable)MemberwiseClone();
         public override string ToString() => RawValue?.ToString() ?? "None";
@@ -31,21 +30,18 @@ namespace HutongGames.PlayMaker
     {
         public string Value { get; set; } = "";
         internal override object RawValue => Value;
-        public static implicit operator FsmString(string value) => new FsmString { Value = value };
     }
 
     public class FsmGameObject : NamedVariable
     {
         public GameObject Value { get; set; }
         internal override object RawValue => Value;
-        public static implicit operator FsmGameObject(GameObject value) => new FsmGameObject { Value = value };
     }
 
     public class FsmObject : NamedVariable
     {
         public UnityEngine.Object Value { get; set; }
         internal override object RawValue => Value;
-        public static implicit operator FsmObject(UnityEngine.Object value) => new FsmObject { Value = value };
     }
 
     public class FsmOwnerDefault
@@ -60,7 +56,7 @@ namespace HutongGames.PlayMaker
         public T GetVariable<T>(string name) where T : NamedVariable, new()
         {
             if (FindVariable<T>(name) is T found) return found;
-            var created = new T { Name = name };
+            var created = new T();
             variables[(typeof(T), name)] = created;
             return created;
         }

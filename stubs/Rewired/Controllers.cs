@@ -29,16 +29,12 @@ namespace Rewired
             this.id = id;
             this.type = type;
             this.name = name;
-            this.tag = tag;
         }
 
         public int id { get; }
         public ControllerType type { get; }
         public string name { get; set; }
-        public string tag { get; set; }
         public bool enabled { get; set; } = true;
-        public bool isConnected => true;
-        public IList<ControllerElementIdentifier> ElementIdentifiers => elements.AsReadOnly();
 
         public ControllerElementIdentifier GetElementIdentifierById(int elementIdentifierId) =>
             elementIdentifierId >= 0 && elementIdentifierId < elements.Count ? elements[elementIdentifierId] : null;

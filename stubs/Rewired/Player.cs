@@ -46,22 +46,12 @@ namespace Rewired
 
         public float GetAxis(int actionId) => State(actionId).value;
         public float GetAxis(string actionName) => GetAxis(Id(actionName));
-        public float GetAxisRaw(int actionId) => State(actionId).value;
-        public float GetAxisRaw(string actionName) => GetAxisRaw(Id(actionName));
-        public float GetAxisPrev(int actionId) => State(actionId).prev;
-        public float GetAxisPrev(string actionName) => GetAxisPrev(Id(actionName));
         public bool GetButton(int actionId) => On(State(actionId).value);
         public bool GetButton(string actionName) => GetButton(Id(actionName));
         public bool GetButtonDown(int actionId) { var s = State(actionId); return On(s.value) && !On(s.prev); }
         public bool GetButtonDown(string actionName) => GetButtonDown(Id(actionName));
         public bool GetButtonUp(int actionId) { var s = State(actionId); return !On(s.value) && On(s.prev); }
         public bool GetButtonUp(string actionName) => GetButtonUp(Id(actionName));
-        public bool GetNegativeButton(int actionId) => Neg(State(actionId).value);
-        public bool GetNegativeButton(string actionName) => GetNegativeButton(Id(actionName));
-        public bool GetNegativeButtonDown(int actionId) { var s = State(actionId); return Neg(s.value) && !Neg(s.prev); }
-        public bool GetNegativeButtonDown(string actionName) => GetNegativeButtonDown(Id(actionName));
-        public bool GetNegativeButtonUp(int actionId) { var s = State(actionId); return !Neg(s.value) && Neg(s.prev); }
-        public bool GetNegativeButtonUp(string actionName) => GetNegativeButtonUp(Id(actionName));
 
         public double GetButtonTimePressed(int actionId) { var s = State(actionId); return On(s.value) ? Time.unscaledTime - s.pressedAt : 0d; }
         public double GetButtonTimePressed(string actionName) => GetButtonTimePressed(Id(actionName));
@@ -70,14 +60,10 @@ namespace Rewired
             delegates.Add(new EventDelegate { callback = callback, loop = updateLoop, type = eventType, actionId = actionId });
         public void AddInputEventDelegate(Action<InputActionEventData> callback, UpdateLoopType updateLoop, InputActionEventType eventType, string actionName) =>
             AddInputEventDelegate(callback, updateLoop, eventType, IdOrThrow(actionName));
-        public void AddInputEventDelegate(Action<InputActionEventData> callback, UpdateLoopType updateLoop, InputActionEventType eventType) =>
-            AddInputEventDelegate(callback, updateLoop, eventType, -1);
-        public void RemoveInputEventDelegate(Action<InputActionEventData> callback) => delegates.RemoveAll(d => d.callback == callback);
         public void RemoveInputEventDelegate(Action<InputActionEventData> callback, UpdateLoopType updateLoop, InputActionEventType eventType, int actionId) =>
             delegates.RemoveAll(d => d.callback == callback && d.loop == updateLoop && d.type == eventType && d.actionId == actionId);
 
         static bool On(float v) => v > ButtonDeadZone;
-        static bool Neg(float v) => v < -ButtonDeadZone;
         static int Id(string actionName) => ReInput.mapping.GetActionId(actionName);
 
         static int IdOrThrow(string actionName)
@@ -159,7 +145,6 @@ namespace Rewired
             public sealed class MapHelper
             {
                 internal readonly List<ControllerMap> list = new List<ControllerMap>();
-                public IEnumerable<ControllerMap> GetAllMaps() => list;
                 public IEnumerable<ControllerMap> GetAllMaps(ControllerType controllerType) => list.Where(m => m.controllerType == controllerType);
 
                 public void SetMapsEnabled(bool state, string categoryName)
@@ -184,16 +169,7 @@ namespace Rewired
         public readonly InputActionEventType eventType;
         public readonly UpdateLoopType updateLoop;
         public Player player { get; }
-        public int playerId => player.id;
-        public string actionName => ReInput.mapping.names.TryGetValue(actionId, out var n) ? n : null;
 
         public float GetAxis() => player.GetAxis(actionId);
-        public float GetAxisRaw() => player.GetAxisRaw(actionId);
-        public float GetAxisPrev() => player.GetAxisPrev(actionId);
-        public bool GetButton() => player.GetButton(actionId);
-        public bool GetButtonDown() => player.GetButtonDown(actionId);
-        public bool GetButtonUp() => player.GetButtonUp(actionId);
-        public bool GetNegativeButton() => player.GetNegativeButton(actionId);
-        public double GetButtonTimePressed() => player.GetButtonTimePressed(actionId);
     }
 }

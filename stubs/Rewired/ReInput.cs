@@ -114,9 +114,6 @@ namespace Rewired
                 custom.Remove(controller);
                 foreach (var p in playerHelper.list) p.controllers.RemoveController(controller);
             }
-
-            public Controller GetController(ControllerType controllerType, int controllerId) =>
-                controllerType == ControllerType.Custom ? custom.FirstOrDefault(c => c.id == controllerId) : null;
         }
 
         public sealed class MappingHelper

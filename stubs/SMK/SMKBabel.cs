@@ -22,12 +22,9 @@ public static class SMKBabel
     public static IReadOnlyDictionary<string, float> Values => values;
     public static bool FFBActive { get; private set; }
     public static bool FFBLocked { get; private set; }
-    public static bool VehicleStarted { get; private set; }
     public static float[] WheelParameters { get; private set; } = new float[3];
     public static float[] RoadParameters { get; private set; } = new float[2];
     public static float[] DynamicParameters { get; private set; } = new float[5];
-    public static float Strongness { get; private set; }
-    public static float SteeringPosition { get; private set; }
 
     public static int start_SMKBabel()
     {
@@ -89,7 +86,6 @@ public static class SMKBabel
 
     public static void FFB_setVehicleStarted(int started)
     {
-        VehicleStarted = Plugged && started != 0;
     }
 
     public static void FFB_updateWheelParameters(float leftPressure, float rightPressure, float wheelType)
@@ -112,13 +108,9 @@ public static class SMKBabel
 
     public static void FFB_setStrongness(float value)
     {
-        if (Plugged)
-            Strongness = value;
     }
 
     public static void FFB_updateSteeringPosition(float value)
     {
-        if (Plugged)
-            SteeringPosition = value;
     }
 }

@@ -25,11 +25,8 @@ namespace UnityEngine.Networking
 
         public bool isServer => Identity && Identity.isServer;
         public bool isClient => Identity && Identity.isClient;
-        public bool isLocalPlayer => Identity && Identity.isLocalPlayer;
         public bool hasAuthority => Identity && Identity.hasAuthority;
-        public bool localPlayerAuthority => Identity && Identity.localPlayerAuthority;
         public NetworkInstanceId netId => Identity ? Identity.netId : default;
-        public NetworkConnection connectionToClient => Identity ? Identity.connectionToClient : null;
 
         public virtual void OnStartServer() { }
         public virtual void OnStartClient() { }
@@ -38,6 +35,5 @@ namespace UnityEngine.Networking
         public virtual void OnNetworkDestroy() { }
         public virtual bool OnSerialize(NetworkWriter writer, bool initialState) => false;
         public virtual void OnDeserialize(NetworkReader reader, bool initialState) { }
-        public virtual float GetNetworkSendInterval() => 0.1f;
     }
 }

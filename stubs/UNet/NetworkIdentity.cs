@@ -25,8 +25,6 @@ namespace UnityEngine.Networking
         public bool isServer { get; private set; }
         public bool isClient { get; private set; }
         public bool hasAuthority { get; private set; }
-        public bool isLocalPlayer { get; private set; }
-        public NetworkConnection connectionToClient { get; private set; }
 
         internal void StartOnHost(NetworkConnection localConnection)
         {
@@ -34,7 +32,6 @@ namespace UnityEngine.Networking
             isServer = true;
             isClient = !serverOnly && NetworkClient.active;
             hasAuthority = true;
-            connectionToClient = localConnection;
             foreach (var behaviour in GetComponents<NetworkBehaviour>())
             {
                 NetworkWeaver.Weave(behaviour.GetType());

@@ -12,15 +12,12 @@ namespace UnityEngine.Networking
         static readonly List<NetworkConnection> connectionList = new List<NetworkConnection>();
 
         public static bool active { get; private set; }
-        public static int listenPort { get; private set; }
         public static NetworkConnection localConnection { get; private set; }
-        public static IList<NetworkConnection> connections => connectionList.AsReadOnly();
         public static Dictionary<NetworkInstanceId, NetworkIdentity> objects => spawned;
 
         public static bool Listen(int serverPort)
         {
             active = true;
-            listenPort = serverPort;
             return true;
         }
 
@@ -57,13 +54,6 @@ namespace UnityEngine.Networking
             }
             identity.StartOnHost(localConnection);
             spawned[identity.netId] = identity;
-        }
-
-        public static void Destroy(GameObject obj)
-        {
-            var identity = obj.GetComponent<NetworkIdentity>();
-            if (identity != null) { identity.StopOnHost(); spawned.Remove(identity.netId); }
-            Object.Destroy(obj);
         }
 
         public static GameObject FindLocalObject(NetworkInstanceId netId) => spawned.TryGetValue(netId, out var identity) && identity ? identity.gameObject : null;

@@ -8,20 +8,16 @@ namespace UnityEngine.Networking
     {
         public float sendInterval = 0.1f;
         public Vector3 lastSentPosition { get; private set; }
-        public Quaternion lastSentRotation { get; private set; }
         float nextSendTime;
 
         protected abstract Transform Sent { get; }
         protected virtual bool Sending => true;
-
-        public override float GetNetworkSendInterval() => sendInterval;
 
         void FixedUpdate()
         {
             if (!hasAuthority || !Sending || !Sent || Time.time < nextSendTime) return;
             nextSendTime = Time.time + sendInterval;
             lastSentPosition = Sent == transform ? Sent.position : Sent.localPosition;
-            lastSentRotation = Sent == transform ? Sent.rotation : Sent.localRotation;
         }
     }
 

@@ -10,8 +10,6 @@ namespace UnityEngine.Networking
         readonly BinaryWriter writer;
 
         public NetworkWriter() { writer = new BinaryWriter(stream); }
-
-        public short Position => (short)stream.Position;
         public byte[] ToArray() { writer.Flush(); return stream.ToArray(); }
 
         public void Write(byte value) => writer.Write(value);
@@ -33,14 +31,9 @@ namespace UnityEngine.Networking
 
         public NetworkReader(byte[] buffer) { reader = new BinaryReader(new MemoryStream(buffer)); }
         public NetworkReader(NetworkWriter writer) : this(writer.ToArray()) { }
-
-        public byte ReadByte() => reader.ReadByte();
-        public bool ReadBoolean() => reader.ReadBoolean();
         public short ReadInt16() => reader.ReadInt16();
         public int ReadInt32() => reader.ReadInt32();
-        public uint ReadUInt32() => reader.ReadUInt32();
         public float ReadSingle() => reader.ReadSingle();
-        public string ReadString() => reader.ReadString();
         public NetworkInstanceId ReadNetworkId() => new NetworkInstanceId(reader.ReadUInt32());
         public uint ReadPackedUInt32() => reader.ReadUInt32();
     }

@@ -46,8 +46,6 @@ namespace UnityEngine
             get => gameObject != null ? transform.rotation : ownRotation;
             set { if (gameObject != null) transform.rotation = value; else ownRotation = value; }
         }
-
-        public void Sleep() { sleeping = true; velocity = Vector3.zero; angularVelocity = Vector3.zero; }
         public void ResetInertiaTensor() { inertiaTensor = Vector3.one * mass; inertiaTensorRotation = Quaternion.identity; }
 
         // A force changes the velocity at once by what one fixed step of Unity's solver would add.

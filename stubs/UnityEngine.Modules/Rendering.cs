@@ -176,7 +176,6 @@ namespace UnityEngine
         public Vector2 mainTextureOffset { get => values.TryGetValue(Shader.PropertyToID("_MainTex_Offset"), out var v) ? (Vector2)v : Vector2.zero; set => values[Shader.PropertyToID("_MainTex_Offset")] = value; }
         public bool HasProperty(string name) => values.ContainsKey(Shader.PropertyToID(name));
         public void SetFloat(string name, float value) => values[Shader.PropertyToID(name)] = value;
-        public float GetFloat(string name) => values.TryGetValue(Shader.PropertyToID(name), out var v) && v is float f ? f : 0f;
         public void SetColor(string name, Color value) => values[Shader.PropertyToID(name)] = value;
         public Color GetColor(string name) => values.TryGetValue(Shader.PropertyToID(name), out var v) && v is Color c ? c : default;
         public void EnableKeyword(string keyword) => keywords.Add(keyword);

@@ -113,7 +113,6 @@ namespace UnityEngine.U2D
     public class SpriteAtlas : Object
     {
         readonly List<Sprite> sprites = new List<Sprite>();
-        public SpriteAtlas(params Sprite[] packed) { sprites.AddRange(packed); }
         public Sprite GetSprite(string name)
         {
             var found = sprites.Find(s => s != null && s.name == name);

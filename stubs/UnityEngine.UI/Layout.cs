@@ -10,8 +10,6 @@ namespace UnityEngine.UI
         // 0 stacks children left to right, 1 top to bottom.
         internal abstract int stackAxis { get; }
 
-        public float preferredHeight { get; private set; }
-
         List<RectTransform> Children()
         {
             var list = new List<RectTransform>();
@@ -20,17 +18,9 @@ namespace UnityEngine.UI
             return list;
         }
 
-        public virtual void CalculateLayoutInputVertical() => preferredHeight = Measure(1);
+        public virtual void CalculateLayoutInputVertical() { }
         public virtual void SetLayoutHorizontal() => Place(0);
         public virtual void SetLayoutVertical() => Place(1);
-
-        float Measure(int axis)
-        {
-            float total = 0f;
-            foreach (var child in Children())
-                total = axis == stackAxis ? total + child.sizeDelta[axis] : Mathf.Max(total, child.sizeDelta[axis]);
-            return total;
-        }
 
         // Each child is anchored to the group's left (axis 0) or top (axis 1) edge and set at its running offset.
         void Place(int axis)

@@ -55,8 +55,6 @@ namespace UnityEngine.UI
         [SerializeField] float m_Value;
         SliderEvent m_OnValueChanged = new SliderEvent();
         public SliderEvent onValueChanged { get => m_OnValueChanged; set => m_OnValueChanged = value; }
-
-        public float minValue { get => m_MinValue; set { m_MinValue = value; Set(m_Value); } }
         public float maxValue { get => m_MaxValue; set { m_MaxValue = value; Set(m_Value); } }
 
         // The value stays within [minValue, maxValue]; listeners hear only real changes.

@@ -13,7 +13,6 @@ namespace UnityEngine
     public static class Debug
     {
         public static void Log(object message) => Write(LogType.Log, message, null);
-        public static void Log(object message, Object context) => Write(LogType.Log, message, context);
         public static void LogWarning(object message) => Write(LogType.Warning, message, null);
         public static void LogWarning(object message, Object context) => Write(LogType.Warning, message, context);
         public static void LogError(object message) => Write(LogType.Error, message, null);
@@ -57,7 +56,6 @@ namespace UnityEngine
         public static string streamingAssetsPath => Path.Combine(dataPath, "StreamingAssets");
         public static string persistentDataPath => Path.Combine(Path.GetTempPath(), "simulator-persistent");
         public static void OpenURL(string url) => Debug.Log("OpenURL: " + url);
-        public static void Quit() => Debug.Log("Application.Quit");
     }
 
     public static class Resources
@@ -92,7 +90,6 @@ namespace UnityEngine
     {
         public TextAsset(string text) { this.text = text; }
         public string text { get; }
-        public byte[] bytes => System.Text.Encoding.UTF8.GetBytes(text);
     }
 
     public static class JsonUtility
@@ -134,7 +131,6 @@ namespace UnityEngine
     public struct Keyframe
     {
         public float time, value, inTangent, outTangent;
-        public Keyframe(float time, float value) : this(time, value, 0f, 0f) { }
         public Keyframe(float time, float value, float inTangent, float outTangent) { this.time = time; this.value = value; this.inTangent = inTangent; this.outTangent = outTangent; }
     }
 
@@ -143,8 +139,6 @@ namespace UnityEngine
     {
         public Keyframe[] keys;
         public AnimationCurve(params Keyframe[] keys) { this.keys = keys ?? new Keyframe[0]; }
-        public int length => keys.Length;
-        public Keyframe this[int i] => keys[i];
         public static AnimationCurve Linear(float t0, float v0, float t1, float v1)
         {
             float slope = t1 != t0 ? (v1 - v0) / (t1 - t0) : 0f;
@@ -208,13 +202,11 @@ namespace UnityEngine
         static readonly Dictionary<string, float> axes = new Dictionary<string, float>();
 
         public static void SetKey(KeyCode key, bool held) { if (GetKey(key) != held) keys[key] = (held, Time.frameCount + 1); }
-        public static void SetButton(string name, bool held) { if (GetButton(name) != held) buttons[name] = (held, Time.frameCount + 1); }
         public static void SetAxis(string name, float value) => axes[name] = value;
 
         public static bool GetKey(KeyCode key) => keys.TryGetValue(key, out var k) && k.held;
         public static bool GetKeyDown(KeyCode key) => keys.TryGetValue(key, out var k) && k.held && k.frame == Time.frameCount;
         public static bool GetButton(string name) => buttons.TryGetValue(name, out var b) && b.held;
-        public static bool GetButtonDown(string name) => buttons.TryGetValue(name, out var b) && b.held && b.frame == Time.frameCount;
         public static float GetAxis(string name) => axes.TryGetValue(name, out var v) ? v : 0f;
         public static bool GetMouseButtonDown(int button) => GetKeyDown(KeyCode.Mouse0 + button);
         public static Vector3 mousePosition { get; set; }

@@ -21,13 +21,8 @@ namespace UnityEngine.SceneManagement
         readonly SceneData data;
         internal Scene(SceneData data) { this.data = data; }
         public string name => data?.name;
-        public string path => data != null ? "Assets/Scenes/" + data.name + ".unity" : null;
-        public int buildIndex => data?.buildIndex ?? -1;
-        public int handle => data?.handle ?? 0;
         public bool isLoaded => data != null && data.isLoaded;
-        public bool IsValid() => data != null;
         public GameObject[] GetRootGameObjects() => data?.roots.Where(g => g).ToArray() ?? new GameObject[0];
-        public void GetRootGameObjects(List<GameObject> roots) { roots.Clear(); roots.AddRange(GetRootGameObjects()); }
         public static bool operator ==(Scene a, Scene b) => a.data == b.data;
         public static bool operator !=(Scene a, Scene b) => a.data != b.data;
         public override bool Equals(object o) => o is Scene s && s.data == data;
@@ -68,8 +63,6 @@ namespace UnityEngine.SceneManagement
         public static void LoadScene(string name) => LoadScene(name, LoadSceneMode.Single);
         public static void LoadScene(int buildIndex) => LoadScene(buildOrder[buildIndex]);
         public static void LoadScene(string name, LoadSceneMode mode) => Load(name, mode);
-        public static AsyncOperation LoadSceneAsync(string name) => LoadSceneAsync(name, LoadSceneMode.Single);
-        public static AsyncOperation LoadSceneAsync(int buildIndex) => LoadSceneAsync(buildOrder[buildIndex]);
         public static AsyncOperation LoadSceneAsync(string name, LoadSceneMode mode)
         {
             if (!builders.ContainsKey(name)) { Debug.LogError($"Scene '{name}' couldn't be loaded because it has not been added to the build settings"); return null; }
@@ -100,9 +93,6 @@ namespace UnityEngine.SceneManagement
             Time.timeSinceLevelLoad = 0f;
             sceneLoaded?.Invoke(scene.Scene, mode);
         }
-
-        public static AsyncOperation UnloadSceneAsync(string name) { var op = new AsyncOperation(); UnloadScene(name); op.Complete(); return op; }
-        public static AsyncOperation UnloadSceneAsync(Scene scene) => UnloadSceneAsync(scene.name);
         public static bool UnloadScene(string name)
         {
             var s = loaded.FirstOrDefault(x => x.name == name);

@@ -78,13 +78,6 @@ namespace Zenject
         public T TryResolve<T>() where T : class => TryResolve(typeof(T), null, null, out var v) ? (T)v : null;
         public List<T> ResolveAll<T>() => ResolveAllCore(typeof(T), null, null).Cast<T>().ToList();
 
-        public bool HasBinding<T>()
-        {
-            for (var c = this; c != null; c = c.parent)
-                if (c.Find(typeof(T), null, null).Count > 0) return true;
-            return false;
-        }
-
         object ResolveRequired(Type type, object id, Type into)
         {
             if (TryResolve(type, id, into, out var value)) return value;
@@ -298,7 +291,6 @@ namespace Zenject
 
         // ---- public instantiation and injection ----
 
-        public T Instantiate<T>() => Instantiate<T>(null);
         public T Instantiate<T>(IEnumerable<object> extraArgs) => (T)New(typeof(T), null, ExtraArg.From(extraArgs), null);
 
         public void Inject(object injectable) => InjectInto(injectable, null);

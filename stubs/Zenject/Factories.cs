@@ -34,13 +34,10 @@ namespace Zenject
 
     public class PlaceholderFactory<TParam1, TValue> : PlaceholderFactoryBase
     {
-        public virtual TValue Create(TParam1 param1) => (TValue)CreateWith((typeof(TParam1), param1));
     }
 
     public class PlaceholderFactory<TParam1, TParam2, TParam3, TValue> : PlaceholderFactoryBase
     {
-        public virtual TValue Create(TParam1 param1, TParam2 param2, TParam3 param3) =>
-            (TValue)CreateWith((typeof(TParam1), param1), (typeof(TParam2), param2), (typeof(TParam3), param3));
     }
 
     public class Factory<TValue> : PlaceholderFactory<TValue> { }
