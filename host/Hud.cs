@@ -14,9 +14,6 @@ namespace Host
 {
     public static class Hud
     {
-        public const string DumperScreen = "HUD/CAT_775G/Panels";
-        public const string ForkliftScreen = "HUD/Toyota8FG_AGX/Panels";
-
         static Func<string, GameObject> newPrefab;
 
         public static void Register(Func<string, GameObject> prefab)

@@ -87,7 +87,7 @@ namespace Host
             var screens = (List<ScreenReference>)typeof(AbstractStateMachineGUIService)
                 .GetField("screens", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(gui);
             screens.Add(new ScreenReference { id = CIPLoginScreen, prefabPath = new[] { CIPLoginScreen } });
-            InstructorPanels(Resources.Load<GameObject>(Hud.DumperScreen));
+            InstructorPanels(Resources.Load<GameObject>(Hud.Screen(Vehicles.Machine)));
             screens.Add(new ScreenReference { id = CPFScreen, prefabPath = new[] { CPFScreen } });
             Hud.RegisterScreen(CPFScreen, CPFDigits);
             var digit = prefab("CPFDigit");

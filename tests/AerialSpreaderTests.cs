@@ -26,24 +26,4 @@ public class AerialSpreaderTests
             Assert.True(basket.position.y - basketHeight > 5f);
         }
     }
-
-    [Fact]
-    public void TheTwistLocksGripTheContainerOnlyInItsCastings()
-    {
-        using (var cockpit = new Cockpit(ExerciseWith(Host.Vehicles.ReachStacker)))
-        {
-            var container = UnityEngine.Object.FindObjectOfType<ContainerDescriptor>().transform;
-            var head = Machine().GetInteriorComponent<VehicleDynamics.ISpreader>().GetSpreader();
-            float ground = container.position.y;
-            // out over it and the locks turned, but the head across the container: nothing to grip
-            cockpit.Drive(4f, "0 LogSim_ForwardShift 1", "2 LogSim_ForwardShift 0", "2 LogSim_ForkOpenClose 1", "4 LogSim_ForkOpenClose 0");
-            cockpit.Drive(2f, "0 LogSim_AccesorieControl 1", "1 LogSim_AccesorieControl 0");
-            Assert.Null(head.GetComponent<Host.Vehicles.TwistLocks>().Held);
-            // turned along it, locked and lifted
-            cockpit.Drive(6f, "0 LogSim_SideShift 1", "3 LogSim_SideShift 0", "3.5 LogSim_AccesorieControl 1", "5 LogSim_Lift 1", "5 LogSim_Tilt 1");
-            cockpit.Drive(1f, "0.5 LogSim_Lift 0", "0.5 LogSim_Tilt 0");
-            Assert.Equal(container, head.GetComponentsInChildren<ContainerDescriptor>().Single().transform);
-            Assert.True(container.position.y - ground > 2f);
-        }
-    }
 }

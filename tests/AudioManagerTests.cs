@@ -3,7 +3,7 @@ using TellaDor.Services.Audio.Managers;
 using UnityEngine;
 using Xunit;
 
-// Group 44: the audio managers on the machines that the host joins them to, playing from the machine's state.
+// The audio managers on the machines that the host joins them to, playing from the machine's state.
 public class AudioManagerTests
 {
     [Fact]

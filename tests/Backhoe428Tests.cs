@@ -6,7 +6,7 @@ using VehicleDynamics;
 using Xunit;
 using static MachineTests;
 
-// Issue 30: the CAT 428 AGX backhoe loader; its seat (BackhoeLoaderModeComponent) chooses the arm that the levers work.
+// The CAT 428 AGX backhoe loader; its seat (BackhoeLoaderModeComponent) chooses the arm that the levers work.
 public class Backhoe428Tests
 {
     [Fact]

@@ -5,7 +5,7 @@ using VehicleDynamics;
 using Xunit;
 using static VppTests;
 
-// Issue 29: the urban bus of the vehicle database: its doors, their brakes' hold, the wheelchair ramp and its passengers.
+// The urban bus of the vehicle database: its doors, their brakes' hold, the wheelchair ramp and its passengers.
 public class BusDoorsTests
 {
     [Fact]

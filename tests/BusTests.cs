@@ -5,7 +5,7 @@ using TellaDor.Services.Telemetry;
 using UnityEngine;
 using Xunit;
 
-// Groups 45 and 46: the machine's components write the data bus, and the telemetry reads it back by TelemetryId.
+// The machine's components write the data bus, and the telemetry reads it back by TelemetryId.
 public class BusTests
 {
     static T Resolve<T>() where T : class => Host.Boot.Context.Container.Resolve<T>();

@@ -4,7 +4,7 @@ using UnityEngine;
 using VehicleDynamics;
 using Xunit;
 
-// Groups 43 and 44, the rest: the parts of the cameras and sounds that the host joins to its machines.
+// The parts of the cameras and sounds that the host joins to its machines.
 public class CameraAudioMoreTests
 {
     static IVehicleService Vehicles() => Host.Boot.Context.Container.Resolve<IVehicleService>();

@@ -6,7 +6,7 @@ using UnityEngine;
 using VehicleDynamics;
 using Xunit;
 
-// Groups 43 and 44: the trainee's cameras and the machine's sounds, as the host's exercise runs them.
+// The trainee's cameras and the machine's sounds, as the host's exercise runs them.
 public class CameraAudioTests
 {
     static IVehicleService VehicleService() => Host.Boot.Context.Container.Resolve<IVehicleService>();

@@ -6,7 +6,7 @@ using UnityEngine;
 using VehicleDynamics;
 using Xunit;
 
-// Groups 23, 27, 30 and 44: the cargo of the machines' tools, the detectors that watch it and the shovels' sounds.
+// The cargo of the machines' tools, the detectors that watch it and the shovels' sounds.
 public class CargoTests
 {
     static IUserVehicle Machine() => Host.Boot.Context.Container.Resolve<IVehicleService>().MainVehicle;

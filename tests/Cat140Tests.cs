@@ -1,7 +1,7 @@
 using Xunit;
 using static MachineTests;
 
-// Issue 30: the motor grader's PI_140 panels on the database's grader screen.
+// The motor grader's PI_140 panels on the database's grader screen.
 public class Cat140Tests
 {
     [Fact]

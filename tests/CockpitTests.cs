@@ -4,7 +4,7 @@ using UnityEngine;
 using Xunit;
 using Zenject;
 
-// Groups 15 and 17: the cockpit's devices, present and absent.
+// The cockpit's devices, present and absent.
 public class CockpitTests
 {
     [Fact]

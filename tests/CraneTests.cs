@@ -4,7 +4,7 @@ using UnityEngine;
 using Xunit;
 using static VppTests;
 
-// Issue 29: the mobile crane of the vehicle database, its hook, loads, limiter, cycles, infractions and panels.
+// The mobile crane of the vehicle database, its hook, loads, limiter, cycles, infractions and panels.
 public class CraneTests
 {
     // An input file's lines, as the host reads them

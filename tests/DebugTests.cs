@@ -10,7 +10,7 @@ using UnityEngine.UI;
 using VehicleDynamics;
 using Xunit;
 
-// Groups 51 and 52: the developers' tools on the running exercise, as the host joins them (host/DebugTools.cs).
+// The developers' tools on the running exercise, as the host joins them (host/DebugTools.cs).
 public class DebugTests
 {
     static readonly string[] Drive =

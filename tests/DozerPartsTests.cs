@@ -2,7 +2,7 @@ using VehicleDynamics;
 using Xunit;
 using static MachineTests;
 
-// Issue 27: the D6 XE's front camera on its cab's button, its hare and turtle as one switch, and its throttle.
+// The D6 XE's front camera on its cab's button, its hare and turtle as one switch, and its throttle.
 public class DozerPartsTests
 {
     [Fact]

@@ -4,7 +4,7 @@ using UnityEngine;
 using Xunit;
 using static MachineTests;
 
-// Issue 27: the CAT 775G's breakdowns on the instructor's buttons and its brakes' and dump body's detectors, downhill.
+// The CAT 775G's breakdowns on the instructor's buttons and its brakes' and dump body's detectors, downhill.
 public class DumperPartsTests
 {
     [Fact]

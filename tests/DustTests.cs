@@ -6,7 +6,7 @@ using VehicleDynamics.Descriptors;
 using Xunit;
 using static VppTests;
 
-// Group 11: the dust that a Vehicle Physics Pro machine raises, following its speed and the environment.
+// The dust that a Vehicle Physics Pro machine raises, following its speed and the environment.
 public class DustTests
 {
     [Fact]

@@ -2,7 +2,7 @@ using VehicleDynamics;
 using Xunit;
 using static MachineTests;
 
-// Issue 30: the electric van (ElectricConfigurableMotorVehicle, ElectricEngineComponent, DummyFuelTank).
+// The electric van (ElectricConfigurableMotorVehicle, ElectricEngineComponent, DummyFuelTank).
 public class ElectricVanTests
 {
     [Fact]

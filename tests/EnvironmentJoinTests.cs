@@ -5,7 +5,7 @@ using UnityEngine;
 using VehicleDynamics;
 using Xunit;
 
-// Groups 11 and 24 joined to the running exercise: the vegetation service with the rearview mirrors, the dust, the
+// The vegetation service with the rearview mirrors, the dust, the
 // deformable terrains.
 public class EnvironmentJoinTests
 {

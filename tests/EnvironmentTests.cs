@@ -6,7 +6,7 @@ using TellaDor.Services;
 using UnityEngine;
 using Xunit;
 
-// Groups 11, 24, 25 and 26: the exercise's world (scenery, environment, terrain, vegetation, traffic, windshield, dust).
+// The exercise's world (scenery, environment, terrain, vegetation, traffic, windshield, dust).
 public class EnvironmentTests
 {
     static T Scene<T>() => Host.Boot.Context.Container.Resolve<T>();

@@ -1,7 +1,7 @@
 using Xunit;
 using static MachineTests;
 
-// Issue 27: the Toyota 8FG's detectors: the engine stopped with the forks raised, no overturn on a clean drive.
+// The Toyota 8FG's detectors: the engine stopped with the forks raised, no overturn on a clean drive.
 public class ForkliftPartsTests
 {
     [Fact]

@@ -5,7 +5,7 @@ using VehiclePhysics;
 using Xunit;
 using static VppTests;
 
-// Issue 28: the parts that fit any machine, on the VPP machines of the database.
+// The parts that fit any machine, on the VPP machines of the database.
 public class GenericPartsTests
 {
     [Fact]

@@ -5,7 +5,7 @@ using VehicleDynamics.AGX;
 using Xunit;
 using static MachineTests;
 
-// Issue 11: the AGX motor grader of the vehicle database, chosen by the exercise, driven and its blade worked from its cab.
+// The AGX motor grader of the vehicle database, chosen by the exercise, driven and its blade worked from its cab.
 public class GraderTests
 {
     [Fact]

@@ -2,7 +2,7 @@ using VehicleDynamics;
 using Xunit;
 using static MachineTests;
 
-// Issue 30: the Hitachi EH5000 (RigidFrameHaulerVehicle): its brakes block the start off the parking brake; the cruise,
+// The Hitachi EH5000 (RigidFrameHaulerVehicle): its brakes block the start off the parking brake; the cruise,
 // preselected at a standstill, holds its speed once set at speed and ends under the brake.
 public class HaulerTests
 {

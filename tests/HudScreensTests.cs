@@ -3,7 +3,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// Group 37: each machine of the database shows its own screen, whose panels follow the machine's drive.
+// Each machine of the database shows its own screen, whose panels follow the machine's drive.
 public class HudScreensTests
 {
     const string Start = "0 Vehicle_Key1 1;0.3 Vehicle_Key2 1;0.6 Vehicle_Key2 0;";

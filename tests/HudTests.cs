@@ -8,7 +8,7 @@ using UnityEngine.UI;
 using VehicleDynamics;
 using Xunit;
 
-// Groups 36, 37 and 38: the HUD's framework and GUI service, the machines' instrument panels and their descriptors.
+// The HUD's framework and GUI service, the machines' instrument panels and their descriptors.
 public class HudTests
 {
     static GUIService Gui() => Host.Boot.Context.Container.Resolve<GUIService>();

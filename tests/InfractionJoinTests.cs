@@ -5,7 +5,7 @@ using UnityEngine;
 using Xunit;
 using static MachineTests;
 
-// Group 27's detectors on the machines that they are meant for: each machine's filter (free practice) enables its own
+// Each machine's filter (free practice) enables its own
 // detectors only, which read what the machine has and raise the rule that its drive breaks.
 public class InfractionJoinTests
 {

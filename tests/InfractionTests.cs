@@ -5,7 +5,7 @@ using TellaDor.Services.Infraction;
 using UnityEngine;
 using Xunit;
 
-// Groups 27 and 28: the detectors raise the infractions of the machine's drive, the infraction service scores them.
+// The detectors raise the infractions of the machine's drive, the infraction service scores them.
 public class InfractionTests
 {
     static IInfractionService Service() => Host.Boot.Context.Container.Resolve<IInfractionService>();

@@ -8,7 +8,7 @@ using UnityEngine;
 using VehicleDynamics;
 using Xunit;
 
-// Groups 13 to 18: the trainee drives the machine through Rewired, the input modules and the cockpit's hardware.
+// The trainee drives the machine through Rewired, the input modules and the cockpit's hardware.
 public class InputTests
 {
     static IVehicle Machine() => Host.Boot.Context.Container.Resolve<IVehicleService>().MainVehicle.Dynamics;

@@ -2,7 +2,7 @@ using VehicleDynamics;
 using Xunit;
 using static MachineTests;
 
-// Issue 30: the Jungheinrich lift truck: its dead-man pedal (DeadManComponentInput, IDeadMan), its forks' info panel and its steering.
+// The Jungheinrich lift truck: its dead-man pedal (DeadManComponentInput, IDeadMan), its forks' info panel and its steering.
 public class JungheinrichTests
 {
     [Fact]

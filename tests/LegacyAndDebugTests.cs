@@ -6,7 +6,7 @@ using VehicleDynamics;
 using VehicleDynamics.Input;
 using Xunit;
 
-// Group 16: the older input managers read the legacy input device; group 51: the developers' debug overlays.
+// The older input managers read the legacy input device; group 51: the developers' debug overlays.
 public class LegacyAndDebugTests
 {
     static GameObject DumperParts(out IVehicle machine)
@@ -57,7 +57,7 @@ public class LegacyAndDebugTests
         var current = (Text)typeof(Dumper775GearsInfo).GetField("textCurrentGear", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(info);
         Assert.Equal(" Current gear: " + parts.GetComponent<Dumper775GearBox>().currentGear, current.text);
     }
-    // Group 52: the test scene holds its controller and its dumper's mock joystick, whose button starts the engine
+    // The test scene holds its controller and its dumper's mock joystick, whose button starts the engine
     [Fact]
     public void TheTestScenesControllerPicksItsDumperWhoseMockJoystickStartsTheEngine()
     {

@@ -3,7 +3,7 @@ using TellaDor;
 using UnityEngine;
 using Xunit;
 
-// Group 34: the trainee is identified at the login.
+// The trainee is identified at the login.
 public class LoginTests
 {
     [Fact]

@@ -4,7 +4,7 @@ using VehicleDynamics;
 using Xunit;
 using static MachineTests;
 
-// Groups 2 and 5: the low-profile loader CAT_R2900XE, its XE drive and arm with the R2900's gearbox (LPR2900GearBox);
+// The low-profile loader CAT_R2900XE, its XE drive and arm with the R2900's gearbox (LPR2900GearBox);
 // group 6: the backhoe loader's stabilisers.
 public class LowProfileTests
 {

@@ -6,7 +6,7 @@ using VehicleDynamics;
 using Xunit;
 using Cockpit = MachineTests.Cockpit;
 
-// Issue 11: the machines' jobs joined to the running program (the dumper's counter, the bus's speed, the excavator's
+// The machines' jobs joined to the running program (the dumper's counter, the bus's speed, the excavator's
 // arm, the simple AGX power train, the loader's bucket areas, the dumper's tipping body, the forklift).
 public class MachineJoinTests
 {

@@ -7,7 +7,7 @@ using UnityEngine;
 using VehicleDynamics;
 using Xunit;
 
-// Groups 2 to 8, 12, 22, 23, 29 and 30: every kind of machine, driven and worked as the trainee does.
+// Every kind of machine, driven and worked as the trainee does.
 public class MachineTests
 {
     internal static IVehicle Machine() => Host.Boot.Context.Container.Resolve<IVehicleService>().MainVehicle.Dynamics;

@@ -2,7 +2,7 @@ using VehicleDynamics;
 using Xunit;
 using static MachineTests;
 
-// Issue 30: the military LMV (and RG31): its dashboard waits for the TGC master; a differential lock asked at speed
+// The military LMV (and RG31): its dashboard waits for the TGC master; a differential lock asked at speed
 // engages only once the vehicle stops.
 public class MilitaryTests
 {

@@ -2,7 +2,7 @@ using VehicleDynamics;
 using Xunit;
 using static MachineTests;
 
-// Issue 30: the Hitachi EX5500 mining shovel: its emergency stop, prelubrication and wrong start.
+// The Hitachi EX5500 mining shovel: its emergency stop, prelubrication and wrong start.
 public class MiningShovelTests
 {
     [Fact]

@@ -2,7 +2,7 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
 
-// Group 53: files that stand alone.
+// Files that stand alone.
 public class MiscJobsTests
 {
     [Fact]

@@ -3,7 +3,7 @@ using VehicleDynamics;
 using Xunit;
 using static VppTests;
 
-// Issue 11: the mixer truck and the 4x4 pickup of the vehicle database, chosen by the exercise, driven and worked.
+// The mixer truck and the 4x4 pickup of the vehicle database, chosen by the exercise, driven and worked.
 public class MixerPickupTests
 {
     static object Bus(DataBusKey key) => Host.Boot.Context.Container.Resolve<IDataBusService>().TryRead(key, out DataBusObject data) ? data.Value : null;

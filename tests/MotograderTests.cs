@@ -2,7 +2,7 @@ using VehicleDynamics;
 using Xunit;
 using static MachineTests;
 
-// Issue 27: the grader as one machine (IMotograder): the articulation lever moves its joint along its range.
+// The grader as one machine (IMotograder): the articulation lever moves its joint along its range.
 public class MotograderTests
 {
     [Fact]

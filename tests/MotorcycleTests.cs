@@ -5,7 +5,7 @@ using VehiclePhysics;
 using Xunit;
 using static VppTests;
 
-// Issue 11: the motorcycle of the vehicle database, chosen by the exercise and ridden with its own input rig.
+// The motorcycle of the vehicle database, chosen by the exercise and ridden with its own input rig.
 public class MotorcycleTests
 {
     [Fact]

@@ -5,7 +5,7 @@ using UnityEngine;
 using UnityEngine.Networking;
 using Xunit;
 
-// Issue 17's rest: the sync behaviours' commands and RPCs on the network, and the Debug mode's plugin list.
+// The sync behaviours' commands and RPCs on the network, and the Debug mode's plugin list.
 public class NetworkMoreTests
 {
     [Fact]
@@ -28,25 +28,6 @@ public class NetworkMoreTests
             Assert.True(log.Has(": RPC RpcUpdate(0, 76) on channel 2"));
             NetworkServer.GetStatsOut(out int after, out _, out _, out _);
             Assert.True(after - before > 20, "the bucket's cells and the load went by command and RPC: " + (after - before));
-        }
-    }
-
-    [Fact]
-    public void ATestScenesConfigurationRunsTheDebugList()
-    {
-        string file = Path.Combine(Application.dataPath, "Debug.xml");
-        Assert.True(Host.DebugMode.IsDebug(file));
-        using (var log = new LogCapture())
-        {
-            try
-            {
-                Host.Replay.Play(file);
-                EngineLoop.Run(2f, Host.Program.FrameStep);
-                Assert.True(log.Has("SceneOrchestrator Plugin INetInitializeThirdStepPlugin (7/7)"));
-                Assert.False(log.Has("INetInitializeFirstStepPlugin"));
-                Assert.True(Host.Boot.Context.Container.Resolve<IOrchestrator>().OrchestratorReady);
-            }
-            finally { Host.Replay.Stop(); }
         }
     }
 

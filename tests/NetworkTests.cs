@@ -4,7 +4,7 @@ using UnityEngine.Networking;
 using VehicleDynamics;
 using Xunit;
 
-// Groups 48 and 49: the simulation mode's network steps and the machine's sync behaviours.
+// The simulation mode's network steps and the machine's sync behaviours.
 public class NetworkTests
 {
     [Fact]

@@ -6,7 +6,7 @@ using UnityEngine;
 using Xunit;
 using Cockpit = MachineTests.Cockpit;
 
-// Issues 10/11, group 23: the forklift's pallets, made by the scene's dynamic objects manager, taken on its tines and
+// The forklift's pallets, made by the scene's dynamic objects manager, taken on its tines and
 // counted by the cargo module when it sets one down far enough from where it took it.
 public class PalletTests
 {

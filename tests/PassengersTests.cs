@@ -12,7 +12,7 @@ using UnityEngine;
 using VehicleDynamics;
 using Xunit;
 
-// Groups 7, 35, 45 and 47 (passengers): the bus's passengers at the scenery's bus stop, the machine's perception, the
+// The bus's passengers at the scenery's bus stop, the machine's perception, the
 // exercise scripts' Bus and Driver, the passengers' writer on the live bus and their replay.
 public class PassengersTests
 {

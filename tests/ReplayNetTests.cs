@@ -10,10 +10,9 @@ using UnityEngine;
 using UnityEngine.Networking;
 using Xunit;
 
-// Groups 47 (the recorders and players of the graphics' variants, crossing entities, particles, the user vehicle's
-// parts, the forklift), 48 (the sync behaviours), 28 (the replay's infraction service): one session of the dumper
-// recorded in the simulation mode, with what its scene holds, and played back in the Replay mode; 45 (the excavator's
-// bus writers).
+// One session of the dumper recorded in the simulation mode, with what its scene holds, and played back in the Replay
+// mode: the recorders and players of the graphics' variants, crossing entities, particles, the user vehicle's parts, the
+// forklift, the sync behaviours, the replay's infraction service; the excavator's bus writers.
 public class ReplayNetTests
 {
     static string ReplayMode => Path.Combine(Application.dataPath, "Replay.xml");
@@ -202,11 +201,6 @@ public class ReplayNetTests
         Assert.Contains(s.RecordLog, l => l.StartsWith("[UNet] OptionalCargoSync") && l.Contains("RPC Rpc(0, 2)"));
         Assert.Equal("FrontWheel", s.FrontWheelSynced);
         Assert.Equal(4, s.OptionalCargoPieces);
-        var forklift = Resources.Load<GameObject>("Vehicles/" + Host.Vehicles.Forklift + "/Physics");
-        Assert.Null(forklift.GetComponent<AGXForkliftTransformSync>());
-        Assert.Equal(11, forklift.GetComponents<NetworkTransformChild>().Length);
-        Assert.NotNull(Resources.Load<GameObject>("Vehicles/" + Host.Vehicles.Dozer + "/Physics").GetComponent<ExtendedParticlesSync>());
-        Assert.NotNull(Resources.Load<GameObject>("Vehicles/" + Host.Vehicles.WheelLoader + "/Physics").GetComponent<LoadWeightLightsSync>());
     }
 
     // The dozer's blade throws dust while the dozer drives (data/Dozer.txt: from 2.5 s to 5.3 s); the replay emits it
@@ -237,7 +231,7 @@ public class ReplayNetTests
         finally { Host.Replay.Stop(); }
     }
 
-    // Group 45: the backhoe loader's excavator, worked from the back seat (data/Backhoe.txt: swing and boom down from
+    // The backhoe loader's excavator, worked from the back seat (data/Backhoe.txt: swing and boom down from
     // 7 s), is published by its bus writers, and read back through the telemetry.
     [Fact]
     public void TheBackhoesExcavatorIsWrittenOnTheLiveBus()

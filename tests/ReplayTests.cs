@@ -8,7 +8,7 @@ using VehicleDynamics;
 using Xunit;
 using Zenject;
 
-// Group 47: the session recorded in the simulation mode and played back in the Replay mode.
+// The session recorded in the simulation mode and played back in the Replay mode.
 public class ReplayTests
 {
     static string ReplayMode => Path.Combine(Application.dataPath, "Replay.xml");
@@ -102,7 +102,7 @@ public class ReplayTests
         }
     }
 
-    // Group 43: the Replay mode's camera service puts the instructor's and the observer's views at the replayed machine's seat
+    // The Replay mode's camera service puts the instructor's and the observer's views at the replayed machine's seat
     [Fact]
     public void TheReplaysInstructorAndObserverViewsSitAtTheReplayedMachinesDriverSeat()
     {

@@ -4,7 +4,7 @@ using VehicleDynamics;
 using Xunit;
 using static MachineTests;
 
-// Issue 11: the excavator on the code's road wheels (JCB 220X: ExcavatorDriveTrainWheels, ExcavatorWheelsSteering,
+// The excavator on the code's road wheels (JCB 220X: ExcavatorDriveTrainWheels, ExcavatorWheelsSteering,
 // TracksExcavatorController), chosen by the exercise, driven on its tracks' levers and its arm worked.
 public class RoadWheelsExcavatorTests
 {

@@ -2,7 +2,7 @@ using VehicleDynamics;
 using Xunit;
 using static MachineTests;
 
-// Issue 30: the scooter's ignition (ScooterIgnitionInput) starts only with the rear brake held.
+// The scooter's ignition (ScooterIgnitionInput) starts only with the rear brake held.
 public class ScooterTests
 {
     [Fact]

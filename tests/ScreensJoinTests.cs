@@ -5,7 +5,7 @@ using TellaDor.Services;
 using UnityEngine;
 using Xunit;
 
-// Groups 39, 40 and 42 joined to the program: the exercise confirmation, the results, the instructor's panels and the minimap.
+// The exercise confirmation, the results, the instructor's panels and the minimap.
 public class ScreensJoinTests
 {
     static PlayMakerFSM Fsm(string name) => GameObject.Find(name + "(Clone)").GetComponent<PlayMakerFSM>();

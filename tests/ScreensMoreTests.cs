@@ -7,7 +7,7 @@ using TellaDor.Services;
 using UnityEngine;
 using Xunit;
 
-// Issue 14's rest: the free-practice menu and the configuration screen in the login's flow.
+// The free-practice menu and the configuration screen in the login's flow.
 public class ScreensMoreTests
 {
     static PlayMakerFSM Fsm(string name) => GameObject.Find(name + "(Clone)").GetComponent<PlayMakerFSM>();

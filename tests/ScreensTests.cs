@@ -4,7 +4,7 @@ using TellaDor.Services;
 using UnityEngine;
 using Xunit;
 
-// Groups 39-42: the screens around the drive, the instructor's panels, the special screens and the minimap.
+// The screens around the drive, the instructor's panels, the special screens and the minimap.
 public class ScreensTests
 {
     static PlayMakerFSM Fsm(string name) => GameObject.Find(name + "(Clone)").GetComponent<PlayMakerFSM>();

@@ -6,7 +6,7 @@ using TellaDor.Services;
 using UnityEngine;
 using Xunit;
 
-// Groups 31, 33, 34, 39 and 50: the session's flow from the login to the results, and the modes of the configuration.
+// The session's flow from the login to the results, and the modes of the configuration.
 public class SessionFlowTests
 {
     static string Data(string file) => Path.Combine(Application.dataPath, file);

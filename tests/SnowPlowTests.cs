@@ -5,7 +5,7 @@ using VehicleDynamics;
 using Xunit;
 using static VppTests;
 
-// Issue 29: the snow plough of the vehicle database, its blades, their control, hydraulics and floating mode.
+// The snow plough of the vehicle database, its blades, their control, hydraulics and floating mode.
 public class SnowPlowTests
 {
     [Fact]

@@ -5,7 +5,7 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
 
-// Groups 50, 31 and 33: the start chain from the boot scene to the exercise.
+// The start chain from the boot scene to the exercise.
 public class StartTests
 {
     static PlayMakerFSM SimulatorFsm() => GameObject.Find("SimulatorFsm(Clone)").GetComponent<PlayMakerFSM>();

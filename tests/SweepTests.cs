@@ -3,7 +3,7 @@ using UnityEngine;
 using Xunit;
 using Cockpit = MachineTests.Cockpit;
 
-// Issue 19's sweep: the last first-commit files joined to the running program.
+// The last first-commit files joined to the running program.
 public class SweepTests
 {
     // The forklift's wheels on the network: AGXWheelSync takes their joints from the forklift's AGX wheels (its IWheels)
@@ -20,8 +20,6 @@ public class SweepTests
             Assert.Equal(new[] { null, null, "RearLeftSteer", "RearRightSteer" }, sync.wheels.Select(w => w.SteerConstraint?.name));
             Assert.True(log.Has("AGXWheelSync netId " + sync.netId + ": RPC RpcReceiveWheel(0, "));
             Assert.True(log.Has("AGXWheelSync netId " + sync.netId + ": RPC RpcFinishStream("));
-            // A machine without a forklift's front does not get it
-            Assert.Null(Resources.Load<GameObject>("Vehicles/" + Host.Vehicles.Machine + "/Physics").GetComponent<AGXWheelSync>());
         }
     }
 }

@@ -8,7 +8,7 @@ using VehicleDynamics;
 using VehicleDynamics.ComponentBasedModel;
 using Xunit;
 
-// Groups 23, 24, 27 and 30 on a deformable terrain: the AGX deformable terrain service with the scenery's cargo
+// The AGX deformable terrain service with the scenery's cargo
 // manager, the shovel's cycle counter and the detector of the unloads, in the excavator's exercise of a product with
 // a deformable surface (data/Exercise_CAT_374_Terrain.xml).
 public class TerrainCargoTests

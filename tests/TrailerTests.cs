@@ -6,7 +6,7 @@ using VehicleDynamics;
 using Xunit;
 using static VppTests;
 
-// Issue 29: the articulated truck of the vehicle database and its semi-trailer, coupled and uncoupled by its fifth wheel.
+// The articulated truck of the vehicle database and its semi-trailer, coupled and uncoupled by its fifth wheel.
 public class TrailerTests
 {
     [Fact]

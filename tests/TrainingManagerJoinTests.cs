@@ -8,7 +8,7 @@ using TellaDor.Services.TrainingManager;
 using UnityEngine;
 using Xunit;
 
-// Group 32: the training manager's steps, editor and installers, as the Training manager mode runs them on the
+// The training manager's steps, editor and installers, as the Training manager mode runs them on the
 // exercise of data/TrainingManager/1.
 public class TrainingManagerJoinTests
 {

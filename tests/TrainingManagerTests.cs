@@ -9,7 +9,7 @@ using TellaDor.Services.TrainingManager;
 using UnityEngine;
 using Xunit;
 
-// Groups 35 and 32: MojoSharp exercise scripts, the training manager's steps and its mode.
+// MojoSharp exercise scripts, the training manager's steps and its mode.
 public class TrainingManagerTests
 {
     static SmartObject Smart(Context context, string name)

@@ -2,7 +2,7 @@ using System.Linq;
 using Xunit;
 using static MachineTests;
 
-// Issue 27, point 3: an AGX body on wheels turns by its steered wheels, its articulation and the difference of its tracks.
+// An AGX body on wheels turns by its steered wheels, its articulation and the difference of its tracks.
 public class TurnTests
 {
     static float Heading() => Signed(Host.Vehicles.StateLog.Heading(Machine()));

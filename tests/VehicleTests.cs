@@ -6,7 +6,7 @@ using VehicleDynamics.AGX;
 using VehicleDatabase;
 using Xunit;
 
-// Groups 1, 9, 19, 20 and 21: the trainee's machine is built by the program's factory and found through the vehicle service.
+// The trainee's machine is built by the program's factory and found through the vehicle service.
 public class VehicleTests
 {
     static IVehicleService VehicleService() => Host.Boot.Context.Container.Resolve<IVehicleService>();

@@ -7,7 +7,7 @@ using VehiclePhysics.Specialized;
 using Xunit;
 using static VppTests;
 
-// Group 8's other Vehicle Physics Pro vehicles, chosen by the exercise and driven as the trainee does.
+// The other Vehicle Physics Pro vehicles, chosen by the exercise and driven as the trainee does.
 public class VppMoreTests
 {
     [Fact]

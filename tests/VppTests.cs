@@ -5,7 +5,7 @@ using UnityEngine;
 using VehicleDynamics;
 using Xunit;
 
-// Group 8: the vehicles built on Vehicle Physics Pro, chosen by the exercise and driven as the trainee does.
+// The vehicles built on Vehicle Physics Pro, chosen by the exercise and driven as the trainee does.
 public class VppTests
 {
     internal static IVehicleService Vehicles() => Host.Boot.Context.Container.Resolve<IVehicleService>();

@@ -1,7 +1,7 @@
 using Xunit;
 using static MachineTests;
 
-// Issue 27: the CAT 982 XE's boom kick-out brings the boom back to its saved place by itself.
+// The CAT 982 XE's boom kick-out brings the boom back to its saved place by itself.
 public class WheelLoaderPartsTests
 {
     [Fact]
