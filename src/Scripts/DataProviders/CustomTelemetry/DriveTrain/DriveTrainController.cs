@@ -36,7 +36,7 @@ using agxCollide;
 using ConstraintType = AGXUnity.ConstraintType;
 
 
-public class DriveTrainController : AlgoryxBaseVehicleComponent, IEngineExtended, IStaticInfo
+public class DriveTrainController : AlgoryxBaseVehicleComponent, IEngineExtended
 {
     [SerializeField]
     protected bool allowExternalInput = false;
@@ -249,7 +249,7 @@ public class DriveTrainController : AlgoryxBaseVehicleComponent, IEngineExtended
 
     public Vector3 MaxAccelerationInfractionThreshold => Vector3.zero;
 
-    public float MaxSpeed => maxSpeed;
+    public float MaxSpeed => 0;
 
     public int MaxSpeedInfractionLimit => 0;
 

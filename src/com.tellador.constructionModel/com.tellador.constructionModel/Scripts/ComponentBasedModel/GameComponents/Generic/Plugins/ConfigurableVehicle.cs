@@ -16,7 +16,11 @@ namespace VehicleDynamics.ComponentBasedModel
         public override float MaxSpeedInKilometersPerHour()
         {
             IStaticInfo staticInfo = GetInteriorComponent<IStaticInfo>();
-            return staticInfo != null ? staticInfo.MaxSpeed : 0f;
+            if (staticInfo != null)
+                return staticInfo.MaxSpeed;
+            // an AGX drive train holds its top speed
+            DriveTrainController driveTrain = GetInteriorComponent<IEngineExtended>() as DriveTrainController;
+            return driveTrain != null ? driveTrain.GetMaxSpeed() : 0f;
         }
 
         public override float TheoricalBrakingDistanceInMeters()
