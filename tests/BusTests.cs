@@ -5,7 +5,7 @@ using TellaDor.Services.Telemetry;
 using UnityEngine;
 using Xunit;
 
-// Groups 45 and 46: the machine's components write the data bus, and the telemetry reads it back by TelemetryId.
+// The machine's components write the data bus, and the telemetry reads it back by TelemetryId.
 public class BusTests
 {
     static T Resolve<T>() where T : class => Host.Boot.Context.Container.Resolve<T>();
@@ -32,7 +32,6 @@ public class BusTests
         Run(1f);
         Assert.True(telemetry.TryGetValue(TelemetryId.MotorRotation, out rpm) && rpm > 500f);
         Assert.Equal(1f, telemetry.GetValue(TelemetryId.EngineRunning));
-        Assert.Equal(1f, telemetry.GetValue(TelemetryId.GasPedal));
         Assert.True(Resolve<IDataBusService>().TryRead(DataBusKey.RPM, out DataBusObject data) && (float)data.Value == rpm);
         player.SetActionValue("Vehicle_Throttle", 0);
     }

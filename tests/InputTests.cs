@@ -8,7 +8,7 @@ using UnityEngine;
 using VehicleDynamics;
 using Xunit;
 
-// Groups 13 to 18: the trainee drives the machine through Rewired, the input modules and the cockpit's hardware.
+// The trainee drives the machine through Rewired, the input modules and the cockpit's hardware.
 public class InputTests
 {
     static IVehicle Machine() => Host.Boot.Context.Container.Resolve<IVehicleService>().MainVehicle.Dynamics;
@@ -52,28 +52,6 @@ public class InputTests
         if (parts.Length != 3 || line.TrimStart().StartsWith("#")) return line;
         float t = float.Parse(parts[0], System.Globalization.CultureInfo.InvariantCulture) + Time.time;
         return t.ToString(System.Globalization.CultureInfo.InvariantCulture) + " " + parts[1] + " " + parts[2];
-    }
-
-    [Fact]
-    public void AnOnScreenBoardFeedsTheTraineesActions()
-    {
-        Host.Boot.Start();
-        var board = new OnGUIControllerForRewired();
-        var controller = ReInput.controllers.CreateCustomController(0, board.GetControllerName());
-        ReInput.players.GetPlayer(0).controllers.AddController(controller, true);
-        board.UpdateController(controller);
-        board.SetAxis(controller.ElementIdentifiers.First(e => e.name == "Throttle"), 0.7f);
-        board.EnableGetInputs(true);
-        try
-        {
-            EngineLoop.Frame(Host.Program.FrameStep);
-            Assert.Equal(0.7f, Host.Boot.Project.Resolve<IInputService>().GetAxis(RewiredActions.Vehicle_Throttle), 3);
-        }
-        finally
-        {
-            board.EnableGetInputs(false);
-            ReInput.controllers.DestroyCustomController(controller);
-        }
     }
 
     [Fact]

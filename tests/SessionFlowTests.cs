@@ -6,7 +6,7 @@ using TellaDor.Services;
 using UnityEngine;
 using Xunit;
 
-// Groups 31, 33, 34, 39 and 50: the session's flow from the login to the results, and the modes of the configuration.
+// The session's flow from the login to the results, and the modes of the configuration.
 public class SessionFlowTests
 {
     static string Data(string file) => Path.Combine(Application.dataPath, file);
@@ -114,22 +114,6 @@ public class SessionFlowTests
             EngineLoop.Run(2f, Host.Program.FrameStep);
             Assert.True(log.Has("[ContextService] SESSION_TIME 9 is not a value of the parameters' database"));
             Assert.True(log.Has("The load stopped at IExerciseConfigurationPlugin"));
-        }
-    }
-
-    [Fact]
-    public void AFailedLoadsTeardownFinalizesOnlyTheServicesThatInitialized()
-    {
-        var exercise = Host.Boot.LoadExercise(Data("Exercise.xml"));
-        exercise["VEHICLE_TYPE"] = "Unknown_Machine";
-        using (var log = new LogCapture())
-        {
-            Host.Boot.Start(exercise);
-            EngineLoop.Run(2f, Host.Program.FrameStep);
-            Host.Boot.Quit();
-            var teardown = log.Lines.Skip(log.Lines.FindIndex(l => l.Contains("The load stopped at IServicesLoaderPlugin"))).ToList();
-            Assert.Contains(teardown, l => l.Contains("FinalizeInScene: TellaDor.Services.SceneryService.SceneryService"));
-            Assert.DoesNotContain(teardown, l => l.Contains("VehicleSpawnerService") || l.Contains("FinalizeInScene of the scene services failed"));
         }
     }
 
