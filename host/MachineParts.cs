@@ -12,8 +12,7 @@ namespace Host
         {
             var physics = Resources.Load<GameObject>("Vehicles/" + Excavator + "/Physics");
             var fake = physics.transform.Find("FakeVehicle");
-            // A joint's moving body (its reference object), or the joint where it joins none
-            Transform Part(string name) => fake.Find(name).GetComponent<AGXUnity.Constraint>().AttachmentPair.ReferenceObject?.transform ?? fake.Find(name);
+            Transform Part(string name) => MovingPart(fake, name);
             var arm = physics.AddComponent<ExcavatorDescriptor>();
             arm.swingAxis = Part("Swing");
             arm.boomAxis = Part("BoomHinge");
@@ -28,6 +27,10 @@ namespace Host
             NetAuthorityBehaviour.AddTo(physics, typeof(ExcavatorTransformsSync));
             physics.AddComponent<Network.NetLog>();
         }
+
+        // A joint's moving body (its reference object), or the joint where it joins none
+        internal static Transform MovingPart(Transform fake, string name) =>
+            fake.Find(name).GetComponent<AGXUnity.Constraint>().AttachmentPair.ReferenceObject?.transform ?? fake.Find(name);
 
         // The D6 XE's blade and ripper and its tracks' animators as its model holds them: the network sends the blade's
         // and ripper's poses and the tracks' animation

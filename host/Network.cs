@@ -1,6 +1,5 @@
 using System.Globalization;
 using System.Linq;
-using AGXUnity;
 using UnityEngine;
 using UnityEngine.Networking;
 
@@ -8,16 +7,18 @@ namespace Host
 {
     public static class Network
     {
-        public static void AddDumperSyncs(GameObject physics, Transform dumpBody, Constraint hinge, Constraint lowerCylinder, Constraint upperCylinder)
+        public static void AddDumperSyncs(GameObject physics, Transform dumpBody)
         {
             physics.AddComponent<NetworkIdentity>().localPlayerAuthority = true;
             var descriptor = physics.AddComponent<DumperDescriptor>();
-            descriptor.dumpAxis = dumpBody;
+            // The dump parts as the model holds them, which follow the dump body
+            Transform Part(string name) => ReplayNet.Child(dumpBody.gameObject, name).transform;
+            descriptor.dumpAxis = Part("DumpAxis");
             descriptor.telescopicCylinder = new MachineryDescriptor.TelescopicCylinder
             {
-                axis = lowerCylinder.transform,
-                link = hinge.transform,
-                pistons = new[] { new MachineryDescriptor.Piston { t = upperCylinder.transform } },
+                axis = Part("CylinderAxis"),
+                link = Part("CylinderLink"),
+                pistons = new[] { new MachineryDescriptor.Piston { t = Part("Piston") } },
             };
             NetAuthorityBehaviour.AddTo(physics, typeof(GameObjectTransformSync));
             NetAuthorityBehaviour.AddTo(physics, typeof(HierachySync));

@@ -116,7 +116,8 @@ namespace Host
             MarkForReplay(map.name, map);
 
             var physics = Resources.Load<GameObject>("Vehicles/" + Vehicles.Machine + "/Physics");
-            physics.AddComponent<DumperVPPDescriptor>().BucketTransform = physics.GetComponent<AGXMultipleRigidbodiesDescriptor>().Transforms.Find(body => body.name == "DumpBody");
+            // The dumper's bucket, its own transform, which follows the dump body
+            physics.AddComponent<DumperVPPDescriptor>().BucketTransform = ReplayNet.Child(physics.transform.Find("FakeVehicle/DumpBody").gameObject, "Bucket").transform;
         }
 
         // A prefab that is not yet a resource: the dust, the minimap, the crane's loads

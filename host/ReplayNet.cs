@@ -61,7 +61,8 @@ namespace Host
         static void WheelLoader(GameObject physics)
         {
             var fake = physics.transform.Find("FakeVehicle");
-            Transform Part(string name) => fake.Find(name);
+            // The parts move with the boom, bucket and front frame, as the excavator's
+            Transform Part(string name) => Vehicles.MovingPart(fake, name);
             var arm = physics.AddComponent<WheelLoaderDescriptor>();
             arm.steeringAxis = Part("Steer");
             arm.boomAxis = Part("BoomHinge");

@@ -156,7 +156,8 @@ namespace Host
                 root.AddComponent<TSTrafficAI>();
                 root.AddComponent<TrafficVehicleType>().VehicleInfo = id;
                 var physics = prefab(path + "Physics");
-                physics.AddComponent<AGXUnity.RigidBody>();
+                // its body, which the replay puts back where it was
+                physics.AddComponent<AGXMultipleRigidbodiesDescriptor>().Transforms = new System.Collections.Generic.List<Transform> { physics.AddComponent<AGXUnity.RigidBody>().transform };
                 physics.AddComponent<MultiTag>();
                 foreach (var (field, piece) in new[] { ("rootPrefab", root), ("physicsPrefab", physics), ("model3DPrefab", prefab(path + "Model3D")) })
                 {

@@ -15,6 +15,8 @@ public class DustTests
         Start("Exercise_JCB_3CX_Dry.xml");
         try
         {
+            // its dust systems come over the network the next frame
+            EngineLoop.Frame(Host.Program.FrameStep);
             var backhoe = Vehicles().MainVehicle;
             var pivot = backhoe.GetComponentInVehicle<DustParticleDescriptor>().particlePivot;
             var systems = pivot.GetComponentsInChildren<ParticleSystem>(true);

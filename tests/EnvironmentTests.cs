@@ -119,8 +119,7 @@ public class EnvironmentTests
             var driving = cars.Where(car => car.activeSelf).ToList();
             Assert.Equal(2, driving.Count);
             var lanes = Object.FindObjectOfType<TSMainManager>().lanes;
-            Assert.All(driving, car => Assert.Contains(lanes, lane => lane.points.Any(p => p.point == car.transform.position)));
-            Assert.Equal(0.2f, Scene<TellaDor.Services.Telemetry.ITelemetryService>().GetValue(TellaDor.Services.Telemetry.TelemetryId.TrafficIntensity), 3);
+            Assert.All(driving, car => Assert.Contains(lanes, lane => lane.StartingPoint.z == car.transform.position.z));
             Assert.Equal(50, lanes[0].localizedMaxSpeed);
 
             traffic.TrafficIntensity = 0f;

@@ -33,6 +33,7 @@ public class ReplayNetTests
         public IInfractionService ReplayInfractions;
         public string FrontWheelSynced;
         public int OptionalCargoPieces;
+        public List<Vector3> CarsEarly, CarsRecorded, CarsReplayed;
     }
 
     static Session session;
@@ -55,6 +56,10 @@ public class ReplayNetTests
 
     static GameObject Scene(string name) => GameObject.Find(name);
 
+    // The traffic cars' bodies (their physics pieces) that are on the road, by lane and place along it
+    static List<Transform> TrafficBodies() => Object.FindObjectsOfType<AGXUnity.RigidBody>().Where(b => b.name.StartsWith("Traffic/"))
+        .Select(b => b.transform).OrderBy(t => t.position.z).ThenBy(t => t.position.x).ToList();
+
     // A data file's input lines, from now on
     static Host.InputFile Input(string file)
     {
@@ -76,6 +81,8 @@ public class ReplayNetTests
             Host.Boot.Start();
             var input = Input("Infractions.txt");
             Run(2.5f, input);
+            var cars = TrafficBodies();
+            s.CarsEarly = cars.Select(t => t.position).ToList();
             Scene("Pedestrian").GetComponent<CrossingEntityMovement>().StopAnimation();
             var dumper = Object.FindObjectsOfType<VehicleMeshDescriptor>().First(d => d.skins.Count > 1);
             dumper.transform.Find("Beacon").gameObject.SetActive(false);
@@ -85,6 +92,7 @@ public class ReplayNetTests
             Scene("ParkedTruck").transform.Find("DipLight").gameObject.SetActive(false);
             Run(3.5f, input);
             s.RecordedVariants = TrafficVariants();
+            s.CarsRecorded = cars.Select(t => t.position).ToList();
             s.PedestrianRecorded = Scene("Pedestrian").transform.position;
             s.SignOffsetRecorded = Scene("RoadSign_TM").GetComponent<Renderer>().sharedMaterials[0].mainTextureOffset;
             var infractions = Host.Boot.Context.Container.Resolve<IInfractionService>();
@@ -118,6 +126,7 @@ public class ReplayNetTests
                 s.DustAtEnd = dust.isPlaying;
                 s.DipLightAtEnd = dipLight.activeSelf;
                 s.ReplayedVariants = TrafficVariants();
+                s.CarsReplayed = TrafficBodies().Select(t => t.position).ToList();
                 s.SignOffsetReplayed = replay.GetReplayObjectById(Host.ReplayNet.SignId).GetComponent<Renderer>().sharedMaterials[0].mainTextureOffset;
                 s.ReplayInfractions = Host.Boot.Context.Container.Resolve<IInfractionService>();
                 s.InfractionsReplayed = ((ReplayInfractionService)s.ReplayInfractions).GetInfractionList().Select(i => i.Id.ToString()).ToList();
@@ -140,6 +149,23 @@ public class ReplayNetTests
         Assert.Equal(s.RecordedVariants, s.ReplayedVariants);
         Assert.Equal(Vector2.zero, s.SignOffsetRecorded);
         Assert.Equal(new Vector2(0.5f, 0f), s.SignOffsetReplayed);
+    }
+
+    // The exercise's five cars drive along the two lanes (along x, at z 0 and 4) at the lanes' speeds, 50 and 30 km/h,
+    // to their ends (x 80), each car's body with it; the replay puts the bodies where they were.
+    [Fact]
+    public void TheTrafficCarsDriveAlongTheirLanesAtTheLanesSpeedsAndTheReplayFollowsThem()
+    {
+        var s = Recorded;
+        Assert.Equal(5, s.CarsEarly.Count);
+        for (int i = 0; i < s.CarsEarly.Count; i++)
+        {
+            Vector3 early = s.CarsEarly[i], late = s.CarsRecorded[i];
+            float expected = Mathf.Min(early.x + (early.z == 0f ? 50f : 30f) / 3.6f * 3.5f, 80f);
+            Assert.True(Mathf.Abs(late.x - expected) < 0.5f && late.z == early.z, early + " " + late);
+        }
+        Assert.Contains(s.CarsRecorded, car => car.x > 40f && car.x < 80f);
+        Assert.All(s.CarsRecorded, car => Assert.Contains(s.CarsReplayed, replayed => Vector3.Distance(car, replayed) < 0.5f));
     }
 
     // The pedestrian walks until stopped; the replay stops it at the recorded frame, where it stood.
@@ -233,6 +259,45 @@ public class ReplayNetTests
             Assert.True(dust.emission.enabled);
             Run(replay.LastReplayTime - replay.CurrentReplayTime);
             Assert.False(dust.emission.enabled);
+        }
+        finally { Host.Replay.Stop(); }
+    }
+
+    // The dumper's dump parts (its DumperDescriptor's and its bucket's own transforms on the dump body) as data/Drive.txt
+    // raises the body (from 6.8 s), and the wheel loader's boom and bucket as data/WheelLoader.txt raises the boom (6.3 s
+    // to 7.8 s) and tips the bucket (to 9.3 s): their player has the frames of the drive, and plays them back to where
+    // they were at the recording's end.
+    [Theory]
+    [InlineData("Exercise.xml", "Drive.txt", 8.6f, typeof(ReplayDumperPlayer))]
+    [InlineData("Exercise_CAT_982XE.xml", "WheelLoader.txt", 9.5f, typeof(ReplayWheelLoaderPlayer))]
+    public void TheDumpersDumpPartsAndTheWheelLoadersBoomAndBucketArePlayedBackAsDriven(string exercise, string drive, float seconds, System.Type player)
+    {
+        static Transform[] Parts()
+        {
+            if (Object.FindObjectOfType<WheelLoaderDescriptor>() is WheelLoaderDescriptor loader)
+                return new[] { loader.boomAxis, loader.boomCylinder.piston, loader.bucketAxis, loader.bucketCylinder.piston };
+            var dumper = Object.FindObjectOfType<DumperDescriptor>();
+            return new[] { dumper.dumpAxis, dumper.telescopicCylinder.axis, dumper.telescopicCylinder.link, dumper.telescopicCylinder.pistons[0].t,
+                Object.FindObjectOfType<DumperVPPDescriptor>().BucketTransform };
+        }
+        Host.Boot.Start(Host.Boot.LoadExercise(Path.Combine(Application.dataPath, exercise)));
+        Run(seconds, Input(drive));
+        var recorded = Parts().Select(part => (part.position, part.rotation)).ToList();
+        Host.Boot.Quit();
+        // The parts' pitch (deg): tipped at the end, level in the replay's first second
+        static float Pitch(Quaternion rotation) => Mathf.Abs(Mathf.DeltaAngle(0f, rotation.eulerAngles.x));
+        Assert.All(recorded, part => Assert.True(Pitch(part.rotation) > 8f, part.rotation.eulerAngles.ToString()));
+        try
+        {
+            Host.Replay.Play(ReplayMode);
+            Run(1f);
+            Assert.True(((IReplayPlayer)Object.FindObjectOfType(player)).RecordedFrames > 20);
+            Assert.All(Parts(), part => Assert.True(Pitch(part.rotation) < 1f, part.eulerAngles.ToString()));
+            Run(Host.Boot.Context.Container.Resolve<ISceneReplayService>().LastReplayTime);
+            var replayed = Parts();
+            for (int i = 0; i < recorded.Count; i++)
+                Assert.True(Vector3.Distance(recorded[i].position, replayed[i].position) < 0.1f && Quaternion.Angle(recorded[i].rotation, replayed[i].rotation) < 1.5f,
+                    recorded[i] + " " + replayed[i].position + replayed[i].eulerAngles);
         }
         finally { Host.Replay.Stop(); }
     }

@@ -132,6 +132,8 @@ public class TrainingManagerTests
                             new TrainingManager.TMScript { MethodName = "OnEnter", FileName = "WarningZone.txt" } }
             });
             Host.Boot.Context.Container.ResolveAll<BaseTrainingManagerStep>().OfType<AssetTMStep>().Single().InitializeInScene(new TellaDor.ExerciseConfiguration(template));
+            // the assets come over the network the next frame
+            EngineLoop.Frame(Host.Program.FrameStep);
 
             var gate = ((TrainingManagerSceneService)tm).MojoManager.Context.GetSmartObject("Gate");
             Assert.Equal(new Vector3(5, 0, 7), gate.transform.position);

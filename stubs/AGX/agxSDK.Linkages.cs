@@ -13,7 +13,8 @@ namespace agxSDK
     {
         internal static void Follow(List<agx.Constraint> constraints, double dt)
         {
-            foreach (var hinge in constraints.OfType<Hinge>().Where(h => h.body1 != null && h.body2 != null))
+            // a kinematic body goes only where it is put
+            foreach (var hinge in constraints.OfType<Hinge>().Where(h => h.body1 != null && h.body2 != null && h.body1.motionControl == RigidBody.MotionControl.DYNAMICS))
             {
                 var dof = hinge.dofs[0];
                 var cylinders = constraints.OfType<Prismatic>().Where(p => Joins(p, hinge) && Finite(p.dofs[0].range)).ToList();

@@ -19,11 +19,13 @@ namespace UnityEngine
             localPos = other.localPos; localRot = other.localRot; localScl = other.localScl;
         }
 
-        public Vector3 localPosition { get => localPos; set { localPos = value; hasChanged = true; } }
-        public Quaternion localRotation { get => localRot; set { localRot = value; hasChanged = true; } }
-        public Vector3 localScale { get => localScl; set { localScl = value; hasChanged = true; } }
+        public Vector3 localPosition { get => localPos; set { localPos = value; Changed(); } }
+        public Quaternion localRotation { get => localRot; set { localRot = value; Changed(); } }
+        public Vector3 localScale { get => localScl; set { localScl = value; Changed(); } }
         public Vector3 localEulerAngles { get => localRot.eulerAngles; set => localRotation = Quaternion.Euler(value); }
         public bool hasChanged { get; set; }
+        // as in Unity, a change moves the children too
+        void Changed() { hasChanged = true; foreach (var c in children) c.Changed(); }
 
         public Transform parent { get => parentTransform; set => SetParent(value, true); }
         public Transform root { get { var t = this; while (t.parentTransform != null) t = t.parentTransform; return t; } }
@@ -50,7 +52,7 @@ namespace UnityEngine
                 localScl = new Vector3(ps.x != 0 ? scale.x / ps.x : 0, ps.y != 0 ? scale.y / ps.y : 0, ps.z != 0 ? scale.z / ps.z : 0);
             }
             if (wasActive != gameObject.activeInHierarchy) EngineLoop.HierarchyActivationChanged(gameObject, !wasActive);
-            hasChanged = true;
+            Changed();
         }
 
         public Vector3 position

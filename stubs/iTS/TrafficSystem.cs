@@ -1,7 +1,8 @@
 // Stand-in for the iTS (Intelligent Traffic System) package: the road network's lanes with their points, speed limits
-// and connectors, traffic lights, and the traffic cars' AI as values that the project's traffic code reads and sets;
-// it drives no car itself.
+// and connectors, traffic lights, and the traffic cars' AI, which drives each car put on a lane along it with its
+// bodies.
 using System;
+using AGXUnity.Utils;
 using UnityEngine;
 
 public class TSMainManager : MonoBehaviour
@@ -65,14 +66,37 @@ public class TSTrafficLight : MonoBehaviour
 
 public class TSTrafficAI : MonoBehaviour
 {
-    public int currentLane = -1;
-    public int currentWaypoint;
+    TSLaneInfo lane;
+    int waypoint;
 
     public void SetOnLane(TSMainManager manager, int lane, int waypoint)
     {
-        currentLane = lane;
-        currentWaypoint = waypoint;
-        transform.position = manager.lanes[lane].points[waypoint].point;
+        this.lane = manager.lanes[lane];
+        this.waypoint = waypoint;
+        Drive(this.lane.points[waypoint].point);
+    }
+
+    // The car drives to its lane's next point at the lane's speed (km/h), and stops at the lane's end
+    void FixedUpdate()
+    {
+        if (lane == null || waypoint + 1 >= lane.points.Length)
+            return;
+        Vector3 next = lane.points[waypoint + 1].point;
+        transform.LookAt(next);
+        Drive(Vector3.MoveTowards(transform.position, next, lane.maxSpeed / 3.6f * Time.fixedDeltaTime));
+        if (transform.position == next)
+            waypoint++;
+    }
+
+    // Its bodies go with it
+    void Drive(Vector3 position)
+    {
+        transform.position = position;
+        foreach (var body in GetComponentsInChildren<AGXUnity.RigidBody>())
+        {
+            body.Native?.setPosition(body.transform.position.ToHandedVec3());
+            body.Native?.setRotation(body.transform.rotation.ToHandedQuat());
+        }
     }
 }
 

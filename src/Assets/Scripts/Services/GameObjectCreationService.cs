@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using MovementEffects;
 using UnityEngine;
 using UnityEngine.Networking;
 using UnityEngine.SceneManagement;
@@ -44,7 +45,8 @@ namespace TellaDor.Services
             {
                 NetworkServer.Spawn(spawned);
             }
-            onSpawned?.Invoke(spawned);
+            // Handed over the next frame, when UNet's client gets the spawn
+            Timing.CallDelayed(0f, () => onSpawned?.Invoke(spawned));
         }
 
         public void GetEntity(string entityName, Action<GameObject> onLoaded)

@@ -190,6 +190,15 @@ namespace TellaDor.Services
         private void OnVehicleCreated(IUserVehicle userVehicle)
         {
             MainVehicle = userVehicle;
+            // The trailers' networked pieces come over the network after the vehicle's: the trailers wait for them
+            foreach (Vehicles.VehicleFactory.TrailerFactory factory in _container.Resolve<VehicleFactory.IVehicleFactoryService>().TrailerFactories)
+            {
+                if (!factory.IsReady())
+                {
+                    MovementEffects.Timing.CallDelayed(0f, () => OnVehicleCreated(userVehicle));
+                    return;
+                }
+            }
             CreateTrailers(userVehicle as BaseUserVehicle);
             MainVehicle.Initialize(OnVehicleReady);
         }

@@ -389,7 +389,7 @@ namespace TellaDor.Services
             if (_contextService.OriginalExerciseParameteres.TryGetValue("TRAFFIC_INTENSITY", out value) &&
                 _contextService.OriginalExerciseParameteres.TryGetValue("SCENARIO", out scenary))
             {
-                _trafficSpawner.Amount = Mathf.RoundToInt((_trafficSpawner.Amount) * (_trafficIntensity = float.Parse(value, CultureInfo.InvariantCulture)));
+                _trafficSpawner.Amount = Mathf.RoundToInt((_trafficSpawner.Amount) * (float.Parse(value, CultureInfo.InvariantCulture)));
             }
         }
 
@@ -592,7 +592,7 @@ namespace TellaDor.Services
         private void GetStaticDumperRB()
         {
             loadableDumperDescriptor = _vehicleService.MainVehicle.GetComponentInVehicle<LoadableDumperDescriptor>();
-            rb = _dumper.GetComponent<RigidBody>().GetInitialized<RigidBody>();
+            rb = _dumper.GetComponent<RigidBody>();
         }
 
         private void CreateSpecialEntities()
@@ -600,11 +600,6 @@ namespace TellaDor.Services
             string current;
             if (_contextService.ModifiedExerciseParameteres.TryGetValue("LOADABLE_VEHICLE", out current))
             {
-                _spawnedEntitiesContainer = new GameObject("SpawnedEntitiesContainer");
-                _spawnedEntitiesContainer.transform.position = new Vector3(5000f, 5000f, 5000f);
-                _entitiesPool = new GameObject("SpecialEntitiesPool");
-                _entitiesPool.transform.position = new Vector3(5000f, 5000f, 5000f);
-                _entitiesPool.SetActive(false);
                 foreach (var vehiclesIds in _trafficSetting.LoadableVehicle)
                 {
                     if (current == vehiclesIds.LoadableVehicleName)
@@ -617,6 +612,11 @@ namespace TellaDor.Services
             {
                 return;
             }
+            _spawnedEntitiesContainer = new GameObject("SpawnedEntitiesContainer");
+            _spawnedEntitiesContainer.transform.position = new Vector3(5000f, 5000f, 5000f);
+            _entitiesPool = new GameObject("SpecialEntitiesPool");
+            _entitiesPool.transform.position = new Vector3(5000f, 5000f, 5000f);
+            _entitiesPool.SetActive(false);
         }
 
         public void DespawnDumper()
