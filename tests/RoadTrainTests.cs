@@ -43,12 +43,36 @@ public class RoadTrainTests
                 EngineLoop.Run(replay.LastReplayTime, Host.Program.FrameStep);
                 var physics = replay.GetReplayObjectById(id);
                 Assert.NotNull(physics.GetComponent<ReplayDolliesPlayer>());
-                Assert.Contains(log.Lines, l => l.StartsWith("SceneReplayService Frame") && l.Contains("Trailer/Physics(Clone): DOLLY_TRANSFORMS [(0.00, 0.50, 3"));
+                // a frame of the dolly gone left with the left turn
+                Assert.Contains(log.Lines, l => l.StartsWith("SceneReplayService Frame") && l.Contains("Trailer/Physics(Clone): DOLLY_TRANSFORMS [(-"));
                 // a recorded frame of the last 1.5 m
                 var played = physics.GetComponent<DollyDescriptor>().Dollies[0];
                 Assert.True(Vector3.Distance(recorded, played.position) < 1.5f, played.position.ToString());
             }
             finally { Host.Replay.Stop(); }
+        }
+    }
+
+    [Fact]
+    public void TheRoadTrainTurnsWithTheWheelAndItsTrailerFollows()
+    {
+        Start("Exercise_RoadTrain.xml");
+        try
+        {
+            var truck = Vehicles().MainVehicle.VehicleBase.transform;
+            var trailer = Vehicles().Trailers[0].VehicleBase.transform;
+            HudTests.Drive(5f, "0.2 Vehicle_Key1 1", "0.5 Vehicle_Key2 1", "0.8 Vehicle_Key2 0", "1 Gearbox_Drive 1", "1.1 Gearbox_Drive 0",
+                "1.2 Vehicle_Throttle 0.5", "3 Vehicle_Wheel 0.4");
+            // Steered right, the truck turns right, and the trailer on its dolly turns after it, less
+            float truckHeading = Mathf.DeltaAngle(0f, truck.eulerAngles.y), trailerHeading = Mathf.DeltaAngle(0f, trailer.eulerAngles.y);
+            Assert.InRange(truckHeading, 20f, 90f);
+            Assert.InRange(trailerHeading, 1f, truckHeading - 5f);
+            var dolly = trailer.GetComponent<DollyDescriptor>().Dollies[0];
+            Assert.InRange(Mathf.DeltaAngle(0f, dolly.eulerAngles.y), 1f, truckHeading - 5f);
+        }
+        finally
+        {
+            Release("Vehicle_Key1", "Vehicle_Throttle", "Vehicle_Wheel");
         }
     }
 

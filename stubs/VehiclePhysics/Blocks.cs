@@ -310,19 +310,30 @@ namespace VehiclePhysics
         }
     }
 
-    // Holds the steering input and the wheels it turns; there is no steering geometry in the stand-in.
+    // Holds the steering input and the wheels it turns: each to its ratio of maxSteerAngle at full input (no Ackermann
+    // geometry in the stand-in); the vehicle turns its body by its steered wheels.
     public class Steering
     {
         public enum SteeringMode { Steerable }
 
-        public class Settings { }
+        public class Settings { public float maxSteerAngle = 35f; }
 
         public Settings settings = new Settings();
         public float steerInput;
 
-        public void AddWheel(VehicleBase.WheelState wheelState, Vector3 localPosition, SteeringMode mode, float ratio) => wheelState.steerable = true;
+        readonly List<(VehicleBase.WheelState, float)> steered = new List<(VehicleBase.WheelState, float)>();
 
-        public void DoUpdate() => steerInput = Mathf.Clamp(steerInput, -1f, 1f);
+        public void AddWheel(VehicleBase.WheelState wheelState, Vector3 localPosition, SteeringMode mode, float ratio)
+        {
+            wheelState.steerable = true;
+            steered.Add((wheelState, ratio));
+        }
+
+        public void DoUpdate()
+        {
+            steerInput = Mathf.Clamp(steerInput, -1f, 1f);
+            foreach (var (wheelState, ratio) in steered) wheelState.steerAngle = steerInput * ratio * settings.maxSteerAngle;
+        }
     }
 
     public class TireFriction

@@ -80,6 +80,7 @@ namespace VehiclePhysics
         public bool inhibitBrakeInputs;
 
         readonly Drivetrain drivetrain = new Drivetrain();
+        Steering steering;
         float frontBrakeRatio, rearBrakeRatio;
 
         public void AddFrontBrakeRatio(float ratio) => frontBrakeRatio += ratio;
@@ -97,11 +98,17 @@ namespace VehiclePhysics
             foreach (var a in axles) { cols.Add(a.leftWheel); cols.Add(a.rightWheel); }
             SetWheelsFromColliders(cols);
             foreach (var w in wheels) w.tireFriction = tireFriction;
+            // the first axle steers
+            steering = new Steering();
+            for (int i = 0; i < Mathf.Min(2, wheelCount); i++)
+                steering.AddWheel(wheelState[i], GetWheelLocalPosition(wheelState[i].wheelCol), Steering.SteeringMode.Steerable, 1f);
         }
 
         protected override void DoUpdateBlocks()
         {
             int[] input = data.Get(Channel.Input);
+            steering.steerInput = input[InputData.Steer] / 10000f;
+            steering.DoUpdate();
             drivetrain.engine.settings = engine;
             drivetrain.gearbox.settings = gearbox;
             drivetrain.gearbox.Select(input, this);

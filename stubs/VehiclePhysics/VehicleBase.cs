@@ -13,6 +13,7 @@ namespace VehiclePhysics
         {
             public VPWheelCollider wheelCol;
             public bool steerable;
+            public float steerAngle;   // degrees, the steering's
             public float suspensionCompression;
             public float suspensionLoad;   // newtons
             public GroundMaterial groundMaterial;   // the ground under the wheel: the material of the collider below it
@@ -189,12 +190,31 @@ namespace VehiclePhysics
                 }
             }
 
+            Turn(dt);
             Vector3 velocity = transform.forward * speed;
             if (cachedRigidbody.isKinematic)
                 transform.position += velocity * dt;
             else
                 cachedRigidbody.velocity = cachedRigidbody.useGravity ? velocity - Physics.gravity * dt : velocity;
             movedVelocity = velocity;
+        }
+
+        // The steered wheels turn the body at v·tan(steer)/wheelbase, the wheelbase from them to the middle of the others
+        void Turn(float dt)
+        {
+            float steer = 0f, front = 0f, rear = 0f;
+            int steered = 0, others = 0;
+            foreach (var ws in wheelState)
+            {
+                if (ws.wheelCol == null) continue;
+                float z = GetWheelLocalPosition(ws.wheelCol).z;
+                if (ws.steerable) { steer += ws.steerAngle; front += z; steered++; }
+                else { rear += z; others++; }
+            }
+            if (steered == 0 || others == 0) return;
+            float wheelbase = Mathf.Max(Mathf.Abs(front / steered - rear / others), 0.1f);
+            float turnRate = speed * Mathf.Tan(steer / steered * Mathf.Deg2Rad) / wheelbase;
+            transform.rotation = Quaternion.AngleAxis(turnRate * Mathf.Rad2Deg * dt, Vector3.up) * transform.rotation;
         }
 
         // The material of the nearest collider below the wheel's centre (none without a material)
