@@ -26,6 +26,17 @@ public class CockpitMoreTests
     }
 
     [Fact]
+    public void TheBoardsReverseLeverBacksTheDumperUpAndItsInputsGoOn()
+    {
+        string log = Run("9 data/CockpitReverse.txt data/Cockpit.xml");
+        Assert.Contains("gear -1 (R)", log);
+        Assert.Contains("the machine's body at (0.0, -3.7)", log);
+        // the instructor's load and breakdown, after the reverse
+        Assert.Contains("load 50 % (22.5 t), breakdowns [LightsFailure]", log);
+        Assert.DoesNotContain("Exception", log);
+    }
+
+    [Fact]
     public void TheInstructorsConsumptionGraphsSampleTheFuelTanksTelemetry()
     {
         string log = Run("6 data/Drive.txt");

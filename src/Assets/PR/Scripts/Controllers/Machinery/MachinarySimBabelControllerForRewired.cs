@@ -8,6 +8,7 @@ public class MachinarySimBabelControllerForRewired : SimesTruckBabelControllerFo
 
         rewiredController.SetButtonValue("Claxon", BabelInput.GetButtonValue(BabelSignal.Claxon1) || BabelInput.GetButtonValue(BabelSignal.Claxon2) || BabelInput.GetButtonValue(BabelSignal.Claxon3));
         rewiredController.SetButtonValue("Drive", BabelInput.GetButtonValue(BabelSignal.ForwardGear));
+        rewiredController.SetButtonValue("Reverse", BabelInput.GetButtonValue(BabelSignal.ReverseGear));
         rewiredController.SetButtonValue("Wiper2", BabelInput.GetButtonValue(BabelSignal.Wiper));
         rewiredController.SetButtonValue("LoadingBrake", BabelInput.GetButtonValue(BabelSignal.LoadBrake));
 
