@@ -26,4 +26,19 @@ public class MilitaryTests
             Assert.True(locks.FrontLockEngaged);
         }
     }
+
+    [Theory]
+    [InlineData(Host.Vehicles.Lmv, "Vehicle_PowerSwith")]
+    [InlineData(Host.Vehicles.Rg31, "Vehicle_BatteryUp")]
+    public void TheStartWaitsForThePower(string machine, string power)
+    {
+        using (var cockpit = new Cockpit(ExerciseWith(machine)))
+        {
+            var engine = Machine().GetInteriorComponent<IEngine>();
+            cockpit.Drive(1.5f, "0 Vehicle_DashboardSwitch 1", "0.3 Vehicle_Ignition 1", "0.8 Vehicle_Ignition 0");
+            Assert.False(engine.IsWorking());
+            cockpit.Drive(1.5f, "0 " + power + " 1", "0.3 Vehicle_Ignition 1", "0.8 Vehicle_Ignition 0");
+            Assert.True(engine.IsWorking());
+        }
+    }
 }

@@ -11,6 +11,7 @@ namespace VehicleDynamics
         [SerializeField] private float preheatTime = 5f;
 
         private float keyActiveTime;
+        private IIgnitionControllerWithBlocker ignition;
 
         public bool TgcEnabled { get; set; }
 
@@ -28,8 +29,15 @@ namespace VehicleDynamics
 
         public bool HeatersBlinking => KeyActive && keyActiveTime < preheatTime;
 
+        public override void InjectDependencies(IContainer container)
+        {
+            ignition = container.GetVehicleComponent<IIgnitionControllerWithBlocker>();
+        }
+
+        // The start waits for the TGC master
         public override void OnUpdate()
         {
+            ignition.SetBlocked(this, !KeyEnabled);
             keyActiveTime = KeyActive ? keyActiveTime + Time.deltaTime : 0f;
         }
     }

@@ -11,6 +11,7 @@ namespace VehicleDynamics
         [SerializeField] private float preheatTime = 5f;
 
         private IEngine engine;
+        private IIgnitionControllerWithBlocker ignition;
         private float dashboardTime;
 
         public bool Battery1Enabled { get; set; }
@@ -42,10 +43,13 @@ namespace VehicleDynamics
         public override void InjectDependencies(IContainer container)
         {
             engine = container.GetVehicleComponent<IEngine>();
+            ignition = container.GetVehicleComponent<IIgnitionControllerWithBlocker>();
         }
 
+        // The start waits for a battery
         public override void OnUpdate()
         {
+            ignition.SetBlocked(this, !Battery1Enabled && !Battery2Enabled);
             dashboardTime = DashboardOn ? dashboardTime + Time.deltaTime : 0f;
         }
     }
