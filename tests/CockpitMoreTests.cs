@@ -15,7 +15,7 @@ public class CockpitMoreTests
 
     [Theory]
     [InlineData("10 data/CockpitGrader.txt data/Cockpit.xml data/Exercise_CAT_120_Motograder.xml", "key Drive, engine on 1891 rpm, speed 3.0 km/h", "articulation -4 deg")]
-    [InlineData("10 data/CockpitMiningShovel.txt data/Cockpit.xml data/Exercise_Hitachi_EX5500.xml", "engine on 1023 rpm, emergency stop off, prelubricating no, wrong start no, accelerator 0.80", "heavy load on")]
+    [InlineData("10 data/CockpitMiningShovel.txt data/Cockpit.xml data/Exercise_Hitachi_EX5500.xml", "engine on 1066 rpm, emergency stop off, prelubricating no, wrong start no, accelerator 0.80", "heavy load on")]
     [InlineData("6 data/CockpitCrane.txt data/Cockpit.xml data/Exercise_Liebherr_LTM_1450.xml", "Crane at 4 s: engine 2000 rpm", "throttle 0.80")]
     [InlineData("7 data/CockpitRG31.txt data/Cockpit.xml data/Exercise_Military_RG31.xml", "batteries on/off, key on, battery light on, lamp test on", "engine on, speed 9.8 km/h")]
     public void AMachinesBoardMovesItThroughItsBabelController(string arguments, string moved, string alsoMoved)

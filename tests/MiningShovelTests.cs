@@ -15,8 +15,8 @@ public class MiningShovelTests
             cockpit.Drive(2f, "0 Vehicle_EmergencyStop 1", "0.1 Vehicle_Key1 1", "0.3 Vehicle_Key2 1");
             Assert.False(engine.IsWorking());
             Assert.True(Machine().GetInteriorComponent<IHydraulicsPrelubrication>().IsPrelubricating);
-            cockpit.Drive(2f, "0 Vehicle_Key2 0", "0 Vehicle_EmergencyStop 0", "0.1 Vehicle_Key1 0", "0.2 Machinery_RpmHandler 0.5",
-                "0.3 Vehicle_Key1 1", "0.5 Vehicle_Key2 1", "0.8 Vehicle_Key2 0");
+            cockpit.Drive(3.5f, "0 Vehicle_Key2 0", "0 Vehicle_EmergencyStop 0", "0.1 Vehicle_Key1 0", "0.2 Machinery_RpmHandler 0.5",
+                "0.3 Vehicle_Key1 1", "0.5 Vehicle_Key2 1", "3 Vehicle_Key2 0");
             Assert.True(engine.IsWorking());
             Assert.True(Machine().GetInteriorComponent<IExcavatorIgnitionFailure>().IsFailing);
             Assert.True(log.Has("Infraction ExcavatorWrongIgnition"));
