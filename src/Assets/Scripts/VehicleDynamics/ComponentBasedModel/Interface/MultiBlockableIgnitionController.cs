@@ -21,10 +21,15 @@ namespace VehicleDynamics
         {
             KeyStatus = newStatus;
             IgnitionState status = newStatus == IgnitionState.Ignite && IsBlocked ? IgnitionState.Drive : newStatus;
-            if (hasStatus && status == Status)
+            // its first status is Off, where it starts, even with the key already turned
+            if (!hasStatus)
+            {
+                hasStatus = true;
+                OnStatusChanged?.Invoke(IgnitionState.Off);
+            }
+            if (status == Status)
                 return;
 
-            hasStatus = true;
             Status = status;
             OnStatusChanged?.Invoke(status);
         }
