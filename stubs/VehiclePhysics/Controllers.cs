@@ -80,7 +80,6 @@ namespace VehiclePhysics
         public bool inhibitBrakeInputs;
 
         readonly Drivetrain drivetrain = new Drivetrain();
-        Steering steering;
         float frontBrakeRatio, rearBrakeRatio;
 
         public void AddFrontBrakeRatio(float ratio) => frontBrakeRatio += ratio;
@@ -98,17 +97,13 @@ namespace VehiclePhysics
             foreach (var a in axles) { cols.Add(a.leftWheel); cols.Add(a.rightWheel); }
             SetWheelsFromColliders(cols);
             foreach (var w in wheels) w.tireFriction = tireFriction;
-            // the first axle steers
-            steering = new Steering();
-            for (int i = 0; i < Mathf.Min(2, wheelCount); i++)
-                steering.AddWheel(wheelState[i], GetWheelLocalPosition(wheelState[i].wheelCol), Steering.SteeringMode.Steerable, 1f);
+            SteerFirstAxle();
         }
 
         protected override void DoUpdateBlocks()
         {
             int[] input = data.Get(Channel.Input);
-            steering.steerInput = input[InputData.Steer] / 10000f;
-            steering.DoUpdate();
+            Steer(input);
             drivetrain.engine.settings = engine;
             drivetrain.gearbox.settings = gearbox;
             drivetrain.gearbox.Select(input, this);
@@ -229,11 +224,16 @@ namespace VehiclePhysics.Specialized
         readonly Drivetrain drivetrain = new Drivetrain();
         int gear;
 
-        protected override void OnInitialize() => SetWheelsFromColliders(GetComponentsInChildren<VPWheelCollider>(true));
+        protected override void OnInitialize()
+        {
+            SetWheelsFromColliders(GetComponentsInChildren<VPWheelCollider>(true));
+            SteerFirstAxle();
+        }
 
         protected override void DoUpdateBlocks()
         {
             int[] input = data.Get(Channel.Input);
+            Steer(input);
             gear = input[(int)VehiclePhysicsCodes.Gear];
             float kph = speed * 3.6f;
             float throttle = input[eInputs.iThrottle] / 10000f;
@@ -278,11 +278,13 @@ namespace VehiclePhysics.Specialized
         {
             SetWheelsFromColliders(GetComponentsInChildren<VPWheelCollider>(true));
             foreach (var w in wheels) Block.Connect(w, motor, 0);
+            SteerFirstAxle();
         }
 
         protected override void DoUpdateBlocks()
         {
             int[] input = data.Get(Channel.Input);
+            Steer(input);
             if (input[InputData.Key] != 0) on = input[InputData.Key] > 0;
             gearbox.Select(input);
             motor.gearInput = on ? Math.Sign(gearbox.gear) : 0;

@@ -77,6 +77,22 @@ namespace VehiclePhysics
             }
         }
 
+        Steering steering;
+
+        // The first axle steers by the steer input
+        private protected void SteerFirstAxle()
+        {
+            steering = new Steering();
+            for (int i = 0; i < Mathf.Min(2, wheelCount); i++)
+                steering.AddWheel(wheelState[i], GetWheelLocalPosition(wheelState[i].wheelCol), Steering.SteeringMode.Steerable, 1f);
+        }
+
+        private protected void Steer(int[] input)
+        {
+            steering.steerInput = input[InputData.Steer] / 10000f;
+            steering.DoUpdate();
+        }
+
         public Vector3 GetWheelLocalPosition(VPWheelCollider wheelCol) => transform.InverseTransformPoint(wheelCol.transform.position);
         public void AddWheelBrakeTorque(int wheel, float torque) { if (wheel >= 0 && wheel < wheelCount) wheels[wheel].AddBrakeTorque(torque); }
         public float GetWheelRadius(int wheel) => wheels[wheel].ext.radius;
