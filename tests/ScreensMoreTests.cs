@@ -38,6 +38,18 @@ public class ScreensMoreTests
     }
 
     [Fact]
+    public void ATraineeWhoCancelsTheMenuAndLogsInAgainChoosesTheMachineInTheNewMenuAlone()
+    {
+        Host.Boot.Project.Resolve<IContextService>().CurrentStudent = new BaseStudent();
+        Host.Screens.Start(new[] { "0.35 CIP 20202020202", "0.4 Accept", "0.75 CPF 11122233344", "0.8 AcceptCPF", "0.9 Choose VEHICLE_TYPE",
+            "0.95 Click CancelFreePractice", "1.1 CIP 30303030303", "1.15 Accept", "1.5 CPF 99988877766", "1.55 AcceptCPF", "1.7 Choose VEHICLE_TYPE" });
+        try { EngineLoop.Run(1.8f, Host.Program.FrameStep); }
+        finally { Host.Screens.Stop(); }
+        var machine = Object.FindObjectsOfType<HWID_ExerciseParameterHSelectionButton>(true).Single(b => b.CurrentParameter.key == "VEHICLE_TYPE");
+        Assert.Equal("CAT 374", machine.ValueText.text);
+    }
+
+    [Fact]
     public void TheConfigurationScreenChangesTheConfigurationsParametersOnAccept()
     {
         var configuration = Host.Boot.Project.Resolve<IConfiguration>();

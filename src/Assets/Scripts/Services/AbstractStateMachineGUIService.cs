@@ -48,12 +48,12 @@ namespace TellaDor.Services
                 return false;
             }
 
-            // A screen shown again after another is loaded again, so that it works as the first time
+            // A screen shown again after another is loaded again, so that it works as the first time (the old one stops listening at once)
             if (loadedScreens.TryGetValue(id, out ProxyScreen screen) && CurrentScreen != screen)
             {
                 foreach (AbstractHScreen loaded in screen.screens)
                 {
-                    Destroy(loaded.gameObject);
+                    DestroyImmediate(loaded.gameObject);
                 }
 
                 List<ProxyScreen> others = new List<ProxyScreen>(shownScreens);
