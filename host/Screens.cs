@@ -404,12 +404,16 @@ namespace Host
             public override void OnEnter()
             {
                 var result = (ExerciseResult)Result.Value;
-                Debug.Log(string.Format(CultureInfo.InvariantCulture, "Results: ExerciseResult with {0} infractions, {1} events, goals {2}, points {3} to {4}, " +
+                Debug.Log(string.Format(CultureInfo.InvariantCulture, "Results: ExerciseResult with {0} infractions{10}, {1} events{11}, goals {2}, points {3} to {4}, " +
                     "TM variables {5}, average cycle {6:F0} s, shovel cycles {7}, dumper cycles {8}, backhoe cycles {9}",
                     result.Infractions.Count, result.Events.Count, result.Goals?.Count ?? 0, result.StartingPoints, result.EndPoints, result.TMVariables?.Count ?? 0,
-                    result.AVGCycleTime, result.ShovelCycles?.Count ?? 0, result.DumperCycles?.Count ?? 0, result.BackhoeCycles?.Count ?? 0));
+                    result.AVGCycleTime, result.ShovelCycles?.Count ?? 0, result.DumperCycles?.Count ?? 0, result.BackhoeCycles?.Count ?? 0,
+                    List(result.Infractions.Select(i => string.Format(CultureInfo.InvariantCulture, "{0} {1} -{2} at {3:F1} s", i.Code, i.Category, i.Points, i.Time))),
+                    List(result.Events.Select(e => string.Format(CultureInfo.InvariantCulture, "{0} at {1:F1} s", e.Code, e.Time)))));
                 Finish();
             }
+
+            static string List(IEnumerable<string> entries) => entries.Any() ? " (" + string.Join(", ", entries) + ")" : "";
         }
 
         // What the menus give with the confirmed exercise: the infractions that it scores, or its machine's filter

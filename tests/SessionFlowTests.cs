@@ -89,6 +89,21 @@ public class SessionFlowTests
     }
 
     [Fact]
+    public void TheExercisesResultHoldsItsInfractionsTheMachinesBreakdownsAndThePointsLeft()
+    {
+        Host.Boot.Start();
+        // Accelerating in neutral (5 efficiency points), a breakdown, then the trainee escapes
+        HudTests.Drive(4.2f, "1.2 Vehicle_Key1 1", "1.5 Vehicle_Key2 1", "1.8 Vehicle_Key2 0", "2.0 Gearbox_Neutral 1", "2.1 Gearbox_Neutral 0",
+            "2.5 Vehicle_Throttle 1", "3.5 Vehicle_Throttle 0", "3.6 Breakdown_HighBrakeTempDumper 1", "3.7 Breakdown_HighBrakeTempDumper 0",
+            "3.8 Exercise_EscapePressed 1", "4.0 Exercise_EscapePressed 0");
+        var result = Host.Boot.Project.Resolve<IContextService>().GetVariableValue<TellaDor.ExerciseResult>("ExerciseResults");
+        var infraction = Assert.Single(result.Infractions);
+        Assert.Equal(("003", "Efficiency", 5), (infraction.Code, infraction.Category, infraction.Points));
+        Assert.Equal("HighBrakeTemperatureDumper", Assert.Single(result.Events).Code);
+        Assert.Equal((200, 195), (result.StartingPoints, result.EndPoints));
+    }
+
+    [Fact]
     public void TheSessionsTimeUpEndsTheRunningExercise()
     {
         var configuration = Host.Boot.Project.Resolve<IConfiguration>();
