@@ -75,6 +75,8 @@ namespace Host
 
         public static void Configure(FsmConfigurator configurator)
         {
+            // A login file's "Finger none": no finger on the fingerprint reader as the login starts
+            FingerprintReader.Finger = steps == null || !steps.Any(s => s.step == "Finger" && s.value == "none");
             if (steps == null) return;
             configurator.InitialFsmEventName = StartLogin;
             new GameObject("LoginSteps").AddComponent<Steps>();
@@ -494,6 +496,8 @@ namespace Host
                 while (steps != null && steps.Count > 0 && steps.Peek().time <= Time.time - start)
                 {
                     var (_, step, value) = steps.Dequeue();
+                    if (step == "Finger")
+                        continue;
                     if (step == "Click")
                     {
                         Click(value);

@@ -20,4 +20,17 @@ public class LoginTests
             Assert.NotEmpty(fsm.Fsm.Variables.GetVariable<FsmString>("Fingerprint64WSQ").Value);
         }
     }
+
+    [Fact]
+    public void WithNoFingerOnTheReaderTheLoginFsmTakesItsFailurePath()
+    {
+        using (var log = new LogCapture())
+        {
+            Host.Screens.Start(new[] { "0 Finger none" });
+            try { EngineLoop.Run(0.1f, Host.Program.FrameStep); }
+            finally { Host.Screens.Stop(); }
+            Assert.True(log.Has("Fingerprint Reading Failed"));
+            Assert.True(log.Has("FSM 'Login': state 'Identification Failed'"));
+        }
+    }
 }

@@ -1,10 +1,9 @@
 using System;
-using UnityEngine;
 
 namespace TellaDor.Services
 {
-    // Reads the trainee's fingerprint from the fingerprint reader. This build has no reader device: its stand-in scans
-    // a blank 256 x 360 grey image, which it hands in the three formats.
+    // Reads the trainee's fingerprint from the fingerprint reader and hands its image in the three formats; a reader
+    // that scans no finger fails the reading.
     public class FingerprintService : IFingerprintService
     {
         public event Action<bool> ReadFingerprintDone;
@@ -15,8 +14,9 @@ namespace TellaDor.Services
 
         public void ReadFingerPrint()
         {
-            WSQFingerprint = SocratesFingerprint = ProSimuladorFingerprint = Convert.ToBase64String(new byte[256 * 360]);
-            ReadFingerprintDone?.Invoke(true);
+            byte[] image = FingerprintReader.Scan();
+            WSQFingerprint = SocratesFingerprint = ProSimuladorFingerprint = image == null ? null : Convert.ToBase64String(image);
+            ReadFingerprintDone?.Invoke(image != null);
         }
     }
 }
