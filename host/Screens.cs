@@ -526,9 +526,12 @@ namespace Host
                         Input.SetKey((KeyCode)System.Enum.Parse(typeof(KeyCode), key[0]), key[1] == "1");
                         continue;
                     }
+                    // The screen's parameters follow its id: a GIF's folder of frames and its fps, a video's file
                     if (step == "Special")
                     {
-                        Boot.Context.Container.Resolve<ISpecialScreenService>().ShowScreen((SpecialScreenID)System.Enum.Parse(typeof(SpecialScreenID), value), 0f, 0f, 300f, 200f);
+                        var words = value.Split(' ');
+                        Boot.Context.Container.Resolve<ISpecialScreenService>().ShowScreen((SpecialScreenID)System.Enum.Parse(typeof(SpecialScreenID), words[0]), 0f, 0f, 300f, 200f,
+                            words.Skip(1).Select(w => float.TryParse(w, NumberStyles.Float, CultureInfo.InvariantCulture, out float f) ? (object)f : w).ToArray());
                         continue;
                     }
                     if (step == "CPF" || step == "AcceptCPF")

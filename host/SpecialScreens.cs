@@ -38,7 +38,8 @@ namespace Host
                     Debug.Log("Special screen " + name + ": " + (frames = gif.FramesPlayed) + " frames played at " + gif.Fps + " fps");
             }
 
-            void OnDestroy() => Debug.Log("Special screen " + name + " hidden" + (GetComponent<GifPlayer>() is GifPlayer gif ? " after " + gif.FramesPlayed + " frames" : ""));
+            void OnDestroy() => Debug.Log("Special screen " + name + " hidden" + (GetComponent<GifPlayer>() is GifPlayer gif ? " after " + gif.FramesPlayed + " frames" : "") +
+                (GetComponent<VideoPlayer>() is VideoPlayer video ? " after playing " + System.IO.Path.GetFileName(video.url) : ""));
         }
     }
 }
