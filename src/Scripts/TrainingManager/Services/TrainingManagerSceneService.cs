@@ -27,6 +27,7 @@ namespace TellaDor.Services.TrainingManager
         private readonly Dictionary<TMGoal, Objective> objectives = new Dictionary<TMGoal, Objective>();
         private TrainingManagerAudioManager audioManager;
         private bool started;
+        private int startFrame = -1;
 
         public event ServiceReady OnServiceReady;
         public event ServiceInitializationFailed OnServiceFailed;
@@ -72,7 +73,13 @@ namespace TellaDor.Services.TrainingManager
             {
                 step.Update();
             }
-            if (isInsideTriggerHelper == null)
+            // The zones fire from the frame after the Start scripts have run (their calls on the main thread too), as
+            // Unity's first trigger events come after Start
+            if (startFrame < 0 && !MojoManager.Context.getSceneObjects.Values.Any(item => item.IsRunning))
+            {
+                startFrame = Time.frameCount;
+            }
+            if (isInsideTriggerHelper == null || startFrame < 0 || Time.frameCount == startFrame)
             {
                 return;
             }
