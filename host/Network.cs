@@ -46,8 +46,10 @@ namespace Host
                 var parts = GetComponents<NetworkTransformChild>().Where(c => c.target).Select(c => c.target.name).ToList();
                 var syncs = GetComponents<NetAuthorityBehaviour>().Select(s => s.GetType().Name);
                 NetworkServer.GetStatsOut(out int sent, out _, out _, out _);
-                Debug.Log(string.Format(CultureInfo.InvariantCulture, "Net at {0:F0} s: machine netId {1} sent at {2} with {3} parts' poses ({4}); syncs {5}; {6} commands and RPCs in the last second",
-                    Time.time, identity.netId, Format(GetComponent<NetworkTransform>()?.lastSentPosition ?? default), parts.Count, string.Join(", ", parts), string.Join(", ", syncs), sent - messages));
+                // A machine with no network transform sends no position
+                var transformSync = GetComponent<NetworkTransform>();
+                Debug.Log(string.Format(CultureInfo.InvariantCulture, "Net at {0:F0} s: machine netId {1}{2} with {3} parts' poses ({4}); syncs {5}; {6} commands and RPCs in the last second",
+                    Time.time, identity.netId, transformSync != null ? " sent at " + Format(transformSync.lastSentPosition) : string.Empty, parts.Count, string.Join(", ", parts), string.Join(", ", syncs), sent - messages));
                 messages = sent;
             }
 

@@ -268,19 +268,30 @@ namespace Host
                 var on = GetComponentsInChildren<Toggle>().Where(t => t.isOn).Select(t => t.name).FirstOrDefault() ?? "none";
                 if (on == shown) return;
                 shown = on;
-                Debug.Log(string.Format(CultureInfo.InvariantCulture, "PI at {0:F1} s: {1} {2}", Time.time, Label, on) + Detail());
+                Debug.Log(string.Format(CultureInfo.InvariantCulture, "PI at {0:F1} s: {1} {2}", Time.time, Label, on));
             }
-
-            protected virtual string Detail() => string.Empty;
         }
 
+        // The machine's position once the spawner has placed it: its bodies take their place at the physics' next step
         class SpawnLog : ChargeLevelLog
         {
-            protected override string Detail()
+            VehicleDynamics.IVehicleService vehicles;
+            bool placed, stepped;
+
+            void Start()
             {
-                var vehicles = Boot.Context.Container.TryResolve<VehicleDynamics.IVehicleService>();
-                var chassis = vehicles?.MainVehicle?.Dynamics.GetInteriorComponent<VehicleDynamics.IVehicleTransform>()?.Transform;
-                return chassis != null ? string.Format(CultureInfo.InvariantCulture, ", machine at ({0:F1}, {1:F1}, {2:F1})", chassis.position.x, chassis.position.y, chassis.position.z) : string.Empty;
+                vehicles = Boot.Context.Container.TryResolve<VehicleDynamics.IVehicleService>();
+                if (vehicles != null) vehicles.OnCompletedSpawn += () => placed = true;
+            }
+
+            void FixedUpdate() => stepped = placed;
+
+            void LateUpdate()
+            {
+                if (!stepped) return;
+                placed = stepped = false;
+                var chassis = vehicles.MainVehicle.Dynamics.GetInteriorComponent<VehicleDynamics.IVehicleTransform>().Transform;
+                Debug.Log(string.Format(CultureInfo.InvariantCulture, "PI at {0:F1} s: machine placed at ({1:F1}, {2:F1}, {3:F1})", Time.time, chassis.position.x, chassis.position.y, chassis.position.z));
             }
         }
 
