@@ -96,6 +96,10 @@ namespace Host
             descriptor.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public)
                 .Where(f => f.DeclaringType != typeof(AbstractHComponentDescriptor));
 
+        // The images that the panels only move, turn or fill (levers, the machine's parts, the steering, the results' icons)
+        static readonly string[] Pictures = { "lServo", "rServo", "lChain", "rChain", "armImage", "backImage", "bucketImage", "steeringImage",
+            "leftServoImage", "rightServoImage", "airSpeedWheel", "ParamSprite", "ParamMiniSprite", "EfficiencyErrorImage", "SecurityErrorImage" };
+
         // Images, texts and sliders are widgets of their own; a needle turns a pivot between 120 and -120 degrees for
         // values 0 to 1; an array holds six widgets. The rpm slider goes up to the engine's 2200 rpm.
         static object Widget(GameObject parent, string name, Type type)
@@ -140,6 +144,9 @@ namespace Host
             if (type == typeof(Transform))
                 return go.transform;
             var widget = go.AddComponent(type);
+            // An image starts dark, a lamp off, as the panels' prefabs have it: the handlers light the lamps that they show
+            if (widget is Image image && !Pictures.Contains(name))
+                image.color = new Color(1f, 1f, 1f, 0f);
             if (widget is Slider slider && name == "rpmSlider")
                 slider.maxValue = 2200f;
             return widget;

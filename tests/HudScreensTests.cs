@@ -29,8 +29,8 @@ public class HudScreensTests
     [InlineData("Kenworth_T800_mixer", Start + Drive, Speed)]
     [InlineData("Pickup_4x4", Start + Drive, Speed)]
     [InlineData("Yamaha_YBR_125", "0 Motorcycle_KickStand 1;0.1 Gearbox_GearShiftUp 1;0.2 Gearbox_GearShiftUp 0;" + Start + "0.8 Gearbox_GearShiftDown 1;0.9 Gearbox_GearShiftDown 0;1 Motorcycle_KickStand 0;1.2 Vehicle_Key2 1;1.5 Vehicle_Key2 0;1.6 Vehicle_Clutch 1;1.7 Gearbox_GearShiftUp 1;1.8 Gearbox_GearShiftUp 0;1.9 Vehicle_Throttle 1;2 Vehicle_Clutch 0", Speed)]
-    // and its lights panel (HCOM_PI_LightsHandler) the dipped beam
-    [InlineData("Yamaha_YBR_125", Start + "1 Lights_Dipped_Beam_Headlights 1", "Lights BeamLights Front")]
+    // and its lights panel (HCOM_PI_LightsHandler) the dipped beam alone: the lamps that it does not set stay dark
+    [InlineData("Yamaha_YBR_125", Start + "1 Lights_Dipped_Beam_Headlights 1", "Lights BeamLights$")]
     public void EachMachinesScreenFollowsItsDrive(string machine, string input, string shown)
     {
         var file = Path.Combine(Application.dataPath, "Exercise_" + machine + ".xml");
