@@ -75,6 +75,8 @@ namespace Host
 
         public static void Configure(FsmConfigurator configurator)
         {
+            // A login file's "Finger none": no finger on the fingerprint reader as the login starts
+            FingerprintReader.Finger = steps == null || !steps.Any(s => s.step == "Finger" && s.value == "none");
             if (steps == null) return;
             configurator.InitialFsmEventName = StartLogin;
             new GameObject("LoginSteps").AddComponent<Steps>();
@@ -266,19 +268,30 @@ namespace Host
                 var on = GetComponentsInChildren<Toggle>().Where(t => t.isOn).Select(t => t.name).FirstOrDefault() ?? "none";
                 if (on == shown) return;
                 shown = on;
-                Debug.Log(string.Format(CultureInfo.InvariantCulture, "PI at {0:F1} s: {1} {2}", Time.time, Label, on) + Detail());
+                Debug.Log(string.Format(CultureInfo.InvariantCulture, "PI at {0:F1} s: {1} {2}", Time.time, Label, on));
             }
-
-            protected virtual string Detail() => string.Empty;
         }
 
+        // The machine's position once the spawner has placed it: its bodies take their place at the physics' next step
         class SpawnLog : ChargeLevelLog
         {
-            protected override string Detail()
+            VehicleDynamics.IVehicleService vehicles;
+            bool placed, stepped;
+
+            void Start()
             {
-                var vehicles = Boot.Context.Container.TryResolve<VehicleDynamics.IVehicleService>();
-                var chassis = vehicles?.MainVehicle?.Dynamics.GetInteriorComponent<VehicleDynamics.IVehicleTransform>()?.Transform;
-                return chassis != null ? string.Format(CultureInfo.InvariantCulture, ", machine at ({0:F1}, {1:F1}, {2:F1})", chassis.position.x, chassis.position.y, chassis.position.z) : string.Empty;
+                vehicles = Boot.Context.Container.TryResolve<VehicleDynamics.IVehicleService>();
+                if (vehicles != null) vehicles.OnCompletedSpawn += () => placed = true;
+            }
+
+            void FixedUpdate() => stepped = placed;
+
+            void LateUpdate()
+            {
+                if (!stepped) return;
+                placed = stepped = false;
+                var chassis = vehicles.MainVehicle.Dynamics.GetInteriorComponent<VehicleDynamics.IVehicleTransform>().Transform;
+                Debug.Log(string.Format(CultureInfo.InvariantCulture, "PI at {0:F1} s: machine placed at ({1:F1}, {2:F1}, {3:F1})", Time.time, chassis.position.x, chassis.position.y, chassis.position.z));
             }
         }
 
@@ -404,12 +417,16 @@ namespace Host
             public override void OnEnter()
             {
                 var result = (ExerciseResult)Result.Value;
-                Debug.Log(string.Format(CultureInfo.InvariantCulture, "Results: ExerciseResult with {0} infractions, {1} events, goals {2}, points {3} to {4}, " +
+                Debug.Log(string.Format(CultureInfo.InvariantCulture, "Results: ExerciseResult with {0} infractions{10}, {1} events{11}, goals {2}, points {3} to {4}, " +
                     "TM variables {5}, average cycle {6:F0} s, shovel cycles {7}, dumper cycles {8}, backhoe cycles {9}",
                     result.Infractions.Count, result.Events.Count, result.Goals?.Count ?? 0, result.StartingPoints, result.EndPoints, result.TMVariables?.Count ?? 0,
-                    result.AVGCycleTime, result.ShovelCycles?.Count ?? 0, result.DumperCycles?.Count ?? 0, result.BackhoeCycles?.Count ?? 0));
+                    result.AVGCycleTime, result.ShovelCycles?.Count ?? 0, result.DumperCycles?.Count ?? 0, result.BackhoeCycles?.Count ?? 0,
+                    List(result.Infractions.Select(i => string.Format(CultureInfo.InvariantCulture, "{0} {1} -{2} at {3:F1} s", i.Code, i.Category, i.Points, i.Time))),
+                    List(result.Events.Select(e => string.Format(CultureInfo.InvariantCulture, "{0} at {1:F1} s", e.Code, e.Time)))));
                 Finish();
             }
+
+            static string List(IEnumerable<string> entries) => entries.Any() ? " (" + string.Join(", ", entries) + ")" : "";
         }
 
         // What the menus give with the confirmed exercise: the infractions that it scores, or its machine's filter
@@ -490,6 +507,8 @@ namespace Host
                 while (steps != null && steps.Count > 0 && steps.Peek().time <= Time.time - start)
                 {
                     var (_, step, value) = steps.Dequeue();
+                    if (step == "Finger")
+                        continue;
                     if (step == "Click")
                     {
                         Click(value);
@@ -518,9 +537,12 @@ namespace Host
                         Input.SetKey((KeyCode)System.Enum.Parse(typeof(KeyCode), key[0]), key[1] == "1");
                         continue;
                     }
+                    // The screen's parameters follow its id: a GIF's folder of frames and its fps, a video's file
                     if (step == "Special")
                     {
-                        Boot.Context.Container.Resolve<ISpecialScreenService>().ShowScreen((SpecialScreenID)System.Enum.Parse(typeof(SpecialScreenID), value), 0f, 0f, 300f, 200f);
+                        var words = value.Split(' ');
+                        Boot.Context.Container.Resolve<ISpecialScreenService>().ShowScreen((SpecialScreenID)System.Enum.Parse(typeof(SpecialScreenID), words[0]), 0f, 0f, 300f, 200f,
+                            words.Skip(1).Select(w => float.TryParse(w, NumberStyles.Float, CultureInfo.InvariantCulture, out float f) ? (object)f : w).ToArray());
                         continue;
                     }
                     if (step == "CPF" || step == "AcceptCPF")
