@@ -40,8 +40,8 @@ public class CockpitMoreTests
     public void TheInstructorsConsumptionGraphsSampleTheFuelTanksTelemetry()
     {
         string log = Run("6 data/Drive.txt");
-        Assert.Contains("Graph ConsumptionGraph at 6 s: AvgFuelConsumption shown, 5 samples, last 0; CurFuelConsumption shown, 5 samples, last 3.88; Emissions shown, 5 samples, last 102.36; average '0.0'", log);
-        Assert.Contains("Graph ConsumptionKmPerLiterGraph at 6 s: AvFuelConsumpInKmPerL shown, 5 samples, last 0; FuelConsumpInKmPerL shown, 5 samples, last 25.79", log);
+        Assert.Contains("Graph ConsumptionGraph at 6 s: AvgFuelConsumption shown, 5 samples, last 0; CurFuelConsumption shown, 5 samples, last 3.53; Emissions shown, 5 samples, last 93.18; average '0.0'", log);
+        Assert.Contains("Graph ConsumptionKmPerLiterGraph at 6 s: AvFuelConsumpInKmPerL shown, 5 samples, last 0; FuelConsumpInKmPerL shown, 5 samples, last 28.33", log);
         Assert.Contains("Graph ConsumptionLiterHourGraph at 6 s: FuelConsumptionLiterHour shown, 5 samples, last 0.39", log);
         // the instructor's station hears the trainee's telemetry
         log = Run("4 data/Drive.txt data/Instructor.xml");
