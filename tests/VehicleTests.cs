@@ -34,6 +34,10 @@ public class VehicleTests
             EngineLoop.Run(2f, Host.Program.FrameStep);
             Assert.True(log.Has("The load stopped at IServicesLoaderPlugin"));
             Assert.False(VehicleService().IsServiceReady);
+            // its teardown finalizes the services that the load reached, and those alone
+            Host.Boot.Quit();
+            Assert.True(log.Has("FinalizeInScene: TellaDor.Services.SceneryService.SceneryService"));
+            Assert.False(log.Has("FinalizeInScene of the scene services failed"));
         }
     }
 

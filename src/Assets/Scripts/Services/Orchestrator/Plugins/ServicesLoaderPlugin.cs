@@ -84,7 +84,7 @@ namespace TellaDor.Services.Orchestrator.Plugins {
         }
 
         public void FinalizeInScene() {
-            for (int i = initializationOrder.Count - 1; i >= 0; i--)
+            for (int i = Math.Min(currentLoadingServiceIndex, initializationOrder.Count - 1); i >= 0; i--)
                 if (servicesMap.TryGetValue(initializationOrder[i], out ISceneService serviceToFinalize)) {
                     Debug.Log("SMKServicesLoaderGo to FinalizeInScene: " + serviceToFinalize.ServiceName + "( " + i + " )");
                     serviceToFinalize.FinalizeInScene();
