@@ -8,6 +8,7 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
 using System.Reflection;
+using System.Runtime.CompilerServices;
 using HarmonyLib;
 
 namespace UnityEngine.Networking
@@ -16,7 +17,8 @@ namespace UnityEngine.Networking
     {
         static readonly Harmony harmony = new Harmony("UnityEngine.Networking.Weaver");
         static readonly HashSet<Type> woven = new HashSet<Type>();
-        static readonly HashSet<(NetworkBehaviour, string)> logged = new HashSet<(NetworkBehaviour, string)>();
+        // Weakly: a behaviour that is gone is not kept for its log
+        static readonly ConditionalWeakTable<NetworkBehaviour, HashSet<string>> logged = new ConditionalWeakTable<NetworkBehaviour, HashSet<string>>();
 
         internal static void Weave(Type type)
         {
@@ -29,7 +31,7 @@ namespace UnityEngine.Networking
         static void Send(NetworkBehaviour __instance, MethodBase __originalMethod, object[] __args)
         {
             NetworkServer.CountMessage();
-            if (!logged.Add((__instance, __originalMethod.Name)))
+            if (!logged.GetOrCreateValue(__instance).Add(__originalMethod.Name))
                 return;
             var command = __originalMethod.GetCustomAttribute<CommandAttribute>();
             Debug.Log(string.Format(CultureInfo.InvariantCulture, "[UNet] {0} netId {1}: {2} {3}({4}) on channel {5}", __instance.GetType().Name, __instance.netId,
