@@ -120,6 +120,7 @@ public class EnvironmentTests
             var lanes = Object.FindObjectOfType<TSMainManager>().lanes;
             Assert.All(driving, car => Assert.Contains(lanes, lane => lane.StartingPoint.z == car.transform.position.z));
             Assert.Equal(50, lanes[0].localizedMaxSpeed);
+            Assert.Equal(0.2f, Scene<TellaDor.Services.Telemetry.ITelemetryService>().GetValue(TellaDor.Services.Telemetry.TelemetryId.TrafficIntensity), 3);
 
             traffic.TrafficIntensity = 0f;
             Assert.True(log.Has("The traffic is cleared"));

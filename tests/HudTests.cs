@@ -49,6 +49,7 @@ public class HudTests
             Assert.Equal(rpm.rpmSlider.value.ToString("F0"), rpm.rpmValue.text);
             var gearbox = Host.Boot.Context.Container.Resolve<IVehicleService>().MainVehicle.Dynamics.GetInteriorComponent<IGearbox>();
             Assert.Equal(gearbox.Gear().ToString(), gear.gearText.text);
+            Assert.Equal("100%", Panel<HDES_PI_Minesim_Pedals>("Pedals").gasPercentageText.text);
             // The display screen's descriptor has no clock: the panel goes on without it
             Assert.Null(Panel<HDES_PI_DP_DisplayScreen>("DisplayScreen").hourText);
             Assert.DoesNotContain(log.Lines, l => l.Contains("Exception") && l.Contains("TellaDor.HUD"));

@@ -115,6 +115,8 @@ public class MachineJoinTests
             Assert.InRange(forks.LiftValue, 0.1f, 3f);
             Assert.True(Host.Boot.Context.Container.Resolve<IDataBusService>().TryRead(DataBusKey.Lift, out DataBusObject lift));
             Assert.Equal(forks.LiftValue, (float)lift.Value, 2);
+            // Its brakes have no retarder: the input writer goes on writing the pedals
+            Assert.True(Host.Boot.Context.Container.Resolve<IDataBusService>().TryRead(DataBusKey.GasPedal, out DataBusObject gas));
         }
     }
 }

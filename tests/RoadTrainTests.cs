@@ -79,7 +79,11 @@ public class RoadTrainTests
     [Fact]
     public void TheArticulatedBussRearSectionFollowsWithItsBellowsOnTheNetwork()
     {
-        Start("Exercise_Articulated_Urban_Bus.xml");
+        using (var log = new LogCapture())
+        {
+            Start("Exercise_Articulated_Urban_Bus.xml");
+            Assert.False(log.Has("Exception")); // its input modules run once initialized
+        }
         try
         {
             var rear = Vehicles().Trailers[0].VehicleBase;

@@ -81,12 +81,13 @@ public class ScreensJoinTests
     }
 
     [Fact]
-    public void TheInstructorsPedalsGraphsTogglesShowOrHideTheirChannels()
+    public void TheInstructorsPedalsGraphSamplesThePedalsAndItsTogglesShowOrHideTheirChannels()
     {
         Host.Boot.Start();
-        HudTests.Drive(2f);
+        HudTests.Drive(3.5f, "1.2 Vehicle_Key1 1", "1.5 Vehicle_Key2 1", "1.8 Vehicle_Key2 0", "2.0 Vehicle_Throttle 1");
         var graph = Object.FindObjectOfType<TelemetryGraphManager>();
         var gas = graph.Channels.Single(c => c.Id == TellaDor.Services.Telemetry.TelemetryId.GasPedal);
+        Assert.Equal(1f, gas.Samples.Last());
         var brake = graph.transform.Find("BrakeToggle").GetComponent<UnityEngine.UI.Toggle>();
         brake.isOn = false;
         Assert.False(graph.Channels[0].Visible);

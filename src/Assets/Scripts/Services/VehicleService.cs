@@ -153,15 +153,7 @@ namespace TellaDor.Services
             RemoteStaticInfo = StaticInfo;
 
             SubscribeToSpawns();
-
-            try
-            {
-                _userVehicleFactory.Create(StaticInfo.UserVehicle.id, OnVehicleCreated);
-            }
-            catch (Exception e) when (!IsServiceReady)
-            {
-                Fail(VehicleNotBuiltError, "The vehicle " + vehicleType + " could not be built: " + e.Message);
-            }
+            CreateVehicle(vehicleType);
         }
 
         public void FinalizeInScene()
@@ -187,18 +179,32 @@ namespace TellaDor.Services
 
         #endregion
 
-        private void OnVehicleCreated(IUserVehicle userVehicle)
+        // The trailers' networked pieces come over the network: the vehicle waits for them, so that it is handed over in
+        // the frame it is created and its input runs from its Init on
+        private void CreateVehicle(string vehicleType)
         {
-            MainVehicle = userVehicle;
-            // The trailers' networked pieces come over the network after the vehicle's: the trailers wait for them
             foreach (Vehicles.VehicleFactory.TrailerFactory factory in _container.Resolve<VehicleFactory.IVehicleFactoryService>().TrailerFactories)
             {
                 if (!factory.IsReady())
                 {
-                    MovementEffects.Timing.CallDelayed(0f, () => OnVehicleCreated(userVehicle));
+                    MovementEffects.Timing.CallDelayed(0f, () => CreateVehicle(vehicleType));
                     return;
                 }
             }
+
+            try
+            {
+                _userVehicleFactory.Create(StaticInfo.UserVehicle.id, OnVehicleCreated);
+            }
+            catch (Exception e) when (!IsServiceReady)
+            {
+                Fail(VehicleNotBuiltError, "The vehicle " + vehicleType + " could not be built: " + e.Message);
+            }
+        }
+
+        private void OnVehicleCreated(IUserVehicle userVehicle)
+        {
+            MainVehicle = userVehicle;
             CreateTrailers(userVehicle as BaseUserVehicle);
             MainVehicle.Initialize(OnVehicleReady);
         }

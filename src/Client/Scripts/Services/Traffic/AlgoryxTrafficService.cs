@@ -389,7 +389,7 @@ namespace TellaDor.Services
             if (_contextService.OriginalExerciseParameteres.TryGetValue("TRAFFIC_INTENSITY", out value) &&
                 _contextService.OriginalExerciseParameteres.TryGetValue("SCENARIO", out scenary))
             {
-                _trafficSpawner.Amount = Mathf.RoundToInt((_trafficSpawner.Amount) * (float.Parse(value, CultureInfo.InvariantCulture)));
+                _trafficSpawner.Amount = Mathf.RoundToInt((_trafficSpawner.Amount) * (_trafficIntensity = float.Parse(value, CultureInfo.InvariantCulture)));
             }
         }
 

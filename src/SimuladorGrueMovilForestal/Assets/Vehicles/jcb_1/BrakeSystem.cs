@@ -14,11 +14,11 @@ namespace VehicleDynamics.AGX
 		#region interface IVehicleBrakes 
 		public int RetarderLevel()
 		{
-			throw new NotImplementedException();
+			return 0;
 		}
 		public int RetarderTorque()
 		{
-			throw new NotImplementedException();
+			return 0;
 		}
 		public float NormalizedBrakeTorque { get; set; }
 		public float NormalizedHandBrakeTorque { get; set; }

@@ -428,7 +428,7 @@ namespace VehicleDynamics.AGX
 
         public int RetarderTorque()
         {
-            throw new NotImplementedException();
+            return 0;
         }
 
         public void SetVehiclePhysics(VehiclePhysics.VehicleBase vehiclebase)
