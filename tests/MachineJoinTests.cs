@@ -113,10 +113,11 @@ public class MachineJoinTests
             Assert.Equal(0f, forks.LiftValue); // the engine is off: no hydraulic pump
             cockpit.Drive(2f, "0.1 Vehicle_Key1 1", "0.2 Vehicle_Key2 1", "0.9 Vehicle_Key2 0", "1 LogSim_Lift 1", "1.9 LogSim_Lift 0");
             Assert.InRange(forks.LiftValue, 0.1f, 3f);
-            Assert.True(Host.Boot.Context.Container.Resolve<IDataBusService>().TryRead(DataBusKey.Lift, out DataBusObject lift));
+            var bus = Host.Boot.Context.Container.Resolve<IDataBusService>();
+            Assert.True(bus.TryRead(DataBusKey.Lift, out DataBusObject lift));
             Assert.Equal(forks.LiftValue, (float)lift.Value, 2);
             // Its brakes have no retarder: the input writer goes on writing the pedals
-            Assert.True(Host.Boot.Context.Container.Resolve<IDataBusService>().TryRead(DataBusKey.GasPedal, out DataBusObject gas));
+            Assert.True(bus.TryRead(DataBusKey.GasPedal, out _));
         }
     }
 }
