@@ -70,7 +70,7 @@ namespace Host
             rotary.joint = rotary.gameObject.AddComponent<ConfigurableJoint>();
             rotary.joint.axis = axis;
             rotary.joint.secondaryAxis = secondaryAxis;
-            rotary.joint.angularXDrive = new JointDrive { positionSpring = 1e6f };
+            rotary.joint.angularXDrive = new JointDrive { positionSpring = 1e6f, maximumForce = float.MaxValue };
         }
 
         // The cockpit's levers on the aerial control's inspector input: swing, elevation and ladder on the machine's swing,

@@ -62,8 +62,8 @@ namespace Host
             var joint = Part(parent.transform, name, position).AddComponent<ConfigurableJoint>();
             joint.axis = axis;
             joint.secondaryAxis = axis == Vector3.up ? Vector3.forward : Vector3.up;
-            if (angular) joint.angularXDrive = new JointDrive { positionSpring = 1e6f };
-            else joint.xDrive = joint.zDrive = new JointDrive { positionSpring = 1e6f };
+            if (angular) joint.angularXDrive = new JointDrive { positionSpring = 1e6f, maximumForce = float.MaxValue };
+            else joint.xDrive = joint.zDrive = new JointDrive { positionSpring = 1e6f, maximumForce = float.MaxValue };
             return joint;
         }
 

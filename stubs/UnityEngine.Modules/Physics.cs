@@ -151,6 +151,7 @@ namespace UnityEngine
     {
         public float positionSpring;
         public float positionDamper;
+        public float maximumForce;
     }
 
     public class ConfigurableJoint : Joint
