@@ -91,7 +91,7 @@ namespace Host
 
         public static void TransparentCab(GameObject physics)
         {
-            var pillars = new Material(new Shader { name = "Standard" }) { name = "CabPillars" };
+            var pillars = new Material(Shader.Find("Standard")) { name = "CabPillars" };
             foreach (var property in new[] { "_Mode", "_SrcBlend", "_DstBlend", "_ZWrite" })
                 pillars.SetFloat(property, 0f);
             var cab = new GameObject("Cab");

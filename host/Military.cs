@@ -73,7 +73,7 @@ namespace Host
             var body = new GameObject("Body");
             body.transform.SetParent(model.transform, false);
             var mesh = body.AddComponent<SkinnedMeshRenderer>();
-            mesh.sharedMaterials = new[] { new Material(new Shader { name = "CustomShaders/Vehicles/SMKGlass" }) { name = "Glass" } };
+            mesh.sharedMaterials = new[] { new Material(Shader.Find("CustomShaders/Vehicles/SMKGlass")) { name = "Glass" } };
             model.GetComponent<VehicleMeshDescriptor>().mainSkinnedMesh = mesh;
             var windshield = new GameObject("Windshield");
             windshield.transform.SetParent(model.transform, false);

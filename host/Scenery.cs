@@ -193,7 +193,7 @@ namespace Host
             var body = new GameObject("Body");
             body.transform.SetParent(physics.transform, false);
             var mesh = body.AddComponent<SkinnedMeshRenderer>();
-            mesh.sharedMaterials = new[] { new Material(new Shader { name = "CustomShaders/Vehicles/SMKGlass" }) { name = "Glass" } };
+            mesh.sharedMaterials = new[] { new Material(Shader.Find("CustomShaders/Vehicles/SMKGlass")) { name = "Glass" } };
             var descriptor = physics.GetComponent<VehicleMeshDescriptor>();
             (descriptor != null ? descriptor : physics.AddComponent<VehicleMeshDescriptor>()).mainSkinnedMesh = mesh;
             Vehicles.SetField(physics.GetComponent("PiecesParentDescriptor"), "body", body);

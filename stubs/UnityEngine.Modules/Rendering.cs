@@ -188,6 +188,8 @@ namespace UnityEngine
         static readonly Dictionary<string, int> ids = new Dictionary<string, int>();
         static readonly Dictionary<int, float> globalFloats = new Dictionary<int, float>();
 
+        public static Shader Find(string name) => new Shader { name = name };
+
         public static int PropertyToID(string name)
         {
             lock (ids) { if (!ids.TryGetValue(name, out var id)) ids[name] = id = ids.Count + 1; return id; }
