@@ -273,8 +273,10 @@ namespace Host
             var controller = OnGUIControllerForRewired.Instance?.GetCurrentController();
             int id = ReInput.mapping.GetActionId(action);
             if (controller == null || id < 0) return false;
-            var element = controller.GetElementIdentifierById(ReInput.players.GetPlayer(0).controllers.maps.GetAllMaps(ControllerType.Custom)
-                .First(m => m.controllerId == controller.id).AllMaps.First(m => m.actionId == id).elementIdentifierId);
+            var map = ReInput.players.GetPlayer(0).controllers.maps.GetAllMaps(ControllerType.Custom)
+                .First(m => m.controllerId == controller.id).AllMaps.FirstOrDefault(m => m.actionId == id);
+            if (map == null) return false;
+            var element = controller.GetElementIdentifierById(map.elementIdentifierId);
             Debug.Log($"Input: on-screen board {element.name} = {text}");
             if (value == 0f || value == 1f) OnGUIControllerForRewired.Instance.SetButton(element, value == 1f);
             else OnGUIControllerForRewired.Instance.SetAxis(element, value);
