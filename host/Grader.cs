@@ -64,7 +64,7 @@ namespace Host
             var circleHinge = Limited(fake, "CircleRotation", -0.9f, 0.9f);
             circleHinge.transform.localRotation = Quaternion.Euler(-90f, 0f, 0f);
             circleHinge.AttachmentPair.ReferenceObject = circle.gameObject;
-            circleHinge.AttachmentPair.ConnectedObject = chassis.gameObject;
+            circleHinge.AttachmentPair.ConnectedObject = drawbar;
             SetField(blade, "CircleRotationHinge", circleHinge);
             var tip = Cylinder(fake, "MoldboardTipCylinder", 0f, 0.5f);
             SetField(blade, "MoldboardTipPrismatic", tip);
