@@ -64,10 +64,10 @@ namespace Host
             SpeedLimit(Vehicles.Dozer, DozerSpeedLimit);
             // The Vehicle Physics Pro vehicles' filters: their speed limit (set above), and the road's lights for the
             // vehicles that drive on roads (the trucks and the backhoe loader)
-            foreach (var vehicle in new[] { Vehicles.Truck, Vehicles.CraneTruck, Vehicles.Backhoe })
+            foreach (var vehicle in new[] { Vehicles.Truck, Vehicles.CraneTruck })
                 Resources.Register(VehicleDatabase.UserVehicleHelper.InfractionsFolder + vehicle, Filter(InfractionId.SettedSpeedLimit, InfractionId.NoLightsWhileDriving, InfractionId.Collision));
             // the backhoe loader also drives with its rotary beacon on
-            Resources.Register(VehicleDatabase.UserVehicleHelper.InfractionsFolder + Vehicles.Backhoe, Filter(InfractionId.SettedSpeedLimit, InfractionId.NoLightsWhileDriving, InfractionId.RotaryLights));
+            Resources.Register(VehicleDatabase.UserVehicleHelper.InfractionsFolder + Vehicles.Backhoe, Filter(InfractionId.SettedSpeedLimit, InfractionId.NoLightsWhileDriving, InfractionId.Collision, InfractionId.RotaryLights));
             Resources.Register(VehicleDatabase.UserVehicleHelper.InfractionsFolder + Vehicles.Bulldozer, Filter(InfractionId.SettedSpeedLimit));
             // The mining truck drives in the mine: its speed limit
             SpeedLimit(Vehicles.MiningTruck, 40);

@@ -54,6 +54,18 @@ public class InfractionJoinTests
     }
 
     [Fact]
+    public void TheBackhoeLoaderScoresItsCollisionsBesideItsRotaryBeacon()
+    {
+        using (var log = new LogCapture())
+        using (var cockpit = new Cockpit(Host.Boot.LoadExercise(System.IO.Path.Combine(Application.dataPath, "Exercise_JCB_3CX.xml"))))
+        {
+            cockpit.Drive(1f);
+            Assert.True(log.Has("[Infractions] Collision enabled"));
+            Assert.True(log.Has("[Infractions] RotaryLights enabled"));
+        }
+    }
+
+    [Fact]
     public void ATruckDrivenWithoutItsDippedHeadlightsIsTheNoLightsInfraction()
     {
         using (var log = new LogCapture())
