@@ -48,7 +48,7 @@ namespace Host
 
             var gearbox = machine.AddComponent<LPR2900GearBox>();
             gearbox.isAutomatic = true;
-            gearbox.ForwardGearCount = 3;
+            gearbox.ForwardGearCount = 4;
             gearbox.ReverseGearCount = 3;
             SetField(gearbox, "automaticGears", new List<GearboxAutomaticGear> { GearboxAutomaticGear.P, GearboxAutomaticGear.R, GearboxAutomaticGear.N, GearboxAutomaticGear.D });
             return go;
