@@ -44,7 +44,7 @@ namespace Host
             blade.liftAngle = Part("BladeLiftCylinder");
             blade.tiltAngle = Part("BladeTilt");
             blade.liftCylinder = Cylinder("BladeLiftCylinder", "BladeTilt");
-            blade.tiltCylinder = Cylinder("BladeLiftCylinder", "BladeInclination");
+            blade.tiltCylinder = Cylinder("BladeTilt", "BladeInclination");
             var ripper = physics.AddComponent<RipperDescriptor>();
             ripper.liftAngle = Part("RipperHinge");
             ripper.tiltAngle = Part("RipperTiltHinge");
