@@ -30,7 +30,9 @@ namespace Host
             NetAuthorityBehaviour.AddTo(lights, typeof(AttachRotaryLightSync));
             // and its dust, which the root creates on the network, names the model whose pivot carries it
             var dust = Resources.Load<GameObject>("Vehicles/" + Vehicles.Backhoe + "/Dust");
-            var tags = dust.GetComponent<MultiTag>() ?? dust.AddComponent<MultiTag>();
+            var tags = dust.GetComponent<MultiTag>();
+            if (tags == null)
+                tags = dust.AddComponent<MultiTag>();
             tags.Tags.Add(Tags.SetParentSync);
             tags.Tags.Add(Tags.DustParticle);
             NetAuthorityBehaviour.AddTo(dust, typeof(AttachToVehicleGraphicUnsync));
