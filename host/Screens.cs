@@ -498,8 +498,8 @@ namespace Host
                 Debug.Log("Login: Click " + name);
                 foreach (var handler in widget.GetComponents<UnityEngine.EventSystems.IPointerClickHandler>())
                     handler.OnPointerClick(new UnityEngine.EventSystems.PointerEventData(UnityEngine.EventSystems.EventSystem.current));
-                // A button's click is its onClick too, as Unity's Button takes it
-                (widget as Button)?.onClick.Invoke();
+                // A button that takes no pointer click itself gets its onClick
+                if (!(widget is UnityEngine.EventSystems.IPointerClickHandler)) (widget as Button)?.onClick.Invoke();
             }
 
             void Update()
