@@ -12,7 +12,7 @@ namespace Host
         void Update()
         {
             var manager = VegetationStudioManager.Instance;
-            if (manager == null || VegetationStudioManager.SunDirectionalLight == null)
+            if (manager == null || VegetationStudioManager.SunDirectionalLight == null || manager.VegetationSystemList.Count == 0)
                 return;
             var system = manager.VegetationSystemList[0];
             string state = string.Format(CultureInfo.InvariantCulture,
