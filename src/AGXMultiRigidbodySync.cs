@@ -99,6 +99,9 @@ public class AGXMultiRigidbodySync : NetAuthorityBehaviour
     [ClientRpc]
     void RpcUpdateAGXRigidbodyData(Vector3[] positions, Quaternion[] rotations, Vector3[] linearVelocities, Vector3[] angularVelocities)
     {
+        if (hasAuthority)
+            return;
+
         if (!MatchesBodyCount(positions, rotations, linearVelocities, angularVelocities))
             return;
 
