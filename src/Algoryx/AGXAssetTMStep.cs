@@ -116,7 +116,7 @@ public class AGXAssetTMStep : BaseTrainingManagerStep
                 Debug.LogError("Could not find AGX.Rigidbody component in TM loadable asset: " + asset.Prefab);
             }
         }
-        _collisionsService.RegisterDynamicRigidBody(spawned.GetComponent<RigidBody>(), spawned.GetComponent<MultiTag>());
+        _collisionsService?.RegisterDynamicRigidBody(spawned.GetComponent<RigidBody>(), spawned.GetComponent<MultiTag>());
     }
 
     private void InitializeLoadableAsset(GameObject spawned)
@@ -146,7 +146,7 @@ public class AGXAssetTMStep : BaseTrainingManagerStep
     {
         foreach (RigidBody rb in spawnedMachines)
         {
-            _collisionsService.DesregisterDynamicRigidBody(rb);
+            _collisionsService?.DesregisterDynamicRigidBody(rb);
         }
 
         spawnedMachines.Clear();
