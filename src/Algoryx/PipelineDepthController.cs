@@ -26,8 +26,24 @@ public class PipelineDepthController : MonoBehaviour, IDitch
         {
             return 0;
         }
-        Vector3 size = Vector3.Scale(box.size, transform.lossyScale);
-        return size.x * size.y * size.z;
+        Terrain unityTerrain = terrain.GetComponent<Terrain>();
+        if (unityTerrain == null)
+        {
+            return 0;
+        }
+        Bounds bounds = box.bounds;
+        Vector3 cell = unityTerrain.terrainData.heightmapScale;
+        double volume = 0;
+        for (float x = bounds.min.x + cell.x * 0.5f; x < bounds.max.x; x += cell.x)
+        {
+            for (float z = bounds.min.z + cell.z * 0.5f; z < bounds.max.z; z += cell.z)
+            {
+                float height = unityTerrain.SampleHeight(new Vector3(x, 0f, z)) + unityTerrain.GetPosition().y;
+                float filled = Mathf.Clamp(height, bounds.min.y, bounds.max.y) - bounds.min.y;
+                volume += (double)filled * cell.x * cell.z;
+            }
+        }
+        return volume;
     }
 
     public double GetMovedVolume() => initialSubmergedVolume - SoilVolume();
