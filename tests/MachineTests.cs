@@ -69,6 +69,16 @@ public class MachineTests
     }
 
     [Fact]
+    public void TheDumperPutInDriveStraightFromParkDrivesOff()
+    {
+        using (var cockpit = new Cockpit())
+        {
+            cockpit.Drive(4f, "0.2 Vehicle_Key1 1", "0.5 Vehicle_Key2 1", "0.8 Vehicle_Key2 0", "1.2 Gearbox_Drive 1", "1.3 Gearbox_Drive 0", "1.5 Vehicle_Throttle 1");
+            Assert.InRange(Machine().GetInteriorComponent<IVehicleRigidbody>().SpeedInKilometersPerHour(), 3f, 70f);
+        }
+    }
+
+    [Fact]
     public void TheDumpersLightsFollowTheirSwitchesOnceTheKeyIsIn()
     {
         using (var cockpit = new Cockpit())

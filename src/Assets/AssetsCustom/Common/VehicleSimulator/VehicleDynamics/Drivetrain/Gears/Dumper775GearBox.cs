@@ -85,7 +85,9 @@ namespace VehicleDynamics
             }
             else
             {
-                if (currentGear == 0)
+                dumperBrakes.SetParkingBrake(false);
+
+                if (currentGear <= 0)
                 {
                     SetCurrentGear(1);
                 }
@@ -149,7 +151,7 @@ namespace VehicleDynamics
 
                 if (GetCustomRPMs() < rpmsTopRatios[currentGear])
                 {
-                    currentGear = currentDesiredGear;
+                    SetCurrentGear(currentDesiredGear);
                 }
             }
             
