@@ -49,7 +49,7 @@ namespace VehicleDynamics
 
             if (currentGearLeverGear != LeverGears.MANUAL)
             {
-                SetCurrentGear((Gears)currentGearLeverGear);
+                SetCurrentGear((Gears)((int)currentGearLeverGear + (int)Gears.FIRST));
             }
             else
             {
@@ -74,7 +74,7 @@ namespace VehicleDynamics
         }
         public void DesiredGearDown()
         {
-            if(currentDesiredGear > Gears.THIRD)
+            if(currentDesiredGear > Gears.FIRST)
             {
                 Gears newDesire = --currentDesiredGear;
                 DesiredGearChanged(newDesire);
