@@ -86,10 +86,10 @@ namespace TellaDor.HUD
 
                 if (sprites.ContainsKey(dataBusObject.Id)) base.ApplyOnPanel(dataBusObject);
 
-                if (IsAnyFailure() && !_Caution)
-                    StartCoroutine("Caution");
-                else
+                if (!IsAnyFailure())
                     _Caution = false;
+                else if (!_Caution)
+                    StartCoroutine("Caution");
             }
             else if (sprites.ContainsKey(dataBusObject.Id))
             {
