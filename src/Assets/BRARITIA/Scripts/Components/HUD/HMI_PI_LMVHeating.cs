@@ -126,6 +126,11 @@ namespace TellaDor.HUD
         {
             bool inValue = (bool)ParseDataToT(value, typeof(bool));
 
+            if (!sprites.ContainsKey(id))
+            {
+                return;
+            }
+
             foreach (Image image in sprites[id])
             {
                 SetActive(image, inValue);
