@@ -49,6 +49,7 @@ namespace TellaDor.HUD
                             _tortoiseMod = 0;
                             _transferBoxNeutral = 0;
                             SetActive(_descriptor.TrasmissionModImage, false);
+                            SetActive(_descriptor.TransferBoxNeutralImage, false);
                         }
                     }
 
