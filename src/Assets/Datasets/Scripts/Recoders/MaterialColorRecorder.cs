@@ -10,6 +10,7 @@ namespace TellaDor.Services.Replay
 
         private UnityEngine.Color previousColor;
         private UnityEngine.Color currentColor;
+        private UnityEngine.Color previousEmissionColor;
 
         public override RecorderID ID
         {
@@ -30,7 +31,8 @@ namespace TellaDor.Services.Replay
         {
             UnityEngine.Color[] colors = new UnityEngine.Color[_descriptor.renderers.Length];
             colors[0] = _descriptor.renderers[0].material.GetColor("_Color");
-            colors[1] = _descriptor.renderers[1].material.GetColor("_EmissionColor");
+            if (colors.Length > 1)
+                colors[1] = _descriptor.renderers[1].material.GetColor("_EmissionColor");
 
             value = new ReplayMultipleColorData(colors);
             value.Write(Writer);
@@ -44,10 +46,14 @@ namespace TellaDor.Services.Replay
         private bool ColorChange()
         {
             currentColor = _descriptor.renderers[0].material.GetColor("_Color");
+            UnityEngine.Color currentEmissionColor = _descriptor.renderers.Length > 1
+                ? _descriptor.renderers[1].material.GetColor("_EmissionColor")
+                : previousEmissionColor;
 
-            if (currentColor != previousColor)
+            if (currentColor != previousColor || currentEmissionColor != previousEmissionColor)
             {
                 previousColor = currentColor;
+                previousEmissionColor = currentEmissionColor;
                 return true;
             }
 
