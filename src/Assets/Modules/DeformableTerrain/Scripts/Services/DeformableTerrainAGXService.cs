@@ -124,9 +124,12 @@ namespace TellaDor.Services.DeformableTerrains
                     userLoadManager = _vehicleService.MainVehicle.GetComponentInVehicle<ILoadManager>();
                     float initLoadPercentage = _vehicleConfigurationService.MotorVehicleParsedSettings.loadPercentage;
 
-                    foreach (var shovel in _shovelDescriptor.shovels)
+                    if (_shovelDescriptor != null)
                     {
-                        shovel.SandAmountGO.SetActive(false);
+                        foreach (var shovel in _shovelDescriptor.shovels)
+                        {
+                            shovel.SandAmountGO.SetActive(false);
+                        }
                     }
                     
                     AddShovelReferencesToDeformableTerrains();
@@ -233,7 +236,8 @@ namespace TellaDor.Services.DeformableTerrains
             var bLadeMassDetector = _vehicleService.MainVehicle.GetComponentInVehicle<BladeMassDetector>();
 
             graphicBucketManager?.InitializedByService(_deformableTerrains[0],_simulatorMode, initLoadPercentage, false, false);
-            shovelManager?.InitializedByService(_shovelDescriptor.shovels[0],_deformableTerrains[0], false, _simulatorMode);
+            if (_shovelDescriptor != null)
+                shovelManager?.InitializedByService(_shovelDescriptor.shovels[0],_deformableTerrains[0], false, _simulatorMode);
             bLadeMassDetector?.InitializedByService(_deformableTerrains);
             
 
@@ -452,8 +456,9 @@ namespace TellaDor.Services.DeformableTerrains
             var instructorShovelManagerU = remoteGo.GetComponentInChildren<ShovelManager>();
             var instructorParticleDetectorU = remoteGo.GetComponentInChildren<AGXParticlesDetector>();
             graphicBucketManagerU?.InitializedByService(_deformableTerrains[0],_simulatorMode, 0f, false, false);
-            instructorShovelManagerU?.InitializedByService(_shovelDescriptor.shovels[0], _deformableTerrains[0], true,
-                _simulatorMode);
+            if (_shovelDescriptor != null)
+                instructorShovelManagerU?.InitializedByService(_shovelDescriptor.shovels[0], _deformableTerrains[0], true,
+                    _simulatorMode);
             instructorParticleDetectorU?.SetDeformableTerrain(_deformableTerrains[0]);
 
             UnloadZoneContainer unloadZoneContainer = remoteGo.GetComponentInChildren<UnloadZoneContainer>();
@@ -471,7 +476,7 @@ namespace TellaDor.Services.DeformableTerrains
             {
                 var myVehicle = _vehicleService.MainVehicle;
                 NetworkInstanceId id = myVehicle.GetComponentInVehicle<NetworkIdentity>().netId; ;
-                netService.ClientSendMessageToServer(NetMessageType.INSTRUCTOR_VEHICLE_REQUEST,
+                netService.ClientSendMessageToServer(NetMessageType.INSTRUCTOR_VEHICLE_NETID,
                     new NetIdentityNetMessage(id));
                 _initialrequest = true;
             }
