@@ -31,8 +31,8 @@ namespace TellaDor.Services
         }
         event ServiceReady IService.OnServiceReady
         {
-            add{ }
-            remove{}
+            add{ OnServiceReady += value; }
+            remove{ OnServiceReady -= value; }
         }
 
         event ServiceInitializationFailed IService.OnServiceFailed
