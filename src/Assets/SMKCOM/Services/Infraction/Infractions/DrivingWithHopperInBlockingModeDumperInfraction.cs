@@ -77,7 +77,7 @@ public class DrivingWithHopperInBlockingModeDumperInfraction : InfractionMonobeh
             return;
         }
 
-        if (!_iDumper.FixedDump || _sensorController.SpeedInKmPerHour < SpeedLimit)
+        if (!_iDumper.FixedDump || Mathf.Abs(_sensorController.SpeedInKmPerHour) < SpeedLimit)
         {
             _currentInfractionTime = 0f;
             return;
