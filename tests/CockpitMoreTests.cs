@@ -40,9 +40,9 @@ public class CockpitMoreTests
     public void TheInstructorsConsumptionGraphsSampleTheFuelTanksTelemetry()
     {
         string log = Run("6 data/Drive.txt");
-        Assert.Contains("Graph ConsumptionGraph at 6 s: AvgFuelConsumption shown, 5 samples, last 0; CurFuelConsumption shown, 5 samples, last 3.53; Emissions shown, 5 samples, last 93.18; average '0.0'", log);
-        Assert.Contains("Graph ConsumptionKmPerLiterGraph at 6 s: AvFuelConsumpInKmPerL shown, 5 samples, last 0; FuelConsumpInKmPerL shown, 5 samples, last 28.33", log);
-        Assert.Contains("Graph ConsumptionLiterHourGraph at 6 s: FuelConsumptionLiterHour shown, 5 samples, last 0.39", log);
+        Assert.Contains("Graph ConsumptionGraph at 6 s: AvgFuelConsumption shown, 5 samples, last 0; CurFuelConsumption shown, 5 samples, last 2.94; Emissions shown, 5 samples, last 77.65; average '0.0'", log);
+        Assert.Contains("Graph ConsumptionKmPerLiterGraph at 6 s: AvFuelConsumpInKmPerL shown, 5 samples, last 0; FuelConsumpInKmPerL shown, 5 samples, last 34", log);
+        Assert.Contains("Graph ConsumptionLiterHourGraph at 6 s: FuelConsumptionLiterHour shown, 5 samples, last 0.32", log);
         // the instructor's station hears the trainee's telemetry
         log = Run("4 data/Drive.txt data/Instructor.xml");
         Assert.Contains("Graph ConsumptionGraph at 3 s: AvgFuelConsumption shown, 2 samples, last 0; CurFuelConsumption shown, 2 samples", log);

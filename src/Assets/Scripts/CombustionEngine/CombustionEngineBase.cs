@@ -47,7 +47,7 @@ public abstract class CombustionEngineBase : ScriptComponent
     protected void Update()
     {
         _rpm = (float)_combustionEngine.getRPM();
-        _totalFuel += _combustionEngine.getCylinderAirMassFlow() / _combustionEngine.getAirFuelRatio() * GetSimulation().getTimeStep();
+        _totalFuel += _combustionEngine.getCylinderAirMassFlow() / _combustionEngine.getAirFuelRatio() * Time.deltaTime;
 
         // check that the engine ignite and stopped for the first time to start it.
         if (EngineRunning == false && IgnitionEnabled == true && IgnitionCmd == true)

@@ -114,7 +114,7 @@ public class DriveTrainController : AlgoryxBaseVehicleComponent, IEngineExtended
     protected virtual void Update()
     {
         _rpm = (float)_combustionEngine.getRPM();
-        _totalFuel += (_combustionEngine.getCylinderAirMassFlow() / _combustionEngine.getAirFuelRatio()) * GetSimulation().getTimeStep();
+        _totalFuel += (_combustionEngine.getCylinderAirMassFlow() / _combustionEngine.getAirFuelRatio()) * Time.deltaTime;
         
         if (!IsEngineStarted() && IgnitionEnabled && IgnitionCmd)
         {
