@@ -71,7 +71,8 @@ public class NetControllerForRewired : CustomControllerForRewired {
         foreach (KeyValuePair<int,bool> kvp in currentStatus) {
             int actionId = kvp.Key;
             bool isPressed = kvp.Value;
-            var buttonId = actionIdToButtonElementIdDict[actionId];
+            int buttonId;
+            if (!actionIdToButtonElementIdDict.TryGetValue(actionId, out buttonId)) continue;
             NetCustomController.SetButtonValueById(buttonId,isPressed);
         }
 
