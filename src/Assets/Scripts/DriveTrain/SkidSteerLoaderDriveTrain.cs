@@ -364,8 +364,8 @@ public class SkidSteerLoaderDriveTrain : DriveTrainController, ITracksAGX, IThro
     {
 		_rightGearRange = gearRange;
 		_leftGearRange = gearRange;
-	    _leftGear.setGearRatio(gearRange);
-		_rightGear.setGearRatio(gearRange);
+	    SetGearValueLeft(gearRange);
+		SetGearValueRight(gearRange);
     }
     
     public void SetGearDirectionTracks(float leftGearRange, float rightGearRange)
