@@ -307,8 +307,11 @@ namespace RouteCreator
                 {
                     meshExtents = chassisRenderer.bounds.extents;
                     
-                    _graphicsDescriptor = gameObject.AddComponent<JALTALORTrafficVehicleGraphicsDescriptor>();
-                    _graphicsDescriptor.ChasisRenderer = chassisRenderer;
+                    if (_graphicsDescriptor == null)
+                    {
+                        _graphicsDescriptor = gameObject.AddComponent<JALTALORTrafficVehicleGraphicsDescriptor>();
+                        _graphicsDescriptor.ChasisRenderer = chassisRenderer;
+                    }
                 }
                 else
                 {
@@ -388,7 +391,7 @@ namespace RouteCreator
                     cem.enabled = false;
                 }
 
-                msDefaultSpeedSqrMagnitude = Mathf.Pow(cem.kmhSpeed / 3.6f, 2);
+                msDefaultSpeedSqrMagnitude = ObjectUtil.IsNull(cem) ? 0f : Mathf.Pow(cem.kmhSpeed / 3.6f, 2);
             }
         }
         
@@ -474,7 +477,7 @@ namespace RouteCreator
             
             var id = VehicleFactory.TrafficVehicleInfo.Id.Focus;
 
-            if (Enum.IsDefined(typeof(VehicleFactory.TrafficVehicleInfo.Id), key))
+            if (key != null && Enum.IsDefined(typeof(VehicleFactory.TrafficVehicleInfo.Id), key))
             {
                 id = (VehicleFactory.TrafficVehicleInfo.Id)
                     Enum.Parse(typeof(VehicleFactory.TrafficVehicleInfo.Id), key);
@@ -757,6 +760,8 @@ namespace RouteCreator
          private void UpdateAnimalAnimation(bool isRoutePlaying)
          {
              animator.enabled = isRoutePlaying && speed.sqrMagnitude != 0f;
+             if (ObjectUtil.IsNull(cem))
+                 return;
              //speed is the character's speed and the CrossingEntityMovement's speed is the maxkmh, so 1.5f  is added to compensate the difference
              float speedMultiplier = speed.sqrMagnitude > msDefaultSpeedSqrMagnitude * 1.5f ? cem.kmhSpeed / 3.6f * 1.5f : speed.magnitude;
              float animatorSpeed = speedMultiplier / (cem.kmhSpeed / 3.6f * 1.5f);
@@ -877,7 +882,8 @@ namespace RouteCreator
             }
             catch (Exception e)
             {
-                result = _charOptions.FirstOrDefault(character => character.Value.Item1 == name + tmSuffix).Value.Item2;
+                var fallback = _charOptions.FirstOrDefault(character => character.Value.Item1 == name + tmSuffix);
+                result = fallback.Value != null ? fallback.Value.Item2 : AssetType.pedrestrian;
             }
             return result;
         }
