@@ -21,7 +21,7 @@ namespace TellaDor.Graphics
             {
                 if (renderer != null)
                 {
-                    foreach (Material material in renderer.sharedMaterials)
+                    foreach (Material material in renderer.materials)
                     {
                         material.mainTextureOffset = Descriptor.offsets[element];
                     }
