@@ -188,7 +188,8 @@ namespace TellaDor.HUD
                     if (_timeValue != 0f)
                     {
                        
-                        var splited = _timeValue.ToString ().Split (',');
+                        var minutes = Mathf.RoundToInt (_timeValue * 60f);
+                        var splited = new[] { (minutes / 60).ToString (), (minutes % 60).ToString ("00") };
                         if (_timeValue < 10f) 
                         {
                             splited[0] = "0" + splited[0];
