@@ -10,6 +10,7 @@ namespace VehicleDynamics
         private VehiclePhysics.Engine _engine;
 
         private bool fuelRatioBlocked;
+        private float requestedFuelRatio;
 
         public bool CanStall { get; set; }
 
@@ -32,8 +33,9 @@ namespace VehicleDynamics
 
         public void BlockFuelFlow(bool isBlocked)
         {
+            if (!fuelRatioBlocked) requestedFuelRatio = _engine.allowedFuelRatio;
             fuelRatioBlocked = isBlocked;
-            SetFuelRatio(_engine.allowedFuelRatio, isBlocked);
+            SetFuelRatio(requestedFuelRatio, isBlocked);
         }
 
         public float GetEngineFuelRate()
@@ -43,6 +45,7 @@ namespace VehicleDynamics
 
         public void SetFuelRatio(float ratio)
         {
+            requestedFuelRatio = ratio;
             SetFuelRatio(ratio, fuelRatioBlocked);
         }
 

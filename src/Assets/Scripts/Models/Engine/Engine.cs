@@ -8,13 +8,15 @@ namespace VehicleDynamics
         private VehicleBase vehicle;
         private VehiclePhysics.Engine engine;
         private bool fuelRatioBlocked;
+        private float requestedFuelRatio;
 
         public bool CanStall { get; set; }
 
         public void BlockFuelFlow(bool isBlocked)
         {
+            if (!fuelRatioBlocked) requestedFuelRatio = engine.allowedFuelRatio;
             fuelRatioBlocked = isBlocked;
-            SetFuelRatio(engine.allowedFuelRatio, isBlocked);
+            SetFuelRatio(requestedFuelRatio, isBlocked);
         }
 
         public float GetEngineFuelRate()
@@ -24,6 +26,7 @@ namespace VehicleDynamics
 
         public void SetFuelRatio(float ratio)
         {
+            requestedFuelRatio = ratio;
             SetFuelRatio(ratio, fuelRatioBlocked);
         }
 
