@@ -130,6 +130,7 @@ namespace TellaDor.PlayMaker.Actions
         private List<Goal> GetResultObjetives()
         {
             if (ObjectUtil.IsNull(TrainingManagerGlobalService) ||
+                ObjectUtil.IsNull(TrainingManagerSceneService) ||
                 TrainingManagerGlobalService.GetObjectives().Count == 0)
             {
                 return null;
