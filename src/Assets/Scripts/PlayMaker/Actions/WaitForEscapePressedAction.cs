@@ -26,5 +26,12 @@ namespace TellaDor.PlayMaker.Actions
             Fsm.Event(EscapeEndEvent);
             Finish();
         }
+
+        public override void OnExit()
+        {
+            base.OnExit();
+
+            _inputService.UnsubscribeButtonPressed(OnEscapePressed, EscapeInputAction);
+        }
     }
 }
