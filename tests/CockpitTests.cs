@@ -103,7 +103,7 @@ public class CockpitTests
         EngineLoop.Frame(Host.Program.FrameStep);
         var wheel = new GameObject("SteeringWheel").AddComponent<CalibrableObject>();
         Host.Boot.Context.Container.Inject(wheel);
-        var action = new TellaDor.PlayMaker.Actions.HeadTrackingAction();
+        var action = new TellaDor.PlayMaker.Actions.HeadTrackingAction { EnableHT = true };
         Host.Boot.Context.Container.Inject(action);
         action.OnEnter();
         Assert.False(wheel.gameObject.activeSelf);

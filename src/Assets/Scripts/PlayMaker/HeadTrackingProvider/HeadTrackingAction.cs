@@ -12,10 +12,10 @@ namespace TellaDor.PlayMaker.Actions
         {
             if (HeadTrackingService.IsServiceReady)
             {
-                EnableHT = true;
+                EnableHT.Value = true;
                 return;
             }
-            EnableHT = false;
+            EnableHT.Value = false;
         }
 
     }
