@@ -186,7 +186,7 @@ namespace TellaDor.HUD
             resultsParamDescription.ParamDescription.text = string.Empty;
 
 
-            if (!string.IsNullOrEmpty(_currentParam.Icon))
+            if (_currentParam != null && !string.IsNullOrEmpty(_currentParam.Icon))
             {
 
                 if (commonAtlas != null)
