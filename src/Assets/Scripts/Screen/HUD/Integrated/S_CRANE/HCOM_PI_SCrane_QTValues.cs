@@ -171,7 +171,7 @@ namespace TellaDor.HUD
                 else
                 {
                     SetActive(_descriptor.limitExtended, false);
-                    SetActive(_descriptor.warning, false);
+                    SetActive(_descriptor.warning, warning == 1);
                 }
             }
 
