@@ -69,7 +69,7 @@ namespace TellaDor.HUD
             {
                 rServoYPos = value;
                 rServoRect.anchoredPosition =
-                    new Vector3(ConvertXValue(rServoXPos), ConvertYValue(-rServoYPos), transform.position.z);
+                    new Vector3(ConvertXValue(-rServoXPos), ConvertYValue(-rServoYPos), transform.position.z);
             }
 
             if (_telemetryService.TryGetValue(TelemetryId.CraneBoomLiftInput, out value) && ObjectUtil.IsNotNull(_descriptor.rServo) &&
@@ -77,7 +77,7 @@ namespace TellaDor.HUD
             {
                 rServoXPos = value;
                 rServoRect.anchoredPosition =
-                    new Vector3(ConvertXValue(-rServoXPos), ConvertYValue(rServoYPos), transform.position.z);
+                    new Vector3(ConvertXValue(-rServoXPos), ConvertYValue(-rServoYPos), transform.position.z);
             }
 
             if (_telemetryService.TryGetValue(TelemetryId.CraneBoomTelescopicInput, out value) && ObjectUtil.IsNotNull(_descriptor.lServo) && lServoYPos != value)
