@@ -4,7 +4,10 @@ namespace TellaDor.Services
     {
         protected override VehicleDynamics.ExtendedGroundMaterialManager CreateGroundManager()
         {
-            return GetComponent<VehicleDynamics.ExtendedGroundMaterialManager>() ?? gameObject.AddComponent<VehicleDynamics.ExtendedGroundMaterialManager>();
+            var manager = GetComponent<VehicleDynamics.ExtendedGroundMaterialManager>();
+            if (manager == null)
+                manager = gameObject.AddComponent<VehicleDynamics.ExtendedGroundMaterialManager>();
+            return manager;
         }
     }
 }
