@@ -78,7 +78,11 @@ namespace TellaDor.Services
                 shownScreens.Peek().GoBack();
             }
 
-            shownScreens.Push(screen);
+            if (shownScreens.Count == 0 || shownScreens.Peek() != screen)
+            {
+                shownScreens.Push(screen);
+            }
+
             screen.ShowScreen(screenData);
             return true;
         }
