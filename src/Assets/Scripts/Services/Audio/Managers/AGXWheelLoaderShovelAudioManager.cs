@@ -48,6 +48,11 @@ namespace TellaDor.Services.Audio.Managers
 
         private void Update()
         {
+            if (_engine == null)
+            {
+                return;
+            }
+
             if (_engine.IsWorking())
             {
                 CheckShovelWithFloorCollision();
