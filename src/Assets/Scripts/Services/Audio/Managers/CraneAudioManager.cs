@@ -36,6 +36,11 @@ namespace TellaDor.Services.Audio.Managers
 
         protected override void UpdateManager()
         {
+            if (ObjectUtil.IsNull(_controller) || ObjectUtil.IsNull(_engine))
+            {
+                return;
+            }
+
             if (_engine.IsWorking())
             {
                 if (_controller.IsCraneLiftActive || _controller.IsCraneBeamsActive || _controller.IsCraneRotationActive)

@@ -39,6 +39,11 @@ namespace TellaDor.Services.Audio.Managers
 
         protected override void UpdateManager()
         {
+            if (ObjectUtil.IsNull(_engine))
+            {
+                return;
+            }
+
             var model3D = _vehicleService.MainVehicle.Model3D;
 
             if (_engine.IsWorking())

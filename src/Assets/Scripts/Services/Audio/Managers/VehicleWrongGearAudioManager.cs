@@ -38,6 +38,11 @@ namespace TellaDor.Services.Audio.Managers
 
         protected override void UpdateManager()
         {
+            if (ObjectUtil.IsNull(engine))
+            {
+                return;
+            }
+
             if (engine.IsWorking() && gearbox.IsManual() && gearbox.Gear() != gear &&
                 gearbox.Gear() != 0 && input.ClutchPedal() < 0.2f)
             {

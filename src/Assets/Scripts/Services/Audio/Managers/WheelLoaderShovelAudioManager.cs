@@ -48,6 +48,11 @@ namespace TellaDor.Services.Audio.Managers
 
         protected override void UpdateManager()
         {
+            if (ObjectUtil.IsNull(_engine))
+            {
+                return;
+            }
+
             GameObject currentVehicle = _vehicleService.MainVehicle.Model3D;
 
             if (_engine.IsWorking())
