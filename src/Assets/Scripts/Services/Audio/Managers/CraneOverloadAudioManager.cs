@@ -52,6 +52,11 @@ namespace TellaDor.Services.Audio.Managers
 
         protected override void UpdateManager()
         {
+            if (_hookCargoController == null)
+            {
+                return;
+            }
+
             var load = _hookCargoController.CurrentLoadPercent;
             var alarmLevel = AlarmLevel.NONE;
 
