@@ -44,7 +44,7 @@ namespace TellaDor.Services.Audio.Managers
 
         private void Update()
         {
-            if (!_engine.IsWorking())
+            if (_engine == null || !_engine.IsWorking())
             {
                 return;
             }
