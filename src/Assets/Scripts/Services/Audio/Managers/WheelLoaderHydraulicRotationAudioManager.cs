@@ -61,6 +61,7 @@ namespace TellaDor.Services.Audio.Managers
             {
                 if (_steerIsPlaying)
                 {
+                    StopEvent(_currentEvent);
                     PlayEvent(AudioConstants.Event.SholveArm_Stop, _vehicleService.MainVehicle.Model3D);
                     _steerIsPlaying = false;
                 }
