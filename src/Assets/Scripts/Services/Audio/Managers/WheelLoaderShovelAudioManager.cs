@@ -108,6 +108,14 @@ namespace TellaDor.Services.Audio.Managers
             }
             else if (_armIsPlaying || _shovelIsPlaying)
             {
+                if (_currentArmEvent.IsNotNull())
+                {
+                    StopEvent(_currentArmEvent);
+                }
+                if (_currentShovelEvent.IsNotNull())
+                {
+                    StopEvent(_currentShovelEvent);
+                }
                 PlayEvent(AudioConstants.Event.SholveArm_Stop, currentVehicle);
                 _armIsPlaying = false;
                 _shovelIsPlaying = false;
