@@ -130,14 +130,14 @@ namespace TellaDor.Services.Bus
 
         public void Write()
         {
-            bus.Write(DataBusKey.BusFrontDoor, doorsOfMainVehicle.IsMainDoorOpen());
-            bus.Write(DataBusKey.BlockedDoor, doorsOfMainVehicle.IsMainDoorBlocked || doorsOfMainVehicle.IsSecondaryDoorBlocked);
+            bus.Write(DataBusKey.BusFrontDoor, doorsOfMainVehicle != null && doorsOfMainVehicle.IsMainDoorOpen());
+            bus.Write(DataBusKey.BlockedDoor, doorsOfMainVehicle != null && (doorsOfMainVehicle.IsMainDoorBlocked || doorsOfMainVehicle.IsSecondaryDoorBlocked));
             WriteBackDoor();
         }
 
         private void WriteBackDoor()
         {
-            if (doorsOfMainVehicle.DoorsState.Count() > 1 && doorsOfMainVehicle.IsSecondaryDoorsOpen())
+            if (doorsOfMainVehicle != null && doorsOfMainVehicle.DoorsState.Count() > 1 && doorsOfMainVehicle.IsSecondaryDoorsOpen())
             {
                 bus.Write(DataBusKey.BusBackDoors, true);
                 return;
