@@ -51,4 +51,21 @@ public class StartTests
         }
         finally { context.CurrentExerciseConfiguration = null; }
     }
+
+    [Fact]
+    public void AnExerciseWhoseSceneryHasNoScenesGoesOnToTheNextPlugin()
+    {
+        var context = Host.Boot.Project.Resolve<IContextService>();
+        context.CurrentExerciseConfiguration = new ExerciseConfiguration(new ExerciseTemplate("7", "Loading trucks", "") { Scenery = "" });
+        try
+        {
+            using (var log = new LogCapture())
+            {
+                Host.Boot.Start(new Dictionary<string, string>());
+                EngineLoop.Run(2f, Host.Program.FrameStep);
+                Assert.True(log.Has("SceneOrchestrator Plugin ILocalizedAssetsByVehiclePlugin"));
+            }
+        }
+        finally { context.CurrentExerciseConfiguration = null; }
+    }
 }

@@ -77,6 +77,10 @@ namespace TellaDor.Services.Orchestrator.Plugins
                 PrintProgress(sceneToLoad);
                 _globalSceneryService.LoadSceneAdditive(sceneToLoad);
             }
+            else
+            {
+                FinishLoad();
+            }
         }
 
         void OnSceneLoaded(string scenery)
