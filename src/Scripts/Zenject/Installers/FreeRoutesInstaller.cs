@@ -302,7 +302,7 @@ public class FreeRoutesInstaller : JALTALORMonoInstaller
             TellaDor.Configuration.ProductModelFromFile.Load(tMBaseProduct, countryConfiguration).ProductConfigParameters
                 .TryGetValue("Product_Root", out var productRoot);
 
-            isProduct = productRoot.value.Equals(productRootName, StringComparison.OrdinalIgnoreCase);
+            isProduct = productRoot != null && productRoot.value.Equals(productRootName, StringComparison.OrdinalIgnoreCase);
         }
         else if (SimMode.IsSimulationMode())
         {

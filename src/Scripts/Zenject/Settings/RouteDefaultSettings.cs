@@ -38,7 +38,7 @@ public class RouteDefaultSettings
             TellaDor.Configuration.ProductModelFromFile.Load(tMBaseProduct, countryConfiguration).ProductConfigParameters
                 .TryGetValue("Product_Root", out var productRoot);
 
-            isTMLogSim = productRoot.value.Equals("LOGSIM", StringComparison.OrdinalIgnoreCase);
+            isTMLogSim = productRoot != null && productRoot.value.Equals("LOGSIM", StringComparison.OrdinalIgnoreCase);
 
             if (!isTMLogSim)
             {
