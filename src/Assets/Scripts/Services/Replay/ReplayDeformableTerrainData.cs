@@ -91,6 +91,7 @@ namespace TellaDor.Services.Replay
         public ReplayMultipleDeformableTerrainData(List<ReplayDeformableTerrainData> data)
         {
             Tiles.Clear();
+            length = data.Count;
             foreach (ReplayDeformableTerrainData tile in data)
             {
                 Tiles.Add(tile);
