@@ -111,6 +111,7 @@ namespace TellaDor.Services.Replay
             {
                 Tiles.Add(tile);
             }
+            length = Tiles.Count;
         }
 
         public override void Read(BinaryReader reader)
