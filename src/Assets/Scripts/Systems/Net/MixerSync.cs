@@ -218,7 +218,7 @@ public class MixerSync : NetAuthorityBehaviour
 
             toPackage = timeLine.Pop();
 
-            if (toPackage.timeStamp - fromPackage.timeStamp > MaxDelay)
+            if (toPackage.timeStamp - fromPackage.timeStamp > MaxDelay && !timeLine.IsEmpty())
             {
                 fromPackage = timeLine.Pop();
                 SyncTime = fromPackage.timeStamp - delay;
