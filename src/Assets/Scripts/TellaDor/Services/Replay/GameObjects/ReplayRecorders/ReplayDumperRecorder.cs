@@ -52,7 +52,7 @@ namespace TellaDor.Services.Replay
 
         protected override bool HasToRecord()
         {
-            return ReplayUtils.AnyHasMoved(_dumperComponents);
+            return ReplayUtils.AnyHasMoved(_dumperComponents) || FirstFrame;
         }
 
         protected override void Dispose()
