@@ -26,7 +26,7 @@ public class PIDescriptor : OptionalGameObjectsDescriptor
         {
             string vRGBillboard;
             _configuration.TryGetValue("Product_InstVehicle_Billboard", out vRGBillboard);
-            return !vRGBillboard.Equals("NONE");
+            return !"NONE".Equals(vRGBillboard);
         }
 
         return true;
