@@ -185,7 +185,10 @@ namespace VehicleDynamics.AGX
         {
             if (BlockedInputs()) return;
 
-            SetBoomSpeed();
+            if (!FloatingMode)
+                SetBoomSpeed();
+            else if (NormalizedBoomSpeedCmd > 0)
+                FloatingModeEnabled(false);
             SetBucketSpeed();
         }
 
