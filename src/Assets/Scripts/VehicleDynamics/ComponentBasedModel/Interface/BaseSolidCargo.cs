@@ -17,7 +17,7 @@ namespace VehicleDynamics
 
         public override float Payload { get { return payload; } }
 
-        public override float SetPayload { set { payload = value; } }
+        public override float SetPayload { set { payload = value; SetMass(fillLevel * payload); } }
 
         public abstract Vector3 LocalPosition { get; }
 
