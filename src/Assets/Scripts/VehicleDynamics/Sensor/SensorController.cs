@@ -66,6 +66,8 @@ namespace VehicleDynamics.Sensor
         public void SetVehicle(Vehicle vehicle)
         {
             this.vehicle = vehicle;
+            engine = null;
+            gearbox = null;
             engineTemperature = oilTemperature = hydraulicOilTemperature = transmissionOilTemperature = ambientTemperature;
             distanceInMeters = 0f;
             timeInSeconds = 0f;
