@@ -22,7 +22,8 @@ namespace VehicleDynamics.Breakdown
 
         public override void Break()
         {  
-			tracks.SetBlocked(this, true);
+			if (tracks != null)
+				tracks.SetBlocked(this, true);
 			base.Break();
         }
 
