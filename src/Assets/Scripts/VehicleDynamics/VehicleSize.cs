@@ -26,7 +26,12 @@ namespace VehicleDynamics
                     if (collider.isTrigger || (layerMask.value & (1 << collider.gameObject.layer)) == 0)
                         continue;
                     Bounds world = collider.bounds;
-                    foreach (var corner in new[] { world.min, world.max })
+                    Vector3 a = world.min, b = world.max;
+                    foreach (var corner in new[]
+                    {
+                        a, new Vector3(b.x, a.y, a.z), new Vector3(a.x, b.y, a.z), new Vector3(a.x, a.y, b.z),
+                        new Vector3(b.x, b.y, a.z), new Vector3(b.x, a.y, b.z), new Vector3(a.x, b.y, b.z), b
+                    })
                     {
                         Vector3 p = t.InverseTransformPoint(corner);
                         if (!found)
