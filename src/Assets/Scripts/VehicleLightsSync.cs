@@ -109,6 +109,11 @@ public class VehicleLightsSync : NetAuthorityBehaviour
 
         if (_firstTime)
         {
+            if (ClientScene.FindLocalObject(fullStatus.instanceId) == null)
+            {
+                return;
+            }
+
             _firstTime = false;
 
             SetParent(fullStatus);
