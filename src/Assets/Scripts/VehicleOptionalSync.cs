@@ -98,7 +98,7 @@ public class VehicleSkinSync : NetAuthorityBehaviour
 {
 
     public VehicleMeshDescriptor descriptor;
-    private VehicleMeshDescriptor.Skin.Id currentSkinId;
+    private VehicleMeshDescriptor.Skin.Id? currentSkinId;
 
     protected override void NetUpdate()
     {
@@ -119,6 +119,7 @@ public class VehicleSkinSync : NetAuthorityBehaviour
     {
         if (hasAuthority || currentSkinId == skinId) { return; }
         descriptor.SetSkinById(skinId);
+        currentSkinId = skinId;
     }
 
     protected override bool ShouldAddBehaviour()
