@@ -494,7 +494,7 @@ namespace VehicleDynamics.AGX
         {
             if (KickoutBoomButtonActive)
             {
-                var rangeMedium = (_boomRangeController.Range.Max - _boomRangeController.Range.Min) / 2;
+                var rangeMedium = (_boomRangeController.Range.Max + _boomRangeController.Range.Min) / 2;
                 if (MathUtils.Scale(BoomValue, _boomMinValue, _boomMaxValue, _boomRangeController.Range.Min, _boomRangeController.Range.Max) >= rangeMedium)
                 {
                     SaveKickoutBoomTopPos();
