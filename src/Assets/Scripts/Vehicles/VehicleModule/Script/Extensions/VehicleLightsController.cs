@@ -468,13 +468,13 @@ public class VehicleLightsController : MonoBehaviour, IVehicleLightsController, 
 
         if (_automaticRotaryLight)
         {
-            status = ignitionMainVehicle.Status == VehicleDynamics.IgnitionState.On ||
-                     ignitionMainVehicle.Status == VehicleDynamics.IgnitionState.Drive;
+            status = ignitionMainVehicle?.Status == VehicleDynamics.IgnitionState.On ||
+                     ignitionMainVehicle?.Status == VehicleDynamics.IgnitionState.Drive;
         }
         else
         {
             status = inputService.GetButton(LightID.Rotary.InputAction) &&
-                     !(ignitionMainVehicle.Status == VehicleDynamics.IgnitionState.Off);
+                     !(ignitionMainVehicle?.Status == VehicleDynamics.IgnitionState.Off);
         }
 
         AnimateRotatingLights(status);
@@ -486,10 +486,10 @@ public class VehicleLightsController : MonoBehaviour, IVehicleLightsController, 
     {
         if (gearboxMainVehicle.IsManual())
         {
-            return ignitionMainVehicle.Status != VehicleDynamics.IgnitionState.Off && gearboxMainVehicle.Gear() < 0;
+            return ignitionMainVehicle?.Status != VehicleDynamics.IgnitionState.Off && gearboxMainVehicle.Gear() < 0;
         }
 
-        return ignitionMainVehicle.Status != VehicleDynamics.IgnitionState.Off &&
+        return ignitionMainVehicle?.Status != VehicleDynamics.IgnitionState.Off &&
                gearboxMainVehicle.GetAutomaticMode() == VehicleDynamics.GearboxAutomaticGear.R;
     }
 
@@ -500,7 +500,7 @@ public class VehicleLightsController : MonoBehaviour, IVehicleLightsController, 
             return () => inputService.GetButton(actionId);
         }
 
-        return () => ignitionMainVehicle.Status != VehicleDynamics.IgnitionState.Off &&
+        return () => ignitionMainVehicle?.Status != VehicleDynamics.IgnitionState.Off &&
                      inputService.GetButton(actionId);
     }
 
@@ -535,7 +535,7 @@ public class VehicleLightsController : MonoBehaviour, IVehicleLightsController, 
     {
         if (vehicleInputs.Count > 0)
         {
-            if (ignitionMainVehicle.Status != VehicleDynamics.IgnitionState.Off)
+            if (ignitionMainVehicle?.Status != VehicleDynamics.IgnitionState.Off)
             {
                 return vehicleInputs.Any(input => input.IsBraking() && !input.IsHiddenBrake()) ||
                        brakesMainVehicle.FrontBrake > 0.05 ||
