@@ -196,6 +196,7 @@ namespace TellaDor.Services.Algoryx
             var callbackInfo = new SeparationCallbackInfo(rigidbodyAGX, callback);
             var hashKey = rigidbodyAGX.getUuid().hash();
             _separationDictionary[hashKey] = callbackInfo;
+            _registeredListenersFromRigidbodies[hashKey] = collisionable;
         }
 
         public void RemoveExitListener(VehicleDynamics.AGX.ICollisionable collisionable)
@@ -214,7 +215,7 @@ namespace TellaDor.Services.Algoryx
 
         private ContactEventListener.KeepContactPolicy ContactCallback(double t, GeometryContact contactInfo)
         {
-            return CallCollisionCallback(t, contactInfo, _impactDictionary);
+            return CallCollisionCallback(t, contactInfo, _contactDictionary);
         }
 
         private bool SeparationCallback(double t, GeometryPair contactInfo)
