@@ -35,6 +35,7 @@ namespace TellaDor.Services.SceneryService
         public void InitializeInScene(IExerciseConfiguration exerciseConfiguration)
         {
             _configurationSettings = new ConfigurationSettings();
+            _dictionary = new Dictionary<Type, ISettings>();
 
             GetScenary();
             FillScenerySettings();
@@ -162,6 +163,7 @@ namespace TellaDor.Services.SceneryService
 
         void AddFilteredSetting<T>() where T : ScenerySetting
         {
+            ConfigSetting<T>();
             T sceneConfigSetting = _scenesDataSetting.GetSetting<T>(_scenery);
             if (sceneConfigSetting)
             {
