@@ -47,10 +47,17 @@ namespace VehicleDynamics
         {
             Debug.Log(String.Format("Colision {0}",collision.gameObject.name));
             Vector3 collisionNormal = Vector3.zero;
-            currentPalletController = collision.collider.GetComponent<PalletController>();
+            PalletController pc = collision.collider.GetComponentInParent<PalletController>();
             
-            if (currentPalletController != null)
+            if (pc != null)
             {
+                if (currentPalletController != null)
+                {
+                    currentPalletController.OnPalletHitOnGroundOrFurniture -= HandleOnPalletHitOnGroundOrFurniture;
+                    currentPalletController.OnPalletNoHitOnGroundOrFurniture -= HandleOnPalletNoHitOnGroundOrFurniture;
+                }
+                currentPalletController = pc;
+
                 if (OnPalletIn != null)
                 {
                     OnPalletIn(currentPalletController.gameObject);
