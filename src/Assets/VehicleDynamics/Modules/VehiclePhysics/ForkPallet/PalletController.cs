@@ -26,7 +26,7 @@ public class PalletController : MonoBehaviour
     {
         if (OnPalletNoHitOnGroundOrFurniture == null) return;
 
-        MultiTag multiTagGO = collision.gameObject.GetComponent<MultiTag>();
+        MultiTag multiTagGO = collision.gameObject.GetComponentInParent<MultiTag>();
         if (multiTagGO != null)
         {
             if (MultiTagUtils.HasTag(multiTagGO.gameObject, Tags.Furniture) ||
