@@ -64,7 +64,7 @@ namespace TellaDor.Services.AWSCamera
             IAWSCameraService cameraService
             ) {
             
-            if (vehicleService.MainVehicle == null) { return; }
+            if (vehicleService == null || vehicleService.MainVehicle == null) { return; }
             
             _loaderReference = vehicleService.MainVehicle.Dynamics.GetInteriorComponent<IWheelLoaderAGX>();
             var cameraFollower = vehicleService.MainVehicle.Model3D.GetComponentInChildren<CameraFollowerDescriptor>();
