@@ -36,7 +36,7 @@ namespace TellaDor.Services.AWSCamera
             IContextService context, 
             IInputService input)
         {
-            if(vehicleService.MainVehicle == null) {
+            if(vehicleService == null || vehicleService.MainVehicle == null) {
                 return;
             }
 
@@ -103,7 +103,7 @@ namespace TellaDor.Services.AWSCamera
                 _rotatingSeatTransform.localRotation = Quaternion.RotateTowards(_rotatingSeatTransform.localRotation, _targetRotation, Time.deltaTime * timeSmooth);
             }
 
-            if (backhoe.BackhoeMode == BackhoeLoaderModeComponent.BackhoeModeType.front) {
+            if (ObjectUtil.IsNotNull(backhoe) && backhoe.BackhoeMode == BackhoeLoaderModeComponent.BackhoeModeType.front) {
                 _currentCameraTransform.localRotation = Quaternion.RotateTowards(_currentCameraTransform.localRotation, Quaternion.identity, Time.deltaTime * timeSmooth);
             }
 
