@@ -73,6 +73,8 @@ namespace TellaDor.Vehicles
         private void OnVehicleServiceReady(IService service)
         {
             Init(_vehicleService.MainVehicle.Model3D);
+            if (_environmentService.IsServiceReady)
+                this.OnWeather(_environmentService.EnvironmentConfig.CurrentWeather);
             if (this._vehicleService.MainVehicle.PerceptionController == null)
                 return;
 
@@ -137,12 +139,12 @@ namespace TellaDor.Vehicles
 
         void OnWeather(TWeather weather)
         {
-            this.GlassHelper.OnWeather(weather);
+            this.GlassHelper?.OnWeather(weather);
         }
 
         private void OnIntensity(TIntensity value)
         {
-            this.GlassHelper.OnWeather(this._environmentService.EnvironmentConfig.CurrentWeather);
+            this.GlassHelper?.OnWeather(this._environmentService.EnvironmentConfig.CurrentWeather);
         }
 
         public void Dispose()
