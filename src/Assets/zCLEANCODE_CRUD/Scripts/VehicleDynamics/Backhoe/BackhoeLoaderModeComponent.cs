@@ -36,7 +36,10 @@ namespace VehicleDynamics
             _shovelManager = container.GetVehicleComponent<ShovelManager>();
             
             _vehicleService.OnServiceReady += OnVehicleServiceReady;
-            _deformableTerrainsService.OnServiceReady += OnDeformableTerrainsServiceReady;
+            if (_deformableTerrainsService != null)
+                _deformableTerrainsService.OnServiceReady += OnDeformableTerrainsServiceReady;
+            else
+                deformableTerrainInit = true;
         }
 
         private void OnVehicleServiceReady(IService service)
@@ -72,7 +75,7 @@ namespace VehicleDynamics
             if (_backhoeMode != mode) {
                 if (_shovelManager.GetCurrentNumOfParticles() > 0)
                 {
-                    _deformableTerrainsService.ClearAllParticlesFromDeformableTerrain();
+                    _deformableTerrainsService?.ClearAllParticlesFromDeformableTerrain();
                     _shovelManager.ResetContent();
                 } 
                 switch (mode) {
