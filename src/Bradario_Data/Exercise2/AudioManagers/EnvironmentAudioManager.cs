@@ -40,6 +40,8 @@ namespace TellaDor.Services.Audio.Managers
                                                                        transform);
             vehicle = vehicleService.MainVehicle.Dynamics;
 
+            _configuration.TryGetValue("Configuration_WeatherVolume", out _weatherVolume);
+
             if (environmentService.IsServiceReady)
             {
                 FinishInitialization(null);
@@ -48,8 +50,6 @@ namespace TellaDor.Services.Audio.Managers
             {
                 environmentService.OnServiceReady += FinishInitialization;
             }
-
-            _configuration.TryGetValue("Configuration_WeatherVolume", out _weatherVolume);
         }
 
         protected override void UpdateManager()
@@ -102,10 +102,12 @@ namespace TellaDor.Services.Audio.Managers
                 SetValue(AudioConstants.Parameters.WeatherVolume, _weatherVolume);
             }
 
-            if (environmentService.EnvironmentConfig.ModifiersApplied.Any(modifier => modifier is AquaplaningModifier) &&
-                aquaplaning.IsNull())
+            if (environmentService.EnvironmentConfig.ModifiersApplied.Any(modifier => modifier is AquaplaningModifier))
             {
-                aquaplaning = PlayEvent(AudioConstants.Event.Aquaplaning, gameObject);
+                if (aquaplaning.IsNull())
+                {
+                    aquaplaning = PlayEvent(AudioConstants.Event.Aquaplaning, gameObject);
+                }
             }
             else
             {
