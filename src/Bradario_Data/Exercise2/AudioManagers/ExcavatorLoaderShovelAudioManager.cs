@@ -113,6 +113,11 @@ namespace TellaDor.Services.Audio.Managers
             }
             else if (_armIsPlaying || _shovelIsPlaying)
             {
+                StopEvent(ref _currentArmEvent, true);
+                if (_currentShovelEvent.IsNotNull())
+                {
+                    StopEvent(_currentShovelEvent, true);
+                }
                 PlayEvent(AudioConstants.Event.SholveArm_Stop, _model3D);
                 _armIsPlaying = false;
                 _shovelIsPlaying = false;

@@ -98,6 +98,8 @@ namespace TellaDor.Services.Audio.Managers
             }
             else if (_armIsPlaying || _shovelIsPlaying)
             {
+                StopEvent(ref _currentArmEvent, true);
+                StopEvent(ref _currentShovelEvent, true);
                 PlayEvent(AudioConstants.Event.SholveArm_Stop, _model3D);
                 _armIsPlaying = false;
                 _shovelIsPlaying = false;

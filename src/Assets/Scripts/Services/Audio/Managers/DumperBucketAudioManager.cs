@@ -79,6 +79,7 @@ namespace TellaDor.Services.Audio.Managers
             {
                 if (_bucketIsPlaying)
                 {
+                    StopEvent(ref _currentBucketEvent, true);
                     PlayEvent(AudioConstants.Event.SholveArm_Stop, model3D);
                     _bucketIsPlaying = false;
                 }
