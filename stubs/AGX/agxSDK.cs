@@ -29,7 +29,7 @@ namespace agxSDK
         public bool removeEventListener(ContactEventListener listener) => listeners.Remove(listener);
         internal bool add(agx.RigidBody body) => Add(bodies, body);
         internal bool remove(agx.RigidBody body) => bodies.Remove(body);
-        internal bool remove(agx.Constraint constraint) => constraints.Remove(constraint);
+        public bool remove(agx.Constraint constraint) => constraints.Remove(constraint);
 
         static bool Add<T>(List<T> list, T item)
         {

@@ -242,6 +242,18 @@ using agxPowerLine;
       {
          GetSimulation().remove(_powerLine);
 
+         foreach (Hinge hinge in _lefttBrakeHinges)
+         {
+            if (hinge != null)
+               GetSimulation().remove(hinge);
+         }
+
+         foreach (Hinge hinge in _rightBrakeHinges)
+         {
+            if (hinge != null)
+               GetSimulation().remove(hinge);
+         }
+
          _combustionEngine.Dispose();
          initialized = false;
       }
@@ -435,8 +447,8 @@ using agxPowerLine;
       {
          _rightGearRange = gearRange;
          _leftGearRange = gearRange;
-         _leftGear.setGearRatio(gearRange);
-         _rightGear.setGearRatio(gearRange);
+         SetGearValueLeft(gearRange);
+         SetGearValueRight(gearRange);
       }
       
       public void SetGearDirectionTracks(float leftGearRange, float rightGearRange)
