@@ -140,13 +140,16 @@ namespace TellaDor.HUD
             ShowChannel(0, (FuelToggle as Toggle).isOn);
         }
 
+        private int emissionChannel = 1;
+
         private void OnEmissionValueChanged(bool status)
         {
-            ShowChannel(1, (EmissionToggle as Toggle).isOn);
+            ShowChannel(emissionChannel, (EmissionToggle as Toggle).isOn);
         }
 
         protected override void CreateChannels()
         {
+            emissionChannel = FuelToggle.gameObject.activeInHierarchy ? 1 : 0;
             if (FuelToggle.gameObject.activeInHierarchy)
                 AddChannel(Color.cyan, TelemetryId.FuelConsumptionLiterHour, false);
 
