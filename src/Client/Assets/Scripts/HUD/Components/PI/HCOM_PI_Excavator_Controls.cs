@@ -98,7 +98,7 @@ namespace TellaDor.HUD
             if (_telemetryService.TryGetValue(TelemetryId.ExcavatorSwingInput, out telemetry) && ObjectUtil.IsNotNull(_descriptor.lServo) && lServoXPos != telemetry)
             {
                 lServoXPos = telemetry;
-                lServoRect.anchoredPosition = new Vector3(ConvertXValue(-lServoXPos), ConvertYValue(lServoYPos), transform.position.z);
+                lServoRect.anchoredPosition = new Vector3(ConvertXValue(-lServoXPos), ConvertYValue(-lServoYPos), transform.position.z);
             }
 
             if (_telemetryService.TryGetValue(TelemetryId.ExcavatorStickInput, out telemetry) && ObjectUtil.IsNotNull(_descriptor.rServo))
@@ -108,7 +108,7 @@ namespace TellaDor.HUD
                     if (lServoYPos != telemetry)
                     {
                         lServoYPos = telemetry;
-                        lServoRect.anchoredPosition = new Vector3(ConvertXValue(lServoXPos), ConvertYValue(-lServoYPos), transform.position.z);
+                        lServoRect.anchoredPosition = new Vector3(ConvertXValue(-lServoXPos), ConvertYValue(-lServoYPos), transform.position.z);
                     }
                 }
                 else if (_isoSaeMode == 1)
@@ -116,7 +116,7 @@ namespace TellaDor.HUD
                     if (rServoYPos != telemetry)
                     {
                         rServoYPos = telemetry;
-                        rServoRect.anchoredPosition = new Vector3(ConvertXValue(rServoXPos), ConvertYValue(-rServoYPos), transform.position.z);
+                        rServoRect.anchoredPosition = new Vector3(ConvertXValue(-rServoXPos), ConvertYValue(-rServoYPos), transform.position.z);
                     }
                 }
             }
@@ -124,7 +124,7 @@ namespace TellaDor.HUD
             if (_telemetryService.TryGetValue(TelemetryId.ExcavatorBucketInput, out telemetry) && ObjectUtil.IsNotNull(_descriptor.lServo) && rServoXPos != telemetry)
             {
                 rServoXPos = telemetry;
-                rServoRect.anchoredPosition = new Vector3(ConvertXValue(-rServoXPos), ConvertYValue(lServoYPos), transform.position.z);
+                rServoRect.anchoredPosition = new Vector3(ConvertXValue(-rServoXPos), ConvertYValue(-rServoYPos), transform.position.z);
             }
 
             if (_telemetryService.TryGetValue(TelemetryId.ExcavatorBoomInput, out telemetry) && ObjectUtil.IsNotNull(_descriptor.rServo))
@@ -134,7 +134,7 @@ namespace TellaDor.HUD
                     if (rServoYPos != telemetry)
                     {
                         rServoYPos = telemetry;
-                        rServoRect.anchoredPosition = new Vector3(ConvertXValue(lServoXPos), ConvertYValue(-rServoYPos), transform.position.z);
+                        rServoRect.anchoredPosition = new Vector3(ConvertXValue(-rServoXPos), ConvertYValue(-rServoYPos), transform.position.z);
                     }
                 }
                 else if (_isoSaeMode == 1)
@@ -142,7 +142,7 @@ namespace TellaDor.HUD
                     if (lServoYPos != telemetry)
                     {
                         lServoYPos = telemetry;
-                        lServoRect.anchoredPosition = new Vector3(ConvertXValue(rServoXPos), ConvertYValue(-lServoYPos), transform.position.z);
+                        lServoRect.anchoredPosition = new Vector3(ConvertXValue(-lServoXPos), ConvertYValue(-lServoYPos), transform.position.z);
                     }
                 }
             }
@@ -150,7 +150,7 @@ namespace TellaDor.HUD
             if (_telemetryService.TryGetValue(TelemetryId.Horn, out telemetry) && telemetry != hornValue)
             {
                 hornValue = telemetry;
-                ApplyOnPanel(TelemetryId.Overheating, hornValue);
+                ApplyOnPanel(TelemetryId.Horn, hornValue);
             }
 
             if (_telemetryService.TryGetValue(TelemetryId.LeftTrack, out telemetry) && telemetry != lChainValue)
