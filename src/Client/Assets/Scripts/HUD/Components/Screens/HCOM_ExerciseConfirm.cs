@@ -70,12 +70,12 @@ namespace TellaDor.HUD
                     {
                         if (keyValuePairt.Key.Equals("SCENARIO"))
                         {
-                            _hasTraffic = exerciseParam.GetValue(keyValuePairt.Value).HasTraffic.Equals("1");
+                            _hasTraffic = exerciseParam.GetValue(keyValuePairt.Value)?.HasTraffic.Equals("1") ?? true;
                         }
                         
                         if (keyValuePairt.Key.Equals("WEATHER_TYPE"))
                         {
-                            hasIntensity = exerciseParam.GetValue(keyValuePairt.Value).HasIntensity.Equals("1");
+                            hasIntensity = exerciseParam.GetValue(keyValuePairt.Value)?.HasIntensity.Equals("1") ?? true;
                         }
 
 
