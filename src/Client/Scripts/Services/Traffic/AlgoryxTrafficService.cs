@@ -368,8 +368,9 @@ namespace TellaDor.Services
                 var lo = _configuration.OriginalSimParametersDB.GetParamByID("SCENARIO").Values.First(
                     x => x.Value.Equals(val)
                 );
-                _trafficSpawner.Amount = lo.HasTraffic.Equals("1") ? Mathf.RoundToInt(_trafficSpawner.totalAmountOfCars * Mathf.Clamp(intensity, 0f, 1f)):0;
-                if (intensity < 0.1f)
+                if (_trafficSpawner != null)
+                    _trafficSpawner.Amount = lo.HasTraffic.Equals("1") ? Mathf.RoundToInt(_trafficSpawner.totalAmountOfCars * Mathf.Clamp(intensity, 0f, 1f)):0;
+                if (intensity < 0.1f && _trafficSpawner != null)
                 {
                     ClearTraffic();
                 }
