@@ -302,7 +302,7 @@ public class WheelLoaderDriveTrain : DriveTrainController
 
     public override bool IsGoingForward()
     {
-      return _bodyRigidbody.LinearVelocity.z < 0;
+      return Vector3.Dot(_bodyRigidbody.LinearVelocity, _bodyRigidbody.transform.forward) < 0;
     }
 
     public override void SetThrottle(float throttle)

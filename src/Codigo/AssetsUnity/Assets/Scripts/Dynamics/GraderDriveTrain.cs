@@ -261,7 +261,7 @@ public class GraderDriveTrain : DriveTrainController, VehicleDynamics.IClutch
     /// <summary>Indica con un booleano sí el vehículo es movil hacia delante o no.</summary>
     public override bool IsGoingForward()
     {
-        return _bodyRigidbody.LinearVelocity.z < 0;
+        return Vector3.Dot(_bodyRigidbody.LinearVelocity, _bodyRigidbody.transform.forward) < 0;
     }
     #endregion
 
