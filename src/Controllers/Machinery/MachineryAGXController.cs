@@ -89,7 +89,10 @@ public class MachineryAGXController : BaseVehicleComponent
         else
         {
             SetConstraintsSpeed();
-            RPMmod = _driveTrain.GetRPMmod();
+            if (_driveTrain)
+            {
+                RPMmod = _driveTrain.GetRPMmod();
+            }
         }  
     }
     
