@@ -93,8 +93,6 @@ namespace TellaDor.Services.Replay
         {
             replayService.OnGraphicVehicleReplay -= OnGraphicVehicleReplay;
 
-            renderers = replayService.GraphicVehicles[0].GetComponent<VehicleMeshDescriptor>().MainMeshes;
-
             AttachToGraphicVehicle();
         }
 
@@ -112,9 +110,9 @@ namespace TellaDor.Services.Replay
             if (ObjectUtil.IsNull(parent))
             {
                 parent = FindObjectOfType<PIDescriptor>().gameObject;
-
-                renderers = parent.GetComponent<VehicleMeshDescriptor>().MainMeshes;
             }
+
+            renderers = parent.GetComponent<VehicleMeshDescriptor>().MainMeshes;
 
             // Buscamos el SkeenedMeshRendered en el PIGamespace o VehicleMeshDescriptor si son MotorCycle
             _skinnedMeshRenderer = parent.GetComponent<VehicleMeshDescriptor>().mainSkinnedMesh;
@@ -135,7 +133,10 @@ namespace TellaDor.Services.Replay
 
             PositionHandlebarLights(parent);
 
-            PositionMultipleHandlebarLights(piecesParentDescriptorGO);
+            if (piecesParentDescriptorGO != null)
+            {
+                PositionMultipleHandlebarLights(piecesParentDescriptorGO);
+            }
         }
 
 
