@@ -134,14 +134,22 @@ public class ExcavatorDriveTrain : DriveTrainController, ITracksAGX
         _combustionEngine.connect(shaft1);
         shaft1.connect(_torqueConverter);
         _torqueConverter.connect(shaft2);
-        shaft2.connect(excavatorGearBox.AGXgear);
-        excavatorGearBox.AGXgear.connect(shaft3);
-        shaft3.connect(_differential);
+        if (excavatorGearBox)
+        {
+            shaft2.connect(excavatorGearBox.AGXgear);
+            excavatorGearBox.AGXgear.connect(shaft3);
+            shaft3.connect(_differential);
+        }
+        else
+        {
+            shaft2.connect(_differential);
+        }
 
         (_rightGear, _rightClutch, _rightBrakeHinge) = CreateSideDriveTrain(_differential, rightActuator);
         (_leftGear, _leftClutch, _leftBrakeHinge) = CreateSideDriveTrain(_differential, leftActuator);
         CalculateMass();
         
+        initialized = true;
         return true;
     }
     public override void StartEngine(bool enable)
@@ -172,6 +180,8 @@ public class ExcavatorDriveTrain : DriveTrainController, ITracksAGX
     private void ResetDriveTrain()
     {
         GetSimulation().remove(_powerLine);
+        GetSimulation().remove(_leftBrakeHinge);
+        GetSimulation().remove(_rightBrakeHinge);
         _combustionEngine.Dispose();
         initialized = false;
     }
