@@ -50,7 +50,8 @@ namespace Mock
             {
                 textLever.text = "Lever: " + _XEGearBox.leverGear.ToString();
                 textCurrentGear.text = "CurrentGear: " + _XEGearBox.XEGear.ToString("F1");
-                textThrottle.text = "Throttle: " + driveTrainController.NormalizedThrotle.ToString("F1");
+                if (driveTrainController)
+                    textThrottle.text = "Throttle: " + driveTrainController.NormalizedThrotle.ToString("F1");
                 textGearRatio.text = "CurrentGR: " + _XEGearBox.currentGearRatio.ToString("F1");
                 textDesiredRatio.text = "DesireGR: " + _XEGearBox.desiredGearRatio.ToString("F1");
             }
