@@ -101,6 +101,7 @@ namespace TellaDor.Services.HardwareService
         public void AddParameter(HardwareConfigParam p)
         {
             this._parameters.Add(p);
+            _parametersDictionary[p.key.ToLower().Trim()] = p;
         }
 
         /// <summary>
