@@ -18,6 +18,7 @@ namespace TellaDor.HUD
         private ICoroutineService _coroutineService;
 
         private HDES_PI_Shovel_DefLiquidLevel _descriptor;
+        private IHScreen _screen;
         protected NeedleHandler _needleHandler;
         private UserVehicleHelper _userVehicleHelper;
         private float transmTempValue;
@@ -25,6 +26,7 @@ namespace TellaDor.HUD
         public override void InitializeComponent(IHScreen screen, IHComponentDescriptor descriptor)
         {
             _descriptor = (HDES_PI_Shovel_DefLiquidLevel) descriptor;
+            _screen = screen;
             _needleHandler = new NeedleHandler(5, _telemetryService, coroutineService);
             if (_vehicleService.IsServiceReady)
             {
@@ -61,6 +63,12 @@ namespace TellaDor.HUD
         {
             _vehicleService.OnServiceReady -= VehicleServiceOnServiceReady;
             _userVehicleHelper = _vehicleService.RemoteStaticInfo;
+            if (_userVehicleHelper != null)
+            {
+                base.InitializeComponent(_screen, _descriptor);
+                Initialized = true;
+                CheckKeyState();
+            }
         }
 
         private void SetTransmTempNeedle(float value)
