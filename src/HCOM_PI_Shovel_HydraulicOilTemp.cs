@@ -21,6 +21,7 @@ namespace TellaDor.HUD
 		private HDES_PI_Shovel_HydraulicOilTemp _descriptor;
         protected NeedleHandler _needleHandler;
         private UserVehicleHelper _userVehicleHelper;
+        private IHScreen _screen;
         
         private float hydraulicOilTempValueNorm;
         private float hydraulicOilTempValue;
@@ -28,6 +29,7 @@ namespace TellaDor.HUD
         public override void InitializeComponent(IHScreen screen, IHComponentDescriptor descriptor)
         {
             _descriptor = (HDES_PI_Shovel_HydraulicOilTemp) descriptor;
+            _screen = screen;
             _needleHandler = new NeedleHandler(5, _telemetryService, coroutineService);
             
             if (_vehicleService.IsServiceReady)
@@ -66,6 +68,14 @@ namespace TellaDor.HUD
         {
 	        _vehicleService.OnServiceReady -= VehicleServiceOnServiceReady;
 	        _userVehicleHelper = _vehicleService.RemoteStaticInfo;
+
+	        if (_userVehicleHelper != null && !Initialized)
+	        {
+		        base.InitializeComponent(_screen, _descriptor);
+		        Initialized = true;
+
+		        CheckKeyState();
+	        }
         }
         
         private void SetHydraulicOilTempNeedle(float value)
