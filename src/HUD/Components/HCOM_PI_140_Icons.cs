@@ -147,7 +147,8 @@ namespace TellaDor.HUD
             }
 
             if (ObjectUtil.IsNotNull(_descriptor.lockedThrottleImage) &&
-                _telemetryService.TryGetValue(TelemetryId.LockedThrottle, out value) && value != lockedThrottle)
+                _telemetryService.TryGetValue(TelemetryId.LockedThrottle, out value) &&
+                ((value == 1f && _key1On == 1f) ? 1f : 0f) != lockedThrottle)
             {
                 lockedThrottle = (value == 1f && _key1On == 1f) ? 1f : 0f;
                 ApplyOnPanel(TelemetryId.LockedThrottle, lockedThrottle);

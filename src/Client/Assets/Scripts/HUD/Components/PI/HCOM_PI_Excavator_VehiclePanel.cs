@@ -95,7 +95,7 @@ namespace TellaDor.HUD
 
             if (ObjectUtil.IsNotNull(_descriptor.tempAlertImage) && _telemetryService.TryGetValue(TelemetryId.Overheating, out telemetry))
             {
-                if (telemetry != _overheating)
+                if ((telemetry == 1f && _key1On == 1 ? 1f : 0f) != _overheating)
                 {
                     _overheating = telemetry == 1f && _key1On == 1 ? 1f : 0f;
                     ApplyOnPanel(TelemetryId.Overheating, _overheating);
@@ -111,19 +111,19 @@ namespace TellaDor.HUD
                 }
             }
 
-            if (ObjectUtil.IsNotNull(_descriptor.battImage) && _telemetryService.TryGetValue(TelemetryId.BatteryFailure, out telemetry) && telemetry != batteryFailure)
+            if (ObjectUtil.IsNotNull(_descriptor.battImage) && _telemetryService.TryGetValue(TelemetryId.BatteryFailure, out telemetry) && (telemetry == 1f && _key1On == 1 ? 1f : 0f) != batteryFailure)
             {
                 batteryFailure = telemetry == 1f && _key1On == 1 ? 1f : 0f;
                 ApplyOnPanel(TelemetryId.BatteryFailure, batteryFailure);
             }
 
-            if (ObjectUtil.IsNotNull(_descriptor.lockImage) && _telemetryService.TryGetValue(TelemetryId.InputsBlocked, out telemetry) && telemetry != inputsBlocked)
+            if (ObjectUtil.IsNotNull(_descriptor.lockImage) && _telemetryService.TryGetValue(TelemetryId.InputsBlocked, out telemetry) && (telemetry == 1f && _key1On == 1 ? 1f : 0f) != inputsBlocked)
             {
                 inputsBlocked = telemetry == 1f && _key1On == 1 ? 1f : 0f;
                 ApplyOnPanel(TelemetryId.InputsBlocked, inputsBlocked);
             }
 
-            if (ObjectUtil.IsNotNull(_descriptor.alarmImage) && _telemetryService.TryGetValue(TelemetryId.IsBrokenDown, out telemetry) && telemetry != breakdown)
+            if (ObjectUtil.IsNotNull(_descriptor.alarmImage) && _telemetryService.TryGetValue(TelemetryId.IsBrokenDown, out telemetry) && (telemetry == 1f && _key1On == 1 ? 1f : 0f) != breakdown)
             {
                 breakdown = telemetry == 1f && _key1On == 1 ? 1f : 0f;
                 ApplyOnPanel(TelemetryId.IsBrokenDown, breakdown);

@@ -214,7 +214,7 @@ namespace TellaDor.HUD
                 _key1On = value;
             }
 
-            if (ObjectUtil.IsNotNull(_descriptor.hydraulicLockImage) && _telemetryService.TryGetValue(TelemetryId.InputsBlocked, out value) && value != inputsBlocked)
+            if (ObjectUtil.IsNotNull(_descriptor.hydraulicLockImage) && _telemetryService.TryGetValue(TelemetryId.InputsBlocked, out value) && (value == 1 && _key1On == 1 ? 1 : 0) != inputsBlocked)
             {
                 inputsBlocked = value == 1 && _key1On == 1 ? 1 : 0;
 
@@ -230,14 +230,14 @@ namespace TellaDor.HUD
                 SetActive(_descriptor.tortoiseImage, value == 1 ? false : true);
             }
 
-            if (ObjectUtil.IsNotNull(_descriptor.lockImage) && _telemetryService.TryGetValue(TelemetryId.InputsBlocked, out value) && value != inputsBlocked)
+            if (ObjectUtil.IsNotNull(_descriptor.lockImage) && _telemetryService.TryGetValue(TelemetryId.InputsBlocked, out value) && (value == 1 && _key1On == 1 ? 1 : 0) != inputsBlocked)
             {
                 inputsBlocked = value == 1 && _key1On == 1 ? 1 : 0;
 
                 ApplyOnPanel(TelemetryId.InputsBlocked, inputsBlocked);
             }
 
-            if (ObjectUtil.IsNotNull(_descriptor.alarmImage) && _telemetryService.TryGetValue(TelemetryId.IsBrokenDown, out value) && value != breakdown)
+            if (ObjectUtil.IsNotNull(_descriptor.alarmImage) && _telemetryService.TryGetValue(TelemetryId.IsBrokenDown, out value) && (value == 1 && _key1On == 1 ? 1 : 0) != breakdown)
             {
                 breakdown = value == 1 && _key1On == 1 ? 1 : 0;
 
