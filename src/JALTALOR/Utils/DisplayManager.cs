@@ -167,9 +167,17 @@ public class DisplayManager : BaseWindow
     {
         GUILayout.Label("Resolution Width Height");
         GUILayout.BeginHorizontal();
-        displaySettings[i].resolution.x = int.Parse(GUILayout.TextField(displaySettings[i].resolution.x.ToString(), GUILayout.Width(100)));
-        displaySettings[i].resolution.y = int.Parse(GUILayout.TextField(displaySettings[i].resolution.y.ToString(), GUILayout.Width(100)));
+        displaySettings[i].resolution.x = ParseInt(GUILayout.TextField(displaySettings[i].resolution.x.ToString(), GUILayout.Width(100)), displaySettings[i].resolution.x);
+        displaySettings[i].resolution.y = ParseInt(GUILayout.TextField(displaySettings[i].resolution.y.ToString(), GUILayout.Width(100)), displaySettings[i].resolution.y);
         GUILayout.EndHorizontal();
+    }
+    private static int ParseInt(string text, int fallback)
+    {
+        return int.TryParse(text, out int value) ? value : fallback;
+    }
+    private static float ParseFloat(string text, float fallback)
+    {
+        return float.TryParse(text, out float value) ? value : fallback;
     }
     private void DrawPosition(int i)
     {
@@ -179,19 +187,19 @@ public class DisplayManager : BaseWindow
         tempPosition = displaySettings[i].position;
         GUILayout.BeginHorizontal();
         GUILayout.Label("X "); // Texto anterior
-        tempPosition.x = float.Parse(GUILayout.TextField(tempPosition.x.ToString(), GUILayout.Width(100)));
+        tempPosition.x = ParseFloat(GUILayout.TextField(tempPosition.x.ToString(), GUILayout.Width(100)), tempPosition.x);
         GUILayout.EndHorizontal();
         tempPosition.x = GUILayout.HorizontalSlider(tempPosition.x, -10, 10);
 
         GUILayout.BeginHorizontal();
         GUILayout.Label("Y "); // Texto anterior
-        tempPosition.y = float.Parse(GUILayout.TextField(tempPosition.y.ToString(), GUILayout.Width(100)));
+        tempPosition.y = ParseFloat(GUILayout.TextField(tempPosition.y.ToString(), GUILayout.Width(100)), tempPosition.y);
         GUILayout.EndHorizontal();
         tempPosition.y = GUILayout.HorizontalSlider(tempPosition.y, -10, 10);
 
         GUILayout.BeginHorizontal();
         GUILayout.Label("Z "); // Texto anterior
-        tempPosition.z = float.Parse(GUILayout.TextField(tempPosition.z.ToString(), GUILayout.Width(100)));
+        tempPosition.z = ParseFloat(GUILayout.TextField(tempPosition.z.ToString(), GUILayout.Width(100)), tempPosition.z);
         GUILayout.EndHorizontal();
         tempPosition.z = GUILayout.HorizontalSlider(tempPosition.z, -10, 10);
         displaySettings[i].position = tempPosition;
@@ -202,22 +210,25 @@ public class DisplayManager : BaseWindow
 
 
         tempRotation = displaySettings[i].rotation;
+        tempRotation.x = Mathf.DeltaAngle(0f, tempRotation.x);
+        tempRotation.y = Mathf.DeltaAngle(0f, tempRotation.y);
+        tempRotation.z = Mathf.DeltaAngle(0f, tempRotation.z);
 
         GUILayout.BeginHorizontal();
         GUILayout.Label("X"); // Texto anterior
-        tempRotation.x = float.Parse(GUILayout.TextField(tempRotation.x.ToString(), GUILayout.Width(100)));
+        tempRotation.x = ParseFloat(GUILayout.TextField(tempRotation.x.ToString(), GUILayout.Width(100)), tempRotation.x);
         GUILayout.EndHorizontal();
         tempRotation.x = GUILayout.HorizontalSlider(tempRotation.x, -180, 180);
 
         GUILayout.BeginHorizontal();
         GUILayout.Label("Y"); // Texto anterior
-        tempRotation.y = float.Parse(GUILayout.TextField(tempRotation.y.ToString(), GUILayout.Width(100)));
+        tempRotation.y = ParseFloat(GUILayout.TextField(tempRotation.y.ToString(), GUILayout.Width(100)), tempRotation.y);
         GUILayout.EndHorizontal();
         tempRotation.y = GUILayout.HorizontalSlider(tempRotation.y, -180, 180);
 
         GUILayout.BeginHorizontal();
         GUILayout.Label("Z"); // Texto anterior
-        tempRotation.z = float.Parse(GUILayout.TextField(tempRotation.z.ToString(), GUILayout.Width(100)));
+        tempRotation.z = ParseFloat(GUILayout.TextField(tempRotation.z.ToString(), GUILayout.Width(100)), tempRotation.z);
         GUILayout.EndHorizontal();
         tempRotation.z = GUILayout.HorizontalSlider(tempRotation.z, -180, 180);
 
@@ -247,7 +258,7 @@ public class DisplayManager : BaseWindow
         tempAspect = displaySettings[i].aspect;
         GUILayout.BeginHorizontal();
         GUILayout.Label("Aspect "); // Texto anterior
-        tempAspect = float.Parse(GUILayout.TextField(tempAspect.ToString(), GUILayout.Width(100)));
+        tempAspect = ParseFloat(GUILayout.TextField(tempAspect.ToString(), GUILayout.Width(100)), tempAspect);
         GUILayout.EndHorizontal();
         tempAspect = GUILayout.HorizontalSlider(tempAspect, -10f, 10f);
         displaySettings[i].aspect = tempAspect;
@@ -309,25 +320,25 @@ public class DisplayManager : BaseWindow
         GUILayout.Label("Viewport Rect");
         GUILayout.BeginHorizontal();
         GUILayout.Label("X "); // Texto anterior
-        displaySettings[i].viewportRect.x = float.Parse(GUILayout.TextField(displaySettings[i].viewportRect.x.ToString(), GUILayout.Width(100)));
+        displaySettings[i].viewportRect.x = ParseFloat(GUILayout.TextField(displaySettings[i].viewportRect.x.ToString(), GUILayout.Width(100)), displaySettings[i].viewportRect.x);
         GUILayout.EndHorizontal();
         displaySettings[i].viewportRect.x = GUILayout.HorizontalSlider(displaySettings[i].viewportRect.x, -5, 5);
 
         GUILayout.BeginHorizontal();
         GUILayout.Label("Y "); // Texto anterior
-        displaySettings[i].viewportRect.y = float.Parse(GUILayout.TextField(displaySettings[i].viewportRect.y.ToString(), GUILayout.Width(100)));
+        displaySettings[i].viewportRect.y = ParseFloat(GUILayout.TextField(displaySettings[i].viewportRect.y.ToString(), GUILayout.Width(100)), displaySettings[i].viewportRect.y);
         GUILayout.EndHorizontal();
         displaySettings[i].viewportRect.y = GUILayout.HorizontalSlider(displaySettings[i].viewportRect.y, -5, 5);
 
         GUILayout.BeginHorizontal();
         GUILayout.Label("W "); // Texto anterior
-        displaySettings[i].viewportRect.width = float.Parse(GUILayout.TextField(displaySettings[i].viewportRect.width.ToString(), GUILayout.Width(100)));
+        displaySettings[i].viewportRect.width = ParseFloat(GUILayout.TextField(displaySettings[i].viewportRect.width.ToString(), GUILayout.Width(100)), displaySettings[i].viewportRect.width);
         GUILayout.EndHorizontal();
         displaySettings[i].viewportRect.width = GUILayout.HorizontalSlider(displaySettings[i].viewportRect.width, -5, 5);
 
         GUILayout.BeginHorizontal();
         GUILayout.Label("H "); // Texto anterior
-        displaySettings[i].viewportRect.height = float.Parse(GUILayout.TextField(displaySettings[i].viewportRect.height.ToString(), GUILayout.Width(100)));
+        displaySettings[i].viewportRect.height = ParseFloat(GUILayout.TextField(displaySettings[i].viewportRect.height.ToString(), GUILayout.Width(100)), displaySettings[i].viewportRect.height);
         GUILayout.EndHorizontal();
         displaySettings[i].viewportRect.height = GUILayout.HorizontalSlider(displaySettings[i].viewportRect.height, -5, 5);
     }
