@@ -23,7 +23,7 @@ public class AggressiveDriving : InfractionMonobehaviour {
         float aux;
         if (_configuration.TryGetValue("Configuration_Agressive_Driving_Threshold", out aux))
         {
-            discomfortThreshold = float.Parse(_configuration.GetValue("Configuration_Agressive_Driving_Threshold"));
+            discomfortThreshold = aux;
         }
         sensor = vehicleService.MainVehicle.Dynamics.GetInteriorComponent<ISensorController>();
         flankedAggressiveDriving = new FilteredSignalEdge(0.1f, 0.1f);
