@@ -73,13 +73,13 @@ namespace TellaDor.HUD
             if (_telemetryService.TryGetValue(TelemetryId.LoaderBucketInput, out value) && ObjectUtil.IsNotNull(_descriptor.rServo) && rServoXPos != value)
             {
                 rServoXPos = value;
-                rServoRect.anchoredPosition = new Vector3(ConvertXValue(-rServoXPos), ConvertYValue(lServoYPos), this.transform.position.z);
+                rServoRect.anchoredPosition = new Vector3(ConvertXValue(-rServoXPos), ConvertYValue(-rServoYPos), this.transform.position.z);
             }
 
             if (_telemetryService.TryGetValue(TelemetryId.LoaderBoomInput, out value) && ObjectUtil.IsNotNull(_descriptor.rServo) && rServoYPos != value)
             {
                 rServoYPos = value;
-                rServoRect.anchoredPosition = new Vector3(ConvertXValue(lServoXPos), ConvertYValue(-rServoYPos), this.transform.position.z);
+                rServoRect.anchoredPosition = new Vector3(ConvertXValue(-rServoXPos), ConvertYValue(-rServoYPos), this.transform.position.z);
             }
 
             //Track
