@@ -6,6 +6,7 @@ using DG.Tweening;
 using Zenject;
 using TMPro;
 using System;
+using System.Globalization;
 
 namespace TellaDor.HUD
 {
@@ -251,8 +252,8 @@ namespace TellaDor.HUD
                     timeValue = value;
                     if (value != 0)
                     {
-                        str = value.ToString();
-                        auxArr = str.Split(new char[] { ',' });
+                        str = value.ToString(CultureInfo.InvariantCulture);
+                        auxArr = str.Split(new char[] { '.' });
                         hourStr = auxArr[0];
                         if (value < 10)
                         {
@@ -260,8 +261,8 @@ namespace TellaDor.HUD
                         }
                         if (auxArr.Length > 1)
                         {
-                            minStr = "0," + auxArr[1];
-                            min = float.Parse(minStr) * 60f;
+                            minStr = "0." + auxArr[1];
+                            min = float.Parse(minStr, CultureInfo.InvariantCulture) * 60f;
                         }
                         else
                         {
