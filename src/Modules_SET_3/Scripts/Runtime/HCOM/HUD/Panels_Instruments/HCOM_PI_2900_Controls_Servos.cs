@@ -79,7 +79,7 @@ namespace TellaDor.HUD
 			if (_telemetryService.TryGetValue(TelemetryId.LoaderBoomInput, out value) && ObjectUtil.IsNotNull(_descriptor.lServo) && rServoXPos != value)
 			{
 				rServoXPos = value;
-				rServoRect.anchoredPosition = new Vector3(ConvertXValue(rServoXPos), ConvertYValue(lServoYPos), this.transform.position.z);
+				rServoRect.anchoredPosition = new Vector3(ConvertXValue(rServoXPos), ConvertYValue(-rServoYPos), this.transform.position.z);
 			}
 		}
 
