@@ -75,7 +75,7 @@ namespace TellaDor.HUD
             if (_telemetryService.TryGetValue(TelemetryId.ExcavatorSwingInput, out value) && ObjectUtil.IsNotNull(_descriptor.lServo) && lServoXPos != value)
             {
                 lServoXPos = value;
-                lServoRect.anchoredPosition = new Vector3(ConvertXValue(-lServoXPos), ConvertYValue(lServoYPos), this.transform.position.z);
+                lServoRect.anchoredPosition = new Vector3(ConvertXValue(-lServoXPos), ConvertYValue(-lServoYPos), this.transform.position.z);
             }
 
             if (_telemetryService.TryGetValue(TelemetryId.ExcavatorStickInput, out value) && ObjectUtil.IsNotNull(_descriptor.rServo))
@@ -87,26 +87,26 @@ namespace TellaDor.HUD
                         if (lServoYPos != value)
                         {
                             lServoYPos = value;
-                            lServoRect.anchoredPosition = new Vector3(ConvertXValue(lServoXPos), ConvertYValue(-lServoYPos), this.transform.position.z);
+                            lServoRect.anchoredPosition = new Vector3(ConvertXValue(-lServoXPos), ConvertYValue(-lServoYPos), this.transform.position.z);
                         }
                     }
                     else if (_isoSaeMode == 1 && rServoYPos != value)
                     {
                         rServoYPos = value;
-                        rServoRect.anchoredPosition = new Vector3(ConvertXValue(rServoXPos), ConvertYValue(-rServoYPos), this.transform.position.z);
+                        rServoRect.anchoredPosition = new Vector3(ConvertXValue(-rServoXPos), ConvertYValue(-rServoYPos), this.transform.position.z);
                     }
                 }
                 else if (_isoSaeMode == 1 && rServoYPos != value)
                 {
                     rServoYPos = value;
-                    rServoRect.anchoredPosition = new Vector3(ConvertXValue(rServoXPos), ConvertYValue(-rServoYPos), this.transform.position.z);
+                    rServoRect.anchoredPosition = new Vector3(ConvertXValue(-rServoXPos), ConvertYValue(-rServoYPos), this.transform.position.z);
                 }
                 }
 
             if (_telemetryService.TryGetValue(TelemetryId.ExcavatorBucketInput, out value) && ObjectUtil.IsNotNull(_descriptor.lServo) && rServoXPos != value)
             {
                 rServoXPos = value;
-                rServoRect.anchoredPosition = new Vector3(ConvertXValue(-rServoXPos), ConvertYValue(lServoYPos), this.transform.position.z);
+                rServoRect.anchoredPosition = new Vector3(ConvertXValue(-rServoXPos), ConvertYValue(-rServoYPos), this.transform.position.z);
             }
 
             if (_telemetryService.TryGetValue(TelemetryId.ExcavatorBoomInput, out value) && ObjectUtil.IsNotNull(_descriptor.rServo))
@@ -118,19 +118,19 @@ namespace TellaDor.HUD
                         if (rServoYPos != value)
                         {
                             rServoYPos = value;
-                            rServoRect.anchoredPosition = new Vector3(ConvertXValue(lServoXPos), ConvertYValue(-rServoYPos), this.transform.position.z);
+                            rServoRect.anchoredPosition = new Vector3(ConvertXValue(-rServoXPos), ConvertYValue(-rServoYPos), this.transform.position.z);
                         }
                     }
                     else if (_isoSaeMode == 1 && lServoYPos != value)
                     {
                         lServoYPos = value;
-                        lServoRect.anchoredPosition = new Vector3(ConvertXValue(rServoXPos), ConvertYValue(-lServoYPos), this.transform.position.z);
+                        lServoRect.anchoredPosition = new Vector3(ConvertXValue(-lServoXPos), ConvertYValue(-lServoYPos), this.transform.position.z);
                     }
                 }
                 else if (_isoSaeMode == 0 && rServoYPos != value)
                 {
                     rServoYPos = value;
-                    rServoRect.anchoredPosition = new Vector3(ConvertXValue(rServoXPos), ConvertYValue(-rServoYPos), this.transform.position.z);
+                    rServoRect.anchoredPosition = new Vector3(ConvertXValue(-rServoXPos), ConvertYValue(-rServoYPos), this.transform.position.z);
                 }
                 
             }
