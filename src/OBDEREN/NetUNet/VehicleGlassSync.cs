@@ -47,12 +47,12 @@ public class VehicleGlassSync : NetAuthorityBehaviour
         glassStatus = new SyncGlass();
         currentGlassStatus = new SyncGlass();
 
-        if (descriptor.mainSkinnedMesh && !hasAuthority)
+        if (descriptor.mainSkinnedMesh)
         {
             _meshRenderer = descriptor.mainSkinnedMesh;
             _block = new MaterialPropertyBlock();
             _windshieldManagers = GetComponentInChildren<WindshieldManager>();
-            if (_windshieldManagers)
+            if (_windshieldManagers && !hasAuthority)
             {
                 _windshieldManagers.Init(gameObject);
             }
@@ -119,7 +119,7 @@ public class VehicleGlassSync : NetAuthorityBehaviour
 
     protected override void NetUpdate()
     {
-        if (!_initialized || ObjectUtil.IsNull(_meshRenderer) || ObjectUtil.IsNull(_block))
+        if (!_initialized || !hasAuthority || ObjectUtil.IsNull(_meshRenderer) || ObjectUtil.IsNull(_block))
         {
             return;
         }
