@@ -292,7 +292,7 @@ namespace VehicleDynamics.AGX
         #region Private Methods
         private void LockBladeLift()
         {
-            if (_bladeLiftLockController.Enable)
+            if (_bladeLiftLockController == null || _bladeLiftLockController.Enable)
                 return;
 
             LockConstraint(BladeLiftPrismatic, _bladeLiftSpeedController, _bladeLiftLockController);
@@ -301,7 +301,7 @@ namespace VehicleDynamics.AGX
 
         private void LockBladeTilt()
         {
-            if (_bladeTiltLockController.Enable)
+            if (_bladeTiltLockController == null || _bladeTiltLockController.Enable)
                 return;
 
             LockConstraint(BladeTiltHinge, _bladeTiltSpeedController, _bladeTiltLockController);
@@ -310,7 +310,7 @@ namespace VehicleDynamics.AGX
 
         private void LockBladeRotation()
         {
-            if (_bladeRotationLockController.Enable)
+            if (_bladeRotationLockController == null || _bladeRotationLockController.Enable)
                 return;
 
             LockConstraint(BladeRotationHinge, _bladeRotationSpeedController, _bladeRotationLockController);
@@ -319,7 +319,7 @@ namespace VehicleDynamics.AGX
 
         private void LockBladeInclination()
         {
-            if (_bladeInclinationLockController.Enable)
+            if (_bladeInclinationLockController == null || _bladeInclinationLockController.Enable)
                 return;
             
 
