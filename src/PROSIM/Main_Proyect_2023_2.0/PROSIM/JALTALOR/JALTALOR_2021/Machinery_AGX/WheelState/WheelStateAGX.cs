@@ -61,7 +61,7 @@ namespace VehicleDynamics.AGX
         {
             get
             {
-                return wheelRigidBody.AngularVelocity.magnitude;
+                return wheelRigidBody.transform.InverseTransformDirection(wheelRigidBody.AngularVelocity).x;
             }
             set { }
         }
