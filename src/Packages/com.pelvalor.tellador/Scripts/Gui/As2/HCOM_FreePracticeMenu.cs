@@ -1040,7 +1040,7 @@ namespace TellaDor.HUD
 
                     if (!hasChargeType)
                     {
-                        if (!hasLoadLevel)
+                        if (!hasLoadLevel || !menuButtons.ContainsKey(ExerciseParams.WEIGHT_CHARGE))
                         {
                             Navigation navigation = new Navigation();
                             navigation.mode = Navigation.Mode.Explicit;
@@ -1466,17 +1466,17 @@ namespace TellaDor.HUD
                     Navigation navigation = new Navigation();
                     navigation.mode = Navigation.Mode.Explicit;
 
-                    if (hasChargeLongitudinalPosition)
+                    if (hasChargeLongitudinalPosition && menuButtons.ContainsKey(ExerciseParams.POSITION_CHARGE))
                     {
                         navigation.selectOnUp = menuButtons[ExerciseParams.POSITION_CHARGE].gameObject
                             .GetComponent<Button>();
                     }
-                    else if (hasChargeLateralPosition)
+                    else if (hasChargeLateralPosition && menuButtons.ContainsKey(ExerciseParams.LAT_POSITION_CHARGE))
                     {
                         navigation.selectOnUp = menuButtons[ExerciseParams.LAT_POSITION_CHARGE].gameObject
                             .GetComponent<Button>();
                     }
-                    else if (hasChargeVerticalPosition)
+                    else if (hasChargeVerticalPosition && menuButtons.ContainsKey(ExerciseParams.VERT_POSITION_CHARGE))
                     {
                         navigation.selectOnUp = menuButtons[ExerciseParams.VERT_POSITION_CHARGE].gameObject
                             .GetComponent<Button>();
@@ -2325,7 +2325,7 @@ namespace TellaDor.HUD
                 lastNavigation.selectOnUp =
                     menuButtons[ExerciseParams.BREATHALYZER_LEVEL].gameObject.GetComponent<Button>();
             }
-            else if (hasBrakeAssistant)
+            else if (hasBrakeAssistant && menuButtons.ContainsKey(ExerciseParams.BRAKE_ASSISTANT))
             {
                 lastNavigation.selectOnUp =
                     menuButtons[ExerciseParams.BRAKE_ASSISTANT].gameObject.GetComponent<Button>();
