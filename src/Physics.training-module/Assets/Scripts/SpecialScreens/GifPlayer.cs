@@ -37,6 +37,12 @@ public class GifPlayer : SpecialScreen
         image.enabled = false;
         string[] pngNames = GetAllPngNames(GetGifPath());
         int framesCount = pngNames.Length;
+        if (framesCount == 0)
+        {
+            specialScreens.HideScreen(SpecialScreenID.Gif);
+            yield break;
+        }
+        Frame shownFrame = null;
         startTimeStamp = Time.time;
         var nextFrame = new Frame(image, pngNames[0]);
         var nextTextureLoading = StartCoroutine(nextFrame.GetTexture());
@@ -52,9 +58,20 @@ public class GifPlayer : SpecialScreen
             if (!canSkipFrames)
                 yield return loading;
             yield return PlayFrame(currentFrame);
+            if (currentFrame.Sucess)
+            {
+                if (shownFrame != null) shownFrame.Release();
+                shownFrame = currentFrame;
+            }
+            else
+            {
+                currentFrame.Release();
+            }
         }
 
         yield return PlayFrame(nextFrame);
+        if (shownFrame != null) shownFrame.Release();
+        nextFrame.Release();
         IsPlaying = false;
         specialScreens.HideScreen(SpecialScreenID.Gif);
     }
@@ -82,7 +99,15 @@ public class GifPlayer : SpecialScreen
         private readonly RawImage image;
         private readonly string url;
         private Texture2D texture;
+        private bool released;
         public bool Sucess { get; private set; }
+
+        public void Release()
+        {
+            released = true;
+            if (texture != null) Object.Destroy(texture);
+            texture = null;
+        }
 
         public Frame(RawImage image, string url)
         {
@@ -114,6 +139,7 @@ public class GifPlayer : SpecialScreen
                 else
                 {
                     texture = DownloadHandlerTexture.GetContent(uwr);
+                    if (released) Release();
                 }
             }
         }
@@ -137,6 +163,8 @@ public class GifPlayer : SpecialScreen
 
     string[] GetAllPngNames(string folderName)
     {
-        return new DirectoryInfo(folderName).GetFiles("*.png").Select(file => file.FullName).ToArray();
+        var dir = new DirectoryInfo(folderName);
+        if (!dir.Exists) return new string[0];
+        return dir.GetFiles("*.png").Select(file => file.FullName).ToArray();
     }
 }
