@@ -11,6 +11,7 @@ public class VideoScreen : SpecialScreen
     [SerializeField] private Canvas canvas;
     private VideoPlayer videoPlayer;
     private string videoName;
+    private bool videoError;
 
     void Start()
     {
@@ -44,13 +45,16 @@ public class VideoScreen : SpecialScreen
         videoPlayer = GetComponent<VideoPlayer>();
         videoPlayer.Stop();
         videoPlayer.url = GetVideoPath();
+        videoError = false;
+        videoPlayer.errorReceived -= OnVideoError;
+        videoPlayer.errorReceived += OnVideoError;
         videoPlayer.Prepare();
-        while (!videoPlayer.isPrepared)
+        while (!videoPlayer.isPrepared && !videoError)
         {
             yield return null;
         }
 
-        videoPlayer.Play();
+        if (!videoError) videoPlayer.Play();
 
         while (videoPlayer.isPlaying)
         {
@@ -59,6 +63,11 @@ public class VideoScreen : SpecialScreen
 
         StopVideo();
         specialScreens.HideScreen(SpecialScreenID.Video);
+    }
+
+    private void OnVideoError(VideoPlayer source, string message)
+    {
+        videoError = true;
     }
 
     private void StopVideo()
