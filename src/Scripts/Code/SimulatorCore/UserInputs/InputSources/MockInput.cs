@@ -39,7 +39,7 @@ namespace Mock
 
             for (int i = 0; i < names.Length; i++)
             {
-                if (string.IsNullOrEmpty(names[i]))
+                if (!string.IsNullOrEmpty(names[i]))
                 {
                     joystickIndex = i + 1;
                     break;
