@@ -51,8 +51,8 @@ public class DumperDrivetrain : DriveTrainController,IThrotle
     [SerializeField]
     public bool handBrake = false;
     
-    [Range(-1, 1)] private float _leftGearValue;
-    [Range(-1, 1)] private float _rightGearValue;
+    [Range(-1, 1)] private float _leftGearValue = 1;
+    [Range(-1, 1)] private float _rightGearValue = 1;
     [SerializeField]
     private bool frontBrake;
 
@@ -303,7 +303,9 @@ public class DumperDrivetrain : DriveTrainController,IThrotle
         if (_rpm >= _maxRPM)
         {
             float extraRPM = _rpm - _maxRPM; 
+            float previousBrakeValue = brakeValue;
             SetBrake(extraRPM/100f);
+            brakeValue = previousBrakeValue;
         }
     }
 
