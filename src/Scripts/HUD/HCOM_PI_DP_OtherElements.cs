@@ -151,6 +151,11 @@ namespace TellaDor.HUD
 
             if (_telemetryService.TryGetValue(TelemetryId.DumpStatus, out telemValue))
             {
+                if (_descriptor.topBoxImages.Length == 0)
+                {
+                    return;
+                }
+
                 if (KeyState == 0)
                 {
                     foreach (var img in _descriptor.topBoxImages)
@@ -159,11 +164,7 @@ namespace TellaDor.HUD
                     }
 
                     SetActive(_descriptor.topBoxImages[0], true);
-                    return;
-                }
-
-                if (_descriptor.topBoxImages.Length == 0)
-                {
+                    topBoxValue = 0;
                     return;
                 }
 
