@@ -14,6 +14,7 @@ namespace TellaDor.HUD
         [Inject] private ICoroutineService _coroutineService;
 
         private HDES_PI_DP_TransmTemp _descriptor;
+        private IHScreen _screen;
         private float transmTempValue = -10f;
 
         protected NeedleHandler _needleHandler;
@@ -22,6 +23,7 @@ namespace TellaDor.HUD
         public override void InitializeComponent(IHScreen screen, IHComponentDescriptor descriptor)
         {
             _descriptor = (HDES_PI_DP_TransmTemp)descriptor;
+            _screen = screen;
             _needleHandler = new NeedleHandler(5f, _telemetryService, _coroutineService);
 
             if (_vehicleService.IsServiceReady)
@@ -89,6 +91,14 @@ namespace TellaDor.HUD
         {
             _vehicleService.OnServiceReady -= VehicleServiceOnServiceReady;
             _userVehicleHelper = _vehicleService.RemoteStaticInfo;
+
+            if (_userVehicleHelper != null)
+            {
+                base.InitializeComponent(_screen, _descriptor);
+                Initialized = true;
+
+                CheckKeyState();
+            }
         }
 
         private void SetTransmTempNeedle(float value)
