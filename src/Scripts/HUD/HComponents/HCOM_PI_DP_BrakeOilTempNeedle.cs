@@ -31,6 +31,8 @@ namespace TellaDor.HUD
 
 		protected NeedleHandler _needleHandler;
 
+		private int _rotationId;
+
 		///<summary>
 		///Creates the needle handler and initializes the component.
 		///<para>
@@ -162,6 +164,7 @@ namespace TellaDor.HUD
 		///</summary>
 		IEnumerator<float> SimulatedRotation(AbstractHComponentDescriptor.Needle needle, Func<float> value)
 		{
+			var rotationId = ++_rotationId;
 			var currentValue = _needleHandler.KeepAngleInBounds(needle.Pivot.localEulerAngles.z);
 			var destinationValue = _needleHandler.CalculateRotation(needle, _needleHandler.CalculateNeedleValue(needle, value));
 
@@ -171,6 +174,7 @@ namespace TellaDor.HUD
 				yield return CoroutineUtils.WaitForTheNextFrame();
 				currentValue = _needleHandler.KeepAngleInBounds(Mathf.Lerp(currentValue, destinationValue, _needleHandler.NeedleVelocity * Time.deltaTime));
 				_needleHandler.SetRotation(needle.Pivot, currentValue);
+				if (rotationId != _rotationId) yield break;
 			}
 		}
 	}
