@@ -188,7 +188,7 @@ public class HUDConfigurationParametersData : ScriptableObject
         get { return _loadableVehicleList; }
     }
 
-    private List<TrafficObstacles> _trafficObstacles;
+    [SerializeField] private List<TrafficObstacles> _trafficObstacles;
 
     public List<TrafficObstacles> TrafficObstacles
     {
