@@ -44,6 +44,10 @@ namespace TellaDor.HUD
             }
             else if (KeyState == -1)
             {
+                onValue = 0;
+                currentPressure = -1;
+                loadValue = -1;
+                standByValue = -1;
                 ResetSpeedandBurstLeds();
                 _automaticInflationHandler.LightsOffIgnition();
             }
