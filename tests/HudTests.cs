@@ -90,6 +90,7 @@ public class HudTests
         bus.Write(DataBusKey.Swing, -35f);
         bus.Write(DataBusKey.KeyActive, true);
         bus.Write(DataBusKey.NoFuel, true);
+        bus.Write(DataBusKey.OilFailure, true);
         bus.Write(DataBusKey.CraneCurrentLoad, 2500f);
         new ProxyScreen(Gui(), new[] { "HUD/Families" }).ShowScreen(null);
         Drive(1f);
@@ -98,6 +99,7 @@ public class HudTests
         Assert.Equal("35.00º", excavator.degreesValue.text);
         Assert.Equal(-35f, Mathf.DeltaAngle(0f, excavator.cabinRotPivot.localEulerAngles.z), 1);
         Assert.Equal(1f, Panel<HDES_LMVBreakdowns>("LMV").FuelFailure.color.a);
+        Assert.Equal(1f, Panel<HDES_LMVBreakdowns>("LMV").OilFailure.color.a);
         Assert.Equal("2.50t", Panel<HDES_PI_SCrane_MainValues>("SCrane").loadWeight.text);
     }
 

@@ -11,6 +11,7 @@ namespace TellaDor.HUD
 
         private float _isNoFuel;
         private float _isOverheatingFailure;
+        private float _isOilFailure;
         private float _keyActiveValue;
 
         public override void InitializeComponent(IHScreen screen, IHComponentDescriptor descriptor)
@@ -82,6 +83,7 @@ namespace TellaDor.HUD
                         {
                             SetActive(_descriptor.FuelFailure,_isNoFuel == 1);
                             SetActive(_descriptor.OverHeatedMotor,_isOverheatingFailure == 1);
+                            SetActive(_descriptor.OilFailure,_isOilFailure == 1);
                         }
                     }
 
@@ -117,6 +119,16 @@ namespace TellaDor.HUD
                     {
                         _isOverheatingFailure = _value;
                         SetActive(_descriptor.OverHeatedMotor,_isOverheatingFailure == 1);
+                    }
+                }
+
+            if (_descriptor.OilFailure != null)
+                if (_telemetryService.TryGetValue(TelemetryId.OilFailure, out _value))
+                {
+                    if (_value != _isOilFailure)
+                    {
+                        _isOilFailure = _value;
+                        SetActive(_descriptor.OilFailure,_isOilFailure == 1);
                     }
                 }
         }
