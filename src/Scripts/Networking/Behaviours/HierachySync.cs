@@ -75,6 +75,7 @@ public class HierachySync : NetAuthorityBehaviour {
 		if (id == lastId) {
 			return;
 		}
+		NetworkInstanceId previousId = lastId;
 		lastId = id;
 
 		if (lastId == NetworkInstanceId.Invalid) {
@@ -84,10 +85,14 @@ public class HierachySync : NetAuthorityBehaviour {
 		}
 
 		GameObject parent = ClientScene.FindLocalObject(lastId);
+		if (parent == null) {
+			lastId = previousId;
+			return;
+		}
 		transform.parent = parent.transform;
 		netTransform.enabled = false;
 		
-		parent.transform.localRotation = Quaternion.identity;
+		transform.localRotation = Quaternion.identity;
 	}
 
 	protected override bool ShouldAddBehaviour() {
