@@ -358,7 +358,7 @@ public class SceneryCargoManager : MonoBehaviour, ISceneryCargoManager
     {
         RuntimeObjectRegistry<IDitch>.OnRegistered -= InitializeDitch;
         ditches?.Clear();
-        for (int i = 0; i < unloadZonesList.Count; i++)
+        for (int i = unloadZonesList.Count - 1; i >= 0; i--)
         {
             UnsubscribeToCargoOperations(unloadZonesList[i]);
         }
