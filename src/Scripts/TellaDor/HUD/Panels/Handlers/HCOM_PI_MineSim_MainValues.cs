@@ -95,7 +95,7 @@ namespace TellaDor.HUD
             
             if (_telemetryService.TryGetValue(TelemetryId.TotalSubcyclesCounter, out float subcyclesValue))
             {
-                if (subcyclesValue != cycleNum)
+                if (_descriptor.trucksCycles != null && subcyclesValue != cycleNum)
                 {
                     totalCycleNum = subcyclesValue;
                     _descriptor.trucksCycles.text = trucksNum.ToString("F0") + " / " + totalCycleNum.ToString("F0"); 
