@@ -154,6 +154,8 @@ namespace TellaDor.HUD
                     OnTime(actualCycleTime, cycleObject.transform.GetComponent<UICyclesInfo>().cycleTime);
                     if (cycleObject.transform.GetComponent<UICyclesInfo>().cycleKM != null)
                         cycleObject.transform.GetComponent<UICyclesInfo>().cycleKM.text = actualCycleKM.ToString("F2") + "km";
+                    if (actualCycleTime > 0 && actualCycleKM >= 0)
+                        actualCycleKMH = actualCycleKM / (actualCycleTime / 3600f);
                     if (cycleObject.transform.GetComponent<UICyclesInfo>().cycleKMH != null)
                         cycleObject.transform.GetComponent<UICyclesInfo>().cycleKMH.text = actualCycleKMH.ToString("F2") + "kmh";
                     
