@@ -21,6 +21,7 @@ namespace TellaDor.Services.TrainingManager
                 if (current != exercise)
                 {
                     exercise = current;
+                    if (exercise == null) return null;
                     assets = new TrainingManagerEditorAssetsManager(exercise.TrainingManagerExercise.Assets);
                     logSimAssets = new TrainingManagerEditorLogSimAssetsManager(exercise.TrainingManagerExercise.LogSimAssets);
                     spawnPoints = new TrainingManagerEditorSpawnPointsManager(exercise.TrainingManagerExercise.SpawnPoints);
