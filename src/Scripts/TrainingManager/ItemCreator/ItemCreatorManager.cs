@@ -321,6 +321,11 @@ namespace TellaDor.Services.TrainingManager
                 {
                     return pipePanelPrefab.gameObject;
                 }
+
+                if (tmItemTypeDescriptor.ItemType == TMItemType.Mound)
+                {
+                    return moundPanelPrefab.gameObject;
+                }
             }
             return assetsPanelPrefab.gameObject;
         }
@@ -340,7 +345,7 @@ namespace TellaDor.Services.TrainingManager
                 if (ObjectUtil.IsNotNull(ic))
                 {
                     ic.Restore(logSimAssets[i]);
-                    tmGlobalService.TMAssetsManager.AddObject(newAsset);
+                    tmGlobalService.TMLogSimAssetsManager.AddObject(newAsset);
                     newAsset.AddComponent<ShowOptionsPanelOnClick>();
                     InstantiateDescriptors(newAsset);
                     newAsset.GetComponentInChildren<TMSpecialComponents>()?.AddComponents();
