@@ -27,6 +27,11 @@ namespace TellaDor.HUD
             }
         }
 
+        private void Awake()
+        {
+            _ = Slider;
+        }
+
         public float value
         {
             get => Slider.value;
