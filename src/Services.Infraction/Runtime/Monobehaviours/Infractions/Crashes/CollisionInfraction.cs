@@ -227,7 +227,7 @@ namespace TellaDor.Services.Infraction
         }
         private void Update()
         {
-            flankedCollisionSignalEdge.Update(_isInfringing);
+            flankedCollisionSignalEdge?.Update(_isInfringing);
         }
 
         private void OnEnable()
@@ -241,6 +241,10 @@ namespace TellaDor.Services.Infraction
 
         private void OnDisable()
         {
+            if (_query == null)
+            {
+                return;
+            }
             flankedCollisionSignalEdge.OnHigh -= OnCollisionSignalEdgeDetected;
         }
 
