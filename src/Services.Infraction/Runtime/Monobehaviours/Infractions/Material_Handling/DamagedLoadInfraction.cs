@@ -42,6 +42,7 @@ namespace TellaDor.Services.Infraction
         {
             forkPalletController = _fork.GetPalletController();
             forkPalletController.OnDamagedLoad += ForkPalletController_OnDamagedLoad;
+            _initialized = true;
         }
 
         private void ForkPalletController_OnDamagedLoad()
@@ -63,6 +64,8 @@ namespace TellaDor.Services.Infraction
         {
             if (_countDictionary.ContainsKey(id))
                 _countDictionary[id]++;
+            else
+                _countDictionary[id] = 1;
             base.FireInfractionEvent();
         }
 
