@@ -39,16 +39,16 @@ public class ColorMaterialSync : NetAuthorityBehaviour {
         color = CurrentColor();
         emissionColor = CurrentEmissiveColor();
 
-        if (color == currentColor && isfirstTimeDiff)
+        if (color == currentColor && emissionColor == currentEmissionColor && isfirstTimeDiff)
         {
             isfirstTimeEqual = true;
             isfirstTimeDiff = false;
         }
 
-        if (color != currentColor)
+        if (color != currentColor || emissionColor != currentEmissionColor)
             isfirstTimeDiff = true;
 
-        if (color != currentColor || _forceSend || isfirstTimeEqual)
+        if (color != currentColor || emissionColor != currentEmissionColor || _forceSend || isfirstTimeEqual)
         {
             isfirstTimeEqual = false;
             currentColor = color;
