@@ -38,7 +38,7 @@ namespace TellaDor.Services.Infraction
             vehicleContainers = _vehicleService.MainVehicle.GetComponentsInVehicle<VehicleCargoContainer>();
             iExcavatorAGX = _vehicleService.MainVehicle.GetComponentInVehicle<IExcavatorAGX>();
 
-            if (iExcavatorAGX == null || vehicleContainers == null || vehicleContainers.Length == 0)
+            if (_deformableTerrainsService == null || iExcavatorAGX == null || vehicleContainers == null || vehicleContainers.Length == 0)
                 return;
 
             foreach (var container in vehicleContainers)
