@@ -50,7 +50,7 @@ namespace TellaDor.Services.Infraction
             vehicleContainers = _vehicleService.MainVehicle.GetComponentsInVehicle<VehicleCargoContainer>();
             _loadableDumperDescriptor = _vehicleService.MainVehicle.GetComponentInVehicle<LoadableDumperDescriptor>();
 
-            if (_loadableDumperDescriptor == null || vehicleContainers == null || vehicleContainers.Length == 0)
+            if (_deformableTerrainsService == null || _loadableDumperDescriptor == null || vehicleContainers == null || vehicleContainers.Length == 0)
                 return;
 
             foreach (var container in vehicleContainers)
