@@ -244,11 +244,12 @@ namespace TellaDor.HUD
 
         public void ShutoffBlinkers()
         {
-            if (_descriptor.LeftBlinker != null && _descriptor.RightBlinker != null && _descriptor.Warning != null)
+            if (_descriptor.LeftBlinker != null && _descriptor.RightBlinker != null)
             {
                 SetActive(_descriptor.LeftBlinker, false);
                 SetActive(_descriptor.RightBlinker, false);
-                SetActive(_descriptor.Warning, false);
+                if (_descriptor.Warning != null)
+                    SetActive(_descriptor.Warning, false);
             }
         }
     }
