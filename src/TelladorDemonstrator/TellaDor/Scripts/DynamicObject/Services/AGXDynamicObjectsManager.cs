@@ -81,16 +81,17 @@ namespace Tellador.DynamicObject.Services
             {
                 descriptor.IconVisibility(false);
                 GameObject prefab = NetworkManagerUtils.GetPrefabByName(_networkService,descriptor.PrefabName);
+                var currentDescriptor = descriptor;
 
                 if (prefab != null)
                 {
-                    _gameObjectCreationService.NetCreate(prefab, HandleOnCreation);
+                    _gameObjectCreationService.NetCreate(prefab, (GameObject created) => HandleOnCreation(created, currentDescriptor));
                 }
                 else
                 {
                     _gameObjectCreationService.GetEntity(descriptor.PrefabName, (GameObject loaded) =>
                     {
-                        _gameObjectCreationService.NetCreate(loaded, HandleOnCreation);
+                        _gameObjectCreationService.NetCreate(loaded, (GameObject created) => HandleOnCreation(created, currentDescriptor));
                     });
                 }
 
@@ -147,7 +148,10 @@ namespace Tellador.DynamicObject.Services
 
                 _gameObjectCreationService.GetEntity(prefabName, (GameObject spawned) =>
                 {
-                    HandleOnCreationOnDemand(spawned, position, rotation);
+                    _gameObjectCreationService.NetCreate(spawned, (GameObject created) =>
+                    {
+                        HandleOnCreationOnDemand(created, position, rotation);
+                    });
                 });
           
    
@@ -170,7 +174,10 @@ namespace Tellador.DynamicObject.Services
 
             _gameObjectCreationService.GetEntity(prefabName, (GameObject spawned) =>
             {
-                HandleOnCreationOnDemand(spawned, position, rotation, null, createdCallback);
+                _gameObjectCreationService.NetCreate(spawned, (GameObject created) =>
+                {
+                    HandleOnCreationOnDemand(created, position, rotation, null, createdCallback);
+                });
             });
 
         }
@@ -192,7 +199,10 @@ namespace Tellador.DynamicObject.Services
 
                 _gameObjectCreationService.GetEntity(descriptor.PrefabName, (GameObject spawned) =>
                 {
-                    HandleOnCreationOnDemand(spawned, position, rotation, descriptor);
+                    _gameObjectCreationService.NetCreate(spawned, (GameObject created) =>
+                    {
+                        HandleOnCreationOnDemand(created, position, rotation, descriptor);
+                    });
                 });
      
            
@@ -201,9 +211,12 @@ namespace Tellador.DynamicObject.Services
 
         private void HandleOnCreation(GameObject obj)
         {
-            _createdObjects.Add(obj);
+            HandleOnCreation(obj, _descriptorsInScene[_currentObjectIndex]);
+        }
 
-            var descriptor = _descriptorsInScene[_currentObjectIndex];
+        private void HandleOnCreation(GameObject obj, BaseDynamicObjectDescriptor descriptor)
+        {
+            _createdObjects.Add(obj);
 
             if (descriptor != null)
             {
