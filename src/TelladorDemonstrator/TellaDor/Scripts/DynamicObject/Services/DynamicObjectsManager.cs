@@ -78,17 +78,18 @@ namespace Tellador.DynamicObject.Services
             int i = 0;
             foreach (var descriptor in _descriptorsInScene)
             {
+                int index = i;
                 GameObject prefab = NetworkManagerUtils.GetPrefabByName(_networkService,descriptor.PrefabName);
 
                 if (prefab != null)
                 {
-                    _gameObjectCreationService.NetCreate(prefab, HandleOnCreation);
+                    _gameObjectCreationService.NetCreate(prefab, (GameObject created) => HandleOnCreation(created, index));
                 }
                 else
                 {
                     _gameObjectCreationService.GetEntity(descriptor.PrefabName, (GameObject loaded) =>
                     {
-                        _gameObjectCreationService.NetCreate(loaded, HandleOnCreation);
+                        _gameObjectCreationService.NetCreate(loaded, (GameObject created) => HandleOnCreation(created, index));
                     });
                 }
 
@@ -145,7 +146,10 @@ namespace Tellador.DynamicObject.Services
 
                 _gameObjectCreationService.GetEntity(prefabName, (GameObject spawned) =>
                 {
-                    HandleOnCreationOnDemand(spawned, position, rotation);
+                    _gameObjectCreationService.NetCreate(spawned, (GameObject created) =>
+                    {
+                        HandleOnCreationOnDemand(created, position, rotation);
+                    });
                 });
           
    
@@ -168,7 +172,10 @@ namespace Tellador.DynamicObject.Services
 
             _gameObjectCreationService.GetEntity(prefabName, (GameObject spawned) =>
             {
-                HandleOnCreationOnDemand(spawned, position, rotation, null, createdCallback);
+                _gameObjectCreationService.NetCreate(spawned, (GameObject created) =>
+                {
+                    HandleOnCreationOnDemand(created, position, rotation, null, createdCallback);
+                });
             });
 
         }
@@ -190,7 +197,10 @@ namespace Tellador.DynamicObject.Services
 
                 _gameObjectCreationService.GetEntity(descriptor.PrefabName, (GameObject spawned) =>
                 {
-                    HandleOnCreationOnDemand(spawned, position, rotation, descriptor);
+                    _gameObjectCreationService.NetCreate(spawned, (GameObject created) =>
+                    {
+                        HandleOnCreationOnDemand(created, position, rotation, descriptor);
+                    });
                 });
      
            
@@ -199,15 +209,20 @@ namespace Tellador.DynamicObject.Services
 
         private void HandleOnCreation(GameObject obj)
         {
+            HandleOnCreation(obj, _currentObjectIndex);
+        }
+
+        private void HandleOnCreation(GameObject obj, int index)
+        {
             _createdObjects.Add(obj);
 
-            var descriptor = _descriptorsInScene[_currentObjectIndex];
+            var descriptor = _descriptorsInScene[index];
 
             if (descriptor != null)
             {
 
                 //para quitar el clone se usa StringUtils.RemoveSuffix(string,"(Clone)");
-                obj.name = StringUtils.RemoveSuffix(obj.name,"(Clone)") + "_" + _currentObjectIndex; // para despues ir a la carga concreta
+                obj.name = StringUtils.RemoveSuffix(obj.name,"(Clone)") + "_" + index; // para despues ir a la carga concreta
 
                 obj.transform.position = descriptor.Graphic_PF.transform.position;
                 obj.transform.rotation = descriptor.Graphic_PF.transform.rotation;
@@ -229,6 +244,8 @@ namespace Tellador.DynamicObject.Services
         private void HandleOnCreationOnDemand(GameObject obj,Vector3 position,Quaternion rotation,BaseDynamicObjectDescriptor descriptor = null, Action<GameObject> ondemandCallback = null)
         {
             _createdObjects.Add(obj);
+            obj.transform.position = position;
+            obj.transform.rotation = rotation;
 
             BaseDynamicObjectDescriptor baseDescriptor = descriptor;
 
