@@ -52,9 +52,9 @@ namespace TellaDor.HUD
                 else
                 {
                     _hudVehicleData = ObjectUtil.IsNotNull(_vehicleDb.GetByMenuKey(_replayFile.Session.Vehicle)) ? _vehicleDb.GetByMenuKey(_replayFile.Session.Vehicle).HudData : null;
-                }
 
-                LoadPanel();
+                    LoadPanel();
+                }
             }
         }
 
@@ -103,6 +103,7 @@ namespace TellaDor.HUD
             if ((_simulatorModes.Mode == Mode.Replay && !ReplayFileManager.Exists(_contextService.GetVariableValue<string>("TelemetryFilePath"))) ||
                 _loaded ||
                 (ObjectUtil.IsNull(_vehicleService) && ObjectUtil.IsNull(_hudVehicleData)) ||
+                (_simulatorModes.Mode == Mode.Replay && ObjectUtil.IsNull(_hudVehicleData)) ||
                 ObjectUtil.IsNull(_globalTelemetryService) ||
                 !enabled)
             {

@@ -14,7 +14,8 @@ namespace TellaDor.HUD
         {
             if ((_simulatorModes.Mode == Mode.Replay && !ReplayFileManager.Exists(_contextService.GetVariableValue<string>("TelemetryFilePath"))) ||
                 _loaded ||
-               (ObjectUtil.IsNull(_vehicleService) && ObjectUtil.IsNull(_hudVehicleData)))
+               (ObjectUtil.IsNull(_vehicleService) && ObjectUtil.IsNull(_hudVehicleData)) ||
+               (_simulatorModes.Mode == Mode.Replay && ObjectUtil.IsNull(_hudVehicleData)))
             {
                 return;
             }
