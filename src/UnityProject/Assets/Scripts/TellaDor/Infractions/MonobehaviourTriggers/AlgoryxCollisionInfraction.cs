@@ -39,7 +39,7 @@ namespace TellaDor.Services.Infraction
 			return flankedCollisionSignalEdge != null && flankedCollisionSignalEdge.RawSignal;
 		}
 
-		public override int EventCount => _countDictionary.Count != 0 ? _countDictionary[id] : 0;
+		public override int EventCount => _countDictionary.ContainsKey(id) ? _countDictionary[id] : 0;
 
 		[Inject]
 		void Construct(IVehicleService vehicleService, ICoroutineService coroutineService)
@@ -130,7 +130,7 @@ namespace TellaDor.Services.Infraction
 
 		private void Update()
 		{
-			flankedCollisionSignalEdge.Update(_isInfringing);
+			flankedCollisionSignalEdge?.Update(_isInfringing);
 		}
 
 		private void OnEnable()
@@ -145,7 +145,10 @@ namespace TellaDor.Services.Infraction
 
 		private void OnDisable()
 		{
-			flankedCollisionSignalEdge.OnHigh -= OnCollisionSignalEdgeDetected;
+			if (flankedCollisionSignalEdge != null)
+			{
+				flankedCollisionSignalEdge.OnHigh -= OnCollisionSignalEdgeDetected;
+			}
 		}
 
 		protected override void FireInfractionEvent()
@@ -163,7 +166,7 @@ namespace TellaDor.Services.Infraction
 			_countDictionary.Clear();
 			_countDictionary = null;
 
-			if (_initialized)
+			if (_initialized && _algoryxVehicleRigidBody != null)
 			{
 				_algoryxVehicleRigidBody.OnAlgoryxCollision -= OnAlgoryxCollisionDetected;
 			}
