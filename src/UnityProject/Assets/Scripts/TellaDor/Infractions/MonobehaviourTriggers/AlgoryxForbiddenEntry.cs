@@ -160,7 +160,7 @@ namespace TellaDor.Services.Infraction
 
 		private void Update()
 		{
-			flankedCollisionSignalEdge.Update(_isInfringing);
+			flankedCollisionSignalEdge?.Update(_isInfringing);
 		}
 
 		private void OnEnable()
@@ -175,7 +175,10 @@ namespace TellaDor.Services.Infraction
 
 		private void OnDisable()
 		{
-			flankedCollisionSignalEdge.OnHigh -= OnCollisionSignalEdgeDetected;
+			if (flankedCollisionSignalEdge != null)
+			{
+				flankedCollisionSignalEdge.OnHigh -= OnCollisionSignalEdgeDetected;
+			}
 		}
 
 		protected override void FireInfractionEvent()
@@ -193,7 +196,7 @@ namespace TellaDor.Services.Infraction
 			_countDictionary.Clear();
 			_countDictionary = null;
 
-			if (_initialized)
+			if (_initialized && _algoryxVehicleRigidBody != null)
 			{
 				_algoryxVehicleRigidBody.OnAlgoryxCollision -= OnAlgoryxCollisionDetected;
 			}
