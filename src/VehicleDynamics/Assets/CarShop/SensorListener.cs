@@ -13,6 +13,7 @@ namespace VehicleDynamics
         private Func<double, GeometryContact, KeepContactPolicy> _contactCallback;
 
         private double _lastTime = 0;
+        private double _lastSeparationTime = 0;
 
         // Which object index the current processing object property will be at.
         private const int objectA = 0;
@@ -34,7 +35,7 @@ namespace VehicleDynamics
             _impactCallback = impactCallback;
             _separationCallback = separationCallback;
             _contactCallback = contactCallback;
-            setMask((int) ActivationMask.IMPACT | (int) ActivationMask.SEPARATION);
+            setMask((int) ActivationMask.IMPACT | (int) ActivationMask.CONTACT | (int) ActivationMask.SEPARATION);
             setFilter(new GeometryFilter(sensorGeometry));
         }
 
@@ -85,10 +86,10 @@ namespace VehicleDynamics
 
         public override void separation(double time, GeometryPair geometryPairInfo )
         {
-            if (time - _lastTime < 2)
+            if (time - _lastSeparationTime < 2)
                 return;
             _separationCallback?.Invoke (time, geometryPairInfo);
-            _lastTime = time;
+            _lastSeparationTime = time;
         }
         
     }
