@@ -13,7 +13,8 @@ public class RabbitTurtleControl : MonoBehaviour, IRabbitTurtleControl, IVehicle
 
     public void SetVehiclePhysics(VehicleBase vehiclebase) {
         this.vehicleController = (VPVehicleController) vehiclebase;
-        this.SetMode(Mode.Rabbit);
+        this.CurrentMode = Mode.Rabbit;
+        this.OnModeChanged();
         this.turtleSpeedInKmH = this.turtleSpeedInKmH / 3.6f;
     }
 
