@@ -1,5 +1,6 @@
 using UnityEngine;
 using AGXUnity;
+using AGXUnity.Utils;
 using agx;
 using agxSDK;
 using agxCollide;
@@ -21,7 +22,7 @@ public class CenterOfMassAGX : AGXUnity.ScriptComponent
 		this.frameCoM = this.rb.Native.getCmFrame();
 
 
-		this.rb.Native.setCmPosition(new Vec3(comPosition.transform.position.x, comPosition.transform.position.y, comPosition.transform.position.z));
+		this.rb.Native.setCmPosition(comPosition.transform.position.ToHandedVec3());
 		
 		return base.Initialize();
     }
