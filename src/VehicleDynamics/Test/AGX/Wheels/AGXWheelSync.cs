@@ -172,6 +172,11 @@ public class AGXWheelSync : NetAuthorityBehaviour
     {
         for (int i = 0; i < wheels.Count; i++)
         {
+            if (this.wheels[i].AngSpeedConstraint == null)
+            {
+                continue;
+            }
+
             this.wheels[i].AngSpeedConstraint.GetCurrentSpeed();
             float _angularPosition = this.wheels[i].AngSpeedConstraint.GetCurrentAngle();
             float _steerAngle = this.wheels[i].SteerConstraint != null ? this.wheels[i].SteerConstraint.GetCurrentAngle() : 0;
@@ -271,7 +276,8 @@ public class AGXWheelSync : NetAuthorityBehaviour
             _fromPackage = _toPackage;
             _toPackage = _timeLine.Pop();
 
-            if (_toPackage.timeStamp - _fromPackage.timeStamp > MaxDelay)
+            if (_toPackage.timeStamp - _fromPackage.timeStamp > MaxDelay
+                && !_timeLine.IsEmpty())
             {
                 _fromPackage = _timeLine.Pop();
                 _syncTime = _fromPackage.timeStamp - _delay;
