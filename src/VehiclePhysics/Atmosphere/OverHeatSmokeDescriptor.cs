@@ -125,7 +125,7 @@ public class OverheatingWithFlamesEvent : OverHeatingEvent
 
     public override void StopSmokeEvent()
     {
-        if (descriptor.IsNull())
+        if (descriptor.IsNull() || _particles == null)
         {
             return;
         }
