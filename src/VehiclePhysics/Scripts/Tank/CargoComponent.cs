@@ -25,6 +25,8 @@ namespace VehicleDynamics
             {
                 if (vehicleRb == null)
                     return 0f;
+                if (cargo == null)
+                    return tare;
                 return tare + cargo.Mass;
             }
         }
