@@ -18,13 +18,16 @@ namespace VehicleDynamics
 
         public void Init()
         {
-            parentRb = GetComponentInParent<Rigidbody>();
+            if (parentRb == null)
+                parentRb = GetComponentInParent<Rigidbody>();
 
-            rb = gameObject.AddComponent<Rigidbody>();
+            if (rb == null)
+                rb = gameObject.AddComponent<Rigidbody>();
             rb.hideFlags = HideFlags.NotEditable | HideFlags.DontSaveInEditor;
 
             SetMass(this.mass);
-            joint = gameObject.AddComponent<FixedJoint>();
+            if (joint == null)
+                joint = gameObject.AddComponent<FixedJoint>();
             joint.hideFlags = HideFlags.NotEditable | HideFlags.DontSaveInEditor;
             joint.autoConfigureConnectedAnchor = false;
             joint.anchor = Vector3.zero;
