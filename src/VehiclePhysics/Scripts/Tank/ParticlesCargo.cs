@@ -19,14 +19,14 @@ namespace VehicleDynamics
         {
             if (hasInit)
                 return;
-            emptyRB = new Rigidbody();
+            emptyRB = GetComponent<Rigidbody>();
             hasInit = true;
         }
         public override Rigidbody CargoBody
         {
             get
             {
-                return new Rigidbody();
+                return emptyRB;
             }
         }
 
