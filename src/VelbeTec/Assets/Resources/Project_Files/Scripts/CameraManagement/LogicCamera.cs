@@ -183,7 +183,14 @@ namespace TellaDor.Services
 
             if (raycastUnderRoof != null)
             {
-            	environmentService.OnServiceReady += HandleEnvironmentReady;
+            	if (environmentService.IsServiceReady)
+            	{
+            		HandleEnvironmentReady(null);
+            	}
+            	else
+            	{
+            		environmentService.OnServiceReady += HandleEnvironmentReady;
+            	}
             }
         }
 
@@ -342,6 +349,8 @@ namespace TellaDor.Services
 			        new Dictionary<LOGIC_CAMERA_LAYER_TYPE, bool>(3)
 			        {
 				        {LOGIC_CAMERA_LAYER_TYPE.LAYER_ENVIRONMENT, false},
+				        {LOGIC_CAMERA_LAYER_TYPE.LAYER_GLOBAL, false},
+				        {LOGIC_CAMERA_LAYER_TYPE.LAYER_PASSENGER, false},
 			        };
 
 	        for (int i = 0; i < setting.CameraLayersWithNumber.Count; i++)
@@ -550,7 +559,7 @@ namespace TellaDor.Services
                     instancedCamera.AddComponent<FlareLayer>();
                 }
                 
-                if (!audioListenerHasBeenAdded & includeAudioSource && screenConfiguration[i].Location == audioPosition)
+                if (!audioListenerHasBeenAdded & includeAudioSource && screenConfiguration.Count > i && screenConfiguration[i].Location == audioPosition)
                 {
                     audioListenerHasBeenAdded = true;
                     instancedCamera.AddComponent<AkAudioListener>();
