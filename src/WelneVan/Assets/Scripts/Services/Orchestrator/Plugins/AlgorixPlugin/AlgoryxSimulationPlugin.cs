@@ -56,6 +56,7 @@ namespace TellaDor.Services.Orchestrator.Plugins.AlgorixPlugin
 
             if (!_simulatorMode.IsSimulationMode())
             {
+                AGXSimulation = Simulation.Instance;
                 AGXSimulation.GetInitialized<Simulation>().AutoSteppingMode = Simulation.AutoSteppingModes.Disabled;
             }
 
