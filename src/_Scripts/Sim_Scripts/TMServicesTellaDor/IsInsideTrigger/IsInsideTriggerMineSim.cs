@@ -40,7 +40,7 @@ public class IsInsideTriggerMineSim : IsInsideTriggerAutomotive
         foreach (var corner in GetBoxColliderBaseCorners(innerCollider))
         {
             var corner_local = outerCollider.transform.InverseTransformPoint(corner);
-            var bounds = new Bounds(Vector3.zero, new Vector3(outerCollider.size.x, float.MaxValue, outerCollider.size.z));
+            var bounds = new Bounds(outerCollider.center, new Vector3(outerCollider.size.x, float.MaxValue, outerCollider.size.z));
             if (!bounds.Contains(corner_local))
                 return false;
         }
