@@ -35,7 +35,8 @@ public class MixerController : MonoBehaviour, IVehiclePhysicsReliant, IMixer, IC
             actualRotation -= deceleration * Time.deltaTime;
             if (actualRotation < 0)
                 actualRotation = 0;
-            _mixerDescriptor.mixerObj.transform.Rotate(0.0f, 0.0f, actualRotation * Time.deltaTime);
+            if (mixerDescriptor != null)
+                _mixerDescriptor.mixerObj.transform.Rotate(0.0f, 0.0f, actualRotation * Time.deltaTime);
         }
         else
         {
