@@ -92,7 +92,7 @@ namespace VehicleDynamics.ComponentBasedModel
         public void UpdateCraneRotation(float input)
         {
             CraneRotationInput = input;
-            IsCraneRotationActive = Move(input, _brake > 0.5f, _rotationSpeed, ref _rotation, float.MinValue, float.MaxValue);
+            IsCraneRotationActive = _brake <= 0.5f && Move(input, false, _rotationSpeed, ref _rotation, float.MinValue, float.MaxValue);
         }
 
         // Up winds the cable
