@@ -77,6 +77,8 @@ public class AttachToVehicleGraphicUnsync : NetAuthorityBehaviour
 	{
 		if (id == lastId)
 			return;
+		if (id != NetworkInstanceId.Invalid && ClientScene.FindLocalObject(id) == null)
+			return;
 		lastId = id;
 		if (lastId == NetworkInstanceId.Invalid)
 		{
