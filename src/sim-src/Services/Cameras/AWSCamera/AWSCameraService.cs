@@ -131,9 +131,10 @@ namespace TellaDor.Services
             InitializeSettingsAndBehaviours();
 
             var camParams = new CamParams(exerciseConfiguration);
+            var settings = settingsByType;
             _vehicleService.SubscribeVehicleReady(() =>
             {
-                if (!this)
+                if (!this || settings.Count == 0)
                 {
                     return;
                 }
@@ -255,6 +256,8 @@ namespace TellaDor.Services
         public virtual void FinalizeInScene()
         {
             IsServiceReady = false;
+            settingsByType.Clear();
+            behaviourByType.Clear();
             if (mainCamera != null)
             {
                 mainCamera.GetComponent<CameraTransparencyManager>()?.Dispose();
