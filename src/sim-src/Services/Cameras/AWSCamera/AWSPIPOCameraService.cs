@@ -217,7 +217,7 @@ namespace TellaDor.Services
             _pivotHandler.NextPivot(PIVOT_SOURCE.REMOTE, PIVOT_TYPE.DRIVING, applyOnCamera, out pivots);
 
             SetExternalCameraRenderMode(applyOnCamera);
-            SetExternalCameraBehaviour(pivots, CAMERA_BEHAVIOUR.PARENT);
+            SetExternalCameraBehaviour(pivots, CAMERA_BEHAVIOUR.PARENT, PIVOT_TYPE.DRIVING);
         }
 
         public virtual void ChangeToLocalDrivingCamera(APPLY_ON_CAMERA applyOnCamera)
@@ -285,18 +285,18 @@ namespace TellaDor.Services
             }
         }
 
-        private void SetExternalCameraBehaviour(List<Pivot> pivots, CAMERA_BEHAVIOUR behaviour)
+        private void SetExternalCameraBehaviour(List<Pivot> pivots, CAMERA_BEHAVIOUR behaviour, PIVOT_TYPE type = PIVOT_TYPE.EXTERNAL)
         {
             if (pivots[0] != null)
             {
-                ChangeBehaviour(mainCamera, behaviour, pivots[0].gameObject, pivots[0], PIVOT_TYPE.EXTERNAL);
-                NotifyPivotChanged(mainCamera, pivots[0], PIVOT_TYPE.EXTERNAL);
+                ChangeBehaviour(mainCamera, behaviour, pivots[0].gameObject, pivots[0], type);
+                NotifyPivotChanged(mainCamera, pivots[0], type);
             }
 
             if (pivots[1] != null)
             {
-                ChangeBehaviour(poCamera, behaviour, pivots[1].gameObject, pivots[1], PIVOT_TYPE.EXTERNAL);
-                NotifyPivotChanged(poCamera, pivots[1], PIVOT_TYPE.EXTERNAL);
+                ChangeBehaviour(poCamera, behaviour, pivots[1].gameObject, pivots[1], type);
+                NotifyPivotChanged(poCamera, pivots[1], type);
             }
         }
 
