@@ -7,6 +7,7 @@ namespace TellaDor.Services
     {
         private readonly Dictionary<ScreenConfiguration.ScreenPosition, int> displays = new Dictionary<ScreenConfiguration.ScreenPosition, int>();
         private readonly List<ScreenConfiguration.ScreenPosition> viewportOrder = new List<ScreenConfiguration.ScreenPosition>();
+        private readonly Dictionary<Camera, ScreenConfiguration.ScreenPosition> viewportCameras = new Dictionary<Camera, ScreenConfiguration.ScreenPosition>();
 
         public event ServiceReady OnServiceReady;
         public event ServiceInitializationFailed OnServiceFailed;
@@ -44,6 +45,7 @@ namespace TellaDor.Services
         {
             if (!isGlobalViewport)
             {
+                viewportCameras.Remove(camera);
                 camera.rect = new Rect(0f, 0f, 1f, 1f);
                 return;
             }
@@ -53,8 +55,15 @@ namespace TellaDor.Services
                 viewportOrder.Add(position);
             }
 
+            viewportCameras[camera] = position;
             float width = 1f / viewportOrder.Count;
-            camera.rect = new Rect(viewportOrder.IndexOf(position) * width, 0f, width, 1f);
+            foreach (KeyValuePair<Camera, ScreenConfiguration.ScreenPosition> entry in viewportCameras)
+            {
+                if (entry.Key != null)
+                {
+                    entry.Key.rect = new Rect(viewportOrder.IndexOf(entry.Value) * width, 0f, width, 1f);
+                }
+            }
             camera.targetDisplay = 0;
         }
     }
