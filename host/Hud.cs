@@ -123,7 +123,7 @@ namespace Host
                 holder.transform.SetParent(parent.transform, false);
                 if (name.EndsWith("GO"))
                     foreach (var field in typeof(UICyclesInfo).GetFields())
-                        field.SetValue(holder.GetComponent<UICyclesInfo>() != null ? holder.GetComponent<UICyclesInfo>() : holder.AddComponent<UICyclesInfo>(), Widget(holder, field.Name, field.FieldType));
+                        field.SetValue(holder.GetOrAddComponent<UICyclesInfo>(), Widget(holder, field.Name, field.FieldType));
                 return holder;
             }
             // A group of widgets (the backhoe's cycles' parameters)

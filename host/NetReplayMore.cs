@@ -30,9 +30,7 @@ namespace Host
             NetAuthorityBehaviour.AddTo(lights, typeof(AttachRotaryLightSync));
             // and its dust, which the root creates on the network, names the model whose pivot carries it
             var dust = Resources.Load<GameObject>("Vehicles/" + Vehicles.Backhoe + "/Dust");
-            var tags = dust.GetComponent<MultiTag>();
-            if (tags == null)
-                tags = dust.AddComponent<MultiTag>();
+            var tags = dust.GetOrAddComponent<MultiTag>();
             tags.Tags.Add(Tags.SetParentSync);
             tags.Tags.Add(Tags.DustParticle);
             NetAuthorityBehaviour.AddTo(dust, typeof(AttachToVehicleGraphicUnsync));

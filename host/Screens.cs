@@ -334,7 +334,7 @@ namespace Host
         {
             var go = new GameObject(name);
             go.transform.SetParent(parent.transform, false);
-            return go.GetComponent<T>() != null ? go.GetComponent<T>() : go.AddComponent<T>();
+            return go.GetOrAddComponent<T>();
         }
 
         public static void AddSimulatorStates(Fsm fsm)

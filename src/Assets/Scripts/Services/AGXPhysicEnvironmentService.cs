@@ -4,10 +4,7 @@ namespace TellaDor.Services
     {
         protected override VehicleDynamics.ExtendedGroundMaterialManager CreateGroundManager()
         {
-            var manager = GetComponent<VehicleDynamics.ExtendedGroundMaterialManager>();
-            if (manager == null)
-                manager = gameObject.AddComponent<VehicleDynamics.ExtendedGroundMaterialManager>();
-            return manager;
+            return gameObject.GetOrAddComponent<VehicleDynamics.ExtendedGroundMaterialManager>();
         }
     }
 }
