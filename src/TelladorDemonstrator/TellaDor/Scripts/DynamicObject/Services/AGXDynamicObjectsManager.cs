@@ -81,17 +81,16 @@ namespace Tellador.DynamicObject.Services
             {
                 descriptor.IconVisibility(false);
                 GameObject prefab = NetworkManagerUtils.GetPrefabByName(_networkService,descriptor.PrefabName);
-                var currentDescriptor = descriptor;
 
                 if (prefab != null)
                 {
-                    _gameObjectCreationService.NetCreate(prefab, (GameObject created) => HandleOnCreation(created, currentDescriptor));
+                    _gameObjectCreationService.NetCreate(prefab, (GameObject created) => HandleOnCreation(created, descriptor));
                 }
                 else
                 {
                     _gameObjectCreationService.GetEntity(descriptor.PrefabName, (GameObject loaded) =>
                     {
-                        _gameObjectCreationService.NetCreate(loaded, (GameObject created) => HandleOnCreation(created, currentDescriptor));
+                        _gameObjectCreationService.NetCreate(loaded, (GameObject created) => HandleOnCreation(created, descriptor));
                     });
                 }
 
