@@ -49,7 +49,7 @@ namespace VehicleDynamics
 
             if (currentGearLeverGear != LeverGears.MANUAL)
             {
-                SetCurrentGear((Gears)((int)currentGearLeverGear + (int)Gears.FIRST));
+                SetCurrentGear(Gears.FIRST + (int)currentGearLeverGear);
             }
             else
             {
