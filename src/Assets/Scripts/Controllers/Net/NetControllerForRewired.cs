@@ -71,8 +71,7 @@ public class NetControllerForRewired : CustomControllerForRewired {
         foreach (KeyValuePair<int,bool> kvp in currentStatus) {
             int actionId = kvp.Key;
             bool isPressed = kvp.Value;
-            int buttonId;
-            if (!actionIdToButtonElementIdDict.TryGetValue(actionId, out buttonId)) continue;
+            if (!actionIdToButtonElementIdDict.TryGetValue(actionId, out int buttonId)) continue;
             NetCustomController.SetButtonValueById(buttonId,isPressed);
         }
 
