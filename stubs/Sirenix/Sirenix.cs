@@ -6,5 +6,3 @@ namespace Sirenix.OdinInspector
     [AttributeUsage(AttributeTargets.Field | AttributeTargets.Property)]
     public sealed class ReadOnlyAttribute : Attribute { }
 }
-
-namespace Sirenix.Serialization { internal static class Placeholder { } }
