@@ -1,6 +1,6 @@
 // Stands in for the trigger part of Unity's physics (PhysX): after each physics step, a trigger collider and another
 // collider whose boxes (Collider.bounds) begin or cease to overlap get OnTriggerEnter or OnTriggerExit, on the
-// behaviours of both objects, as Unity sends them. There are still no contacts.
+// behaviours of both objects, as Unity sends them.
 using System.Collections.Generic;
 using System.Linq;
 
