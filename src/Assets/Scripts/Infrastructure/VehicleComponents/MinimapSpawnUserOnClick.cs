@@ -25,7 +25,7 @@ public class MinimapSpawnUserOnClick : MonoBehaviour
 
         Camera camera = _minimapService.MiniMap.MinimapCamera;
         Vector3 mousePosition = Input.mousePosition - _offsetScreen;
-        if (camera.pixelRect.Contains(mousePosition) && Physics.Raycast(camera.ScreenPointToRay(mousePosition), out RaycastHit hit, Mathf.Infinity, (int)layerMask))
+        if (camera.pixelRect.Contains(mousePosition) && Physics.Raycast(camera.ScreenPointToRay(mousePosition), out RaycastHit hit, Mathf.Infinity, layerMask))
         {
             Debug.Log("Minimap: the machine spawned at " + hit.point);
             _vehicleSpawnerService.NetRequestSpawnAt(hit.point, Quaternion.identity);

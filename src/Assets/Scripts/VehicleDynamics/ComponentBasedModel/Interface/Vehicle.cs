@@ -307,7 +307,7 @@ namespace VehicleDynamics {
         private void OnDestroy()
         {
             foreach (var component in vehicleComponents)
-                if ((object)component != null)
+                if (component != null)
                     component.Shutdown();
             vehicleComponents.Clear();
             isReady = false;
