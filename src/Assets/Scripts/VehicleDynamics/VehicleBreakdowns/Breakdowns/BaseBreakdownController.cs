@@ -42,9 +42,8 @@ namespace VehicleDynamics.Breakdown
 
             foreach (var breakdown in breakdowns)
             {
-                var b = breakdown;
-                b.onBreakDown += () => OnBrokendown?.Invoke(b);
-                b.onRepair += () => OnRepaired?.Invoke(b);
+                breakdown.onBreakDown += () => OnBrokendown?.Invoke(breakdown);
+                breakdown.onRepair += () => OnRepaired?.Invoke(breakdown);
             }
         }
 
