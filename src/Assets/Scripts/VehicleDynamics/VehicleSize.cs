@@ -23,7 +23,7 @@ namespace VehicleDynamics
                 var local = new Bounds(Vector3.zero, Vector3.zero);
                 foreach (var collider in vehicle.GetComponentsInChildren<Collider>(true))
                 {
-                    if (collider.isTrigger || (layerMask.value & (1 << collider.gameObject.layer)) == 0)
+                    if (collider.isTrigger || !layerMask.IsLayerInLayerMask(collider.gameObject.layer))
                         continue;
                     Bounds world = collider.bounds;
                     Vector3 a = world.min, b = world.max;
