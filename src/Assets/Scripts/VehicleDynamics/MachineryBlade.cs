@@ -20,7 +20,7 @@ namespace VehicleDynamics
 
         private static WheelLoaderControl GetFrontWheelLoader(VehiclePhysics.VehicleBase vehicleBase)
         {
-            WheelLoaderControl returnVal = null;
+            WheelLoaderControl frontWheelLoader = null;
             float greatestZ = float.NegativeInfinity;
 
             foreach (var wheelLoader in vehicleBase.GetComponentsInChildren<WheelLoaderControl>(true))
@@ -29,11 +29,11 @@ namespace VehicleDynamics
                 if (vehicleRelativePosition.z > greatestZ)
                 {
                     greatestZ = vehicleRelativePosition.z;
-                    returnVal = wheelLoader;
+                    frontWheelLoader = wheelLoader;
                 }
             }
 
-            return returnVal;
+            return frontWheelLoader;
         }
 
         private MachineryBlade(WheelLoaderControl wheelLoaderControl, IEngine engine) : base(wheelLoaderControl, engine)

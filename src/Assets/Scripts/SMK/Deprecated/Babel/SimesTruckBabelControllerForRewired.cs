@@ -39,16 +39,16 @@ public class SimesTruckBabelControllerForRewired : AbstractBabelControllerForRew
 
     protected virtual void SetRetarder()
     {
-        bool ret1 = BabelInput.GetButtonValue(BabelSignal.Retarder1);
-        bool ret2 = BabelInput.GetButtonValue(BabelSignal.Retarder2);
-        bool ret3 = BabelInput.GetButtonValue(BabelSignal.Retarder3);
-        bool ret4 = BabelInput.GetButtonValue(BabelSignal.Retarder4);
-        bool ret5 = BabelInput.GetButtonValue(BabelSignal.Retarder5);
-        rewiredController.SetButtonValue("Retarder0", !ret1 && !ret2 && !ret3 && !ret4 && !ret5);
-        rewiredController.SetButtonValue("Retarder1", ret1);
-        rewiredController.SetButtonValue("Retarder2", ret2);
-        rewiredController.SetButtonValue("Retarder3", ret3);
-        rewiredController.SetButtonValue("Retarder4", ret4);
-        rewiredController.SetButtonValue("Retarder5", ret5);
+        bool retarder1 = BabelInput.GetButtonValue(BabelSignal.Retarder1);
+        bool retarder2 = BabelInput.GetButtonValue(BabelSignal.Retarder2);
+        bool retarder3 = BabelInput.GetButtonValue(BabelSignal.Retarder3);
+        bool retarder4 = BabelInput.GetButtonValue(BabelSignal.Retarder4);
+        bool retarder5 = BabelInput.GetButtonValue(BabelSignal.Retarder5);
+        rewiredController.SetButtonValue("Retarder0", !retarder1 && !retarder2 && !retarder3 && !retarder4 && !retarder5);
+        rewiredController.SetButtonValue("Retarder1", retarder1);
+        rewiredController.SetButtonValue("Retarder2", retarder2);
+        rewiredController.SetButtonValue("Retarder3", retarder3);
+        rewiredController.SetButtonValue("Retarder4", retarder4);
+        rewiredController.SetButtonValue("Retarder5", retarder5);
     }
 }
