@@ -24,7 +24,7 @@ namespace VehiclePhysics
     }
 
     // Entries of the Vehicle channel that the stand-in writes.
-    internal static class VehicleData
+    public static class VehicleData
     {
         public const int Speed = 0, EngineRpm = 1, EngineStalled = 2, EngineWorking = 3, EngineStarting = 4, EngineLimiter = 5,
             EngineLoad = 6, EngineTorque = 7, EnginePower = 8, EngineFuelRate = 9, GearboxGear = 12, GearboxMode = 13, RetarderTorque = 15;

@@ -44,12 +44,12 @@ namespace VehicleDynamics {
 
         public static bool IsEngineWorking(VehicleBase vehicle)
         {
-            return vehicle.data.Get(Channel.Vehicle, 3) != 0;
+            return vehicle.data.Get(Channel.Vehicle, VehicleData.EngineWorking) != 0;
         }
 
         public static bool IsEngineStalled(VehicleBase vehicle)
         {
-            return vehicle.data.Get(Channel.Vehicle, 2) != 0;
+            return vehicle.data.Get(Channel.Vehicle, VehicleData.EngineStalled) != 0;
         }
     }
 }
