@@ -7,25 +7,25 @@ namespace VehicleDynamics.Input
     public class GraderComponentInput : VehicleComponentInput<IGraderAGX>
     {
         [Rewired.ActionIdPropertyAttribute(typeof(RewiredActions))]
-        public int articulationId = 540;
+        public int articulationId = RewiredActions.Machinery_MotograderArticulation;
         [Rewired.ActionIdPropertyAttribute(typeof(RewiredActions))]
-        public int frontWheelsLeanId = 541;
+        public int frontWheelsLeanId = RewiredActions.Machinery_MotograderFrontWheelsLean;
         [Rewired.ActionIdPropertyAttribute(typeof(RewiredActions))]
-        public int leftLiftCylinderId = 543;
+        public int leftLiftCylinderId = RewiredActions.Machinery_MotograderLiftCylinderLeft;
         [Rewired.ActionIdPropertyAttribute(typeof(RewiredActions))]
-        public int rightLiftCylinderId = 544;
+        public int rightLiftCylinderId = RewiredActions.Machinery_MotograderLiftCylinderRight;
         [Rewired.ActionIdPropertyAttribute(typeof(RewiredActions))]
-        public int drawbarShiftId = 545;
+        public int drawbarShiftId = RewiredActions.Machinery_MotograderDrawbarShift;
         [Rewired.ActionIdPropertyAttribute(typeof(RewiredActions))]
-        public int circleRotationId = 546;
+        public int circleRotationId = RewiredActions.Machinery_MotograderCircleRotation;
         [Rewired.ActionIdPropertyAttribute(typeof(RewiredActions))]
-        public int moldboardTipId = 547;
+        public int moldboardTipId = RewiredActions.Machinery_MotograderMoldboardTip;
         [Rewired.ActionIdPropertyAttribute(typeof(RewiredActions))]
-        public int moldboardSideShiftId = 548;
+        public int moldboardSideShiftId = RewiredActions.Machinery_MotograderMoldboardSideShift;
         [Rewired.ActionIdPropertyAttribute(typeof(RewiredActions))]
-        public int articulationAutoCenterId = 549;
+        public int articulationAutoCenterId = RewiredActions.Machinery_MotograderArticulationAutoCenter;
         [Rewired.ActionIdPropertyAttribute(typeof(RewiredActions))]
-        public int inputsBlockedId = 539;
+        public int inputsBlockedId = RewiredActions.Machinery_InputsBlocked;
 
         public override void Update()
         {

@@ -7,13 +7,13 @@ namespace VehicleDynamics.Input
 	public class AidsInput : VehicleComponentInput<IAids>
 	{
 		[ActionIdProperty( typeof( RewiredActions ) )]
-		public int absId = 64;
+		public int absId = RewiredActions.Special_Systems_ABS;
 		[ActionIdProperty( typeof( RewiredActions ) )]
-		public int asrId = 65;
+		public int asrId = RewiredActions.Special_Systems_ASR;
 		[ActionIdProperty( typeof( RewiredActions ) )]
-		public int espId = 66;
+		public int espId = RewiredActions.Special_Systems_ESP;
 		[ActionIdProperty( typeof( RewiredActions ) )]
-		public int differentialLockId = 67;
+		public int differentialLockId = RewiredActions.Special_Systems_DifferentialLock;
 
 		public override void Update()
 		{

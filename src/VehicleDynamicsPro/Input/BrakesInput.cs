@@ -8,7 +8,7 @@ namespace VehicleDynamics.Input
 	public class BrakesInput : BaseInputModule
 	{
 		[ActionIdProperty( typeof( RewiredActions ) )]
-		public int brakeAxis = 0;
+		public int brakeAxis = RewiredActions.Vehicle_Brake;
 
 		public override void Update()
 		{

@@ -10,7 +10,7 @@ namespace VehicleDynamics.Input
 	{
 		public List<InputToValue> breakdowns = new List<InputToValue>();
 		[ActionIdProperty( typeof( RewiredActions ) )]
-		public int fixAllId = 198;
+		public int fixAllId = RewiredActions.Breakdown_FixAll;
 
 		public override void Update()
 		{

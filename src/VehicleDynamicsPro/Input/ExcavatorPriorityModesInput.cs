@@ -9,11 +9,11 @@ namespace VehicleDynamics.Input
 	{
 		public List<InputToValue> modes = new List<InputToValue>();
 		[ActionIdProperty( typeof( RewiredActions ) )]
-		public int swingId = 258;
+		public int swingId = RewiredActions.Machinery_Swing;
 		[ActionIdProperty( typeof( RewiredActions ) )]
-		public int boomId = 252;
+		public int boomId = RewiredActions.Machinery_Boom;
 		[ActionIdProperty( typeof( RewiredActions ) )]
-		public int armId = 257;
+		public int armId = RewiredActions.Machinery_Stick;
 
 		public override void Update()
 		{

@@ -7,7 +7,7 @@ namespace VehicleDynamics.Input
 	public class FifthWheelInput : VehicleComponentInput<IFifthWheel>
 	{
 		[ActionIdProperty( typeof( RewiredActions ) )]
-		public int fifthWheelId = 124;
+		public int fifthWheelId = RewiredActions.Trailer_FifthWheel;
 
 		public override void Update()
 		{

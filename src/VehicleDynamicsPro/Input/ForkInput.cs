@@ -7,15 +7,15 @@ namespace VehicleDynamics.Input
 	public class ForkInput : VehicleComponentInput<IFork>
 	{
 		[ActionIdProperty( typeof( RewiredActions ) )]
-		public int liftId = 305;
+		public int liftId = RewiredActions.LogSim_Lift;
 		[ActionIdProperty( typeof( RewiredActions ) )]
-		public int tiltId = 306;
+		public int tiltId = RewiredActions.LogSim_Tilt;
 		[ActionIdProperty( typeof( RewiredActions ) )]
-		public int sideShiftId = 307;
+		public int sideShiftId = RewiredActions.LogSim_SideShift;
 		[ActionIdProperty( typeof( RewiredActions ) )]
-		public int forwardShiftId = 308;
+		public int forwardShiftId = RewiredActions.LogSim_ForwardShift;
 		[ActionIdProperty( typeof( RewiredActions ) )]
-		public int tinesPointsId = 318;
+		public int tinesPointsId = RewiredActions.LogSim_TinesPoints;
 
 		public override void Update()
 		{

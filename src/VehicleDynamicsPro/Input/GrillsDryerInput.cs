@@ -7,7 +7,7 @@ namespace VehicleDynamics.Input
 	public class GrillsDryerInput : VehicleComponentInput<IGrillDryControl>
 	{
 		[ActionIdProperty( typeof( RewiredActions ) )]
-		public int grillsDryId = 513;
+		public int grillsDryId = RewiredActions.Machinery_GrillsDry;
 
 		public override void Update()
 		{

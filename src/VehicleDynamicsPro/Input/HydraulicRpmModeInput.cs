@@ -8,9 +8,9 @@ namespace VehicleDynamics.Input
 	public class HydraulicRpmModeInput : VehicleComponentInput<IHydraulicRPMControl>
 	{
 		[ActionIdProperty( typeof( RewiredActions ) )]
-		public int rpmHandlerId = 492;
+		public int rpmHandlerId = RewiredActions.Machinery_RpmHandler;
 		[ActionIdProperty( typeof( RewiredActions ) )]
-		public int idleModeId = 500;
+		public int idleModeId = RewiredActions.Machinery_IdleMode;
 		public List<InputToValue> modes = new List<InputToValue>();
 
 		public override void Update()

@@ -7,13 +7,13 @@ namespace VehicleDynamics.Input
 	public class LifterComponentInput : VehicleComponentInput<ILifter>
 	{
 		[ActionIdProperty( typeof( RewiredActions ) )]
-		public int liftId = 305;
+		public int liftId = RewiredActions.LogSim_Lift;
 		[ActionIdProperty( typeof( RewiredActions ) )]
-		public int tiltId = 306;
+		public int tiltId = RewiredActions.LogSim_Tilt;
 		[ActionIdProperty( typeof( RewiredActions ) )]
-		public int sideShiftId = 307;
+		public int sideShiftId = RewiredActions.LogSim_SideShift;
 		[ActionIdProperty( typeof( RewiredActions ) )]
-		public int forwardShiftId = 308;
+		public int forwardShiftId = RewiredActions.LogSim_ForwardShift;
 
 		public override void Update()
 		{

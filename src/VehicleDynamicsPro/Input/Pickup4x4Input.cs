@@ -7,11 +7,11 @@ namespace VehicleDynamics.Input
 	public class Pickup4x4Input : VehicleComponentInput<ITransfer>
 	{
 		[ActionIdProperty( typeof( RewiredActions ) )]
-		public int transmission1Id = 264;
+		public int transmission1Id = RewiredActions.Pickup_Transmission1;
 		[ActionIdProperty( typeof( RewiredActions ) )]
-		public int transmission2Id = 265;
+		public int transmission2Id = RewiredActions.Pickup_Transmission2;
 		[ActionIdProperty( typeof( RewiredActions ) )]
-		public int chainsId = 266;
+		public int chainsId = RewiredActions.Pickup_Chains;
 
 		public override void Update()
 		{

@@ -7,9 +7,9 @@ namespace VehicleDynamics.Input
 	public class SimpleGearInput : VehicleComponentInput<IGearbox>
 	{
 		[ActionIdProperty( typeof( RewiredActions ) )]
-		public int gearUpId = 222;
+		public int gearUpId = RewiredActions.Gearbox_GearShiftUp;
 		[ActionIdProperty( typeof( RewiredActions ) )]
-		public int gearDownId = 223;
+		public int gearDownId = RewiredActions.Gearbox_GearShiftDown;
 
 		public override void Update()
 		{

@@ -7,21 +7,21 @@ namespace VehicleDynamics.Input
 	public class SnowPlowInput : VehicleComponentInput<ISnowPlow>
 	{
 		[ActionIdProperty( typeof( RewiredActions ) )]
-		public int bladeUpId = 236;
+		public int bladeUpId = RewiredActions.SnowPlow_Blade_Up;
 		[ActionIdProperty( typeof( RewiredActions ) )]
-		public int bladeDownId = 237;
+		public int bladeDownId = RewiredActions.SnowPlow_Blade_Down;
 		[ActionIdProperty( typeof( RewiredActions ) )]
-		public int leftBladeToTheLeftId = 238;
+		public int leftBladeToTheLeftId = RewiredActions.SnowPlow_Turn_Left_Blade_To_The_Left;
 		[ActionIdProperty( typeof( RewiredActions ) )]
-		public int leftBladeToTheRightId = 239;
+		public int leftBladeToTheRightId = RewiredActions.SnowPlow_Turn_Left_Blade_To_The_Right;
 		[ActionIdProperty( typeof( RewiredActions ) )]
-		public int rightBladeToTheLeftId = 240;
+		public int rightBladeToTheLeftId = RewiredActions.SnowPlow_Turn_Right_Blade_To_The_Left;
 		[ActionIdProperty( typeof( RewiredActions ) )]
-		public int rightBladeToTheRightId = 241;
+		public int rightBladeToTheRightId = RewiredActions.SnowPlow_Turn_Right_Blade_To_The_Right;
 		[ActionIdProperty( typeof( RewiredActions ) )]
-		public int bladeControlId = 249;
+		public int bladeControlId = RewiredActions.SnowPlow_Blade_Control;
 		[ActionIdProperty( typeof( RewiredActions ) )]
-		public int floatingModeId = 250;
+		public int floatingModeId = RewiredActions.SnowPlow_Floating_Mode;
 
 		public override void Update()
 		{

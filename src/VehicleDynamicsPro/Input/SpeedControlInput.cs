@@ -7,13 +7,13 @@ namespace VehicleDynamics.Input
 	public class SpeedControlInput : VehicleComponentInput<ISpeedControlDevice>
 	{
 		[ActionIdProperty( typeof( RewiredActions ) )]
-		public int leverFrontId = 214;
+		public int leverFrontId = RewiredActions.Multifunction_Lever_Lever_Front;
 		[ActionIdProperty( typeof( RewiredActions ) )]
-		public int leverBackId = 215;
+		public int leverBackId = RewiredActions.Multifunction_Lever_Lever_Back;
 		[ActionIdProperty( typeof( RewiredActions ) )]
-		public int leverUpId = 216;
+		public int leverUpId = RewiredActions.Multifunction_Lever_Lever_Up;
 		[ActionIdProperty( typeof( RewiredActions ) )]
-		public int leverButtonId = 217;
+		public int leverButtonId = RewiredActions.Multifunction_Lever_Lever_Button;
 
 		public override void Update()
 		{

@@ -8,7 +8,7 @@ namespace VehicleDynamics.Input
 	{
 		public SteeringWheelInput()
 		{
-			inputActionId = 28;
+			inputActionId = RewiredActions.Vehicle_Wheel;
 			axisId = InputData.Steer;
 		}
 	}

@@ -7,7 +7,7 @@ namespace VehicleDynamics.Input
 	public class ThrotleInput : VehicleComponentInput<IVehicleThrotle>
 	{
 		[ActionIdProperty( typeof( RewiredActions ) )]
-		public int throtleAxis = 26;
+		public int throtleAxis = RewiredActions.Vehicle_Throttle;
 
 		public override void Update()
 		{

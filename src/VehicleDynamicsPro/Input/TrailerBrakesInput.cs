@@ -7,7 +7,7 @@ namespace VehicleDynamics.Input
 	public class TrailerBrakesInput : VehicleComponentInput<IVehicleInput>
 	{
 		[ActionIdProperty( typeof( RewiredActions ) )]
-		public int trailerBrakeId = 119;
+		public int trailerBrakeId = RewiredActions.Trailer_TrailerBrake;
 
 		public override void Update()
 		{

@@ -8,9 +8,9 @@ namespace VehicleDynamics.Input
 	public class TwoThrottleModesInput : VehicleComponentInput<IVehicleThrotle>
 	{
 		[ActionIdProperty( typeof( RewiredActions ) )]
-		public int throttleAxis = 26;
+		public int throttleAxis = RewiredActions.Vehicle_Throttle;
 		[ActionIdProperty( typeof( RewiredActions ) )]
-		public int handAcceleratorId = 278;
+		public int handAcceleratorId = RewiredActions.Machinery_HandAccelerator;
 
 		public override void Update()
 		{

@@ -8,9 +8,9 @@ namespace VehicleDynamics.Input
 	public class VehicleKeyInput : BaseInputModule
 	{
 		[ActionIdProperty( typeof( RewiredActions ) )]
-		public int key1Button = 30;
+		public int key1Button = RewiredActions.Vehicle_Key1;
 		[ActionIdProperty( typeof( RewiredActions ) )]
-		public int key2Button = 31;
+		public int key2Button = RewiredActions.Vehicle_Key2;
 
 		protected IIgnitionController ignitionController;
 
