@@ -122,7 +122,7 @@ namespace TellaDor.Services
 
             if (CheckInstance())
             {
-                OnServiceFailed?.Invoke(this, 19, 1, string.Format("Service {0} has been instanced twice", ServiceName));
+                OnServiceFailed?.Invoke(this, ErrorType.SERVICE_NOT_INITIALIZED, ServiceErrorCode.AlreadyExisting, string.Format("Service {0} has been instanced twice", ServiceName));
                 return;
             }
 
