@@ -102,7 +102,7 @@ namespace TellaDor.HUD.Services
                 CloseLastPopup();
             }
 
-            ShowPopup(data, prefabName, (Func<string, bool>) null);
+            ShowPopup(data, prefabName, null);
         }
 
         public void ShowPopup(PopUpData data, string prefabName, Func<string, bool> signalCallback)
@@ -145,7 +145,7 @@ namespace TellaDor.HUD.Services
             data.message = message;
             data.closeAt = seconds;
             data.autoClose = true;
-            ShowPopup(data, EDefaultPopupPrefabs.DefaultBlockPopupPrefab.ToString(), (Func<string, bool>) null);
+            ShowPopup(data, EDefaultPopupPrefabs.DefaultBlockPopupPrefab.ToString(), null);
         }
 
         public void EvaluatePopupSignal(string signal)
