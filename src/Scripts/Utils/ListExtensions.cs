@@ -6,7 +6,7 @@ namespace TellaDor
     {
         public static void RemoveAllNulls<T>(this List<T> list)
         {
-            list.RemoveAll(item => item == null || (item is UnityEngine.Object unityObject && unityObject == null));
+            list.RemoveAll(item => ObjectUtil.IsNull(item));
         }
     }
 }
