@@ -11,7 +11,7 @@ public class HookCargoController : MonoBehaviour, IHookCargoController
 
     private ICraneControlComponent _crane;
     private CraneCargoDescriptor _cargo;
-    private Vector3 _ropes;
+    private Vector3 _cargoToHook;
 
     public CraneDescriptor CraneDescriptor { get; private set; }
 
@@ -37,7 +37,7 @@ public class HookCargoController : MonoBehaviour, IHookCargoController
                     _cargo = cargo;
                     _cargo.IsHooked = true;
                     _cargo.RopesGO.SetActive(true);
-                    _ropes = CraneDescriptor.Hook.position - _cargo.CargoTransform.position;
+                    _cargoToHook = CraneDescriptor.Hook.position - _cargo.CargoTransform.position;
                     OnCargoHooked?.Invoke(_cargo);
                     return;
                 }
@@ -67,7 +67,7 @@ public class HookCargoController : MonoBehaviour, IHookCargoController
             return;
         if (_cargo != null)
         {
-            Vector3 place = CraneDescriptor.Hook.position - _ropes;
+            Vector3 place = CraneDescriptor.Hook.position - _cargoToHook;
             float ground = _cargo.CargoTransform.position.y - _cargo.Base.position.y;
             _cargo.CargoTransform.position = new Vector3(place.x, Mathf.Max(ground, place.y), place.z);
         }
