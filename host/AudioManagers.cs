@@ -49,8 +49,7 @@ namespace Host
         static GameObject Root(string machine)
         {
             var root = Resources.Load<GameObject>("Vehicles/" + machine + "/Root");
-            if (root.GetComponent<Audio.SoundLog>() == null)
-                root.AddComponent<Audio.SoundLog>();
+            root.GetOrAddComponent<Audio.SoundLog>();
             return root;
         }
 

@@ -46,8 +46,7 @@ namespace Host
             var skid = pickup.AddComponent<TellaDor.Services.Audio.Managers.VehicleSkidAudioManager>();
             skid._asphaltMaterial = Scenery.Asphalt;
             skid._sandMaterial = Dirt;
-            if (pickup.GetComponent<Audio.SoundLog>() == null)
-                pickup.AddComponent<Audio.SoundLog>();
+            pickup.GetOrAddComponent<Audio.SoundLog>();
             var infractions = Resources.Load<GameObject>(Infractions.Prefab);
             Infractions.Detector<OffroadInfraction>(infractions, InfractionId.Offroad, Category.Security);
 
@@ -199,8 +198,7 @@ namespace Host
                 return;
             root.AddComponent<BreakdownLog>();
             root.AddComponent<Battery>();
-            if (root.GetComponent<ForcefeedbackHardwareConnection>() == null)
-                root.AddComponent<ForcefeedbackHardwareConnection>();
+            root.GetOrAddComponent<ForcefeedbackHardwareConnection>();
             var smoke = prefab(pieces + "OverheatSmoke");
             smoke.AddComponent<NetworkIdentity>();
             smoke.AddComponent<ParticleSystem>();

@@ -194,8 +194,7 @@ namespace Host
             body.transform.SetParent(physics.transform, false);
             var mesh = body.AddComponent<SkinnedMeshRenderer>();
             mesh.sharedMaterials = new[] { new Material(Shader.Find("CustomShaders/Vehicles/SMKGlass")) { name = "Glass" } };
-            var descriptor = physics.GetComponent<VehicleMeshDescriptor>();
-            (descriptor != null ? descriptor : physics.AddComponent<VehicleMeshDescriptor>()).mainSkinnedMesh = mesh;
+            physics.GetOrAddComponent<VehicleMeshDescriptor>().mainSkinnedMesh = mesh;
             Vehicles.SetField(physics.GetComponent("PiecesParentDescriptor"), "body", body);
             physics.AddComponent<DynamicWind.RegionWind.DragForce>();
             var windshield = new GameObject("Windshield");
