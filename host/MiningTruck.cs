@@ -108,13 +108,7 @@ namespace Host
             var box = new GameObject("DumpBody");
             box.transform.SetParent(model.transform, false);
             box.transform.localPosition = new Vector3(0f, 3.2f, -6f);
-            var mounds = new GameObject[13];
-            for (int i = 0; i < mounds.Length; i++)
-            {
-                mounds[i] = new GameObject("SandMound" + i);
-                mounds[i].transform.SetParent(box.transform, false);
-                mounds[i].SetActive(false);
-            }
+            var mounds = SandMounds(box.transform, 13);
             model.AddComponent<SandPlaneDescriptor>().sandMounds = mounds;
             ParticleSystem Particles(string name)
             {
