@@ -44,7 +44,7 @@ namespace Host
         // The machine's HUD screen, which the GUI service shows for its key
         internal static void Screen(string machine, System.Action<GameObject> panels)
         {
-            string path = "HUD/" + machine + "/Panels";
+            string path = Hud.Screen(machine);
             Hud.RegisterScreen(path, panels);
             var gui = Resources.Load<GameObject>(HUDInstaller.GUIServicePrefab).GetComponent<GUIService>();
             var screens = (List<ScreenReference>)typeof(GUIService).GetField("screens", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(gui);
