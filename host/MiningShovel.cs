@@ -24,10 +24,10 @@ namespace Host
             {
                 Rig(new ExcavatorComponentInput(), new TracksComponentInput(), new ExcavatorLoaderInput(), new EmergencyStopInput(),
                     new HeavyLoadModeInput(), new IgnitionBlocketInput(),
-                    new HydraulicRpmModeInput { modes = new List<BaseInputModule.InputToValue> { Value(RewiredActions.Machinery_EcoMode, 0),
-                        Value(RewiredActions.Machinery_PowerMode, 1), Value(RewiredActions.Machinery_MaxPowerMode, 2) } },
-                    new ExcavatorPriorityModesInput { modes = new List<BaseInputModule.InputToValue> { Value(RewiredActions.Machinery_SwingPriority, 0),
-                        Value(RewiredActions.Machinery_BoomPriority, 1) } },
+                    new HydraulicRpmModeInput { modes = new List<BaseInputModule.InputToValue> { Value(RewiredActions.Machinery_EcoMode, (int)HydraulicRPMControl.Mode.Economy),
+                        Value(RewiredActions.Machinery_PowerMode, (int)HydraulicRPMControl.Mode.Standard), Value(RewiredActions.Machinery_MaxPowerMode, (int)HydraulicRPMControl.Mode.Power) } },
+                    new ExcavatorPriorityModesInput { modes = new List<BaseInputModule.InputToValue> { Value(RewiredActions.Machinery_SwingPriority, (int)ExcavatorPriorityModes.Mode.Swing),
+                        Value(RewiredActions.Machinery_BoomPriority, (int)ExcavatorPriorityModes.Mode.Boom) } },
                     new BreakdownInput { breakdowns = new List<BaseInputModule.InputToValue> {
                         Value(RewiredActions.Breakdown_HighCoolingLiquidTemperature, (int)Id.HighCoolingLiquidTemperature),
                         Value(RewiredActions.Breakdown_LowMotorOilPreassure, (int)Id.LowMotorOilPreassure),
