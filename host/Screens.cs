@@ -143,7 +143,7 @@ namespace Host
                 typeof(HDES_PI_SceneDumperChargeLevel).GetField(field).SetValue(descriptor, button);
             }
             go.AddComponent<HCOM_PI_SceneDumperChargeLevel>();
-            go.AddComponent<ChargeLevelLog>();
+            go.AddComponent<ToggleLog>();
             SpawnPanel(screen);
             CollisionPanel(screen);
             Hud.Panel<HDES_PI_SnowThickness, HCOM_PI_SnowThickness>(screen, "SnowThickness");
@@ -223,7 +223,7 @@ namespace Host
             descriptor.EnableButton.gameObject.AddComponent<HCOM_PI_PhysicsButton>();
             descriptor.DisableButton.gameObject.AddComponent<HCOM_PI_PhysicsButton>();
             go.AddComponent<HCOM_PI_InstructorCollision>();
-            go.AddComponent<ChargeLevelLog>().Label = "collisions";
+            go.AddComponent<ToggleLog>().Label = "collisions";
         }
 
         static void SpecialScreens(GameObject service)
@@ -258,7 +258,7 @@ namespace Host
             }
         }
 
-        class ChargeLevelLog : MonoBehaviour
+        class ToggleLog : MonoBehaviour
         {
             public string Label = "scene dumpers' charge level";
             string shown;
@@ -273,7 +273,7 @@ namespace Host
         }
 
         // The machine's position once the spawner has placed it: its bodies take their place at the physics' next step
-        class SpawnLog : ChargeLevelLog
+        class SpawnLog : ToggleLog
         {
             VehicleDynamics.IVehicleService vehicles;
             bool placed, stepped;
