@@ -1,9 +1,7 @@
 using System.Collections.Generic;
 using System.Globalization;
-using System.Reflection;
 using TellaDor.Cargo;
 using TellaDor.HUD;
-using TellaDor.HUD.Services;
 using TellaDor.Services;
 using TellaDor.Services.Audio.Managers;
 using TellaDor.Services.CraneConfiguration;
@@ -85,7 +83,6 @@ namespace Host
 
     public static class Crane
     {
-        public const string Screen = "HUD/" + Vehicles.Crane + "/Panels";
         static GameObject prefabs;
 
         // The crane's exercise: its loads and download zones, its config service and its infractions
@@ -171,7 +168,7 @@ namespace Host
             Vehicles.SetField(collision, "TimeToLowColdDownTime", 1f);
 
             // The cab's screen
-            Hud.RegisterScreen(Screen, screen =>
+            Kinds.Screen(Vehicles.Crane, screen =>
             {
                 Hud.Panel<HDES_PI_SCrane_MainValues, HCOM_PI_SCrane_MainValues>(screen, "MainValues");
                 Hud.Panel<HDES_PI_SCrane_QTValues, HCOM_PI_SCrane_QTValues>(screen, "QTValues");
@@ -179,9 +176,6 @@ namespace Host
                 Hud.Panel<HDES_PI_SCrane_Pedals, HCOM_PI_SCrane_Servos>(screen, "Servos");
                 screen.GetComponentInChildren<HDES_PI_SCrane_CraneIcon>(true).maxBoom = 80f;
             });
-            var gui = Resources.Load<GameObject>(HUDInstaller.GUIServicePrefab).GetComponent<GUIService>();
-            var screens = (List<ScreenReference>)typeof(GUIService).GetField("screens", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(gui);
-            screens.Add(new ScreenReference { id = Vehicles.Crane, prefabPath = new[] { Screen } });
         }
 
         static GameObject Prefab(string name)
