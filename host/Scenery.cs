@@ -88,7 +88,6 @@ namespace Host
             }
         }
 
-        // Half the grass, the quarry's baked Mediterranean vegetation, and more snow on the plants the harder it snows.
         // The scenery's post-processing: a profile for each daytime, which the environment puts in the scene
         static PostProcessingSetting PostProcessing(Func<string, GameObject> prefab)
         {
@@ -111,6 +110,7 @@ namespace Host
             }
         }
 
+        // Half the grass, the quarry's baked Mediterranean vegetation, and more snow on the plants the harder it snows.
         static VegetationSetting Vegetations()
         {
             var setting = ScriptableObject.CreateInstance<VegetationSetting>();
