@@ -35,8 +35,7 @@ namespace Host
                 // The test scene's machine has no cockpit: its mock joystick and its input manager drive it, and its
                 // key is held in Drive, its drivetrain's ignition enabled
                 vehicles.MainVehicle.GetComponentInVehicle<ConfigurableInput>().enabled = false;
-                var root = ((Component)vehicles.MainVehicle).gameObject;
-                root.AddComponent<RemoveAllComponents>();
+                ((Component)vehicles.MainVehicle).gameObject.AddComponent<RemoveAllComponents>();
                 physics.AddComponent<KeyInputTest>().keystate = IgnitionState.Drive;
                 drive.IgnitionEnabled = true;
                 var mock = drive.gameObject.AddComponent<MockDumperInput>();

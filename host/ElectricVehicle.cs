@@ -27,8 +27,7 @@ namespace Host
                 SetField(root.AddComponent<ConfigurableInput>(), "inputModules", PickupCockpit().ToArray());
                 root.AddComponent<ElectricVanLog>();
             });
-            var root = Resources.Load<GameObject>("Vehicles/" + ElectricVan + "/Root");
-            Object.DestroyImmediate(root.GetComponent<FuelTank>());
+            Object.DestroyImmediate(Resources.Load<GameObject>("Vehicles/" + ElectricVan + "/Root").GetComponent<FuelTank>());
             van.lightsPrefab = Lights(prefab, ElectricVan);
             Resources.Register(UserVehicleHelper.InfractionsFolder + ElectricVan, Infractions.Filter(TellaDor.Services.Infraction.InfractionId.NoLightsWhileDriving));
             return van;

@@ -220,8 +220,7 @@ namespace Host
             // its XE gearbox shifts its ratio progressively, the faster the farther the gear
             XEWheels<WheelLoaderDriveTrain, ProgressiveGearBox>(fake, machine, chassis, new[] { 60f, 35f, 22f, 16f }, new[] { 60f, 35f }, Engine(700, 1800, 0.013), 0.95f);
 
-            var steer = machine.AddComponent<SteerSingleHingeAGX>();
-            steer.SteerHinge = articulation;
+            machine.AddComponent<SteerSingleHingeAGX>().SteerHinge = articulation;
             var arm = machine.AddComponent<WheelLoaderXEController>();
             SetField(arm, "BoomPrismatic", boom);
             SetField(arm, "BucketPrismatic", bucket);

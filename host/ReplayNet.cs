@@ -123,8 +123,7 @@ namespace Host
                 mesh.skins.Add(new VehicleMeshDescriptor.Skin { id = id, materials = new[] { new Material((Shader)null) { name = "Body" + (int)id } } });
             physics.AddComponent<Animator>();
             physics.AddComponent<WiperDescriptor>();
-            var optional = physics.AddComponent<OptionalGameObjectsDescriptor>();
-            optional.optionalGameObjects = new List<GameObject> { Child(physics, "Beacon") };
+            physics.AddComponent<OptionalGameObjectsDescriptor>().optionalGameObjects = new List<GameObject> { Child(physics, "Beacon") };
             foreach (var sync in new[] { typeof(VehicleGlassSync), typeof(VehicleSkinSync), typeof(VehicleOptionalSync), typeof(ParticlesSync) })
                 NetAuthorityBehaviour.AddTo(physics, sync);
         }
@@ -137,8 +136,7 @@ namespace Host
             truck.GetComponent<PlateDescriptor>().TransformPivots[0].ObjectPositionY = 2;
             var cargo = Child(truck, "Cargo").AddComponent<CargoDescriptor>();
             cargo.optionalGameObjects = new List<GameObject> { Child(cargo.gameObject, "SandLow"), Child(cargo.gameObject, "SandHigh") };
-            var graphics = truck.AddComponent<SMKTrafficVehicleGraphicsDescriptor>();
-            graphics.DustParticle = Child(truck, "Dust").AddComponent<ParticleSystem>();
+            truck.AddComponent<SMKTrafficVehicleGraphicsDescriptor>().DustParticle = Child(truck, "Dust").AddComponent<ParticleSystem>();
             foreach (var sync in new[] { typeof(MultiplePlatesSync), typeof(MultipleWheelsPivotSync), typeof(TrafficVehicleWheelSync),
                 typeof(TellaDor.Services.Replay.SMKTrafficVehicleGraphicsSync), typeof(OptionalCargoSync) })
                 NetAuthorityBehaviour.AddTo(truck, sync);

@@ -174,8 +174,7 @@ namespace Host
         // The scene's road network: two lanes along the quarry's track, at 50 and 30 km/h.
         static void Roads()
         {
-            var network = new GameObject("RoadNetwork").AddComponent<TSMainManager>();
-            network.lanes = new[] { Lane(0f, 50f), Lane(4f, 30f) };
+            new GameObject("RoadNetwork").AddComponent<TSMainManager>().lanes = new[] { Lane(0f, 50f), Lane(4f, 30f) };
         }
 
         static TSLaneInfo Lane(float z, float maxSpeed)
