@@ -5,7 +5,7 @@ using VehicleDynamics;
 using Xunit;
 
 // The parts of the cameras and sounds that the host joins to its machines.
-public class CameraAudioMoreTests
+public class MachineCamerasAndSoundsTests
 {
     static IVehicleService Vehicles() => Host.Boot.Context.Container.Resolve<IVehicleService>();
 
