@@ -2,7 +2,7 @@ using UnityEngine;
 using Xunit;
 
 // The cockpit's boards of more machines, and the instructor's graphs.
-public class CockpitMoreTests
+public class CockpitBoardsAndInstructorGraphsTests
 {
     static string Run(string arguments)
     {
