@@ -8,7 +8,7 @@ using UnityEngine;
 using Xunit;
 
 // The free-practice menu and the configuration screen in the login's flow.
-public class ScreensMoreTests
+public class FreePracticeAndConfigurationScreenTests
 {
     static PlayMakerFSM Fsm(string name) => GameObject.Find(name + "(Clone)").GetComponent<PlayMakerFSM>();
 
