@@ -8,7 +8,7 @@ using Xunit;
 using static VppTests;
 
 // The other Vehicle Physics Pro vehicles, chosen by the exercise and driven as the trainee does.
-public class VppMoreTests
+public class VppTruckTests
 {
     [Fact]
     public void TheDieselElectricMiningTruckLeavesParkOnTheBrakeDrivesOnItsMotorsAndBrakes()
