@@ -7,7 +7,7 @@ using Xunit;
 
 // The scene's blinking warning light and gate panel (whose barrier rises for go), and the parked truck's cargo, lights and scale: their syncs send
 // their state in a session, and the replay shows the colours that the session recorded.
-public class NetReplayMoreTests
+public class SceneObjectsSyncAndReplayTests
 {
     static readonly List<string> RecordLog = new List<string>();
     static readonly HashSet<string> LampColors = new HashSet<string>(), PanelColors = new HashSet<string>();
