@@ -5,8 +5,8 @@ using UnityEngine;
 using UnityEngine.Networking;
 using Xunit;
 
-// The sync behaviours' commands and RPCs on the network, and the Debug mode's plugin list.
-public class NetworkMoreTests
+// The sync behaviours' commands and RPCs on the network, and the network physics manager.
+public class LoadSyncAndNetworkPhysicsTests
 {
     [Fact]
     public void TheDumpersLoadSyncsSendTheLoadByCommandAndRpcWhenTheInstructorLoadsIt()
