@@ -3,7 +3,7 @@ using UnityEngine.SceneManagement;
 using Xunit;
 
 // Files that stand alone.
-public class MiscJobsTests
+public class RotateAndLoadSceneTests
 {
     [Fact]
     public void RotateContinuouslySpinsAtItsRotationsPerMinute()
