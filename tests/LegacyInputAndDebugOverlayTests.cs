@@ -6,8 +6,8 @@ using VehicleDynamics;
 using VehicleDynamics.Input;
 using Xunit;
 
-// The older input managers read the legacy input device; group 51: the developers' debug overlays.
-public class LegacyAndDebugTests
+// The older input managers read the legacy input device; the developers' debug overlays.
+public class LegacyInputAndDebugOverlayTests
 {
     static GameObject DumperParts(out IVehicle machine)
     {
