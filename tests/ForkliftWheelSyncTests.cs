@@ -3,8 +3,7 @@ using UnityEngine;
 using Xunit;
 using Cockpit = MachineTests.Cockpit;
 
-// The last first-commit files joined to the running program.
-public class SweepTests
+public class ForkliftWheelSyncTests
 {
     // The forklift's wheels on the network: AGXWheelSync takes their joints from the forklift's AGX wheels (its IWheels)
     // once the machine is ready, and sends their angles by command, which the server hands on by RPC to the clients.
