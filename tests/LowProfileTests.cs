@@ -5,7 +5,7 @@ using Xunit;
 using static MachineTests;
 
 // The low-profile loader CAT_R2900XE, its XE drive and arm with the R2900's gearbox (LPR2900GearBox);
-// group 6: the backhoe loader's stabilisers.
+// and the backhoe loader's stabilisers.
 public class LowProfileTests
 {
     [Fact]

@@ -67,7 +67,7 @@ public class TrainingManagerTests
                 RunUntil(() => log.Has("Playing audio warning"));
                 Assert.True(log.Has("Plugin ITMLoaderPlugin (6/7)"));
                 Assert.True(Host.Boot.Context.Container.Resolve<IOrchestrator>().OrchestratorReady);
-                // The training manager's scene has its own camera service (group 43)
+                // The training manager's scene has its own camera service
                 Assert.IsType<TrainingManagerEditorCameraService>(Host.Boot.Context.Container.Resolve<IAWSCameraService>());
                 var tm = Host.Boot.Context.Container.Resolve<TrainingManagerSceneService>();
                 Assert.Equal(5, tm.MojoManager.Context.getSceneObjects.Count);
