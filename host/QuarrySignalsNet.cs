@@ -7,9 +7,9 @@ using UnityEngine.UI;
 
 namespace Host
 {
-    // More of the scene's networked and recorded objects: the quarry's warning light and its gate's panel, whose colours
+    // Networked and recorded scene objects beside ReplayNet's: the quarry's warning light and its gate's panel, whose colours
     // blink, and what the parked truck's prefab carries besides its variants
-    public static class NetReplayMore
+    public static class QuarrySignalsNet
     {
         public const int WarningLightId = 9101, GatePanelId = 9102, WalkerId = 9103;
 

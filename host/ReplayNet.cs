@@ -21,7 +21,7 @@ namespace Host
             Forklift(Resources.Load<GameObject>("Vehicles/" + Vehicles.Forklift + "/Physics"));
             Dozer(Resources.Load<GameObject>("Vehicles/" + Vehicles.Dozer + "/Physics"));
             WheelLoader(Resources.Load<GameObject>("Vehicles/" + Vehicles.WheelLoader + "/Physics"));
-            NetReplayMore.Register();
+            QuarrySignalsNet.Register();
         }
 
         // The forklift's front: back, mast columns, fork nails and wheels under its chassis; on the network, its
@@ -140,7 +140,7 @@ namespace Host
             foreach (var sync in new[] { typeof(MultiplePlatesSync), typeof(MultipleWheelsPivotSync), typeof(TrafficVehicleWheelSync),
                 typeof(TellaDor.Services.Replay.SMKTrafficVehicleGraphicsSync), typeof(OptionalCargoSync) })
                 NetAuthorityBehaviour.AddTo(truck, sync);
-            NetReplayMore.Scenery(truck);
+            QuarrySignalsNet.Scenery(truck);
 
             var cyclist = SceneObject("Cyclist", CyclistId, new Vector3(-6f, 0f, 30f));
             cyclist.AddComponent<SMKTrafficVehicleGraphicsDescriptor>().VehicleAnimator = cyclist.AddComponent<Animator>();

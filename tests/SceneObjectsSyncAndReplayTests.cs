@@ -40,8 +40,8 @@ public class SceneObjectsSyncAndReplayTests
             Host.Replay.Play(Path.Combine(Application.dataPath, "Replay.xml"));
             var replay = Host.Boot.Context.Container.Resolve<ISceneReplayService>();
             Run(0.5f);
-            var lamp = replay.GetReplayObjectById(Host.NetReplayMore.WarningLightId).GetComponent<MaterialColorDescriptor>();
-            var panel = replay.GetReplayObjectById(Host.NetReplayMore.GatePanelId).GetComponent<ImageColorDescriptor>();
+            var lamp = replay.GetReplayObjectById(Host.QuarrySignalsNet.WarningLightId).GetComponent<MaterialColorDescriptor>();
+            var panel = replay.GetReplayObjectById(Host.QuarrySignalsNet.GatePanelId).GetComponent<ImageColorDescriptor>();
             Run(3f, () =>
             {
                 LampColors.Add(lamp.renderers[0].material.GetColor("_Color") + " " + lamp.renderers[1].material.GetColor("_EmissionColor"));
