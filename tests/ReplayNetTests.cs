@@ -224,7 +224,7 @@ public class ReplayNetTests
             Assert.Contains(s.RecordLog, l => l.StartsWith("[" + sync) && l.Contains("starts on the network"));
         // What they carry by command and RPC: the parked truck's first plate shows its third design
         Assert.Contains(s.RecordLog, l => l.StartsWith("[UNet] MultiplePlatesSync") && l.Contains("command CmdBroadcast(0, 2)"));
-        Assert.Contains(s.RecordLog, l => l.StartsWith("[UNet] OptionalCargoSync") && l.Contains("RPC Rpc(0, 2)"));
+        Assert.Contains(s.RecordLog, l => l.StartsWith("[UNet] OptionalCargoSync") && l.Contains("RPC RpcSetPieceHeight(0, 2)"));
         Assert.Equal("FrontWheel", s.FrontWheelSynced);
         Assert.Equal(4, s.OptionalCargoPieces);
     }

@@ -11,18 +11,18 @@ public class OptionalCargoSync : NetAuthorityBehaviour
     {
         for (int i = 0; i < _descriptors.Count; i++)
         {
-            CmdBroadcast(i, _descriptors[i].TransformPivots[0].ObjectPositionY);
+            CmdBroadcastPieceHeight(i, _descriptors[i].TransformPivots[0].ObjectPositionY);
         }
     }
 
     [Command(channel = 3)]
-    private void CmdBroadcast(int i, int value)
+    private void CmdBroadcastPieceHeight(int i, int value)
     {
-        Rpc(i, value);
+        RpcSetPieceHeight(i, value);
     }
 
     [ClientRpc(channel = 3)]
-    private void Rpc(int i, int value)
+    private void RpcSetPieceHeight(int i, int value)
     {
         if (hasAuthority || i >= _descriptors.Count)
         {
