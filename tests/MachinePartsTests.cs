@@ -6,9 +6,9 @@ using VehicleDynamics;
 using Xunit;
 using Cockpit = MachineTests.Cockpit;
 
-// The machines' jobs joined to the running program (the dumper's counter, the bus's speed, the excavator's
+// The machines' parts at work (the dumper's counter, the bus's speed, the excavator's
 // arm, the simple AGX power train, the loader's bucket areas, the dumper's tipping body, the forklift).
-public class MachineJoinTests
+public class MachinePartsTests
 {
     static IVehicle Machine() => MachineTests.Machine();
 

@@ -7,7 +7,7 @@ using Xunit;
 
 // The vegetation service with the rearview mirrors, the dust, the
 // deformable terrains.
-public class EnvironmentJoinTests
+public class VegetationAndRearviewMirrorTests
 {
     static T Scene<T>() => Host.Boot.Context.Container.Resolve<T>();
 
@@ -40,7 +40,7 @@ public class EnvironmentJoinTests
     }
 }
 
-public class DeformableTerrainJoinTests
+public class FakeDeformableTerrainTests
 {
     [Fact]
     public void AProductWithoutDeformableSurfaceHasTheFakeServiceWhichGivesNoSceneryCargo()

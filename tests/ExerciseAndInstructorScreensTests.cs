@@ -6,7 +6,7 @@ using UnityEngine;
 using Xunit;
 
 // The exercise confirmation, the results, the instructor's panels and the minimap.
-public class ScreensJoinTests
+public class ExerciseAndInstructorScreensTests
 {
     static PlayMakerFSM Fsm(string name) => GameObject.Find(name + "(Clone)").GetComponent<PlayMakerFSM>();
 

@@ -10,7 +10,7 @@ using Xunit;
 
 // The training manager's steps, editor and installers, as the Training manager mode runs them on the
 // exercise of data/TrainingManager/1.
-public class TrainingManagerJoinTests
+public class TrainingManagerStepsAndEditorTests
 {
     static readonly string Config = System.IO.Path.Combine(Application.dataPath, "TrainingManager.xml");
 

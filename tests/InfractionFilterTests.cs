@@ -7,7 +7,7 @@ using static MachineTests;
 
 // Each machine's filter (free practice) enables its own
 // detectors only, which read what the machine has and raise the rule that its drive breaks.
-public class InfractionJoinTests
+public class InfractionFilterTests
 {
     static bool Threw(LogCapture log) => log.Lines.Exists(l => l.StartsWith("Exception") && l.Contains("Services.Infraction."));
 
