@@ -51,4 +51,19 @@ public class PalletTests
             Assert.Null(CargosMoved());
         }
     }
+
+    // The product's other loads (its exercise 2), each from the prefab of its own weight
+    [Fact]
+    public void TheNormalAndTheHeavyWrappedPackagesAreEachMadeFromTheirOwnPrefab()
+    {
+        var exercise = MachineTests.ExerciseWith(Host.Vehicles.Forklift);
+        exercise["EXERCISE_ID"] = "2";
+        using (var cockpit = new Cockpit(exercise))
+        {
+            cockpit.Drive(0.5f);
+            var names = Object.FindObjectsOfType<PalletSet>().Select(p => p.name).ToList();
+            Assert.Contains(Tellador.DynamicObject.Descriptors.BaseDynamicObjectDescriptor.PALLET_NORMAL_MERGEDBOXES_WRAPPED_NAME + "(Clone)", names);
+            Assert.Contains(Tellador.DynamicObject.Descriptors.BaseDynamicObjectDescriptor.PALLET_HEAVY_MERGEDBOXES_WRAPPED_NAME + "(Clone)", names);
+        }
+    }
 }
