@@ -51,6 +51,7 @@ namespace TellaDor.Services.Infraction
             _query = _vehicleService.MainVehicle.Dynamics;
             _vehicleInput = _vehicleService.MainVehicle.Dynamics.GetInteriorComponent<IVehicleInput>();
             _environmentService.OnEnvConfiguration += OnEnvConfiguration;
+            OnEnvConfiguration(_environmentService.EnvironmentConfig);
 
             _initialized = true;
         }

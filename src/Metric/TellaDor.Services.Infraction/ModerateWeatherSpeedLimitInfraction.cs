@@ -36,6 +36,7 @@ namespace TellaDor.Services.Infraction
         {
             _vehicleService.SubscribeVehicleReady(OnVehicleReady);
             _environmentService.OnEnvConfiguration += EnviroConfigHandler;
+            EnviroConfigHandler(_environmentService.EnvironmentConfig);
         }
 
         private void Update()

@@ -43,6 +43,7 @@ namespace TellaDor.Services.Infraction
         {
             _vehicleService.SubscribeVehicleReady(OnVehicleReady);
             _environmentService.OnEnvConfiguration += EnviroConfigHandler;
+            EnviroConfigHandler(_environmentService.EnvironmentConfig);
         }
 
         private void Update()
