@@ -19,6 +19,7 @@ public class VppTruckTests
             var truck = Vehicles().MainVehicle;
             Assert.IsType<DieselElectricConfigurableMotorVehicle>(truck.Dynamics);
             Assert.IsType<VPDieselElectricController2>(truck.VehicleBase);
+            Assert.True(truck.Dynamics.MaxSpeedInKilometersPerHour() > 0f);
             HudTests.Drive(4.5f, "0.2 Vehicle_Key1 1", "0.5 Vehicle_Key2 1", "0.8 Vehicle_Key2 0", "1 Vehicle_Brake 1",
                 "1.2 Gearbox_Drive 1", "1.3 Gearbox_Drive 0", "1.5 Vehicle_Brake 0", "1.6 Vehicle_Throttle 1");
             Assert.True(truck.GetInteriorComponent<IEngine>().IsWorking());

@@ -63,6 +63,7 @@ namespace VehicleDynamics
             InjectVehiclePhysics(throtle);
 
             vehicleController = (VPDieselElectricController2)vehicleBase;
+            maxSpeedInKmPerHour = Utils.MaxSpeedInKmPerHour(vehicleController);
 
             engine = new Engine();
             AddInteriorComponent(typeof(IEngine), engine);

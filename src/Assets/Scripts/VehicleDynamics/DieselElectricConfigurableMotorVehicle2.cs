@@ -31,6 +31,7 @@ namespace VehicleDynamics
             base.InitVehiclePhysicsDependencyComponents();
             
             vehicleController = (VPDieselElectricController2)vehicleBase;
+            maxSpeedInKmPerHour = Utils.MaxSpeedInKmPerHour(vehicleController);
             cargoManager = this.GetInteriorComponent<CargoManager>();
             InjectVehiclePhysics(cargoManager, true);
         }
