@@ -103,6 +103,19 @@ public class GenericPartsTests
         }
     }
 
+    // A storm set before the detectors start already lowers the speed limit
+    [Fact]
+    public void TheExtremeWeatherSpeedLimitTakesTheStormThatTheExerciseStartsIn()
+    {
+        Start("Exercise_Pickup_4x4_Storm.xml");
+        HudTests.Drive(1f);
+        var detector = new UnityEngine.GameObject("ExtremeWeatherSpeedLimit").AddComponent<TellaDor.Services.Infraction.ExtremeWeatherSpeedLimitInfraction>();
+        Host.Boot.Context.Container.Inject(detector);
+        detector.Init();
+        Assert.True((bool)typeof(TellaDor.Services.Infraction.ExtremeWeatherSpeedLimitInfraction)
+            .GetField("_badweather", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(detector));
+    }
+
     [Fact]
     public void TheRidersStartInGearRevvingInNeutralAndRollingInNeutralAreScored()
     {
@@ -188,6 +201,10 @@ public class GenericPartsTests
         dumper.BreakdownController.RepairAll();
         Assert.Equal(normal, engine.engineTemperature);
         Assert.Equal(1f, steer.Effectiveness);
+        // a hand brake failure set up on it leaves its brakes whole until it breaks
+        var handBrake = new UserVehicleHandBrakeFailure();
+        handBrake.Setup(dumper);
+        Assert.Equal(1f, dumper.GetInteriorComponent<IVehicleBrakes>().Effectiveness);
     }
 
     [Fact]
@@ -300,6 +317,14 @@ public class GenericPartsTests
             HudTests.Drive(0.5f, "0 Vehicle_Clutch 1", "0.1 Gearbox_GearEnabled 1", "0.2 Gearbox_GearEnabled 0");
             Assert.Equal(2, gearbox.Gear());
             Assert.False(preselector.HasPreselectedGear);
+            // a gear input with neither a preselector nor an automatic shift leaves the gearbox alone
+            var input = new VehicleDynamics.Input.GearInput { hasManualPreselectorShift = false, hasAutomaticGearShift = false,
+                gearStick = new System.Collections.Generic.List<VehicleDynamics.Input.BaseInputModule.SeveralInputToValue>() };
+            Host.Boot.Context.Container.Inject(input);
+            input.Init(truck.Dynamics, Host.Boot.Context.Container.Resolve<TellaDor.Services.IInputService>());
+            input.Update();
+            input.Dispose();
+            Assert.Equal(2, gearbox.Gear());
         }
         finally
         {

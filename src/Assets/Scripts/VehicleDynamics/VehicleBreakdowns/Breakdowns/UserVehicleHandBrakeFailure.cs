@@ -12,7 +12,7 @@ namespace VehicleDynamics.Breakdown
 		public override void Setup(TellaDor.Vehicles.IUserVehicle userVehicle)
 		{
 			base.Setup(userVehicle);
-			userVehicle.SetBrakeMultiplier(0.25f);
+			userVehicle.SetBrakeMultiplier(1);
 		}
 
 		public override void Repair()

@@ -71,7 +71,7 @@ namespace VehicleDynamics.Input
 
     public override void Update()
     {
-      if (!this.enabled)
+      if (!this.enabled || this.gearbox == null)
         return;
       this.SetGearbox();
     }
@@ -237,7 +237,7 @@ namespace VehicleDynamics.Input
 
     private void UpdateManualGearByGearStick()
     {
-      if (!this.enabled || !this.IsManual())
+      if (!this.enabled || this.gearbox == null || !this.IsManual())
         return;
       this.SetManualGear();
     }
