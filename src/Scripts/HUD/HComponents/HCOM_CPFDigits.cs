@@ -53,6 +53,7 @@ namespace TellaDor.HUD
             base.InitializeComponent(screen, descriptor);
 
             _descriptorCpfDigits = (descriptor as HDES_CPFDigits);
+            _fsmCpfCancelEvent = _descriptorCpfDigits.CPFCancelReadEventName;
 
             for (int index = 1; index < 12; ++index) // Hay 11 digitos
             {
