@@ -127,6 +127,15 @@ public class HudTests
             Assert.Equal("ACCEPT", signal);
             Assert.Empty(Object.FindObjectsOfType<HDES_Popup>());
 
+            // A button whose check of the answer fails leaves its popup open
+            gui.ShowPopup(data, EDefaultPopupPrefabs.DefaultBlockPopupPrefab.ToString(), null);
+            var accept = Object.FindObjectsOfType<HDialogButton>().Single(b => b.DialogSignal == DIALOG_SIGNAL.ACCEPT);
+            accept.signalCallback = s => false;
+            accept.OnPointerClick(null);
+            Drive(0.1f);
+            Assert.Single(Object.FindObjectsOfType<HDES_Popup>());
+            gui.CloseLastPopup();
+
             gui.ShowPopup(data, "NoSuchPopup", POPUP_CLOSE_MODE.LAST);
             Assert.True(log.Has("Popup prefab not found: NoSuchPopup"));
         }

@@ -47,9 +47,8 @@ namespace TellaDor.HUD
             if (_guiService != null && OnSuccess)
             {
                 _guiService.EvaluatePopupSignal(dialogSignal.ToString());
+                _guiService.CloseLastPopup();
             }
-
-            _guiService.CloseLastPopup();
         }
 
         public override void ProcessOnSelect()
