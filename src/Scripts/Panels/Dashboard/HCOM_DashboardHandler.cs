@@ -22,6 +22,7 @@ namespace TellaDor.HUD
         {
             UnsubscribeToBus();
             _dashboardHandler.OnDestroy();
+            Close();
         }
 
         protected override void SubscribeToBus()

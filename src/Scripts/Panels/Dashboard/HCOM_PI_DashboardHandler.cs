@@ -73,6 +73,7 @@ namespace TellaDor.HUD
         protected virtual void OnDestroy()
         {
             _dashboardHandler.OnDestroy();
+            Close();
         }
 
         private void OnValueLights()
