@@ -11,7 +11,7 @@ namespace TellaDor.Services.Network.Messages
             public int points;
         }
 
-        public InfractionNetData Data { get; private set; } = new InfractionNetData();
+        public InfractionNetData Data = new InfractionNetData();
 
         public void AddData(int infractionId, int categoryId, string locution, float time, int points)
         {
